@@ -1,0 +1,16 @@
+using System.Threading;
+using UiPath.Studio.Activities.Api.Attributes;
+
+namespace UiPath.Studio.Activities.Api.BusyService;
+
+[FeatureRequirement("BusyServiceV2")]
+public sealed record ApiBusyArgs
+{
+    /// <summary>
+    /// Nullable, so leaving Mode unset is distinct from every ApiBusyMode value.
+    /// </summary>
+    public ApiBusyMode? Mode { get; set; }
+    public string Status { get; set; }
+    public CancellationTokenSource CancellationSource { get; set; }
+    public string[] Tags { get; set; }
+}

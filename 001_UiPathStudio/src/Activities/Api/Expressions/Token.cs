@@ -1,0 +1,17 @@
+using System;
+using UiPath.Studio.Activities.Api.Attributes;
+
+namespace UiPath.Studio.Activities.Api.Expressions;
+
+/// <summary>
+/// Unsealed, with settable properties that are neither validated nor defaulted here.
+/// </summary>
+[FeatureRequirement("ExpressionServiceV1")]
+public class Token
+{
+    public string StringRepresentation { get; set; }
+
+    public string TokenType { get; set; }
+
+    public Type ExpressionType { get; set; }
+}

@@ -1,0 +1,17 @@
+using System.Windows;
+
+using UiPath.UIAutomationNext.Enums;
+
+namespace UiPath.Core.Activities.Design
+{
+    public partial class OnElementDesigner
+    {
+        /// <summary>
+        /// Builds the designer's visuals from its XAML before first use.
+        /// </summary>
+        public OnElementDesigner()
+        {
+            InitializeComponent();
+        }
+    }
+}

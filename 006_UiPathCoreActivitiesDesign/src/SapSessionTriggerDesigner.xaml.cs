@@ -1,0 +1,19 @@
+using System.Windows;
+using System.Windows.Controls;
+using UiPath.Core.Activities.Designer.Properties;
+using UiPath.Platform.Triggers;
+using UiPath.Shared.Activities.Design.Extensions;
+
+namespace UiPath.Core.Activities.Design
+{
+    public partial class SapSessionTriggerDesigner : BaseTriggerDesigner
+    {
+        public SapSessionTriggerDesigner()
+        {
+            InitializeComponent();
+            // cbSchedulingMode is created by InitializeComponent, so the scheduling-mode source is
+            // set after it.
+            cbSchedulingMode.SetLocalizedEnumSource<TriggerActionSchedulingMode>(null);
+        }
+    }
+}

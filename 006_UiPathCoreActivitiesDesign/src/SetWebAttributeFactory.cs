@@ -1,0 +1,12 @@
+using UiPath.UIAutomationNext.Attributes;
+using UiPath.UIAutomationNext.Enums;
+
+namespace UiPath.Core.Activities.Design;
+
+/// <summary>
+/// Factory for the <see cref="SetWebAttribute"/> activity.
+/// </summary>
+[ActivityFiltering(ActivityFilterType.Win32 | ActivityFilterType.Uwp)]
+public sealed class SetWebAttributeFactory : TargetActivityFactory<SetWebAttribute>
+{
+}

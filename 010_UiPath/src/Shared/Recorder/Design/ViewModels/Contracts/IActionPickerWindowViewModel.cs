@@ -1,0 +1,16 @@
+using UiPath.Shared.Recorder.Contracts;
+using UiPath.Shared.Recorder.Design.Windows.Contracts;
+
+namespace UiPath.Shared.Recorder.Design.ViewModels.Contracts;
+
+/// <summary>
+/// Window-side counterpart of IActionPickerControlViewModel; both expose Click and Close.
+/// </summary>
+internal interface IActionPickerWindowViewModel: IBaseViewModel
+{
+    IActionPickerWindow Window { get; set; }
+
+    void Click(MouseInputEventArgs args);
+
+    void Close();
+}

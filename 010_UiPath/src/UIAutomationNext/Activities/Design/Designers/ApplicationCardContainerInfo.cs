@@ -1,0 +1,30 @@
+using System.Activities;
+using System.Activities.Presentation.Model;
+using UiPath.Activities.Contracts.Designer;
+using UiPath.UIAutomationNext.Activities.Design.ViewModels;
+using UiPath.UIAutomationNext.Activities.Design.Xml;
+
+namespace UiPath.UIAutomationNext.Activities.Design.Designers
+{
+    internal class ApplicationCardContainerInfo : ModelItemContainerInfo
+    {
+        public ApplicationCardContainerInfo(ApplicationCardViewModel viewModel)
+        {
+            ViewModel = viewModel;
+        }
+
+        public ApplicationCardViewModel ViewModel { get; }
+
+        /// <summary>
+        /// Returns the Activities collection of the sequence inside the card body's handler. Any
+        /// missing step in that path gives null.
+        /// </summary>
+        public override ModelItemCollection GetCollection()
+        {
+            return ViewModel.ModelItem?
+                .Properties[nameof(NApplicationCard.Body)]?.Value?
+                .Properties[nameof(ActivityAction.Handler)]?.Value?
+                .Properties[nameof(NSequence.Activities)]?.Collection;
+        }
+    }
+}

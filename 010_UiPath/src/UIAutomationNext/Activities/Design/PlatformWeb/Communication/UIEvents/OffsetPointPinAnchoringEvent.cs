@@ -1,0 +1,17 @@
+using System.Text.Json.Serialization;
+using Newtonsoft.Json.Converters;
+using UiPath.Shared.Recorder.Enums;
+using UiPath.UIAutomationNext.Shared.Activities.Design.Communication;
+
+namespace UiPath.UIAutomationNext.Activities.Design.PlatformWeb.Communication.UIEvents;
+
+[RequestType("offsetPointPinAnchoring.event")]
+internal class OffsetPointPinAnchoringEvent
+{
+    /// <summary>
+    /// Anchoring travels as the enum member name rather than its number, so renaming members
+    /// changes what is exchanged.
+    /// </summary>
+    [JsonConverter(typeof(StringEnumConverter))]
+    public PointAnchoring Anchoring { get; set; }
+}

@@ -1,0 +1,42 @@
+using System.Activities;
+using UiPath.UIAutomationNext.Activities.Design.Recorder.Steps.Controls;
+using Plugin.Recorder.UI.DisplayNames;
+using Plugin.Recorder.ExtensionMethods;
+using Plugin.Recorder.Services;
+using UiPath.Core;
+using UiPath.UIAutomationNext.Activities.Design.Resources.Localization;
+using UiPath.UIAutomationNext.Contracts.ActivityActions;
+using UiPath.UIAutomationNext.Enums;
+using UiPath.UIAutomationNext.Extensions;
+using UiPath.UIAutomationNext.Handlers;
+using System.Windows.Controls;
+
+namespace UiPath.UIAutomationNext.Activities.Design.Recorder.Steps
+{
+    /// <summary>
+    /// Recorder step that turns a captured toolbar click into an NSAPClickToolbarButton activity,
+    /// reusing the item selection handled by SelectItemStep.
+    /// </summary>
+    internal class SAPClickToolbarButtonStep : SelectItemStep
+    {
+        public SAPClickToolbarButtonStep(RecorderStepParameters parameters) : base(parameters)
+        {
+        }
+
+        protected override Activity GetActivity()
+        {
+            return CreateActivity<NSAPClickToolbarButton>();
+        }
+
+        public override IActivityData GetActivityData()
+        {
+            // The cast assumes the base step returns SelectItemData; any other type yields null
+            // and the next line throws.
+            var data = base.GetActivityData() as Models.ActivityActions.SelectItemData;
+            // Overrides whatever timeout the base produced with 5000, giving the button a short
+            // wait.
+            data.Timeout = 5000;
+            return data;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace UiPath.UIAutomationNext.Activities.Design.ViewModels
+{
+    /// <summary>
+    /// Default is the zero value. IBaseTargetPreviewViewModel.IndicateAsync takes this mode.
+    /// </summary>
+    internal enum IndicateMode
+    {
+        Default,
+        Loose,
+        Edit
+    }
+}

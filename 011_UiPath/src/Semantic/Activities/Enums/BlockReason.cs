@@ -1,0 +1,14 @@
+using UiPath.UIAutomationNext.Attributes;
+
+namespace UiPath.Semantic.Activities.Enums;
+
+/// <summary>
+/// Only PopupDetected carries a localized description; None has none.
+/// </summary>
+internal enum BlockReason
+{
+    None,
+    [LocalizedDescription(nameof(Resources.SemaExecutionPopupBlocked
+        ))]
+    PopupDetected
+}

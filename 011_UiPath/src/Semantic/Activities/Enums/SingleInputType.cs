@@ -1,0 +1,11 @@
+namespace UiPath.Semantic.Activities.Enums;
+
+/// <summary>
+/// None is the default value.
+/// </summary>
+internal enum SingleInputType
+{
+	None,
+	Text,
+	Table
+}

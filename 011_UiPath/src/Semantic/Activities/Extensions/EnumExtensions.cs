@@ -1,0 +1,42 @@
+using System;
+using System.Reflection;
+using System.Runtime.Serialization;
+
+namespace UiPath.Semantic.Activities.Extensions
+{
+    internal static class EnumExtensions
+    {
+        /// <summary>
+        /// Matches a name against each field's EnumMember value first, then the field name itself,
+        /// so a serialized alias and the C# name both parse. The first match in field order wins.
+        /// </summary>
+        public static bool TryParseEnumWithAttributes<TEnum>(string value, out TEnum result)
+            where TEnum : struct
+        {
+            result = default;
+
+            var type = typeof(TEnum);
+
+            // Returns false with the default value for any non-enum struct instead of throwing.
+            if (!type.IsEnum)
+            {
+                return false;
+            }
+
+            foreach (var field in type.GetFields())
+            {
+                var attribute =
+                    Attribute.GetCustomAttribute(field, typeof(EnumMemberAttribute)) as EnumMemberAttribute;
+
+                if (attribute != null && attribute.Value == value ||
+                    field.Name == value)
+                {
+                    result = (TEnum)field.GetValue(null);
+                    return true;
+                }
+            }
+
+            return false;
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace UiPath.Semantic.Activities.Models;
+/// <summary>
+/// Element with an anchor element near it.
+/// </summary>
+internal interface IRawElementWithAnchor : IRawElement
+{
+    IRawElement Anchor { get; }
+}

@@ -1,0 +1,11 @@
+using UiPath.Semantic.Activities.Models;
+
+namespace UiPath.Semantic.Activities.Services.Contracts;
+
+/// <summary>
+/// Reads the current value of a DOM field for the request.
+/// </summary>
+internal interface IDOMExtractLiveValueService
+{
+    Task<FieldValueDetails> ExtractAsync(DomExtractLiveValueRequest request, CancellationToken token);
+}

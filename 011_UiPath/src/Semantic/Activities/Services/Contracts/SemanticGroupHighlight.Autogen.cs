@@ -1,0 +1,3 @@
+namespace UiPath.Semantic.Activities.Services.Contracts;
+
+internal partial record SemanticGroupHighlight;

@@ -1,0 +1,36 @@
+using UiPath.Shared.Activities.Runtimes;
+using UiPath.UIAutomationNext.Contracts;
+using UiPath.UIAutomationNext.Enums;
+
+namespace UiPath.UIAutomationNext.Activities.Extensions
+{
+    internal static class RuntimeContextExtensions
+    {
+        public static WindowSearchOptions GetWindowSearchOptions(this IRuntimeContext context)
+        {
+            var windowSearchOptions = WindowSearchOptions.Default;
+            // Options are flags. Fuzzy titles and restoring minimized windows are each added only
+            // when enabled.
+            windowSearchOptions |= context.ApplicationRuntimeData?.EnableFuzzyTitle ?? false
+                ? WindowSearchOptions.FuzzyTitle
+                : WindowSearchOptions.Default;
+            windowSearchOptions |= context.EnableMinimizedWindows
+                ? WindowSearchOptions.RestoreMinimizedWindows
+                : WindowSearchOptions.Default;
+
+            return windowSearchOptions;
+        }
+
+        public static NInteractionMode GetAppCardInteractionMode(this IRuntimeContext context)
+        {
+            return context.ApplicationRuntimeData?.InteractionMode ?? NInteractionMode.Background;
+        }
+        
+        public static IUiNodeX GetMainWindowNode(this IRuntimeContext context)
+        {
+            // Uses the main window's node when present, otherwise the top parent.
+            return context?.ApplicationRuntimeData?.MainWindow?.NodeX ??context?.ApplicationRuntimeData?.TopParent;
+        }
+
+    }
+}

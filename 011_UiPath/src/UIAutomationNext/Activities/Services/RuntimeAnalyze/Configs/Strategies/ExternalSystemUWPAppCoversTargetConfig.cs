@@ -1,0 +1,11 @@
+using UiPath.UIAutomationNext.API.Contracts;
+using UiPath.UIAutomationNext.API.Models;
+using UiPath.UIAutomationNext.Enums;
+using UiPath.UIAutomationNext.Models;
+using UiPath.UIAutomationNext.Models.UiNodeAttribute;
+
+namespace UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Configs.Strategies;
+/// <summary>
+/// Settings for recovering when a system UWP app window covers the target; base settings only.
+/// </summary>
+record ExternalSystemUWPAppCoversTargetConfig : A4RStrategyBaseConfig;

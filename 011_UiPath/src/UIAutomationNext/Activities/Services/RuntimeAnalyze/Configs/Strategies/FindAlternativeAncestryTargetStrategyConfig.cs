@@ -1,0 +1,11 @@
+using UiPath.UIAutomationNext.API.Contracts;
+using UiPath.UIAutomationNext.API.Models;
+using UiPath.UIAutomationNext.Enums;
+using UiPath.UIAutomationNext.Models;
+using UiPath.UIAutomationNext.Models.UiNodeAttribute;
+
+namespace UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Configs.Strategies;
+/// <summary>
+/// Settings for finding an alternative target through its ancestry; base settings only.
+/// </summary>
+record FindAlternativeAncestryTargetStrategyConfig : A4RStrategyBaseConfig;

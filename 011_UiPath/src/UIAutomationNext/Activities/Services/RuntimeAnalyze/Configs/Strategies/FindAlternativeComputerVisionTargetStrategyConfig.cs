@@ -1,0 +1,11 @@
+using UiPath.UIAutomationNext.API.Contracts;
+using UiPath.UIAutomationNext.API.Models;
+using UiPath.UIAutomationNext.Enums;
+using UiPath.UIAutomationNext.Models;
+using UiPath.UIAutomationNext.Models.UiNodeAttribute;
+
+namespace UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Configs.Strategies;
+/// <summary>
+/// Settings for finding an alternative target by computer vision; it adds no members to the base.
+/// </summary>
+record FindAlternativeComputerVisionTargetStrategyConfig : A4RStrategyBaseConfig;

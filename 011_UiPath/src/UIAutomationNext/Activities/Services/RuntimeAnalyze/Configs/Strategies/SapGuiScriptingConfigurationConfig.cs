@@ -1,0 +1,8 @@
+namespace UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Configs.Strategies;
+
+/// <summary>
+/// Adds nothing to the base strategy config.
+/// </summary>
+internal record SapGuiScriptingConfigurationConfig : A4RStrategyBaseConfig
+{
+}

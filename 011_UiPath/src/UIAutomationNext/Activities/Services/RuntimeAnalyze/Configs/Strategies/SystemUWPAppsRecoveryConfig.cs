@@ -1,0 +1,10 @@
+using UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Abstractions;
+
+namespace UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Configs.Strategies;
+
+/// <summary>
+/// Adds nothing to the base strategy config.
+/// </summary>
+internal record SystemUWPAppsRecoveryConfig : A4RStrategyBaseConfig
+{
+}

@@ -1,0 +1,17 @@
+using UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Models;
+using UiPath.UIAutomationNext.Services;
+
+namespace UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Contracts
+{
+    /// <summary>
+    /// Used for fuzzy target search
+    /// </summary>
+    internal interface IFuzzyTargetFinder
+    {
+        /// <summary>
+        /// Returns null when no new target was found, otherwise the method that inferred it
+        /// together with its search result.
+        /// </summary>
+        Task<(NewTargetInferMethod, ISearchResult)?> FindNewTarget(ActivityRuntimeTargetContext runtimeContext, FuzzyTargetFinderParameters parameters, CancellationToken token);
+    }
+}

@@ -1,0 +1,14 @@
+using UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Models;
+
+namespace UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Contracts
+{
+    internal interface IPopupInformationService
+    {
+        /// <summary>
+        /// Returns null when no popup data could be collected, and the image is only captured when
+        /// captureImage is true.
+        /// </summary>
+        Task<PopupDetection?> CollectPopupDataAsync(IUiNodeX popupNode, bool captureImage, CancellationToken token);
+        Task<string?> GetPopupImageAsync(IUiNodeX node);
+    }
+}

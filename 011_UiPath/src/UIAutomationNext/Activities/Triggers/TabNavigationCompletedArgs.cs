@@ -1,0 +1,31 @@
+using System;
+using JetBrains.Annotations;
+using Newtonsoft.Json;
+
+namespace UiPath.UIAutomationNext.Activities.Triggers;
+
+public class TabNavigationCompletedArgs : NativeTriggerBaseArgs
+{
+    [JsonProperty("url")]
+    public string Url { get; [UsedImplicitly] init; }
+
+    [JsonProperty("tabId")]
+    public int TabId { get; [UsedImplicitly] init; }
+
+    [JsonProperty("frameId")]
+    public int FrameId { get; [UsedImplicitly] init; }
+
+    /// <summary>
+    /// Milliseconds since the Unix epoch, possibly fractional.
+    /// </summary>
+    [JsonProperty("timeStamp")]
+    public double TimeStampMs { get; [UsedImplicitly] init; }
+
+    /// <summary>
+    /// The fraction is truncated before conversion, and the result is UTC time with Kind
+    /// Unspecified. For example, 1000.9 gives 00:00:01 on the first day of 1970.
+    /// </summary>
+    public DateTime DateTime => DateTimeOffset.FromUnixTimeMilliseconds((long)TimeStampMs).DateTime;
+
+    public override string ToString() => $"Url: {Url}, TabId: {TabId}, FrameId: {FrameId}, DateTime: {DateTime}";
+}

@@ -1,0 +1,18 @@
+using System;
+
+namespace UiPath.UIAutomationNext.Contracts
+{
+	/// <summary>
+	/// Flags: UiDefault is 3, so TagPerLine | IncludeOmittedAttributes, and XamlDefault is 2, the
+	/// same value as IncludeOmittedAttributes.
+	/// </summary>
+	[Flags]
+	internal enum SelectorToXmlOptions
+	{
+		None = 0,
+		TagPerLine = 1,
+		IncludeOmittedAttributes = 2,
+		UiDefault = 3,
+		XamlDefault = 2
+	}
+}

@@ -1,0 +1,40 @@
+using System;
+using System.IO;
+using UiPath.UIAutomationCore.Services;
+
+namespace UiPath.UIAutomationNext.Enums
+{
+    internal static class NBrowserTypeExtensions
+    {
+        public static string GetCmdLineArgsForUserDataFolder(this NBrowserType browserType, string userDataFolder)
+        {
+            // Null or empty folder means no switch is passed.
+            if (userDataFolder.IsNullOrEmpty())
+            {
+                return string.Empty;
+            }
+
+            // Edge takes the Chromium switch only when Edge Chromium is installed. Other Edge
+            // setups, and browsers other than Firefox, get no switch.
+            if ((browserType == NBrowserType.Chrome) || ((browserType == NBrowserType.Edge) && BrowserHelper.IsEdgeChromiumInstalled))
+            {
+                // The path is wrapped in quotes so folders with spaces stay a single argument,
+                // e.g. --user-data-dir="C:\A B".
+                return $@"--user-data-dir=""{userDataFolder}""";
+            }
+            else if (browserType == NBrowserType.Firefox)
+            {
+                return $@"-profile ""{userDataFolder}""";
+            }
+
+            return string.Empty;
+        }
+
+        public static string GetUserDataFolderPath(this NBrowserType browserType)
+        {
+            // The path is made unique per browser by the enum name, e.g. ...\UiPath\PIP Browser
+            // Profiles\Chrome.
+            return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "UiPath", "PIP Browser Profiles", browserType.ToString());
+        }
+    }
+}

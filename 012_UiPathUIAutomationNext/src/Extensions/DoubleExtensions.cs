@@ -1,0 +1,22 @@
+using System;
+
+namespace UiPath.UIAutomationNext.Extensions
+{
+    internal static class DoubleExtensions
+    {
+        public static bool IsEqual(this double d1, double d2)
+        {
+            // Counts as equal only when the difference is at most the smallest positive double, so
+            // this is effectively exact equality.
+            return Math.Abs(d1 - d2) <= double.Epsilon;
+        }
+
+        /// <summary>
+        /// Both bounds are inclusive. If min is greater than max, this always returns false.
+        /// </summary>
+        public static bool IsInInterval(this double source, double min, double max)
+        {
+            return source >= min && source <= max;
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using System.Drawing;
+
+namespace UiPath.UIAutomationNext.Extensions
+{
+    internal static class RectangleExtensions
+    {
+        /// <summary>
+        /// The Right and Bottom edges lie one pixel past the last covered pixel. For example,
+        /// Rectangle(10,10,5,5) has TopRight (15,10).
+        /// </summary>
+        public static Point TopLeft(this Rectangle rect) => new Point(rect.Left, rect.Top);
+
+        public static Point TopRight(this Rectangle rect) => new Point(rect.Right, rect.Top);
+
+        public static Point BottomLeft(this Rectangle rect) => new Point(rect.Left, rect.Bottom);
+
+        public static Point BottomRight(this Rectangle rect) => new Point(rect.Right, rect.Bottom);
+
+        /// <summary>
+        /// The product is computed as int before it is widened, so very large rectangles can
+        /// overflow.
+        /// </summary>
+        public static double Area(this Rectangle rectangle) => rectangle.Width * rectangle.Height;
+    }
+}

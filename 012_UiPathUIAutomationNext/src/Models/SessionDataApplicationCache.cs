@@ -1,0 +1,222 @@
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using UiPath.Shared.Anchor2;
+using UiPath.Shared.Recorder.Extensions;
+using UiPath.UIAutomationNext.Contracts;
+using UiPath.UIAutomationNext.Exceptions;
+using UiPath.UIAutomationNext.Extensions;
+using UiPath.UIAutomationNext.Services;
+using UiPath.Vision.OCR;
+
+namespace UiPath.UIAutomationNext.Models
+{
+    /// <summary>
+    /// Keeps a per-session screenshot plus pending OCR and native scrape tasks. Dispose cancels
+    /// these tasks and frees the screenshot.
+    /// </summary>
+    internal sealed class SessionDataApplicationCache : IApplicationCache, ILazySearchCache, IDisposable
+    {
+        private readonly ISelectionService _selectionService;
+
+        private Task<ScrapeResultModel> _refreshOcrTask;
+        private Task<ScrapeResultModel> _refreshNativeTask;
+
+        private CancellationTokenSource _refreshOcrTokenSource;
+        private CancellationTokenSource _refreshNativeTokenSource;
+
+        public SessionDataApplicationCache(ISelectionService selectionService)
+        {
+            _selectionService = selectionService;
+        }
+
+        public IUiNodeX Application { get; set; }
+
+        public Rectangle ApplicationArea { get; set; }
+
+        public Image ApplicationScreenshot { get; set; }
+
+        public bool IsInitialized { get; private set; }
+
+        public Task RefreshAsync(IUiNodeX application, bool refreshOcr, CancellationToken token)
+        {
+            return Task.Run(() =>
+            {
+                Application = application;
+                // A missing or empty window area fails the refresh with OpenApplicationError, and
+                // leaves IsInitialized unchanged.
+                ApplicationArea = _selectionService.GetPosition(application) ?? Rectangle.Empty;
+                if (ApplicationArea == Rectangle.Empty)
+                {
+                    return Task.FromException(new UiAutomationException(Properties.UiPath_UIAutomationNext.OpenApplicationError));
+                }
+
+                var screenshot = _selectionService.GetScreenshot(ApplicationArea);
+
+                // OCR restarts only when requested and the window has changed visibly. Otherwise
+                // any previous OCR task is kept.
+                if (refreshOcr && IsRefreshRequired(screenshot))
+                {
+                    // Cleanup cancels both the OCR and native scrapes and disposes the old
+                    // screenshot before the new one is stored.
+                    Cleanup();
+                    ApplicationScreenshot = screenshot;
+                    _refreshOcrTokenSource = new CancellationTokenSource();
+                    // The task is started but not awaited, so callers get it later through
+                    // GetOcrResultAsync or ScrapeAsync.
+                    _refreshOcrTask = RefreshOcrAsync(ApplicationScreenshot, _refreshOcrTokenSource.Token);
+                }
+                else
+                {
+                    ApplicationScreenshot?.Dispose();
+                    ApplicationScreenshot = screenshot;
+                }
+
+                IsInitialized = true;
+                return Task.CompletedTask;
+            }, token);
+        }
+
+        public Task<Image> GetApplicationScreenshotAsync()
+        {
+            return Task.FromResult(ApplicationScreenshot);
+        }
+
+        public Task<ScrapeResultModel> GetOcrResultAsync()
+        {
+            // This is null until an OCR refresh has started.
+            return _refreshOcrTask;
+        }
+
+        public Task<ScrapeResultModel> GetNativeScrapingResultAsync()
+        {
+            // The native scrape is started lazily once and shared until Cleanup resets the token
+            // source.
+            if (_refreshNativeTokenSource == null)
+            {
+                _refreshNativeTokenSource = new CancellationTokenSource();
+                _refreshNativeTask = RefreshNativeAsync(_refreshNativeTokenSource.Token);
+            }
+
+            return _refreshNativeTask;
+        }
+
+        public async Task<ScrapeResultModel> ScrapeAsync(Rectangle clientRegion)
+        {
+            // Awaiting the task throws if no OCR refresh has ever been started, because the task
+            // is null.
+            var scrapeInfos = await _refreshOcrTask;
+            if (scrapeInfos == null)
+            {
+                return null;
+            }
+
+            // A word is kept only when it overlaps the region by at least 0.9.
+            var words = scrapeInfos.Infos.Where(i => i.Region.Overlaps(clientRegion, ratio: 0.9)).ToList();
+            var text = string.Empty;
+            if (words.Count > 0)
+            {
+                text = OCRHelper.FormatText(words.Select(w => new System.Collections.Generic.KeyValuePair<Rectangle, string>(w.Region, w.Text)));
+            }
+
+            return new ScrapeResultModel(text, words);
+        }
+
+        public Task<Image> GetScreenshotAsync(Rectangle clientRegion)
+        {
+            // Clips the region to the screenshot bounds. A region lying fully outside yields a
+            // null image.
+            clientRegion.Intersect(new Rectangle(0, 0, ApplicationScreenshot.Width, ApplicationScreenshot.Height));
+            if (clientRegion == Rectangle.Empty)
+            {
+                return Task.FromResult<Image>(null);
+            }
+
+            var img = new Bitmap(clientRegion.Width, clientRegion.Height, PixelFormat.Format32bppArgb);
+
+            using (var graphics = Graphics.FromImage(img))
+            {
+                graphics.DrawImage(ApplicationScreenshot, new Rectangle(0, 0, img.Width, img.Height), clientRegion, GraphicsUnit.Pixel);
+            }
+
+            return Task.FromResult<Image>(img);
+        }
+
+        public void Dispose()
+        {
+            Cleanup();
+        }
+
+        private async Task<ScrapeResultModel> RefreshOcrAsync(Image applicationScreenshot, CancellationToken token)
+        {
+            if (applicationScreenshot == null)
+            {
+                return null;
+            }
+
+            // OCR works on a clone so that disposing ApplicationScreenshot during a refresh does
+            // not affect it.
+            using (var ocrImage = (Image)applicationScreenshot.Clone())
+            {
+                var ret = await _selectionService.ScrapeAsync(ocrImage, token);
+                // A cancelled run returns null instead of stale results.
+                if (token.IsCancellationRequested)
+                {
+                    return null;
+                }
+
+                return ret;
+            }
+        }
+
+        private async Task<ScrapeResultModel> RefreshNativeAsync(CancellationToken token)
+        {
+            var nativeScrape = await _selectionService.ScrapeNativeAsync(Application, token);
+            if (token.IsCancellationRequested || nativeScrape is null)
+            {
+                return null;
+            }
+
+            // Shifts native results from screen coordinates into client coordinates.
+            var offset = new Point(-ApplicationArea.X, -ApplicationArea.Y);
+
+            nativeScrape.Infos.ForEach(i => i.Offset(offset));
+
+            return nativeScrape;
+        }
+
+        private bool IsRefreshRequired(Bitmap newAppScreenshot)
+        {
+            if (ApplicationScreenshot == null)
+            {
+                return true;
+            }
+
+            var similarity = _selectionService.CompareImages((ApplicationScreenshot as Bitmap), newAppScreenshot);
+
+            // A similarity of 0.95 or lower counts as changed, so OCR is rerun.
+            if (similarity <= 0.95)
+            {
+                return true;
+            }
+
+            return false;
+        }
+
+        private void Cleanup()
+        {
+            // Cancellation is requested without waiting for the running tasks to finish.
+            _refreshOcrTokenSource?.CancelAsync();
+            _refreshOcrTokenSource = null;
+
+            _refreshNativeTokenSource?.CancelAsync();
+            _refreshNativeTokenSource = null;
+
+            ApplicationScreenshot?.Dispose();
+            ApplicationScreenshot = null;
+        }
+    }
+}

@@ -1,0 +1,36 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using UiPath.Shared.Recorder;
+using UiPath.UIAutomationNext.Contracts;
+using UiPath.UIAutomationNext.Enums;
+
+namespace UiPath.UIAutomationNext
+{
+    /// <summary>
+    /// Target descriptor whose Region is settable. Containment is tested against the current
+    /// Region.
+    /// </summary>
+    internal class TargetDescriptorElement : ITargetDescriptorElement
+    {
+        public TargetDescriptorElement(ITarget element)
+        {
+            Element = element;
+        }
+
+        public RectangleF Region { get; set; }
+
+        public ITarget Element { get; }
+
+        public string[] Items { get; set; }
+
+        public IUiNodeX NodeX { get; set; }
+
+        public IGetTextResult[] TextOptions { get; set; }
+
+        public bool Contains(RectangleF toCheck)
+        {
+            return Region.Contains(toCheck);
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using UiPath.UIAutomationNext.Contracts;
+using UiPath.UIAutomationNext.Enums;
+using UiPath.UIAutomationNext.Helpers;
+
+namespace UiPath.UIAutomationNext
+{
+    /// <summary>
+    /// Marks a node as a window. It adds no behaviour to UiNodeX.
+    /// </summary>
+    internal sealed class UiWindowNode : UiNodeX
+    {
+        internal UiWindowNode(UiNode node)
+            : base(node)
+        {
+        }
+    }
+
+}
