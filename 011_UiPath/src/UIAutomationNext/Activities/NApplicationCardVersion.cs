@@ -1,0 +1,8 @@
+namespace UiPath.UIAutomationNext.Activities
+{
+    public enum NApplicationCardVersion
+    {
+        V2,
+        V4_0,
+    }
+}

@@ -1,0 +1,11 @@
+namespace UiPath.UIAutomationNext.Activities
+{
+    public enum NChildHealingAgentBehavior
+    {
+        ResolveFromParent,
+        Enabled,
+        AnalyzeOnly,
+        DoNotUpdateTarget,
+        DisableHealingAgent,
+    }
+}

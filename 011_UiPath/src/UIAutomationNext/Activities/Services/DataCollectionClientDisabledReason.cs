@@ -1,0 +1,11 @@
+namespace UiPath.UIAutomationNext.Activities.Services
+{
+    public enum DataCollectionClientDisabledReason
+    {
+        None,
+        Unknown,
+        TooManyExceptions,
+        ClientUnsupported,
+        UnexpectedError,
+    }
+}

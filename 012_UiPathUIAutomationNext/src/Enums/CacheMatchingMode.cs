@@ -1,0 +1,8 @@
+namespace UiPath.UIAutomationNext.Enums
+{
+    public enum CacheMatchingMode
+    {
+        CacheContains,
+        DifferentImage,
+    }
+}

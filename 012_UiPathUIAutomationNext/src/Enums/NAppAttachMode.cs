@@ -1,0 +1,17 @@
+namespace UiPath.UIAutomationNext.Enums
+{
+    public enum NAppAttachMode
+    {
+        SingleWindow,
+        AllWindows,
+        Modern,
+        Desktop,
+        Browser,
+        AttachRunning,
+        AttachToExisting,
+        FileAndCommandLine,
+        OpenOrAttachToBrowser,
+        Annotation,
+        Properties,
+    }
+}

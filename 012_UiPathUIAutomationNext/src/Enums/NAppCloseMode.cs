@@ -1,0 +1,14 @@
+namespace UiPath.UIAutomationNext.Enums
+{
+    public enum NAppCloseMode
+    {
+        IfOpenedByActivity,
+        Never,
+        Always,
+        NeverClose = Never,
+        Close,
+        DoNotClose,
+        NoOperation,
+        StudioDefault,
+    }
+}

@@ -1,0 +1,11 @@
+namespace UiPath.UIAutomationNext.Enums
+{
+    public enum NClickMode
+    {
+        None,
+        Click,
+        DoubleClick,
+        DoNotClick,
+        No = DoNotClick,
+    }
+}

@@ -1,0 +1,16 @@
+namespace UiPath.UIAutomationNext.Enums
+{
+    public enum NEmptyFieldMode
+    {
+        None,
+        SingleLine,
+        MultiLine,
+        SingleClick,
+        MultiClick,
+        NoAction,
+        NoEmpty,
+        EmptyField,
+        EmptyBeforeTyping,
+        Selection,
+    }
+}

@@ -1,0 +1,7 @@
+namespace UiPath.UIAutomationNext.Enums
+{
+    public enum NExecutionWorld
+    {
+        Page,
+    }
+}

@@ -1,0 +1,10 @@
+namespace UiPath.UIAutomationNext.Enums
+{
+    public enum NFileNameMode
+    {
+        NoMode,
+        File,
+        NoFile,
+        AddNewFileNameIfFileExists,
+    }
+}

@@ -1,0 +1,11 @@
+namespace UiPath.UIAutomationNext.Enums
+{
+    public enum NHealingAgentBehavior
+    {
+        Default,
+        Enabled,
+        AnalyzeOnly,
+        DoNotUpdateTarget,
+        Inherit,
+    }
+}

@@ -1,0 +1,14 @@
+namespace UiPath.UIAutomationNext.Enums
+{
+    public enum NPopupHandleState
+    {
+        NotFound,
+        Handled,
+        NotHandled,
+        NotMatched,
+        Success,
+        Failed,
+        InteractiveInFailed,
+        TargetNotFound,
+    }
+}

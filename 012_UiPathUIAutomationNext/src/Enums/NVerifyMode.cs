@@ -1,0 +1,11 @@
+namespace UiPath.UIAutomationNext.Enums
+{
+    public enum NVerifyMode
+    {
+        Appears,
+        Disappears,
+        Disappear = Disappears,
+        TextChanges,
+        ImageChanges,
+    }
+}

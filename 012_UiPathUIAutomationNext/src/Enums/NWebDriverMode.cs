@@ -1,0 +1,10 @@
+namespace UiPath.UIAutomationNext.Enums
+{
+    public enum NWebDriverMode
+    {
+        Default,
+        AppAndExtension,
+        AppOnlyNoExtension,
+        ChromeDevTools,
+    }
+}

@@ -1,0 +1,10 @@
+namespace UiPath.UIAutomationNext.Enums
+{
+    public enum NWindowResize
+    {
+        None,
+        Maximize,
+        Minimize,
+        Restore,
+    }
+}
