@@ -7,4 +7,5 @@ static class EnvironmentVariables
     /// </summary>
     public const string DOCKER_ENVIRONMENT_VARIABLE = "UIPATH_DOCKER_PLATFORM";
     public const string DOCKER_CHROMIUM_PATH = "UIPATH_DOCKER_CHROMIUM_PATH";
+    public const string NATIVE_HOST_PIPE_NAME = "BROWSER_BRIDGE_PIPE";
 }

@@ -1,6 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
-using UiPath.Driver.Logging.Shared;
+using UiPath.Driver.Shared.Logger;
 
 namespace UiPath.DriverCore.Shared.Native
 {

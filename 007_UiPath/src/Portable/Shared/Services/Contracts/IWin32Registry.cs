@@ -11,3 +11,10 @@ namespace UiPath.Portable.Shared.Services.Contracts;
 delegate LoopAction HandleProcessCb(Process process);
 
 delegate LoopAction HandleProcessNameCb(string name);
+
+/// <summary>
+/// Access to the Windows registry; Windows only.
+/// </summary>
+interface IWin32Registry : IService
+{
+}
