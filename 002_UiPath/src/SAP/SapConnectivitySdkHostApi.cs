@@ -1,3 +1,5 @@
+using UiPath.Driver.Shared;
+
 namespace UiPath.SAP
 {
     internal class SapConnectivitySdkHostApi : DisposableBaseThreadSafe, IHostApiDisposable

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Threading;
+using UiPath.Driver.Shared;
 using UiPath.Driver.Shared.Logger;
 
 namespace UiPath.SAP

@@ -95,7 +95,7 @@ namespace UiPath.Explorer.Converters
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
             // The conversion is one-way; returning DoNothing leaves the source unchanged.
-            return Binding.DoNothing;
+            return System.Windows.Data.Binding.DoNothing;
         }
     }
 }

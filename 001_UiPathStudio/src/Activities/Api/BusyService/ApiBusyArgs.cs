@@ -1,5 +1,5 @@
 using System.Threading;
-using UiPath.Studio.Activities.Api.Attributes;
+using UiPath.Api.Attributes;
 
 namespace UiPath.Studio.Activities.Api.BusyService;
 

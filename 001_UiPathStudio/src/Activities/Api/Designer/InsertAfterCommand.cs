@@ -1,3 +1,4 @@
+using UiPath.Api.Attributes;
 namespace UiPath.Studio.Activities.Api.Designer;
 
 /// <summary>

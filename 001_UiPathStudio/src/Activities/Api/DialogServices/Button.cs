@@ -1,4 +1,4 @@
-using UiPath.Studio.Activities.Api.Attributes;
+using UiPath.Api.Attributes;
 
 namespace UiPath.Studio.Activities.Api.DialogServices;
 

@@ -1,4 +1,4 @@
-using UiPath.Studio.Activities.Api.Attributes;
+using UiPath.Api.Attributes;
 using System;
 using System.Activities;
 using System.Threading.Tasks;

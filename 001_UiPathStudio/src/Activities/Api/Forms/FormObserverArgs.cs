@@ -1,3 +1,4 @@
+using UiPath.Api.Attributes;
 using System;
 using System.Threading.Tasks;
 

@@ -1,3 +1,4 @@
+using UiPath.Api.Attributes;
 using System;
 
 namespace UiPath.Studio.Activities.Api.Forms;

@@ -1,6 +1,6 @@
 using System;
 using System.Activities;
-using UiPath.Studio.Activities.Api.Attributes;
+using UiPath.Api.Attributes;
 
 namespace UiPath.Studio.Activities.Api.Locations;
 

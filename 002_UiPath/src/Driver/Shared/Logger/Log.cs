@@ -39,8 +39,13 @@ namespace UiPath.Driver.Shared.Logger
 
 		static Log()
         {
+#if NETFRAMEWORK
+            // .NET Framework has no WebAssembly architecture.
+            var isBrowser = false;
+#else
             var isBrowser = System.Runtime.InteropServices.RuntimeInformation.OSArchitecture == System.Runtime.InteropServices.Architecture.Wasm ||
                             System.Runtime.InteropServices.RuntimeInformation.ProcessArchitecture == System.Runtime.InteropServices.Architecture.Wasm;
+#endif
             // Trace and file writers are skipped on WebAssembly, where no writer is registered and
             // logging produces no output.
             if (!isBrowser)

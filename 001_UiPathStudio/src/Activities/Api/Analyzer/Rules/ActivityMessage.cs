@@ -1,3 +1,4 @@
+using UiPath.Api.Attributes;
 using UiPath.Studio.Analyzer.Models;
 
 namespace UiPath.Studio.Activities.Api.Analyzer.Rules;

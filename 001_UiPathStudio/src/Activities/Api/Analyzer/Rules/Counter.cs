@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using UiPath.Studio.Activities.Api.Attributes;
+using UiPath.Api.Attributes;
 using UiPath.Studio.Analyzer.Models;
 
 namespace UiPath.Studio.Activities.Api.Analyzer.Rules;

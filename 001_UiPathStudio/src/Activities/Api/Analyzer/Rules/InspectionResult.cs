@@ -1,3 +1,4 @@
+using UiPath.Api.Attributes;
 using System.Collections.Generic;
 using UiPath.Studio.Analyzer.Models;
 

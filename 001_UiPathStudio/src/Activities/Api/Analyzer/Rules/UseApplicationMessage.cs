@@ -1,3 +1,4 @@
+using UiPath.Api.Attributes;
 using UiPath.Studio.Analyzer.Models;
 
 namespace UiPath.Studio.Activities.Api.Analyzer.Rules;
@@ -23,14 +24,3 @@ public class UseApplicationMessage : MetadataMessage
     public string Version { get; set; }
 }
 
-/// <summary>
-/// Used to avoid recollecting this data in core.
-/// </summary>
-public struct UseAplicationResource
-{
-    /// <summary>
-    /// As a struct, it defaults to IsVariable false and Value null, and it is copied on assignment.
-    /// </summary>
-    public bool IsVariable { get; set; }
-    public string Value { get; set; }
-}

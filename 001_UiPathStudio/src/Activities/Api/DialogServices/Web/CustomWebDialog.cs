@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using UiPath.Studio.Activities.Api.Attributes;
+using UiPath.Api.Attributes;
 
 namespace UiPath.Studio.Activities.Api.DialogServices.Web;
 
