@@ -9,5 +9,10 @@ namespace UiPath.Shared.Recorder.Enums
         Anchor,
         Target,
         Window,
+        Application,
+        Screen,
+        Full,
+        Root,
+        Scope,
     }
 }

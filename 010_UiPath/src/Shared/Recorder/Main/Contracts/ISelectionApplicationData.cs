@@ -3,14 +3,12 @@ using UiPath.Shared.Recorder.Design.Contracts;
 
 namespace UiPath.Shared.Recorder.Main.Contracts
 {
-    internal interface ISelectionApplicationData
+    /// <summary>
+    /// The application, its elements and idle elements are declared with the rest of this
+    /// interface beside ISelectionData.
+    /// </summary>
+    internal partial interface ISelectionApplicationData
     {
-        IDescriptorElement Application { get; }
-
-        IEnumerable<IElementInfo> Elements { get; }
-
-        IEnumerable<IIdleElementInfo> IdleElements { get; }
-
         IPointData Point { get; }
 
         /// <summary>

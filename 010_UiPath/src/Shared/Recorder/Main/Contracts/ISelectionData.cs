@@ -9,7 +9,7 @@ namespace UiPath.Shared.Recorder.Main.Contracts
 	/// One picked application with its target and idle elements. Both lists are mutable and edited
 	/// in place.
 	/// </summary>
-	internal interface ISelectionApplicationData
+	internal partial interface ISelectionApplicationData
 	{
 		IDescriptorElement Application { get; set; }
 

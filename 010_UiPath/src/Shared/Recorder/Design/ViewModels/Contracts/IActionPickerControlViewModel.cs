@@ -4,6 +4,8 @@ using UiPath.Shared.Recorder.Contracts;
 using UiPath.Shared.Recorder.Design.Contracts;
 using UiPath.Shared.Recorder.Design.Controls.Contracts;
 
+using UiPath.Shared.Activities.Design.ViewModels.Contracts;
+
 namespace UiPath.Shared.Recorder.Design.ViewModels.Contracts;
 
 /// <summary>

@@ -1,5 +1,7 @@
 using UiPath.Shared.Recorder.Design.Controls.Contracts;
 
+using UiPath.Shared.Activities.Design.ViewModels.Contracts;
+
 namespace UiPath.Shared.Recorder.Design.ViewModels.Contracts;
 
 /// <summary>

@@ -3,6 +3,8 @@ using System.Drawing;
 using UiPath.Shared.Recorder.Contracts;
 using UiPath.Shared.Recorder.Design.Windows.Contracts;
 
+using UiPath.Shared.Activities.Design.ViewModels.Contracts;
+
 namespace UiPath.Shared.Recorder.Design.ViewModels.Contracts;
 
 internal interface IHelperWindowViewModel : IBaseViewModel

@@ -1,5 +1,7 @@
 using System.Windows.Input;
 
+using UiPath.Shared.Activities.Design.ViewModels.Contracts;
+
 namespace UiPath.Shared.Recorder.Design.ViewModels.Contracts;
 
 internal interface IHighlightOptionButtonViewModel : IBaseViewModel

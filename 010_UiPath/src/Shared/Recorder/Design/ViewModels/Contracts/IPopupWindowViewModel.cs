@@ -1,6 +1,8 @@
 using UiPath.Shared.Recorder.Design.Controls.Contracts;
 using UiPath.Shared.Recorder.Design.Windows.Contracts;
 
+using UiPath.Shared.Activities.Design.ViewModels.Contracts;
+
 namespace UiPath.Shared.Recorder.Design.ViewModels.Contracts;
 
 internal interface IPopupWindowViewModel : IBaseViewModel, ISelectionControlViewModel

@@ -1,3 +1,5 @@
+using UiPath.Shared.Activities.Design.ViewModels.Contracts;
+
 namespace UiPath.Shared.Recorder.Design.ViewModels.Contracts;
 
 /// <summary>

@@ -5,6 +5,8 @@ using UiPath.Shared.Recorder.Contracts;
 using UiPath.Shared.Recorder.Design.Windows.Contracts;
 using UiPath.Shared.Recorder.Main.Contracts;
 
+using UiPath.Shared.Activities.Design.ViewModels.Contracts;
+
 namespace UiPath.Shared.Recorder.Design.ViewModels.Contracts;
 
 /// <summary>

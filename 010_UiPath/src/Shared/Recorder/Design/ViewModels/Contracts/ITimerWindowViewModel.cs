@@ -3,6 +3,8 @@ using System;
 using UiPath.Shared.Recorder.Design.Windows.Contracts;
 using UiPath.Shared.Recorder.Main.Contracts;
 
+using UiPath.Shared.Activities.Design.ViewModels.Contracts;
+
 namespace UiPath.Shared.Recorder.Design.ViewModels.Contracts;
 
 /// <summary>

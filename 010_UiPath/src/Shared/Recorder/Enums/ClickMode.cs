@@ -1,0 +1,9 @@
+namespace UiPath.Shared.Recorder.Enums
+{
+    internal enum ClickMode
+    {
+        None = 0,
+        Click,
+        DoubleClick,
+    }
+}

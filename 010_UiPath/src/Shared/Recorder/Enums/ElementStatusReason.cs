@@ -1,0 +1,7 @@
+namespace UiPath.Shared.Recorder.Enums
+{
+    internal enum ElementStatusReason
+    {
+        None = 0,
+    }
+}
