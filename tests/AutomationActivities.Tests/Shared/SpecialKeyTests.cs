@@ -1,0 +1,19 @@
+using System;
+using UiPath.Shared.Models;
+using Xunit;
+
+namespace AutomationActivities.Tests.Shared
+{
+    public class SpecialKeyTests
+    {
+        [Fact]
+        public void KeysReadFromTheirTextFormAndAliasesAreTheSameKey()
+        {
+            // The hotkey designers read a typed key name ignoring case; aliases share one code.
+            Assert.True(Enum.TryParse("lctrl", true, out SpecialKey key));
+            Assert.Equal(SpecialKey.Ctrl, key);
+            Assert.Equal(SpecialKey.Enter, SpecialKey.NumEnter);
+            Assert.False(Enum.TryParse("NotAKey", true, out SpecialKey _));
+        }
+    }
+}
