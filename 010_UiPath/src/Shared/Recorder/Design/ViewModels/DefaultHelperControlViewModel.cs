@@ -34,6 +34,13 @@ namespace UiPath.Shared.Recorder.Design.ViewModels
         public ISelectionControl Control { get; set; }
 
         /// <summary>
+        /// The helper gets its mouse input from the overlay, like the other helpers.
+        /// </summary>
+        public bool IsSimulated => true;
+
+        public System.Drawing.RectangleF Area { get; set; }
+
+        /// <summary>
         /// Shared by the keyboard path and any button that shows the shortcut, so change it here
         /// only.
         /// </summary>
