@@ -1,3 +1,4 @@
+using System.Drawing;
 using UiPath.Shared.Recorder.Contracts;
 using UiPath.Shared.Recorder.Design.Contracts;
 using UiPath.Shared.Recorder.Enums;

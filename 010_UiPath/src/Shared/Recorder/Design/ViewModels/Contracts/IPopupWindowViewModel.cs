@@ -1,3 +1,4 @@
+using System.Drawing;
 using UiPath.Shared.Recorder.Design.Controls.Contracts;
 using UiPath.Shared.Recorder.Design.Windows.Contracts;
 

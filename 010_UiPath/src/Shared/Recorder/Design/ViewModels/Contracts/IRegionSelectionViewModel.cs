@@ -1,3 +1,4 @@
+using System.Drawing;
 using UiPath.Shared.Activities.Design.ViewModels.Contracts;
 
 namespace UiPath.Shared.Recorder.Design.ViewModels.Contracts;
