@@ -1,3 +1,6 @@
+using System.Drawing;
+using UiPath.Shared.Activities.Design.ViewModels.Contracts;
+
 namespace UiPath.Shared.Recorder.Design.ViewModels.Contracts;
 
 /// <summary>
