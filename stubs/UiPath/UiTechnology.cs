@@ -1,0 +1,7 @@
+// Stand-in for the native automation driver's UiTechnology enumeration (the driver's COM type library is not here).
+namespace UiPath
+{
+    public enum UiTechnology
+    {
+    }
+}
