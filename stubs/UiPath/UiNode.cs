@@ -14,7 +14,7 @@ namespace UiPath
 
         new UiSelectionResult GetFocus();
 
-        UiSelectionResult FromFocus();
+        new UiSelectionResult FromFocus();
 
         UiAttributeInfo[] GetAllAttributes();
 

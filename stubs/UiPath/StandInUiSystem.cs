@@ -1,0 +1,54 @@
+// Stand-in for the native automation driver's system object (the driver's COM server is not here).
+// It holds the desktop, whose windows are given to it; starting an application records the command
+// and answers with the desktop's window that matches the selector. Browsers are not started here.
+using System;
+using System.Collections.Generic;
+
+namespace UiPath
+{
+    public class StandInUiSystem : IUiSystem, IUiNodeEvents_Event, IDisposable
+    {
+        private readonly List<string> _startedCommands = new List<string>();
+
+        public StandInUiSystem(StandInUiNode desktop)
+        {
+            Desktop = desktop;
+        }
+
+        public event IUiNodeEvents_CancelEventHandler Cancel;
+
+        public StandInUiNode Desktop { get; }
+
+        /// <summary>
+        /// Each start as the driver gets it: the file path, then the arguments after a tab, then
+        /// the flags after a tab.
+        /// </summary>
+        public IReadOnlyList<string> StartedCommands => _startedCommands;
+
+        public bool IsReleased { get; private set; }
+
+        public UiNode StartInteractiveApplication(string bstrSelector, string bstrFilePath, string bstrArguments, StartApplicationFlags flags)
+        {
+            _startedCommands.Add(bstrFilePath + "\t" + bstrArguments + "\t" + flags);
+            return Desktop.FromSelector(bstrSelector);
+        }
+
+        public UiNode StartBrowser(string bstrSelector, string bstrURL, string bstrArguments, UiBrowserName browserType, int timeoutMs, UiBrowserFlags browserFlags)
+        {
+            throw new NotSupportedException();
+        }
+
+        /// <summary>
+        /// Raises Cancel, as the driver does when the user cancels an operation.
+        /// </summary>
+        public void RaiseCancel()
+        {
+            Cancel?.Invoke();
+        }
+
+        public void Dispose()
+        {
+            IsReleased = true;
+        }
+    }
+}
