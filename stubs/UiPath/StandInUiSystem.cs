@@ -38,14 +38,6 @@ namespace UiPath
             throw new NotSupportedException();
         }
 
-        /// <summary>
-        /// Raises Cancel, as the driver does when the user cancels an operation.
-        /// </summary>
-        public void RaiseCancel()
-        {
-            Cancel?.Invoke();
-        }
-
         public void Dispose()
         {
             IsReleased = true;
