@@ -1,0 +1,9 @@
+namespace UiPath.UIAutomationNext.Contracts
+{
+    /// <summary>
+    /// The windows of an attached application, kept between the activities of its card.
+    /// </summary>
+    internal interface IApplicationWindowCache
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace UiPath.UIAutomationNext.Contracts
+{
+    /// <summary>
+    /// The window that an application card is attached to.
+    /// </summary>
+    internal interface IAttachedWindow
+    {
+    }
+}
