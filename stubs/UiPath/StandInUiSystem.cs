@@ -27,6 +27,11 @@ namespace UiPath
 
         public bool IsReleased { get; private set; }
 
+        /// <summary>
+        /// The SAP connectivity SDK that SAP GUI is reached through; null for direct access.
+        /// </summary>
+        public object SapSdk { get; private set; }
+
         public UiNode StartInteractiveApplication(string bstrSelector, string bstrFilePath, string bstrArguments, StartApplicationFlags flags)
         {
             _startedCommands.Add(bstrFilePath + "\t" + bstrArguments + "\t" + flags);
@@ -36,6 +41,16 @@ namespace UiPath
         public UiNode StartBrowser(string bstrSelector, string bstrURL, string bstrArguments, UiBrowserName browserType, int timeoutMs, UiBrowserFlags browserFlags)
         {
             throw new NotSupportedException();
+        }
+
+        public void SapSdkSetDirectAccess()
+        {
+            SapSdk = null;
+        }
+
+        public void SapSdkSetIndirectAccess(object sapWinGuiSdk)
+        {
+            SapSdk = sapWinGuiSdk;
         }
 
         public void Dispose()
