@@ -1,0 +1,5 @@
+namespace UiPath.Shared.ObjectLibrary;
+
+internal interface IObjectReference
+{
+}

@@ -1,0 +1,5 @@
+namespace UiPath.Shared.Recorder.Design.Contracts;
+
+internal interface IApplicationNameProvider
+{
+}

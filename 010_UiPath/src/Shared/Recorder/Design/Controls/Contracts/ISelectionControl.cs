@@ -1,0 +1,5 @@
+namespace UiPath.Shared.Recorder.Design.Controls.Contracts;
+
+internal interface ISelectionControl
+{
+}

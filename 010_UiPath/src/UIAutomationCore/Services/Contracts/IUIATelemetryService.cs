@@ -1,0 +1,5 @@
+namespace UiPath.UIAutomationCore.Services.Contracts;
+
+internal interface IUIATelemetryService
+{
+}

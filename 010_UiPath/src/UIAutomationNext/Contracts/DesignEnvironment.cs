@@ -1,0 +1,12 @@
+namespace UiPath.UIAutomationNext.Contracts;
+
+/// <summary>
+/// Where the designers run.
+/// </summary>
+public enum DesignEnvironment
+{
+    Studio,
+    RemoteDesigner,
+    Integration,
+    Coded,
+}

@@ -1,0 +1,5 @@
+namespace UiPath.UIAutomationNext.Contracts;
+
+internal interface IApplicationCache
+{
+}

@@ -1,0 +1,8 @@
+namespace UiPath.UIAutomationNext;
+
+/// <summary>
+/// Marks a contract that the service resolver hands out.
+/// </summary>
+internal interface IService
+{
+}

@@ -1,0 +1,5 @@
+namespace UiPath.UIAutomationNext.Logger;
+
+internal interface IBaseLogger
+{
+}

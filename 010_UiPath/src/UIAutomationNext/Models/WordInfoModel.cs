@@ -1,0 +1,5 @@
+namespace UiPath.UIAutomationNext.Models;
+
+internal class WordInfoModel
+{
+}

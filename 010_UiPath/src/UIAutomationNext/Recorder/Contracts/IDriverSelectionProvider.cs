@@ -1,0 +1,5 @@
+namespace UiPath.UIAutomationNext.Recorder.Contracts;
+
+internal interface IDriverSelectionProvider
+{
+}

@@ -1,0 +1,5 @@
+namespace UiPath.UIAutomationNext.Shared.Activities.Design.Communication;
+
+internal interface IBaseMessage
+{
+}
