@@ -1,5 +1,40 @@
+using UiPath.UIAutomationNext.Enums;
+
 namespace UiPath.UIAutomationNext.Models;
 
+/// <summary>
+/// A workflow variable or argument that a selector may use: its name, type and default value, and
+/// the model item it stands for.
+/// </summary>
 internal class VariableInfo
 {
+    /// <summary>
+    /// The types a variable may be created with, by the lower-cased name that its DTO carries.
+    /// </summary>
+    private static readonly Type[] s_dtoTypes = { typeof(string), typeof(int) };
+
+    public VariableInfo(string name, object defaultValue, Type type, VariableType variableType = VariableType.Variable, object reference = null)
+    {
+        Name = name;
+        DefaultValue = defaultValue;
+        Type = type;
+        VariableType = variableType;
+        Reference = reference;
+    }
+
+    public VariableInfo(string name, object defaultValue, string typeName, VariableType variableType)
+        : this(name, defaultValue, s_dtoTypes.FirstOrDefault(t => t.Name.ToLower() == typeName), variableType)
+    {
+    }
+
+    public string Name { get; }
+
+    public object DefaultValue { get; set; }
+
+    public Type Type { get; }
+
+    public VariableType VariableType { get; }
+
+    /// <summary>The model item of the variable or argument, when it comes from a workflow.</summary>
+    public object Reference { get; }
 }

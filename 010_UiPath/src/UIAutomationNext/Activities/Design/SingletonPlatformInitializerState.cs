@@ -10,7 +10,7 @@ namespace UiPath.UIAutomationNext.Activities.Design
     internal class SingletonPlatformInitializerState : IPlatformInitializerState
     {
         private static readonly SemaphoreSlim s_semaphore = new SemaphoreSlim(1, 1);
-        private static ulong s_registered = 0;
+        private static long s_registered = 0;
 
         public bool Registered()
         {

@@ -23,21 +23,21 @@ namespace UiPath.UIAutomationNext.WebUI.Port
 
 		public ValueTask Connect(string name)
 		{
-			return ValueTask.CompletedTask;
+			return default;
 		}
 
 		public virtual ValueTask SendRaw(string data)
 		{
 			// With no subscriber the send completes at once and the data is dropped. With several
 			// subscribers only the last one's task is awaited.
-			return OnSendRaw?.Invoke(data) ?? ValueTask.CompletedTask;
+			return OnSendRaw?.Invoke(data) ?? default;
 		}
 
 		public ValueTask DisposeAsync()
 		{
 			// Disposing only raises Disconnected.
 			Disconnected?.Invoke(this, EventArgs.Empty);
-			return ValueTask.CompletedTask;
+			return default;
 		}
 
 		public void Receive(string message)

@@ -83,7 +83,7 @@ internal class Port : ScriptHelpers.JsObject
         _log.Verbose?.Write($"PORT - Dispose Async Disposed: {_disposed}");
         // Dispose can be reached twice, from OnDisconnect and from the owner, so later calls
         // return at once.
-        if (_disposed) return ValueTask.CompletedTask;
+        if (_disposed) return default;
         
         // avoid ghetto calls or nullrefs
         _disposed = true;

@@ -10,5 +10,5 @@ internal class EmptyAsyncDisposable : IAsyncDisposable
 {
     public static readonly IAsyncDisposable Instance = new EmptyAsyncDisposable();
     
-    public ValueTask DisposeAsync() => ValueTask.CompletedTask;
+    public ValueTask DisposeAsync() => default;
 }

@@ -15,20 +15,20 @@ namespace UiPath.UIAutomationNext.Activities.Design.Services
         {
             // Hands back a shared disposable, so callers can always dispose the scope even though
             // no busy state was started.
-            return ValueTask.FromResult<IAsyncDisposable>(EmptyAsyncDisposable.Instance);
+            return new ValueTask<IAsyncDisposable>(EmptyAsyncDisposable.Instance);
         }
 
         /// <inheritdoc />
         public ValueTask TryUpdateAsync(string message)
         {
             // Nothing to update because no busy indicator is ever shown.
-            return ValueTask.CompletedTask;
+            return default;
         }
 
         /// <inheritdoc />
         public ValueTask ForceEndAsync()
         {
-            return ValueTask.CompletedTask;
+            return default;
         }
     }
 }

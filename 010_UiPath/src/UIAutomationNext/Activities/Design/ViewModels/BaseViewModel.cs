@@ -17,6 +17,18 @@ internal abstract class BaseViewModel : INotifyPropertyChanged, IDisposable
         PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
     }
 
+    /// <summary>
+    /// Stores the value and raises PropertyChanged, only when it differs from the field.
+    /// </summary>
+    protected bool SetIfChanged<T>(T value, ref T field, [CallerMemberName] string propertyName = null)
+    {
+        if (EqualityComparer<T>.Default.Equals(field, value))
+            return false;
+        field = value;
+        OnPropertyChanged(propertyName);
+        return true;
+    }
+
     public void Dispose()
     {
         if (_disposed)

@@ -17,7 +17,7 @@ internal record SelectorEditorResult
     /// Private so results come only from Success or Fail, which keeps IsSuccessful consistent with
     /// the other fields.
     /// </summary>
-    private SelectorEditorResult(string selector, SelectorType selectorType, bool isSuccessful) : this()
+    private SelectorEditorResult(string selector, SelectorType selectorType, bool isSuccessful)
     {
         Selector = selector;
         SelectorType = selectorType;

@@ -171,17 +171,17 @@ internal abstract class BaseActivityViewModel : DesignPropertiesViewModel
         // Action buttons carry no real value, so any incoming text is replaced by an empty object
         // instead of going through the base conversion, which would fail on it.
         if (dp.Info?.WidgetType?.WidgetType == "ActionButton")
-            return ValueTask.FromResult((object)new());
+            return new ValueTask<object>((object)new());
         return base.TryConvertPropertyValueAsync(propertyName, values);
     }
 
     public static DesignProperty[] Props(params DesignProperty[] props) => props;
 
-    protected virtual ValueTask ConfigurePropertiesAsync() => ValueTask.CompletedTask;
+    protected virtual ValueTask ConfigurePropertiesAsync() => default;
 
-    protected virtual ValueTask ConfigureRulesAsync() => ValueTask.CompletedTask;
+    protected virtual ValueTask ConfigureRulesAsync() => default;
 
-    protected virtual ValueTask InitializeAsync() => ValueTask.CompletedTask;
+    protected virtual ValueTask InitializeAsync() => default;
 
     public override async ValueTask InitializeAsync(IEnumerable<DisplayPropertyValue> activityProperties = null)
     {

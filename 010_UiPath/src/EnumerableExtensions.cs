@@ -1,0 +1,9 @@
+namespace UiPath;
+
+internal static class EnumerableExtensions
+{
+    /// <summary>
+    /// True for a null sequence or one without items; a string is a sequence of its characters.
+    /// </summary>
+    public static bool IsNullOrEmpty<T>(this IEnumerable<T> source) => source is null || !source.Any();
+}
