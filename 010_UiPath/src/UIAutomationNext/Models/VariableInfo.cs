@@ -9,7 +9,7 @@ namespace UiPath.UIAutomationNext.Models;
 internal class VariableInfo
 {
     /// <summary>
-    /// The types a variable may be created with, by the lower-cased name that its DTO carries.
+    /// The types a variable may be created with, by the name that its DTO carries, in any case.
     /// </summary>
     private static readonly Type[] s_dtoTypes = { typeof(string), typeof(int) };
 
@@ -22,8 +22,8 @@ internal class VariableInfo
         Reference = reference;
     }
 
-    public VariableInfo(string name, object defaultValue, string typeName, VariableType variableType)
-        : this(name, defaultValue, s_dtoTypes.FirstOrDefault(t => t.Name.ToLower() == typeName), variableType)
+    public VariableInfo(string name, object defaultValue, string typeName, VariableType variableType = VariableType.Variable)
+        : this(name, defaultValue, s_dtoTypes.FirstOrDefault(t => string.Equals(t.Name, typeName, StringComparison.OrdinalIgnoreCase)), variableType)
     {
     }
 
