@@ -1,6 +1,7 @@
 using UiPath.Shared.Activities;
 using UiPath.UIAutomationNext.Activities.Attributes;
 using UiPath.UIAutomationNext.Attributes;
+using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Limits;
@@ -10,6 +11,7 @@ using System.ComponentModel;
 using System.Drawing.Design;
 using System.Threading;
 using Activity = System.Activities.Activity;
+using Resources = UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext;
 
 namespace UiPath.UIAutomationNext.Activities
 {
@@ -32,7 +34,7 @@ namespace UiPath.UIAutomationNext.Activities
         {
         }
 
-        internal NCheck(Contracts.IServiceResolver serviceResolver)
+        internal NCheck(IServiceResolver serviceResolver)
             : base(serviceResolver)
         {
             // EnableIfChecked is the default mode when the workflow leaves Action unset.
@@ -63,7 +65,7 @@ namespace UiPath.UIAutomationNext.Activities
 
         #endregion Properties
 
-        internal override async Task<ActivityResult> ExecuteAsync(Contracts.IActivityContextWrapper context, CancellationToken cancellationToken)
+        internal override async Task<ActivityResult> ExecuteAsync(IActivityContextWrapper context, CancellationToken cancellationToken)
         {
             var runtimeContext = PrepareRuntimeContext(context, cancellationToken);
             var data = new CheckData
@@ -77,7 +79,7 @@ namespace UiPath.UIAutomationNext.Activities
 
             // Only a computer-vision match carries a check flag; other matches leave CVCheckFlag
             // at its default.
-            if (searchResult?.Target?.ElementMatch is Contracts.ICVElementMatch cvMatch)
+            if (searchResult?.Target?.ElementMatch is ICVElementMatch cvMatch)
             {
                 data.CVCheckFlag = cvMatch.CheckFlag;
             }

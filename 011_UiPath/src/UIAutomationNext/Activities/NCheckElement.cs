@@ -2,6 +2,7 @@ using UiPath.Shared.Activities;
 using UiPath.UIAutomationNext.Activities.Attributes;
 using UiPath.UIAutomationNext.Activities.Extensions;
 using UiPath.UIAutomationNext.Attributes;
+using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Limits;
 using UiPath.UIAutomationNext.Models.ActivityActions;
@@ -9,6 +10,7 @@ using System.Activities;
 using System.ComponentModel;
 using System.Threading;
 using Activity = System.Activities.Activity;
+using Resources = UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext;
 
 namespace UiPath.UIAutomationNext.Activities
 {
@@ -31,7 +33,7 @@ namespace UiPath.UIAutomationNext.Activities
         {
         }
 
-        internal NCheckElement(Contracts.IServiceResolver serviceResolver)
+        internal NCheckElement(IServiceResolver serviceResolver)
             : base(serviceResolver)
         {
         }
@@ -65,7 +67,7 @@ namespace UiPath.UIAutomationNext.Activities
 
         #region Overrides
 
-        internal override async Task<ActivityResult> ExecuteAsync(Contracts.IActivityContextWrapper context, CancellationToken token)
+        internal override async Task<ActivityResult> ExecuteAsync(IActivityContextWrapper context, CancellationToken token)
         {
             var runtimeContext = PrepareRuntimeContext(context, token);
 

@@ -15,6 +15,7 @@ using UiPath.Platform.ObjectLibrary;
 using UiPath.Platform.SyncObjects;
 using UiPath.Shared.Interfaces;
 using UiPath.UIAutomationNext.Extensions;
+using Resources = UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext;
 
 namespace UiPath.UIAutomationNext.Activities
 {
@@ -137,7 +138,7 @@ namespace UiPath.UIAutomationNext.Activities
         [DefaultValue(null)]
         public OutArgument<bool> Exists { get; set; }
 
-        internal override Task<ActivityResult> ExecuteAsync(Contracts.IActivityContextWrapper context, CancellationToken cancellationToken)
+        internal override Task<ActivityResult> ExecuteAsync(IActivityContextWrapper context, CancellationToken cancellationToken)
         {
             var runtimeContext = PrepareRuntimeContext(context, cancellationToken);
             // A missing element is a valid outcome here (false result or vanished), so the search

@@ -27,6 +27,7 @@ using UiPath.UIAutomationNext.Utils;
 using UiPath.Semantic.Activities.Services.Contracts;
 using UiPath.Semantic.Activities.Enums;
 using UiPath.Semantic.Activities.Models;
+using Resources = UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext;
 
 namespace UiPath.UIAutomationNext.Activities
 {

@@ -12,6 +12,7 @@ using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Models.ActivityActions;
 using NColor = System.Drawing.Color;
+using Resources = UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext;
 
 namespace UiPath.UIAutomationNext.Activities
 {

@@ -13,6 +13,7 @@ using UiPath.UIAutomationNext.Exceptions;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Models.ActivityActions;
 using UiPath.UIAutomationNext.Properties;
+using Resources = UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext;
 
 namespace UiPath.UIAutomationNext.Activities
 {

@@ -1,3 +1,11 @@
+using System.Activities;
+using System.ComponentModel;
+using UiPath.UIAutomationNext.Activities.Attributes;
+using UiPath.UIAutomationNext.Attributes;
+using UiPath.UIAutomationNext.Contracts;
+using UiPath.UIAutomationNext.Enums;
+using Resources = UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext;
+
 namespace UiPath.UIAutomationNext.Activities;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using UiPath.Activities.RuntimeGovernance.Models;
 using UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Configs;
 using UiPath.UIAutomationNext.Contracts;
 

@@ -1,4 +1,3 @@
-using UiPath.Activities.RuntimeGovernance.Models;
 
 namespace UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Models;
 

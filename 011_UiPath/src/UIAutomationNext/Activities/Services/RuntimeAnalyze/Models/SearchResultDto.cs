@@ -1,4 +1,3 @@
-using UiPath.Activities.RuntimeGovernance.Models;
 using UiPath.UIAutomationNext.API.Models;
 using UiPath.UIAutomationNext.Enums;
 
