@@ -1,0 +1,13 @@
+namespace UiPath.UIAutomationNext.Logger
+{
+    internal interface ITaggedLoggerFactory
+    {
+        ITaggedLogger Create(string tag);
+        ITaggedLogger Create<T>();
+
+        /// <summary>
+        /// False, with a null logger, while logging is off.
+        /// </summary>
+        bool TryCreate(string tag, out ITaggedLogger logger);
+    }
+}
