@@ -275,7 +275,7 @@ internal class IndicateElementDataService : IIndicateElementDataService
                         : DetectionType.PowerPointPresentation;
                 }
             }
-            else if (processed.BrowserType != NBrowserType.Non)
+            else if (processed.BrowserType != NBrowserType.None)
             {
                 googleSheetsRange =
                     await _googleSheetsService.GetSelectedRangeAsync(processed.AppNode, url, token);
@@ -299,7 +299,7 @@ internal class IndicateElementDataService : IIndicateElementDataService
         using (var takeScreenshotResult = processed.IsTextBox || !string.IsNullOrWhiteSpace(getDataRequest.ScreenshotBase64) ? null : await _screenshotService.TakeScreenshotAsync(new TakeScreenshotRequest
         {
             Node = node,
-            IsBrowser = processed.BrowserType != NBrowserType.Non,
+            IsBrowser = processed.BrowserType != NBrowserType.None,
             HideTopMostAppWindows = true
         }))
         {
@@ -361,7 +361,7 @@ internal class IndicateElementDataService : IIndicateElementDataService
         if (node == null)
             return null;
 
-        var browserType = NBrowserType.Non;
+        var browserType = NBrowserType.None;
         if (await _driverService.IsWebAsync(node))
         {
             browserType = await _driverService.GetBrowserTypeAsync(node);
@@ -377,8 +377,8 @@ internal class IndicateElementDataService : IIndicateElementDataService
             BrowserType = browserType,
             ProcessName = processName
         };
-        var browserNode = browserType == NBrowserType.Non ? null : await _driverService.GetBrowserNodeAsync(node);
-        var url = browserType == NBrowserType.Non ? null : await _driverService.GetAttributeAsync<string>(browserNode, UiNodeAttribute.Url);
+        var browserNode = browserType == NBrowserType.None ? null : await _driverService.GetBrowserNodeAsync(node);
+        var url = browserType == NBrowserType.None ? null : await _driverService.GetAttributeAsync<string>(browserNode, UiNodeAttribute.Url);
         // A blank browser address gives no useful URL, so the node's own Url attribute is used
         // when it has one.
         if (url == "about:blank")
@@ -461,8 +461,8 @@ internal class IndicateElementDataService : IIndicateElementDataService
         // A region picked in a browser process whose node was not detected as web content is
         // re-anchored to the browser node, when one can be found, so the screenshot covers the
         // browser.
-        if (singleInputType == SingleInputType.None && processed.BrowserType == NBrowserType.Non &&
-            SelectorService.GetBrowserTypeByExe(processName) != NBrowserType.Non && isRegionSelect)
+        if (singleInputType == SingleInputType.None && processed.BrowserType == NBrowserType.None &&
+            SelectorService.GetBrowserTypeByExe(processName) != NBrowserType.None && isRegionSelect)
         {
             var newBrowserNode = await _driverService.GetBrowserNodeAsync(processed.Node);
             if (newBrowserNode != null)

@@ -192,7 +192,7 @@ namespace UiPath.UIAutomationNext.Activities
                 return status;
             }
 
-            if (appCard.TargetApp.BrowserType != NBrowserType.NativeApp)
+            if (appCard.TargetApp.BrowserType != NBrowserType.None)
                 status |= ActivityValidationStatus.CardIsBrowser;
 
             // A non-literal selector leaves appSelector empty, so the selector-based checks below
@@ -231,7 +231,7 @@ namespace UiPath.UIAutomationNext.Activities
 
                 // The selector can mark the card as a browser even when BrowserType says
                 // NativeApp.
-                if (s_selectorService.GetBrowserType(appSelector) != NBrowserType.NativeApp)
+                if (s_selectorService.GetBrowserType(appSelector) != NBrowserType.None)
                     status |= ActivityValidationStatus.CardIsBrowser;
             }
             return status;

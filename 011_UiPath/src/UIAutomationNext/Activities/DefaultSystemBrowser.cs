@@ -58,7 +58,7 @@ public static class DefaultSystemBrowser
             }
 
             var browserType = SelectorService.GetBrowserTypeByExe(name);
-            if (browserType != NBrowserType.Unknown)
+            if (browserType != NBrowserType.None)
             {
                 return new BrowserInfo(name, browserType);
             }

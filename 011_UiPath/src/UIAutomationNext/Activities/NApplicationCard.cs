@@ -390,7 +390,7 @@ namespace UiPath.UIAutomationNext.Activities
         {
             try
             {
-                if (targetApp.BrowserType == NBrowserType.Native)
+                if (targetApp.BrowserType == NBrowserType.None)
                 {
                     string appExecutable = targetApp.FilePath;
                     string appArguments = targetApp.Arguments;
@@ -757,7 +757,7 @@ namespace UiPath.UIAutomationNext.Activities
             {
                 NodeX = nodeX,
                 ProcessId = _driverService.Value.GetProcessId(nodeX) ?? 0,
-                IsBrowserTab = targetApp.BrowserType != NBrowserType.Native,
+                IsBrowserTab = targetApp.BrowserType != NBrowserType.None,
                 IsMinimized = _driverService.Value.IsMinimized(nodeX)
             };
         }

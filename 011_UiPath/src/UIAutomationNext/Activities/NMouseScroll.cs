@@ -97,7 +97,7 @@ public class NMouseScroll : TargetWithInputMode
             InputMethod = InteractionMode.ToInputMethod(runtimeContext),
             CursorMotionType = CursorMotionType.Get(context),
             KeyModifiers = KeyModifiers.Get(context),
-            OffsetPosition = pointOffset?.Position ?? NPosition.center,
+            OffsetPosition = pointOffset?.Position ?? NPosition.Center,
             OffsetX = (float)(pointOffset?.X?.Get(context) ?? 0),
             OffsetY = (float)(pointOffset?.Y?.Get(context) ?? 0)
         };

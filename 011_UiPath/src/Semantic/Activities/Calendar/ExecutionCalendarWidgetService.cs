@@ -268,7 +268,7 @@ internal class ExecutionCalendarWidgetService : IExecutionCalendarWidgetService
         bool result;
         // Dropdowns and comboboxes take the value through a one-element schema with a direct,
         // full-score mapping to that element. Other elements are simply clicked.
-        if (rawElement.ElementType is UIAutomationNext.Enums.UIElementType.Dropdown or UIAutomationNext.Enums.UIElementType.Combobox)
+        if (rawElement.ElementType is UIAutomationNext.Enums.UIElementType.DropDown or UIAutomationNext.Enums.UIElementType.ComboBox)
         {
             var requestElement = SchemaElement.KeyValue("Value", value);
             var requestSchema = new Schema(DetectionType.Manual, [requestElement], null, null);

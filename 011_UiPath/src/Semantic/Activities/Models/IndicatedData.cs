@@ -12,7 +12,7 @@ internal record IndicatedData : IIndicatedData
     /// <summary>
     /// Stays Unknown unless the creator sets a browser.
     /// </summary>
-    public NBrowserType BrowserType { get; init; } = NBrowserType.Unknown;
+    public NBrowserType BrowserType { get; init; } = NBrowserType.None;
 
     public string Application { get; init; }
 

@@ -27,7 +27,7 @@ internal class RawElement : IRawElement, IAutoAnchorTextElement
     public override string ToString()
     {
         // Text elements leave out the type, since it is implied.
-        if (ElementType == UIElementType.TEXT)
+        if (ElementType == UIElementType.Text)
         {
             return $"Text: {Text}, Area: {Area}";
         }

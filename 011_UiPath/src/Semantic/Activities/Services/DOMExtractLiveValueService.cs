@@ -38,7 +38,7 @@ internal class DOMExtractLiveValueService : IDOMExtractLiveValueService
     {
         // Only browser elements can be re-extracted, so non-browser requests fail with state
         // Unknown rather than Missing.
-        if (request.BrowserType == NBrowserType.Unknown)
+        if (request.BrowserType == NBrowserType.None)
         {
             _logger.Error?.Write($"Cannot determine live value for non-browser elements");
             return FieldValueDetails.Failed(FieldState.Unknown);

@@ -256,7 +256,7 @@ internal class DOMExtractorCoupaFramework : IDOMExtractorFramework, IDOMElementV
                         if (children.Count() == 1) {
                             var child = children.First();
                             if (child.ElementType.IsInputElement())
-                                val = child.ElementType == UIElementType.Checkbox || child.ElementType == UIElementType.RadioButton ? child.IsSelected : child.InputValue;
+                                val = child.ElementType == UIElementType.CheckBox || child.ElementType == UIElementType.RadioButton ? child.IsSelected : child.InputValue;
                         }
                     }
                     return val;

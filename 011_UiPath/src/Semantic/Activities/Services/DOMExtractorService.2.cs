@@ -98,7 +98,7 @@ namespace UiPath.Semantic.Activities.Services
 
             foreach (var inputNode in inputNodes)
             {
-                if (inputNode.Element.ElementType is UIElementType.Checkbox or UIElementType.Radio)
+                if (inputNode.Element.ElementType is UIElementType.CheckBox or UIElementType.Radio)
                     continue;
 
                 // Component detection (day, month, year and so on) is tried only when no
@@ -247,7 +247,7 @@ namespace UiPath.Semantic.Activities.Services
             // Hierarchy so later steps can tell the type was derived.
             tree.GetNodes().Where(f => f.Element.ElementType == UIElementType.Radio && f.Element.GroupInfo is null && f.Element.ElementTypeSource == ElementTypeSource.ElementDefinition).ToArray().ForEach(e =>
             {
-                e.Element.ElementType = UIElementType.Checkbox;
+                e.Element.ElementType = UIElementType.CheckBox;
                 e.Element.ElementTypeSource = ElementTypeSource.Hierarchy;
             });
         }
@@ -398,7 +398,7 @@ namespace UiPath.Semantic.Activities.Services
             if (!element.Anchor.IsStrongAnchor())
                 return true;
 
-            if (elementType == UIElementType.Checkbox)
+            if (elementType == UIElementType.CheckBox)
             {
                 var text = element.Anchor?.ContentText;
 
@@ -487,7 +487,7 @@ namespace UiPath.Semantic.Activities.Services
                     elType = UIElementType.Radio;
                     return true;
                 case "checkbox" or "switch" when (elFeatures.HasFlag(DOMFeatures.Checkable) || elFeatures.HasFlag(DOMFeatures.Selectable)):
-                    elType = UIElementType.Checkbox;
+                    elType = UIElementType.CheckBox;
                     return true;
                 case "listbox" when IsValidListBoxByDOMFeatures(cache, el, elFeatures):
                     elType = UIElementType.ComboBox;

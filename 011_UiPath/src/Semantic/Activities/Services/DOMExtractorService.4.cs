@@ -48,7 +48,7 @@ namespace UiPath.Semantic.Activities.Services
 
                 var cvElType = cvEl.CategoryType.ToUIElementType();
                 if (IsCvDropdown(cache, cvEl))
-                    cvElType = UIElementType.Combobox;
+                    cvElType = UIElementType.ComboBox;
 
                 if (!request.EnableFullExtraction && cvElType == UIElementType.Image)
                     continue;
@@ -89,7 +89,7 @@ namespace UiPath.Semantic.Activities.Services
                         if (el.AbsoluteRegion.IsSimilar(cvEl.AbsoluteRegion))
                         {
                             // don't add a new one
-                            if (cvElType == UIElementType.Combobox && el.ElementType != UIElementType.Combobox)
+                            if (cvElType == UIElementType.ComboBox && el.ElementType != UIElementType.ComboBox)
                             {
                                 el.ElementType = cvElType;
                                 el.ElementTypeSource = ElementTypeSource.CV;
@@ -200,7 +200,7 @@ namespace UiPath.Semantic.Activities.Services
                 var similarCandidate = similarRegionInputs.FirstOrDefault(c => c.AbsoluteRegion.IsSimilar(candidate.AbsoluteRegion));
                 if (similarCandidate != null)
                 {
-                    if (cvElType == UIElementType.Combobox && similarCandidate.ElementType != UIElementType.Combobox)
+                    if (cvElType == UIElementType.ComboBox && similarCandidate.ElementType != UIElementType.ComboBox)
                     {
                         similarCandidate.ElementType = cvElType;
                         similarCandidate.ElementTypeSource = ElementTypeSource.CV;
@@ -270,7 +270,7 @@ namespace UiPath.Semantic.Activities.Services
                 }
             }
 
-            if ((cvElType == UIElementType.Combobox || cvElType == UIElementType.DataGrid) && element.IsLabelByTag())
+            if ((cvElType == UIElementType.ComboBox || cvElType == UIElementType.DataGrid) && element.IsLabelByTag())
             {
                 // A label around a single checkbox or radio input is not a dropdown or grid, even
                 // when vision says so.

@@ -99,7 +99,7 @@ internal partial class DOMExtractorService : BaseExtractor<ExtractDOMRequest>, I
                         // Text-like inputs keep only labels to their left or right, while
                         // checkboxes and radios keep only labels below them; the closest by
                         // distance wins.
-                        if (element.ElementType is UIElementType.InputBox or UIElementType.TextArea or UIElementType.Dropdown && relation.AlignmentType is RelationAlignmentType.Left or RelationAlignmentType.Right)
+                        if (element.ElementType is UIElementType.InputBox or UIElementType.TextArea or UIElementType.DropDown && relation.AlignmentType is RelationAlignmentType.Left or RelationAlignmentType.Right)
                             return new Tuple<ElementRelationData, WebElementData>(relation, l);
 
                         if (element.ElementType is UIElementType.CheckBox or UIElementType.RadioButton && relation.AlignmentType is RelationAlignmentType.Bottom)

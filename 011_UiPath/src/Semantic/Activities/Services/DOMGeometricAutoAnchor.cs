@@ -134,7 +134,7 @@ internal class DOMGeometricAutoAnchor : IDOMGeometricAutoAnchor
     {
         return element.Element.ElementType switch
         {
-            UiPath.UIAutomationNext.Enums.UIElementType.Checkbox or
+            UiPath.UIAutomationNext.Enums.UIElementType.CheckBox or
             UiPath.UIAutomationNext.Enums.UIElementType.Radio =>
                 text.Element.DOMElement.AbsoluteRegion.Contains(element.Element.DOMElement.AbsoluteRegion)
                 || element.Element.DOMElement.AbsoluteRegion.Contains(text.Element.DOMElement.AbsoluteRegion),
@@ -182,7 +182,7 @@ internal class DOMGeometricAutoAnchor : IDOMGeometricAutoAnchor
             // Left or top must be unique here; when two candidates qualify, none is chosen and the
             // bottom check follows.
             case UIElementType.Field:
-            case UIElementType.Combobox:
+            case UIElementType.ComboBox:
             case UIElementType.List:
                 var toLeftOrTop = siblingRelation
                     .Where(a => a.Relation.AlignmentType is RelationAlignmentType.AnchorOnLeft or RelationAlignmentType.AnchorOnTop)
@@ -205,7 +205,7 @@ internal class DOMGeometricAutoAnchor : IDOMGeometricAutoAnchor
 
         switch (node.Element.DOMElement.ElementType)
         {
-            case UIElementType.Checkbox:
+            case UIElementType.CheckBox:
             case UIElementType.Radio:
                 // For checkboxes and radios the label is expected to the right of the control.
                 var toRight = siblingRelation.Where(a => a.Relation.AlignmentType == RelationAlignmentType.AnchorOnRight).SingleOrDefaultSafe();
@@ -246,7 +246,7 @@ internal class DOMGeometricAutoAnchor : IDOMGeometricAutoAnchor
         switch (node.Element.DOMElement.ElementType)
         {
             case UIElementType.Field:
-            case UIElementType.Combobox:
+            case UIElementType.ComboBox:
             case UIElementType.List:
                 // order matters, if we did not found an anchor to the left, 
                 // anchors to the right and above are preferred over the ones to the bottom
@@ -274,7 +274,7 @@ internal class DOMGeometricAutoAnchor : IDOMGeometricAutoAnchor
 
         switch (node.Element.DOMElement.ElementType)
         {
-            case UIElementType.Checkbox:
+            case UIElementType.CheckBox:
             case UIElementType.Radio:
                 var toRight = siblingRelation.Where(a => a.Relation.AlignmentType == RelationAlignmentType.AnchorOnRight)
                     .MinByOrDefault(a => a.Relation.Distance);

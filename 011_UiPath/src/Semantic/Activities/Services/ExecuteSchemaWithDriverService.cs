@@ -755,7 +755,7 @@ internal class ExecuteSchemaWithDriverService : IExecuteSchemaWithDriverService
     {
         var startingApplication = _driverService.GetAttribute<string>(application, UiNodeAttribute.Application);
         var url = string.Empty;
-        if (browserType != NBrowserType.Unknown)
+        if (browserType != NBrowserType.None)
         {
             url = _driverService.GetAttribute<string>(application, UiNodeAttribute.Url);
         }
@@ -901,7 +901,7 @@ internal class ExecuteSchemaWithDriverService : IExecuteSchemaWithDriverService
             var targetElement = element.TargetElement;
             // For browsers, nodes are replaced with reliable ones before grouping. This changes
             // the elements in place, so later passes see the updated nodes.
-            if (targetElement.RawElement is RawUiNodeElement targetNodeElement && browserType != NBrowserType.Unknown)
+            if (targetElement.RawElement is RawUiNodeElement targetNodeElement && browserType != NBrowserType.None)
             {
                 targetNodeElement.Node = await _driverService.GetReliableNodeAsync(targetNodeElement.Node);
                 targetNodeElement.ContextNode = await _driverService.GetReliableNodeAsync(targetNodeElement.ContextNode);

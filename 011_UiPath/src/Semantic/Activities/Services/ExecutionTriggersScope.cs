@@ -32,7 +32,7 @@ namespace UiPath.Semantic.Activities.Services
             
             // Tab monitors are only created for browser targets; for Undefined the scope holds no
             // monitors and the navigation flag stays false.
-            if (request.BrowserType != NBrowserType.Undefined)
+            if (request.BrowserType != NBrowserType.None)
             {
                 CreateTabMonitors(request);
             }

@@ -123,7 +123,7 @@ namespace UiPath.Semantic.Activities.Services
                 }
 
                 // Inner text is read only for supported browsers and when enabled in settings.
-                bool getWebInnerText = data.BrowserType != NBrowserType.Unsupported &&
+                bool getWebInnerText = data.BrowserType != NBrowserType.None &&
                                        _configService.Get().Settings.EnableWebInnerText;
 
                 // A failure reading browser text is reported to telemetry and swallowed, so the
@@ -241,7 +241,7 @@ namespace UiPath.Semantic.Activities.Services
                 var request = new TakeScreenshotRequest
                 {
                     Node = node,
-                    IsBrowser = data.BrowserType != NBrowserType.Unsupported,
+                    IsBrowser = data.BrowserType != NBrowserType.None,
                     HideTopMostAppWindows = true,
                     DelayBefore = 50
                 };

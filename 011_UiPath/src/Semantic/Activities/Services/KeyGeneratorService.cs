@@ -15,7 +15,7 @@ internal class KeyGeneratorService : IKeyGeneratorService
 {
     public string GetKey(NBrowserType browserType, string browserUrl, string application)
     {
-        bool isBrowser = browserType != NBrowserType.Unsupported;
+        bool isBrowser = browserType != NBrowserType.None;
         string url = browserUrl;
         try
         {

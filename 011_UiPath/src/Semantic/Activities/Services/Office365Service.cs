@@ -65,7 +65,7 @@ internal class Office365Service : IOffice365Service
         // Starts empty, so with no definitions or no match the result is an empty string, not
         // null.
         var result = string.Empty;
-        var isBrowser = data.BrowserType != NBrowserType.Unknown;
+        var isBrowser = data.BrowserType != NBrowserType.None;
 
         foreach (var definition in definitions.Definitions)
         {
@@ -96,7 +96,7 @@ internal class Office365Service : IOffice365Service
 
     private async Task<string?> GetReadingPaneText(IIndicatedData data, MailViewerDefinition definition, CancellationToken token)
     {
-        var isBrowser = data.BrowserType != NBrowserType.Unknown;
+        var isBrowser = data.BrowserType != NBrowserType.None;
 
         var nodeFound = false;
 

@@ -243,7 +243,7 @@ namespace UiPath.Semantic.Activities.Services
                     // Everything else, including an image opened in a browser, falls through to
                     // computer vision. Source and destination differ in which extras are turned
                     // on.
-                    if (element.FilePath.IsPdfFile() || element.BrowserType != NBrowserType.Invalid && !element.Url.IsImageFile())
+                    if (element.FilePath.IsPdfFile() || element.BrowserType != NBrowserType.None && !element.Url.IsImageFile())
                     {
                         var domSchema = await _domExtractorService.GetSchemaAsync(new ExtractDOMRequest
                         {

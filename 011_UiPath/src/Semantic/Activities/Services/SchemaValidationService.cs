@@ -60,7 +60,7 @@ namespace UiPath.Semantic.Activities.Services
 
 
             // A null context gives null indicateData, so the error is treated as non-browser.
-            var isBrowser = indicateData != null && indicateData.BrowserType != NBrowserType.Undefined;
+            var isBrowser = indicateData != null && indicateData.BrowserType != NBrowserType.None;
             bool? isExtensionInstalled = null;
 
             if (isBrowser)

@@ -20,7 +20,7 @@ internal class NSAPClickPictureOnScreenValidator : IActivityValidator
         PointOffset pointOffset = ((NSAPClickPictureOnScreen)activity).Target?.PointOffset;
         // With no target or no offset this yields nothing; any position other than top-left is
         // reported by name.
-        if (pointOffset is { Position: not NPosition.NPositionTopLeft })
+        if (pointOffset is { Position: not NPosition.TopLeft })
         {
             yield return ActivityValidationMessage.Error(
                 string.Format(UiPath_UIAutomationNext.SAPClickPictureOnScreenPositionMustBeTopLeftMessage,

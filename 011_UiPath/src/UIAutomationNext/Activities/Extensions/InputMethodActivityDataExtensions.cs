@@ -20,7 +20,7 @@ namespace UiPath.UIAutomationNext.Activities.Extensions
             var inputMethod = activityData.InputMethod;
             string updateReason = null;
 
-            var browserType = runtimeContext?.ApplicationRuntimeData?.TargetApplication?.BrowserType ?? NBrowserType.Unknown;
+            var browserType = runtimeContext?.ApplicationRuntimeData?.TargetApplication?.BrowserType ?? NBrowserType.None;
             if (UpdateInputModeBasedOnBrowserType(activityData, browserType))
             {
                 updateReason = string.Format(UiPath_UIAutomationNext.InputMethodAutoUpdatedReasonBrowserIncompatibility, browserType.GetDisplayName(), inputMethod.GetDisplayName());
@@ -65,7 +65,7 @@ namespace UiPath.UIAutomationNext.Activities.Extensions
         /// </summary>
         public static bool UpdateInputModeBasedOnBrowserType(this IInputMethodActivityData activityData, NBrowserType browserType)
         {
-            if(browserType == NBrowserType.Unknown)
+            if(browserType == NBrowserType.None)
             {
                 return false;
             }

@@ -98,7 +98,7 @@ internal class ExternalUIAutomationScopeService : IExternalUIAutomationScopeServ
             {
                 InteractionMode = NInteractionMode.Simulate,
                 AttachMode = NAppAttachMode.AttachRunning,
-                BrowserType = NBrowserType.Unknown,
+                BrowserType = NBrowserType.None,
                 CloseMode = NAppCloseMode.StudioDefault,
                 IsExactTitleEnabled = true
             }

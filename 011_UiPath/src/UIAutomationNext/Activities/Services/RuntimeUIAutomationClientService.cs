@@ -231,7 +231,7 @@ internal class RuntimeUIAutomationClientService : IRuntimeUIAutomationClientServ
 		{
 			ActivityType = SelectionActivityType.App,
 			IsApplicationCard = true,
-			IsBrowser = (targetApp.BrowserType != NBrowserType.NotSet),
+			IsBrowser = (targetApp.BrowserType != NBrowserType.None),
 			IsScreenshotEnabled = false,
 			ActivityDisplayName = appCardDisplayName
 		}, token);

@@ -11,7 +11,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.Services;
 /// </summary>
 internal class DefaultInitializationService : IInitializationService
 {
-    public NBrowserType BrowserType { get; } = NBrowserType.Unknown;
+    public NBrowserType BrowserType { get; } = NBrowserType.None;
     public bool IsInitialized => true;
     public LogLevel LogLevel => LogLevel.None;
 

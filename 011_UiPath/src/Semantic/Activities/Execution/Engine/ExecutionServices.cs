@@ -16,7 +16,7 @@ internal class ExecutionContext : IExecutionContext
     /// <summary>
     /// Every BrowserType except NotBrowser counts as a browser.
     /// </summary>
-    public bool IsBrowser => BrowserType != NBrowserType.NotBrowser;
+    public bool IsBrowser => BrowserType != NBrowserType.None;
     public NBrowserType BrowserType { get; set; }
     public IUiNodeX? TargetApp { get; set; }
     public IServiceResolver ServiceResolver { get; set; }

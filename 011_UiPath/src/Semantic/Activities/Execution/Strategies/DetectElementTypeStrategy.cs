@@ -46,13 +46,13 @@ namespace UiPath.Semantic.Activities.Execution.Strategies
             // pickers, and any other element type throws rather than guessing.
             switch (rawTargetElement.ElementType)
             {
-                case UIElementType.Checkbox:
+                case UIElementType.CheckBox:
                     context.SetFormElementType(FormElementType.Checkbox);
                     break;
                 case UIElementType.RadioButton:
                     context.SetFormElementType(FormElementType.RadioButton);
                     break;
-                case UIElementType.Dropdown:
+                case UIElementType.DropDown:
                     {
                         context.SetFormElementType(await GetDatepickerOrDefaultTypeAsync(context, FormElementType.Dropdown, token));
                         break;

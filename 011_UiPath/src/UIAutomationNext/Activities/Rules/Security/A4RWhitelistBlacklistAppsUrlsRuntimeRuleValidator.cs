@@ -129,7 +129,7 @@ namespace UiPath.UIAutomationNext.Activities.Rules.Security
 
             // The browser executable is also checked; a browser type with no known executable name
             // is skipped.
-            if (activityData.BrowserType != NBrowserType.Unspecified)
+            if (activityData.BrowserType != NBrowserType.None)
             {
                 var appName = activityData.BrowserType.GetExeName();
                 if (appName != null && !_ruleDefinition.IsValidApplication(appName))

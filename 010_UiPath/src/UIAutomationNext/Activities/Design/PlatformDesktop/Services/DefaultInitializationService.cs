@@ -11,7 +11,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.PlatformDesktop.Services
     /// </summary>
     internal class DefaultInitializationService : IInitializationService
     {
-        public NBrowserType BrowserType => NBrowserType.NotDefined;
+        public NBrowserType BrowserType => NBrowserType.None;
 
         public bool IsInitialized => true;
 
