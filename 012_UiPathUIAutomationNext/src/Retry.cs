@@ -1,9 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Threading.Tasks;
 using UiPath.UIAutomationNext.Extensions;
 
-namespace UiPath.UIAutomationNext
+namespace UiPath.UIAutomationNext.Utils
 {
     /// <summary>
     /// Calls the delegate until it returns a non-default value, then returns that value. Exceptions
@@ -74,6 +75,55 @@ namespace UiPath.UIAutomationNext
         {
             var retry = new Retry<T>(toRetry, timeout, numberOfTimes);
             return retry.Execute();
+        }
+
+        /// <summary>
+        /// The asynchronous form of Do: retries until a non-default result, while the attempts
+        /// (retryCount after the first, none when zero or less) and the timeout (none when zero or
+        /// less) allow, waiting between attempts as delayOptions says. Exceptions are traced when
+        /// trace is set, and the last one is rethrown when rethrow is set.
+        /// </summary>
+        public static async Task<T> DoAsync(Func<Task<T>> toRetry, int timeout = 0, int retryCount = 0, DelayOptions delayOptions = null, bool rethrow = false, bool trace = true)
+        {
+            var stopwatch = Stopwatch.StartNew();
+            Exception lastException = null;
+            for (var attempt = 0; ; attempt++)
+            {
+                try
+                {
+                    var result = await toRetry();
+                    if (!EqualityComparer<T>.Default.Equals(result, default(T)))
+                    {
+                        return result;
+                    }
+                    lastException = null;
+                }
+                catch (Exception e)
+                {
+                    lastException = e;
+                    if (trace)
+                    {
+                        e.Trace();
+                    }
+                }
+
+                if ((retryCount > 0 && attempt >= retryCount) || (timeout > 0 && stopwatch.ElapsedMilliseconds >= timeout))
+                {
+                    break;
+                }
+
+                var delay = (delayOptions ?? DelayOptions.None).GetDelay(attempt);
+                if (delay > 0)
+                {
+                    await Task.Delay(delay);
+                }
+            }
+
+            if (rethrow && lastException != null)
+            {
+                throw lastException;
+            }
+            return default(T);
         }
     }
 }

@@ -149,7 +149,7 @@ internal class AppStabilizationChecker
 
                 return isStable;
             },
-            retries: 3,
+            retryCount: 3,
             delayOptions: new DelayOptions { DelayBetweenRetries = 200 });
 
         _logger.Debug?.Write("CheckIfStableAsync ::: NOT STABLE");

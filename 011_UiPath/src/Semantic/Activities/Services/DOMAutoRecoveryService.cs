@@ -86,8 +86,8 @@ internal class DOMAutoRecoveryService : IDOMAutoRecoveryService
             return null;  //next test
         },
         retryCount: 0, // to retry until cancellationToken is not cancelled
-        duration: 10,  // each 10 seconds
-        delay: DelayOptions.Short); // after each 0.3 seconds delay
+        timeout: 10_000,  // each 10 seconds
+        delayOptions: DelayOptions.Short); // after each 0.3 seconds delay
     }
 
     #endregion Public Methods
