@@ -15,9 +15,23 @@ namespace UiPath.Semantic.Activities.Extensions
         /// <returns>An <see cref="IReadOnlySet{T}"/> wrapper for set.</returns>
         public static IReadOnlySet<T> ToReadOnlySet<T>(this ISet<T> set)
         {
-            // This is a cast, not a copy, so callers see later changes to the set. It throws
-            // InvalidCastException if the runtime type does not implement IReadOnlySet<T>.
-            return (IReadOnlySet<T>)set;
+            // This is a view, not a copy, so callers see later changes to the set.
+            return set as IReadOnlySet<T> ?? new ReadOnlySetView<T>(set);
+        }
+
+        private sealed class ReadOnlySetView<T> : IReadOnlySet<T>
+        {
+            private readonly ISet<T> _set;
+
+            public ReadOnlySetView(ISet<T> set) => _set = set;
+
+            public int Count => _set.Count;
+
+            public bool Contains(T item) => _set.Contains(item);
+
+            public IEnumerator<T> GetEnumerator() => _set.GetEnumerator();
+
+            System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => _set.GetEnumerator();
         }
     }
 }

@@ -1,3 +1,4 @@
+using UiPath.Semantic.Activities.Shared.Patterns;
 using UiPath.Semantic.Activities.Shared.Patterns.Actions;
 
 namespace UiPath.Semantic.Activities.Patterns.Contracts;

@@ -1,3 +1,4 @@
+using UiPath.Semantic.Activities.Shared.Patterns.Contracts;
 using UiPath.UIAutomationCore;
 using static UiPath.Semantic.Activities.Shared.Patterns.Contracts.IAttributeComparer;
 

@@ -5,6 +5,7 @@ using Newtonsoft.Json;
 
 using UiPath.Semantic.Activities.Patterns.Contracts;
 using UiPath.Semantic.Activities.Shared.Patterns.Actions;
+using UiPath.Semantic.Activities.Shared.Patterns.Contracts;
 
 namespace UiPath.Semantic.Activities.Shared.Patterns
 {

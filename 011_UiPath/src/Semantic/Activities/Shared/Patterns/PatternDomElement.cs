@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Text;
 using UiPath.Semantic.Activities.Services.Js;
 using UiPath.Semantic.Activities.Patterns;
-using UiPath.UIAutomationCore.Extensions;
 using UiPath.UIAutomationCore;
 
 namespace UiPath.Semantic.Activities.Shared.Patterns

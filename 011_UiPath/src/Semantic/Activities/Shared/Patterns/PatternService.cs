@@ -1,8 +1,6 @@
 using UiPath.Semantic.Activities.Shared.Patterns.Contracts;
 using UiPath.Semantic.Activities.Patterns.Contracts;
 using UiPath.Semantic.Activities.Patterns;
-using UiPath.Semantic.Activities.Services.Job;
-using UiPath.Semantic.Activities.Patterns.ExtractorCache;
 using UiPath.Semantic.Activities.Services;
 using UiPath.Semantic.Activities.Services.Js;
 using UiPath.Semantic.Activities.Extensions;

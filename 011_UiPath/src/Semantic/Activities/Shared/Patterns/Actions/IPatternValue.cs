@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace UiPath.Semantic.Activities.Shared.Patterns.Actions
+namespace UiPath.Semantic.Activities.Shared.Patterns
 {
     /// <summary>
     /// Computes values from DOM elements grouped under string keys, one dictionary per call.

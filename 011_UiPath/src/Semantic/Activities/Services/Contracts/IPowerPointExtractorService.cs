@@ -1,0 +1,10 @@
+using System.Threading;
+using System.Threading.Tasks;
+using UiPath.Semantic.Activities.Models;
+
+namespace UiPath.Semantic.Activities.Services.Contracts;
+
+internal interface IPowerPointExtractorService
+{
+
+}
