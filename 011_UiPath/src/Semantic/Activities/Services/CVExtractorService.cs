@@ -170,7 +170,7 @@ internal class CVExtractorService : BaseExtractor<ComputerVisionRequest>, ICVExt
             CollectSelectItemInfo = request.CollectDropDownWithDriver,
             CollectInputBoxText = request.CollectInputBoxWithDriver,
             Nodes = response.CvElementData
-                .Where(e => e.ConfidenceType == VisionConfidenceType.HighConfidence && 
+                .Where(e => e.ConfidenceType == VisionConfidenceType.High && 
                             e.CategoryType is VisionCategoryType.Select or VisionCategoryType.Checkbox or VisionCategoryType.RadioButton)
                 .Select(e => new CvDriverNodeData
                 {
@@ -605,7 +605,7 @@ internal class CVExtractorService : BaseExtractor<ComputerVisionRequest>, ICVExt
                 {
                     ClientRegion = table.Area,
                     CategoryType = VisionCategoryType.Table,
-                    ConfidenceType = VisionConfidenceType.HighConfidence
+                    ConfidenceType = VisionConfidenceType.High
                 },
                 CvAutoAnchor = new CvAutoAnchor
                 {
@@ -760,7 +760,7 @@ internal class CVExtractorService : BaseExtractor<ComputerVisionRequest>, ICVExt
             // select. Without one, the area is empty and the element is not treated as a dropdown.
             return response.CvElementData
                 .FirstOrDefault(e => e.CategoryType == VisionCategoryType.Other &&
-                                     e.ConfidenceType == VisionConfidenceType.HighConfidence &&
+                                     e.ConfidenceType == VisionConfidenceType.High &&
                                      element.ClientRegion.Contains(e.ClientRegion, 0.8))?.ClientRegion ?? Rectangle.Empty;
         }
 
