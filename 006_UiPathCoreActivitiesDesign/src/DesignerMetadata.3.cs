@@ -100,99 +100,99 @@ namespace UiPath.Core.Activities.Design
             var category_ElementMouse =
                 new CategoryAttribute($"{Resources.CategoryUIAutomation}.{Resources.CategoryElement}.{Resources.CategoryMouse}");
 
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.ClickFactory), category_ElementMouse);
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.DoubleClickWithBodyFactory), category_ElementMouse);
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.HoverFactory), category_ElementMouse);
+            builder.AddCustomAttributes(typeof(ClickFactory), category_ElementMouse);
+            builder.AddCustomAttributes(typeof(DoubleClickWithBodyFactory), category_ElementMouse);
+            builder.AddCustomAttributes(typeof(HoverFactory), category_ElementMouse);
 
             var category_ElementKeyboard =
                 new CategoryAttribute($"{Resources.CategoryUIAutomation}.{Resources.CategoryElement}.{Resources.CategoryKeyboard}");
 
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.TypeIntoFactory), category_ElementKeyboard);
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.TypeSecureTextFactory), category_ElementKeyboard);
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.SendHotkeyFactory), category_ElementKeyboard);
+            builder.AddCustomAttributes(typeof(TypeIntoFactory), category_ElementKeyboard);
+            builder.AddCustomAttributes(typeof(TypeSecureTextFactory), category_ElementKeyboard);
+            builder.AddCustomAttributes(typeof(SendHotkeyFactory), category_ElementKeyboard);
 
             var category_ElementControl =
                 new CategoryAttribute($"{Resources.CategoryUIAutomation}.{Resources.CategoryElement}.{Resources.CategoryControl}");
 
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.GetValueFactory), category_ElementControl);
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.SetValueFactory), category_ElementControl);
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.CheckFactory), category_ElementControl);
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.SelectItemFactory), category_ElementControl);
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.SelectMultipleItemsFactory), category_ElementControl);
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.SetFocusFactory), category_ElementControl);
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.ActivateFactory), category_ElementControl);
+            builder.AddCustomAttributes(typeof(GetValueFactory), category_ElementControl);
+            builder.AddCustomAttributes(typeof(SetValueFactory), category_ElementControl);
+            builder.AddCustomAttributes(typeof(CheckFactory), category_ElementControl);
+            builder.AddCustomAttributes(typeof(SelectItemFactory), category_ElementControl);
+            builder.AddCustomAttributes(typeof(SelectMultipleItemsFactory), category_ElementControl);
+            builder.AddCustomAttributes(typeof(SetFocusFactory), category_ElementControl);
+            builder.AddCustomAttributes(typeof(ActivateFactory), category_ElementControl);
 
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.HighlightFactory), category_ElementControl);
+            builder.AddCustomAttributes(typeof(HighlightFactory), category_ElementControl);
 
             var category_Find =
                 new CategoryAttribute($"{Resources.CategoryUIAutomation}.{Resources.CategoryElement}.{Resources.CategoryFind}");
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.WaitUiElementAppearFactory), category_Find);
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.UiElementExistsFactory), category_Find);
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.WaitUiElementVanishFactory), category_Find);
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.FindRelativeFactory), category_Find);
+            builder.AddCustomAttributes(typeof(WaitUiElementAppearFactory), category_Find);
+            builder.AddCustomAttributes(typeof(UiElementExistsFactory), category_Find);
+            builder.AddCustomAttributes(typeof(WaitUiElementVanishFactory), category_Find);
+            builder.AddCustomAttributes(typeof(FindRelativeFactory), category_Find);
             builder.AddCustomAttributes(typeof(UiPath.Core.Activities.IndicateOnScreen), category_Find);
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.GetAncestorFactory), category_Find);
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.FindChildrenFactory), category_Find);
+            builder.AddCustomAttributes(typeof(GetAncestorFactory), category_Find);
+            builder.AddCustomAttributes(typeof(FindChildrenFactory), category_Find);
             builder.AddCustomAttributes(typeof(UiPath.Core.Activities.AnchorBase), category_Find);
 
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.ElementScopeFactory), category_Find);
+            builder.AddCustomAttributes(typeof(ElementScopeFactory), category_Find);
             builder.AddCustomAttributes(typeof(UiPath.Core.Activities.AnchorContextAware), category_Find);
 
             builder.AddCustomAttributes(typeof(UiPath.Core.Activities.ExportUiTree), category_Find);
 
             var category_Attribute =
                 new CategoryAttribute($"{Resources.CategoryUIAutomation}.{Resources.CategoryElement}.{Resources.CategoryAttribute}");
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.GetAttributeFactory), category_Attribute);
+            builder.AddCustomAttributes(typeof(GetAttributeFactory), category_Attribute);
             builder.AddCustomAttributes(typeof(UiPath.Core.Activities.WaitAttribute), category_Attribute);
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.GetPositionFactory), category_Attribute);
+            builder.AddCustomAttributes(typeof(GetPositionFactory), category_Attribute);
             builder.AddCustomAttributes(typeof(UiPath.Core.Activities.SetClippingRegion), category_Attribute);
 
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.TakeScreenshotFactory), category_Attribute);
+            builder.AddCustomAttributes(typeof(TakeScreenshotFactory), category_Attribute);
 
             var category_Events =
                 new CategoryAttribute($"{Resources.CategoryUIAutomation}.{Resources.CategoryElement}.{Resources.CategoryEvent}");
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.OnUiElementAppearFactory), category_Events);
+            builder.AddCustomAttributes(typeof(OnUiElementAppearFactory), category_Events);
 
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.OnUiElementVanishFactory), category_Events);
+            builder.AddCustomAttributes(typeof(OnUiElementVanishFactory), category_Events);
 
             var category_TextMouse =
                 new CategoryAttribute($"{Resources.CategoryUIAutomation}.{Resources.CategoryText}.{Resources.CategoryMouse}");
 
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.ClickTextFactory), category_TextMouse);
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.DoubleClickTextWithBodyFactory), category_TextMouse);
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.HoverTextFactory), category_TextMouse);
+            builder.AddCustomAttributes(typeof(ClickTextFactory), category_TextMouse);
+            builder.AddCustomAttributes(typeof(DoubleClickTextWithBodyFactory), category_TextMouse);
+            builder.AddCustomAttributes(typeof(HoverTextFactory), category_TextMouse);
 
             var category_TextScreenScraping =
                 new CategoryAttribute($"{Resources.CategoryUIAutomation}.{Resources.CategoryText}.{Resources.CategoryScreenScraping}");
 
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.GetVisibleTextFactory), category_TextScreenScraping);
+            builder.AddCustomAttributes(typeof(GetVisibleTextFactory), category_TextScreenScraping);
 
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.GetFullTextFactory), category_TextScreenScraping);
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.FindTextFactory), category_TextScreenScraping);
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.ExtractDataFactory), category_TextScreenScraping);
+            builder.AddCustomAttributes(typeof(GetFullTextFactory), category_TextScreenScraping);
+            builder.AddCustomAttributes(typeof(FindTextFactory), category_TextScreenScraping);
+            builder.AddCustomAttributes(typeof(ExtractDataFactory), category_TextScreenScraping);
 
             var category_TextFind =
                 new CategoryAttribute($"{Resources.CategoryUIAutomation}.{Resources.CategoryText}.{Resources.CategoryFind}");
 
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.TextExistsFactory), category_TextFind);
+            builder.AddCustomAttributes(typeof(TextExistsFactory), category_TextFind);
 
             var category_OCRMouse =
                 new CategoryAttribute($"{Resources.CategoryUIAutomation}.{Resources.CategoryOCR}.{Resources.CategoryMouse}");
 
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.ClickOCRTextWithBodyFactory), category_OCRMouse);
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.DoubleClickOCRTextWithBodyFactory), category_OCRMouse);
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.HoverOCRTextWithBodyFactory), category_OCRMouse);
+            builder.AddCustomAttributes(typeof(ClickOCRTextWithBodyFactory), category_OCRMouse);
+            builder.AddCustomAttributes(typeof(DoubleClickOCRTextWithBodyFactory), category_OCRMouse);
+            builder.AddCustomAttributes(typeof(HoverOCRTextWithBodyFactory), category_OCRMouse);
 
             var category_OCRScreenScraping =
                 new CategoryAttribute($"{Resources.CategoryUIAutomation}.{Resources.CategoryOCR}.{Resources.CategoryScreenScraping}");
 
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.GetOCRTextWithBodyFactory), category_OCRScreenScraping);
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.FindOCRTextWithBodyFactory), category_OCRScreenScraping);
+            builder.AddCustomAttributes(typeof(GetOCRTextWithBodyFactory), category_OCRScreenScraping);
+            builder.AddCustomAttributes(typeof(FindOCRTextWithBodyFactory), category_OCRScreenScraping);
 
             var category_OCRFind =
                 new CategoryAttribute($"{Resources.CategoryUIAutomation}.{Resources.CategoryOCR}.{Resources.CategoryFind}");
 
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.OCRTextExistsWithBodyFactory), category_OCRFind);
+            builder.AddCustomAttributes(typeof(OCRTextExistsWithBodyFactory), category_OCRFind);
 
             // The OCR engines normally sit under UI Automation.OCR.Engine. The business profile
             // replaces this with the app/web category plus the OCR segment, so engines appear one
@@ -205,17 +205,17 @@ namespace UiPath.Core.Activities.Design
                 category_OcrEngine = new(UIAutomationNext.Properties.UiPath_UIAutomationNext.AppWebCategory + "." + Resources.CategoryOCR);
             }
 
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.MicrosoftOCRFactory), category_OcrEngine);
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.GoogleOCRFactory), category_OcrEngine);
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.GoogleCloudOCRFactory), category_OcrEngine);
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.MicrosoftAzureComputerVisionOCRFactory), category_OcrEngine);
+            builder.AddCustomAttributes(typeof(MicrosoftOCRFactory), category_OcrEngine);
+            builder.AddCustomAttributes(typeof(GoogleOCRFactory), category_OcrEngine);
+            builder.AddCustomAttributes(typeof(GoogleCloudOCRFactory), category_OcrEngine);
+            builder.AddCustomAttributes(typeof(MicrosoftAzureComputerVisionOCRFactory), category_OcrEngine);
 
             var category_ImageMouse =
                 new CategoryAttribute($"{Resources.CategoryUIAutomation}.{Resources.CategoryImage}.{Resources.CategoryMouse}");
 
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.ClickImageFactory), category_ImageMouse);
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.DoubleClickImageWithBodyFactory), category_ImageMouse);
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.HoverImageFactory), category_ImageMouse);
+            builder.AddCustomAttributes(typeof(ClickImageFactory), category_ImageMouse);
+            builder.AddCustomAttributes(typeof(DoubleClickImageWithBodyFactory), category_ImageMouse);
+            builder.AddCustomAttributes(typeof(HoverImageFactory), category_ImageMouse);
 
             var category_ImageFile =
                 new CategoryAttribute($"{Resources.CategoryUIAutomation}.{Resources.CategoryImage}.{Resources.CategoryFile}");
@@ -226,26 +226,26 @@ namespace UiPath.Core.Activities.Design
             var category_ImageFind =
                 new CategoryAttribute($"{Resources.CategoryUIAutomation}.{Resources.CategoryImage}.{Resources.CategoryFind}");
 
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.ImageFoundFactory), category_ImageFind);
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.WaitImageAppearFactory), category_ImageFind);
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.WaitImageVanishFactory), category_ImageFind);
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.FindImageMatchesFactory), category_ImageFind);
+            builder.AddCustomAttributes(typeof(ImageFoundFactory), category_ImageFind);
+            builder.AddCustomAttributes(typeof(WaitImageAppearFactory), category_ImageFind);
+            builder.AddCustomAttributes(typeof(WaitImageVanishFactory), category_ImageFind);
+            builder.AddCustomAttributes(typeof(FindImageMatchesFactory), category_ImageFind);
 
             var category_ImageEvents =
                 new CategoryAttribute($"{Resources.CategoryUIAutomation}.{Resources.CategoryImage}.{Resources.CategoryEvent}");
 
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.OnImageAppearFactory), category_ImageEvents);
+            builder.AddCustomAttributes(typeof(OnImageAppearFactory), category_ImageEvents);
 
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.OnImageVanishFactory), category_ImageEvents);
+            builder.AddCustomAttributes(typeof(OnImageVanishFactory), category_ImageEvents);
 
             var category_Browser =
                new CategoryAttribute($"{Resources.CategoryUIAutomation}.{Resources.CategoryBrowser}");
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.BrowserScopeFactory), category_Browser);
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.OpenBrowserFactory), category_Browser);
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.InjectJsScriptFactory), category_Browser);
+            builder.AddCustomAttributes(typeof(BrowserScopeFactory), category_Browser);
+            builder.AddCustomAttributes(typeof(OpenBrowserFactory), category_Browser);
+            builder.AddCustomAttributes(typeof(InjectJsScriptFactory), category_Browser);
 
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.InvokeActiveXFactory), category_Browser);
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.SetWebAttributeFactory), category_Browser);
+            builder.AddCustomAttributes(typeof(InvokeActiveXFactory), category_Browser);
+            builder.AddCustomAttributes(typeof(SetWebAttributeFactory), category_Browser);
             builder.AddCustomAttributes(typeof(UiPath.Core.Activities.NavigateTo), category_Browser);
             builder.AddCustomAttributes(typeof(UiPath.Core.Activities.CloseTab), category_Browser);
             builder.AddCustomAttributes(typeof(UiPath.Core.Activities.GoBack), category_Browser);
@@ -288,7 +288,7 @@ namespace UiPath.Core.Activities.Design
             var category_UserEvents =
                 new CategoryAttribute($"{Resources.CategoryUserEvents}");
             builder.AddCustomAttributes(typeof(UiPath.Core.Activities.BlockUserInput), category_UserEvents);
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.UseForegroundScopeFactory), category_UserEvents);
+            builder.AddCustomAttributes(typeof(UseForegroundScopeFactory), category_UserEvents);
             builder.AddCustomAttributes(typeof(UiPath.Core.Activities.GetSourceElementV2), category_UserEvents);
             builder.AddCustomAttributes(typeof(UiPath.Core.Activities.ReplayUserEventV2), category_UserEvents);
 
@@ -318,22 +318,22 @@ namespace UiPath.Core.Activities.Design
             var category_Clipboard =
                 new CategoryAttribute($"{Resources.CategorySystem}.{Resources.CategoryClipboard}");
 
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.GetFromClipboardFactory), category_Clipboard);
+            builder.AddCustomAttributes(typeof(GetFromClipboardFactory), category_Clipboard);
             builder.AddCustomAttributes(typeof(UiPath.Core.Activities.SetToClipboard), category_Clipboard);
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.CopySelectedTextFactory), category_Clipboard);
+            builder.AddCustomAttributes(typeof(CopySelectedTextFactory), category_Clipboard);
 
             var category_Application =
                 new CategoryAttribute($"{Resources.CategorySystem}.{Resources.CategoryApplication}");
 
             builder.AddCustomAttributes(typeof(UiPath.Core.Activities.OpenApplication), category_Application);
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.CloseApplicationFactory), category_Application);
+            builder.AddCustomAttributes(typeof(CloseApplicationFactory), category_Application);
             builder.AddCustomAttributes(typeof(UiPath.Core.Activities.StartProcess), category_Application);
 
             var category_Dialog =
                 new CategoryAttribute($"{Resources.CategorySystem}.{Resources.CategoryDialog}");
 
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.CalloutFactory), category_Dialog);
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.CalloutScopeWithBodyFactory), category_Dialog);
+            builder.AddCustomAttributes(typeof(CalloutFactory), category_Dialog);
+            builder.AddCustomAttributes(typeof(CalloutScopeWithBodyFactory), category_Dialog);
 
             var category_Environment =
                 new CategoryAttribute($"{Resources.CategorySystem}.{Resources.CategoryEnvironment}");
@@ -359,7 +359,7 @@ namespace UiPath.Core.Activities.Design
             builder.AddCustomAttributes(typeof(UiPath.Core.Activities.SAP.ExpandALVHierarchicalTable), category_sap);
             builder.AddCustomAttributes(typeof(UiPath.Core.Activities.SAP.Logon), category_sap);
             // Logon and LogonFactory are each registered, so both types carry the category.
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.LogonFactory), category_sap);
+            builder.AddCustomAttributes(typeof(LogonFactory), category_sap);
             builder.AddCustomAttributes(typeof(UiPath.Core.Activities.SAP.Login), category_sap);
             builder.AddCustomAttributes(typeof(UiPath.Core.Activities.SAP.CallTransaction), category_sap);
             // CellScope is not in the SAP namespace but is listed with the SAP activities.
@@ -367,7 +367,7 @@ namespace UiPath.Core.Activities.Design
 
             var category_Code =
                 new CategoryAttribute($"{Resources.CategoryUIAutomation}.{Resources.Code}");
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.InjectDotNetCodeFactory), category_Code);
+            builder.AddCustomAttributes(typeof(InjectDotNetCodeFactory), category_Code);
         }
 
         /// <summary>
@@ -386,7 +386,7 @@ namespace UiPath.Core.Activities.Design
             };
             builder.AddCustomAttributes(typeof(UiPath.Core.Activities.SAP.Login), attribute);
             builder.AddCustomAttributes(typeof(UiPath.Core.Activities.SAP.Logon), attribute);
-            builder.AddCustomAttributes(typeof(UiPath.Core.Activities.LogonFactory), attribute);
+            builder.AddCustomAttributes(typeof(LogonFactory), attribute);
             builder.AddCustomAttributes(typeof(UiPath.Core.Activities.SAP.SelectDatesInCalendar), attribute);
             builder.AddCustomAttributes(typeof(UiPath.Core.Activities.SAP.ClickToolbarButton), attribute);
             builder.AddCustomAttributes(typeof(UiPath.Core.Activities.SAP.SelectMenuItem), attribute);

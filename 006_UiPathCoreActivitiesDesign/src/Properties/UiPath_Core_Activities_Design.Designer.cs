@@ -91,5 +91,4943 @@ namespace UiPath.Core.Activities.Design.Properties {
                 return ResourceManager.GetString("UntitledText", resourceCulture);
             }
         }
+            
+        internal static string ActivateContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("ActivateContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ActivateDelayBeforeDescription {
+            get {
+                return ResourceManager.GetString("ActivateDelayBeforeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ActivateDelayMSDescription {
+            get {
+                return ResourceManager.GetString("ActivateDelayMSDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ActivateDescription {
+            get {
+                return ResourceManager.GetString("ActivateDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ActivateDisplayName {
+            get {
+                return ResourceManager.GetString("ActivateDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string AllFilesText {
+            get {
+                return ResourceManager.GetString("AllFilesText", resourceCulture);
+            }
+        }
+        
+        internal static string Anchor2Description {
+            get {
+                return ResourceManager.GetString("Anchor2Description", resourceCulture);
+            }
+        }
+        
+        internal static string Anchor2DisplayName {
+            get {
+                return ResourceManager.GetString("Anchor2DisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string AnchorBaseAnchorPositionDescription {
+            get {
+                return ResourceManager.GetString("AnchorBaseAnchorPositionDescription", resourceCulture);
+            }
+        }
+        
+        internal static string AnchorBaseContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("AnchorBaseContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string AnchorBaseDescription {
+            get {
+                return ResourceManager.GetString("AnchorBaseDescription", resourceCulture);
+            }
+        }
+        
+        internal static string AnchorBaseDisplayName {
+            get {
+                return ResourceManager.GetString("AnchorBaseDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string ArgumentsText {
+            get {
+                return ResourceManager.GetString("ArgumentsText", resourceCulture);
+            }
+        }
+        
+        internal static string AssemblyFilter {
+            get {
+                return ResourceManager.GetString("AssemblyFilter", resourceCulture);
+            }
+        }
+        
+        internal static string AssemblyLoadingError {
+            get {
+                return ResourceManager.GetString("AssemblyLoadingError", resourceCulture);
+            }
+        }
+        
+        internal static string AttributeNameDescription {
+            get {
+                return ResourceManager.GetString("AttributeNameDescription", resourceCulture);
+            }
+        }
+        
+        internal static string BlockUserInputDescription {
+            get {
+                return ResourceManager.GetString("BlockUserInputDescription", resourceCulture);
+            }
+        }
+        
+        internal static string BlockUserInputDisplayName {
+            get {
+                return ResourceManager.GetString("BlockUserInputDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string Browser {
+            get {
+                return ResourceManager.GetString("Browser", resourceCulture);
+            }
+        }
+        
+        internal static string BrowserScopeBrowserDescription {
+            get {
+                return ResourceManager.GetString("BrowserScopeBrowserDescription", resourceCulture);
+            }
+        }
+        
+        internal static string BrowserScopeBrowserTypeDescription {
+            get {
+                return ResourceManager.GetString("BrowserScopeBrowserTypeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string BrowserScopeContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("BrowserScopeContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string BrowserScopeDescription {
+            get {
+                return ResourceManager.GetString("BrowserScopeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string BrowserScopeDisplayName {
+            get {
+                return ResourceManager.GetString("BrowserScopeDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string BrowserScopeSearchScopeDescription {
+            get {
+                return ResourceManager.GetString("BrowserScopeSearchScopeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string BrowserScopeSelectorDescription {
+            get {
+                return ResourceManager.GetString("BrowserScopeSelectorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string BrowserScopeTimeoutMSDescription {
+            get {
+                return ResourceManager.GetString("BrowserScopeTimeoutMSDescription", resourceCulture);
+            }
+        }
+        
+        internal static string BrowserScopeUiBrowserDescription {
+            get {
+                return ResourceManager.GetString("BrowserScopeUiBrowserDescription", resourceCulture);
+            }
+        }
+        
+        internal static string CallTransactionDescription {
+            get {
+                return ResourceManager.GetString("CallTransactionDescription", resourceCulture);
+            }
+        }
+        
+        internal static string CallTransactionDisplayName {
+            get {
+                return ResourceManager.GetString("CallTransactionDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string CalloutContentDescription {
+            get {
+                return ResourceManager.GetString("CalloutContentDescription", resourceCulture);
+            }
+        }
+        
+        internal static string CalloutContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("CalloutContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string CalloutDescription {
+            get {
+                return ResourceManager.GetString("CalloutDescription", resourceCulture);
+            }
+        }
+        
+        internal static string CalloutDisplayName {
+            get {
+                return ResourceManager.GetString("CalloutDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string CalloutScopeDescription {
+            get {
+                return ResourceManager.GetString("CalloutScopeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string CalloutScopeDisplayName {
+            get {
+                return ResourceManager.GetString("CalloutScopeDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string CalloutTimerDescription {
+            get {
+                return ResourceManager.GetString("CalloutTimerDescription", resourceCulture);
+            }
+        }
+        
+        internal static string CalloutTitleDescription {
+            get {
+                return ResourceManager.GetString("CalloutTitleDescription", resourceCulture);
+            }
+        }
+        
+        internal static string CategoryApplication {
+            get {
+                return ResourceManager.GetString("CategoryApplication", resourceCulture);
+            }
+        }
+        
+        internal static string CategoryAttribute {
+            get {
+                return ResourceManager.GetString("CategoryAttribute", resourceCulture);
+            }
+        }
+        
+        internal static string CategoryBrowser {
+            get {
+                return ResourceManager.GetString("CategoryBrowser", resourceCulture);
+            }
+        }
+        
+        internal static string CategoryClipboard {
+            get {
+                return ResourceManager.GetString("CategoryClipboard", resourceCulture);
+            }
+        }
+        
+        internal static string CategoryControl {
+            get {
+                return ResourceManager.GetString("CategoryControl", resourceCulture);
+            }
+        }
+        
+        internal static string CategoryDialog {
+            get {
+                return ResourceManager.GetString("CategoryDialog", resourceCulture);
+            }
+        }
+        
+        internal static string CategoryElement {
+            get {
+                return ResourceManager.GetString("CategoryElement", resourceCulture);
+            }
+        }
+        
+        internal static string CategoryElementTrigger {
+            get {
+                return ResourceManager.GetString("CategoryElementTrigger", resourceCulture);
+            }
+        }
+        
+        internal static string CategoryEngine {
+            get {
+                return ResourceManager.GetString("CategoryEngine", resourceCulture);
+            }
+        }
+        
+        internal static string CategoryEnvironment {
+            get {
+                return ResourceManager.GetString("CategoryEnvironment", resourceCulture);
+            }
+        }
+        
+        internal static string CategoryEvent {
+            get {
+                return ResourceManager.GetString("CategoryEvent", resourceCulture);
+            }
+        }
+        
+        internal static string CategoryFile {
+            get {
+                return ResourceManager.GetString("CategoryFile", resourceCulture);
+            }
+        }
+        
+        internal static string CategoryFind {
+            get {
+                return ResourceManager.GetString("CategoryFind", resourceCulture);
+            }
+        }
+        
+        internal static string CategoryImage {
+            get {
+                return ResourceManager.GetString("CategoryImage", resourceCulture);
+            }
+        }
+        
+        internal static string CategoryImageTrigger {
+            get {
+                return ResourceManager.GetString("CategoryImageTrigger", resourceCulture);
+            }
+        }
+        
+        internal static string CategoryKeyboard {
+            get {
+                return ResourceManager.GetString("CategoryKeyboard", resourceCulture);
+            }
+        }
+        
+        internal static string CategoryMouse {
+            get {
+                return ResourceManager.GetString("CategoryMouse", resourceCulture);
+            }
+        }
+        
+        internal static string CategoryOCR {
+            get {
+                return ResourceManager.GetString("CategoryOCR", resourceCulture);
+            }
+        }
+        
+        internal static string CategorySAP {
+            get {
+                return ResourceManager.GetString("CategorySAP", resourceCulture);
+            }
+        }
+        
+        internal static string CategoryScreenScraping {
+            get {
+                return ResourceManager.GetString("CategoryScreenScraping", resourceCulture);
+            }
+        }
+        
+        internal static string CategorySystem {
+            get {
+                return ResourceManager.GetString("CategorySystem", resourceCulture);
+            }
+        }
+        
+        internal static string CategorySystemTrigger {
+            get {
+                return ResourceManager.GetString("CategorySystemTrigger", resourceCulture);
+            }
+        }
+        
+        internal static string CategoryText {
+            get {
+                return ResourceManager.GetString("CategoryText", resourceCulture);
+            }
+        }
+        
+        internal static string CategoryUIAutomation {
+            get {
+                return ResourceManager.GetString("CategoryUIAutomation", resourceCulture);
+            }
+        }
+        
+        internal static string CategoryUIAutomationClassic {
+            get {
+                return ResourceManager.GetString("CategoryUIAutomationClassic", resourceCulture);
+            }
+        }
+        
+        internal static string CategoryUserEvents {
+            get {
+                return ResourceManager.GetString("CategoryUserEvents", resourceCulture);
+            }
+        }
+        
+        internal static string CategoryWindow {
+            get {
+                return ResourceManager.GetString("CategoryWindow", resourceCulture);
+            }
+        }
+        
+        internal static string CellScopeDescription {
+            get {
+                return ResourceManager.GetString("CellScopeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string CellScopeDisplayName {
+            get {
+                return ResourceManager.GetString("CellScopeDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string CheckActionDescription {
+            get {
+                return ResourceManager.GetString("CheckActionDescription", resourceCulture);
+            }
+        }
+        
+        internal static string CheckAlterIfDisabled {
+            get {
+                return ResourceManager.GetString("CheckAlterIfDisabled", resourceCulture);
+            }
+        }
+        
+        internal static string CheckContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("CheckContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string CheckDelayAfterDescription {
+            get {
+                return ResourceManager.GetString("CheckDelayAfterDescription", resourceCulture);
+            }
+        }
+        
+        internal static string CheckDelayBeforeDescription {
+            get {
+                return ResourceManager.GetString("CheckDelayBeforeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string CheckDescription {
+            get {
+                return ResourceManager.GetString("CheckDescription", resourceCulture);
+            }
+        }
+        
+        internal static string CheckDisplayName {
+            get {
+                return ResourceManager.GetString("CheckDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string ChooseArgument {
+            get {
+                return ResourceManager.GetString("ChooseArgument", resourceCulture);
+            }
+        }
+        
+        internal static string ChooseVariable {
+            get {
+                return ResourceManager.GetString("ChooseVariable", resourceCulture);
+            }
+        }
+        
+        internal static string ClickAlterIfDisabled {
+            get {
+                return ResourceManager.GetString("ClickAlterIfDisabled", resourceCulture);
+            }
+        }
+        
+        internal static string ClickClickTypeDescription {
+            get {
+                return ResourceManager.GetString("ClickClickTypeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("ClickContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickDelayBeforeDescription {
+            get {
+                return ResourceManager.GetString("ClickDelayBeforeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickDelayMSDescription {
+            get {
+                return ResourceManager.GetString("ClickDelayMSDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickDescription {
+            get {
+                return ResourceManager.GetString("ClickDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickDisplayName {
+            get {
+                return ResourceManager.GetString("ClickDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string ClickImageClickTypeDescription {
+            get {
+                return ResourceManager.GetString("ClickImageClickTypeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickImageContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("ClickImageContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickImageDelayBeforeDescription {
+            get {
+                return ResourceManager.GetString("ClickImageDelayBeforeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickImageDelayMSDescription {
+            get {
+                return ResourceManager.GetString("ClickImageDelayMSDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickImageDescription {
+            get {
+                return ResourceManager.GetString("ClickImageDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickImageDisplayName {
+            get {
+                return ResourceManager.GetString("ClickImageDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string ClickImageKeyModifiersDescription {
+            get {
+                return ResourceManager.GetString("ClickImageKeyModifiersDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickImageMouseButtonDescription {
+            get {
+                return ResourceManager.GetString("ClickImageMouseButtonDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickImageSendWindowMessagesDescription {
+            get {
+                return ResourceManager.GetString("ClickImageSendWindowMessagesDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickImageTriggerBlockEventDescription {
+            get {
+                return ResourceManager.GetString("ClickImageTriggerBlockEventDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickImageTriggerClippingRegionDescription {
+            get {
+                return ResourceManager.GetString("ClickImageTriggerClippingRegionDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickImageTriggerDescription {
+            get {
+                return ResourceManager.GetString("ClickImageTriggerDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickImageTriggerDisplayName {
+            get {
+                return ResourceManager.GetString("ClickImageTriggerDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string ClickImageTriggerEventTypeDescription {
+            get {
+                return ResourceManager.GetString("ClickImageTriggerEventTypeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickImageTriggerKeyModifiersDescription {
+            get {
+                return ResourceManager.GetString("ClickImageTriggerKeyModifiersDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickImageTriggerMouseButtonDescription {
+            get {
+                return ResourceManager.GetString("ClickImageTriggerMouseButtonDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickImageTriggerSelectorDescription {
+            get {
+                return ResourceManager.GetString("ClickImageTriggerSelectorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickImageTriggerTriggerModeDescription {
+            get {
+                return ResourceManager.GetString("ClickImageTriggerTriggerModeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickImageTriggerV2Description {
+            get {
+                return ResourceManager.GetString("ClickImageTriggerV2Description", resourceCulture);
+            }
+        }
+        
+        internal static string ClickKeyModifiersDescription {
+            get {
+                return ResourceManager.GetString("ClickKeyModifiersDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickMouseButtonDescription {
+            get {
+                return ResourceManager.GetString("ClickMouseButtonDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickOCRTextClickTypeDescription {
+            get {
+                return ResourceManager.GetString("ClickOCRTextClickTypeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickOCRTextContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("ClickOCRTextContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickOCRTextDelayBeforeDescription {
+            get {
+                return ResourceManager.GetString("ClickOCRTextDelayBeforeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickOCRTextDelayMSDescription {
+            get {
+                return ResourceManager.GetString("ClickOCRTextDelayMSDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickOCRTextKeyModifiersDescription {
+            get {
+                return ResourceManager.GetString("ClickOCRTextKeyModifiersDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickOCRTextMouseButtonDescription {
+            get {
+                return ResourceManager.GetString("ClickOCRTextMouseButtonDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickOCRTextOccurrenceDescription {
+            get {
+                return ResourceManager.GetString("ClickOCRTextOccurrenceDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickOCRTextSendWindowMessagesDescription {
+            get {
+                return ResourceManager.GetString("ClickOCRTextSendWindowMessagesDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickOCRTextTextDescription {
+            get {
+                return ResourceManager.GetString("ClickOCRTextTextDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickOCRTextWithBodyFactoryDescription {
+            get {
+                return ResourceManager.GetString("ClickOCRTextWithBodyFactoryDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickOCRTextWithBodyFactoryDisplayName {
+            get {
+                return ResourceManager.GetString("ClickOCRTextWithBodyFactoryDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string ClickPictureOnScreenDescription {
+            get {
+                return ResourceManager.GetString("ClickPictureOnScreenDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickPictureOnScreenDisplayName {
+            get {
+                return ResourceManager.GetString("ClickPictureOnScreenDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string ClickSendWindowMessagesDescription {
+            get {
+                return ResourceManager.GetString("ClickSendWindowMessagesDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickSimulateClickDescription {
+            get {
+                return ResourceManager.GetString("ClickSimulateClickDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickTextClickTypeDescription {
+            get {
+                return ResourceManager.GetString("ClickTextClickTypeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickTextContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("ClickTextContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickTextDelayBeforeDescription {
+            get {
+                return ResourceManager.GetString("ClickTextDelayBeforeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickTextDelayMSDescription {
+            get {
+                return ResourceManager.GetString("ClickTextDelayMSDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickTextDescription {
+            get {
+                return ResourceManager.GetString("ClickTextDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickTextDisplayName {
+            get {
+                return ResourceManager.GetString("ClickTextDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string ClickTextFormattedTextDescription {
+            get {
+                return ResourceManager.GetString("ClickTextFormattedTextDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickTextKeyModifiersDescription {
+            get {
+                return ResourceManager.GetString("ClickTextKeyModifiersDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickTextMouseButtonDescription {
+            get {
+                return ResourceManager.GetString("ClickTextMouseButtonDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickTextOccurrenceDescription {
+            get {
+                return ResourceManager.GetString("ClickTextOccurrenceDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickTextSendWindowMessagesDescription {
+            get {
+                return ResourceManager.GetString("ClickTextSendWindowMessagesDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickTextTextDescription {
+            get {
+                return ResourceManager.GetString("ClickTextTextDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickToolbarButtonDescription {
+            get {
+                return ResourceManager.GetString("ClickToolbarButtonDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickToolbarButtonDisplayName {
+            get {
+                return ResourceManager.GetString("ClickToolbarButtonDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string ClickToolbarButtonItemDescription {
+            get {
+                return ResourceManager.GetString("ClickToolbarButtonItemDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickTriggerBlockEventDescription {
+            get {
+                return ResourceManager.GetString("ClickTriggerBlockEventDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickTriggerClippingRegionDescription {
+            get {
+                return ResourceManager.GetString("ClickTriggerClippingRegionDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickTriggerDescription {
+            get {
+                return ResourceManager.GetString("ClickTriggerDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickTriggerDisplayName {
+            get {
+                return ResourceManager.GetString("ClickTriggerDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string ClickTriggerEventTypeDescription {
+            get {
+                return ResourceManager.GetString("ClickTriggerEventTypeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickTriggerIncludeChildrenDescription {
+            get {
+                return ResourceManager.GetString("ClickTriggerIncludeChildrenDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickTriggerKeyModifiersDescription {
+            get {
+                return ResourceManager.GetString("ClickTriggerKeyModifiersDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickTriggerMouseButtonDescription {
+            get {
+                return ResourceManager.GetString("ClickTriggerMouseButtonDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickTriggerSelectorDescription {
+            get {
+                return ResourceManager.GetString("ClickTriggerSelectorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickTriggerTriggerModeDescription {
+            get {
+                return ResourceManager.GetString("ClickTriggerTriggerModeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ClickTriggerV2Description {
+            get {
+                return ResourceManager.GetString("ClickTriggerV2Description", resourceCulture);
+            }
+        }
+        
+        internal static string ClientDescription {
+            get {
+                return ResourceManager.GetString("ClientDescription", resourceCulture);
+            }
+        }
+        
+        internal static string CloseApplicationContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("CloseApplicationContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string CloseApplicationDescription {
+            get {
+                return ResourceManager.GetString("CloseApplicationDescription", resourceCulture);
+            }
+        }
+        
+        internal static string CloseApplicationDisplayName {
+            get {
+                return ResourceManager.GetString("CloseApplicationDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string CloseTabBrowserDescription {
+            get {
+                return ResourceManager.GetString("CloseTabBrowserDescription", resourceCulture);
+            }
+        }
+        
+        internal static string CloseTabContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("CloseTabContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string CloseTabDescription {
+            get {
+                return ResourceManager.GetString("CloseTabDescription", resourceCulture);
+            }
+        }
+        
+        internal static string CloseTabDisplayName {
+            get {
+                return ResourceManager.GetString("CloseTabDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string CloseWindowContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("CloseWindowContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string CloseWindowDescription {
+            get {
+                return ResourceManager.GetString("CloseWindowDescription", resourceCulture);
+            }
+        }
+        
+        internal static string CloseWindowDisplayName {
+            get {
+                return ResourceManager.GetString("CloseWindowDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string CloseWindowSelectorDescription {
+            get {
+                return ResourceManager.GetString("CloseWindowSelectorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string CloseWindowTimeoutMSDescription {
+            get {
+                return ResourceManager.GetString("CloseWindowTimeoutMSDescription", resourceCulture);
+            }
+        }
+        
+        internal static string CloseWindowUseWindowDescription {
+            get {
+                return ResourceManager.GetString("CloseWindowUseWindowDescription", resourceCulture);
+            }
+        }
+        
+        internal static string CloseWindowWaitForReadyDescription {
+            get {
+                return ResourceManager.GetString("CloseWindowWaitForReadyDescription", resourceCulture);
+            }
+        }
+        
+        internal static string Code {
+            get {
+                return ResourceManager.GetString("Code", resourceCulture);
+            }
+        }
+        
+        internal static string ColumnNameDescription {
+            get {
+                return ResourceManager.GetString("ColumnNameDescription", resourceCulture);
+            }
+        }
+        
+        internal static string CommonCategoryName {
+            get {
+                return ResourceManager.GetString("CommonCategoryName", resourceCulture);
+            }
+        }
+        
+        internal static string ContainerElement {
+            get {
+                return ResourceManager.GetString("ContainerElement", resourceCulture);
+            }
+        }
+        
+        internal static string ContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("ContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ControlSelectItemErrorText {
+            get {
+                return ResourceManager.GetString("ControlSelectItemErrorText", resourceCulture);
+            }
+        }
+        
+        internal static string CopySelectedTextContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("CopySelectedTextContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string CopySelectedTextDescription {
+            get {
+                return ResourceManager.GetString("CopySelectedTextDescription", resourceCulture);
+            }
+        }
+        
+        internal static string CopySelectedTextDisplayName {
+            get {
+                return ResourceManager.GetString("CopySelectedTextDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string CopySelectedTextResultDescription {
+            get {
+                return ResourceManager.GetString("CopySelectedTextResultDescription", resourceCulture);
+            }
+        }
+        
+        internal static string CopySelectedTextSendWindowMessagesDescription {
+            get {
+                return ResourceManager.GetString("CopySelectedTextSendWindowMessagesDescription", resourceCulture);
+            }
+        }
+        
+        internal static string CopySelectedTextTimeoutMSDescription {
+            get {
+                return ResourceManager.GetString("CopySelectedTextTimeoutMSDescription", resourceCulture);
+            }
+        }
+        
+        internal static string CursorMotionTypeDescription {
+            get {
+                return ResourceManager.GetString("CursorMotionTypeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string CursorPositionOffsetXDescription {
+            get {
+                return ResourceManager.GetString("CursorPositionOffsetXDescription", resourceCulture);
+            }
+        }
+        
+        internal static string CursorPositionOffsetYDescription {
+            get {
+                return ResourceManager.GetString("CursorPositionOffsetYDescription", resourceCulture);
+            }
+        }
+        
+        internal static string CursorPositionPositionDescription {
+            get {
+                return ResourceManager.GetString("CursorPositionPositionDescription", resourceCulture);
+            }
+        }
+        
+        internal static string DefineText {
+            get {
+                return ResourceManager.GetString("DefineText", resourceCulture);
+            }
+        }
+        
+        internal static string DestinationFileDescription {
+            get {
+                return ResourceManager.GetString("DestinationFileDescription", resourceCulture);
+            }
+        }
+        
+        internal static string DisplayName {
+            get {
+                return ResourceManager.GetString("DisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string DoDisplayName {
+            get {
+                return ResourceManager.GetString("DoDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string DoubleClickImageWithBodyFactoryDescription {
+            get {
+                return ResourceManager.GetString("DoubleClickImageWithBodyFactoryDescription", resourceCulture);
+            }
+        }
+        
+        internal static string DoubleClickImageWithBodyFactoryDisplayName {
+            get {
+                return ResourceManager.GetString("DoubleClickImageWithBodyFactoryDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string DoubleClickOCRTextWithBodyFactoryDescription {
+            get {
+                return ResourceManager.GetString("DoubleClickOCRTextWithBodyFactoryDescription", resourceCulture);
+            }
+        }
+        
+        internal static string DoubleClickOCRTextWithBodyFactoryDisplayName {
+            get {
+                return ResourceManager.GetString("DoubleClickOCRTextWithBodyFactoryDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string DoubleClickTextWithBodyFactoryDescription {
+            get {
+                return ResourceManager.GetString("DoubleClickTextWithBodyFactoryDescription", resourceCulture);
+            }
+        }
+        
+        internal static string DoubleClickTextWithBodyFactoryDisplayName {
+            get {
+                return ResourceManager.GetString("DoubleClickTextWithBodyFactoryDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string DoubleClickWithBodyFactoryDescription {
+            get {
+                return ResourceManager.GetString("DoubleClickWithBodyFactoryDescription", resourceCulture);
+            }
+        }
+        
+        internal static string DoubleClickWithBodyFactoryDisplayName {
+            get {
+                return ResourceManager.GetString("DoubleClickWithBodyFactoryDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string Element {
+            get {
+                return ResourceManager.GetString("Element", resourceCulture);
+            }
+        }
+        
+        internal static string ElementAttributeChangeTriggerDescription {
+            get {
+                return ResourceManager.GetString("ElementAttributeChangeTriggerDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ElementAttributeChangeTriggerDisplayName {
+            get {
+                return ResourceManager.GetString("ElementAttributeChangeTriggerDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string ElementScopeContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("ElementScopeContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ElementScopeDescription {
+            get {
+                return ResourceManager.GetString("ElementScopeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ElementScopeDisplayName {
+            get {
+                return ResourceManager.GetString("ElementScopeDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string ElementScopeUiElementDescription {
+            get {
+                return ResourceManager.GetString("ElementScopeUiElementDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ElementStateChangeTriggerDescription {
+            get {
+                return ResourceManager.GetString("ElementStateChangeTriggerDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ElementStateChangeTriggerDisplayName {
+            get {
+                return ResourceManager.GetString("ElementStateChangeTriggerDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string ElementStateChangeTypeDescription {
+            get {
+                return ResourceManager.GetString("ElementStateChangeTypeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ElementVisibilityTypeDescription {
+            get {
+                return ResourceManager.GetString("ElementVisibilityTypeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string EventInfoDescription {
+            get {
+                return ResourceManager.GetString("EventInfoDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ExpandALVHierarchicalTableColumnNameLevel0Description {
+            get {
+                return ResourceManager.GetString("ExpandALVHierarchicalTableColumnNameLevel0Description", resourceCulture);
+            }
+        }
+        
+        internal static string ExpandALVHierarchicalTableColumnNameLevel1Description {
+            get {
+                return ResourceManager.GetString("ExpandALVHierarchicalTableColumnNameLevel1Description", resourceCulture);
+            }
+        }
+        
+        internal static string ExpandALVHierarchicalTableColumnValueLevel0Description {
+            get {
+                return ResourceManager.GetString("ExpandALVHierarchicalTableColumnValueLevel0Description", resourceCulture);
+            }
+        }
+        
+        internal static string ExpandALVHierarchicalTableColumnValueLevel1Description {
+            get {
+                return ResourceManager.GetString("ExpandALVHierarchicalTableColumnValueLevel1Description", resourceCulture);
+            }
+        }
+        
+        internal static string ExpandALVHierarchicalTableDescription {
+            get {
+                return ResourceManager.GetString("ExpandALVHierarchicalTableDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ExpandALVHierarchicalTableDisplayName {
+            get {
+                return ResourceManager.GetString("ExpandALVHierarchicalTableDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string ExpandALVHierarchicalTableFocusedColumnDescription {
+            get {
+                return ResourceManager.GetString("ExpandALVHierarchicalTableFocusedColumnDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ExpandALVHierarchicalTableUiElementDescription {
+            get {
+                return ResourceManager.GetString("ExpandALVHierarchicalTableUiElementDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ExpandALVTreeDescription {
+            get {
+                return ResourceManager.GetString("ExpandALVTreeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ExpandALVTreeDisplayName {
+            get {
+                return ResourceManager.GetString("ExpandALVTreeDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string ExpandALVTreePathDescription {
+            get {
+                return ResourceManager.GetString("ExpandALVTreePathDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ExpandTreeDescription {
+            get {
+                return ResourceManager.GetString("ExpandTreeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ExpandTreeDisplayName {
+            get {
+                return ResourceManager.GetString("ExpandTreeDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string ExpandTreeItemDescription {
+            get {
+                return ResourceManager.GetString("ExpandTreeItemDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ExportFormatDescription {
+            get {
+                return ResourceManager.GetString("ExportFormatDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ExportUiTreeDefaultFileName {
+            get {
+                return ResourceManager.GetString("ExportUiTreeDefaultFileName", resourceCulture);
+            }
+        }
+        
+        internal static string ExportUiTreeDescription {
+            get {
+                return ResourceManager.GetString("ExportUiTreeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ExportUiTreeDisplayName {
+            get {
+                return ResourceManager.GetString("ExportUiTreeDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string ExportUiTreeFileFilter {
+            get {
+                return ResourceManager.GetString("ExportUiTreeFileFilter", resourceCulture);
+            }
+        }
+        
+        internal static string ExportedStringDescription {
+            get {
+                return ResourceManager.GetString("ExportedStringDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ExtractDataContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("ExtractDataContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ExtractDataDataTableDescription {
+            get {
+                return ResourceManager.GetString("ExtractDataDataTableDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ExtractDataDelayBetweenPagesMSDescription {
+            get {
+                return ResourceManager.GetString("ExtractDataDelayBetweenPagesMSDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ExtractDataDescription {
+            get {
+                return ResourceManager.GetString("ExtractDataDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ExtractDataDisplayName {
+            get {
+                return ResourceManager.GetString("ExtractDataDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string ExtractDataExtractMetadataDescription {
+            get {
+                return ResourceManager.GetString("ExtractDataExtractMetadataDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ExtractDataMaxNumberOfResultsDescription {
+            get {
+                return ResourceManager.GetString("ExtractDataMaxNumberOfResultsDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ExtractDataNextLinkSelectorDescription {
+            get {
+                return ResourceManager.GetString("ExtractDataNextLinkSelectorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ExtractDataSendWindowMessagesDescription {
+            get {
+                return ResourceManager.GetString("ExtractDataSendWindowMessagesDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ExtractDataSimulateClickDescription {
+            get {
+                return ResourceManager.GetString("ExtractDataSimulateClickDescription", resourceCulture);
+            }
+        }
+        
+        internal static string FilterDescription {
+            get {
+                return ResourceManager.GetString("FilterDescription", resourceCulture);
+            }
+        }
+        
+        internal static string FindChildrenChildrenDescription {
+            get {
+                return ResourceManager.GetString("FindChildrenChildrenDescription", resourceCulture);
+            }
+        }
+        
+        internal static string FindChildrenContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("FindChildrenContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string FindChildrenDescription {
+            get {
+                return ResourceManager.GetString("FindChildrenDescription", resourceCulture);
+            }
+        }
+        
+        internal static string FindChildrenDisplayName {
+            get {
+                return ResourceManager.GetString("FindChildrenDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string FindChildrenFilterDescription {
+            get {
+                return ResourceManager.GetString("FindChildrenFilterDescription", resourceCulture);
+            }
+        }
+        
+        internal static string FindChildrenScopeDescription {
+            get {
+                return ResourceManager.GetString("FindChildrenScopeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string FindImageMatchesContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("FindImageMatchesContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string FindImageMatchesDescription {
+            get {
+                return ResourceManager.GetString("FindImageMatchesDescription", resourceCulture);
+            }
+        }
+        
+        internal static string FindImageMatchesDisplayName {
+            get {
+                return ResourceManager.GetString("FindImageMatchesDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string FindImageMatchesMatchesDescription {
+            get {
+                return ResourceManager.GetString("FindImageMatchesMatchesDescription", resourceCulture);
+            }
+        }
+        
+        internal static string FindOCRTextElementDescription {
+            get {
+                return ResourceManager.GetString("FindOCRTextElementDescription", resourceCulture);
+            }
+        }
+        
+        internal static string FindOCRTextTextDescription {
+            get {
+                return ResourceManager.GetString("FindOCRTextTextDescription", resourceCulture);
+            }
+        }
+        
+        internal static string FindOCRTextWithBodyFactoryDescription {
+            get {
+                return ResourceManager.GetString("FindOCRTextWithBodyFactoryDescription", resourceCulture);
+            }
+        }
+        
+        internal static string FindOCRTextWithBodyFactoryDisplayName {
+            get {
+                return ResourceManager.GetString("FindOCRTextWithBodyFactoryDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string FindRelativeContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("FindRelativeContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string FindRelativeDescription {
+            get {
+                return ResourceManager.GetString("FindRelativeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string FindRelativeDisplayName {
+            get {
+                return ResourceManager.GetString("FindRelativeDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string FindRelativeRelativeElementDescription {
+            get {
+                return ResourceManager.GetString("FindRelativeRelativeElementDescription", resourceCulture);
+            }
+        }
+        
+        internal static string FindTextContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("FindTextContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string FindTextDescription {
+            get {
+                return ResourceManager.GetString("FindTextDescription", resourceCulture);
+            }
+        }
+        
+        internal static string FindTextDisplayName {
+            get {
+                return ResourceManager.GetString("FindTextDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string FindTextFormattedTextDescription {
+            get {
+                return ResourceManager.GetString("FindTextFormattedTextDescription", resourceCulture);
+            }
+        }
+        
+        internal static string FindTextOccurrenceDescription {
+            get {
+                return ResourceManager.GetString("FindTextOccurrenceDescription", resourceCulture);
+            }
+        }
+        
+        internal static string FindTextTextDescription {
+            get {
+                return ResourceManager.GetString("FindTextTextDescription", resourceCulture);
+            }
+        }
+        
+        internal static string FindTextUiElementDescription {
+            get {
+                return ResourceManager.GetString("FindTextUiElementDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GetActiveWindowApplicationWindowDescription {
+            get {
+                return ResourceManager.GetString("GetActiveWindowApplicationWindowDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GetActiveWindowContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("GetActiveWindowContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GetActiveWindowDescription {
+            get {
+                return ResourceManager.GetString("GetActiveWindowDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GetActiveWindowDisplayName {
+            get {
+                return ResourceManager.GetString("GetActiveWindowDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string GetAncestorAncestorDescription {
+            get {
+                return ResourceManager.GetString("GetAncestorAncestorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GetAncestorContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("GetAncestorContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GetAncestorDescription {
+            get {
+                return ResourceManager.GetString("GetAncestorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GetAncestorDisplayName {
+            get {
+                return ResourceManager.GetString("GetAncestorDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string GetAncestorUpLevelsDescription {
+            get {
+                return ResourceManager.GetString("GetAncestorUpLevelsDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GetAttributeAttributeDescription {
+            get {
+                return ResourceManager.GetString("GetAttributeAttributeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GetAttributeContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("GetAttributeContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GetAttributeDescription {
+            get {
+                return ResourceManager.GetString("GetAttributeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GetAttributeDisplayName {
+            get {
+                return ResourceManager.GetString("GetAttributeDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string GetAttributeResultDescription {
+            get {
+                return ResourceManager.GetString("GetAttributeResultDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GetEventInfoDescription {
+            get {
+                return ResourceManager.GetString("GetEventInfoDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GetEventInfoDisplayName {
+            get {
+                return ResourceManager.GetString("GetEventInfoDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string GetFromClipboardContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("GetFromClipboardContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GetFromClipboardDescription {
+            get {
+                return ResourceManager.GetString("GetFromClipboardDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GetFromClipboardDisplayName {
+            get {
+                return ResourceManager.GetString("GetFromClipboardDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string GetFromClipboardResultDescription {
+            get {
+                return ResourceManager.GetString("GetFromClipboardResultDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GetFromClipboardTimeoutMSDescription {
+            get {
+                return ResourceManager.GetString("GetFromClipboardTimeoutMSDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GetFullTextContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("GetFullTextContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GetFullTextDescription {
+            get {
+                return ResourceManager.GetString("GetFullTextDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GetFullTextDisplayName {
+            get {
+                return ResourceManager.GetString("GetFullTextDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string GetFullTextIgnoreHiddenDescription {
+            get {
+                return ResourceManager.GetString("GetFullTextIgnoreHiddenDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GetFullTextTextDescription {
+            get {
+                return ResourceManager.GetString("GetFullTextTextDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GetOCRTextTextDescription {
+            get {
+                return ResourceManager.GetString("GetOCRTextTextDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GetOCRTextWithBodyFactoryDescription {
+            get {
+                return ResourceManager.GetString("GetOCRTextWithBodyFactoryDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GetOCRTextWithBodyFactoryDisplayName {
+            get {
+                return ResourceManager.GetString("GetOCRTextWithBodyFactoryDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string GetOCRTextWordsInfoDescription {
+            get {
+                return ResourceManager.GetString("GetOCRTextWordsInfoDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GetPasswordDescription {
+            get {
+                return ResourceManager.GetString("GetPasswordDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GetPasswordDisplayName {
+            get {
+                return ResourceManager.GetString("GetPasswordDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string GetPasswordPasswordDescription {
+            get {
+                return ResourceManager.GetString("GetPasswordPasswordDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GetPasswordResultDescription {
+            get {
+                return ResourceManager.GetString("GetPasswordResultDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GetPositionContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("GetPositionContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GetPositionDescription {
+            get {
+                return ResourceManager.GetString("GetPositionDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GetPositionDisplayName {
+            get {
+                return ResourceManager.GetString("GetPositionDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string GetPositionRectangleDescription {
+            get {
+                return ResourceManager.GetString("GetPositionRectangleDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GetSourceElementDescription {
+            get {
+                return ResourceManager.GetString("GetSourceElementDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GetSourceElementDisplayName {
+            get {
+                return ResourceManager.GetString("GetSourceElementDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string GetSourceElementUiElementDescription {
+            get {
+                return ResourceManager.GetString("GetSourceElementUiElementDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GetSourceElementV2Description {
+            get {
+                return ResourceManager.GetString("GetSourceElementV2Description", resourceCulture);
+            }
+        }
+        
+        internal static string GetValueContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("GetValueContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GetValueDescription {
+            get {
+                return ResourceManager.GetString("GetValueDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GetValueDisplayName {
+            get {
+                return ResourceManager.GetString("GetValueDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string GetValueValueDescription {
+            get {
+                return ResourceManager.GetString("GetValueValueDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GetVisibleTextContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("GetVisibleTextContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GetVisibleTextDescription {
+            get {
+                return ResourceManager.GetString("GetVisibleTextDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GetVisibleTextDisplayName {
+            get {
+                return ResourceManager.GetString("GetVisibleTextDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string GetVisibleTextFormattedTextDescription {
+            get {
+                return ResourceManager.GetString("GetVisibleTextFormattedTextDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GetVisibleTextSeparatorsDescription {
+            get {
+                return ResourceManager.GetString("GetVisibleTextSeparatorsDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GetVisibleTextTextDescription {
+            get {
+                return ResourceManager.GetString("GetVisibleTextTextDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GetVisibleTextWordsInfoDescription {
+            get {
+                return ResourceManager.GetString("GetVisibleTextWordsInfoDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GoBackBrowserDescription {
+            get {
+                return ResourceManager.GetString("GoBackBrowserDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GoBackContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("GoBackContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GoBackDescription {
+            get {
+                return ResourceManager.GetString("GoBackDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GoBackDisplayName {
+            get {
+                return ResourceManager.GetString("GoBackDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string GoForwardBrowserDescription {
+            get {
+                return ResourceManager.GetString("GoForwardBrowserDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GoForwardContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("GoForwardContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GoForwardDescription {
+            get {
+                return ResourceManager.GetString("GoForwardDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GoForwardDisplayName {
+            get {
+                return ResourceManager.GetString("GoForwardDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string GoHomeBrowserDescription {
+            get {
+                return ResourceManager.GetString("GoHomeBrowserDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GoHomeContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("GoHomeContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GoHomeDescription {
+            get {
+                return ResourceManager.GetString("GoHomeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GoHomeDisplayName {
+            get {
+                return ResourceManager.GetString("GoHomeDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string GoogleCloudOCRApiKeyDescription {
+            get {
+                return ResourceManager.GetString("GoogleCloudOCRApiKeyDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GoogleCloudOCRDescription {
+            get {
+                return ResourceManager.GetString("GoogleCloudOCRDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GoogleCloudOCRDetectionModeDescription {
+            get {
+                return ResourceManager.GetString("GoogleCloudOCRDetectionModeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GoogleCloudOCRDisplayName {
+            get {
+                return ResourceManager.GetString("GoogleCloudOCRDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string GoogleCloudOCRExtractWordsDescription {
+            get {
+                return ResourceManager.GetString("GoogleCloudOCRExtractWordsDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GoogleCloudOCRImageDescription {
+            get {
+                return ResourceManager.GetString("GoogleCloudOCRImageDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GoogleCloudOCRLanguageDescription {
+            get {
+                return ResourceManager.GetString("GoogleCloudOCRLanguageDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GoogleCloudOCRRegionDescription {
+            get {
+                return ResourceManager.GetString("GoogleCloudOCRRegionDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GoogleCloudOCRResizeToApiLimitsDescription {
+            get {
+                return ResourceManager.GetString("GoogleCloudOCRResizeToApiLimitsDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GoogleCloudOCRResultDescription {
+            get {
+                return ResourceManager.GetString("GoogleCloudOCRResultDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GoogleCloudOCRScaleDescription {
+            get {
+                return ResourceManager.GetString("GoogleCloudOCRScaleDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GoogleCloudOCRTextDescription {
+            get {
+                return ResourceManager.GetString("GoogleCloudOCRTextDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GoogleOCRAllowedCharactersDescription {
+            get {
+                return ResourceManager.GetString("GoogleOCRAllowedCharactersDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GoogleOCRDeniedCharactersDescription {
+            get {
+                return ResourceManager.GetString("GoogleOCRDeniedCharactersDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GoogleOCRDescription {
+            get {
+                return ResourceManager.GetString("GoogleOCRDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GoogleOCRDisplayName {
+            get {
+                return ResourceManager.GetString("GoogleOCRDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string GoogleOCRExtractWordsDescription {
+            get {
+                return ResourceManager.GetString("GoogleOCRExtractWordsDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GoogleOCRImageDescription {
+            get {
+                return ResourceManager.GetString("GoogleOCRImageDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GoogleOCRInvertDescription {
+            get {
+                return ResourceManager.GetString("GoogleOCRInvertDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GoogleOCRLanguageDescription {
+            get {
+                return ResourceManager.GetString("GoogleOCRLanguageDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GoogleOCRProfileDescription {
+            get {
+                return ResourceManager.GetString("GoogleOCRProfileDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GoogleOCRResultDescription {
+            get {
+                return ResourceManager.GetString("GoogleOCRResultDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GoogleOCRScaleDescription {
+            get {
+                return ResourceManager.GetString("GoogleOCRScaleDescription", resourceCulture);
+            }
+        }
+        
+        internal static string GoogleOCRTextDescription {
+            get {
+                return ResourceManager.GetString("GoogleOCRTextDescription", resourceCulture);
+            }
+        }
+        
+        internal static string HideWindowContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("HideWindowContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string HideWindowDescription {
+            get {
+                return ResourceManager.GetString("HideWindowDescription", resourceCulture);
+            }
+        }
+        
+        internal static string HideWindowDisplayName {
+            get {
+                return ResourceManager.GetString("HideWindowDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string HideWindowWindowDescription {
+            get {
+                return ResourceManager.GetString("HideWindowWindowDescription", resourceCulture);
+            }
+        }
+        
+        internal static string HighlightColorDescription {
+            get {
+                return ResourceManager.GetString("HighlightColorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string HighlightContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("HighlightContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string HighlightDescription {
+            get {
+                return ResourceManager.GetString("HighlightDescription", resourceCulture);
+            }
+        }
+        
+        internal static string HighlightDisplayName {
+            get {
+                return ResourceManager.GetString("HighlightDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string HighlightHighlightTimeDescription {
+            get {
+                return ResourceManager.GetString("HighlightHighlightTimeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string HotkeyTriggerDescription {
+            get {
+                return ResourceManager.GetString("HotkeyTriggerDescription", resourceCulture);
+            }
+        }
+        
+        internal static string HotkeyTriggerDisplayName {
+            get {
+                return ResourceManager.GetString("HotkeyTriggerDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string HotkeyTriggerEventModeDescription {
+            get {
+                return ResourceManager.GetString("HotkeyTriggerEventModeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string HotkeyTriggerKeyDescription {
+            get {
+                return ResourceManager.GetString("HotkeyTriggerKeyDescription", resourceCulture);
+            }
+        }
+        
+        internal static string HotkeyTriggerKeyModifiersDescription {
+            get {
+                return ResourceManager.GetString("HotkeyTriggerKeyModifiersDescription", resourceCulture);
+            }
+        }
+        
+        internal static string HotkeyTriggerUseWindowsHotKeyDescription {
+            get {
+                return ResourceManager.GetString("HotkeyTriggerUseWindowsHotKeyDescription", resourceCulture);
+            }
+        }
+        
+        internal static string HotkeyTriggerV2Description {
+            get {
+                return ResourceManager.GetString("HotkeyTriggerV2Description", resourceCulture);
+            }
+        }
+        
+        internal static string HoverContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("HoverContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string HoverDelayBeforeDescription {
+            get {
+                return ResourceManager.GetString("HoverDelayBeforeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string HoverDelayMSDescription {
+            get {
+                return ResourceManager.GetString("HoverDelayMSDescription", resourceCulture);
+            }
+        }
+        
+        internal static string HoverDescription {
+            get {
+                return ResourceManager.GetString("HoverDescription", resourceCulture);
+            }
+        }
+        
+        internal static string HoverDisplayName {
+            get {
+                return ResourceManager.GetString("HoverDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string HoverImageContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("HoverImageContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string HoverImageDelayBeforeDescription {
+            get {
+                return ResourceManager.GetString("HoverImageDelayBeforeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string HoverImageDelayMSDescription {
+            get {
+                return ResourceManager.GetString("HoverImageDelayMSDescription", resourceCulture);
+            }
+        }
+        
+        internal static string HoverImageDescription {
+            get {
+                return ResourceManager.GetString("HoverImageDescription", resourceCulture);
+            }
+        }
+        
+        internal static string HoverImageDisplayName {
+            get {
+                return ResourceManager.GetString("HoverImageDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string HoverImageKeyModifiersDescription {
+            get {
+                return ResourceManager.GetString("HoverImageKeyModifiersDescription", resourceCulture);
+            }
+        }
+        
+        internal static string HoverImageSendWindowMessagesDescription {
+            get {
+                return ResourceManager.GetString("HoverImageSendWindowMessagesDescription", resourceCulture);
+            }
+        }
+        
+        internal static string HoverOCRTextSendWindowMessagesDescription {
+            get {
+                return ResourceManager.GetString("HoverOCRTextSendWindowMessagesDescription", resourceCulture);
+            }
+        }
+        
+        internal static string HoverOCRTextTextDescription {
+            get {
+                return ResourceManager.GetString("HoverOCRTextTextDescription", resourceCulture);
+            }
+        }
+        
+        internal static string HoverOCRTextWithBodyFactoryDescription {
+            get {
+                return ResourceManager.GetString("HoverOCRTextWithBodyFactoryDescription", resourceCulture);
+            }
+        }
+        
+        internal static string HoverOCRTextWithBodyFactoryDisplayName {
+            get {
+                return ResourceManager.GetString("HoverOCRTextWithBodyFactoryDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string HoverSendWindowMessagesDescription {
+            get {
+                return ResourceManager.GetString("HoverSendWindowMessagesDescription", resourceCulture);
+            }
+        }
+        
+        internal static string HoverSimulateHoverDescription {
+            get {
+                return ResourceManager.GetString("HoverSimulateHoverDescription", resourceCulture);
+            }
+        }
+        
+        internal static string HoverTextContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("HoverTextContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string HoverTextDelayBeforeDescription {
+            get {
+                return ResourceManager.GetString("HoverTextDelayBeforeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string HoverTextDelayMSDescription {
+            get {
+                return ResourceManager.GetString("HoverTextDelayMSDescription", resourceCulture);
+            }
+        }
+        
+        internal static string HoverTextDescription {
+            get {
+                return ResourceManager.GetString("HoverTextDescription", resourceCulture);
+            }
+        }
+        
+        internal static string HoverTextDisplayName {
+            get {
+                return ResourceManager.GetString("HoverTextDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string HoverTextFormattedTextDescription {
+            get {
+                return ResourceManager.GetString("HoverTextFormattedTextDescription", resourceCulture);
+            }
+        }
+        
+        internal static string HoverTextOccurrenceDescription {
+            get {
+                return ResourceManager.GetString("HoverTextOccurrenceDescription", resourceCulture);
+            }
+        }
+        
+        internal static string HoverTextSendWindowMessagesDescription {
+            get {
+                return ResourceManager.GetString("HoverTextSendWindowMessagesDescription", resourceCulture);
+            }
+        }
+        
+        internal static string HoverTextTextDescription {
+            get {
+                return ResourceManager.GetString("HoverTextTextDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ImageFoundDescription {
+            get {
+                return ResourceManager.GetString("ImageFoundDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ImageFoundDisplayName {
+            get {
+                return ResourceManager.GetString("ImageFoundDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string ImageFoundFoundDescription {
+            get {
+                return ResourceManager.GetString("ImageFoundFoundDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ImageTargetAccuracyDescription {
+            get {
+                return ResourceManager.GetString("ImageTargetAccuracyDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ImageTargetImageDescription {
+            get {
+                return ResourceManager.GetString("ImageTargetImageDescription", resourceCulture);
+            }
+        }
+        
+        internal static string IncludeScreenshotsDescription {
+            get {
+                return ResourceManager.GetString("IncludeScreenshotsDescription", resourceCulture);
+            }
+        }
+        
+        internal static string IndicateImageInsideContainer {
+            get {
+                return ResourceManager.GetString("IndicateImageInsideContainer", resourceCulture);
+            }
+        }
+        
+        internal static string IndicateInsideBrowser {
+            get {
+                return ResourceManager.GetString("IndicateInsideBrowser", resourceCulture);
+            }
+        }
+        
+        internal static string IndicateInsideWindow {
+            get {
+                return ResourceManager.GetString("IndicateInsideWindow", resourceCulture);
+            }
+        }
+        
+        internal static string IndicateOnScreen {
+            get {
+                return ResourceManager.GetString("IndicateOnScreen", resourceCulture);
+            }
+        }
+        
+        internal static string IndicateOnScreenContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("IndicateOnScreenContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string IndicateOnScreenDescription {
+            get {
+                return ResourceManager.GetString("IndicateOnScreenDescription", resourceCulture);
+            }
+        }
+        
+        internal static string IndicateOnScreenDisplayName {
+            get {
+                return ResourceManager.GetString("IndicateOnScreenDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string IndicateOnScreenHidePreviewDescription {
+            get {
+                return ResourceManager.GetString("IndicateOnScreenHidePreviewDescription", resourceCulture);
+            }
+        }
+        
+        internal static string IndicateOnScreenSelectScreenRegionDescription {
+            get {
+                return ResourceManager.GetString("IndicateOnScreenSelectScreenRegionDescription", resourceCulture);
+            }
+        }
+        
+        internal static string IndicateOnScreenSelectedUiElementDescription {
+            get {
+                return ResourceManager.GetString("IndicateOnScreenSelectedUiElementDescription", resourceCulture);
+            }
+        }
+        
+        internal static string InjectDotNetCodeArgumentsDescription {
+            get {
+                return ResourceManager.GetString("InjectDotNetCodeArgumentsDescription", resourceCulture);
+            }
+        }
+        
+        internal static string InjectDotNetCodeAssemblyPathDescription {
+            get {
+                return ResourceManager.GetString("InjectDotNetCodeAssemblyPathDescription", resourceCulture);
+            }
+        }
+        
+        internal static string InjectDotNetCodeContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("InjectDotNetCodeContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string InjectDotNetCodeDescription {
+            get {
+                return ResourceManager.GetString("InjectDotNetCodeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string InjectDotNetCodeDisplayName {
+            get {
+                return ResourceManager.GetString("InjectDotNetCodeDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string InjectDotNetCodeMethodNameDescription {
+            get {
+                return ResourceManager.GetString("InjectDotNetCodeMethodNameDescription", resourceCulture);
+            }
+        }
+        
+        internal static string InjectDotNetCodeResultDescription {
+            get {
+                return ResourceManager.GetString("InjectDotNetCodeResultDescription", resourceCulture);
+            }
+        }
+        
+        internal static string InjectDotNetTypeNameDescription {
+            get {
+                return ResourceManager.GetString("InjectDotNetTypeNameDescription", resourceCulture);
+            }
+        }
+        
+        internal static string InjectJsScriptContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("InjectJsScriptContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string InjectJsScriptDescription {
+            get {
+                return ResourceManager.GetString("InjectJsScriptDescription", resourceCulture);
+            }
+        }
+        
+        internal static string InjectJsScriptDisplayName {
+            get {
+                return ResourceManager.GetString("InjectJsScriptDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string InjectJsScriptInputParameterDescription {
+            get {
+                return ResourceManager.GetString("InjectJsScriptInputParameterDescription", resourceCulture);
+            }
+        }
+        
+        internal static string InjectJsScriptScriptCodeDescription {
+            get {
+                return ResourceManager.GetString("InjectJsScriptScriptCodeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string InjectJsScriptScriptOutputDescription {
+            get {
+                return ResourceManager.GetString("InjectJsScriptScriptOutputDescription", resourceCulture);
+            }
+        }
+        
+        internal static string InvokeActiveXArgumentsDescription {
+            get {
+                return ResourceManager.GetString("InvokeActiveXArgumentsDescription", resourceCulture);
+            }
+        }
+        
+        internal static string InvokeActiveXContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("InvokeActiveXContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string InvokeActiveXDescription {
+            get {
+                return ResourceManager.GetString("InvokeActiveXDescription", resourceCulture);
+            }
+        }
+        
+        internal static string InvokeActiveXDisplayName {
+            get {
+                return ResourceManager.GetString("InvokeActiveXDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string InvokeActiveXResultDescription {
+            get {
+                return ResourceManager.GetString("InvokeActiveXResultDescription", resourceCulture);
+            }
+        }
+        
+        internal static string IsSecureDescription {
+            get {
+                return ResourceManager.GetString("IsSecureDescription", resourceCulture);
+            }
+        }
+        
+        internal static string JavascriptFilesText {
+            get {
+                return ResourceManager.GetString("JavascriptFilesText", resourceCulture);
+            }
+        }
+        
+        internal static string KeyPressTriggerBlockEventDescription {
+            get {
+                return ResourceManager.GetString("KeyPressTriggerBlockEventDescription", resourceCulture);
+            }
+        }
+        
+        internal static string KeyPressTriggerDescription {
+            get {
+                return ResourceManager.GetString("KeyPressTriggerDescription", resourceCulture);
+            }
+        }
+        
+        internal static string KeyPressTriggerDisplayName {
+            get {
+                return ResourceManager.GetString("KeyPressTriggerDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string KeyPressTriggerEventTypeDescription {
+            get {
+                return ResourceManager.GetString("KeyPressTriggerEventTypeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string KeyPressTriggerIncludeChildrenDescription {
+            get {
+                return ResourceManager.GetString("KeyPressTriggerIncludeChildrenDescription", resourceCulture);
+            }
+        }
+        
+        internal static string KeyPressTriggerKeyDescription {
+            get {
+                return ResourceManager.GetString("KeyPressTriggerKeyDescription", resourceCulture);
+            }
+        }
+        
+        internal static string KeyPressTriggerKeyModifiersDescription {
+            get {
+                return ResourceManager.GetString("KeyPressTriggerKeyModifiersDescription", resourceCulture);
+            }
+        }
+        
+        internal static string KeyPressTriggerSelectorDescription {
+            get {
+                return ResourceManager.GetString("KeyPressTriggerSelectorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string KeyPressTriggerTriggerModeDescription {
+            get {
+                return ResourceManager.GetString("KeyPressTriggerTriggerModeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string KeyPressTriggerV2Description {
+            get {
+                return ResourceManager.GetString("KeyPressTriggerV2Description", resourceCulture);
+            }
+        }
+        
+        internal static string LanguageDescription {
+            get {
+                return ResourceManager.GetString("LanguageDescription", resourceCulture);
+            }
+        }
+        
+        internal static string LoadImageContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("LoadImageContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string LoadImageDescription {
+            get {
+                return ResourceManager.GetString("LoadImageDescription", resourceCulture);
+            }
+        }
+        
+        internal static string LoadImageDisplayName {
+            get {
+                return ResourceManager.GetString("LoadImageDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string LoadImageFileNameDescription {
+            get {
+                return ResourceManager.GetString("LoadImageFileNameDescription", resourceCulture);
+            }
+        }
+        
+        internal static string LoadImageImageDescription {
+            get {
+                return ResourceManager.GetString("LoadImageImageDescription", resourceCulture);
+            }
+        }
+        
+        internal static string LogTargetInfo {
+            get {
+                return ResourceManager.GetString("LogTargetInfo", resourceCulture);
+            }
+        }
+        
+        internal static string LoginDescription {
+            get {
+                return ResourceManager.GetString("LoginDescription", resourceCulture);
+            }
+        }
+        
+        internal static string LoginDisplayName {
+            get {
+                return ResourceManager.GetString("LoginDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string LoginTimeoutDescription {
+            get {
+                return ResourceManager.GetString("LoginTimeoutDescription", resourceCulture);
+            }
+        }
+        
+        internal static string LogonConnectionDescription {
+            get {
+                return ResourceManager.GetString("LogonConnectionDescription", resourceCulture);
+            }
+        }
+        
+        internal static string LogonDescription {
+            get {
+                return ResourceManager.GetString("LogonDescription", resourceCulture);
+            }
+        }
+        
+        internal static string LogonDisplayName {
+            get {
+                return ResourceManager.GetString("LogonDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string LogonFilePathDescription {
+            get {
+                return ResourceManager.GetString("LogonFilePathDescription", resourceCulture);
+            }
+        }
+        
+        internal static string LogonRetries {
+            get {
+                return ResourceManager.GetString("LogonRetries", resourceCulture);
+            }
+        }
+        
+        internal static string LogonRetryDelay {
+            get {
+                return ResourceManager.GetString("LogonRetryDelay", resourceCulture);
+            }
+        }
+        
+        internal static string MaximizeWindowContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("MaximizeWindowContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string MaximizeWindowDescription {
+            get {
+                return ResourceManager.GetString("MaximizeWindowDescription", resourceCulture);
+            }
+        }
+        
+        internal static string MaximizeWindowDisplayName {
+            get {
+                return ResourceManager.GetString("MaximizeWindowDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string MaximizeWindowWindowDescription {
+            get {
+                return ResourceManager.GetString("MaximizeWindowWindowDescription", resourceCulture);
+            }
+        }
+        
+        internal static string MessageBoxErrorCaption {
+            get {
+                return ResourceManager.GetString("MessageBoxErrorCaption", resourceCulture);
+            }
+        }
+        
+        internal static string MethodParametersTitle {
+            get {
+                return ResourceManager.GetString("MethodParametersTitle", resourceCulture);
+            }
+        }
+        
+        internal static string MicrosoftAzureComputerVisionOCRApiKeyDescription {
+            get {
+                return ResourceManager.GetString("MicrosoftAzureComputerVisionOCRApiKeyDescription", resourceCulture);
+            }
+        }
+        
+        internal static string MicrosoftAzureComputerVisionOCRDescription {
+            get {
+                return ResourceManager.GetString("MicrosoftAzureComputerVisionOCRDescription", resourceCulture);
+            }
+        }
+        
+        internal static string MicrosoftAzureComputerVisionOCRDisplayName {
+            get {
+                return ResourceManager.GetString("MicrosoftAzureComputerVisionOCRDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string MicrosoftAzureComputerVisionOCREndpointDescription {
+            get {
+                return ResourceManager.GetString("MicrosoftAzureComputerVisionOCREndpointDescription", resourceCulture);
+            }
+        }
+        
+        internal static string MicrosoftAzureComputerVisionOCRExtractWordsDescription {
+            get {
+                return ResourceManager.GetString("MicrosoftAzureComputerVisionOCRExtractWordsDescription", resourceCulture);
+            }
+        }
+        
+        internal static string MicrosoftAzureComputerVisionOCRImageDescription {
+            get {
+                return ResourceManager.GetString("MicrosoftAzureComputerVisionOCRImageDescription", resourceCulture);
+            }
+        }
+        
+        internal static string MicrosoftAzureComputerVisionOCRLanguageDescription {
+            get {
+                return ResourceManager.GetString("MicrosoftAzureComputerVisionOCRLanguageDescription", resourceCulture);
+            }
+        }
+        
+        internal static string MicrosoftAzureComputerVisionOCRResultDescription {
+            get {
+                return ResourceManager.GetString("MicrosoftAzureComputerVisionOCRResultDescription", resourceCulture);
+            }
+        }
+        
+        internal static string MicrosoftAzureComputerVisionOCRScaleDescription {
+            get {
+                return ResourceManager.GetString("MicrosoftAzureComputerVisionOCRScaleDescription", resourceCulture);
+            }
+        }
+        
+        internal static string MicrosoftAzureComputerVisionOCRTextDescription {
+            get {
+                return ResourceManager.GetString("MicrosoftAzureComputerVisionOCRTextDescription", resourceCulture);
+            }
+        }
+        
+        internal static string MicrosoftCloudOCRApiKeyDescription {
+            get {
+                return ResourceManager.GetString("MicrosoftCloudOCRApiKeyDescription", resourceCulture);
+            }
+        }
+        
+        internal static string MicrosoftCloudOCRDisplayName {
+            get {
+                return ResourceManager.GetString("MicrosoftCloudOCRDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string MicrosoftCloudOCRExtractWordsDescription {
+            get {
+                return ResourceManager.GetString("MicrosoftCloudOCRExtractWordsDescription", resourceCulture);
+            }
+        }
+        
+        internal static string MicrosoftCloudOCRImageDescription {
+            get {
+                return ResourceManager.GetString("MicrosoftCloudOCRImageDescription", resourceCulture);
+            }
+        }
+        
+        internal static string MicrosoftCloudOCRLanguageDescription {
+            get {
+                return ResourceManager.GetString("MicrosoftCloudOCRLanguageDescription", resourceCulture);
+            }
+        }
+        
+        internal static string MicrosoftCloudOCRResultDescription {
+            get {
+                return ResourceManager.GetString("MicrosoftCloudOCRResultDescription", resourceCulture);
+            }
+        }
+        
+        internal static string MicrosoftCloudOCRScaleDescription {
+            get {
+                return ResourceManager.GetString("MicrosoftCloudOCRScaleDescription", resourceCulture);
+            }
+        }
+        
+        internal static string MicrosoftCloudOCRTextDescription {
+            get {
+                return ResourceManager.GetString("MicrosoftCloudOCRTextDescription", resourceCulture);
+            }
+        }
+        
+        internal static string MicrosoftOCRDescription {
+            get {
+                return ResourceManager.GetString("MicrosoftOCRDescription", resourceCulture);
+            }
+        }
+        
+        internal static string MicrosoftOCRDisplayName {
+            get {
+                return ResourceManager.GetString("MicrosoftOCRDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string MicrosoftOCRExtractWordsDescription {
+            get {
+                return ResourceManager.GetString("MicrosoftOCRExtractWordsDescription", resourceCulture);
+            }
+        }
+        
+        internal static string MicrosoftOCRImageDescription {
+            get {
+                return ResourceManager.GetString("MicrosoftOCRImageDescription", resourceCulture);
+            }
+        }
+        
+        internal static string MicrosoftOCRLanguageDescription {
+            get {
+                return ResourceManager.GetString("MicrosoftOCRLanguageDescription", resourceCulture);
+            }
+        }
+        
+        internal static string MicrosoftOCRProfileDescription {
+            get {
+                return ResourceManager.GetString("MicrosoftOCRProfileDescription", resourceCulture);
+            }
+        }
+        
+        internal static string MicrosoftOCRResultDescription {
+            get {
+                return ResourceManager.GetString("MicrosoftOCRResultDescription", resourceCulture);
+            }
+        }
+        
+        internal static string MicrosoftOCRScaleDescription {
+            get {
+                return ResourceManager.GetString("MicrosoftOCRScaleDescription", resourceCulture);
+            }
+        }
+        
+        internal static string MicrosoftOCRTextDescription {
+            get {
+                return ResourceManager.GetString("MicrosoftOCRTextDescription", resourceCulture);
+            }
+        }
+        
+        internal static string MinimizeWindowContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("MinimizeWindowContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string MinimizeWindowDescription {
+            get {
+                return ResourceManager.GetString("MinimizeWindowDescription", resourceCulture);
+            }
+        }
+        
+        internal static string MinimizeWindowDisplayName {
+            get {
+                return ResourceManager.GetString("MinimizeWindowDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string MinimizeWindowWindowDescription {
+            get {
+                return ResourceManager.GetString("MinimizeWindowWindowDescription", resourceCulture);
+            }
+        }
+        
+        internal static string MonitorEventsContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("MonitorEventsContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string MonitorEventsDescription {
+            get {
+                return ResourceManager.GetString("MonitorEventsDescription", resourceCulture);
+            }
+        }
+        
+        internal static string MonitorEventsDisplayName {
+            get {
+                return ResourceManager.GetString("MonitorEventsDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string MonitorEventsRepeatForeverDescription {
+            get {
+                return ResourceManager.GetString("MonitorEventsRepeatForeverDescription", resourceCulture);
+            }
+        }
+        
+        internal static string MouseTriggerDescription {
+            get {
+                return ResourceManager.GetString("MouseTriggerDescription", resourceCulture);
+            }
+        }
+        
+        internal static string MouseTriggerDisplayName {
+            get {
+                return ResourceManager.GetString("MouseTriggerDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string MouseTriggerEventModeDescription {
+            get {
+                return ResourceManager.GetString("MouseTriggerEventModeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string MouseTriggerKeyModifiersDescription {
+            get {
+                return ResourceManager.GetString("MouseTriggerKeyModifiersDescription", resourceCulture);
+            }
+        }
+        
+        internal static string MouseTriggerMouseButtonDescription {
+            get {
+                return ResourceManager.GetString("MouseTriggerMouseButtonDescription", resourceCulture);
+            }
+        }
+        
+        internal static string MouseTriggerV2Description {
+            get {
+                return ResourceManager.GetString("MouseTriggerV2Description", resourceCulture);
+            }
+        }
+        
+        internal static string MoveWindowContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("MoveWindowContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string MoveWindowDescription {
+            get {
+                return ResourceManager.GetString("MoveWindowDescription", resourceCulture);
+            }
+        }
+        
+        internal static string MoveWindowDisplayName {
+            get {
+                return ResourceManager.GetString("MoveWindowDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string MoveWindowHeightDescription {
+            get {
+                return ResourceManager.GetString("MoveWindowHeightDescription", resourceCulture);
+            }
+        }
+        
+        internal static string MoveWindowWidthDescription {
+            get {
+                return ResourceManager.GetString("MoveWindowWidthDescription", resourceCulture);
+            }
+        }
+        
+        internal static string MoveWindowWindowDescription {
+            get {
+                return ResourceManager.GetString("MoveWindowWindowDescription", resourceCulture);
+            }
+        }
+        
+        internal static string MoveWindowXDescription {
+            get {
+                return ResourceManager.GetString("MoveWindowXDescription", resourceCulture);
+            }
+        }
+        
+        internal static string MoveWindowYDescription {
+            get {
+                return ResourceManager.GetString("MoveWindowYDescription", resourceCulture);
+            }
+        }
+        
+        internal static string MultiLogonOptionDescription {
+            get {
+                return ResourceManager.GetString("MultiLogonOptionDescription", resourceCulture);
+            }
+        }
+        
+        internal static string NavigateToBrowserDescription {
+            get {
+                return ResourceManager.GetString("NavigateToBrowserDescription", resourceCulture);
+            }
+        }
+        
+        internal static string NavigateToContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("NavigateToContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string NavigateToDescription {
+            get {
+                return ResourceManager.GetString("NavigateToDescription", resourceCulture);
+            }
+        }
+        
+        internal static string NavigateToDisplayName {
+            get {
+                return ResourceManager.GetString("NavigateToDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string NavigateToUrlDescription {
+            get {
+                return ResourceManager.GetString("NavigateToUrlDescription", resourceCulture);
+            }
+        }
+        
+        internal static string OCRTextExistsDisplayName {
+            get {
+                return ResourceManager.GetString("OCRTextExistsDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string OCRTextExistsWithBodyFactoryDescription {
+            get {
+                return ResourceManager.GetString("OCRTextExistsWithBodyFactoryDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ObjectContentDescriptionApplication {
+            get {
+                return ResourceManager.GetString("ObjectContentDescriptionApplication", resourceCulture);
+            }
+        }
+        
+        internal static string ObjectContentDescriptionBrowser {
+            get {
+                return ResourceManager.GetString("ObjectContentDescriptionBrowser", resourceCulture);
+            }
+        }
+        
+        internal static string ObjectContentDescriptionImageTarget {
+            get {
+                return ResourceManager.GetString("ObjectContentDescriptionImageTarget", resourceCulture);
+            }
+        }
+        
+        internal static string ObjectContentDescriptionOpenBrowser {
+            get {
+                return ResourceManager.GetString("ObjectContentDescriptionOpenBrowser", resourceCulture);
+            }
+        }
+        
+        internal static string ObjectContentDescriptionPartialTarget {
+            get {
+                return ResourceManager.GetString("ObjectContentDescriptionPartialTarget", resourceCulture);
+            }
+        }
+        
+        internal static string ObjectContentDescriptionTarget {
+            get {
+                return ResourceManager.GetString("ObjectContentDescriptionTarget", resourceCulture);
+            }
+        }
+        
+        internal static string ObjectContentDescriptionWindow {
+            get {
+                return ResourceManager.GetString("ObjectContentDescriptionWindow", resourceCulture);
+            }
+        }
+        
+        internal static string ObjectContentDisplayNameApplication {
+            get {
+                return ResourceManager.GetString("ObjectContentDisplayNameApplication", resourceCulture);
+            }
+        }
+        
+        internal static string ObjectContentDisplayNameBrowser {
+            get {
+                return ResourceManager.GetString("ObjectContentDisplayNameBrowser", resourceCulture);
+            }
+        }
+        
+        internal static string ObjectContentDisplayNameImageTarget {
+            get {
+                return ResourceManager.GetString("ObjectContentDisplayNameImageTarget", resourceCulture);
+            }
+        }
+        
+        internal static string ObjectContentDisplayNameOpenBrowser {
+            get {
+                return ResourceManager.GetString("ObjectContentDisplayNameOpenBrowser", resourceCulture);
+            }
+        }
+        
+        internal static string ObjectContentDisplayNamePartialTarget {
+            get {
+                return ResourceManager.GetString("ObjectContentDisplayNamePartialTarget", resourceCulture);
+            }
+        }
+        
+        internal static string ObjectContentDisplayNameTarget {
+            get {
+                return ResourceManager.GetString("ObjectContentDisplayNameTarget", resourceCulture);
+            }
+        }
+        
+        internal static string ObjectContentDisplayNameWindow {
+            get {
+                return ResourceManager.GetString("ObjectContentDisplayNameWindow", resourceCulture);
+            }
+        }
+        
+        internal static string OnImageAppearContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("OnImageAppearContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string OnImageAppearDescription {
+            get {
+                return ResourceManager.GetString("OnImageAppearDescription", resourceCulture);
+            }
+        }
+        
+        internal static string OnImageAppearDisplayName {
+            get {
+                return ResourceManager.GetString("OnImageAppearDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string OnImageAppearFoundElementDescription {
+            get {
+                return ResourceManager.GetString("OnImageAppearFoundElementDescription", resourceCulture);
+            }
+        }
+        
+        internal static string OnImageAppearRepeatForeverDescription {
+            get {
+                return ResourceManager.GetString("OnImageAppearRepeatForeverDescription", resourceCulture);
+            }
+        }
+        
+        internal static string OnImageVanishContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("OnImageVanishContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string OnImageVanishDescription {
+            get {
+                return ResourceManager.GetString("OnImageVanishDescription", resourceCulture);
+            }
+        }
+        
+        internal static string OnImageVanishDisplayName {
+            get {
+                return ResourceManager.GetString("OnImageVanishDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string OnImageVanishRepeatForeverDescription {
+            get {
+                return ResourceManager.GetString("OnImageVanishRepeatForeverDescription", resourceCulture);
+            }
+        }
+        
+        internal static string OnUiElementAppearContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("OnUiElementAppearContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string OnUiElementAppearDescription {
+            get {
+                return ResourceManager.GetString("OnUiElementAppearDescription", resourceCulture);
+            }
+        }
+        
+        internal static string OnUiElementAppearDisplayName {
+            get {
+                return ResourceManager.GetString("OnUiElementAppearDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string OnUiElementAppearFoundElementDescription {
+            get {
+                return ResourceManager.GetString("OnUiElementAppearFoundElementDescription", resourceCulture);
+            }
+        }
+        
+        internal static string OnUiElementAppearRepeatForeverDescription {
+            get {
+                return ResourceManager.GetString("OnUiElementAppearRepeatForeverDescription", resourceCulture);
+            }
+        }
+        
+        internal static string OnUiElementAppearWaitActiveDescription {
+            get {
+                return ResourceManager.GetString("OnUiElementAppearWaitActiveDescription", resourceCulture);
+            }
+        }
+        
+        internal static string OnUiElementAppearWaitVisibleDescription {
+            get {
+                return ResourceManager.GetString("OnUiElementAppearWaitVisibleDescription", resourceCulture);
+            }
+        }
+        
+        internal static string OnUiElementVanishContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("OnUiElementVanishContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string OnUiElementVanishDescription {
+            get {
+                return ResourceManager.GetString("OnUiElementVanishDescription", resourceCulture);
+            }
+        }
+        
+        internal static string OnUiElementVanishDisplayName {
+            get {
+                return ResourceManager.GetString("OnUiElementVanishDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string OnUiElementVanishRepeatForeverDescription {
+            get {
+                return ResourceManager.GetString("OnUiElementVanishRepeatForeverDescription", resourceCulture);
+            }
+        }
+        
+        internal static string OnUiElementVanishWaitNotActiveDescription {
+            get {
+                return ResourceManager.GetString("OnUiElementVanishWaitNotActiveDescription", resourceCulture);
+            }
+        }
+        
+        internal static string OnUiElementVanishWaitNotVisibleDescription {
+            get {
+                return ResourceManager.GetString("OnUiElementVanishWaitNotVisibleDescription", resourceCulture);
+            }
+        }
+        
+        internal static string OpenApplicationApplicationWindowDescription {
+            get {
+                return ResourceManager.GetString("OpenApplicationApplicationWindowDescription", resourceCulture);
+            }
+        }
+        
+        internal static string OpenApplicationArgumentsDescription {
+            get {
+                return ResourceManager.GetString("OpenApplicationArgumentsDescription", resourceCulture);
+            }
+        }
+        
+        internal static string OpenApplicationContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("OpenApplicationContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string OpenApplicationDescription {
+            get {
+                return ResourceManager.GetString("OpenApplicationDescription", resourceCulture);
+            }
+        }
+        
+        internal static string OpenApplicationDisplayName {
+            get {
+                return ResourceManager.GetString("OpenApplicationDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string OpenApplicationFileNameDescription {
+            get {
+                return ResourceManager.GetString("OpenApplicationFileNameDescription", resourceCulture);
+            }
+        }
+        
+        internal static string OpenApplicationSelectorDescription {
+            get {
+                return ResourceManager.GetString("OpenApplicationSelectorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string OpenApplicationTimeoutMSDescription {
+            get {
+                return ResourceManager.GetString("OpenApplicationTimeoutMSDescription", resourceCulture);
+            }
+        }
+        
+        internal static string OpenApplicationWorkingDirectoryDescription {
+            get {
+                return ResourceManager.GetString("OpenApplicationWorkingDirectoryDescription", resourceCulture);
+            }
+        }
+        
+        internal static string OpenBrowserBrowserTypeDescription {
+            get {
+                return ResourceManager.GetString("OpenBrowserBrowserTypeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string OpenBrowserCommunicationMethodDescription {
+            get {
+                return ResourceManager.GetString("OpenBrowserCommunicationMethodDescription", resourceCulture);
+            }
+        }
+        
+        internal static string OpenBrowserContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("OpenBrowserContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string OpenBrowserDescription {
+            get {
+                return ResourceManager.GetString("OpenBrowserDescription", resourceCulture);
+            }
+        }
+        
+        internal static string OpenBrowserDisplayName {
+            get {
+                return ResourceManager.GetString("OpenBrowserDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string OpenBrowserHiddenDescription {
+            get {
+                return ResourceManager.GetString("OpenBrowserHiddenDescription", resourceCulture);
+            }
+        }
+        
+        internal static string OpenBrowserNewSessionDescription {
+            get {
+                return ResourceManager.GetString("OpenBrowserNewSessionDescription", resourceCulture);
+            }
+        }
+        
+        internal static string OpenBrowserPrivateDescription {
+            get {
+                return ResourceManager.GetString("OpenBrowserPrivateDescription", resourceCulture);
+            }
+        }
+        
+        internal static string OpenBrowserUiBrowserDescription {
+            get {
+                return ResourceManager.GetString("OpenBrowserUiBrowserDescription", resourceCulture);
+            }
+        }
+        
+        internal static string OpenBrowserUrlDescription {
+            get {
+                return ResourceManager.GetString("OpenBrowserUrlDescription", resourceCulture);
+            }
+        }
+        
+        internal static string OpenBrowserUserDataFolder {
+            get {
+                return ResourceManager.GetString("OpenBrowserUserDataFolder", resourceCulture);
+            }
+        }
+        
+        internal static string OpenBrowserUserDataFolderMode {
+            get {
+                return ResourceManager.GetString("OpenBrowserUserDataFolderMode", resourceCulture);
+            }
+        }
+        
+        internal static string OperationTimeoutDescription {
+            get {
+                return ResourceManager.GetString("OperationTimeoutDescription", resourceCulture);
+            }
+        }
+        
+        internal static string OutputCategoryName {
+            get {
+                return ResourceManager.GetString("OutputCategoryName", resourceCulture);
+            }
+        }
+        
+        internal static string OverwriteDescription {
+            get {
+                return ResourceManager.GetString("OverwriteDescription", resourceCulture);
+            }
+        }
+        
+        internal static string PackageDependencyError {
+            get {
+                return ResourceManager.GetString("PackageDependencyError", resourceCulture);
+            }
+        }
+        
+        internal static string PasswordDescription {
+            get {
+                return ResourceManager.GetString("PasswordDescription", resourceCulture);
+            }
+        }
+        
+        internal static string PictureOffsetXDescription {
+            get {
+                return ResourceManager.GetString("PictureOffsetXDescription", resourceCulture);
+            }
+        }
+        
+        internal static string PictureOffsetYDescription {
+            get {
+                return ResourceManager.GetString("PictureOffsetYDescription", resourceCulture);
+            }
+        }
+        
+        internal static string PriorityDescription {
+            get {
+                return ResourceManager.GetString("PriorityDescription", resourceCulture);
+            }
+        }
+        
+        internal static string PropertyExecutionWorldDescription {
+            get {
+                return ResourceManager.GetString("PropertyExecutionWorldDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ReadStatusbarDescription {
+            get {
+                return ResourceManager.GetString("ReadStatusbarDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ReadStatusbarDisplayName {
+            get {
+                return ResourceManager.GetString("ReadStatusbarDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string ReadStatusbarMessageDataDescription {
+            get {
+                return ResourceManager.GetString("ReadStatusbarMessageDataDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ReadStatusbarMessageIdDescription {
+            get {
+                return ResourceManager.GetString("ReadStatusbarMessageIdDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ReadStatusbarMessageNumberDescription {
+            get {
+                return ResourceManager.GetString("ReadStatusbarMessageNumberDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ReadStatusbarMessageTextDescription {
+            get {
+                return ResourceManager.GetString("ReadStatusbarMessageTextDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ReadStatusbarMessageTypeDescription {
+            get {
+                return ResourceManager.GetString("ReadStatusbarMessageTypeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string RefreshBrowserBrowserDescription {
+            get {
+                return ResourceManager.GetString("RefreshBrowserBrowserDescription", resourceCulture);
+            }
+        }
+        
+        internal static string RefreshBrowserContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("RefreshBrowserContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string RefreshBrowserDescription {
+            get {
+                return ResourceManager.GetString("RefreshBrowserDescription", resourceCulture);
+            }
+        }
+        
+        internal static string RefreshBrowserDisplayName {
+            get {
+                return ResourceManager.GetString("RefreshBrowserDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string RemoveUIANext {
+            get {
+                return ResourceManager.GetString("RemoveUIANext", resourceCulture);
+            }
+        }
+        
+        internal static string ReplayUserEventDescription {
+            get {
+                return ResourceManager.GetString("ReplayUserEventDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ReplayUserEventDisplayName {
+            get {
+                return ResourceManager.GetString("ReplayUserEventDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string ReplayUserEventV2Description {
+            get {
+                return ResourceManager.GetString("ReplayUserEventV2Description", resourceCulture);
+            }
+        }
+        
+        internal static string RestoreWindowContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("RestoreWindowContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string RestoreWindowDescription {
+            get {
+                return ResourceManager.GetString("RestoreWindowDescription", resourceCulture);
+            }
+        }
+        
+        internal static string RestoreWindowDisplayName {
+            get {
+                return ResourceManager.GetString("RestoreWindowDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string RestoreWindowWindowDescription {
+            get {
+                return ResourceManager.GetString("RestoreWindowWindowDescription", resourceCulture);
+            }
+        }
+        
+        internal static string Result {
+            get {
+                return ResourceManager.GetString("Result", resourceCulture);
+            }
+        }
+        
+        internal static string ResultDisplayName {
+            get {
+                return ResourceManager.GetString("ResultDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string RowNumberDescription {
+            get {
+                return ResourceManager.GetString("RowNumberDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SAPElementErrorText {
+            get {
+                return ResourceManager.GetString("SAPElementErrorText", resourceCulture);
+            }
+        }
+        
+        internal static string SAPFrameworkErrorText {
+            get {
+                return ResourceManager.GetString("SAPFrameworkErrorText", resourceCulture);
+            }
+        }
+        
+        internal static string SAPLoginWindowDescription {
+            get {
+                return ResourceManager.GetString("SAPLoginWindowDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SAPSessionWindowDescription {
+            get {
+                return ResourceManager.GetString("SAPSessionWindowDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SapSessionTriggerAttributesDescription {
+            get {
+                return ResourceManager.GetString("SapSessionTriggerAttributesDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SapSessionTriggerDescription {
+            get {
+                return ResourceManager.GetString("SapSessionTriggerDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SapSessionTriggerDisplayName {
+            get {
+                return ResourceManager.GetString("SapSessionTriggerDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string SaveImageContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("SaveImageContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SaveImageDescription {
+            get {
+                return ResourceManager.GetString("SaveImageDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SaveImageDisplayName {
+            get {
+                return ResourceManager.GetString("SaveImageDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string SaveImageFileNameDescription {
+            get {
+                return ResourceManager.GetString("SaveImageFileNameDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SaveImageImageDescription {
+            get {
+                return ResourceManager.GetString("SaveImageImageDescription", resourceCulture);
+            }
+        }
+        
+        internal static string Screenshot {
+            get {
+                return ResourceManager.GetString("Screenshot", resourceCulture);
+            }
+        }
+        
+        internal static string SectionBrowserDescription {
+            get {
+                return ResourceManager.GetString("SectionBrowserDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SectionBrowserDisplayName {
+            get {
+                return ResourceManager.GetString("SectionBrowserDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string SectionCalloutDescription {
+            get {
+                return ResourceManager.GetString("SectionCalloutDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SectionCalloutDisplayName {
+            get {
+                return ResourceManager.GetString("SectionCalloutDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string SectionDataScrapeDescription {
+            get {
+                return ResourceManager.GetString("SectionDataScrapeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SectionDataScrapeDisplayName {
+            get {
+                return ResourceManager.GetString("SectionDataScrapeDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string SectionElementExistsDescription {
+            get {
+                return ResourceManager.GetString("SectionElementExistsDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SectionElementExistsDisplayName {
+            get {
+                return ResourceManager.GetString("SectionElementExistsDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string SectionGenericDescription {
+            get {
+                return ResourceManager.GetString("SectionGenericDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SectionGenericDisplayName {
+            get {
+                return ResourceManager.GetString("SectionGenericDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string SectionGoogleCloudOCRDescription {
+            get {
+                return ResourceManager.GetString("SectionGoogleCloudOCRDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SectionGoogleOCRDescription {
+            get {
+                return ResourceManager.GetString("SectionGoogleOCRDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SectionHighlightDescription {
+            get {
+                return ResourceManager.GetString("SectionHighlightDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SectionHighlightDisplayName {
+            get {
+                return ResourceManager.GetString("SectionHighlightDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string SectionKeyboardEventsDescription {
+            get {
+                return ResourceManager.GetString("SectionKeyboardEventsDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SectionKeyboardEventsDisplayName {
+            get {
+                return ResourceManager.GetString("SectionKeyboardEventsDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string SectionMicrosoftAzureComputerVisionOCRDescription {
+            get {
+                return ResourceManager.GetString("SectionMicrosoftAzureComputerVisionOCRDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SectionMicrosoftOCRDescription {
+            get {
+                return ResourceManager.GetString("SectionMicrosoftOCRDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SectionMouseEventsDescription {
+            get {
+                return ResourceManager.GetString("SectionMouseEventsDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SectionMouseEventsDisplayName {
+            get {
+                return ResourceManager.GetString("SectionMouseEventsDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string SectionOCRGenericDescription {
+            get {
+                return ResourceManager.GetString("SectionOCRGenericDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SectionOtherActivitiesDescription {
+            get {
+                return ResourceManager.GetString("SectionOtherActivitiesDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SectionOtherActivitiesDisplayName {
+            get {
+                return ResourceManager.GetString("SectionOtherActivitiesDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string SectionScreenshotDescription {
+            get {
+                return ResourceManager.GetString("SectionScreenshotDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SectionScreenshotDisplayName {
+            get {
+                return ResourceManager.GetString("SectionScreenshotDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string SectionSendHotkeyDescription {
+            get {
+                return ResourceManager.GetString("SectionSendHotkeyDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SectionSendHotkeyDisplayName {
+            get {
+                return ResourceManager.GetString("SectionSendHotkeyDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string SecurePasswordDescription {
+            get {
+                return ResourceManager.GetString("SecurePasswordDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SelectDatesInCalendarDateDescription {
+            get {
+                return ResourceManager.GetString("SelectDatesInCalendarDateDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SelectDatesInCalendarDescription {
+            get {
+                return ResourceManager.GetString("SelectDatesInCalendarDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SelectDatesInCalendarDisplayName {
+            get {
+                return ResourceManager.GetString("SelectDatesInCalendarDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string SelectDatesInCalendarEndDateDescription {
+            get {
+                return ResourceManager.GetString("SelectDatesInCalendarEndDateDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SelectDatesInCalendarSelectDescription {
+            get {
+                return ResourceManager.GetString("SelectDatesInCalendarSelectDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SelectDatesInCalendarStartDateDescription {
+            get {
+                return ResourceManager.GetString("SelectDatesInCalendarStartDateDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SelectDatesInCalendarWeekDescription {
+            get {
+                return ResourceManager.GetString("SelectDatesInCalendarWeekDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SelectDatesInCalendarYearDescription {
+            get {
+                return ResourceManager.GetString("SelectDatesInCalendarYearDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SelectItemAlterIfDisabled {
+            get {
+                return ResourceManager.GetString("SelectItemAlterIfDisabled", resourceCulture);
+            }
+        }
+        
+        internal static string SelectItemContainerHasNoItemsErrorText {
+            get {
+                return ResourceManager.GetString("SelectItemContainerHasNoItemsErrorText", resourceCulture);
+            }
+        }
+        
+        internal static string SelectItemContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("SelectItemContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SelectItemDelayAfterDescription {
+            get {
+                return ResourceManager.GetString("SelectItemDelayAfterDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SelectItemDelayBeforeDescription {
+            get {
+                return ResourceManager.GetString("SelectItemDelayBeforeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SelectItemDescription {
+            get {
+                return ResourceManager.GetString("SelectItemDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SelectItemDisplayName {
+            get {
+                return ResourceManager.GetString("SelectItemDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string SelectItemItemDescription {
+            get {
+                return ResourceManager.GetString("SelectItemItemDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SelectMenuItemDescription {
+            get {
+                return ResourceManager.GetString("SelectMenuItemDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SelectMenuItemDisplayName {
+            get {
+                return ResourceManager.GetString("SelectMenuItemDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string SelectMenuItemMenuDescription {
+            get {
+                return ResourceManager.GetString("SelectMenuItemMenuDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SelectMultipleItemsAddToSelectionDescription {
+            get {
+                return ResourceManager.GetString("SelectMultipleItemsAddToSelectionDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SelectMultipleItemsAlterIfDisabled {
+            get {
+                return ResourceManager.GetString("SelectMultipleItemsAlterIfDisabled", resourceCulture);
+            }
+        }
+        
+        internal static string SelectMultipleItemsContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("SelectMultipleItemsContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SelectMultipleItemsDelayAfterDescription {
+            get {
+                return ResourceManager.GetString("SelectMultipleItemsDelayAfterDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SelectMultipleItemsDelayBeforeDescription {
+            get {
+                return ResourceManager.GetString("SelectMultipleItemsDelayBeforeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SelectMultipleItemsDescription {
+            get {
+                return ResourceManager.GetString("SelectMultipleItemsDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SelectMultipleItemsDisplayName {
+            get {
+                return ResourceManager.GetString("SelectMultipleItemsDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string SelectMultipleItemsMultipleItemsDescription {
+            get {
+                return ResourceManager.GetString("SelectMultipleItemsMultipleItemsDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SelectorText {
+            get {
+                return ResourceManager.GetString("SelectorText", resourceCulture);
+            }
+        }
+        
+        internal static string SendHotkeyActivateDescription {
+            get {
+                return ResourceManager.GetString("SendHotkeyActivateDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SendHotkeyClickBeforeTypingDescription {
+            get {
+                return ResourceManager.GetString("SendHotkeyClickBeforeTypingDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SendHotkeyContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("SendHotkeyContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SendHotkeyDelayBeforeDescription {
+            get {
+                return ResourceManager.GetString("SendHotkeyDelayBeforeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SendHotkeyDelayBetweenKeysDescription {
+            get {
+                return ResourceManager.GetString("SendHotkeyDelayBetweenKeysDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SendHotkeyDelayMSDescription {
+            get {
+                return ResourceManager.GetString("SendHotkeyDelayMSDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SendHotkeyDescription {
+            get {
+                return ResourceManager.GetString("SendHotkeyDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SendHotkeyDisplayName {
+            get {
+                return ResourceManager.GetString("SendHotkeyDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string SendHotkeyEmptyFieldDescription {
+            get {
+                return ResourceManager.GetString("SendHotkeyEmptyFieldDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SendHotkeyKeyDescription {
+            get {
+                return ResourceManager.GetString("SendHotkeyKeyDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SendHotkeyKeyModifiersDescription {
+            get {
+                return ResourceManager.GetString("SendHotkeyKeyModifiersDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SendHotkeySendWindowMessagesDescription {
+            get {
+                return ResourceManager.GetString("SendHotkeySendWindowMessagesDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SendHotkeySpecialKeyDescription {
+            get {
+                return ResourceManager.GetString("SendHotkeySpecialKeyDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SetClippingRegionContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("SetClippingRegionContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SetClippingRegionDescription {
+            get {
+                return ResourceManager.GetString("SetClippingRegionDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SetClippingRegionDirectionDescription {
+            get {
+                return ResourceManager.GetString("SetClippingRegionDirectionDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SetClippingRegionDisplayName {
+            get {
+                return ResourceManager.GetString("SetClippingRegionDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string SetClippingRegionElementDescription {
+            get {
+                return ResourceManager.GetString("SetClippingRegionElementDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SetClippingRegionRegionDescription {
+            get {
+                return ResourceManager.GetString("SetClippingRegionRegionDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SetClippingRegionSizeDescription {
+            get {
+                return ResourceManager.GetString("SetClippingRegionSizeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SetFocusContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("SetFocusContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SetFocusDelayBeforeDescription {
+            get {
+                return ResourceManager.GetString("SetFocusDelayBeforeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SetFocusDelayMSDescription {
+            get {
+                return ResourceManager.GetString("SetFocusDelayMSDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SetFocusDescription {
+            get {
+                return ResourceManager.GetString("SetFocusDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SetFocusDisplayName {
+            get {
+                return ResourceManager.GetString("SetFocusDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string SetToClipboardContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("SetToClipboardContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SetToClipboardDescription {
+            get {
+                return ResourceManager.GetString("SetToClipboardDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SetToClipboardDisplayName {
+            get {
+                return ResourceManager.GetString("SetToClipboardDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string SetToClipboardTextDescription {
+            get {
+                return ResourceManager.GetString("SetToClipboardTextDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SetValueAlterIfDisabled {
+            get {
+                return ResourceManager.GetString("SetValueAlterIfDisabled", resourceCulture);
+            }
+        }
+        
+        internal static string SetValueContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("SetValueContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SetValueDelayAfterDescription {
+            get {
+                return ResourceManager.GetString("SetValueDelayAfterDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SetValueDelayBeforeDescription {
+            get {
+                return ResourceManager.GetString("SetValueDelayBeforeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SetValueDescription {
+            get {
+                return ResourceManager.GetString("SetValueDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SetValueDisplayName {
+            get {
+                return ResourceManager.GetString("SetValueDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string SetValueTextDescription {
+            get {
+                return ResourceManager.GetString("SetValueTextDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SetWebAttributeAttributeDescription {
+            get {
+                return ResourceManager.GetString("SetWebAttributeAttributeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SetWebAttributeContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("SetWebAttributeContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SetWebAttributeDelayAfterDescription {
+            get {
+                return ResourceManager.GetString("SetWebAttributeDelayAfterDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SetWebAttributeDelayBeforeDescription {
+            get {
+                return ResourceManager.GetString("SetWebAttributeDelayBeforeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SetWebAttributeDescription {
+            get {
+                return ResourceManager.GetString("SetWebAttributeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SetWebAttributeDisplayName {
+            get {
+                return ResourceManager.GetString("SetWebAttributeDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string SetWebAttributeValueDescription {
+            get {
+                return ResourceManager.GetString("SetWebAttributeValueDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ShowWindowContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("ShowWindowContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ShowWindowDescription {
+            get {
+                return ResourceManager.GetString("ShowWindowDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ShowWindowDisplayName {
+            get {
+                return ResourceManager.GetString("ShowWindowDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string ShowWindowWindowDescription {
+            get {
+                return ResourceManager.GetString("ShowWindowWindowDescription", resourceCulture);
+            }
+        }
+        
+        internal static string StartProcessArgumentsDescription {
+            get {
+                return ResourceManager.GetString("StartProcessArgumentsDescription", resourceCulture);
+            }
+        }
+        
+        internal static string StartProcessContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("StartProcessContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string StartProcessDescription {
+            get {
+                return ResourceManager.GetString("StartProcessDescription", resourceCulture);
+            }
+        }
+        
+        internal static string StartProcessDisplayName {
+            get {
+                return ResourceManager.GetString("StartProcessDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string StartProcessFileNameDescription {
+            get {
+                return ResourceManager.GetString("StartProcessFileNameDescription", resourceCulture);
+            }
+        }
+        
+        internal static string StartProcessTimeoutDescription {
+            get {
+                return ResourceManager.GetString("StartProcessTimeoutDescription", resourceCulture);
+            }
+        }
+        
+        internal static string StartProcessTypeDescription {
+            get {
+                return ResourceManager.GetString("StartProcessTypeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string StartProcessWorkingDirectoryDescription {
+            get {
+                return ResourceManager.GetString("StartProcessWorkingDirectoryDescription", resourceCulture);
+            }
+        }
+        
+        internal static string StringText {
+            get {
+                return ResourceManager.GetString("StringText", resourceCulture);
+            }
+        }
+        
+        internal static string SystemTriggerDescription {
+            get {
+                return ResourceManager.GetString("SystemTriggerDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SystemTriggerDisplayName {
+            get {
+                return ResourceManager.GetString("SystemTriggerDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string SystemTriggerEventModeDescription {
+            get {
+                return ResourceManager.GetString("SystemTriggerEventModeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SystemTriggerTriggerInputDescription {
+            get {
+                return ResourceManager.GetString("SystemTriggerTriggerInputDescription", resourceCulture);
+            }
+        }
+        
+        internal static string SystemTriggerV2Description {
+            get {
+                return ResourceManager.GetString("SystemTriggerV2Description", resourceCulture);
+            }
+        }
+        
+        internal static string TableRowDescription {
+            get {
+                return ResourceManager.GetString("TableRowDescription", resourceCulture);
+            }
+        }
+        
+        internal static string TakeScreenshotContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("TakeScreenshotContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string TakeScreenshotDescription {
+            get {
+                return ResourceManager.GetString("TakeScreenshotDescription", resourceCulture);
+            }
+        }
+        
+        internal static string TakeScreenshotDisplayName {
+            get {
+                return ResourceManager.GetString("TakeScreenshotDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string TakeScreenshotScreenshotDescription {
+            get {
+                return ResourceManager.GetString("TakeScreenshotScreenshotDescription", resourceCulture);
+            }
+        }
+        
+        internal static string TakeScreenshotWaitBeforeDescription {
+            get {
+                return ResourceManager.GetString("TakeScreenshotWaitBeforeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string TargetClippingRegionDescription {
+            get {
+                return ResourceManager.GetString("TargetClippingRegionDescription", resourceCulture);
+            }
+        }
+        
+        internal static string TargetElementDescription {
+            get {
+                return ResourceManager.GetString("TargetElementDescription", resourceCulture);
+            }
+        }
+        
+        internal static string TargetIsWindow {
+            get {
+                return ResourceManager.GetString("TargetIsWindow", resourceCulture);
+            }
+        }
+        
+        internal static string TargetSelectorDescription {
+            get {
+                return ResourceManager.GetString("TargetSelectorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string TargetTimeoutMSDescription {
+            get {
+                return ResourceManager.GetString("TargetTimeoutMSDescription", resourceCulture);
+            }
+        }
+        
+        internal static string TargetWaitForReadyDescription {
+            get {
+                return ResourceManager.GetString("TargetWaitForReadyDescription", resourceCulture);
+            }
+        }
+        
+        internal static string TextExistsDescription {
+            get {
+                return ResourceManager.GetString("TextExistsDescription", resourceCulture);
+            }
+        }
+        
+        internal static string TextExistsDisplayName {
+            get {
+                return ResourceManager.GetString("TextExistsDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string TextExistsExistsDescription {
+            get {
+                return ResourceManager.GetString("TextExistsExistsDescription", resourceCulture);
+            }
+        }
+        
+        internal static string TextExistsFormattedTextDescription {
+            get {
+                return ResourceManager.GetString("TextExistsFormattedTextDescription", resourceCulture);
+            }
+        }
+        
+        internal static string TextExistsOccurrenceDescription {
+            get {
+                return ResourceManager.GetString("TextExistsOccurrenceDescription", resourceCulture);
+            }
+        }
+        
+        internal static string TextExistsTextDescription {
+            get {
+                return ResourceManager.GetString("TextExistsTextDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ToolTipInformativeExplination {
+            get {
+                return ResourceManager.GetString("ToolTipInformativeExplination", resourceCulture);
+            }
+        }
+        
+        internal static string ToolTipInformativeNote {
+            get {
+                return ResourceManager.GetString("ToolTipInformativeNote", resourceCulture);
+            }
+        }
+        
+        internal static string TransactionCodeDescription {
+            get {
+                return ResourceManager.GetString("TransactionCodeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string TypeIntoActivateDescription {
+            get {
+                return ResourceManager.GetString("TypeIntoActivateDescription", resourceCulture);
+            }
+        }
+        
+        internal static string TypeIntoAlterIfDisabled {
+            get {
+                return ResourceManager.GetString("TypeIntoAlterIfDisabled", resourceCulture);
+            }
+        }
+        
+        internal static string TypeIntoClickBeforeTypingDescription {
+            get {
+                return ResourceManager.GetString("TypeIntoClickBeforeTypingDescription", resourceCulture);
+            }
+        }
+        
+        internal static string TypeIntoContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("TypeIntoContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string TypeIntoDelayBeforeDescription {
+            get {
+                return ResourceManager.GetString("TypeIntoDelayBeforeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string TypeIntoDelayBetweenKeysDescription {
+            get {
+                return ResourceManager.GetString("TypeIntoDelayBetweenKeysDescription", resourceCulture);
+            }
+        }
+        
+        internal static string TypeIntoDelayMSDescription {
+            get {
+                return ResourceManager.GetString("TypeIntoDelayMSDescription", resourceCulture);
+            }
+        }
+        
+        internal static string TypeIntoDescription {
+            get {
+                return ResourceManager.GetString("TypeIntoDescription", resourceCulture);
+            }
+        }
+        
+        internal static string TypeIntoDisplayName {
+            get {
+                return ResourceManager.GetString("TypeIntoDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string TypeIntoEmptyFieldDescription {
+            get {
+                return ResourceManager.GetString("TypeIntoEmptyFieldDescription", resourceCulture);
+            }
+        }
+        
+        internal static string TypeIntoSendWindowMessagesDescription {
+            get {
+                return ResourceManager.GetString("TypeIntoSendWindowMessagesDescription", resourceCulture);
+            }
+        }
+        
+        internal static string TypeIntoSimulateTypeDescription {
+            get {
+                return ResourceManager.GetString("TypeIntoSimulateTypeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string TypeIntoTextDescription {
+            get {
+                return ResourceManager.GetString("TypeIntoTextDescription", resourceCulture);
+            }
+        }
+        
+        internal static string TypeSecureTextActivateDescription {
+            get {
+                return ResourceManager.GetString("TypeSecureTextActivateDescription", resourceCulture);
+            }
+        }
+        
+        internal static string TypeSecureTextAlterIfDisabled {
+            get {
+                return ResourceManager.GetString("TypeSecureTextAlterIfDisabled", resourceCulture);
+            }
+        }
+        
+        internal static string TypeSecureTextClickBeforeTypingDescription {
+            get {
+                return ResourceManager.GetString("TypeSecureTextClickBeforeTypingDescription", resourceCulture);
+            }
+        }
+        
+        internal static string TypeSecureTextContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("TypeSecureTextContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string TypeSecureTextDelayBeforeDescription {
+            get {
+                return ResourceManager.GetString("TypeSecureTextDelayBeforeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string TypeSecureTextDelayBetweenKeysDescription {
+            get {
+                return ResourceManager.GetString("TypeSecureTextDelayBetweenKeysDescription", resourceCulture);
+            }
+        }
+        
+        internal static string TypeSecureTextDelayMSDescription {
+            get {
+                return ResourceManager.GetString("TypeSecureTextDelayMSDescription", resourceCulture);
+            }
+        }
+        
+        internal static string TypeSecureTextDescription {
+            get {
+                return ResourceManager.GetString("TypeSecureTextDescription", resourceCulture);
+            }
+        }
+        
+        internal static string TypeSecureTextDisplayName {
+            get {
+                return ResourceManager.GetString("TypeSecureTextDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string TypeSecureTextEmptyFieldDescription {
+            get {
+                return ResourceManager.GetString("TypeSecureTextEmptyFieldDescription", resourceCulture);
+            }
+        }
+        
+        internal static string TypeSecureTextSecureTextDescription {
+            get {
+                return ResourceManager.GetString("TypeSecureTextSecureTextDescription", resourceCulture);
+            }
+        }
+        
+        internal static string TypeSecureTextSendWindowMessagesDescription {
+            get {
+                return ResourceManager.GetString("TypeSecureTextSendWindowMessagesDescription", resourceCulture);
+            }
+        }
+        
+        internal static string TypeSecureTextSimulateTypeDescription {
+            get {
+                return ResourceManager.GetString("TypeSecureTextSimulateTypeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string UiAutomationDescription {
+            get {
+                return ResourceManager.GetString("UiAutomationDescription", resourceCulture);
+            }
+        }
+        
+        internal static string UiElementExistsDescription {
+            get {
+                return ResourceManager.GetString("UiElementExistsDescription", resourceCulture);
+            }
+        }
+        
+        internal static string UiElementExistsDisplayName {
+            get {
+                return ResourceManager.GetString("UiElementExistsDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string UiElementExistsExistsDescription {
+            get {
+                return ResourceManager.GetString("UiElementExistsExistsDescription", resourceCulture);
+            }
+        }
+        
+        internal static string UiFrameworkDescription {
+            get {
+                return ResourceManager.GetString("UiFrameworkDescription", resourceCulture);
+            }
+        }
+        
+        internal static string UseForegroundDescription {
+            get {
+                return ResourceManager.GetString("UseForegroundDescription", resourceCulture);
+            }
+        }
+        
+        internal static string UseForegroundDisplayName {
+            get {
+                return ResourceManager.GetString("UseForegroundDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string UsernameDescription {
+            get {
+                return ResourceManager.GetString("UsernameDescription", resourceCulture);
+            }
+        }
+        
+        internal static string WaitAttributeAttributeDescription {
+            get {
+                return ResourceManager.GetString("WaitAttributeAttributeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string WaitAttributeAttributeValueDescription {
+            get {
+                return ResourceManager.GetString("WaitAttributeAttributeValueDescription", resourceCulture);
+            }
+        }
+        
+        internal static string WaitAttributeContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("WaitAttributeContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string WaitAttributeDescription {
+            get {
+                return ResourceManager.GetString("WaitAttributeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string WaitAttributeDisplayName {
+            get {
+                return ResourceManager.GetString("WaitAttributeDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string WaitAttributeElementDescription {
+            get {
+                return ResourceManager.GetString("WaitAttributeElementDescription", resourceCulture);
+            }
+        }
+        
+        internal static string WaitAttributeTimeoutMSDescription {
+            get {
+                return ResourceManager.GetString("WaitAttributeTimeoutMSDescription", resourceCulture);
+            }
+        }
+        
+        internal static string WaitForegroundDescription {
+            get {
+                return ResourceManager.GetString("WaitForegroundDescription", resourceCulture);
+            }
+        }
+        
+        internal static string WaitImageAppearContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("WaitImageAppearContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string WaitImageAppearDescription {
+            get {
+                return ResourceManager.GetString("WaitImageAppearDescription", resourceCulture);
+            }
+        }
+        
+        internal static string WaitImageAppearDisplayName {
+            get {
+                return ResourceManager.GetString("WaitImageAppearDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string WaitImageAppearFoundElementDescription {
+            get {
+                return ResourceManager.GetString("WaitImageAppearFoundElementDescription", resourceCulture);
+            }
+        }
+        
+        internal static string WaitImageVanishContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("WaitImageVanishContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string WaitImageVanishDescription {
+            get {
+                return ResourceManager.GetString("WaitImageVanishDescription", resourceCulture);
+            }
+        }
+        
+        internal static string WaitImageVanishDisplayName {
+            get {
+                return ResourceManager.GetString("WaitImageVanishDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string WaitUiElementAppearContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("WaitUiElementAppearContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string WaitUiElementAppearDescription {
+            get {
+                return ResourceManager.GetString("WaitUiElementAppearDescription", resourceCulture);
+            }
+        }
+        
+        internal static string WaitUiElementAppearDisplayName {
+            get {
+                return ResourceManager.GetString("WaitUiElementAppearDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string WaitUiElementAppearFoundElementDescription {
+            get {
+                return ResourceManager.GetString("WaitUiElementAppearFoundElementDescription", resourceCulture);
+            }
+        }
+        
+        internal static string WaitUiElementAppearWaitActiveDescription {
+            get {
+                return ResourceManager.GetString("WaitUiElementAppearWaitActiveDescription", resourceCulture);
+            }
+        }
+        
+        internal static string WaitUiElementAppearWaitVisibleDescription {
+            get {
+                return ResourceManager.GetString("WaitUiElementAppearWaitVisibleDescription", resourceCulture);
+            }
+        }
+        
+        internal static string WaitUiElementVanishContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("WaitUiElementVanishContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string WaitUiElementVanishDescription {
+            get {
+                return ResourceManager.GetString("WaitUiElementVanishDescription", resourceCulture);
+            }
+        }
+        
+        internal static string WaitUiElementVanishDisplayName {
+            get {
+                return ResourceManager.GetString("WaitUiElementVanishDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string WaitUiElementVanishWaitNotActiveDescription {
+            get {
+                return ResourceManager.GetString("WaitUiElementVanishWaitNotActiveDescription", resourceCulture);
+            }
+        }
+        
+        internal static string WaitUiElementVanishWaitNotVisibleDescription {
+            get {
+                return ResourceManager.GetString("WaitUiElementVanishWaitNotVisibleDescription", resourceCulture);
+            }
+        }
+        
+        internal static string Window {
+            get {
+                return ResourceManager.GetString("Window", resourceCulture);
+            }
+        }
+        
+        internal static string WindowIsContainer {
+            get {
+                return ResourceManager.GetString("WindowIsContainer", resourceCulture);
+            }
+        }
+        
+        internal static string WindowScopeApplicationWindowDescription {
+            get {
+                return ResourceManager.GetString("WindowScopeApplicationWindowDescription", resourceCulture);
+            }
+        }
+        
+        internal static string WindowScopeContinueOnErrorDescription {
+            get {
+                return ResourceManager.GetString("WindowScopeContinueOnErrorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string WindowScopeDescription {
+            get {
+                return ResourceManager.GetString("WindowScopeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string WindowScopeDisplayName {
+            get {
+                return ResourceManager.GetString("WindowScopeDisplayName", resourceCulture);
+            }
+        }
+        
+        internal static string WindowScopeSearchScopeDescription {
+            get {
+                return ResourceManager.GetString("WindowScopeSearchScopeDescription", resourceCulture);
+            }
+        }
+        
+        internal static string WindowScopeSelectorDescription {
+            get {
+                return ResourceManager.GetString("WindowScopeSelectorDescription", resourceCulture);
+            }
+        }
+        
+        internal static string WindowScopeTimeoutMSDescription {
+            get {
+                return ResourceManager.GetString("WindowScopeTimeoutMSDescription", resourceCulture);
+            }
+        }
+        
+        internal static string WindowScopeWindowDescription {
+            get {
+                return ResourceManager.GetString("WindowScopeWindowDescription", resourceCulture);
+            }
+        }
     }
 }

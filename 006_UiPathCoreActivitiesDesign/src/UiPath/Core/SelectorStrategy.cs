@@ -1,0 +1,12 @@
+namespace UiPath.Core
+{
+    /// <summary>
+    /// The automation technology a selector is built with.
+    /// </summary>
+    public enum SelectorStrategy
+    {
+        Native,
+        Win32,
+        BlackBox,
+    }
+}
