@@ -9,7 +9,7 @@ namespace UiPath.Core.Activities.Design
     /// <summary>
     /// Class containing all the designer metadata registrations for the app UiPath.Core.Activities.Design
     /// </summary>
-    public partial class DesignerMetadata : UiAutomationNext.Activities.Design.DesignerMetadataCore, IRegisterMetadata
+    public partial class DesignerMetadata : UIAutomationNext.Activities.Design.DesignerMetadataCore, IRegisterMetadata
     {
         #region Helper Methods
 

@@ -37,5 +37,19 @@ namespace UiPath.Core.Activities.Design
 
             return false;
         }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            try
+            {
+                _currentKeyModifiers ^= (KeyModifiers)parameter;
+                return _currentKeyModifiers;
+            }
+            catch
+            {
+
+            }
+            return Binding.DoNothing;
+        }
     }
 }
