@@ -1,7 +1,10 @@
+using System.Drawing;
 using UiPath.Shared.Recorder.Contracts;
 using UiPath.Shared.Recorder.Design.Controls.Contracts;
 using UiPath.Shared.Recorder.Enums;
 using UiPath.Shared.Recorder.Main.Contracts;
+
+using UiPath.Shared.Activities.Design.ViewModels.Contracts;
 
 namespace UiPath.Shared.Recorder.Design.ViewModels.Contracts;
 
