@@ -1,0 +1,57 @@
+using System.Activities;
+using System.Drawing;
+using UiPath.UIAutomationNext.Contracts;
+using UiPath.UIAutomationNext.Enums;
+
+namespace UiPath.UIAutomationNext.Activities
+{
+    /// <summary>
+    /// A target with its anchors and what the search of the whole needs: the window's selector, how
+    /// ready and visible the element must be, and what the designer recorded of it.
+    /// </summary>
+    public interface ITargetAnchorable : IArgumentTarget
+    {
+        InArgument<string> ScopeSelectorArgument { get; }
+
+        InArgument<NWaitForReady> WaitForReadyArgument { get; }
+
+        new string ScopeSelector { get; set; }
+
+        NWaitForReady WaitForReady { get; set; }
+
+        NElementVisibility Visibility { get; set; }
+
+        bool IsResponsive { get; set; }
+
+        int FuzzyMatches { get; }
+
+        SelectorStrategy SelectionStrategy { get; }
+
+        NTargetVersion Version { get; }
+
+        string BrowserURL { get; }
+
+        string InformativeScreenshot { get; set; }
+
+        Rectangle DesignTimeRectangle { get; }
+
+        /// <summary>
+        /// The position of the anchor among the anchors, or -1.
+        /// </summary>
+        int GetAnchorIndex(ITarget anchor);
+
+        TargetAnchorable DeepCopy();
+
+        void DeepCopyTo(TargetAnchorable copy);
+
+        /// <summary>
+        /// Makes the name the target is shown with in the designer the given one.
+        /// </summary>
+        void EnforceFriendlyName(string friendlyName);
+
+        /// <summary>
+        /// The target is searched semantically, by its texts, rather than by selectors.
+        /// </summary>
+        bool UsesSemantic();
+    }
+}

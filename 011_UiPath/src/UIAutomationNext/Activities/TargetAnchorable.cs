@@ -1,0 +1,125 @@
+using System.Activities;
+using System.ComponentModel;
+using UiPath.UIAutomationNext.Contracts;
+using UiPath.UIAutomationNext.Enums;
+
+namespace UiPath.UIAutomationNext.Activities
+{
+    /// <summary>
+    /// The target of an activity with up to three anchors, the elements near it that tell it apart
+    /// from similar ones. It owns itself and its anchors.
+    /// </summary>
+    public class TargetAnchorable : Target, ITargetAnchorable
+    {
+        private readonly Target[] _anchors = new Target[3];
+
+        public TargetAnchorable()
+        {
+            OwnerTarget = this;
+        }
+
+        public InArgument<string> ScopeSelectorArgument { get; set; }
+
+        public InArgument<NWaitForReady> WaitForReadyArgument { get; set; }
+
+        public NElementVisibility Visibility { get; set; }
+
+        public bool IsResponsive { get; set; }
+
+        public SelectorStrategy SelectionStrategy { get; set; }
+
+        public NTargetVersion Version { get; set; }
+
+        public string BrowserURL { get; set; }
+
+        public string InformativeScreenshot { get; set; }
+
+        [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public NWaitForReady WaitForReady { get; set; }
+
+        public Target Anchor0
+        {
+            get => _anchors[0];
+            set => SetAnchor(0, value);
+        }
+
+        public Target Anchor1
+        {
+            get => _anchors[1];
+            set => SetAnchor(1, value);
+        }
+
+        public Target Anchor2
+        {
+            get => _anchors[2];
+            set => SetAnchor(2, value);
+        }
+
+        /// <summary>
+        /// The anchors that are set, in order; setting it replaces them all.
+        /// </summary>
+        [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public IList<Target> Anchors
+        {
+            get => _anchors.Where(a => a != null).ToList();
+            set
+            {
+                for (var i = 0; i < _anchors.Length; i++)
+                {
+                    SetAnchor(i, value?.ElementAtOrDefault(i));
+                }
+            }
+        }
+
+        /// <summary>
+        /// Puts the anchor in the first free place; a fourth anchor is not kept.
+        /// </summary>
+        public void AddAnchor(Target anchor)
+        {
+            var index = Array.IndexOf(_anchors, null);
+            if (index >= 0)
+            {
+                SetAnchor(index, anchor);
+            }
+        }
+
+        public override IEnumerable<ITarget> GetAnchors() => Anchors;
+
+        public int GetAnchorIndex(ITarget anchor) => Anchors.IndexOf(anchor as Target);
+
+        public void EnforceFriendlyName(string friendlyName) => FriendlyName = friendlyName;
+
+        public bool UsesSemantic() => SearchSteps.HasFlag(TargetSearchSteps.SemanticSearch);
+
+        public new TargetAnchorable DeepCopy()
+        {
+            var copy = new TargetAnchorable();
+            DeepCopyTo(copy);
+            return copy;
+        }
+
+        public void DeepCopyTo(TargetAnchorable copy)
+        {
+            CopyTo(copy);
+            copy.ScopeSelectorArgument = CopyArgument(ScopeSelectorArgument);
+            copy.WaitForReadyArgument = CopyArgument(WaitForReadyArgument);
+            copy.Visibility = Visibility;
+            copy.IsResponsive = IsResponsive;
+            copy.SelectionStrategy = SelectionStrategy;
+            copy.Version = Version;
+            copy.BrowserURL = BrowserURL;
+            copy.InformativeScreenshot = InformativeScreenshot;
+            copy.WaitForReady = WaitForReady;
+            copy.Anchors = Anchors.Select(a => a.DeepCopy()).ToList();
+        }
+
+        private void SetAnchor(int index, Target anchor)
+        {
+            _anchors[index] = anchor;
+            if (anchor != null)
+            {
+                anchor.OwnerTarget = this;
+            }
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using System.Activities;
+
+namespace UiPath.UIAutomationNext.Contracts
+{
+    /// <summary>
+    /// A target whose selectors and texts are workflow arguments, resolved before each search.
+    /// </summary>
+    public interface IArgumentTarget : ITarget
+    {
+        InArgument<string> FullSelectorArgument { get; }
+
+        InArgument<string> FuzzySelectorArgument { get; }
+
+        InArgument<string> NativeTextArgument { get; }
+
+        InArgument<string> CvTextArgument { get; }
+
+        /// <summary>
+        /// The semantic texts as a JSON array.
+        /// </summary>
+        InArgument<string> SemanticTextArgument { get; }
+
+        string CvText { get; set; }
+
+        string[] SemanticTexts { get; set; }
+    }
+}

@@ -1,0 +1,84 @@
+using System;
+using System.Collections.Generic;
+using UiPath.UIAutomationNext.Activities;
+using UiPath.UIAutomationNext.Enums;
+
+namespace UiPath.UIAutomationNext.Contracts
+{
+    /// <summary>
+    /// A UI element to find: a target or one of its anchors, with the search steps that may find
+    /// it and what each step searches by. The selectors are the values resolved for this run.
+    /// </summary>
+    public interface ITarget
+    {
+        Guid Guid { get; }
+
+        string Text { get; }
+
+        string FriendlyName { get; }
+
+        UIElementType ElementType { get; }
+
+        TargetType TargetType { get; set; }
+
+        TargetSearchSteps SearchSteps { get; }
+
+        /// <summary>
+        /// The selector of the window that holds the target; anchors share their owner's.
+        /// </summary>
+        string ScopeSelector { get; }
+
+        string PartialSelector { get; set; }
+
+        string FuzzyPartialSelector { get; set; }
+
+        string FullSelector { get; }
+
+        string FuzzySelector { get; }
+
+        string NativeText { get; set; }
+
+        double FuzzyAccuracy { get; set; }
+
+        /// <summary>
+        /// The accuracy of an image search.
+        /// </summary>
+        double Accuracy { get; }
+
+        /// <summary>
+        /// The target that owns this one: itself for a target, the target for an anchor.
+        /// </summary>
+        ITargetAnchorable OwnerTarget { get; }
+
+        IEnumerable<ITarget> GetAnchors();
+
+        bool HasAnchors();
+
+        bool IsAnchor();
+
+        bool IsEnabled(TargetSearchSteps step);
+
+        void Enable(TargetSearchSteps step);
+
+        /// <summary>
+        /// The step is enabled and the target holds what the step searches by.
+        /// </summary>
+        bool IsValid(TargetSearchSteps step);
+
+        IEnumerable<TargetSearchSteps> GetValidSearchStepsEnumerable();
+
+        /// <summary>
+        /// The valid search steps as text, comma separated; empty when there is none.
+        /// </summary>
+        string GetValidSearchSteps();
+
+        /// <summary>
+        /// How many combinations of one valid step per target and anchor there are, leaving out the given steps.
+        /// </summary>
+        int GetSearchStepsKeyCount(ISet<TargetSearchSteps> ignoredSteps);
+
+        string GetDebugName();
+
+        string GetSemanticDescription();
+    }
+}
