@@ -1,0 +1,9 @@
+namespace UiPath.UIAutomationNext.Contracts
+{
+    public enum SearchMessageLevel
+    {
+        Info,
+        Warning,
+        Error,
+    }
+}
