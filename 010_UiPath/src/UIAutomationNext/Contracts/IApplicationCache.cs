@@ -1,5 +1,0 @@
-namespace UiPath.UIAutomationNext.Contracts;
-
-internal interface IApplicationCache
-{
-}
