@@ -4,21 +4,33 @@ using System.Reflection;
 namespace UiPath.Shared;
 
 /// <summary>
-/// An enum value with the name that a list shows for it: its display name, else its description,
-/// else the member name.
+/// An entry of a list of choices: the name that the list shows, its description, and the value
+/// or the name of the variable that it stands for.
 /// </summary>
 internal class LocalizedEnum
 {
+    public LocalizedEnum()
+    {
+    }
+
     public LocalizedEnum(string name, object value)
     {
         Name = name;
         Value = value;
     }
 
-    public string Name { get; }
+    public string Name { get; set; }
 
-    public object Value { get; }
+    public string Description { get; set; }
 
+    public string VariableName { get; set; }
+
+    public object Value { get; set; }
+
+    /// <summary>
+    /// The values of an enum, each named by its display name, else its description, else the
+    /// member name.
+    /// </summary>
     public static List<LocalizedEnum> GetLocalizedValues(Type enumType, Array values)
     {
         var type = Nullable.GetUnderlyingType(enumType) ?? enumType;

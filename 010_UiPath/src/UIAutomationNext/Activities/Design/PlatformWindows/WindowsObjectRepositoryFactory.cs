@@ -4,6 +4,7 @@ using UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.ViewModels;
 using UiPath.UIAutomationNext.Activities.Design.ViewModels.Activities.Base;
 using UiPath.UIAutomationNext.Contracts;
+using UiPath.Shared.Activities.Design.Contracts;
 
 namespace UiPath.UIAutomationNext.Activities.Design.PlatformWindows;
 

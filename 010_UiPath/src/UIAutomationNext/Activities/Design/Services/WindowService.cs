@@ -7,6 +7,7 @@ using System.Windows.Interop;
 using UiPath.Shared.Activities.Design;
 using UiPath.Shared.Activities.Design.Models;
 using UiPath.Shared.Activities.Design.Models.Interfaces;
+using UiPath.Shared.Activities.Design.Contracts;
 using UiPath.Shared.Activities.Design.Windows;
 using UiPath.UIAutomationNext.Activities.Design.Models;
 using UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
