@@ -1,5 +1,23 @@
 namespace UiPath.UIAutomationNext.Contracts;
 
+/// <summary>
+/// What the Studio that hosts the designers supports.
+/// </summary>
 internal interface IStudioService
 {
+    bool IsStudioX { get; }
+
+    bool IsPortableProject { get; }
+
+    bool IsPropertyPanelRefreshable { get; }
+
+    bool IsCustomTypeGenerationSupported { get; }
+
+    bool IsStandAloneTriggerSupported { get; }
+
+    bool IsObjectRepositorySupported { get; }
+
+    bool IsObjectRepositoryReadOnly { get; }
+
+    bool IsObjectRepositoryEnforced { get; }
 }

@@ -1,0 +1,36 @@
+using UiPath.UIAutomationNext.Contracts;
+
+namespace UiPath.UIAutomationNext.Activities.Design.Services;
+
+/// <summary>
+/// The one description of the hosting Studio; the host's integration sets what it supports, and
+/// code without a resolver reads the profile through the static members.
+/// </summary>
+internal class StudioService : IStudioService
+{
+    public static StudioService Instance { get; } = new();
+
+    public static bool IsStudioX => Instance.StudioX;
+
+    public static bool IsPortableProject => Instance.PortableProject;
+
+    internal bool StudioX { get; set; }
+
+    internal bool PortableProject { get; set; }
+
+    bool IStudioService.IsStudioX => StudioX;
+
+    bool IStudioService.IsPortableProject => PortableProject;
+
+    public bool IsPropertyPanelRefreshable { get; internal set; }
+
+    public bool IsCustomTypeGenerationSupported { get; internal set; }
+
+    public bool IsStandAloneTriggerSupported { get; internal set; }
+
+    public bool IsObjectRepositorySupported { get; internal set; }
+
+    public bool IsObjectRepositoryReadOnly { get; internal set; }
+
+    public bool IsObjectRepositoryEnforced { get; internal set; }
+}
