@@ -6,7 +6,7 @@ namespace UiPath.Shared.Activities.Design.ViewModels;
 /// <summary>
 /// Base of the shared view models: raises PropertyChanged for the named property.
 /// </summary>
-internal abstract class BaseViewModel : INotifyPropertyChanged
+public abstract class BaseViewModel : INotifyPropertyChanged
 {
     public event PropertyChangedEventHandler PropertyChanged;
 
