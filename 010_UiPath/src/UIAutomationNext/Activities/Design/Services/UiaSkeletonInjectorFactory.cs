@@ -3,6 +3,7 @@ using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Logger;
 using UiPath.UIAutomationNext.Services;
+using UiPath.UIAutomationNext.UIManager;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Services
 {
