@@ -2,6 +2,7 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using UiPath.UIAutomationNext;
+using UiPath.UIAutomationNext.Utils;
 using Xunit;
 
 namespace AutomationActivities.Tests.AutomationCore
