@@ -33,7 +33,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.CommonConverters
 
             // Zero X and Y at Center is treated as no offset, so it comes back as null rather than
             // a model object.
-            if (dto.X == 0 && dto.Y == 0 && dto.Position == Enums.NPosition.Center)
+            if (dto.X == 0 && dto.Y == 0 && dto.Position == UiPath.UIAutomationNext.Enums.NPosition.Center)
             {
                 return null;
             }
