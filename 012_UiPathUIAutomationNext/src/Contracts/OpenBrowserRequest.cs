@@ -24,5 +24,14 @@ namespace UiPath.UIAutomationNext.Contracts
         public bool IsNewSession { get; set; }
 
         public BrowserCommunicationMethod CommunicationMethod { get; set; }
+
+        /// <summary>
+        /// The communication method gives the base flags; a private window and a shared session
+        /// add theirs.
+        /// </summary>
+        NBrowserFlags IOpenBrowserRequest.BrowserFlags =>
+            (NBrowserFlags)CommunicationMethod
+            | (IsPrivate ? NBrowserFlags.InPrivate : NBrowserFlags.None)
+            | (IsNewSession ? NBrowserFlags.None : NBrowserFlags.AttachToCurrentSession);
     }
 }
