@@ -7,7 +7,7 @@ using System.Activities.Presentation.View.OutlineView;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Windows;
-using UiPath.NativeMessageBox;
+using static UiPath.NativeMessageBox;
 using UiPath.Activities.Contracts;
 using UiPath.Core.Activities.Design.Rules;
 using UiPath.Core.Activities.Design.Services;

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows;
 using UiPath.Core.Activities.SAP;
-using UiPath.Core.Setup;
+using static UiPath.Core.Setup;
 using UiPath.Core.Activities.Design.Controls;
 using UiPath.Core.Activities.Design.Designers.SAP;
 using UiPath.Core.Activities.Design.Properties;

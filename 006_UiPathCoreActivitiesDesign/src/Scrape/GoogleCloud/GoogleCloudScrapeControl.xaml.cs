@@ -8,7 +8,6 @@ using UiPath.Vision.Core.OCR;
 using UiPath.Vision.OCR;
 
 using scrapecontrol = UiPath.Core.Activities.Scrape.GoogleCloud.GoogleCloudScrapeControlBase;
-using workflowmodel = UiPath.Core.Activities.Scrape.GoogleCloud.GoogleCloudScrapeWorkflowModel;
 
 namespace UiPath.Core.Activities.Design.Scrape.GoogleCloud
 {
