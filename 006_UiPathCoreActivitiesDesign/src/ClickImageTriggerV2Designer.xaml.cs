@@ -2,7 +2,6 @@ using System.Activities.Presentation.Model;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using UiPath.Core.Activities.Storage;
 using UiPath.Platform.Triggers;
 using UiPath.Shared.Activities.Design.Extensions;
 using UiPath.UIAutomationNext.Activities.Design.Controls;

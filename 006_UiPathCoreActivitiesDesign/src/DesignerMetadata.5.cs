@@ -6,7 +6,6 @@ using System.Windows.Input;
 using UiPath.Core.Activities.Behaviors;
 using UiPath.Core.Activities.Design.Designers;
 using UiPath.Core.Activities.Design.Properties;
-using UiPath.Core.Activities.Storage;
 using UiPath.UIAutomationNext;
 using UiPath.UIAutomationNext.Activities.Design;
 using UiPath.UIAutomationNext.Contracts;

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Threading;
-using UiPath.Core.Activities.Storage;
 
 namespace UiPath.Core.Activities.Design
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using UiPath.Core.Activities.Designer.Properties;
 using UiPath.Core.Activities.Element.Keyboard;
 using UiPath.Platform.Triggers;
 using UiPath.Shared.Activities.Design.Extensions;

@@ -1,4 +1,3 @@
-using UiPath.UIAutomation.Activities;
 using System.Activities.Presentation.Model;
 using System.Windows;
 using System.Windows.Controls;

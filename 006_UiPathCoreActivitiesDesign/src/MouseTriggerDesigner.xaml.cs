@@ -3,7 +3,6 @@ using System.Activities.Presentation.Model;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Windows;
-using UiPath.Core.Activities.Designer.Properties;
 using UiPath.Shared.Activities.Design.Services;
 using UiPath.Shared.Activities.Design.Services.Interfaces;
 using UiPath.Shared.Activities.Services;

@@ -3,7 +3,6 @@ using System.Activities.Presentation.Model;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Windows;
-using UiPath.Core.Activities.Designer.Properties;
 using UiPath.Platform.Triggers;
 using UiPath.Shared.Activities.Design.Extensions;
 using UiPath.Shared.Activities.Design.Services;

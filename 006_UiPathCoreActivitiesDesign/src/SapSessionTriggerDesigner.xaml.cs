@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using UiPath.Core.Activities.Designer.Properties;
 using UiPath.Platform.Triggers;
 using UiPath.Shared.Activities.Design.Extensions;
 

@@ -1,6 +1,5 @@
 using UiPath.Core.Activities.Design.Extensions;
 using UiPath.Core.Activities.Resources;
-using UiPath.Core.Activities.Storage;
 using UiPath.Shared.Activities.Services;
 using UiPath.UIAutomationCore.Contracts;
 using System;

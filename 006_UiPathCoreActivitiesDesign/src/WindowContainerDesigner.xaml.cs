@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Markup;
 using System.ComponentModel.Design;
 using UiPath.UIAutomationNext.Enums;
-using UiPath.UIAutomation.Contracts;
 using UiPath.UiAutomation.Activities;
 using System.Runtime.Versioning;
 using UiPath.UIAutomationNext.Enums.Contracts;

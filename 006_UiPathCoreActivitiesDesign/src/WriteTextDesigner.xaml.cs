@@ -3,7 +3,6 @@ using System.Activities;
 using System.Windows;
 using System.Windows.Controls;
 using UiPath.Shared.Activities.Services;
-using UiPath.Core.Activities.Storage;
 using System.Activities.Expressions;
 
 namespace UiPath.Core.Activities.Design

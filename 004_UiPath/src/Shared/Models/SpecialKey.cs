@@ -1,6 +1,6 @@
 using System.ComponentModel;
 
-namespace UiPath.Shared.Models
+namespace UiPath.UIAutomationNext.Models
 {
     /// <summary>
     /// Enumeration containing special keys.
