@@ -1,5 +1,5 @@
 using System;
-using UiPath.Shared.Models;
+using UiPath.UIAutomationNext.Models;
 using Xunit;
 
 namespace AutomationActivities.Tests.Shared
