@@ -1,10 +1,7 @@
-using System.Threading;
-using System.Threading.Tasks;
 using UiPath.Semantic.Activities.Models;
 
 namespace UiPath.Semantic.Activities.Services.Contracts;
 
-internal interface IPowerPointExtractorService
+internal interface IPowerPointExtractorService : IExtractor<PowerPointExtractSchemaRequest>
 {
-
 }
