@@ -3,7 +3,6 @@ using UiPath.UIAutomationNext.API.Contracts;
 using UiPath.UIAutomationNext.API.Models;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Models;
-using UiPath.UIAutomationNext.Models.UiNodeAttribute;
 
 namespace UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Configs.Strategies;
 record FindAlternativeFuzzyTargetStrategyConfig : A4RStrategyBaseConfig
