@@ -1,0 +1,20 @@
+// Stand-in for the robot's executor runtime (UiPath.Robot.Activities.Api), which the robot hands
+// to the activities as a workflow extension: the members that the activities call.
+using UiPath.Activities.Api.Base;
+using UiPath.Activities.Contracts;
+
+namespace UiPath.Robot.Activities.Api
+{
+    public interface IExecutorRuntime
+    {
+        IRunningJobInformation RunningJobInformation { get; }
+
+        IActivitiesSettingsReader Settings { get; }
+
+        IProfilingCollector ProfilingCollector { get; }
+
+        bool HasFeature(string featureName);
+
+        void LogMessage(LogMessage message);
+    }
+}
