@@ -1,0 +1,99 @@
+using System.Collections.Generic;
+using System.Drawing;
+using System.Threading;
+using System.Threading.Tasks;
+using UiPath.UIAutomationNext.Enums;
+
+namespace UiPath.UIAutomationNext.Contracts
+{
+    /// <summary>
+    /// The automation driver's queries and actions on UI elements, run off the calling thread.
+    /// </summary>
+    internal interface IDriverAsyncService
+    {
+        Task<bool> IsValidAsync(IUiNodeX node);
+
+        Task<bool> AreEqualAsync(IUiNodeX node, IUiNodeX otherNode);
+
+        Task<bool> IsBrowserAsync(IUiNodeX node);
+
+        Task<bool> IsWebAsync(IUiNodeX node);
+
+        Task<bool> IsMinimizedAsync(IUiNodeX node);
+
+        Task<bool> SupportsMultipageScrapingAsync(IUiNodeX node);
+
+        Task<NBrowserType> GetBrowserTypeAsync(IUiNodeX node);
+
+        /// <summary>
+        /// The name of the node's subsystem, one of <see cref="UiSubsystem"/>'s names.
+        /// </summary>
+        Task<string> GetSubsystemAsync(IUiNodeX node);
+
+        Task<T> GetAttributeAsync<T>(IUiNodeX node, UiNodeAttribute attribute);
+
+        /// <summary>
+        /// Like <see cref="GetAttributeAsync{T}"/>, but the default of T instead of an error when the node has no such attribute.
+        /// </summary>
+        Task<T> GetValueAsync<T>(IUiNodeX node, UiNodeAttribute attribute);
+
+        Task<string> GetSelectorSafeAsync(IUiNodeX node);
+
+        /// <summary>
+        /// How well the node's selector matches the given one, from 0 to 1.
+        /// </summary>
+        Task<double> GetSelectorScoreAsync(IUiNodeX node, string selector);
+
+        Task<string> GetBrowserInnerTextAsync(IUiNodeX node, CancellationToken token);
+
+        Task<IDictionary<IUiNodeX, string>> GetTextAsync(IEnumerable<IUiNodeX> nodes, GetTextMethod textMethod, CancellationToken token);
+
+        Task<ISelectItemInfo> GetSelectItemInfoAsync(IUiNodeX node, bool includeItems);
+
+        Task<Rectangle?> GetPositionAsync(IUiNodeX node);
+
+        Task<Rectangle?> GetPositionAsync(IUiNodeX node, CancellationToken token);
+
+        Task<Rectangle?> GetPositionAsync(IUiNodeX node, bool includeMouseOffset, bool includeSimulateClickLocationOffset);
+
+        Task<IDictionary<IUiNodeX, Rectangle>> GetPositionAsync(IEnumerable<IUiNodeX> nodes, CancellationToken token);
+
+        Task<Rectangle?> GetClientPositionAsync(IUiNodeX node);
+
+        Task<IUiNodeX> GetParentAsync(IUiNodeX node);
+
+        Task<IUiNodeX> GetTopParentAsync(IUiNodeX node);
+
+        /// <summary>
+        /// The frame that holds a web element; null outside a frame.
+        /// </summary>
+        Task<IUiNodeX> GetFrameParentAsync(IUiNodeX node);
+
+        Task<IUiNodeX> GetBrowserNodeAsync(IUiNodeX node);
+
+        /// <summary>
+        /// The node once its page is loaded; null when it does not become ready.
+        /// </summary>
+        Task<IUiNodeX> GetWaitForReadyNodeAsync(IUiNodeX node);
+
+        Task<IUiNodeX> FromRelativePositionAsync(IUiNodeX root, int x, int y, SelectionElementPurpose purpose, SelectorStrategy strategy = SelectorStrategy.Default);
+
+        Task<IUiNodeX> FindFirstDescendantAsync(IUiNodeX parent, string selector, bool shadowhostId);
+
+        Task<FindFirstResult> FindFirstAsync(IUiNodeX parent, string partialSelector, NWaitForReady waitForReady,
+            bool enableDynamicMatchingWhenSelectorBecomeInvalid, int cacheRetentionTime, CancellationToken token);
+
+        Task<IReadOnlyList<IUiNodeX>> GetDescendantsAsync(IUiNodeX parent, string selector, int timeout, CancellationToken token);
+
+        Task BringIntoViewAsync(IUiNodeX node);
+
+        Task ToForegroundSafeAsync(IUiNodeX node, int timeout, CancellationToken token);
+
+        /// <summary>
+        /// A node restricted to a region of the given one.
+        /// </summary>
+        IUiNodeX Clone(IUiNodeX node, Rectangle region);
+
+        string SerializeNode(IUiNodeX node);
+    }
+}
