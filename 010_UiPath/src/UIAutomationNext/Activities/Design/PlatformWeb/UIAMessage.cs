@@ -1,0 +1,28 @@
+using System.Text.Json;
+using System.Text.Json.Serialization;
+
+namespace UiPath.UIAutomationNext.Activities.Design.PlatformWeb;
+
+/// <summary>
+/// One message between the designer and the selection page: a request, an event (request id -1)
+/// or the reply to a request, which carries its request id and either a payload or an error.
+/// </summary>
+internal class UIAMessage
+{
+    /// <summary>The names are camel-cased, as the page's script writes them.</summary>
+    public static JsonSerializerOptions JsonSerializerOptions { get; } = new()
+    {
+        PropertyNamingPolicy = JsonNamingPolicy.CamelCase,
+        PropertyNameCaseInsensitive = true,
+        DefaultIgnoreCondition = JsonIgnoreCondition.WhenWritingNull,
+    };
+
+    public int RequestId { get; set; }
+
+    public string MessageType { get; set; }
+
+    /// <summary>The payload as sent; a received one is its JSON element.</summary>
+    public object Payload { get; set; }
+
+    public Error Error { get; set; }
+}
