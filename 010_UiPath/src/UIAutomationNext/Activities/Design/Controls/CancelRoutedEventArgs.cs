@@ -1,4 +1,5 @@
 using System.Windows;
+using Xceed.Wpf.Toolkit.Core;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Controls
 {
