@@ -6,5 +6,7 @@ namespace UiPath.Activities.Api.Base
     public interface IAccessProvider
     {
         Task<string> GetAccessToken(string scopes, bool refresh, CancellationToken cancellationToken);
+
+        Task<string> GetResourceUrl(string scope);
     }
 }
