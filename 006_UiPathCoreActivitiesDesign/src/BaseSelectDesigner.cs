@@ -12,7 +12,6 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows.Markup;
 using UiPath.UIAutomationNext.Enums;
-using UiPath.UiAutomation.Activities;
 
 
 namespace UiPath.Core.Activities.Design

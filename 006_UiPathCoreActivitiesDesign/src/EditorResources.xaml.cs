@@ -3,7 +3,6 @@ using System.Activities.Presentation.Model;
 using System.Activities.Presentation.PropertyEditing;
 using System.Windows;
 using System.Windows.Controls;
-using UiPath.UIAutomationNext.ButtonColors;
 
 namespace UiPath.Core.Activities.Design
 {

@@ -4,7 +4,6 @@ using System.Activities.Presentation;
 using System.Windows;
 using System.Drawing;
 using UiPath.Core.Activities.Design.Properties;
-using UiPath.Shared.Activities.Design.Services.Navigation;
 using System.Activities.Presentation.Model;
 using UiPath.Shared.Activities.Services;
 

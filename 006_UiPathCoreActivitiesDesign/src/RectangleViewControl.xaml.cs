@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
-using UiPath.UIAutomationNext.Activities.Design.Activities.Version3.Properties;
 using System.Activities.Presentation.Model;
 using System.Runtime;
 using System.Drawing;

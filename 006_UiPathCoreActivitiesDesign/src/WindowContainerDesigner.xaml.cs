@@ -5,9 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Markup;
 using System.ComponentModel.Design;
 using UiPath.UIAutomationNext.Enums;
-using UiPath.UiAutomation.Activities;
 using System.Runtime.Versioning;
-using UiPath.UIAutomationNext.Enums.Contracts;
 
 namespace UiPath.Core.Activities.Design
 {
