@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Models;
-using UiPath.UIAutomationNext.Models.JustInTimeEngine;
 
 namespace UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze;
 

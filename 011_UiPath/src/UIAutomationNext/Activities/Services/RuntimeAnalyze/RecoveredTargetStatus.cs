@@ -1,4 +1,3 @@
-using UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Strategies.Analysis.Base;
 using UiPath.UIAutomationNext.Models;
 
 namespace UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze;
