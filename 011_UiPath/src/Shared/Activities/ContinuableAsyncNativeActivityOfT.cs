@@ -1,0 +1,114 @@
+using System;
+using System.Activities;
+using System.Runtime.ExceptionServices;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace UiPath.Shared.Activities
+{
+    /// <summary>
+    /// <see cref="ContinuableAsyncNativeActivity"/> for an activity with a result, which the action
+    /// returned by ExecuteAsync sets.
+    /// </summary>
+    public abstract class ContinuableAsyncNativeActivity<TResult> : NativeActivity<TResult>
+    {
+        private readonly Variable<NoPersistHandle> _noPersistHandle = new();
+        private readonly Variable<CancellationTokenSource> _cancellation = new();
+        private readonly Variable<int> _retryCount = new();
+
+        public virtual InArgument<bool> ContinueOnError { get; set; }
+
+        protected override bool CanInduceIdle => true;
+
+        protected abstract Task<Action<NativeActivityContext>> ExecuteAsync(NativeActivityContext context, CancellationToken cancellationToken);
+
+        protected virtual bool IsContinuableException(Exception ex) => true;
+
+        protected virtual bool IsThrowable(NativeActivityContext context, Exception ex) =>
+            !(ContinueOnError?.Get(context) == true && IsContinuableException(ex));
+
+        /// <summary>
+        /// Asked once, after the first failed run, with the exception it ended with.
+        /// </summary>
+        protected virtual bool ShouldRetry(NativeActivityContext context, object executionValue, int retryCount) => false;
+
+        protected virtual void PrepareForRetry(NativeActivityContext context, int retryCount)
+        {
+        }
+
+        protected ITelemetryOperationWrapper CreateTelemetryOperation(string operationName, bool isCodedWorkflow) =>
+            new TelemetryOperationWrapper(operationName ?? DisplayName);
+
+        protected override void CacheMetadata(NativeActivityMetadata metadata)
+        {
+            base.CacheMetadata(metadata);
+            metadata.AddImplementationVariable(_noPersistHandle);
+            metadata.AddImplementationVariable(_cancellation);
+            metadata.AddImplementationVariable(_retryCount);
+            metadata.AddDefaultExtensionProvider(() => new ContinuableAsyncResumer());
+        }
+
+        protected override void Execute(NativeActivityContext context)
+        {
+            _noPersistHandle.Get(context).Enter(context);
+            Start(context);
+        }
+
+        protected override void Cancel(NativeActivityContext context) => _cancellation.Get(context)?.Cancel();
+
+        private void Start(NativeActivityContext context)
+        {
+            var cancellation = new CancellationTokenSource();
+            _cancellation.Set(context, cancellation);
+            var bookmark = context.CreateBookmark(OnCompleted);
+            var resumer = context.GetExtension<ContinuableAsyncResumer>();
+            Task<Action<NativeActivityContext>> task;
+            try
+            {
+                task = ExecuteAsync(context, cancellation.Token);
+            }
+            catch (Exception ex)
+            {
+                task = Task.FromException<Action<NativeActivityContext>>(ex);
+            }
+
+            task.ContinueWith(t => resumer.Resume(bookmark, t), TaskScheduler.Default);
+        }
+
+        private void OnCompleted(NativeActivityContext context, Bookmark bookmark, object value)
+        {
+            var task = (Task<Action<NativeActivityContext>>)value;
+            _cancellation.Get(context)?.Dispose();
+            if (context.IsCancellationRequested)
+            {
+                _noPersistHandle.Get(context).Exit(context);
+                context.MarkCanceled();
+                return;
+            }
+
+            if (task.IsFaulted || task.IsCanceled)
+            {
+                var ex = task.IsCanceled ? new OperationCanceledException() : task.Exception.InnerException ?? task.Exception;
+                var retryCount = _retryCount.Get(context);
+                if (retryCount == 0 && ShouldRetry(context, ex, retryCount))
+                {
+                    _retryCount.Set(context, retryCount + 1);
+                    PrepareForRetry(context, retryCount + 1);
+                    Start(context);
+                    return;
+                }
+
+                _noPersistHandle.Get(context).Exit(context);
+                if (IsThrowable(context, ex))
+                {
+                    ExceptionDispatchInfo.Capture(ex).Throw();
+                }
+
+                return;
+            }
+
+            _noPersistHandle.Get(context).Exit(context);
+            task.Result?.Invoke(context);
+        }
+    }
+}
