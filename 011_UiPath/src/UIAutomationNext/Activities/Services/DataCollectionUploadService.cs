@@ -1,3 +1,4 @@
+using FileType = UiPath.UIAutomationNext.Models.DataCollectionFileTypes;
 using System;
 using System.Collections.Concurrent;
 using System.Drawing;
