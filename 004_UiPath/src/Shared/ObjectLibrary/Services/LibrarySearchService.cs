@@ -19,6 +19,11 @@ namespace UiPath.Shared.ObjectLibrary.Services
         /// </summary>
         public DesignLibraryService Service { get; set; }
 
+        /// <summary>
+        /// The library searched, which the design library service hands over when it is created.
+        /// </summary>
+        public Task<DesignRepository> Repository { get; set; }
+
         #endregion
 
         #region Constructor
@@ -43,7 +48,7 @@ namespace UiPath.Shared.ObjectLibrary.Services
         }
 
         /// <summary>
-        /// Leaves Service unset, so Service must be assigned before Search is called.
+        /// Leaves Service unset; the design library service that takes this search sets Repository.
         /// </summary>
         public LibrarySearchService(IUiNodeProvider uiNodeProvider, IEnumerable<string> requiredContentNames)
         {
@@ -68,7 +73,7 @@ namespace UiPath.Shared.ObjectLibrary.Services
             // null, so callers must treat null as both "no match" and "cannot search".
             if (this._uiNodeProvider == null || null == node) { return null; }
 
-            var repo = this.Service.DesignRepo;
+            var repo = await this.Repository;
             // Roots come from enumerating with a null reference; their subtrees are collected in
             // parallel, and the roots themselves are not added to the candidate list.
             var allLibraryObjects = (await Task.WhenAll
@@ -119,7 +124,7 @@ namespace UiPath.Shared.ObjectLibrary.Services
 
             //check that the object has no content outside the required list
             return
-                    (await Service.DesignRepo.EnumerateContent(obj.Reference, ct)).
+                    (await (await Repository).EnumerateContent(obj.Reference, ct)).
                     Except(this._requiredContentNames).
                     Any() == false;
         }
@@ -133,7 +138,7 @@ namespace UiPath.Shared.ObjectLibrary.Services
         {
             var all = new List<LibraryObject>();
 
-            var c = await Service.DesignRepo.Enumerate(obj.Reference, ct);
+            var c = await (await Repository).Enumerate(obj.Reference, ct);
             all.AddRange(c);
             foreach (var i in c)
             {

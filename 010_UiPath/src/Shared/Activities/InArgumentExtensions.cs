@@ -1,0 +1,32 @@
+using System.Activities;
+using System.Activities.Expressions;
+
+namespace UiPath.Shared.Activities
+{
+    /// <summary>
+    /// Reads the value that an argument holds as a literal. An argument bound to a variable or to
+    /// any other expression has no value at design time.
+    /// </summary>
+    internal static class InArgumentExtensions
+    {
+        public static bool TryGetInArgumentValue<T>(this InArgument<T> argument, out T value)
+        {
+            if (argument?.Expression is Literal<T> literal)
+            {
+                value = literal.Value;
+                return true;
+            }
+
+            value = default;
+            return false;
+        }
+
+        /// <summary>
+        /// The value of a literal argument of a reference type, or null.
+        /// </summary>
+        public static T GetInArgumentValue<T>(this InArgument<T> argument) where T : class
+        {
+            return argument.TryGetInArgumentValue(out var value) ? value : null;
+        }
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in for UiPath.Platform.ObjectLibrary.ObjectWithContent<T> of the platform's object library:
+// a library entry together with its content read back as T.
+namespace UiPath.Platform.ObjectLibrary
+{
+    public class ObjectWithContent<T>
+    {
+        public ObjectWithContent(LibraryObject libraryObject, T content)
+        {
+            LibraryObject = libraryObject;
+            Content = content;
+        }
+
+        public LibraryObject LibraryObject { get; }
+
+        public T Content { get; }
+    }
+}
