@@ -7,9 +7,9 @@ namespace UiPath.Shared.Recorder.Design.Windows.Contracts
     {
         public WindowSizeChangedEventArgs(SizeF size)
         {
-            Size = size;
+            NewSize = size;
         }
 
-        public SizeF Size { get; }
+        public SizeF NewSize { get; }
     }
 }
