@@ -1,5 +1,6 @@
 using System.Activities;
 using UiPath.Activities.RuntimeGovernance;
+using UiPath.Shared.Orchestrator;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Logger;
 

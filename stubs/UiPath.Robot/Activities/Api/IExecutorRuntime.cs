@@ -7,6 +7,8 @@ namespace UiPath.Robot.Activities.Api
 {
     public interface IExecutorRuntime
     {
+        IAccessProvider AccessProvider { get; }
+
         IRunningJobInformation RunningJobInformation { get; }
 
         IActivitiesSettingsReader Settings { get; }

@@ -1,4 +1,4 @@
-namespace UiPath.UIAutomationNext.Contracts
+namespace UiPath.Shared.Orchestrator
 {
     /// <summary>
     /// The robot's access to Orchestrator, for the activities' calls to its services.
