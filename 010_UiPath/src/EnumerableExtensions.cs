@@ -6,4 +6,17 @@ internal static class EnumerableExtensions
     /// True for a null sequence or one without items; a string is a sequence of its characters.
     /// </summary>
     public static bool IsNullOrEmpty<T>(this IEnumerable<T> source) => source is null || !source.Any();
+
+    public static void ForEach<T>(this IEnumerable<T> source, Action<T> action)
+    {
+        foreach (var item in source)
+        {
+            action(item);
+        }
+    }
+
+    /// <summary>
+    /// The sequence itself when it is an array already, else its items in a new array.
+    /// </summary>
+    public static T[] AsArray<T>(this IEnumerable<T> source) => source as T[] ?? source.ToArray();
 }

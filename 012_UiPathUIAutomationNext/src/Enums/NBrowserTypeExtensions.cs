@@ -36,5 +36,22 @@ namespace UiPath.UIAutomationNext.Enums
             // Profiles\Chrome.
             return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "UiPath", "PIP Browser Profiles", browserType.ToString());
         }
+
+        public static bool IsChromium(this NBrowserType browserType) =>
+            browserType is NBrowserType.Chrome or NBrowserType.Edge or NBrowserType.ChromeForTesting;
+
+        /// <summary>
+        /// The executable of the browser; null for no browser or a browser of no fixed executable.
+        /// </summary>
+        public static string GetExeName(this NBrowserType browserType) => browserType switch
+        {
+            NBrowserType.Chrome => "chrome.exe",
+            NBrowserType.ChromeForTesting => "chrome.exe",
+            NBrowserType.Edge => "msedge.exe",
+            NBrowserType.Firefox => "firefox.exe",
+            NBrowserType.IE => "iexplore.exe",
+            NBrowserType.Safari => "safari.exe",
+            _ => null,
+        };
     }
 }

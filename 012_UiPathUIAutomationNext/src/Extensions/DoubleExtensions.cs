@@ -18,5 +18,9 @@ namespace UiPath.UIAutomationNext.Extensions
         {
             return source >= min && source <= max;
         }
+
+        public static int SecondsToMilliseconds(this double seconds) => (int)(seconds * 1000);
+
+        public static int SecondsToMilliseconds(this int seconds) => seconds * 1000;
     }
 }

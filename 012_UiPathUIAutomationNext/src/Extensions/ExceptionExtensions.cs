@@ -1,5 +1,7 @@
 using System;
 using System.Diagnostics;
+using UiPath.Activities.RuntimeGovernance;
+using UiPath.UIAutomationNext.Models;
 
 namespace UiPath.UIAutomationNext.Extensions
 {
@@ -30,5 +32,20 @@ namespace UiPath.UIAutomationNext.Extensions
                     break;
             }
         }
+
+        public static TelemetryException ToTelemetryException(this Exception exception) =>
+            exception == null ? null : new TelemetryException { Message = exception.Message };
+
+        /// <summary>
+        /// The runtime governance refused what the activity was about to do.
+        /// </summary>
+        public static bool IsRuntimeGovernanceException(this Exception exception) =>
+            exception is RuntimeGovernanceException || exception?.InnerException is RuntimeGovernanceException;
+
+        /// <summary>
+        /// The exception must reach the runtime: continue-on-error is off, or the governance refused the activity.
+        /// </summary>
+        public static bool IsRuntimeThrowable(this Exception exception, bool continueOnError) =>
+            !continueOnError || exception.IsRuntimeGovernanceException();
     }
 }

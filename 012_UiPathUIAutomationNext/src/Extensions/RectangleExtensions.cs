@@ -21,5 +21,14 @@ namespace UiPath.UIAutomationNext.Extensions
         /// overflow.
         /// </summary>
         public static double Area(this Rectangle rectangle) => rectangle.Width * rectangle.Height;
+
+        /// <summary>
+        /// The two overlap on at least the given share of the area that they cover together.
+        /// </summary>
+        public static bool IsSimilar(this Rectangle rectangle, Rectangle other, double threshold = 0.9)
+        {
+            var union = rectangle.Area() + other.Area() - Rectangle.Intersect(rectangle, other).Area();
+            return union > 0 ? Rectangle.Intersect(rectangle, other).Area() / union >= threshold : rectangle == other;
+        }
     }
 }

@@ -1,0 +1,26 @@
+using System.Activities;
+using System.Activities.Expressions;
+using System.Collections.Generic;
+using UiPath.UIAutomationNext.Activities;
+
+namespace UiPath.UIAutomationNext.Extensions
+{
+    internal static class ArgumentExtensions
+    {
+        /// <summary>
+        /// The argument is not set, or it holds the given value as a literal.
+        /// </summary>
+        public static bool IsEmptyOrDefault<T>(this InArgument<T> argument, T defaultValue = default) =>
+            argument?.Expression == null
+            || argument.Expression is Literal<T> literal && EqualityComparer<T>.Default.Equals(literal.Value, defaultValue);
+
+        /// <summary>
+        /// A duration in seconds as whole milliseconds.
+        /// </summary>
+        public static int GetAsMilliseconds(this InArgument<double> seconds, ActivityContext context) =>
+            (int)(seconds.Get(context) * 1000);
+
+        public static int GetAsMilliseconds(this InArgument<double> seconds, IActivityContextWrapper context) =>
+            (int)(context.Get(seconds) * 1000);
+    }
+}

@@ -1,0 +1,19 @@
+using Newtonsoft.Json;
+
+namespace UiPath.UIAutomationNext.Extensions
+{
+    internal static class JsonExtensions
+    {
+        /// <summary>
+        /// The object as JSON; with the type names of its objects when asked, without its null values when asked.
+        /// </summary>
+        public static string ToJson(this object value, Formatting formatting = Formatting.None, bool canAddType = false, bool ignoreNullValues = false) =>
+            JsonConvert.SerializeObject(value, formatting, new JsonSerializerSettings
+            {
+                TypeNameHandling = canAddType ? TypeNameHandling.Auto : TypeNameHandling.None,
+                NullValueHandling = ignoreNullValues ? NullValueHandling.Ignore : NullValueHandling.Include,
+            });
+
+        public static T ToObject<T>(this string json) => JsonConvert.DeserializeObject<T>(json);
+    }
+}
