@@ -6,6 +6,11 @@ namespace UiPath.Studio.Activities.Api.Analyzer.Rules;
 
 public class InspectionResult : IResult
 {
+    /// <summary>
+    /// A new result that found nothing.
+    /// </summary>
+    public static InspectionResult Empty => new InspectionResult();
+
     public bool HasErrors { get; set; }
     public string RecommendationMessage { get; set; }
     /// <summary>
