@@ -28,6 +28,11 @@ namespace UiPath.UIAutomationNext.Models
         public SelectorTagAttributeModel FindAttribute(string name) =>
             Attributes.FirstOrDefault(a => string.IsNullOrEmpty(a.Prefix) && string.Equals(a.Name, name, StringComparison.OrdinalIgnoreCase));
 
+        /// <summary>
+        /// The value of the plain attribute of that name, null when the tag has none.
+        /// </summary>
+        public string GetAttribute(string name) => FindAttribute(name)?.Value;
+
         public void AddAttribute(string name, string value) => AddAttribute(name, null, value);
 
         /// <summary>

@@ -23,6 +23,15 @@ internal static class RuleExtensions
     public static string GetDocumentationLink(this Rule rule) => rule.DocumentationLink;
 
     /// <summary>
+    /// Adds a parameter that the user can set for the rule, holding the default value until then.
+    /// </summary>
+    public static Rule<T> WithParameter<T>(this Rule<T> rule, string key, string displayName, string defaultValue = null) where T : IInspectionObject
+    {
+        rule.Parameters[key] = new Parameter { Key = key, LocalizedDisplayName = displayName, DefaultValue = defaultValue, Value = defaultValue };
+        return rule;
+    }
+
+    /// <summary>
     /// No result when nothing was found; else the found messages as errors of the rule's level,
     /// with its recommendation and documentation.
     /// </summary>

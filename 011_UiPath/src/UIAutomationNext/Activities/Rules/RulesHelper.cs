@@ -5,6 +5,7 @@ using UiPath.Studio.Analyzer.Models;
 using System.Runtime.CompilerServices;
 using UiPath.Studio.Activities.Api;
 using UiPath.UIAutomationNext.Enums;
+using UiPath.UIAutomationNext.Helpers;
 using UiPath.UIAutomationNext.Properties;
 using UiPath.Core.Activities.Properties;
 using UiPath.Core.Activities.Rules;

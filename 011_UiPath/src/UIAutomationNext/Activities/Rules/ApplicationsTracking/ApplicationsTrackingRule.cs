@@ -6,7 +6,7 @@ using System.Linq;
 using UiPath.Studio.Activities.Api.Analyzer.Rules;
 using UiPath.Studio.Analyzer.Models;
 using UiPath.UIAutomationNext.Extensions;
-using UiPath.UIAutomationNext.NodeGraph.Activities;
+using UiPath.UIAutomationNext.Helpers;
 using UiPath.UIAutomationNext.Properties;
 using UiPath.UIAutomationNext.Rules;
 

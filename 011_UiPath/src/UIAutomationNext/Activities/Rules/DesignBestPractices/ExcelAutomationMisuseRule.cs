@@ -4,6 +4,7 @@ using UiPath.Studio.Analyzer.Models;
 using UiPath.Studio.Activities.Api.Analyzer;
 using UiPath.Studio.Activities.Api.Analyzer.Rules;
 using UiPath.UIAutomationNext.Rules;
+using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Properties;
 

@@ -7,7 +7,7 @@ using UiPath.Studio.Analyzer.Models;
 using UiPath.Studio.Activities.Api.Analyzer;
 using UiPath.Studio.Activities.Api.Analyzer.Rules;
 using UiPath.UIAutomationNext.Enums;
-using UiPath.UIAutomationNext.NodeGraph.Activities;
+using UiPath.UIAutomationNext.Helpers;
 using UiPath.UIAutomationNext.Properties;
 
 namespace UiPath.UIAutomationNext.Activities.Rules.DesignBestPractices

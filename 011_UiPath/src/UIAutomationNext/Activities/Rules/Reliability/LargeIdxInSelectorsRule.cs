@@ -1,6 +1,7 @@
 using System.Diagnostics;
 
 using UiPath.UIAutomationNext.Helpers;
+using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Properties;
 using UiPath.UIAutomationNext.Rules;

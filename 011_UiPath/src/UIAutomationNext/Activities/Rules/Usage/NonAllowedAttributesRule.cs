@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using Newtonsoft.Json.Linq;
-using UiPath.Shared.Extensions;
+using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Properties;
 using UiPath.UIAutomationNext.Rules;
