@@ -11,6 +11,8 @@ namespace UiPath.UIAutomationNext.Contracts
     /// </summary>
     public interface ITarget
     {
+        string Id { get; }
+
         Guid Guid { get; }
 
         string Text { get; }

@@ -1,10 +1,14 @@
 using System;
 using System.Diagnostics;
+using System.Runtime.InteropServices;
+using UiPath.UIAutomationNext.Exceptions;
 
-namespace UiPath.UIAutomationNext.Extensions
+namespace UiPath
 {
     /// <summary>
-    /// Writes a caught exception to the trace listeners, at the given level.
+    /// Writes a caught exception to the trace listeners, at the given level; turns a driver COM
+    /// error into the automation's own exception. In the UiPath namespace, so that every part
+    /// reaches it.
     /// </summary>
     internal static class ExceptionExtensions
     {
@@ -29,6 +33,15 @@ namespace UiPath.UIAutomationNext.Extensions
                     System.Diagnostics.Trace.TraceInformation(message);
                     break;
             }
+        }
+
+        /// <summary>
+        /// Rethrows the driver's error as a UiAutomationException with the driver's message; the
+        /// COM error stays as its inner exception, with its code.
+        /// </summary>
+        public static void ThrowFriendly(this COMException exception)
+        {
+            throw new UiAutomationException(exception.Message, exception);
         }
     }
 }

@@ -1,4 +1,5 @@
 using System.Drawing;
+using UiPath.UIAutomationNext.Activities;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
 

@@ -11,6 +11,7 @@ using UiPath.UIAutomationNext.Activities.Design.Services;
 using UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
 using UiPath.UIAutomationNext.Activities.Services.Contracts;
 using UiPath.UIAutomationNext.Contracts;
+using UiPath.UIAutomationNext.Contracts.Target;
 using UiPath.UIAutomationNext.Contracts.ActivityActions;
 using UiPath.UIAutomationNext.Logger;
 using UiPath.UIAutomationNext.Recorder.Contracts;
