@@ -1,6 +1,5 @@
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
-using UiPath.UIAutomationNext.Helpers;
 
 namespace UiPath.UIAutomationNext
 {

@@ -9,9 +9,9 @@ namespace UiPath
     {
         public StandInSearchResult(IEnumerable<StandInUiNode> nodes)
         {
-            Nodes = nodes.ToArray();
+            Nodes = nodes.ToArray<UiNode>();
         }
 
-        public IReadOnlyList<StandInUiNode> Nodes { get; }
+        public UiNode[] Nodes { get; }
     }
 }

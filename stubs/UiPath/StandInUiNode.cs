@@ -62,6 +62,8 @@ namespace UiPath
                     return Bounds.Width;
                 case "height":
                     return Bounds.Height;
+                case "position":
+                    return Bounds;
                 default:
                     return _attributes.TryGetValue(bstrAttr, out var value) ? value : null;
             }

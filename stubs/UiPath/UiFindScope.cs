@@ -3,5 +3,9 @@ namespace UiPath
 {
     public enum UiFindScope
     {
+        /// <summary>
+        /// Every level below the node.
+        /// </summary>
+        Descendants
     }
 }

@@ -3,5 +3,9 @@ namespace UiPath
 {
     public interface UiSearchResult
     {
+        /// <summary>
+        /// The nodes found, in the order of the search.
+        /// </summary>
+        UiNode[] Nodes { get; }
     }
 }
