@@ -11,4 +11,12 @@ internal static class EnumerableExtensions
     /// The sequence itself when it is an array, else its items copied to one; null stays null.
     /// </summary>
     public static T[] AsArray<T>(this IEnumerable<T> source) => source as T[] ?? source?.ToArray();
+
+    public static void ForEach<T>(this IEnumerable<T> source, Action<T> action)
+    {
+        foreach (var item in source)
+        {
+            action(item);
+        }
+    }
 }

@@ -1,0 +1,32 @@
+using System;
+
+namespace UiPath.UIAutomationNext.Extensions
+{
+    internal static class StringExtensions
+    {
+        /// <summary>
+        /// Text that XAML takes as it is: a leading brace, which would start a markup extension,
+        /// gets the {} escape.
+        /// </summary>
+        public static string ToSafeXaml(this string text)
+        {
+            return text != null && text.StartsWith("{") ? "{}" + text : text;
+        }
+
+        /// <summary>
+        /// The index of the last character that matches; -1 when none does.
+        /// </summary>
+        public static int LastIndexOf(this string text, Func<char, bool> predicate)
+        {
+            for (var i = text.Length - 1; i >= 0; i--)
+            {
+                if (predicate(text[i]))
+                {
+                    return i;
+                }
+            }
+
+            return -1;
+        }
+    }
+}
