@@ -17,5 +17,7 @@ namespace UiPath.UIAutomationNext.Contracts
         int ZOrder { get; }
 
         bool IsPopup();
+
+        bool IsTopMost();
     }
 }

@@ -1,5 +1,8 @@
+using UiPath.UIAutomationNext.Enums;
+
 namespace UiPath.UIAutomationNext.Contracts;
 
 internal interface ITargetApp
 {
+    NInteractionMode InteractionMode { get; }
 }

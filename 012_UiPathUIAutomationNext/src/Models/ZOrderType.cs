@@ -1,0 +1,10 @@
+namespace UiPath.UIAutomationNext.Models
+{
+    /// <summary>
+    /// The side of a window in the Z order that the window finder looks at.
+    /// </summary>
+    internal enum ZOrderType
+    {
+        Top
+    }
+}
