@@ -16,13 +16,14 @@ using UiPath.UIAutomationNext.Exceptions;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Properties;
 using NExtractFormData = UiPath.Semantic.Activities.Models.ExtractFormData;
+using Resources = UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext;
 
 namespace UiPath.Semantic.Activities
 {
     [ActivityType(SelectionActivityType.NExtractFormDataGeneric)]
     [LocalizedActivityCategory]
-    [LocalizedDisplayName(nameof(UiPath.UIAutomationNext.Properties.Resources.ActivityNameSemanticExtractFormData))]
-    [LocalizedDescription(nameof(UiPath.UIAutomationNext.Properties.Resources.ActivityDescriptionSemanticExtractFormData))]
+    [LocalizedDisplayName(nameof(UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext.ActivityNameSemanticExtractFormData))]
+    [LocalizedDescription(nameof(UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext.ActivityDescriptionSemanticExtractFormData))]
     public class NExtractFormDataGeneric<T> : TargetBase, IExtractFormDataActivity
     {
         private readonly Lazy<ISemanticActivityActionService> _actionService;

@@ -15,13 +15,14 @@ using UiPath.UIAutomationNext.Exceptions;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Properties;
+using Resources = UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext;
 
 namespace UiPath.Semantic.Activities
 {
     [ActivityType(SelectionActivityType.NFillForm)]
     [LocalizedActivityCategory]
-    [LocalizedDisplayName(nameof(UiPath.UIAutomationNext.Properties.Resources.ActivityNameSemanticFillForm))]
-    [LocalizedDescription(nameof(UiPath.UIAutomationNext.Properties.Resources.ActivityDescriptionSemanticFillForm))]
+    [LocalizedDisplayName(nameof(UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext.ActivityNameSemanticFillForm))]
+    [LocalizedDescription(nameof(UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext.ActivityDescriptionSemanticFillForm))]
     public class NFillForm : TargetWithInputMode
     {
         private readonly Lazy<ISemanticActivityActionService> _actionService;

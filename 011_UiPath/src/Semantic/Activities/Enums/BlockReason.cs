@@ -1,4 +1,5 @@
 using UiPath.UIAutomationNext.Attributes;
+using Resources = UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext;
 
 namespace UiPath.Semantic.Activities.Enums;
 

@@ -1,5 +1,6 @@
 using UiPath.Semantic.Activities.Attributes;
 using UiPath.UIAutomationNext.Attributes;
+using Localization = UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext;
 
 namespace UiPath.Semantic.Activities.Enums;
 

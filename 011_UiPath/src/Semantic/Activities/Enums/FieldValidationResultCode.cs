@@ -2,6 +2,7 @@ using UiPath.Semantic.Activities.Collection;
 using UiPath.Semantic.Activities.Execution.Engine.Models;
 using UiPath.Semantic.Activities.Models;
 using UiPath.UIAutomationNext.Attributes;
+using Localization = UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext;
 
 namespace UiPath.Semantic.Activities.Enums;
 

@@ -1,6 +1,7 @@
 namespace UiPath.Semantic.Activities.Exceptions;
 
 using UiPath.UIAutomationNext.Attributes;
+using Localization = UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext;
 
 /// <summary>
 /// Priority ranks the codes when several results compete: 0 for generic outcomes, 50 for item and
