@@ -14,5 +14,6 @@ namespace UiPath.Shared.Recorder.Enums
         Full,
         Root,
         Scope,
+        Html,
     }
 }

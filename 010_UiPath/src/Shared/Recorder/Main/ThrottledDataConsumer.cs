@@ -6,6 +6,7 @@ namespace UiPath.Shared.Recorder.Main
 	using System.Threading.Tasks;
 
 	using UiPath.Shared.Recorder.Main.Contracts;
+	using UiPath.UIAutomationNext.Extensions;
 
 	/// <summary>
 	/// Only the latest value is consumed. Values passed to Process during a run or a Delay
@@ -58,7 +59,7 @@ namespace UiPath.Shared.Recorder.Main
 			_isDisposed = true;
 			_eventSlim.Dispose();
 			_eventSlim = null;
-			_tokenSource.CancelAsync();
+			_tokenSource.Cancel();
 			_tokenSource = null;
 		}
 

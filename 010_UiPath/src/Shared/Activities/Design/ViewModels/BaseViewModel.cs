@@ -14,4 +14,19 @@ internal abstract class BaseViewModel : INotifyPropertyChanged
     {
         PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
     }
+
+    /// <summary>
+    /// Stores the value and tells of the change, unless the field already holds an equal value.
+    /// </summary>
+    protected bool SetIfChanged<T>(ref T field, T value, [CallerMemberName] string propertyName = null)
+    {
+        if (System.Collections.Generic.EqualityComparer<T>.Default.Equals(field, value))
+        {
+            return false;
+        }
+
+        field = value;
+        NotifyPropertyChanged(propertyName);
+        return true;
+    }
 }

@@ -39,7 +39,7 @@ namespace UiPath.Shared.Recorder.Design.Extensions
             }
 
             var hovered = GetButtonAt(wpfWindow, clientPoint);
-            foreach (var button in wpfWindow.GetVisualDescendants<Button>())
+            foreach (var button in wpfWindow.GetAllVisual<Button>())
             {
                 SimulatedHover.SetIsSimulatedHover(button, ReferenceEquals(button, hovered));
             }
@@ -77,7 +77,8 @@ namespace UiPath.Shared.Recorder.Design.Extensions
             return hit as Button;
         }
 
-        private static System.Collections.Generic.IEnumerable<T> GetVisualDescendants<T>(this DependencyObject parent)
+        /// <summary>The elements of the type anywhere in the visual tree under the parent.</summary>
+        public static System.Collections.Generic.IEnumerable<T> GetAllVisual<T>(this DependencyObject parent)
             where T : DependencyObject
         {
             for (var i = 0; i < VisualTreeHelper.GetChildrenCount(parent); i++)
@@ -88,7 +89,7 @@ namespace UiPath.Shared.Recorder.Design.Extensions
                     yield return match;
                 }
 
-                foreach (var descendant in child.GetVisualDescendants<T>())
+                foreach (var descendant in child.GetAllVisual<T>())
                 {
                     yield return descendant;
                 }

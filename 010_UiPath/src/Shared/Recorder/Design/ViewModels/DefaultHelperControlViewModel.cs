@@ -67,7 +67,7 @@ namespace UiPath.Shared.Recorder.Design.ViewModels
             }
             else if (args.Key == PauseShortcutKey)
             {
-                _selectionActions.Hide(DefaultPauseDuration);
+                _selectionActions.Pause(Main.PauseOptions.WithTimer(DefaultPauseDuration));
             }
         }
 
@@ -84,7 +84,7 @@ namespace UiPath.Shared.Recorder.Design.ViewModels
 
         public void Pause()
         {
-            _selectionActions.Hide(DefaultPauseDuration);
+            _selectionActions.Pause(Main.PauseOptions.WithTimer(DefaultPauseDuration));
         }
 
         public void Cancel()

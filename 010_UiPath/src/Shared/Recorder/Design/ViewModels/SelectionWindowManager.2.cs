@@ -348,7 +348,7 @@ internal partial class SelectionWindowManager : ISelectionWindowManager
                     {
                         RegionSelectionMouseMove(cursorPosition);
                     }
-                    else if (_selectionOptions.ElementTypes == ElementType.None)
+                    else if (_selectionOptions.ElementTypes == SelectionElementTypes.None)
                     {
                         SetHighlightOptions(_highlights.RefreshHoveredHighlight(cursorPosition));
                     }
