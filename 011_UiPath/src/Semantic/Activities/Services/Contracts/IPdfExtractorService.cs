@@ -2,7 +2,6 @@ using UiPath.Semantic.Activities.Models;
 
 namespace UiPath.Semantic.Activities.Services.Contracts;
 
-internal interface IPdfExtractorService
+internal interface IPdfExtractorService : IExtractor<PdfExtractSchemaRequest>
 {
-
 }
