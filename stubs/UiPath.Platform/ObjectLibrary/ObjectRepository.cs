@@ -12,6 +12,7 @@ namespace UiPath.Platform.ObjectLibrary
 {
     public class ObjectRepository
     {
+        private static readonly Dictionary<string, ObjectRepository> s_opened = new Dictionary<string, ObjectRepository>();
         private readonly object _sync = new object();
         private readonly Dictionary<string, LibraryObject> _objects = new Dictionary<string, LibraryObject>();
         private readonly Dictionary<string, Content> _contents = new Dictionary<string, Content>();
@@ -23,6 +24,20 @@ namespace UiPath.Platform.ObjectLibrary
         }
 
         public string Id { get; }
+
+        /// <summary>The source at the location; opening the same location again gives the same source.</summary>
+        public static ObjectRepository Open(string id, string uri)
+        {
+            lock (s_opened)
+            {
+                if (!s_opened.TryGetValue(uri ?? id, out var repo))
+                {
+                    s_opened[uri ?? id] = repo = new ObjectRepository(id);
+                }
+
+                return repo;
+            }
+        }
 
         public Task<LibraryObject> Add(LibraryObject obj, CancellationToken ct, string parentRef = null)
         {

@@ -19,11 +19,14 @@ namespace UiPath.Shared.ObjectLibrary
             return this;
         }
 
-        /// <summary>The image that the attribute at the path holds, or null when it holds none.</summary>
+        /// <summary>
+        /// The image that the attribute at the path holds, or null when it holds none (it is empty,
+        /// or a markup extension such as {x:Null}).
+        /// </summary>
         public ImageRef Process(string path, XAttribute attribute)
         {
             var ordinal = _images.FindIndex(i => i.Path == path);
-            if (ordinal < 0 || string.IsNullOrEmpty(attribute.Value))
+            if (ordinal < 0 || string.IsNullOrEmpty(attribute.Value) || attribute.Value.StartsWith("{"))
             {
                 return null;
             }

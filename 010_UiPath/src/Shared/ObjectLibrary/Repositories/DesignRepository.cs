@@ -4,6 +4,9 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using UiPath.Platform.ObjectLibrary;
+using UiPath.Shared.Contracts;
+using UiPath.Shared.ObjectLibrary.Design;
+using UiPath.Studio.Activities.Api.ObjectLibrary;
 
 namespace UiPath.Shared.ObjectLibrary.Repositories
 {
@@ -29,6 +32,36 @@ namespace UiPath.Shared.ObjectLibrary.Repositories
         }
 
         public string WritableSourceId { get; }
+
+        /// <summary>
+        /// The library of the sources that the design host tells of; the host's default source is
+        /// the one written, when it can be. Without the object library feature there is none.
+        /// </summary>
+        public static Task<DesignRepository> FromDesignerContract(Func<string, DesignerContract> contractRetriever)
+        {
+            var repository = new TaskCompletionSource<DesignRepository>();
+            var contract = contractRetriever(ObjectRepositorySettings.FeatureKey);
+            ObjectRepositorySettings.IsV2 = contractRetriever(ObjectRepositorySettings.FeatureKeyV2).IsSupported();
+            var listening = contract.TryInvoke(c =>
+            {
+                c.UnSafe().ObjectLibrary.Objects.InvokeOnSourcesChanged(args => repository.TrySetResult(FromSources(args)));
+                return true;
+            });
+            if (!listening)
+            {
+                repository.TrySetResult(null);
+            }
+
+            return repository.Task;
+        }
+
+        private static DesignRepository FromSources(ISourcesChangedArgs args)
+        {
+            var sources = args.ObjectSources ?? new List<IObjectSource>();
+            var writable = args.DefaultSource is { CanWrite: true } ? args.DefaultSource : sources.FirstOrDefault(s => s.CanWrite);
+            ObjectRepositorySettings.IsReadOnly = writable == null;
+            return new DesignRepository(sources.Select(s => ObjectRepository.Open(s.Id, s.Uri)), writable?.Id);
+        }
 
         /// <summary>
         /// Whether the object lives in the writable source; whenUnknown answers for a reference that

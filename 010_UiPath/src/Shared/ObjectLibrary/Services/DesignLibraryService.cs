@@ -17,6 +17,7 @@ using UiPath.Studio.Activities.Api.ProjectProperties;
 using UiPath.Studio.Activities.Api;
 using UiPath.Studio.Activities.Api.ObjectLibrary;
 using UiPath.Studio.Activities.Api.Settings;
+using UiPath.UIAutomationNext.Extensions;
 
 namespace UiPath.Shared.ObjectLibrary.Services
 {
@@ -46,7 +47,7 @@ namespace UiPath.Shared.ObjectLibrary.Services
         private Task<DesignRepository> _repo;
         private bool? _isEnforced;
         private bool? _canEditElement;
-        private ILibraryService _designApi;
+        private Studio.Activities.Api.ObjectLibrary.ILibraryService _designApi;
 
         internal Task<DesignRepository> DesignRepo
         {
@@ -77,7 +78,7 @@ namespace UiPath.Shared.ObjectLibrary.Services
         /// ??= stores the API only once it is non-null. A null result is retried on the next
         /// access.
         /// </summary>
-        private ILibraryService DesignApi => _designApi ??= _designerContract?.Value?.TryInvoke(c => c.UnSafe().ObjectLibrary);
+        private Studio.Activities.Api.ObjectLibrary.ILibraryService DesignApi => _designApi ??= _designerContract?.Value?.TryInvoke(c => c.UnSafe().ObjectLibrary);
 
         // ##### Constructors #####
 

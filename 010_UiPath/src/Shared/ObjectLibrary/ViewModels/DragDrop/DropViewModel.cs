@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.Windows;
 using System.Runtime.CompilerServices;
-using UiPath.Shared.ObjectLibrary.Design.ViewModels;
 using UiPath.Studio.Activities.Api.ObjectLibrary;
 using UiPath.Shared.Contracts;
 

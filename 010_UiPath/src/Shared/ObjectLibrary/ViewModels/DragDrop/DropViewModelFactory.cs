@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UiPath.Shared.Contracts;
 using UiPath.Shared.ObjectLibrary.Design;
-using UiPath.Shared.ObjectLibrary.Design.ViewModels.DragDrop;
 
 namespace UiPath.Shared.ObjectLibrary.ViewModels.DragDrop
 {

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
-using UiPath.Shared.ObjectLibrary.Design.ViewModels.DragDrop;
 
 namespace UiPath.Shared.ObjectLibrary.ViewModels.DragDrop
 {

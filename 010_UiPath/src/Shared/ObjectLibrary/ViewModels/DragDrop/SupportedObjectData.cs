@@ -34,6 +34,20 @@ namespace UiPath.Shared.ObjectLibrary.ViewModels.DragDrop
             set => _supportedObjectTargets = value?.OrderBy(t => t).ToArray() ?? Array.Empty<string>();
         }
 
+        /// <summary>
+        /// Whether an object of the type, with those contents, can be dropped here: the type must be
+        /// the supported one, the contents must hold one of the supported targets (when any are
+        /// named) and the required content, and must not hold the content that is not allowed.
+        /// </summary>
+        public bool IsObjectCompatible(string objectType, System.Collections.Generic.IEnumerable<string> objectContent)
+        {
+            var content = objectContent?.ToList() ?? new System.Collections.Generic.List<string>();
+            return objectType == SupportedObjectType &&
+                   (SupportedObjectTargets.Length == 0 || content.Intersect(SupportedObjectTargets).Any()) &&
+                   (string.IsNullOrEmpty(RequiredObjectContent) || content.Contains(RequiredObjectContent)) &&
+                   (string.IsNullOrEmpty(NotAllowedObjectContent) || !content.Contains(NotAllowedObjectContent));
+        }
+
         public int GetHashCodeInternal()
         {
             // Parts are joined with no separator, so type "ab" with required "c" hashes like type
