@@ -1,0 +1,24 @@
+using System;
+using System.Diagnostics;
+using UiPath.Shared.Recorder.Design.Services.Contracts;
+
+namespace UiPath.Shared.Recorder.Design.Services
+{
+    internal class ProcessService : IProcessService
+    {
+        /// <summary>Starts the program or opens the document; false when that fails.</summary>
+        public bool LaunchProcess(string filePath, string arguments = null)
+        {
+            try
+            {
+                Process.Start(new ProcessStartInfo(filePath, arguments ?? string.Empty) { UseShellExecute = true })?.Dispose();
+                return true;
+            }
+            catch (Exception e)
+            {
+                Trace.TraceError(e.ToString());
+                return false;
+            }
+        }
+    }
+}

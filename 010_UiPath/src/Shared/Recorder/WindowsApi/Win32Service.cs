@@ -1,0 +1,77 @@
+using System;
+using System.Drawing;
+using System.Text;
+using UiPath.UIAutomationNext.Contracts;
+
+namespace UiPath.Shared.Recorder.WindowsApi
+{
+    /// <summary>
+    /// The Windows window functions, over user32 and the desktop window manager.
+    /// </summary>
+    internal class Win32Service : IWin32Service
+    {
+        public IntPtr GetForegroundWindow() => User32.GetForegroundWindow();
+
+        public IntPtr GetParent(IntPtr hwnd) => User32.GetParent(hwnd);
+
+        public IntPtr GetActivePopupForWindow(IntPtr hwnd)
+        {
+            var popup = User32.GetLastActivePopup(User32.GetAncestor(hwnd, User32.GA_ROOTOWNER));
+            return popup != IntPtr.Zero && User32.IsWindowVisible(popup) && User32.IsWindowEnabled(popup) ? popup : hwnd;
+        }
+
+        public bool GetProcessIdFromWindow(IntPtr hwnd, out int processId)
+        {
+            return User32.GetWindowThreadProcessId(hwnd, out processId) != 0;
+        }
+
+        /// <summary>
+        /// The window's rectangle; without borders it is the visible frame that the desktop window
+        /// manager draws, which leaves out the invisible resize borders.
+        /// </summary>
+        public Rectangle GetWindowArea(IntPtr hwnd, bool withoutBorders = false)
+        {
+            if (withoutBorders && User32.DwmGetWindowAttribute(hwnd, User32.DWMWA_EXTENDED_FRAME_BOUNDS, out User32.RECT frame, System.Runtime.InteropServices.Marshal.SizeOf(typeof(User32.RECT))) == 0)
+            {
+                return frame.ToRectangle();
+            }
+
+            return User32.GetWindowRect(hwnd, out var rect) ? rect.ToRectangle() : Rectangle.Empty;
+        }
+
+        public void SetWindowArea(IntPtr hwnd, Rectangle area)
+        {
+            User32.SetWindowPos(hwnd, IntPtr.Zero, area.X, area.Y, area.Width, area.Height, User32.SWP_NOZORDER | User32.SWP_NOACTIVATE);
+        }
+
+        public Point GetWindowPos(IntPtr hwnd) => GetWindowArea(hwnd).Location;
+
+        public void SetWindowPos(IntPtr hwnd, Point position, bool keepSize)
+        {
+            var size = keepSize ? Size.Empty : GetWindowArea(hwnd).Size;
+            User32.SetWindowPos(hwnd, IntPtr.Zero, position.X, position.Y, size.Width, size.Height, User32.SWP_NOZORDER | User32.SWP_NOACTIVATE | (keepSize ? User32.SWP_NOSIZE : 0));
+        }
+
+        public void SetWindowPosition(IntPtr hwnd, Point position) => SetWindowPos(hwnd, position, true);
+
+        public bool IsOverlayWindow(IntPtr hwnd)
+        {
+            var style = User32.GetWindowLong(hwnd, User32.GWL_EXSTYLE);
+            return (style & User32.WS_EX_TRANSPARENT) != 0 || (style & User32.WS_EX_LAYERED) != 0 && (style & User32.WS_EX_TOPMOST) != 0;
+        }
+
+        /// <summary>A visible, not cloaked window of the system's immersive shell.</summary>
+        public bool IsSystemUwpVisible(IntPtr hwnd)
+        {
+            if (!User32.IsWindowVisible(hwnd) ||
+                User32.DwmGetWindowAttribute(hwnd, User32.DWMWA_CLOAKED, out int cloaked, sizeof(int)) == 0 && cloaked != 0)
+            {
+                return false;
+            }
+
+            var className = new StringBuilder(256);
+            User32.GetClassName(hwnd, className, className.Capacity);
+            return className.ToString() == "Windows.UI.Core.CoreWindow";
+        }
+    }
+}
