@@ -1,0 +1,9 @@
+namespace UiPath.Core.Activities
+{
+    /// <summary>
+    /// A container whose element is a browser tab.
+    /// </summary>
+    public interface IBrowserContainer : IContainerActivity
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace UiPath.Core.Activities
+{
+    /// <summary>
+    /// A classic activity that finds its target by an image.
+    /// </summary>
+    public interface IImageActivity
+    {
+    }
+}
