@@ -14,7 +14,7 @@ using UiPath.Vision;
 
 namespace UiPath.Core.Activities.Design
 {
-    internal static class Settings
+    internal static partial class Settings
     {
         private const string OcrKey = "UiPath.UiAutomation.Activities.OCR";
         private static readonly string PackageKey = "UiPath.UiAutomation.Activities";
