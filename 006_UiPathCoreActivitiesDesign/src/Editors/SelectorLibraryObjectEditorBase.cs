@@ -77,7 +77,7 @@ namespace UiPath.Core.Activities.Design.Editors
             await InvokeUI(() =>
             {
                 var dialog = new SelectorEditor();
-                result = new(dialog.ShowDialog(modelItem, saveChanges: true)) { NewTarget = target };
+                result = new(dialog.ShowDialog(modelItem, forceSelectorEditor: true)) { NewTarget = target };
             });
             return result;
         }
