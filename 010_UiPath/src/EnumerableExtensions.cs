@@ -7,6 +7,11 @@ internal static class EnumerableExtensions
     /// </summary>
     public static bool IsNullOrEmpty<T>(this IEnumerable<T> source) => source is null || !source.Any();
 
+    /// <summary>
+    /// The sequence itself when it is an array, else its items copied to one; null stays null.
+    /// </summary>
+    public static T[] AsArray<T>(this IEnumerable<T> source) => source as T[] ?? source?.ToArray();
+
     public static void ForEach<T>(this IEnumerable<T> source, Action<T> action)
     {
         foreach (var item in source)
@@ -14,9 +19,4 @@ internal static class EnumerableExtensions
             action(item);
         }
     }
-
-    /// <summary>
-    /// The sequence itself when it is an array already, else its items in a new array.
-    /// </summary>
-    public static T[] AsArray<T>(this IEnumerable<T> source) => source as T[] ?? source.ToArray();
 }

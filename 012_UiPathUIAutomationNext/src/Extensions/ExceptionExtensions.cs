@@ -2,11 +2,15 @@ using System;
 using System.Diagnostics;
 using UiPath.Activities.RuntimeGovernance;
 using UiPath.UIAutomationNext.Models;
+using System.Runtime.InteropServices;
+using UiPath.UIAutomationNext.Exceptions;
 
-namespace UiPath.UIAutomationNext.Extensions
+namespace UiPath
 {
     /// <summary>
-    /// Writes a caught exception to the trace listeners, at the given level.
+    /// Writes a caught exception to the trace listeners, at the given level; turns a driver COM
+    /// error into the automation's own exception. In the UiPath namespace, so that every part
+    /// reaches it.
     /// </summary>
     internal static class ExceptionExtensions
     {
@@ -47,5 +51,13 @@ namespace UiPath.UIAutomationNext.Extensions
         /// </summary>
         public static bool IsRuntimeThrowable(this Exception exception, bool continueOnError) =>
             !continueOnError || exception.IsRuntimeGovernanceException();
+        /// <summary>
+        /// Rethrows the driver's error as a UiAutomationException with the driver's message; the
+        /// COM error stays as its inner exception, with its code.
+        /// </summary>
+        public static void ThrowFriendly(this COMException exception)
+        {
+            throw new UiAutomationException(exception.Message, exception);
+        }
     }
 }
