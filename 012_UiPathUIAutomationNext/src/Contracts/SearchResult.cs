@@ -17,5 +17,13 @@ namespace UiPath.UIAutomationNext.Contracts
 
         /// <inheritdoc />
         public IReadOnlyCollection<TargetElementMatches<ITarget, TargetSearchSteps>> AllMatches { get; set; }
+
+        public IReadOnlyCollection<TargetElementMatch<ITarget, TargetSearchSteps>> SearchStepMatches { get; set; }
+
+        public ISearchTargetResult FullSelectorMatch { get; set; }
+
+        public SearchMessage Message { get; set; }
+
+        public bool IsTargetFoundButNotVisible { get; set; }
     }
 }

@@ -1,0 +1,23 @@
+using System.Collections.Generic;
+using System.Linq;
+using UiPath.UIAutomationNext.Enums;
+using UiPath.UIAutomationNext.Extensions;
+
+namespace UiPath.UIAutomationNext.Contracts
+{
+    internal static class SearchResultExtensions
+    {
+        /// <summary>
+        /// The target and the anchors that the search found, target first.
+        /// </summary>
+        public static IEnumerable<ISearchTargetResult> GetMatchedTargetAndAnchors(this ISearchResult result) =>
+            new[] { result.Target }.Concat(result.Anchors ?? Enumerable.Empty<ISearchTargetResult>())
+                .Where(t => t?.Target != null && t.ElementMatch != null);
+
+        /// <summary>
+        /// The target was found by a step that does not search by selector, such as an image or text search.
+        /// </summary>
+        public static bool IsIdentifiedWithNonSelector(this ISearchResult result) =>
+            result?.Target is { } target && !target.SearchStep.IsSelectorBased();
+    }
+}
