@@ -9,7 +9,6 @@ using System.ComponentModel;
 using UiPath.UIAutomationNext.Engine;
 using UiPath.Core.Activities;
 using UiPath.UIAutomationNext.Enums;
-using UiPath.UIAutomationNext.API.Contracts;
 using UiPath.UIAutomationNext.Context.Contracts;
 using UiPath.UIAutomationNext.Extensions.Constants;
 using UiPath.Robot.Activities.Api;

@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using Newtonsoft.Json;
 using UiPath.Core;
 using UiPath.UIAutomationCore.Contracts;
-using UiPath.UIAutomationNext.API.Contracts;
 using UiPath.UIAutomationNext.API.Enums;
 using UiPath.UIAutomationNext.API.Models;
 using UiPath.UIAutomationNext.Activities.ActivityValidation;
@@ -40,6 +39,7 @@ using Resources = UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext;
 using ActivityData = UiPath.UIAutomationNext.Models.ActivityActions.ActivityData;
 using OrchestratorRestContext = UiPath.UIAutomationNext.Orchestrator.Rest.OrchestratorContext;
 using UiPath.OCR.Contracts.Activities;
+using UiPath.UIAutomationNext.Contracts.ActivityActions;
 
 
 namespace UiPath.UIAutomationNext.Activities

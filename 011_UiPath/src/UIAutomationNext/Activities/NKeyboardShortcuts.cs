@@ -17,6 +17,7 @@ using UiPath.UIAutomationNext.Exceptions;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Models.ActivityActions;
 using UiPath.UIAutomationNext.Properties;
+using UiPath.UIAutomationNext.Contracts.ActivityActions;
 using Resources = UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext;
 
 namespace UiPath.UIAutomationNext.Activities

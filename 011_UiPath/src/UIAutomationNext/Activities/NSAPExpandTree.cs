@@ -3,7 +3,6 @@ using System.Activities;
 using System.Threading;
 using System.Threading.Tasks;
 using UiPath.UIAutomationNext.Activities.Attributes;
-using UiPath.UIAutomationNext.API.Contracts;
 using UiPath.UIAutomationNext.Attributes;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;

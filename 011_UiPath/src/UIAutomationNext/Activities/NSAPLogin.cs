@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using UiPath.Core;
 using UiPath.Core.Activities.Storage;
 using UiPath.UIAutomationNext.Activities.Attributes;
-using UiPath.UIAutomationNext.API.Contracts;
 using UiPath.UIAutomationNext.Attributes;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Threading.Tasks;
 using UiPath.Core;
 using UiPath.UIAutomationNext.Activities.Attributes;
-using UiPath.UIAutomationNext.API.Contracts;
 using UiPath.UIAutomationNext.Attributes;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Contracts.ActivityActions;

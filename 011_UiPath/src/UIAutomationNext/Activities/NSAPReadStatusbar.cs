@@ -5,7 +5,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using UiPath.Core;
 using UiPath.UIAutomationNext.Activities.Attributes;
-using UiPath.UIAutomationNext.API.Contracts;
 using UiPath.UIAutomationNext.Attributes;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Contracts.ActivityActions;

@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using UiPath.UIAutomationNext.Activities.Attributes;
-using UiPath.UIAutomationNext.API.Contracts;
 using UiPath.UIAutomationNext.Attributes;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Contracts.ActivityActions;

@@ -1,3 +1,6 @@
+using UiPath.Shared.Activities;
+using UiPath.UIAutomationNext.Contracts;
+
 namespace UiPath.UIAutomationNext.Activities;
 
 [Browsable(false)]

@@ -8,6 +8,7 @@ using UiPath.UIAutomationNext.Activities.Contracts.ComputerUse;
 using UiPath.UIAutomationNext.API.Utils;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Logger;
+using UiPath.UIAutomationNext.Activities.Services;
 
 namespace UiPath.UIAutomationNext.Activities.ComputerUse
 {

@@ -1,5 +1,6 @@
 using UiPath.Semantic.Activities.Contracts.Models;
 using UiPath.UIAutomationNext.Enums;
+using UiPath.UIAutomationNext.Contracts;
 
 namespace UiPath.UIAutomationNext.Activities.Extensions;
 

@@ -1,3 +1,5 @@
+using UiPath.UIAutomationNext.Contracts;
+
 using IRuntimeTargetArgumentsResolver = UiPath.UIAutomationNext.Activities.Services.Contracts.IRuntimeTargetArgumentsResolver;
 
 namespace UiPath.UIAutomationNext.Activities.Services;

@@ -1,6 +1,5 @@
 using System.Drawing;
 using UiPath.Shared.Anchor2.ElementMatches;
-using UiPath.UIAutomationNext.API.Contracts;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Extensions;

@@ -1,4 +1,5 @@
 using UiPath.UIAutomationNext.Models;
+using UiPath.UIAutomationNext.Contracts;
 
 namespace UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Contracts
 {

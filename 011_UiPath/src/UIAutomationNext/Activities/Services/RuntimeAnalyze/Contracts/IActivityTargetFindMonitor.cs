@@ -1,5 +1,6 @@
 using UiPath.UIAutomationNext.Exceptions;
 using UiPath.UIAutomationNext.Services;
+using UiPath.UIAutomationNext.Contracts;
 
 namespace UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Contracts
 {

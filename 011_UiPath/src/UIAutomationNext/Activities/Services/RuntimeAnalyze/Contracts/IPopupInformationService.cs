@@ -1,4 +1,5 @@
 using UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Models;
+using UiPath.UIAutomationNext.Contracts;
 
 namespace UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Contracts
 {

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using UiPath.UIAutomationNext.Contracts;
 
 namespace UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Contracts;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using UiPath.UIAutomationNext.API.Contracts;
 using UiPath.UIAutomationNext.API.Models;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Models;

@@ -1,5 +1,4 @@
 using System.Text.Json;
-using UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Abstractions;
 
 namespace UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Configs.Strategies;
 

@@ -1,4 +1,3 @@
-using UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Abstractions;
 
 namespace UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Configs.Strategies;
 

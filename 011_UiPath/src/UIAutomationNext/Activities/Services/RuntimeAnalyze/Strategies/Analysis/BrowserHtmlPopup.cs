@@ -7,7 +7,6 @@ using UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Configs.Strateg
 using UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Contracts;
 using UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Contracts.Models;
 using UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Models;
-using UiPath.UIAutomationNext.API.Contracts;
 using UiPath.UIAutomationNext.API.Models;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
