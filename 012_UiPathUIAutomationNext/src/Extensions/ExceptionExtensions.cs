@@ -2,6 +2,8 @@ using System;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
 using UiPath.UIAutomationNext.Exceptions;
+using UiPath.Activities.RuntimeGovernance;
+using UiPath.UIAutomationNext.Models;
 
 namespace UiPath
 {
@@ -43,5 +45,19 @@ namespace UiPath
         {
             throw new UiAutomationException(exception.Message, exception);
         }
+        public static TelemetryException ToTelemetryException(this Exception exception) =>
+            exception == null ? null : new TelemetryException { Message = exception.Message };
+
+        /// <summary>
+        /// The runtime governance refused what the activity was about to do.
+        /// </summary>
+        public static bool IsRuntimeGovernanceException(this Exception exception) =>
+            exception is RuntimeGovernanceException || exception?.InnerException is RuntimeGovernanceException;
+
+        /// <summary>
+        /// The exception must reach the runtime: continue-on-error is off, or the governance refused the activity.
+        /// </summary>
+        public static bool IsRuntimeThrowable(this Exception exception, bool continueOnError) =>
+            !continueOnError || exception.IsRuntimeGovernanceException();
     }
 }
