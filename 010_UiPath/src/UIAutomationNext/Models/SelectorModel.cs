@@ -1,5 +1,47 @@
+using System.Security;
+using System.Text;
+using UiPath.UIAutomationNext.Contracts;
+
 namespace UiPath.UIAutomationNext.Models;
 
+/// <summary>
+/// A selector: its tags, top level first, such as &lt;wnd app='notepad.exe' /&gt;&lt;ctrl name='OK' /&gt;.
+/// </summary>
 internal class SelectorModel
 {
+    /// <summary>
+    /// A selector of copies of the tags, so that changing it leaves the tags' own selector as it is.
+    /// </summary>
+    public SelectorModel(IEnumerable<SelectorTagModel> tags)
+    {
+        Tags = tags.Select(t => t.Clone()).ToList();
+    }
+
+    public List<SelectorTagModel> Tags { get; }
+
+    /// <summary>
+    /// The selector's text, every tag on one line.
+    /// </summary>
+    public string AsText => ToXml(SelectorToXmlOptions.None);
+
+    public string ToXml(SelectorToXmlOptions options)
+    {
+        var separator = options.HasFlag(SelectorToXmlOptions.TagPerLine) ? Environment.NewLine : string.Empty;
+        return string.Join(separator, Tags.Select(ToXml));
+    }
+
+    private static string ToXml(SelectorTagModel tag)
+    {
+        var xml = new StringBuilder("<").Append(tag.Tag);
+        foreach (var attribute in tag.Attributes)
+        {
+            xml.Append(' ');
+            if (!string.IsNullOrEmpty(attribute.Prefix))
+            {
+                xml.Append(attribute.Prefix).Append(':');
+            }
+            xml.Append(attribute.Name).Append("='").Append(SecurityElement.Escape(attribute.Value ?? string.Empty)).Append('\'');
+        }
+        return xml.Append(" />").ToString();
+    }
 }
