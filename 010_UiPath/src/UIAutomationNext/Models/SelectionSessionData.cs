@@ -8,9 +8,6 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 using UiPath.Shared.Text;
-using UiPath.UIAutomationNext.Api.Contracts;
-using UiPath.UIAutomationNext.API.Contracts;
-using UiPath.UIAutomationNext.API.Studio.Models;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Extensions;
@@ -18,10 +15,8 @@ using UiPath.UIAutomationNext.Logger;
 using UiPath.UIAutomationNext.Models.CV;
 using UiPath.UIAutomationNext.Properties;
 using UiPath.UIAutomationNext.Services;
-using UiPath.UIAutomationNext.Services.Contracts;
 using UiPath.UIAutomationNext.Triggers;
 using UiPath.UIAutomationNext.Utils;
-using UiPath.UIAutomationNext.Xaml;
 
 namespace UiPath.UIAutomationNext.Models
 {

@@ -5,7 +5,6 @@ using System.Windows.Interop;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using ActiproSoftware.Windows.Themes;
-using UiPath.UIAutomationNext.Activities.Design.Converters;
 using UiPath.UIAutomationNext.Activities.Design.Themes;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Behaviors

@@ -3,7 +3,6 @@ using System.Linq;
 using UiPath.UIAutomationNext.Activities.Design.Extensions;
 using UiPath.UIAutomationNext.Activities.Design.Themes;
 using UiPath.UIAutomationNext.Models;
-using UiPath.Activities.Contracts.Services;
 using UiPath.Shared.Activities.Design.Extensions;
 using System;
 using System.Activities.Presentation.Model;

@@ -1,5 +1,4 @@
 using System.Windows;
-using UiPath.Activities.Contracts.CodeAnalysis;
 using UiPath.UIAutomationNext.Activities.Design.Themes;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Business

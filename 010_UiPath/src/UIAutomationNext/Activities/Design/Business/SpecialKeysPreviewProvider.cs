@@ -1,5 +1,4 @@
 using System.Linq;
-using UiPath.Activities.Contracts.CodeAnalysis;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Business
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using UiPath.Shared.Activities.Design.Editors;
 using UiPath.Shared.Activities.Design.Services;
 using UiPath.UIAutomationNext.Activities.Design.Models;
 using UiPath.UIAutomationNext.Activities.Design.PropertyEditors;

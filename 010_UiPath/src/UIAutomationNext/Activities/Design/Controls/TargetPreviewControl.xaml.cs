@@ -5,7 +5,6 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using UiPath.Shared.Enums;
 using UiPath.Shared.ObjectLibrary;
 using UiPath.UIAutomationNext.Activities.Design.ViewModels;
 using UiPath.UIAutomationNext.Activities.Design.ViewModels.Contracts;

@@ -1,8 +1,6 @@
 using System.Activities;
 using System.Activities.Presentation.Model;
-using UiPath.Activities.Contracts.Designer;
 using UiPath.UIAutomationNext.Activities.Design.ViewModels;
-using UiPath.UIAutomationNext.Activities.Design.Xml;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Designers
 {

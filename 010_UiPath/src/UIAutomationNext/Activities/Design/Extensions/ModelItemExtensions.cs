@@ -17,7 +17,6 @@ using System.Windows;
 using UiPath.Platform.Triggers;
 using UiPath.Shared.Activities.Design.Extensions;
 using UiPath.Shared.Activities.Design.Services;
-using UiPath.Shared.Extensions;
 using UiPath.UIAutomationNext.Activities;
 using UiPath.UIAutomationNext.Activities.Design.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.Controls;

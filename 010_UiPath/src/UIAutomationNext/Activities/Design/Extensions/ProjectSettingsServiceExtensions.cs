@@ -1,5 +1,4 @@
 using System;
-using UiPath.Shared.Extensions;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Properties;
 using UiPath.UIAutomationNext.PropertySettings;

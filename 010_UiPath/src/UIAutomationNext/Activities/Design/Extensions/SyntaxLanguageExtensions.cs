@@ -3,7 +3,6 @@ using ActiproSoftware.Windows.Controls.SyntaxEditor.Adornments;
 using ActiproSoftware.Windows.Controls.SyntaxEditor.Adornments.Implementation;
 using ActiproSoftware.Windows.Controls.SyntaxEditor.IntelliPrompt.Implementation;
 using UiPath.UIAutomationNext.Activities.Design.Controls.Adornments;
-using UiPath.UIAutomationNext.Activities.Design.Controls.IntelliPrompt.Tooltips;
 using ActiproSoftware.Text.Tagging;
 using ActiproSoftware.Text.Tagging.Implementation;
 

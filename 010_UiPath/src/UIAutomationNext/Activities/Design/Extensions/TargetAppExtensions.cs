@@ -9,12 +9,10 @@ using UiPath.UIAutomationNext.PropertySettings;
 using ApplicationCard = UiPath.UIAutomationNext.Activities.NApplicationCard;
 using UIElementTypeExtensions = UiPath.UIAutomationNext.Activities.Design.ObjectRecorder.UIElementTypeExtensions;
 using System;
-using UiPath.UIAutomationNext.Configs;
 using UiPath.UiAutomation.Activities.Constants;
 using UiPath.UIAutomationNext.Activities.Design.Models;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.Shared.Activities;
-using UiPath.Shared.Contracts;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Extensions
 {

@@ -1,5 +1,4 @@
 using System.Activities.Presentation.Model;
-using UiPath.Activities.Contracts.Designer;
 using UiPath.UIAutomationNext.Activities.Design.ViewModels;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Models;

@@ -1,4 +1,3 @@
-using UiPath.Platform.ResourceHandling;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Models;
 

@@ -1,11 +1,9 @@
 using System.Activities;
 using System.Windows;
 using UiPath.Platform.ObjectLibrary;
-using UiPath.Shared.Contracts;
 using UiPath.Shared.ObjectLibrary;
 using UiPath.Shared.ObjectLibrary.Services;
 using UiPath.Shared.Activities.Design.Contracts;
-using UiPath.Shared.ObjectLibrary.ViewModels.LibraryObjectEditor;
 using UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Models;

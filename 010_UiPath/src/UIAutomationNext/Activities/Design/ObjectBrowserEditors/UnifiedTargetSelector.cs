@@ -1,4 +1,3 @@
-using UiPath.Activities.Shared;
 using UiPath.Shared.ObjectLibrary;
 using UiPath.Shared.ObjectLibrary.Services;
 using UiPath.Shared.ObjectLibrary.ViewModels;
@@ -9,8 +8,6 @@ using UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.Platform.ObjectLibrary;
 using UiPath.UIAutomationNext.Extensions;
-using UiPath.UIAutomationNext.BrowserEditors;
-using UiPath.Shared.ObjectLibrary.Contracts;
 using UiPath.UIAutomationNext.Contracts;
 
 namespace UiPath.UIAutomationNext.Activities.Design.ObjectBrowserEditors;

@@ -1,6 +1,5 @@
 using System.Activities.Presentation;
 
-using UiPath.Core.Activities.Storage;
 using UiPath.Shared.Recorder.Design.Contracts;
 using UiPath.Shared.Recorder.Enums;
 using UiPath.Shared.Recorder.Main;
@@ -12,7 +11,6 @@ using UiPath.UIAutomationNext.Models;
 
 using IBaseTarget = UiPath.UIAutomationNext.Contracts.ITarget;
 using TargetAnchorable = UiPath.UIAutomationNext.TargetAnchorable;
-using TargetElement = UiPath.UIAutomationNext.TargetElement;
 
 namespace UiPath.UIAutomationNext.Activities.Design.PlatformWebServerless
 {

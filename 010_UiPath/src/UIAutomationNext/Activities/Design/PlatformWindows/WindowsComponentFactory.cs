@@ -5,7 +5,6 @@ using UiPath.UIAutomationNext.Activities.Design.PlatformWeb.ViewModels;
 using UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.ViewModels;
 using UiPath.UIAutomationNext.Activities.Design.ViewModels.Contracts;
-using UiPath.UIAutomationNext.Activities.Design.ViewModels.UIElementPicker;
 using UiPath.UIAutomationNext.Activities.Models;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;

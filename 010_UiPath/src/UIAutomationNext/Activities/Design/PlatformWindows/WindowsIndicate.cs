@@ -4,7 +4,6 @@ using UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.ViewModels;
 using UiPath.UIAutomationNext.Activities.Design.ViewModels.Activities.Base;
 using UiPath.UIAutomationNext.Activities.Design.ViewModels.Contracts;
-using UiPath.UIAutomationNext.Activities.Support.Desktop.Services.Contracts;
 
 namespace UiPath.UIAutomationNext.Activities.Design.PlatformWindows
 {

@@ -1,6 +1,5 @@
 using System.Activities.DesignViewModels;
 using UiPath.Shared.Activities.Design.Contracts;
-using UiPath.Shared.Activities.Services.Interfaces;
 using UiPath.UIAutomationCore.Services.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.Services;
 using UiPath.UIAutomationNext.Activities.Design.Services.Contracts;

@@ -12,7 +12,6 @@ using UiPath.Shared.Recorder.Enums;
 using UiPath.Shared.Recorder.Main.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.Recorder.Contracts;
 using UiPath.UIAutomationNext.Contracts;
-using UiPath.UIAutomationNext.Engine.Models;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Properties;

@@ -7,21 +7,17 @@ using System.Threading.Tasks;
 using UiPath.Shared.Recorder;
 using UiPath.Shared.Recorder.Enums;
 using UiPath.Studio.Activities.Api;
-using UiPath.Studio.Activities.Api.Models;
-using UiPath.UIAutomationNext.API.Contracts;
 using UiPath.UIAutomationNext.API.Models;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.Extensions;
 using UiPath.UIAutomationNext.Activities.Design.Recorder.Extensions;
 using UiPath.Shared.Recorder.Design.Contracts;
 using UiPath.UIAutomationNext.Enums;
-using UiPath.UIAutomationNext.Helpers;
 using UiPath.UIAutomationNext.Logger;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Recorder.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.Recorder.Contracts;
 using UiPath.UIAutomationNext.Recorder;
-using UiPath.UIAutomationNext.ViewModels;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Recorder
 {

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using UiPath.Driver.Portable.Wasm;
 using UiPath.UIAutomationNext.API;
 using UiPath.UIAutomationNext.API.Models;
 using UiPath.UIAutomationNext.Activities.Design.Services.Contracts;

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 
 using UiPath.UIAutomationNext.Activities.Design.Enums;
 using UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
-using UiPath.UIAutomationNext.Utilities.Extensions;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Services
 {

@@ -5,7 +5,6 @@ using UiPath.UIAutomationNext.Activities.Design.PlatformWeb.Services;
 using UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
 using UiPath.UIAutomationNext.Activities.Services;
 using UiPath.UIAutomationNext.Contracts;
-using UiPath.UIAutomationNext.Interfaces;
 using UiPath.UIAutomationNext.Services;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Services

@@ -10,7 +10,6 @@ using UiPath.Studio.Activities.Api.DialogServices;
 using UiPath.Studio.Activities.Api.DialogServices.Web;
 using UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
 using UiPath.UIAutomationNext.Logger;
-using UiPath.UIAutomationNext.Utilities.Extensions;
 
 using Resources = UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext;
 

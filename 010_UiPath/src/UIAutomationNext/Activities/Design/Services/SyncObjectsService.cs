@@ -12,28 +12,22 @@ using System.Threading.Tasks;
 using System.Windows;
 using UiPath.Activities.Contracts;
 using UiPath.Activities.System.ObjectRepository;
-using UiPath.Activities.System.ObjectRepository.OneWay;
 using UiPath.Shared.ObjectLibrary;
-using UiPath.Shared.ObjectLibrary.DataGrouping;
 using UiPath.Shared.ObjectLibrary.Services;
 using UiPath.Studio.Activities.Api;
 using UiPath.Studio.Activities.Api.SyncObjects;
-using UiPath.Studio.Activities.Api.WorkflowDesigner;
-using UiPath.UIAutomationCore.Models;
 using UiPath.UIAutomationCore.Services.Contracts;
 using UiPath.UIAutomationNext.Activities.ActivityValidation;
 using UiPath.UIAutomationNext.Activities.Design.ActivityValidators;
 using UiPath.UIAutomationNext.Activities.Design.Extensions;
 using UiPath.UIAutomationNext.Activities.Design.ObjectBrowserEditors;
 using UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
-using UiPath.UIAutomationNext.Activities.Design.UnderlyingModel;
 using UiPath.UIAutomationNext.Activities.Design.ViewModels;
 using UiPath.UIAutomationNext.Constants;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Models;
-using UiPath.UIAutomationNext.TelemetryEvents;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Services;
 

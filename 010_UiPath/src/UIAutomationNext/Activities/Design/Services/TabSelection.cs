@@ -1,4 +1,3 @@
-using UiPath.Driver.Portable.Wasm;
 using UiPath.UIAutomationNext.Activities.Design.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
 using UiPath.UIAutomationNext.Contracts;

@@ -12,7 +12,6 @@ using System.Reflection;
 using System.Windows.Forms;
 using System.Windows.Input;
 using UiPath.Shared.Activities.Design;
-using UiPath.UIAutomationNext.Activities.Design.Converters;
 using UiPath.UIAutomationNext.Activities.Design.Models;
 using UiPath.UIAutomationNext.Attributes;
 

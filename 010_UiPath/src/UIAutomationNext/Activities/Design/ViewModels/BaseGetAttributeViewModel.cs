@@ -17,7 +17,6 @@ using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Logger;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Properties;
-using UiPath.UIAutomationNext.Telemetry;
 using UiPath.UIAutomationCore.Services.Contracts;
 
 namespace UiPath.UIAutomationNext.Activities.Design.ViewModels

@@ -2,6 +2,7 @@ using System;
 using System.Activities.DesignViewModels;
 using System.Threading.Tasks;
 using UiPath.UIAutomationNext.Activities.Attributes;
+using UiPath.UIAutomationNext.Activities.Design.Properties;
 using UiPath.UIAutomationNext.Activities.Design.Services;
 using UiPath.UIAutomationNext.Attributes;
 using UiPath.UIAutomationNext.Enums;

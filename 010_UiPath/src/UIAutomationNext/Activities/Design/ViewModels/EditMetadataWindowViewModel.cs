@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using UiPath.UIAutomationNext.Activities.Design.Contracts;
-using UiPath.UIAutomationNext.Activities.Design.Xml;
 
 namespace UiPath.UIAutomationNext.Activities.Design.ViewModels
 {

@@ -7,7 +7,6 @@ using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Activities.Design.ViewModels.Contracts;
-using UiPath.UIAutomationNext.Services.Contracts;
 using System.Collections.Generic;
 
 namespace UiPath.UIAutomationNext.Activities.Design.ViewModels

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Security;
 using System.Collections.Generic;
-using UiPath.Shared.Extensions;
 using System.Activities.Expressions;
 using System.Activities.Presentation.Model;
 using UiPath.UIAutomationNext.Contracts;

@@ -18,7 +18,6 @@ using UiPath.UIAutomationNext.Activities.Design.Recorder.Controls.Contracts;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Logger;
 using UiPath.UIAutomationNext.WebUI.Port;
-using UiPath.UIAutomationNext.WebUI.Shared.Selection;
 
 namespace UiPath.UIAutomationNext.Activities.Design.WebView
 {

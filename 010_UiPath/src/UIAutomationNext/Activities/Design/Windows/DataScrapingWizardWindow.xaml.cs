@@ -6,7 +6,6 @@ using Xceed.Wpf.Toolkit.Core;
 using Xceed.Wpf.Toolkit.Zoombox;
 using UiPath.UIAutomationNext.Activities.Design.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.ViewModels;
-using UiPath.Shared.Activities.Design.Behaviors;
 using System.Activities.Presentation.Model;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Windows

@@ -8,7 +8,6 @@ using UiPath.UIAutomationNext.Activities.Design.Services;
 using UiPath.UIAutomationNext.Activities.Design.Recorder;
 using UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
 using UiPath.UIAutomationNext.Contracts;
-using UiPath.UIAutomationNext.ModernActivities;
 using UiPath.Shared.Recorder.Design.Contracts;
 using UiPath.Shared.Recorder.Enums;
 using UiPath.Shared.Recorder.Main;

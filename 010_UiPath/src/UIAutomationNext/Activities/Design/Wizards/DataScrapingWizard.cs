@@ -11,7 +11,6 @@ using UiPath.UIAutomationNext.Activities.Extensions;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Models;
-using UiPath.UIAutomationNext.ModernActivities;
 using UiPath.UIAutomationNext.Activities.Design.ActivityFactory;
 using UiPath.Shared.Activities.Services;
 using UiPath.UIAutomationNext.Properties;

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using UiPath.Shared;
-using UiPath.Shared.Extensions;
 using UiPath.Shared.Recorder;
 using UiPath.Shared.Recorder.Design.Contracts;
 using UiPath.Shared.Text;

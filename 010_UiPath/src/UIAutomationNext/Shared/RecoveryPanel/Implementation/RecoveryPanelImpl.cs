@@ -19,7 +19,6 @@ using UiPath.UIAutomationNext.Shared.Activities.Design.Communication;
 using UiPath.UIAutomationNext.Shared.RecoveryPanel.Messages;
 using UiPath.UIAutomationNext.Shared.RecoveryPanel.RecommendationHandlers;
 using UiPath.UIAutomationNext.Shared.RecoveryPanel.RecommendationHandlers.MessageHandlers;
-using UiPath.UIAutomationNext.Telemetry;
 
 namespace UiPath.UIAutomationNext.Shared.RecoveryPanel.Implementation;
 

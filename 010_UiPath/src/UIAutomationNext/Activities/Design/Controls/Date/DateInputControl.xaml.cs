@@ -2,7 +2,6 @@ using System;
 using System.Activities.Presentation.Model;
 using System.Windows;
 using System.Windows.Controls;
-using UiPath.UIAutomationNext.Activities.Design.Models.DateExpression;
 using UiPath.UIAutomationNext.Activities.Design.ViewModels;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Controls.Date

@@ -1,9 +1,7 @@
 using UiPath.Shared.Activities.Design.ViewModels.Contracts;
 using UiPath.Shared.Recorder.Design.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.Recorder.Contracts;
-using UiPath.UIAutomationNext.Activities.Design.ViewModels.VariableAwareEditor.ObjectEditors;
 using UiPath.UIAutomationNext.Contracts;
-using UiPath.Platform.ObjectRecorder;
 
 namespace UiPath.UIAutomationNext.Activities.Design.ObjectRecorder.Contracts;
 

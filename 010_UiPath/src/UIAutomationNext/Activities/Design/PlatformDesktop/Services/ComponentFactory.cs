@@ -8,13 +8,9 @@ using UiPath.UIAutomationNext.Activities.Design.Services;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.PlatformDesktop.ViewModels;
 using UiPath.UIAutomationNext.Enums;
-using UiPath.UIAutomationNext.Settings.ServiceSettings;
 using UiPath.Shared.Activities.Design.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.ViewModels;
-using UiPath.UIAutomationNext.Activities.Design.Services.ViewModels;
 using UiPath.UIAutomationNext.Activities.Design.PlatformWeb.ViewModels;
-using UiPath.UIAutomationNext.Activities.Design.ViewModels.Contracts.Recorder;
-using UiPath.UIAutomationNext.Activities.Design.Services.ViewModels.Recorder.Contracts;
 using UiPath.Shared.Recorder.Design.ViewModels.Contracts;
 
 namespace UiPath.UIAutomationNext.Activities.Design.PlatformDesktop.Services

@@ -9,9 +9,7 @@ using UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.ViewModels;
 using UiPath.UIAutomationNext.Activities.Design.ViewModels.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.ViewModels.ExtractData;
-using UiPath.UIAutomationNext.Activities.Design.ViewModels.ExtractData.Model.ExtractData;
 using UiPath.UIAutomationNext.Contracts;
-using UiPath.UIAutomationNext.TargetApps;
 
 namespace UiPath.UIAutomationNext.Activities.Design.PlatformDesktop.ViewModels
 {

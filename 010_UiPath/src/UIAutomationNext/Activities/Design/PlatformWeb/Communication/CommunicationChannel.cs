@@ -1,7 +1,6 @@
 using System.Threading.Tasks;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
-using UiPath.Studio.Activities.Api.Models;
 
 namespace UiPath.UIAutomationNext.Activities.Design.PlatformWeb.Communication;
 

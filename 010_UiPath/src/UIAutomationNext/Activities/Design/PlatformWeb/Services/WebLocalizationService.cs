@@ -2,11 +2,9 @@ using System.Collections.Generic;
 using System.Linq;
 using UiPath.UIAutomationNext.Activities.Design.PlatformWeb.Services.Contracts;
 using UiPath.UIAutomationNext.Properties;
-using UiPath.UIAutomationNext.Activities.Design.Designers.Contracts;
 using UiPath.Shared.Recorder.Localization;
 using System.Collections;
 using System.Collections.Immutable;
-using UiPath.Shared.ComputerVision;
 using UiPath.Shared.Activities;
 
 namespace UiPath.UIAutomationNext.Activities.Design.PlatformWeb.Services

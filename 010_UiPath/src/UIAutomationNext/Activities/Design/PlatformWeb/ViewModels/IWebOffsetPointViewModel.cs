@@ -1,7 +1,6 @@
 using System;
 using UiPath.Shared.Recorder.Design.Contracts;
 using UiPath.Shared.Recorder.Design.ViewModels.Contracts;
-using UiPath.UIAutomationNext.Activities.Design.ViewModels.TargetEditor;
 
 namespace UiPath.UIAutomationNext.Activities.Design.PlatformWeb.ViewModels;
 

@@ -2,15 +2,12 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using UiPath.UIAutomationNext.Activities.Design.PlatformWeb.Communication.Commands;
 using UiPath.UIAutomationNext.Activities.Design.Recorder.ViewModels.Contracts;
-using UiPath.UIAutomationNext.Activities.Design.ViewModels.TargetEditor;
 using UiPath.UIAutomationNext.Activities.Design.ViewModels.VariableAwareEditor;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Models;
 using UiPath.Shared.Recorder.Design.ViewModels.Contracts;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Recorder.Contracts;
-using UiPath.UIAutomationNext.Communication.CrossPlatform.Services.Contracts;
-using UiPath.Studio.Activities.Api.Models;
 
 namespace UiPath.UIAutomationNext.Activities.Design.PlatformWeb.ViewModels;
 

@@ -4,7 +4,6 @@ using UiPath.Shared.Recorder.Contracts;
 using UiPath.Shared.Recorder.Design.Contracts;
 using UiPath.Shared.Recorder.Main.Contracts;
 using UiPath.UIAutomationNext.Contracts;
-using UiPath.UIAutomationNext.ViewModels;
 using UiPath.UIAutomationNext.Recorder.Contracts;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Recorder.Contracts;

@@ -1,6 +1,4 @@
 using UiPath.UIAutomationNext.Contracts;
-using Sel = UiPath.UIAutomationNext.Contracts.Selection;
-using UiPath.UIAutomationNext.Contracts.Enums;
 using UiPath.Shared.Recorder;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Recorder.Contracts

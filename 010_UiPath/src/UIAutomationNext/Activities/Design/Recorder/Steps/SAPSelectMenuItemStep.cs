@@ -1,15 +1,10 @@
 using System.Activities;
 using UiPath.UIAutomationNext.Activities.Design.Recorder.Steps.Controls;
-using Plugin.Recorder.UI.DisplayNames;
-using Plugin.Recorder.ExtensionMethods;
-using Plugin.Recorder.Services;
 using UiPath.Core;
-using UiPath.UIAutomationNext.Activities.Design.Resources.Localization;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Contracts.ActivityActions;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Extensions;
-using UiPath.UIAutomationNext.Handlers;
 using System.Windows.Controls;
 using UiPath.UIAutomationNext.Properties;
 

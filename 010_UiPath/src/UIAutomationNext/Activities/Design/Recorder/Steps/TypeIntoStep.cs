@@ -19,9 +19,7 @@ using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Contracts.ActivityActions;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Extensions;
-using UiPath.UIAutomationNext.Extractors;
 using UiPath.UIAutomationNext.Models;
-using UiPath.UIAutomationNext.Models.ActivityActions;
 using UiPath.UIAutomationNext.Win32;
 
 using Target = UiPath.UIAutomationNext.Target;

@@ -1,4 +1,3 @@
-using UiPath.Shared.Activities.Core.ObjectLibrary.Storage;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
 

@@ -1,4 +1,3 @@
-using UiPath.UIAutomationNext.Contracts.OrchestratorFeatures;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
 

@@ -1,7 +1,4 @@
 using UiPath.Platform.ObjectLibrary;
-using UiPath.Shared.Activities.Core.ObjectLibrary.Storage;
-using UiPath.UIAutomationNext.Contracts.OrchestratorFeatures;
-using UiPath.UIAutomationNext.Orchestrator.Client.Models;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
 

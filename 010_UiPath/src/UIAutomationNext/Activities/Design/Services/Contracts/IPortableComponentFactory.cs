@@ -1,6 +1,5 @@
 using UiPath.UIAutomationNext.Activities.Design.PlatformWeb.Services.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.PlatformWeb.ViewModels;
-using UiPath.UIAutomationNext.Activities.Design.PlatformWeb.ViewModels.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.ViewModels;
 using UiPath.UIAutomationNext.Activities.Design.ViewModels.Contracts;
 using UiPath.UIAutomationNext.Contracts;

@@ -1,6 +1,5 @@
 using System.Activities.Presentation.Model;
 
-using UiPath.UIAutomationNext.Telemetry;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Services.Contracts
 {

@@ -2,7 +2,6 @@ using UiPath.Shared.Activities;
 using UiPath.Shared.Recorder;
 using UiPath.Shared.Recorder.Main.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.Recorder.Contracts;
-using UiPath.UIAutomationNext.Targeting;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
 

@@ -13,13 +13,11 @@ using System.Threading.Tasks;
 using System.Windows;
 using UiPath.Activities.RuntimeGovernance;
 using UiPath.Shared.Activities;
-using UiPath.UIAutomationCore.Contracts;
 using UiPath.UIAutomationCore.Services.Contracts;
 using UiPath.UIAutomationNext.Activities.Attributes;
 using UiPath.UIAutomationNext.Activities.Extensions;
 using UiPath.UIAutomationNext.Activities.Design.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.Extensions;
-using UiPath.UIAutomationNext.Activities.Design.Resources;
 using UiPath.UIAutomationNext.Activities.Design.Services;
 using UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.ViewModels.Activities.Base;
@@ -35,8 +33,6 @@ using UiPath.UIAutomationNext.Exceptions;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Properties;
-using UiPath.UIAutomationNext.Services.UserData;
-using UiPath.UIAutomationNext.Telemetry;
 using UiPath.Shared.Activities.Design.Models.Interfaces;
 
 namespace UiPath.UIAutomationNext.Activities.Design.ViewModels.Activities

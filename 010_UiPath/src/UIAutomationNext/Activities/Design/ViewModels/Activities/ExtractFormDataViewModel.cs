@@ -9,7 +9,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using UiPath.Shared.Activities.Design.Models;
-using UiPath.Shared.Extensions;
 using UiPath.UIAutomationNext.Activities.Attributes;
 using UiPath.UIAutomationNext.Activities.Design.Enums;
 using UiPath.UIAutomationNext.Activities.Design.Extensions;

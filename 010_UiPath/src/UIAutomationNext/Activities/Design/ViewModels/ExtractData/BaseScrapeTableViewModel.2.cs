@@ -1,13 +1,8 @@
 using System.Dynamic;
 using UiPath.Studio.Activities.Api;
-using UiPath.UIAutomationNext.Activities.Browser.HtmlParsing;
-using UiPath.UIAutomationNext.Activities.Design.Views.ExtractData;
 using UiPath.UIAutomationNext.Enums;
-using UiPath.UIAutomationNext.Enums.ExtractData;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Properties;
-using UiPath.UIAutomationNext.Services.ExtractData;
-using UiPath.UIAutomationNext.UiTasks;
 
 namespace UiPath.UIAutomationNext.Activities.Design.ViewModels.ExtractData
 {

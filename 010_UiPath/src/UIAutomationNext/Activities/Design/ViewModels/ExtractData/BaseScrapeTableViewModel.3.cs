@@ -7,35 +7,19 @@ using Newtonsoft.Json.Linq;
 
 using UiPath.Activities.Contracts;
 using UiPath.Core;
-using UiPath.Core.Activities.Storage;
 using UiPath.Studio.Activities.Api;
-using UiPath.Studio.Activities.Api.Models;
 using UiPath.UIAutomationNext.Activities.Design.Extensions;
-using UiPath.UIAutomationNext.Activities.Design.TypeResolvers;
 using UiPath.UIAutomationNext.Constants;
-using UiPath.UIAutomationNext.Design.Extensions;
-using UiPath.UIAutomationNext.Design.TypeResolvers;
-using UiPath.UIAutomationNext.DynamicEngineLoader;
-using UiPath.UIAutomationNext.Engine;
 using UiPath.UIAutomationNext.Enums;
-using UiPath.UIAutomationNext.Gestures;
-using UiPath.UIAutomationNext.Gestures.Controls;
-using UiPath.UIAutomationNext.Gestures.Event;
-using UiPath.UIAutomationNext.Helpers;
-using UiPath.UIAutomationNext.Internals;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Models.ExtractData;
-using UiPath.UIAutomationNext.ViewHelpers;
 
-using UiPath.UIAutomationNext.Resolvers;
-using UiPath.UIAutomationNext.Collectors;
 using System.Security.Cryptography;
 using System.Windows.Controls;
 using UiPath.UIAutomationNext.Activities.Design.ViewModels.ExtractData;
 using UiPath.UIAutomationNext.Utils;
 using UiPath.UIAutomationNext.Properties;
 using System.Activities.Presentation.Model;
-using UiPath.UIAutomationNext.ViewHelpers.Analytics;
 
 namespace UiPath.UIAutomationNext.Activities.Design.ViewModels.ExtractData
 {

@@ -3,18 +3,13 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Threading.Tasks;
-using UiPath.UIAutomationNext.API.Contracts;
 using UiPath.UIAutomationNext.API.Models;
-using UiPath.UIAutomationNext.Common.Models;
 using UiPath.UIAutomationNext.Contracts;
-using UiPath.UIAutomationNext.Designers.V2.Activities.NTableExtractContextEditor;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Models.ExtractData;
-using UiPath.UIAutomationNext.Services.Interfaces;
 using UiPath.UIAutomationNext.UITask.Settings;
-using UiPath.UIAutomationNext.ViewModels.ExtractData.Interfaces;
 
 namespace UiPath.UIAutomationNext.Activities.Design.ViewModels.ExtractData;
 

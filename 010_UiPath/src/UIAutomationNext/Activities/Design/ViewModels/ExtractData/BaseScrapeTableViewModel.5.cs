@@ -3,29 +3,15 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
-using UiPath.UIAutomationNext.Activities.Design.Infra;
-using UiPath.UIAutomationNext.Activities.Design.Utils;
 using UiPath.UIAutomationNext.Contracts;
-using UiPath.UIAutomationNext.Contracts.CV;
-using UiPath.UIAutomationNext.Contracts.Services;
 using UiPath.UIAutomationNext.Enums;
-using UiPath.UIAutomationNext.Helpers.Extensions;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Models.CV;
 using UiPath.UIAutomationNext.Models.ExtractData;
-using UiPath.UIAutomationNext.DesignerPlugins.ExtractData;
-using UiPath.UIAutomationNext.Enums.UiBrowsing;
-using UiPath.UIAutomationNext.Extensions.Shared.UiA.Browser;
-using UiPath.UiAutomation.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.Extensions;
 
 using Newtonsoft.Json.Linq;
-using UiPath.UIAutomationNext.Internal.Design;
-using static UiPath.UIAutomationNext.Activities.Design.Infra.DynamicWebLoader;
-using UiPath.UIAutomationNext.Services.Interfaces;
 using UiPath.UIAutomationNext.Activities.Design.Services;
-using UiPath.UiAutomation.Contracts.Models;
-using UiPath.UIAutomationNext.Activities.Design.JavaScripts;
 namespace UiPath.UIAutomationNext.Activities.Design.ViewModels.ExtractData;
 
 internal partial class BaseScrapeTableViewModel : BaseViewModel, IScrapeTableViewModel

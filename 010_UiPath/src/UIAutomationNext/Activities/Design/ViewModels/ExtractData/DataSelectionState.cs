@@ -1,4 +1,5 @@
 using UiPath.UIAutomationNext.Attributes;
+using UiPath.UIAutomationNext.Activities.Design.Properties;
 
 namespace UiPath.UIAutomationNext.Activities.Design.ViewModels.ExtractData
 {

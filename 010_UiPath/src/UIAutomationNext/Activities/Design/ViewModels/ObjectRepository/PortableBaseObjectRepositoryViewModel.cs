@@ -2,11 +2,9 @@ using UiPath.Studio.Activities.Api;
 using UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.ViewModels.Contracts;
 using UiPath.Shared.ObjectLibrary;
-using UiPath.Shared.ObjectLibrary.Design.ViewModels.DragDrop;
 using UiPath.Shared.ObjectLibrary.Services;
 using UiPath.Shared.ObjectLibrary.ViewModels.DragDrop;
 using System.Collections.Generic;
-using UiPath.Shared.Contracts;
 using UiPath.UIAutomationNext.Extensions;
 
 namespace UiPath.UIAutomationNext.Activities.Design.ViewModels.ObjectRepository;

@@ -1,15 +1,12 @@
 using System.Activities.Presentation.Model;
 using System.Threading.Tasks;
-using UiPath.UIAutomationNext.Activities.API.Models;
 using UiPath.UIAutomationNext.Activities.Design.ViewModels.Activities.Utils;
 using System.Activities.ViewModels.Interfaces;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using UiPath.Shared.Activities.Services.Interfaces;
 using UiPath.UIAutomationNext.Activities.Design.Extensions;
 using UiPath.UIAutomationNext.Activities.Design.ViewModels.Contracts;
-using UiPath.UIAutomationNext.Activities.Design.ViewModels.UiElementSelectors;
 using UiPath.UIAutomationNext.Activities.Design.Views.ObjectRepository;
 using UiPath.UIAutomationNext.Contracts;
 

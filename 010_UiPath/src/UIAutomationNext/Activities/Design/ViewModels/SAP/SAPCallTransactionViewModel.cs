@@ -2,7 +2,6 @@ using System.Activities;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Controls;
-using UiPath.UIAutomationNext.Activities.Design.CategoryGenerators;
 using UiPath.UIAutomationNext.Activities.Design.Extensions;
 using UiPath.UIAutomationNext.Activities.Design.Services;
 using UiPath.UIAutomationNext.Activities.Design.Services.Contracts;

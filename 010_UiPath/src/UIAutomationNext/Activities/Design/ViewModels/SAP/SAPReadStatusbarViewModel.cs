@@ -1,20 +1,12 @@
 using System.Activities;
 using System.ComponentModel;
-using UiPath.Shared.Activities.Extensions;
 using UiPath.UIAutomationNext.Activities.Design.Extensions;
-using UiPath.UIAutomationNext.Activities.Design.Preview;
 using UiPath.UIAutomationNext.Activities.Design.Properties;
 using UiPath.UIAutomationNext.Activities.Design.Services;
 using UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.ViewModels.Contracts;
-using UiPath.UIAutomationNext.Activities.Design.Views.Tooltips;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Contracts;
-using UiPath.UIAutomationNext.UIAPicker.Models.DTOs;
-using UiPath.UIAutomationNext.Activities.Design.FullSelectorEditor;
-using UiPath.UIAutomationNext.Activities.Design.Views.Drawing;
-using UiPath.UIAutomationNext.Activities.Design.Validation;
-using UiPath.UIAutomationNext.Activities.UIASAP;
 
 namespace UiPath.UIAutomationNext.Activities.Design.ViewModels.SAP;
 

@@ -1,7 +1,6 @@
 using System.Activities;
 using System.ComponentModel;
 using UiPath.Core;
-using UiPath.Shared.Activities.Extensions;
 using UiPath.UIAutomationNext.Activities.Design.Extensions;
 using UiPath.UIAutomationNext.Activities.Design.Services;
 using UiPath.UIAutomationNext.Enums;

@@ -1,4 +1,3 @@
-using UiPath.UIAutomationNext.Activities.Design.ViewModels.VariableAwareEditor.Events;
 
 namespace UiPath.UIAutomationNext.Activities.Design.ViewModels.VariableAwareEditor;
 

@@ -1,6 +1,5 @@
 using UiPath.UIAutomationNext.Shared.Activities.Design.Communication;
 using UiPath.UIAutomationNext.Shared.PlatformWeb.Communication;
-using UiPath.UIAutomationNext.Shared.Communication.Requests;
 
 // ReSharper disable ConvertToPrimaryConstructor
 namespace UiPath.UIAutomationNext.Shared.PlatformWeb.Communication.Commands;

@@ -1,9 +1,5 @@
 using Newtonsoft.Json;
 using UiPath.UIAutomationNext.Shared.Activities.Design.Communication;
-using UiPath.UIAutomationNext.Shared.Activities.Design.PlatformWeb.Communication;
-using UiPath.UIAutomationNext.Shared.Communication.Responses;
-using UiPath.UIAutomationNext.Shared.Designer;
-using UiPath.UIAutomationNext.Shared.PlatformWeb.Communication.Utils;
 
 namespace UiPath.UIAutomationNext.Shared.PlatformWeb.Communication.Requests
 {

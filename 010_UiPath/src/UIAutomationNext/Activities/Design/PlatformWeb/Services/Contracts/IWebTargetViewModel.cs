@@ -1,5 +1,4 @@
 using UiPath.UIAutomationNext.Activities.Design.PlatformWeb.Communication.Commands.DTOs;
-using UiPath.UIAutomationNext.Activities.Design.ViewModels.VariableAwareEditor.Events;
 using UiPath.UIAutomationNext.Enums;
 
 namespace UiPath.UIAutomationNext.Activities.Design.PlatformWeb.Services.Contracts

@@ -3,7 +3,6 @@ using UiPath.Shared.Recorder.Design.ViewModels;
 using UiPath.Shared.Recorder.Design.ViewModels.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.Enums;
 using UiPath.UIAutomationNext.Activities.Design.Models;
-using UiPath.UIAutomationNext.Activities.Design.Recorder.Models;
 using UiPath.UIAutomationNext.Activities.Design.ViewModels.Element.Interfaces;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Recorder.ViewModels.Contracts

@@ -16,6 +16,8 @@ using Extensions;
 
 using Logger;
 
+using Properties;
+
 using PropertySettings;
 
 using Services;

@@ -9,8 +9,6 @@ using System.Threading.Tasks;
 using UiPath.Core;
 using UiPath.Shared.ObjectLibrary;
 using UiPath.UIAutomationNext.Activities.Attributes;
-using UiPath.UIAutomationNext.Activities.Design.ActivityOptions;
-using UiPath.UIAutomationNext.Activities.Design.Any;
 using UiPath.UIAutomationNext.Activities.Design.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.Enums;
 using UiPath.UIAutomationNext.Activities.Design.Helpers;
@@ -32,9 +30,6 @@ using System.Activities.ViewModels;
 using System.Activities.ViewModels.Interfaces;
 using System.Diagnostics;
 using UiPath.UIAutomationNext.Activities.Design.Models;
-using UiPath.UIAutomationNext.Activities.Design.ViewModels.Shared.ApplicationScope;
-using UiPath.UIAutomationNext.Activities.Attributes.ActivityProperty;
-using UiPath.UIAutomation;
 using Resources = UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext;
 
 namespace UiPath.UIAutomationNext.Activities.Design.ViewModels.Activities.Base

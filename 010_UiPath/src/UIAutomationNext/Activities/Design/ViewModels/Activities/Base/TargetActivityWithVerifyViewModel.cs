@@ -4,13 +4,11 @@ using UiPath.UIAutomationNext.Activities.Attributes;
 using UiPath.UIAutomationNext.Activities.Design.PlatformWeb.ViewModels;
 using UiPath.UIAutomationNext.Activities.Design.Services;
 using UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
-using UiPath.UIAutomationNext.Activities.Design.ViewModels.Activities.Base.HelperExtensions;
 using UiPath.UIAutomationNext.Activities.Design.ViewModels.Contracts;
 using UiPath.UIAutomationNext.Attributes;
 using UiPath.UIAutomationNext.Enums;
 using System.Activities.DesignViewModels;
 using System.Activities.ViewModels;
-using UiPath.UIAutomationNext.Activities.Design.Services.TypeConverters;
 using UiPath.UIAutomationNext.Contracts;
 using Resources = UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext;
 

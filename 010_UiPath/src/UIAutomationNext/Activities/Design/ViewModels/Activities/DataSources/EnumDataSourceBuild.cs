@@ -1,6 +1,5 @@
 using System.Activities.DesignViewModels;
 using UiPath.Shared.Activities;
-using UiPath.Shared.Extensions;
 
 
 namespace UiPath.UIAutomationNext.Activities.Design.ViewModels.Activities.DataSources

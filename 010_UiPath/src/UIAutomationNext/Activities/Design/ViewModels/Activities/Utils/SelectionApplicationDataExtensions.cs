@@ -5,7 +5,6 @@ using UiPath.Shared.Recorder.Design.Contracts;
 using UiPath.Shared.Recorder.Main;
 using UiPath.Shared.Recorder.Main.Contracts;
 using UiPath.UIAutomationNext.API.Models;
-using UiPath.UIAutomationNext.API.Shared.Enums;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Models;
