@@ -1,5 +1,54 @@
+using System.Drawing;
+using UiPath.UIAutomationNext.Contracts.ActivityActions;
+using UiPath.UIAutomationNext.Enums;
+
 namespace UiPath.UIAutomationNext.Contracts;
 
+/// <summary>
+/// The application that an application card works in, with every value resolved to plain text:
+/// how it is found (its window selector, its page) and how it is opened, attached to and closed.
+/// </summary>
 internal interface ITargetApp
 {
+    string Selector { get; }
+
+    string Url { get; }
+
+    string FilePath { get; }
+
+    string Arguments { get; }
+
+    string WorkingDirectory { get; }
+
+    NBrowserType BrowserType { get; }
+
+    NInteractionMode InteractionMode { get; }
+
+    NAppAttachMode AttachMode { get; }
+
+    NAppOpenMode OpenMode { get; }
+
+    NAppCloseMode CloseMode { get; }
+
+    bool IsExactTitleEnabled { get; }
+
+    /// <summary>
+    /// The application was worked out from a target's scope rather than picked by the user.
+    /// </summary>
+    bool IsInferredFromTarget { get; set; }
+
+    bool EnableForegroundChecks { get; }
+
+    Rectangle Area { get; }
+
+    /// <summary>
+    /// Milliseconds.
+    /// </summary>
+    int Timeout { get; }
+
+    bool ContinueOnError { get; }
+
+    IActivityData CustomData { get; }
+
+    IEnumerable<SelectorVariantType> EnabledSelectorTypes { get; }
 }

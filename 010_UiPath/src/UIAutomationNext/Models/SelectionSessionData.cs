@@ -17,6 +17,7 @@ using UiPath.UIAutomationNext.Properties;
 using UiPath.UIAutomationNext.Services;
 using UiPath.UIAutomationNext.Triggers;
 using UiPath.UIAutomationNext.Utils;
+using UiPath.UIAutomationNext.Activities;
 
 namespace UiPath.UIAutomationNext.Models
 {

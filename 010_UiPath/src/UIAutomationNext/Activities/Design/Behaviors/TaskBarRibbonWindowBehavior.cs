@@ -6,6 +6,7 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using ActiproSoftware.Windows.Themes;
 using UiPath.UIAutomationNext.Activities.Design.Themes;
+using UiPath.Core.Activities.Design.Converters;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Behaviors
 {

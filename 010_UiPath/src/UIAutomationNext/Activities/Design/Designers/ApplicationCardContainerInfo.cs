@@ -1,6 +1,7 @@
 using System.Activities;
 using System.Activities.Presentation.Model;
 using UiPath.UIAutomationNext.Activities.Design.ViewModels;
+using UiPath.UIAutomationNext.Activities.Design.ViewModels.Activities;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Designers
 {

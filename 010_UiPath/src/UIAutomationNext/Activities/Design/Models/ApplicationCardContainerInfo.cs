@@ -1,5 +1,6 @@
 using System.Activities.Presentation.Model;
 using UiPath.UIAutomationNext.Activities.Design.ViewModels;
+using UiPath.UIAutomationNext.Activities.Design.ViewModels.Activities;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Models;
 

@@ -1,4 +1,5 @@
 using UiPath.Shared.Recorder.Design.Contracts;
+using UiPath.UIAutomationNext.Contracts;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Recorder
 {

@@ -27,6 +27,7 @@ using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Properties;
 using Xceed.Wpf.Toolkit;
 using Xceed.Wpf.Toolkit.Core;
+using UiPath.Shared.Recorder.Design.Services.Contracts;
 
 namespace UiPath.UIAutomationNext.Activities.Design.ViewModels
 {

@@ -13,6 +13,7 @@ using UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Properties;
+using UiPath.Studio.Activities.Api.SyncObjects;
 
 namespace UiPath.UIAutomationNext.Activities.Design.ViewModels
 {

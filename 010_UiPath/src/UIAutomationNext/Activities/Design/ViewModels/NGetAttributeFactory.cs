@@ -1,4 +1,5 @@
 using System;
+using UiPath.UIAutomationNext.Activities.Design.ActivityFactory;
 
 namespace UiPath.UIAutomationNext.Activities.Design.ViewModels
 {

@@ -16,6 +16,7 @@ using UiPath.UIAutomationNext.Activities.Extensions;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Extensions;
+using UiPath.Studio.Activities.Api.SyncObjects;
 using Resources = UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext;
 
 namespace UiPath.UIAutomationNext.Activities.Design.ViewModels

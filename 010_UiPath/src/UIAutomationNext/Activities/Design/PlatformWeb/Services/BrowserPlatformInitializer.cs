@@ -19,6 +19,7 @@ using UiPath.UIAutomationNext.Recorder.Contracts;
 using UiPath.Api;
 using UiPath.UIAutomationNext.Activities.Design.PlatformDesktop.Services;
 using System.Activities.DesignViewModels.Interfaces;
+using UiPath.Driver.Shared.Logger;
 
 namespace UiPath.UIAutomationNext.Activities.Design.PlatformWeb.Services
 {

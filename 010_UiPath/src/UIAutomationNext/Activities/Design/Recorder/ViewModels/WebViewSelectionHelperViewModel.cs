@@ -18,6 +18,8 @@ using UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Contracts.ActivityActions;
 using UiPath.UIAutomationNext.Logger;
+using UiPath.Shared.Recorder.Design.Services.Contracts;
+using UiPath.UIAutomationNext.Activities.Design.PlatformWeb;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Recorder.ViewModels
 {

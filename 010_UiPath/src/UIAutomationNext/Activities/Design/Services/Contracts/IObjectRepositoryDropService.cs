@@ -1,4 +1,5 @@
 using UiPath.Shared.ObjectLibrary;
+using UiPath.UIAutomationNext.Contracts;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
 

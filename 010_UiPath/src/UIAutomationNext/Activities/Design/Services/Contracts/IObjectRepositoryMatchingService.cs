@@ -1,3 +1,5 @@
+using UiPath.UIAutomationNext.Contracts;
+
 
 namespace UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
 

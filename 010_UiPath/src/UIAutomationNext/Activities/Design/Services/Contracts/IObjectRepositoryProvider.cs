@@ -1,3 +1,8 @@
+using UiPath.Platform.ObjectLibrary;
+using UiPath.Shared.ObjectLibrary;
+using UiPath.Shared.Recorder.Design.Contracts;
+using UiPath.UIAutomationNext.Contracts;
+
 
 namespace UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
 

@@ -1,4 +1,6 @@
 using UiPath.Platform.ObjectLibrary;
+using UiPath.Shared.ObjectLibrary;
+using UiPath.UIAutomationNext.Contracts;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
 

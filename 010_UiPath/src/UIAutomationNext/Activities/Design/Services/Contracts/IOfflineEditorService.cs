@@ -1,3 +1,6 @@
+using UiPath.Shared.Recorder.Main.Contracts;
+using UiPath.UIAutomationNext.Contracts;
+
 namespace UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
 
 internal interface IOfflineEditorService

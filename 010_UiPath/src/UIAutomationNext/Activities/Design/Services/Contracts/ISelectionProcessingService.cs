@@ -2,6 +2,8 @@ using UiPath.Shared.Recorder;
 using UiPath.Shared.Recorder.Design.Contracts;
 using UiPath.Shared.Recorder.Enums;
 using UiPath.UIAutomationNext.Contracts.Target;
+using UiPath.UIAutomationNext.Contracts;
+using UiPath.UIAutomationNext.Enums;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
 

@@ -4,6 +4,7 @@ using UiPath.UIAutomationNext.Activities.Design.Recorder.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.Recorder.ViewModels;
 using UiPath.UIAutomationNext.Activities.Design.Recorder.ViewModels.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.ViewModels.Element;
+using UiPath.UIAutomationNext.Contracts;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
 

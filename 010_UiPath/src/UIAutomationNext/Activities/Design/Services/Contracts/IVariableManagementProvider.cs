@@ -4,6 +4,7 @@ using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Models;
 
 using UiPath.Studio.Activities.Api;
+using UiPath.Studio.Activities.Api.Locations;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Services.Contracts
 {

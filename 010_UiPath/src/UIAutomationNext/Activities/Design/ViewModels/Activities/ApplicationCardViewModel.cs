@@ -34,6 +34,7 @@ using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Properties;
 using UiPath.Shared.Activities.Design.Models.Interfaces;
+using UiPath.Studio.Activities.Api.OnlineServices;
 
 namespace UiPath.UIAutomationNext.Activities.Design.ViewModels.Activities
 {

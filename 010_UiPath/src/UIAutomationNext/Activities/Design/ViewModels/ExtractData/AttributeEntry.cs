@@ -5,6 +5,7 @@ using UiPath.UIAutomationNext.Models;
 namespace UiPath.UIAutomationNext.Activities.Design.ViewModels.ExtractData;
 
 using UiPath.UIAutomationNext.Properties;
+using UiPath.UIAutomationNext.Contracts;
 
 /// <summary>
 /// View model which encapsulates information about a particular HTML tag attribute.

@@ -9,6 +9,7 @@ using UiPath.UIAutomationNext.Activities.Design.Extensions;
 using UiPath.UIAutomationNext.Activities.Design.ViewModels.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.Views.ObjectRepository;
 using UiPath.UIAutomationNext.Contracts;
+using UiPath.Studio.Activities.Api.SyncObjects;
 
 namespace UiPath.UIAutomationNext.Activities.Design.ViewModels.ObjectRepository
 {

@@ -2,6 +2,7 @@ using System.Linq;
 using UiPath.UIAutomationNext.Activities.Design.PlatformWeb.ViewModels;
 using UiPath.UIAutomationNext.Activities.Design.PlatformWeb.Communication.Commands.DTOs;
 using UiPath.UIAutomationNext.Shared.Activities.Design.Communication;
+using UiPath.UIAutomationNext.API.Models;
 
 namespace UiPath.UIAutomationNext.Activities.Design.PlatformWeb.Communication.Commands;
 

@@ -1,5 +1,6 @@
 using UiPath.UIAutomationNext.Activities.Design.PlatformWeb.Communication.Commands.DTOs;
 using UiPath.UIAutomationNext.Enums;
+using UiPath.UIAutomationNext.API.Models;
 
 namespace UiPath.UIAutomationNext.Activities.Design.PlatformWeb.Services.Contracts
 {

@@ -1,6 +1,7 @@
 using System.Threading;
 using System.Threading.Tasks;
 using UiPath.Shared.ObjectLibrary;
+using UiPath.Platform.ObjectLibrary;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Recorder.ViewModels.Contracts
 {

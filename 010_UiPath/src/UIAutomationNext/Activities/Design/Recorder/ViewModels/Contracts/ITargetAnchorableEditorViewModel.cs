@@ -1,5 +1,6 @@
 using UiPath.Shared.Recorder.Design.ViewModels.Contracts;
 using UiPath.UIAutomationNext.Enums;
+using UiPath.UIAutomationNext.Contracts;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Recorder.ViewModels.Contracts
 {
