@@ -10,14 +10,18 @@ namespace UiPath.UIAutomationNext.Activities.Design.Recorder
     /// </summary>
     internal class ElementActionInfo : IElementActionInfo
     {
-        public ElementActionInfo(MouseButton? mouseButton, NClickType? clickType)
+        public ElementActionInfo(MouseButton? mouseButton, ClickMode? clickMode)
         {
             MouseButton = mouseButton;
-            ClickType = clickType;
+            ClickMode = clickMode;
         }
 
         public MouseButton? MouseButton { get; set; }
 
-        public NClickType? ClickType { get; }
+        public System.Drawing.Point? MousePosition { get; set; }
+
+        public ClickMode? ClickMode { get; }
+
+        public ModifierKeys ModifierKeys { get; set; }
     }
 }

@@ -41,7 +41,7 @@ internal class DesktopPlatformInitializer : PlatformInitializer
 
         register.Register<IBaseLogger>(_ => new BaseLogger(null));
 
-        register.RegisterSingleton<IInitializationService>(_ => new InitializationService());
+        register.RegisterSingleton<IInitializationService>(_ => new DefaultInitializationService());
 
         register.RegisterSingleton<IWindowService>(r => new PortableWindowService(r.Get<IBaseLogger>()));
 

@@ -1,3 +1,4 @@
+using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Shared.Activities.Design.Communication;
 

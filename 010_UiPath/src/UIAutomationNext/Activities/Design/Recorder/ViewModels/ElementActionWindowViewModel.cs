@@ -5,6 +5,7 @@ using UiPath.Shared.Recorder.Design.Controls.Contracts;
 using UiPath.Shared.Recorder.Design.ViewModels.Contracts;
 using UiPath.Shared.Recorder.Design.Windows.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.Recorder.ViewModels.Contracts;
+using IElementActionWindowViewModel = UiPath.UIAutomationNext.Activities.Design.Recorder.ViewModels.Contracts.IElementActionWindowViewModel;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Recorder.ViewModels;
 

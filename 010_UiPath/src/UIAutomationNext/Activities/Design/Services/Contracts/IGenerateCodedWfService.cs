@@ -1,3 +1,4 @@
+using UiPath.UIAutomationNext.Models;
 using Activity = System.Activities.Activity;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Services.Contracts;

@@ -5,6 +5,7 @@ using UiPath.UIAutomationNext.Models;
 
 using UiPath.Studio.Activities.Api;
 using UiPath.Studio.Activities.Api.Locations;
+using VariableInfo = UiPath.UIAutomationNext.Models.VariableInfo;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Services.Contracts
 {

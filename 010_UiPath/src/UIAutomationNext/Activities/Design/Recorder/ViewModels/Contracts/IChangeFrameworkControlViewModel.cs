@@ -1,5 +1,6 @@
 using System.Collections.ObjectModel;
 using UiPath.UIAutomationNext.Activities.Design.Models;
+using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Recorder.ViewModels.Contracts

@@ -1,5 +1,6 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
+using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
 
 namespace UiPath.UIAutomationNext.Shared.PlatformWeb.Communication.Commands.DTOs;
