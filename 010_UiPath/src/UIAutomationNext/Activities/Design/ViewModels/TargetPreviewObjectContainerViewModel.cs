@@ -5,9 +5,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using UiPath.Platform.ObjectLibrary;
 using UiPath.Shared.Activities.Design.Contracts;
-using UiPath.Shared.Activities.Services.Interfaces;
 using UiPath.Shared.ObjectLibrary;
-using UiPath.Shared.ObjectLibrary.Design.ViewModels.DragDrop;
 using UiPath.Shared.ObjectLibrary.ViewModels.DragDrop;
 using UiPath.UIAutomationNext.Activities.Design.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.Extensions;
@@ -18,6 +16,7 @@ using UiPath.UIAutomationNext.Activities.Extensions;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Extensions;
+using UiPath.Studio.Activities.Api.SyncObjects;
 using Resources = UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext;
 
 namespace UiPath.UIAutomationNext.Activities.Design.ViewModels

@@ -1,4 +1,5 @@
-using UiPath.Shared.Activities.Core.ObjectLibrary.Storage;
+using UiPath.UIAutomationNext.Contracts;
+
 
 namespace UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
 
