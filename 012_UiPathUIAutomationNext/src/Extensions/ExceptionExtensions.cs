@@ -1,9 +1,9 @@
 using System;
 using System.Diagnostics;
-using UiPath.Activities.RuntimeGovernance;
-using UiPath.UIAutomationNext.Models;
 using System.Runtime.InteropServices;
 using UiPath.UIAutomationNext.Exceptions;
+using UiPath.Activities.RuntimeGovernance;
+using UiPath.UIAutomationNext.Models;
 
 namespace UiPath
 {
@@ -37,6 +37,14 @@ namespace UiPath
             }
         }
 
+        /// <summary>
+        /// Rethrows the driver's error as a UiAutomationException with the driver's message; the
+        /// COM error stays as its inner exception, with its code.
+        /// </summary>
+        public static void ThrowFriendly(this COMException exception)
+        {
+            throw new UiAutomationException(exception.Message, exception);
+        }
         public static TelemetryException ToTelemetryException(this Exception exception) =>
             exception == null ? null : new TelemetryException { Message = exception.Message };
 
@@ -51,13 +59,5 @@ namespace UiPath
         /// </summary>
         public static bool IsRuntimeThrowable(this Exception exception, bool continueOnError) =>
             !continueOnError || exception.IsRuntimeGovernanceException();
-        /// <summary>
-        /// Rethrows the driver's error as a UiAutomationException with the driver's message; the
-        /// COM error stays as its inner exception, with its code.
-        /// </summary>
-        public static void ThrowFriendly(this COMException exception)
-        {
-            throw new UiAutomationException(exception.Message, exception);
-        }
     }
 }

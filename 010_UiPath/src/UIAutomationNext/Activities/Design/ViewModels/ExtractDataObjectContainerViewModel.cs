@@ -7,14 +7,13 @@ using System.Threading.Tasks;
 using UiPath.Shared.Activities;
 using UiPath.Shared.Activities.Design;
 using UiPath.Shared.Activities.Design.Contracts;
-using UiPath.Shared.Activities.Services.Interfaces;
 using UiPath.UIAutomationNext.Activities.Design.Extensions;
 using UiPath.UIAutomationNext.Activities.Design.Models;
 using UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
-using UiPath.UIAutomationNext.Activities.Design.ViewModels.ForEach;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Properties;
+using UiPath.Studio.Activities.Api.SyncObjects;
 
 namespace UiPath.UIAutomationNext.Activities.Design.ViewModels
 {
