@@ -1,5 +1,6 @@
 using System.Activities;
 using System.Drawing;
+using UiPath.Shared.ObjectLibrary;
 using UiPath.UIAutomationNext.Enums;
 
 namespace UiPath.UIAutomationNext
@@ -8,7 +9,7 @@ namespace UiPath.UIAutomationNext
     /// The application of an application card as the workflow stores it: how its window is found
     /// and how it is started, its values given as arguments of the card.
     /// </summary>
-    public class TargetApp
+    public class TargetApp : IObjectReference
     {
         public InArgument<string> Selector { get; set; }
 
@@ -42,6 +43,8 @@ namespace UiPath.UIAutomationNext
         public NTargetAppVersion Version { get; set; }
 
         public bool HasObjectLibraryContent() => !string.IsNullOrEmpty(Reference);
+
+        IObjectReference IObjectReference.ShallowCopy() => (TargetApp)MemberwiseClone();
 
         /// <summary>
         /// Makes the arguments of the application arguments of the card that holds it.

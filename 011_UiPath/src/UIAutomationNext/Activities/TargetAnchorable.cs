@@ -1,5 +1,6 @@
 using System.Activities;
 using System.ComponentModel;
+using UiPath.Shared.ObjectLibrary;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
 
@@ -9,7 +10,7 @@ namespace UiPath.UIAutomationNext.Activities
     /// The target of an activity with up to three anchors, the elements near it that tell it apart
     /// from similar ones. It owns itself and its anchors.
     /// </summary>
-    public class TargetAnchorable : Target, ITargetAnchorable
+    public class TargetAnchorable : Target, ITargetAnchorable, IObjectReference
     {
         private readonly Target[] _anchors = new Target[3];
 
@@ -33,6 +34,16 @@ namespace UiPath.UIAutomationNext.Activities
         public string BrowserURL { get; set; }
 
         public string InformativeScreenshot { get; set; }
+
+        /// <summary>
+        /// The object library entry the target is linked to; empty when it is linked to none.
+        /// </summary>
+        public string Reference { get; set; }
+
+        /// <summary>
+        /// The hash of the library content the target was linked with.
+        /// </summary>
+        public string ContentHash { get; set; }
 
         [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public NWaitForReady WaitForReady { get; set; }
@@ -87,6 +98,10 @@ namespace UiPath.UIAutomationNext.Activities
 
         public int GetAnchorIndex(ITarget anchor) => Anchors.IndexOf(anchor as Target);
 
+        public bool HasObjectLibraryContent() => !string.IsNullOrEmpty(Reference);
+
+        IObjectReference IObjectReference.ShallowCopy() => (TargetAnchorable)MemberwiseClone();
+
         public void EnforceFriendlyName(string friendlyName) => FriendlyName = friendlyName;
 
         public bool UsesSemantic() => SearchSteps.HasFlag(TargetSearchSteps.SemanticSearch);
@@ -109,6 +124,8 @@ namespace UiPath.UIAutomationNext.Activities
             copy.Version = Version;
             copy.BrowserURL = BrowserURL;
             copy.InformativeScreenshot = InformativeScreenshot;
+            copy.Reference = Reference;
+            copy.ContentHash = ContentHash;
             copy.WaitForReady = WaitForReady;
             copy.Anchors = Anchors.Select(a => a.DeepCopy()).ToList();
         }

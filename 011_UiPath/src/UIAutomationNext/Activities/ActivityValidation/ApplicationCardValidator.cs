@@ -8,9 +8,10 @@ using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.PropertySettings;
-using Properties = UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext;
 
 namespace UiPath.UIAutomationNext.Activities.ActivityValidation;
+
+using Properties = UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext;
 
 internal class ApplicationCardValidator : IActivityValidator
 {

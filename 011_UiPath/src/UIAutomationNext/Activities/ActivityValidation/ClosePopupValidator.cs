@@ -2,9 +2,10 @@ using System.Activities;
 using System.Collections.Generic;
 using UiPath.Shared.Activities;
 using UiPath.UIAutomationNext.Models;
-using Properties = UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext;
 
 namespace UiPath.UIAutomationNext.Activities.ActivityValidation;
+
+using Properties = UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext;
 
 internal class ClosePopupValidator : IActivityValidator
 {

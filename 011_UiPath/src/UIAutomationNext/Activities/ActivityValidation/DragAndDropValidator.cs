@@ -1,9 +1,10 @@
 using System.Activities;
 using System.Collections.Generic;
 using UiPath.UIAutomationNext.Models;
-using Properties = UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext;
 
 namespace UiPath.UIAutomationNext.Activities.ActivityValidation;
+
+using Properties = UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext;
 
 internal class DragAndDropValidator : IActivityValidator
 {

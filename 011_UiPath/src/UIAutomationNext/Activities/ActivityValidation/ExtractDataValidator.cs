@@ -3,9 +3,10 @@ using System.Collections.Generic;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Models.ExtractData;
 using UiPath.Shared.Activities;
-using Properties = UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext;
 
 namespace UiPath.UIAutomationNext.Activities.ActivityValidation;
+
+using Properties = UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext;
 
 internal class ExtractDataValidator : IActivityValidator
 {
