@@ -1,0 +1,87 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UiPath.UIAutomationNext.Activities;
+using UiPath.UIAutomationNext.Contracts;
+using UiPath.UIAutomationNext.Enums;
+
+namespace AutomationActivities.Tests.AutomationCore
+{
+    /// <summary>
+    /// A target with its anchors, searched by its partial selector. The activities' own target
+    /// holds workflow arguments, which Mono can't load.
+    /// </summary>
+    internal class TestTarget : ITarget
+    {
+        private readonly List<ITarget> _anchors = new List<ITarget>();
+
+        public TestTarget(string id, string partialSelector, TargetSearchSteps searchSteps = TargetSearchSteps.Selector)
+        {
+            Id = id;
+            PartialSelector = partialSelector;
+            SearchSteps = searchSteps;
+        }
+
+        public string Id { get; }
+
+        public Guid Guid { get; } = Guid.NewGuid();
+
+        public string Text => Id;
+
+        public string FriendlyName => Id;
+
+        public UIElementType ElementType => default;
+
+        public TargetType TargetType { get; set; } = TargetType.SelectorBased;
+
+        public TargetSearchSteps SearchSteps { get; }
+
+        public string ScopeSelector => null;
+
+        public string PartialSelector { get; set; }
+
+        public string FuzzyPartialSelector { get; set; }
+
+        public string FullSelector => PartialSelector;
+
+        public string FuzzySelector => FuzzyPartialSelector;
+
+        public string NativeText { get; set; }
+
+        public double FuzzyAccuracy { get; set; }
+
+        public double Accuracy => 0;
+
+        public ITargetAnchorable OwnerTarget => null;
+
+        public TestTarget WithAnchor(TestTarget anchor)
+        {
+            _anchors.Add(anchor);
+            return this;
+        }
+
+        public IEnumerable<ITarget> GetAnchors() => _anchors;
+
+        public bool HasAnchors() => _anchors.Count > 0;
+
+        public bool IsAnchor() => false;
+
+        public bool IsEnabled(TargetSearchSteps step) => step != TargetSearchSteps.None && SearchSteps.HasFlag(step);
+
+        public void Enable(TargetSearchSteps step) => throw new NotSupportedException();
+
+        public bool IsValid(TargetSearchSteps step) => IsEnabled(step) && (step != TargetSearchSteps.Selector || !string.IsNullOrWhiteSpace(PartialSelector));
+
+        public IEnumerable<TargetSearchSteps> GetValidSearchStepsEnumerable() =>
+            ((TargetSearchSteps[])Enum.GetValues(typeof(TargetSearchSteps))).Where(IsValid);
+
+        public string GetValidSearchSteps() => string.Join(", ", GetValidSearchStepsEnumerable());
+
+        public int GetSearchStepsKeyCount(ISet<TargetSearchSteps> ignoredSteps) =>
+            this.GetTargetAndAnchors().Aggregate(1, (count, t) => count * t.GetValidSearchStepsEnumerable().Count(s => ignoredSteps?.Contains(s) != true));
+
+        public string GetDebugName() => Id;
+
+        public string GetSemanticDescription() => Id;
+    }
+}
