@@ -21,5 +21,15 @@ namespace UiPath.UIAutomationNext.Extensions
         /// overflow.
         /// </summary>
         public static double Area(this Rectangle rectangle) => rectangle.Width * rectangle.Height;
+
+        /// <summary>
+        /// At least the given share of the rectangle lies inside the other one; an empty rectangle
+        /// overlaps nothing.
+        /// </summary>
+        public static bool Overlaps(this Rectangle rectangle, Rectangle other, double ratio)
+        {
+            var area = rectangle.Area();
+            return area > 0 && Rectangle.Intersect(rectangle, other).Area() / area >= ratio;
+        }
     }
 }
