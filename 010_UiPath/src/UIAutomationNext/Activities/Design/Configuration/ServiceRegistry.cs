@@ -71,15 +71,10 @@ namespace UiPath.UIAutomationNext.Activities.Design.Configuration
                 r.Get<ISelectorService>(), r.Get<IDriverApplicationService>(), r.Get<IStudioService>(),
                 r.Get<IProjectSettingsTargetingMethodsService>(), r.Get<ITaggedLoggerFactory>()));
 
-            // A singleton that depends on ISelectionProcessingService, which is also a singleton.
-            // Both are shared, so the validation service always sees the same processing instance
-            // that other consumers see.
+            register.RegisterSingleton<IOcrService>(_ => new OcrDummyService());
             register.RegisterSingleton<ITargetValidationService>(r => new TargetValidationService(
-                r.Get<ISelectorService>(), r.Get<IDriverAsyncService>(),
-                r.Get<IDriverService>(), r.Get<IDriverAsyncBrowserService>(),
-                r.Get<ISearchService>(), r.Get<IImageService>(), r.Get<ISelectionProcessingService>(),
-                r.Get<ICVRuntimeService>(), r.Get<IWindowAreaService>(), r.Get<IEnvironmentExecutionService>(),
-                r.Get<INodeScreenshotService>(), r.Get<ISemanticRuntimeService>(), r.Get<ITaggedLoggerFactory>()));
+                r.Get<ISelectorService>(), r.Get<IDriverService>(), r.Get<IOcrService>(),
+                r.Get<ISearchService>(), r.Get<IImageService>()));
 
             register.RegisterSingleton<IProjectSettingsService>(_ => new ProjectSettingsService());
             // IProjectService is registered on the next line. The order is harmless because the
