@@ -31,5 +31,14 @@ namespace UiPath.UIAutomationNext.Extensions
             var area = rectangle.Area();
             return area > 0 && Rectangle.Intersect(rectangle, other).Area() / area >= ratio;
         }
+
+        /// <summary>
+        /// The two overlap on at least the given share of the area that they cover together.
+        /// </summary>
+        public static bool IsSimilar(this Rectangle rectangle, Rectangle other, double threshold = 0.9)
+        {
+            var union = rectangle.Area() + other.Area() - Rectangle.Intersect(rectangle, other).Area();
+            return union > 0 ? Rectangle.Intersect(rectangle, other).Area() / union >= threshold : rectangle == other;
+        }
     }
 }
