@@ -48,18 +48,18 @@ namespace UiPath.UIAutomationNext.Activities.Design.CommonConverters
 
             // Attach to the active tab is enabled only when a browser type is set, and foreground
             // checks are always on after conversion.
-            var selectedTargetApp = new Models.TargetAppModel
+            var selectedTargetApp = new UiPath.UIAutomationNext.Models.TargetAppModel
             {
                 Selector = targetApp.Selector,
                 Url = targetApp.Url,
                 BrowserType = targetApp.BrowserType,
                 AttachMode = targetApp.AttachMode,
-                EnableAttachToActiveTab = targetApp.BrowserType != TargetAppBrowserType.None,
+                EnableAttachToActiveTab = targetApp.BrowserType != NBrowserType.None,
                 EnableForegroundChecks = true,
             };
             // Selector variant types are only worked out when there is a selector; a null or
             // whitespace selector leaves them null.
-            selectedTargetApp.EnabledSelectorTypes = string.IsNullOrWhiteSpace(targetApp.Selector) ? null : Models.TargetAppModel.GetDesignTimeSelectorVariantTypes(targetApp.BrowserType, targetApp.IsExactTitleEnabled);
+            selectedTargetApp.EnabledSelectorTypes = string.IsNullOrWhiteSpace(targetApp.Selector) ? null : UiPath.UIAutomationNext.Models.TargetAppModel.GetDesignTimeSelectorVariantTypes(targetApp.BrowserType, targetApp.IsExactTitleEnabled);
             selectedTargetApp.IsExactTitleEnabled = targetApp.IsExactTitleEnabled;
             selectedTargetApp.IsInferredFromTarget = targetApp.IsInferredFromTarget;
             ((IDesignTimeTargetApp)selectedTargetApp).Urls = targetApp.Urls;
@@ -159,8 +159,8 @@ namespace UiPath.UIAutomationNext.Activities.Design.CommonConverters
                 Id = selectedTarget.Id,
                 FuzzyAccuracy = selectedTarget.FuzzyAccuracy,
                 FuzzyMatches = selectedTarget.FuzzyMatches,
-                FuzzySelectorArgument = argumentStringViewService.StringViewToArgument(selectedTarget.FuzzySelector, true),
-                FullSelectorArgument = argumentStringViewService.StringViewToArgument(selectedTarget.Selector, true),
+                FuzzySelectorArgument = argumentStringViewService.StringViewToArgument(selectedTarget.FuzzySelectorArgument, true),
+                FullSelectorArgument = argumentStringViewService.StringViewToArgument(selectedTarget.FullSelectorArgument, true),
                 SearchSteps = selectedTarget.SearchSteps,
                 Text = selectedTarget.Text,
                 FriendlyName = selectedTarget.FriendlyName,
@@ -182,8 +182,8 @@ namespace UiPath.UIAutomationNext.Activities.Design.CommonConverters
                 Id = selectedTarget.Id,
                 FuzzyAccuracy = selectedTarget.FuzzyAccuracy,
                 FuzzyMatches = selectedTarget.FuzzyMatches,
-                FuzzySelector = argumentStringViewService.ArgumentToStringView(selectedTarget.FuzzySelectorArgument),
-                Selector = argumentStringViewService.ArgumentToStringView(selectedTarget.FullSelectorArgument),
+                FuzzySelectorArgument = argumentStringViewService.ArgumentToStringView(selectedTarget.FuzzySelectorArgument),
+                FullSelectorArgument = argumentStringViewService.ArgumentToStringView(selectedTarget.FullSelectorArgument),
                 SearchSteps = selectedTarget.SearchSteps,
                 Text = selectedTarget.Text,
                 FriendlyName = selectedTarget.FriendlyName,
