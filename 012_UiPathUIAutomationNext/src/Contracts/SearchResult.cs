@@ -17,5 +17,17 @@ namespace UiPath.UIAutomationNext.Contracts
 
         /// <inheritdoc />
         public IReadOnlyCollection<TargetElementMatches<ITarget, TargetSearchSteps>> AllMatches { get; set; }
+
+        /// <inheritdoc />
+        public IReadOnlyCollection<TargetElementMatch<ITarget, TargetSearchSteps>> SearchStepMatches { get; set; }
+
+        /// <inheritdoc />
+        public ISearchTargetResult FullSelectorMatch { get; set; }
+
+        /// <inheritdoc />
+        public SearchMessage Message { get; set; }
+
+        /// <inheritdoc />
+        public bool IsTargetFoundButNotVisible { get; set; }
     }
 }
