@@ -2,6 +2,8 @@ namespace UiPath;
 
 internal static class EnumerableExtensions
 {
+    public static HashSet<T> ToSet<T>(this IEnumerable<T> source) => new HashSet<T>(source);
+
     /// <summary>
     /// True for a null sequence or one without items; a string is a sequence of its characters.
     /// </summary>

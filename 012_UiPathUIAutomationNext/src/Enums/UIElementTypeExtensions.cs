@@ -67,5 +67,66 @@ namespace UiPath.UIAutomationNext.Enums
                     return SelectionActivityType.Click;
             }
         }
+
+        /// <summary>
+        /// Names an element's kind as the semantic activities describe a screen. Any type not
+        /// listed is a plain division.
+        /// </summary>
+        public static NSemanticElementType ToSemanticElementType(this UIElementType elementType)
+        {
+            switch (elementType)
+            {
+                case UIElementType.Button:
+                case UIElementType.ArrowButton:
+                    return NSemanticElementType.Button;
+
+                case UIElementType.CheckBox:
+                    return NSemanticElementType.Checkbox;
+
+                case UIElementType.DropDown:
+                case UIElementType.ComboBox:
+                case UIElementType.Select:
+                    return NSemanticElementType.Dropdown;
+
+                case UIElementType.Radio:
+                case UIElementType.RadioButton:
+                    return NSemanticElementType.RadioButton;
+
+                case UIElementType.RadioButtonGroup:
+                    return NSemanticElementType.RadioGroup;
+
+                case UIElementType.Input:
+                case UIElementType.InputBox:
+                case UIElementType.TextBox:
+                case UIElementType.TextArea:
+                case UIElementType.Edit:
+                    return NSemanticElementType.TextBox;
+
+                case UIElementType.InputBoxPassword:
+                case UIElementType.Password:
+                    return NSemanticElementType.Password;
+
+                case UIElementType.Date:
+                case UIElementType.Time:
+                case UIElementType.DateTime:
+                    return NSemanticElementType.DateTime;
+
+                case UIElementType.Image:
+                case UIElementType.Icon:
+                    return NSemanticElementType.Img;
+
+                case UIElementType.Text:
+                case UIElementType.Label:
+                case UIElementType.TextBlock:
+                    return NSemanticElementType.Text;
+
+                case UIElementType.Container:
+                case UIElementType.Group:
+                    return NSemanticElementType.Container;
+
+                default:
+                    return NSemanticElementType.Div;
+            }
+        }
     }
 }

@@ -16,6 +16,7 @@ using UiPath.UIAutomationNext.Properties;
 using UiPath.UIAutomationNext.API.Enums;
 using UiPath.UIAutomationNext.Logger;
 using UiPath.UIAutomationNext.Services;
+using IScreenshotService = UiPath.Semantic.Activities.Services.Contracts.IScreenshotService;
 
 namespace UiPath.Semantic.Activities;
 

@@ -5,7 +5,6 @@ using System.Text.RegularExpressions;
 
 using UiPath.Semantic.Activities.Execution.Calendar.Contracts;
 using UiPath.Semantic.Activities.Models;
-using UiPath.Semantic.Activities.Models.QueryResult;
 using UiPath.Semantic.Activities.Services.Contracts;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Extensions;

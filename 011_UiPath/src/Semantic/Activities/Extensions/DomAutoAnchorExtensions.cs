@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using UiPath.Semantic.Activities.Constants;
 using UiPath.Semantic.Activities.Enums;
 using UiPath.Semantic.Activities.Models;
 using UiPath.Semantic.Activities.Services.Js;

@@ -4,7 +4,6 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using UiPath.Semantic.Activities.Enums;
 using UiPath.Semantic.Activities.Exceptions;
-using UiPath.Shared.Extensions;
 using UiPath.UIAutomationNext.Exceptions;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Properties;

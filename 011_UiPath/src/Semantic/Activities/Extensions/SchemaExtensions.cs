@@ -12,9 +12,7 @@ using UiPath.Excel;
 using UiPath.Semantic.Activities.Enums;
 using UiPath.Semantic.Activities.Models;
 using UiPath.Semantic.Activities.Services;
-using UiPath.Semantic.Activities.Storage;
 using UiPath.UIAutomationNext;
-using UiPath.UIAutomationNext.Api.Models;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Extensions;
 

@@ -1,7 +1,7 @@
 using UiPath.Semantic.Activities.Attributes;
 using UiPath.Semantic.Activities.Enums;
-using UiPath.Shared.Extensions;
 using UiPath.UIAutomationNext.Enums;
+using UiPath.UIAutomationNext.Contracts;
 
 namespace UiPath.Semantic.Activities.Extensions;
 

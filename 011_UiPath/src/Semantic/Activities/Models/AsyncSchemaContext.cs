@@ -1,8 +1,6 @@
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-
-using UiPath.Semantic.Activities.SemanticLogic.SchemaLogic.Operations;
 using UiPath.UIAutomationNext.Logger;
 
 namespace UiPath.Semantic.Activities.Models;

@@ -1,7 +1,6 @@
 using System;
 using UiPath.Semantic.Activities.Attributes;
 using UiPath.Semantic.Activities.Enums;
-using UiPath.Shared.Extensions;
 
 namespace UiPath.Semantic.Activities.Models
 {

@@ -1,5 +1,4 @@
 using UiPath.Semantic.Activities.Enums;
-using UiPath.Shared.Extensions;
 
 namespace UiPath.Semantic.Activities.Models
 {

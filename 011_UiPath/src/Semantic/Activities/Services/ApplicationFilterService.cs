@@ -4,6 +4,7 @@ using UiPath.Semantic.Activities.Services.Contracts;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Services;
+using UiPath.Shared.Recorder.Design.Services.Contracts;
 
 namespace UiPath.Semantic.Activities.Services;
 

@@ -5,6 +5,7 @@ using UiPath.UIAutomationNext;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Extensions;
+using UiPath.Semantic.Activities.Services.Contracts;
 
 namespace UiPath.Semantic.Activities.Services
 {

@@ -10,7 +10,6 @@ using UiPath.Core;
 using UiPath.Semantic.Activities.Enums;
 using UiPath.Semantic.Activities.Extensions;
 using UiPath.Semantic.Activities.Models;
-using UiPath.Semantic.Activities.Models.ComputerVision;
 using UiPath.Semantic.Activities.Services.Contracts;
 using UiPath.Shared.Text;
 using UiPath.UIAutomationNext.API.Contracts;

@@ -8,6 +8,7 @@ using UiPath.Semantic.Activities.Services.Contracts;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Logger;
 using UiPath.UIAutomationNext.Models;
+using JetBrains.Annotations;
 
 namespace UiPath.Semantic.Activities.Services;
 

@@ -9,6 +9,7 @@ using UiPath.Semantic.Activities.Models;
 using UiPath.Semantic.Activities.Services.GoogleSheets.Helpers;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Properties;
+using JetBrains.Annotations;
 
 namespace UiPath.Semantic.Activities.Services
 {

@@ -4,7 +4,6 @@ using UiPath.Semantic.Activities.Models;
 using UiPath.Semantic.Activities.Services.Contracts;
 using UiPath.Semantic.Activities.Services.Js;
 using UiPath.Shared.Anchor2;
-using UiPath.UIAutomationNext.Core.Factories;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Logger;

@@ -8,7 +8,6 @@ using UiPath.Semantic.Activities.Models;
 using UiPath.Semantic.Activities.Services.Contracts;
 using UiPath.UIAutomationNext.Contracts;
 using System;
-using UiPath.Semantic.Activities.Models.Cache;
 using System.Diagnostics;
 using UiPath.UIAutomationNext.Logger;
 using UiPath.UIAutomationNext.Extensions;

@@ -10,9 +10,6 @@ using UiPath.Semantic.Activities.Extensions;
 using UiPath.Semantic.Activities.Models;
 using UiPath.Semantic.Activities.Services.Contracts;
 using UiPath.UIAutomationNext;
-using UiPath.UIAutomationNext.API.Extensions;
-using UiPath.UIAutomationNext.Builders;
-using UiPath.UIAutomationNext.EntityModel;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Extensions;
 

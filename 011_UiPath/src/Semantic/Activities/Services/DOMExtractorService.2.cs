@@ -9,8 +9,6 @@ using UiPath.Semantic.Activities.Shared.Patterns;
 using UiPath.Semantic.Activities.Shared.Patterns.Contracts;
 using UiPath.Semantic.Activities.Services.Js;
 using Point = System.Drawing.Point;
-using UiPath.Semantic.Activities.Telemetry;
-using UiPath.UIAutomationNext.Utils.Fonts;
 using UiPath.Semantic.Activities.Extensions;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Extensions;
@@ -19,8 +17,6 @@ using UiPath.UIAutomationNext.Utils;
 using UiPath.Semantic.Activities.Services.Contracts;
 using UiPath.Semantic.Activities.Patterns;
 using UiPath.Semantic.Activities.Enums;
-using UiPath.Semantic.Activities.Implementations;
-using UiPath.Semantic.Activities.Telemetry.Models;
 using System.Collections.Concurrent;
 
 namespace UiPath.Semantic.Activities.Services

@@ -16,12 +16,6 @@ namespace UiPath.Semantic.Activities.Services;
 internal partial class DOMExtractorService : BaseExtractor<ExtractDOMRequest>, IDOMExtractorService
 {
     /// <summary>
-    /// The semaphore is created lazily and allows one holder at a time, so at most one extraction
-    /// can hold it at once across all instances of the service.
-    /// </summary>
-    private static readonly Lazy<SemaphoreSlim> s_extractionSemaphore = new(() => new SemaphoreSlim(1, 1));
-
-    /// <summary>
     /// Decides whether an iframe element is skipped during extraction. When ads are enabled,
     /// nothing is skipped; otherwise only elements whose tag is iframe are candidates.
     /// </summary>

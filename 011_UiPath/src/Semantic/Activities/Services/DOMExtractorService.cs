@@ -2,17 +2,14 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UiPath.Semantic.Activities.Extensions;
 using UiPath.Semantic.Activities.Models;
-using UiPath.Semantic.Activities.Records;
 using UiPath.Semantic.Activities.Services.Contracts;
 using UiPath.Semantic.Activities.Services.Js;
 using UiPath.Semantic.Activities.Shared.Patterns.Contracts;
-using UiPath.UIAutomationNext.Configurations;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Logger;
 using UiPath.UIAutomationNext.Models;
-using UiPath.UIAutomationNext.Services.Protocols.Id;
 
 namespace UiPath.Semantic.Activities.Services;
 

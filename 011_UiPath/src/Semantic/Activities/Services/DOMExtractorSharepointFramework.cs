@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using UiPath.Semantic.Activities.Attributes;
-using UiPath.Semantic.Activities.Contracts.Cdp;
 using UiPath.Semantic.Activities.Enums;
 using UiPath.Semantic.Activities.Execution.Engine.Models;
 using UiPath.Semantic.Activities.Extensions;

@@ -1,3 +1,7 @@
+using UiPath.Semantic.Activities.Models;
+using UiPath.Semantic.Activities.Services.Contracts;
+using System.Net.Http;
+
 namespace UiPath.Semantic.Activities.Services;
 
 internal class DefaultServerSchemaMatchingClient : IServerSchemaMatchingClient

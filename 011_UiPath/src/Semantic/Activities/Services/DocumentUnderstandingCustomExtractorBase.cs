@@ -1,3 +1,6 @@
+using UiPath.Semantic.Activities.Services.Contracts;
+using UiPath.Semantic.Activities.Models;
+
 namespace UiPath.Semantic.Activities.Services;
 
 /// <summary>

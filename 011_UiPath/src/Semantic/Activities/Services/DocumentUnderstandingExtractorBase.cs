@@ -1,3 +1,8 @@
+using UiPath.Semantic.Activities.Models;
+using UiPath.DocumentUnderstanding.ML.DataModels;
+using UiPath.Semantic.Activities.Enums;
+using System.Drawing;
+
 namespace UiPath.Semantic.Activities.Services;
 
 internal abstract class DocumentUnderstandingExtractorBase<T> : BaseExtractor<T> where T : DocumentUnderstandingRequest

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UiPath.Semantic.Activities.Enums;
-using UiPath.Shared.Extensions;
 
 namespace UiPath.Semantic.Activities.Services
 {

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using UiPath.Semantic.Activities.Extensions;
 using UiPath.Semantic.Activities.Models;
 using UiPath.Semantic.Activities.Services.Contracts;
-using UiPath.Semantic.Activities.Services.Utils;
 using UiPath.UIAutomationNext.Extensions;
 using System.Linq;
 

@@ -1,3 +1,6 @@
+using UiPath.Semantic.Activities.Services.Contracts;
+using UiPath.UIAutomationNext.Contracts;
+
 namespace UiPath.Semantic.Activities.Services;
 
 internal class DOMDataExtractionProvider : IDOMDataExtractionProvider

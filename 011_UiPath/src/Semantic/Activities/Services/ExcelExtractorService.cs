@@ -1,4 +1,6 @@
 using UiPath.UIAutomationNext.Extensions;
+using UiPath.Semantic.Activities.Services.Contracts;
+using UiPath.Semantic.Activities.Models;
 
 namespace UiPath.Semantic.Activities.Services;
 

@@ -16,7 +16,6 @@ using UiPath.Semantic.Activities.Exceptions;
 using UiPath.Semantic.Activities.Extensions;
 using UiPath.Semantic.Activities.Models;
 using UiPath.Semantic.Activities.Services.Contracts;
-using UiPath.UIAutomationCore.Extensions;
 using UiPath.UIAutomationNext.Activities.Extensions;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Contracts.ActivityActions;

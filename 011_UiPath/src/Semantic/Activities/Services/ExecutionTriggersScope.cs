@@ -10,6 +10,7 @@ using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Exceptions;
 using UiPath.UIAutomationNext.Logger;
 using UiPath.UIAutomationNext.Triggers;
+using JetBrains.Annotations;
 
 namespace UiPath.Semantic.Activities.Services
 {

@@ -2,6 +2,7 @@ using UiPath.Semantic.Activities.Models;
 using UiPath.Semantic.Activities.Services.Contracts;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Logger;
+using JetBrains.Annotations;
 
 namespace UiPath.Semantic.Activities.Services
 {

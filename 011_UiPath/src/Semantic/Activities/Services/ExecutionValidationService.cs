@@ -5,7 +5,6 @@ using UiPath.Semantic.Activities.Execution.Engine.Contracts;
 using UiPath.Semantic.Activities.Execution.Engine.Models;
 using UiPath.Semantic.Activities.Extensions;
 using UiPath.Semantic.Activities.Services.Contracts;
-using UiPath.Shared.Extensions;
 using UiPath.UIAutomationNext.Attributes;
 
 namespace UiPath.Semantic.Activities.Services;

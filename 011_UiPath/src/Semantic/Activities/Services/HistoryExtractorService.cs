@@ -1,3 +1,6 @@
+using UiPath.Semantic.Activities.Models;
+using UiPath.Semantic.Activities.Services.Contracts;
+
 namespace UiPath.Semantic.Activities.Services;
 
 internal class HistoryExtractorService : BaseExtractor<HistoryExtractorSchemaRequest>,

@@ -11,6 +11,7 @@ using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Contracts.ActivityActions;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Extensions;
+using IScreenshotService = UiPath.Semantic.Activities.Services.Contracts.IScreenshotService;
 
 namespace UiPath.Semantic.Activities.Services
 {

@@ -1,3 +1,5 @@
+using UiPath.Semantic.Activities.Services.Contracts;
+
 namespace UiPath.Semantic.Activities.Services;
 
 internal record MapperOperation : IMapperOperation

@@ -15,7 +15,6 @@ using UiPath.Semantic.Activities.Enums;
 using UiPath.Semantic.Activities.Exceptions;
 using UiPath.Semantic.Activities.Extensions;
 using UiPath.Semantic.Activities.Models;
-using UiPath.Semantic.Activities.Resources;
 using UiPath.Semantic.Activities.Services.Contracts;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Logger;

@@ -6,6 +6,8 @@ using UiPath.UIAutomationNext.Contracts.ActivityActions;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Models.ActivityActions;
+using UiPath.Shared.Recorder.Design.Services.Contracts;
+using UiPath.Semantic.Activities.Services.Contracts;
 
 namespace UiPath.Semantic.Activities.Services;
 

@@ -11,7 +11,6 @@ using UiPath.Semantic.Activities.Services.Contracts;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Extensions;
-using UiPath.UIAutomationNext.Telemetry.Extensions;
 
 namespace UiPath.Semantic.Activities.Services;
 

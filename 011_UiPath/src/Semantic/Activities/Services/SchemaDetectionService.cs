@@ -14,6 +14,7 @@ using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Logger;
 using UiPath.UIAutomationNext.Properties;
+using UiPath.Shared.Recorder.Design.Services.Contracts;
 
 namespace UiPath.Semantic.Activities.Services
 {

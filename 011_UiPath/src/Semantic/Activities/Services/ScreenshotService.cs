@@ -9,6 +9,7 @@ using UiPath.UIAutomationNext.Contracts.ActivityActions;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Logger;
 using UiPath.UIAutomationNext.Models.ActivityActions;
+using IScreenshotService = UiPath.Semantic.Activities.Services.Contracts.IScreenshotService;
 
 namespace UiPath.Semantic.Activities.Services
 {

@@ -4,7 +4,6 @@ using System.Linq;
 using UiPath.OCR.Contracts.Models;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Utils;
-using UiPath.UIAutomationNext.Utils.DateTimeUtils;
 
 namespace UiPath.Semantic.Activities.Services
 {

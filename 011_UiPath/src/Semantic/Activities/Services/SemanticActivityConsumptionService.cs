@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using UiPath.Semantic.Activities.Exceptions;
 using UiPath.Semantic.Activities.Models;
 using UiPath.Semantic.Activities.Services.Contracts;
-using UiPath.Shared.Extensions;
 using UiPath.UIAutomationNext.Logger;
 using UiPath.UIAutomationNext.Properties;
 

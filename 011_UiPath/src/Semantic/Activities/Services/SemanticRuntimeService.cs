@@ -7,19 +7,18 @@ using UiPath.Shared.Anchor2.ElementMatches;
 using UiPath.UIAutomationNext;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
-using UiPath.UIAutomationNext.Enums.Common;
 using UiPath.UIAutomationNext.Exceptions;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Logger;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Properties;
-using UiPath.UIAutomationNext.Contracts.Debugger;
 using UiPath.Semantic.Activities.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using IScreenshotService = UiPath.Semantic.Activities.Services.Contracts.IScreenshotService;
 
 namespace UiPath.Semantic.Activities.Services;
 

@@ -9,6 +9,7 @@ using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Logger;
 using UiPath.UIAutomationNext.Models.Caching;
+using System.Net.Http;
 
 namespace UiPath.Semantic.Activities.Services;
 

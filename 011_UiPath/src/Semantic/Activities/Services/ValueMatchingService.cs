@@ -2,7 +2,6 @@ using Newtonsoft.Json;
 using UiPath.Semantic.Activities.Constants.Internal;
 using UiPath.Semantic.Activities.Models;
 using UiPath.Semantic.Activities.Services.Contracts;
-using UiPath.Semantic.Dom;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Logger;
 using UiPath.UIAutomationNext.Models.Caching;

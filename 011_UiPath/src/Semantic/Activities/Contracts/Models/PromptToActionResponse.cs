@@ -4,7 +4,6 @@ using UiPath.Semantic.Activities.Utils;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.Semantic.Activities.Models;
-using UiPath.Semantic.Activities.Services.Wingman.Actions;
 
 namespace UiPath.Semantic.Activities.Contracts.Models
 {

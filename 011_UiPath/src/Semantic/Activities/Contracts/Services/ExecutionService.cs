@@ -8,12 +8,12 @@ using UiPath.Semantic.Activities.Contracts.Models;
 using UiPath.Semantic.Activities.Enums;
 using UiPath.Semantic.Activities.Models;
 using UiPath.Semantic.Activities.Execution.Services.Contracts;
-using UiPath.UIAutomationCore.Enums;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Contracts.ActivityActions;
 using UiPath.Semantic.Activities.Services.Contracts;
 using UiPath.UIAutomationNext.Extensions;
+using IScreenshotService = UiPath.Semantic.Activities.Services.Contracts.IScreenshotService;
 
 namespace UiPath.Semantic.Activities.Contracts.Services
 {

@@ -15,7 +15,6 @@ using UiPath.Semantic.Activities.Models;
 using UiPath.Semantic.Activities.Services;
 using UiPath.Semantic.Activities.Services.Contracts;
 using UiPath.Semantic.Activities.Services.Js;
-using UiPath.Shared.Extensions;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Contracts.ActivityActions;
 using UiPath.UIAutomationNext.Enums;

@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using UiPath.Semantic.Activities.Calendar.Models;
 using UiPath.Semantic.Activities.Enums;
 using UiPath.Semantic.Activities.Execution.Calendar.Contracts;
-using UiPath.Semantic.Activities.Execution.DatepickersAndTimepickers;
 using UiPath.Semantic.Activities.Execution.Engine.Contracts;
 using UiPath.Semantic.Activities.Execution.Services.Contracts;
 using UiPath.Semantic.Activities.Extensions;

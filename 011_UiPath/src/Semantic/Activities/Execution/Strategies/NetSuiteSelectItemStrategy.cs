@@ -15,7 +15,6 @@ using UiPath.UIAutomationNext.Contracts.ActivityActions;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Exceptions;
 using UiPath.UIAutomationNext.Models;
-using UiPath.UIAutomationNext.Schemas;
 using UiPath.UIAutomationNext.Utils;
 
 namespace UiPath.Semantic.Activities.Execution.Strategies;

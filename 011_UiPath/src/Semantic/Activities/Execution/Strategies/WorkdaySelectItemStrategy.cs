@@ -8,7 +8,6 @@ using UiPath.Semantic.Activities.Exceptions;
 using UiPath.Semantic.Activities.Execution.Engine.Contracts;
 using UiPath.Semantic.Activities.Execution.Engine.Models;
 using UiPath.Semantic.Activities.Execution.Services.Contracts;
-using UiPath.Semantic.Activities.Execution.Strategies.Engine.Contracts.Interfaces;
 using UiPath.Semantic.Activities.Extensions;
 using UiPath.Semantic.Activities.Models;
 using UiPath.Semantic.Activities.Services.Contracts;

@@ -2,6 +2,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Threading.Tasks;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
+using UiPath.Semantic.Activities.Services.Contracts;
 
 namespace UiPath.Semantic.Activities.Services.NoImpl;
 

@@ -8,6 +8,7 @@ using UiPath.Semantic.Activities.Services.GoogleSheets.Models;
 using UiPath.Semantic.Activities.Services.GoogleSheets.Services;
 using Google.Apis.Sheets.v4.Data;
 using UiPath.UIAutomationNext.Extensions;
+using UiPath.Semantic.Activities.Services;
 
 namespace UiPath.Semantic.Activities.Services.GoogleSheets.Operations;
 
