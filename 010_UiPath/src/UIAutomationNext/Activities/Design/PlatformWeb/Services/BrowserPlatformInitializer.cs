@@ -5,7 +5,6 @@ using System.Diagnostics;
 using System.Threading.Tasks;
 using UiPath.Activities.Api.Base;
 using UiPath.Shared.Activities.Design.Contracts;
-using UiPath.Shared.Contracts;
 using UiPath.Shared.Recorder.Main.Contracts;
 using UiPath.Studio.Activities.Api;
 using UiPath.UIAutomationNext.Activities.Design.PlatformWeb.Communication;
@@ -13,15 +12,14 @@ using UiPath.UIAutomationNext.Activities.Design.PlatformWeb.Services.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.PlatformWeb.ScriptHelpers;
 using UiPath.UIAutomationNext.Activities.Design.Services;
 using UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
-using UiPath.UIAutomationNext.Commands;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Logger;
 using UiPath.UIAutomationNext.PropertySettings;
 using UiPath.UIAutomationNext.Recorder.Contracts;
-using UiPath.UIAutomationNext.Settings.ServiceSettings;
 using UiPath.Api;
 using UiPath.UIAutomationNext.Activities.Design.PlatformDesktop.Services;
 using System.Activities.DesignViewModels.Interfaces;
+using UiPath.Driver.Shared.Logger;
 
 namespace UiPath.UIAutomationNext.Activities.Design.PlatformWeb.Services
 {
