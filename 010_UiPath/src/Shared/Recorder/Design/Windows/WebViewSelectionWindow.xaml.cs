@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Media;
 using UiPath.Shared.Recorder.Design.ViewModels.Contracts;
-using UiPath.Shared.Recorder.Design.Windows.Events;
 
 namespace UiPath.Shared.Recorder.Design.Windows
 {
