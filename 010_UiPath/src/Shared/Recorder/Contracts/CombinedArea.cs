@@ -20,6 +20,9 @@ namespace UiPath.Shared.Recorder.Contracts
 
         public RectangleF MainArea { get; }
 
+        /// <summary>The main area first, then the ones added, in order.</summary>
+        public IReadOnlyList<RectangleF> Areas => _areas;
+
         public RectangleF TopMostArea { get; private set; }
 
         public bool IsVisible { get; set; }

@@ -13,6 +13,7 @@ using UiPath.Shared.Recorder.Main.Contracts;
 using UiPath.Shared.Recorder.Services;
 using UiPath.Shared.Recorder.Services.Contracts;
 using UiPath.Shared.Recorder.WindowsApi;
+using IWin32Service = UiPath.UIAutomationNext.Contracts.IWin32Service;
 
 namespace UiPath.Shared.Recorder.Design;
 

@@ -34,6 +34,7 @@ namespace UiPath.Shared.Recorder.Design.ViewModels
         private bool _isMouseOverResize;
         private bool _isSelected;
         private bool _isSnapshotMode;
+        private bool _isFaded;
 
         public HighlightControlViewModel(IDescriptorElement element, IHighlightOptions options)
         {
@@ -82,6 +83,23 @@ namespace UiPath.Shared.Recorder.Design.ViewModels
 
         public string ElementTypeName => ElementType.ToString();
 
+        public bool IsTarget => ElementType == ElementType.Target;
+
+        public bool IsAnchor => ElementType == ElementType.Anchor;
+
+        /// <summary>A faded highlight lets what is under it show through, while another one is resized.</summary>
+        public bool IsFaded
+        {
+            get => _isFaded;
+            set
+            {
+                if (Set(ref _isFaded, value))
+                {
+                    NotifyPropertyChanged(nameof(Opacity));
+                }
+            }
+        }
+
         public int GroupId { get; }
 
         public bool IsIncludedInSnapshot { get; }
@@ -121,8 +139,8 @@ namespace UiPath.Shared.Recorder.Design.ViewModels
             set => ElementState = value ? _elementState & ~ElementState.Disabled : _elementState | ElementState.Disabled;
         }
 
-        /// <summary>A disabled highlight is drawn half transparent.</summary>
-        public double Opacity => IsEnabled ? 1.0 : 0.5;
+        /// <summary>A disabled highlight is drawn half transparent, a faded one more so.</summary>
+        public double Opacity => _isFaded ? 0.3 : IsEnabled ? 1.0 : 0.5;
 
         public Color Color => ElementType switch
         {

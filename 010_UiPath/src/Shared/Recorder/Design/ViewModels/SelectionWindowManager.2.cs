@@ -431,7 +431,7 @@ internal partial class SelectionWindowManager : ISelectionWindowManager
     private bool CanHandleMouseWheel()
     {
         return IsInteractive &&
-               MouseWheelMode != SelectionMouseWheelMode.None &&
+               MouseWheelMode != SelectionMouseWheelMode.Disabled &&
                SelectionMode != SelectionMode.Region &&
                SelectionMode != SelectionMode.ElementResize;
     }

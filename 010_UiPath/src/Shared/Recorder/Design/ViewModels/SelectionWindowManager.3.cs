@@ -9,6 +9,7 @@ using UiPath.Shared.Recorder.Design.Contracts;
 using UiPath.Shared.Recorder.Design.ViewModels.Contracts;
 using UiPath.Shared.Recorder.Design.Windows.Contracts;
 using UiPath.Shared.Recorder.Enums;
+using UiPath.Shared.Recorder.Extensions;
 using UiPath.Shared.Recorder.Services.Contracts;
 using UiPath.Shared.Activities.Recorder.Design;
 using UiPath.Shared.Recorder.Main.Contracts;

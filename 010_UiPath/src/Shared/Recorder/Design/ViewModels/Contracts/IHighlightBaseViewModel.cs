@@ -3,7 +3,7 @@ using System.Drawing;
 
 namespace UiPath.Shared.Recorder.Design.ViewModels.Contracts;
 
-internal interface IHighlightBaseViewModel : ISelectionControlViewModel
+internal interface IHighlightBaseViewModel : ISelectionControlViewModel, UiPath.Shared.Activities.Design.ViewModels.Contracts.IBaseViewModel
 {
     IDescriptorElement Element { get; }
 

@@ -15,6 +15,10 @@ internal interface IHighlightControlViewModel : IHighlightBaseViewModel
 
     ElementType ElementType { get; }
 
+    bool IsTarget { get; }
+
+    bool IsAnchor { get; }
+
     ElementBadgePosition ElementBadgePosition { get; set; }
 
     Size ElementBadgeSize { get; set; }

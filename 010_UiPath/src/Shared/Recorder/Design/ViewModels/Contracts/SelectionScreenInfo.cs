@@ -33,5 +33,12 @@ namespace UiPath.Shared.Recorder.Design.ViewModels.Contracts
         public ISelectionWindowViewModel ViewModel { get; set; }
 
         public IDescriptorElement Application { get; set; }
+
+        /// <summary>The area of the application on this screen; null when there is none.</summary>
+        public RectangleF? GetApplicationArea()
+        {
+            var area = SelectionWindowManager.GetApplicationArea(this);
+            return area == RectangleF.Empty ? null : area;
+        }
     }
 }
