@@ -5,8 +5,8 @@ using System.Windows.Interop;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using ActiproSoftware.Windows.Themes;
-using UiPath.UIAutomationNext.Activities.Design.Converters;
 using UiPath.UIAutomationNext.Activities.Design.Themes;
+using UiPath.Core.Activities.Design.Converters;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Behaviors
 {
