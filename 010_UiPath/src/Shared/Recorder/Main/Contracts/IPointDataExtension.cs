@@ -2,6 +2,7 @@ namespace UiPath.Shared.Recorder.Main.Contracts
 {
 	using UiPath.Shared.Activities;
 	using UiPath.UIAutomationNext;
+	using UiPath.UIAutomationNext.Enums;
 	using UiPath.UIAutomationNext.Extensions;
 
 	internal static class IPointDataExtension
