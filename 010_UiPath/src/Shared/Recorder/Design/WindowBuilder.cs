@@ -2,8 +2,6 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using UiPath.Shared.Recorder.Contracts;
 using UiPath.Shared.Recorder.Design.Contracts;
-using UiPath.Shared.Recorder.Design.Models;
-using UiPath.Shared.Recorder.Design.Models.Messages;
 using UiPath.Shared.Recorder.Design.Services.Contracts;
 using UiPath.Shared.Recorder.Design.ViewModels;
 using UiPath.Shared.Recorder.Design.ViewModels.Contracts;
