@@ -12,6 +12,9 @@ internal static class EnumerableExtensions
     /// </summary>
     public static T[] AsArray<T>(this IEnumerable<T> source) => source as T[] ?? source?.ToArray();
 
+    /// <summary>The items that are not null.</summary>
+    public static IEnumerable<T> WhereNotNull<T>(this IEnumerable<T> source) where T : class => source.Where(item => item != null);
+
     public static void ForEach<T>(this IEnumerable<T> source, Action<T> action)
     {
         foreach (var item in source)

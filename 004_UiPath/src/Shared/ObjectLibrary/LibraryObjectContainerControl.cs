@@ -116,7 +116,7 @@ namespace UiPath.Shared.ObjectLibrary
             {
                 // The brush is resolved through FindResource, which throws if the constructed
                 // resource name is not found.
-                linkIcon.Fill = (Brush)FindResource(ThemeHelper.ConstructIconResourceName(ViewModel.IconPackage, linked: true));
+                linkIcon.Fill = (Brush)FindResource(ThemeHelper.ConstructIconResourceName(ViewModel.IconPackage, isOn: true));
             }
 
             b = new Binding("ShowObjectLinkedDisabledIcon")
@@ -144,7 +144,7 @@ namespace UiPath.Shared.ObjectLibrary
             var disabledLink = Template?.FindName("showObjectLinkIconDisabled", this) as Rectangle;
             if (disabledLink != null)
             {
-                disabledLink.Fill = (Brush)FindResource(ThemeHelper.ConstructIconResourceName(ViewModel.IconPackage, linked: false));
+                disabledLink.Fill = (Brush)FindResource(ThemeHelper.ConstructIconResourceName(ViewModel.IconPackage, isOn: false));
                 disabledLink.SetBinding(VisibilityProperty, b);
                 disabledLink.MouseDown += (sender, e) =>
                 {

@@ -33,9 +33,21 @@ namespace UiPath.Shared.ObjectLibrary
         { }
 
         protected LibraryObjectContainerViewModel(string supportedObjectType, IEnumerable<string> supportedObjectTargets)
+            : this(new SupportedObjectData { SupportedObjectType = supportedObjectType, SupportedObjectTargets = supportedObjectTargets?.ToArray() })
         {
-            ObjectViewModel = new ObjectViewModel(supportedObjectType, supportedObjectTargets, this);
         }
+
+        /// <summary>
+        /// The data tells which library objects can be dropped here; equal data shares one drop
+        /// overlay.
+        /// </summary>
+        protected LibraryObjectContainerViewModel(SupportedObjectData supportedObjectData)
+        {
+            SupportedObjectData = supportedObjectData;
+            ObjectViewModel = new ObjectViewModel(supportedObjectData, this);
+        }
+
+        internal SupportedObjectData SupportedObjectData { get; }
 
         #endregion Library
 
@@ -79,7 +91,7 @@ namespace UiPath.Shared.ObjectLibrary
             // read ObjectLibrary and report false without it.
             InitializeLibraryService();
             SubscribeToModelItemChanges();
-            RemoveUnavailableMenuItems();
+            UpdateMenuItems();
             RefreshObjectState();
         }
 
@@ -120,7 +132,11 @@ namespace UiPath.Shared.ObjectLibrary
 
 
         public abstract IEnumerable<IObjectReference> GetObjectLibraryData();
-        public abstract void SetObjectLibraryData(IEnumerable<IObjectReference> objects);
+        /// <summary>
+        /// Puts the objects read from the library into the activity; isDrop tells that they were
+        /// dropped on it.
+        /// </summary>
+        public abstract Task SetObjectLibraryData(IEnumerable<IObjectReference> objects, bool isDrop);
 
         #endregion Model
 
@@ -159,7 +175,7 @@ namespace UiPath.Shared.ObjectLibrary
         private bool _objectIsLinked;
         private ModelItem _modelItem;
 
-        protected virtual void RemoveUnavailableMenuItems() { }
+        protected virtual void UpdateMenuItems() { }
 
         protected virtual void OnModelItemChanged(object sender, PropertyChangedEventArgs e)
         {
@@ -181,10 +197,15 @@ namespace UiPath.Shared.ObjectLibrary
                 {
                     return;
                 }
+                var changed = _objectIsLinked != value;
                 _objectIsLinked = value;
                 ObjectViewModel.ShowObjectLinkedIcon = value;
                 ObjectViewModel.ShowObjectLinkedDisabledIcon = !value;
                 NotifyPropertyChanged(nameof(ObjectIsLinked));
+                if (changed)
+                {
+                    OnObjectIsLinkedChanged(value);
+                }
             }
         }
 
@@ -292,17 +313,17 @@ namespace UiPath.Shared.ObjectLibrary
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
 
-        public virtual async Task AddToLibraryAsync()
-        {
-            await AddToLibraryAsync(CheckForReuse.Yes);
-        }
 
         public void AddToLibrary()
         {
             AddToLibraryAsync().DoNotAwait();
         }
 
-        protected virtual async Task<bool> AddToLibraryAsync(CheckForReuse checkForReuse)
+        /// <summary>
+        /// Adds the activity's objects to the library, or, when searching, reuses an object already
+        /// there; true when an object was added.
+        /// </summary>
+        public virtual async Task<bool> AddToLibraryAsync(bool searchAndReuseExisting = true)
         {
             if (!IsSupported() || !HasContent())
             {
@@ -318,7 +339,7 @@ namespace UiPath.Shared.ObjectLibrary
                 return false;
             }
 
-            if (checkForReuse == CheckForReuse.Yes)
+            if (searchAndReuseExisting)
             {
                 var search = await TryReuseObjectFromLibrary();
 
@@ -333,7 +354,8 @@ namespace UiPath.Shared.ObjectLibrary
             // Characters that are invalid in file names are dropped, e.g. "Type Into: a/b" becomes
             // "Type Into ab".
             var objName = new string(GetSuggestedName().Where(c => !Path.GetInvalidFileNameChars().Contains(c)).ToArray());
-            var libraryObject = await CreateLibraryObject(objName, objects, ct);
+            PrepareObjectLibraryDataForSave(objects);
+            var libraryObject = await CreateLibraryObject(objName, GetTaxonomyType(), objects, ct);
             // Set whatever the outcome, so the next refresh rebuilds the tooltip.
             _toolTipChanged = true;
 
@@ -346,17 +368,17 @@ namespace UiPath.Shared.ObjectLibrary
             }
 
             _objectExists = true;
-            SetObjectLibraryData(objects);
+            await SetObjectLibraryData(objects, false);
             return true;
         }
 
-        protected virtual async Task<LibraryObject> CreateLibraryObject(string objectName, List<IObjectReference> objects, CancellationToken ct)
+        protected virtual async Task<LibraryObject> CreateLibraryObject(string objectName, string taxonomyType, List<IObjectReference> objects, CancellationToken ct)
         {
             // Screens are created without a parent; elements get the reference from
             // GetParentReference, which may be null.
             return TargetIsScreen
                 ? await ObjectLibrary.CreateScreen(objectName, objects, ct)
-                : await ObjectLibrary.CreateElement(objectName, GetParentReference(), objects, ct);
+                : await ObjectLibrary.CreateElement(objectName, taxonomyType, GetParentReference(), objects, ct);
         }
 
         protected virtual (ModelItem ContainerContainerItem, IEnumerable<(Type, string)> ParentIdentifiers) GetParentInfo()
@@ -448,7 +470,7 @@ namespace UiPath.Shared.ObjectLibrary
 
                 _objectExists = true;
                 _toolTipChanged = true;
-                SetObjectLibraryData(objects);
+                await SetObjectLibraryData(objects, IsDrop);
             }
 
             // true: reused; false: declined or nothing found; null: as returned by the dialog.
@@ -561,7 +583,7 @@ namespace UiPath.Shared.ObjectLibrary
                 }
 
                 var resetObjects = objects.Select(reset).ToList();
-                SetObjectLibraryData(resetObjects);
+                SetObjectLibraryData(resetObjects, false).DoNotAwait();
             }
 
             RefreshObjectState();
@@ -605,5 +627,101 @@ namespace UiPath.Shared.ObjectLibrary
             // has been connected.
             return ObjectLibrary?.IsSupported(null) ?? false;
         }
+
+        #region Library objects
+
+        /// <summary>The library cannot be written.</summary>
+        internal bool IsReadOnly => ObjectLibrary?.IsReadOnly() == true;
+
+        /// <summary>The key of the project setting that adds new targets to the library by themselves.</summary>
+        public virtual string AutoAddProjectSettingKey => null;
+
+        protected virtual bool CanAddVariablesToContext => false;
+
+        /// <summary>The host contract of a feature, from the one the designers were registered with.</summary>
+        protected DesignerContract CreateDesignerContract(string featureName)
+        {
+            return PropertySettings.ContractRetriever?.Invoke(featureName);
+        }
+
+        /// <summary>Loads the object of the reference into the activity; isDrop tells that it was dropped on it.</summary>
+        internal async Task LoadFromLibrary(string reference, bool isDrop)
+        {
+            IsDrop = isDrop;
+            _objectExists = false;
+            await GetFromLibraryAsync(new[] { reference });
+            RefreshObjectState();
+        }
+
+        public virtual Task UpdateObjectLibraryData(string reference = null)
+        {
+            return GetFromLibraryAsync(reference == null ? GetReferences().ToList() : new List<string> { reference });
+        }
+
+        /// <summary>
+        /// Reads the objects of the references from the library, as the activity's own objects are
+        /// written (their serialization info), and puts those found into the activity.
+        /// </summary>
+        protected async Task GetFromLibraryAsync(IEnumerable<string> references)
+        {
+            if (ObjectLibrary == null)
+            {
+                return;
+            }
+
+            var current = GetObjectReferences().ToList();
+            var loaded = new List<IObjectReference>();
+            foreach (var reference in references.WhereNotNull())
+            {
+                var obj = await ObjectLibrary.GetObject(reference, CancellationToken.None);
+                var serInfo = (current.FirstOrDefault(c => c.Reference == reference) ?? current.FirstOrDefault())?.GetSerializationInfo();
+                if (obj == null || serInfo == null || await ObjectLibrary.FromLibraryObject(obj, serInfo, CancellationToken.None) is not { } read)
+                {
+                    continue;
+                }
+
+                if (CanAddVariablesToContext)
+                {
+                    EnsureVariablesInContext(obj, read);
+                }
+
+                loaded.Add(read);
+            }
+
+            if (loaded.Count == 0)
+            {
+                return;
+            }
+
+            _objectExists = true;
+            _toolTipChanged = true;
+            await SetObjectLibraryData(loaded, IsDrop);
+        }
+
+        protected virtual void EnsureVariablesInContext(LibraryObject libraryObject, IObjectReference objectReference)
+        {
+        }
+
+        protected virtual void OnObjectIsLinkedChanged(bool value)
+        {
+        }
+
+        protected virtual string GetTaxonomyType()
+        {
+            return null;
+        }
+
+        /// <summary>Updates the objects before they are written to the library.</summary>
+        public virtual void PrepareObjectLibraryDataForSave(IReadOnlyCollection<IObjectReference> toSave)
+        {
+        }
+
+        /// <summary>Whether an object of the type, with those contents, can be dropped on the activity.</summary>
+        public virtual bool IsObjectCompatible(string objectType, IEnumerable<string> objectContent)
+        {
+            return IsSupported() && objectType != null && (SupportedObjectData?.IsObjectCompatible(objectType, objectContent) ?? false);
+        }
+
+        #endregion Library objects
     }
 }

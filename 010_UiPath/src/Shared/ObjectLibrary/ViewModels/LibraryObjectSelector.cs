@@ -6,7 +6,6 @@ namespace UiPath.Shared.ObjectLibrary.ViewModels
     using System.Threading.Tasks;
     using UiPath.Shared.Contracts;
     using UiPath.Shared.ObjectLibrary.Design;
-    using UiPath.Shared.ObjectLibrary.Design.ViewModels;
     using UiPath.Shared.ObjectLibrary.Services;
     using UiPath.Studio.Activities.Api.ObjectLibrary;
 
