@@ -699,16 +699,19 @@ namespace UiPath.Shared.Recorder.Design.ViewModels
                 });
             }
 
+            // A window is placed in the device-independent units of the system DPI, which is the
+            // primary screen's.
+            var systemFactor = _screenInfos.FirstOrDefault(s => s.IsPrimary)?.DpiFactor ?? 1;
             for (var i = 0; i < _screenInfos.Length; i++)
             {
                 var screen = _screenInfos[i];
                 var vm = _selectionWindowViewModels[i];
                 screen.ViewModel = vm;
                 vm.Size = screen.PerMonitorAwareBounds.Size;
-                vm.Window.Left = screen.SystemAwareBounds.Left;
-                vm.Window.Top = screen.SystemAwareBounds.Top;
-                vm.Window.Width = screen.SystemAwareBounds.Width;
-                vm.Window.Height = screen.SystemAwareBounds.Height;
+                vm.Window.Left = screen.SystemAwareBounds.Left / systemFactor;
+                vm.Window.Top = screen.SystemAwareBounds.Top / systemFactor;
+                vm.Window.Width = screen.SystemAwareBounds.Width / systemFactor;
+                vm.Window.Height = screen.SystemAwareBounds.Height / systemFactor;
                 vm.OffsetPoint.IsInteractive = false;
                 ConnectToWindow(vm.Window);
             }
