@@ -14,4 +14,5 @@ public enum NInteractionMode
     Debugger,
     Automatic,
     UiElement,
+    WindowMessages,
 }

@@ -3,10 +3,10 @@ using System.Collections.Generic;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.Shared.Recorder.Design.ViewModels.Contracts;
 
-using Shared = UiPath.Shared.Recorder.Design.Contracts;
-
 namespace UiPath.UIAutomationNext.Activities.Design.Recorder.ViewModels.Contracts
 {
+    using Shared = UiPath.Shared.Recorder.Design.Contracts;
+
     internal interface ITargetAnchorableOfflineEditorViewModel : ITargetAnchorableEditorViewModel, ISelectionEditorViewModel
     {
         /// <summary>
