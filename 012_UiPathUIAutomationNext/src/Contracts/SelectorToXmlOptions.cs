@@ -13,6 +13,12 @@ namespace UiPath.UIAutomationNext.Contracts
 		TagPerLine = 1,
 		IncludeOmittedAttributes = 2,
 		UiDefault = 3,
-		XamlDefault = 2
+		XamlDefault = 2,
+		Default = None,
+		Indented = TagPerLine,
+		KeepDollar = 4,
+		RPA = 8,
+		WithHierarchyOnly = 16,
+		IncludeVersion = 32
 	}
 }

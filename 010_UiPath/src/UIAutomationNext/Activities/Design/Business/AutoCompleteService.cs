@@ -7,6 +7,7 @@ using UiPath.Shared.Activities.Design.Extensions;
 using System;
 using System.Activities.Presentation.Model;
 using UiPath.UIAutomationNext.Properties;
+using UiPath.Activities.Contracts.Services;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Business
 {

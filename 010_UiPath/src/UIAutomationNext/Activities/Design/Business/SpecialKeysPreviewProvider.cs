@@ -1,3 +1,4 @@
+using UiPath.Activities.Contracts.CodeAnalysis;
 using System.Linq;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Business
