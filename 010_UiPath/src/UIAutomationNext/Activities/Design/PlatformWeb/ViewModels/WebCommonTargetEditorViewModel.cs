@@ -21,6 +21,7 @@ using UiPath.UIAutomationNext.Shared.PlatformWeb.Communication.Commands;
 using UiPath.UIAutomationNext.Shared.PlatformWeb.Communication.UIEvents;
 using UiPath.UIAutomationNext.Shared.PlatformWeb.Models;
 using UiPath.UIAutomationNext.Shared.PlatformWeb.Models.Contracts;
+using UiPath.UIAutomationNext.Activities.Design.ViewModels.VariableAwareEditor.Events;
 
 namespace UiPath.UIAutomationNext.Activities.Design.PlatformWeb.ViewModels;
 

@@ -1,3 +1,4 @@
+using UiPath.UIAutomationNext.Activities.Design.ViewModels.VariableAwareEditor.Events;
 
 namespace UiPath.UIAutomationNext.Activities.Design.ViewModels.VariableAwareEditor;
 

@@ -1,6 +1,7 @@
 using UiPath.UIAutomationNext.Activities.Design.PlatformWeb.Communication.Commands.DTOs;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.API.Models;
+using UiPath.UIAutomationNext.Activities.Design.ViewModels.VariableAwareEditor.Events;
 
 namespace UiPath.UIAutomationNext.Activities.Design.PlatformWeb.Services.Contracts
 {
