@@ -17,7 +17,7 @@ namespace UiPath.Core.Activities.Design
             Click activity = base.Create(target, dataObject);
             // Set after base.Create and regardless of designer settings, so it always wins.
             activity.ClickType = ClickType.Double;
-            activity.DisplayName = Properties.UiPath_Core_Activities.DoubleClickWithBodyFactoryDisplayName;
+            activity.DisplayName = Activities.Properties.UiPath_Core_Activities.DoubleClickWithBodyFactoryDisplayName;
             return activity;
         }
     }

@@ -3,23 +3,12 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows;
 using System.Windows.Input;
-using UiPath.Core.Activities.Behaviors;
 using UiPath.Core.Activities.Design.Designers;
 using UiPath.Core.Activities.Design.Properties;
 using UiPath.UIAutomationNext;
 using UiPath.UIAutomationNext.Activities.Design;
 using UiPath.UIAutomationNext.Contracts;
-using UiPath.UIAutomationNext.Designers;
-using UiPath.UIAutomationNext.Designers.BrowserScope;
-using UiPath.UIAutomationNext.Designers.Scope;
-using UiPath.UIAutomationNext.Designers.Wizards.Base;
-using UiPath.UIAutomationNext.Designers.Wizards.Screenshots;
-using UiPath.UIAutomationNext.Designers.Wizards.Screenshots.Triggers;
 using UiPath.UIAutomationNext.Enums;
-using UiPath.Vision.Activities;
-using UiPath.Vision.Activities.Abstract;
-using Color = UiPath.UIAutomationNext.Enums.Color;
-using TypeIntoWizard = UiPath.UIAutomationNext.Designers.Wizards.Screenshots.TypeIntoWizard;
 
 // ReSharper disable once CheckNamespace
 

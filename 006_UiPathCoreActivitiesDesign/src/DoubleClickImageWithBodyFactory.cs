@@ -10,7 +10,7 @@ namespace UiPath.Core.Activities.Design
             var activity = base.Create(target, dataObject);
             // Applied after base.Create, regardless of designer settings.
             activity.ClickType = ClickType.Double;
-            activity.DisplayName = Properties.UiPath_Core_Activities.DoubleClickImageWithBodyFactoryDisplayName;
+            activity.DisplayName = Activities.Properties.UiPath_Core_Activities.DoubleClickImageWithBodyFactoryDisplayName;
             return activity;
         }
     }

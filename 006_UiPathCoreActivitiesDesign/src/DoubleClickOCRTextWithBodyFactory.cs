@@ -13,7 +13,7 @@ namespace UiPath.Core.Activities.Design
         {
             ClickOCRText activity = base.Create(target, dataObject);
             activity.ClickType = ClickType.Double;
-            activity.DisplayName = Properties.UiPath_Core_Activities.DoubleClickOCRTextWithBodyFactoryDisplayName;
+            activity.DisplayName = Activities.Properties.UiPath_Core_Activities.DoubleClickOCRTextWithBodyFactoryDisplayName;
             return activity;
         }
     }

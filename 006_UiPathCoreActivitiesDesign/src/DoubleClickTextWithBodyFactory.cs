@@ -13,7 +13,7 @@ namespace UiPath.Core.Activities.Design
             ClickText activity = base.Create(target, dataObject);
             // Set regardless of designer settings, after the base defaults.
             activity.ClickType = ClickType.Double;
-            activity.DisplayName = Properties.UiPath_Core_Activities.DoubleClickTextWithBodyFactoryDisplayName;
+            activity.DisplayName = Activities.Properties.UiPath_Core_Activities.DoubleClickTextWithBodyFactoryDisplayName;
             return activity;
         }
     }

@@ -34,5 +34,13 @@ namespace UiPath.Core.Activities.Design
         {
             this.InitializeComponent();
         }
+
+        private void PasswordEditor_PasswordChanged(object sender, RoutedEventArgs e)
+        {
+            if (sender is PasswordBox box && box.DataContext is PropertyValue value)
+            {
+                value.Value = new System.Activities.InArgument<string>(box.Password);
+            }
+        }
     }
 }
