@@ -9,7 +9,7 @@ using System.Linq.Expressions;
 using System.Windows;
 using static UiPath.NativeMessageBox;
 using UiPath.Activities.Contracts;
-using UiPath.Core.Activities.Design.Rules;
+using UiPath.UIAutomationNext.Activities.Rules;
 using UiPath.Core.Activities.Design.Services;
 using UiPath.Core.Activities.Design.ViewModels;
 using UiPath.Core.Activities.Rules;
