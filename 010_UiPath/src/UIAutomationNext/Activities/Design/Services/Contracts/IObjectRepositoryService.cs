@@ -1,7 +1,6 @@
 using UiPath.Platform.ObjectLibrary;
-using UiPath.Shared.Activities.Core.ObjectLibrary.Storage;
-using UiPath.UIAutomationNext.Contracts.OrchestratorFeatures;
-using UiPath.UIAutomationNext.Orchestrator.Client.Models;
+using UiPath.Shared.ObjectLibrary;
+using UiPath.UIAutomationNext.Contracts;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
 
