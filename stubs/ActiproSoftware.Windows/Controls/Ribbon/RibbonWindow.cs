@@ -1,5 +1,5 @@
 // Stand-in for ActiproSoftware.Windows.Controls.Ribbon.RibbonWindow of a third-party WPF suite: a
-// window whose title bar can be hidden.
+// window whose title bar can be hidden and that names its application in the title.
 using System.Windows;
 
 namespace ActiproSoftware.Windows.Controls.Ribbon;
@@ -13,5 +13,14 @@ public class RibbonWindow : Window
     {
         get => (bool)GetValue(IsTitleBarVisibleProperty);
         set => SetValue(IsTitleBarVisibleProperty, value);
+    }
+
+    public static readonly DependencyProperty ApplicationNameProperty =
+        DependencyProperty.Register(nameof(ApplicationName), typeof(string), typeof(RibbonWindow));
+
+    public string ApplicationName
+    {
+        get => (string)GetValue(ApplicationNameProperty);
+        set => SetValue(ApplicationNameProperty, value);
     }
 }
