@@ -5029,5 +5029,48 @@ namespace UiPath.Core.Activities.Design.Properties {
                 return ResourceManager.GetString("WindowScopeWindowDescription", resourceCulture);
             }
         }
+    
+        
+        internal static string ObjectBrowserUIElementText {
+            get {
+                return ResourceManager.GetString("ObjectBrowserUIElementText", resourceCulture);
+            }
+        }
+        
+        internal static string ObjectBrowserUIDescriptorText {
+            get {
+                return ResourceManager.GetString("ObjectBrowserUIDescriptorText", resourceCulture);
+            }
+        }
+        
+        internal static string ObjectBrowserScreenText {
+            get {
+                return ResourceManager.GetString("ObjectBrowserScreenText", resourceCulture);
+            }
+        }
+        
+        internal static string ObjectBrowserApplicationText {
+            get {
+                return ResourceManager.GetString("ObjectBrowserApplicationText", resourceCulture);
+            }
+        }
+        
+        internal static string ObjectBrowserCanBeLinkedTooltipText {
+            get {
+                return ResourceManager.GetString("ObjectBrowserCanBeLinkedTooltipText", resourceCulture);
+            }
+        }
+        
+        internal static string ObjectBrowserNotLinkedTooltipText {
+            get {
+                return ResourceManager.GetString("ObjectBrowserNotLinkedTooltipText", resourceCulture);
+            }
+        }
+        
+        internal static string ObjectBrowserDropHereText {
+            get {
+                return ResourceManager.GetString("ObjectBrowserDropHereText", resourceCulture);
+            }
+        }
     }
 }
