@@ -1,18 +1,19 @@
 namespace UiPath.Core
 {
     /// <summary>
-    /// A browser the classic activities opened or attached to, which the browser activities act on.
+    /// A browser tab the classic activities opened or attached to, which the browser activities act
+    /// on: the tab's element, and the browser it is in.
     /// </summary>
-    public class Browser
+    public class Browser : UiElement
     {
-        internal Browser(IUiBrowser driverBrowser, BrowserType browserName)
+        internal Browser(UiNode tab, BrowserType browserName)
+            : base(tab)
         {
-            DriverBrowser = driverBrowser;
             BrowserName = browserName;
         }
 
         public BrowserType BrowserName { get; }
 
-        internal IUiBrowser DriverBrowser { get; }
+        internal IUiBrowser DriverBrowser => DriverNode?.GetBrowser();
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Linq;
+using UiPath.UIAutomationCore.Contracts;
 using UiPath.UIAutomationNext;
 using UiPath.UIAutomationNext.Contracts;
 
@@ -11,7 +12,7 @@ namespace UiPath.Core
     /// driver's node, with its position, selector and attributes. An element made with the
     /// parameterless constructor has no node.
     /// </summary>
-    public class UiElement : IDisposable
+    public class UiElement : global::UiPath.Core.Activities.IUiElement, IRuntimeActivityScopeType, IDisposable
     {
         private const string TreeRole = "tree";
         private const string TreeItemRole = "treeitem";
@@ -55,6 +56,13 @@ namespace UiPath.Core
         /// The clipping region at display scale 1, as the workflow stores it.
         /// </summary>
         public Region ClippingRegion_Normalized => ClippingRegion?.PhysicalToNormalized(ScaleFactor);
+
+        /// <summary>
+        /// What kind of scope handed the element to its children; null when none did.
+        /// </summary>
+        public ActivityScopeType? ScopeType { get; set; }
+
+        UiNode global::UiPath.Core.Activities.IUiElement.uiNode => _node;
 
         public IUiNodeX NodeX => _node == null ? null : new UiNodeX(_node);
 
@@ -212,8 +220,7 @@ namespace UiPath.Core
         /// </summary>
         public Browser GetBrowser()
         {
-            var driverBrowser = Node.GetBrowser();
-            if (driverBrowser == null)
+            if (Node.GetBrowser() == null)
             {
                 return null;
             }
@@ -223,7 +230,7 @@ namespace UiPath.Core
                 : app == "msedge.exe" ? BrowserType.Edge
                 : app == "firefox.exe" ? BrowserType.Firefox
                 : BrowserType.IE;
-            return new Browser(driverBrowser, browserName);
+            return new Browser(Node.TopParent(), browserName) { ScaleFactor = ScaleFactor, AppZoomFactor = AppZoomFactor };
         }
 
         /// <summary>
@@ -255,6 +262,8 @@ namespace UiPath.Core
 
         private static UiNode GetDesktop() =>
             DesktopNode?.Invoke() ?? throw new NotSupportedException("The automation driver is not loaded.");
+
+        protected UiNode DriverNode => _node;
 
         private UiElement CopyTo(UiNode node) =>
             node == null ? null : new UiElement(node) { ScaleFactor = ScaleFactor, AppZoomFactor = AppZoomFactor };

@@ -4,16 +4,11 @@ namespace UiPath.Core
     /// A top-level window the classic activities found or opened, which the window activities act
     /// on.
     /// </summary>
-    public class Window
+    public class Window : UiElement
     {
-        internal Window(UiElement element)
+        internal Window(UiNode window)
+            : base(window)
         {
-            Element = element;
         }
-
-        /// <summary>
-        /// The window as an element.
-        /// </summary>
-        public UiElement Element { get; }
     }
 }

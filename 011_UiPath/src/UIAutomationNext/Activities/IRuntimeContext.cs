@@ -9,6 +9,8 @@ using UiPath.UIAutomationNext.Models.CV;
 
 namespace UiPath.UIAutomationNext.Activities;
 
+using IUiElement = UiPath.Core.Activities.IUiElement;
+
 /// <summary>
 /// Defines an object context override base
 /// </summary>

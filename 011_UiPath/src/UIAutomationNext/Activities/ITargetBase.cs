@@ -47,7 +47,7 @@ public interface ITargetBase : IHasObjectReferences, IHasSyncObjects
     NActivityVersion Version { get; set; }
 
     // by default this should be false, it is set to true when we need to refresh the cv part of ux tree
-    bool ForceRefreshView => false;
+    bool ForceRefreshView { get; }
 
     /// <summary>
     /// Looks up the scope identity stored under a key.

@@ -10,6 +10,8 @@ using UiPath.UIAutomationNext.Models.CV;
 
 namespace UiPath.UIAutomationNext.Activities;
 
+using IUiElement = UiPath.Core.Activities.IUiElement;
+
 internal class RuntimeContext : IRuntimeContext, IRuntimeDataCollectionContext
 {
     public Activity? Activity { get; set; }

@@ -28,6 +28,8 @@ using UiPath.Shared.Extensions;
 
 namespace UiPath.UIAutomationNext.Activities;
 
+using IUiElement = UiPath.Core.Activities.IUiElement;
+
 internal class TargetCommonLogic
 {
     private readonly Lazy<ITargetFindService> _targetFindService;
