@@ -4,7 +4,6 @@ using UiPath.UIAutomationNext.Attributes;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Extensions;
-using UiPath.UIAutomationNext.Limits;
 using UiPath.UIAutomationNext.Models.ActivityActions;
 using System.Activities;
 using System.ComponentModel;

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.SystemExtensions;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Models;

@@ -4,7 +4,6 @@ using UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Contracts;
 using UiPath.UIAutomationNext.Models;
 using System.Linq;
 using System;
-using System.SystemExtensions;
 using System.Runtime.CompilerServices;
 
 namespace UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Strategies.TargetEnhancer;

@@ -1,0 +1,19 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using UiPath.UIAutomationNext.Activities;
+using UiPath.UIAutomationNext.Contracts;
+using UiPath.UIAutomationNext.Contracts.ActivityActions;
+using UiPath.UIAutomationNext.Enums;
+using UiPath.UIAutomationNext.Models.CV;
+
+namespace UiPath.UIAutomationNext.Models.ActivityActions
+{
+    /// <summary>
+    /// The browser the workflow uses from now on.
+    /// </summary>
+    internal class SetRuntimeBrowserData : ActivityData
+    {
+        public NBrowserType BrowserType { get; set; }
+    }
+}
