@@ -1,0 +1,36 @@
+using System.Drawing;
+using System.Threading;
+using System.Threading.Tasks;
+using UiPath.UIAutomationNext.Models;
+
+namespace UiPath.UIAutomationNext.Contracts
+{
+    /// <summary>
+    /// What the selection screens read of the application being indicated: where a node is, a
+    /// capture of the screen and the text on it.
+    /// </summary>
+    internal interface ISelectionService
+    {
+        /// <summary>
+        /// The node's area on the screen; null when it has none.
+        /// </summary>
+        Rectangle? GetPosition(IUiNodeX node);
+
+        Bitmap GetScreenshot(Rectangle screenArea);
+
+        /// <summary>
+        /// The words that OCR reads in the image.
+        /// </summary>
+        Task<ScrapeResultModel> ScrapeAsync(Image image, CancellationToken token);
+
+        /// <summary>
+        /// The words that the application holds as text, in screen coordinates.
+        /// </summary>
+        Task<ScrapeResultModel> ScrapeNativeAsync(IUiNodeX application, CancellationToken token);
+
+        /// <summary>
+        /// How alike the two images are, from 0 to 1.
+        /// </summary>
+        double CompareImages(Bitmap first, Bitmap second);
+    }
+}
