@@ -17,6 +17,11 @@ internal static class EnumerableExtensions
     /// <summary>The items that are not null.</summary>
     public static IEnumerable<T> WhereNotNull<T>(this IEnumerable<T> source) where T : class => source.Where(item => item != null);
 
+    /// <summary>
+    /// The sequence itself when it is a read-only collection, else its items copied to an array.
+    /// </summary>
+    public static IReadOnlyCollection<T> AsReadOnlyCollection<T>(this IEnumerable<T> source) => source as IReadOnlyCollection<T> ?? source.ToArray();
+
     public static void ForEach<T>(this IEnumerable<T> source, Action<T> action)
     {
         foreach (var item in source)

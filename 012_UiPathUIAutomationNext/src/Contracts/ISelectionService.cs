@@ -1,6 +1,8 @@
+using System.Collections.Generic;
 using System.Drawing;
 using System.Threading;
 using System.Threading.Tasks;
+using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Models;
 
 namespace UiPath.UIAutomationNext.Contracts
@@ -32,5 +34,24 @@ namespace UiPath.UIAutomationNext.Contracts
         /// How alike the two images are, from 0 to 1.
         /// </summary>
         double CompareImages(Bitmap first, Bitmap second);
+
+        IUiNodeX GetParent(IUiNodeX node);
+
+        UIElementType GetUIElementType(IUiNodeX node);
+
+        /// <summary>
+        /// The nodes below the parent that the partial selector finds.
+        /// </summary>
+        Task<IEnumerable<IUiNodeX>> GetDescendantsAsync(IUiNodeX parent, string partialSelector, CancellationToken token);
+
+        /// <summary>
+        /// Gives the node the short timeout of the selection screens.
+        /// </summary>
+        void SetDesignTimeTimeout(IUiNodeX node);
+
+        /// <summary>
+        /// Like GetPosition, without the checks that make it exact.
+        /// </summary>
+        Rectangle? GetPositionSlim(IUiNodeX node);
     }
 }

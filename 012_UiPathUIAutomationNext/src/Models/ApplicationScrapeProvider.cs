@@ -6,7 +6,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using UiPath.Core.Activities.Anchor2.Helpers;
 using UiPath.Shared.Recorder.Extensions;
-using UiPath.Shared.Recorder.RecordingModels.TargetEntities;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Extensions;
