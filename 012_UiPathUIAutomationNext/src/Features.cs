@@ -16,5 +16,7 @@ namespace UiPath.UIAutomationNext
         public static bool EnableLLMForSemanticActivities { get; set; } = true;
 
         public static bool EnableDebuggerBannerDetection { get; set; } = true;
+
+        public static bool EnforceWebScreenshot { get; set; } = true;
     }
 }

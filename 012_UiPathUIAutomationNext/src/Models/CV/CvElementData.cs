@@ -1,5 +1,4 @@
 using System.Drawing;
-using UiPath.UIAutomationNext.Enums;
 
 namespace UiPath.UIAutomationNext.Models.CV
 {

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Reflection;
 using Newtonsoft.Json;
 using UiPath.UIAutomationNext.Extensions;
+using UiPath.Shared.Testing.Orchestrator.Extensions;
 
 namespace UiPath.Semantic.Activities.Collection;
 

@@ -8,5 +8,6 @@ internal enum DateTimeComponentType
     None,
     Year,
     Month,
-    Day
+    Day,
+    Other
 }

@@ -196,5 +196,6 @@ internal enum DetectionType
     /// Manual and Auto have no display name and no section.
     /// </summary>
     Manual,
-    Auto
+    Auto,
+    Unknown
 }

@@ -1,4 +1,5 @@
 using UiPath.Semantic.Activities.Models;
+using System.IdentityModel.Tokens.Jwt;
 
 namespace UiPath.Semantic.Activities.Extensions
 {

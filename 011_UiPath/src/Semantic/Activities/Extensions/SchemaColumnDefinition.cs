@@ -1,4 +1,5 @@
 using UiPath.Semantic.Activities.Models;
+using UiPath.Semantic.Activities.Extensions;
 
 namespace UiPath.Semantic.Activities.Extensions;
 

@@ -8,7 +8,6 @@ using System.Drawing;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using UiPath.Excel;
 using UiPath.Semantic.Activities.Enums;
 using UiPath.Semantic.Activities.Models;
 using UiPath.Semantic.Activities.Services;

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UiPath.Semantic.Activities.Models;
+using UiPath.Semantic.Activities.Extensions;
 
 namespace UiPath.Semantic.Activities.Extensions;
 

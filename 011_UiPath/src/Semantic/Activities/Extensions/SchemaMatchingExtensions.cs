@@ -5,6 +5,7 @@ using UiPath.Semantic.Activities.Enums;
 using UiPath.Semantic.Activities.Models;
 using UiPath.Semantic.Activities.Services;
 using UiPath.UIAutomationNext.Extensions;
+using UiPath.Semantic.Activities.Extensions;
 
 namespace UiPath.Semantic.Activities.Extensions;
 

@@ -4,6 +4,7 @@ using UiPath.Semantic.Activities.Models;
 using UiPath.Semantic.Activities.Services;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
+using UiPath.Semantic.Activities.Extensions;
 
 namespace UiPath.Semantic.Activities.Extensions
 {

@@ -154,6 +154,44 @@ namespace UiPath.Semantic.Activities.Extensions
             return input;
         }
 
+        /// <summary>
+        /// A hash of the text that is the same in every process and run, unlike
+        /// string.GetHashCode, so it can name things that are kept between runs.
+        /// </summary>
+        public static int GetNonRandomizedHashCode(this string value)
+        {
+            unchecked
+            {
+                int hash1 = 5381;
+                int hash2 = hash1;
+                for (int i = 0; i < value.Length; i += 2)
+                {
+                    hash1 = ((hash1 << 5) + hash1) ^ value[i];
+                    if (i + 1 < value.Length)
+                    {
+                        hash2 = ((hash2 << 5) + hash2) ^ value[i + 1];
+                    }
+                }
+
+                return hash1 + hash2 * 1566083941;
+            }
+        }
+
+        /// <summary>
+        /// The URL without its query and fragment; null when it is not a URL.
+        /// </summary>
+        public static string GetDomainWithPath(this string url)
+        {
+            try
+            {
+                return new UriBuilder(url).Uri.GetLeftPart(UriPartial.Path);
+            }
+            catch (UriFormatException)
+            {
+                return null;
+            }
+        }
+
         public static int GetStringArrayHashCode(this IEnumerable<string> values)
         {
             // Sorting makes the hash independent of order, so {"b","a"} and {"a","b"} hash alike.

@@ -7,6 +7,7 @@ using UiPath.Semantic.Activities.Enums;
 using UiPath.Semantic.Activities.Extensions;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
+using UiPath.UIAutomationNext.Extensions;
 
 namespace UiPath.Semantic.Activities.Models
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using UiPath.Semantic.Activities.Extensions;
+using UiPath.Semantic.Activities.Models;
 
 namespace UiPath.Semantic.Activities.Models;
 

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using UiPath.Activities.Contracts;
 using UiPath.Semantic.Activities.Services.Contracts;
+using UiPath.UIAutomationNext.Extensions;
 
 namespace UiPath.Semantic.Activities.Services
 {

@@ -58,7 +58,10 @@ internal class InstanceWrapper<T>
     public InstanceWrapper(T value)
     {
         // A null value is rejected because ValueType is taken from the value's runtime type.
-        ArgumentNullException.ThrowIfNull(value);
+        if (value is null)
+        {
+            throw new ArgumentNullException(nameof(value));
+        }
 
         RawValue = value;
         ValueType = value.GetType();

@@ -1,4 +1,5 @@
 using UiPath.Semantic.Activities.Models;
+using UiPath.Semantic.Activities.Execution.Engine.Models;
 
 namespace UiPath.Semantic.Activities.Services.Contracts;
 

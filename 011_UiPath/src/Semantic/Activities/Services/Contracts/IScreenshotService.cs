@@ -1,6 +1,6 @@
-using UiPath.UIAutomationNext.Contracts.ActivityActions;
 using System.Threading.Tasks;
 using UiPath.Semantic.Activities.Models;
+using UiPath.UIAutomationNext.Contracts.ActivityActions;
 
 namespace UiPath.Semantic.Activities.Services.Contracts;
 

@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+using UiPath.UIAutomationNext.Contracts;
+
+namespace UiPath.UIAutomationNext.Models
+{
+    /// <summary>
+    /// The nodes that one selector of a multiple search matched.
+    /// </summary>
+    internal class UiNodeMatchesResponse
+    {
+        public IReadOnlyList<IUiNodeXMatch> Matches { get; set; }
+    }
+}
