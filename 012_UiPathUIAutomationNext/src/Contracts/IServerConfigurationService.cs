@@ -19,4 +19,5 @@ internal interface IServerConfigurationService
 {
     void Initialize(bool isIntegrated);
     Task<string> GetPatternsAsync(ServerConfigurationPatternsKey key, CancellationToken token);
+    Task<T> GetAsync<T>(ServerConfigurationKey key, CancellationToken token) where T : class, new();
 }

@@ -5,6 +5,14 @@ namespace UiPath.UIAutomationNext.Extensions
     internal static class StringExtensions
     {
         /// <summary>
+        /// The text's UTF-8 bytes in base 64.
+        /// </summary>
+        public static string ToBase64(this string text)
+        {
+            return Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(text));
+        }
+
+        /// <summary>
         /// Text that XAML takes as it is: a leading brace, which would start a markup extension,
         /// gets the {} escape.
         /// </summary>

@@ -1,4 +1,5 @@
 using System.Drawing;
+using UiPath.UIAutomationNext.Enums;
 
 namespace UiPath.UIAutomationNext.Models.CV
 {

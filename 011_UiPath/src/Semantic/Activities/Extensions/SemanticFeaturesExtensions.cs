@@ -2,6 +2,7 @@ using UiPath.Semantic.Activities.Attributes;
 using UiPath.Semantic.Activities.Enums;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Contracts;
+using UiPath.Shared.Extensions;
 
 namespace UiPath.Semantic.Activities.Extensions;
 

@@ -6,6 +6,7 @@ using UiPath.Semantic.Activities.Execution.Engine.Models;
 using UiPath.Semantic.Activities.Extensions;
 using UiPath.Semantic.Activities.Services.Contracts;
 using UiPath.UIAutomationNext.Attributes;
+using UiPath.Shared.Extensions;
 
 namespace UiPath.Semantic.Activities.Services;
 

@@ -2,7 +2,6 @@ using System;
 using UiPath.Semantic.Activities.Models;
 using UiPath.Semantic.Activities.Services.Contracts;
 using UiPath.UIAutomationNext.Logger;
-using UiPath.UIAutomationNext.Logger.Extensions;
 
 namespace UiPath.Semantic.Activities.Services;
 

@@ -6,6 +6,8 @@ using UiPath.Robot.Activities.Api;
 using UiPath.Shared.Testing.Orchestrator.Interfaces;
 using UiPath.Shared.Testing.Orchestrator.Localization;
 using UiPath.Shared.Testing.Orchestrator.Rest;
+using System.IO;
+using System.Net.Http;
 
 namespace UiPath.Shared.Testing.Orchestrator;
 
