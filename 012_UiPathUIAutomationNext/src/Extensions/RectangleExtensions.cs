@@ -23,6 +23,16 @@ namespace UiPath.UIAutomationNext.Extensions
         public static double Area(this Rectangle rectangle) => rectangle.Width * rectangle.Height;
 
         /// <summary>
+        /// At least the given share of the rectangle lies inside the other one; an empty rectangle
+        /// overlaps nothing.
+        /// </summary>
+        public static bool Overlaps(this Rectangle rectangle, Rectangle other, double ratio)
+        {
+            var area = rectangle.Area();
+            return area > 0 && Rectangle.Intersect(rectangle, other).Area() / area >= ratio;
+        }
+
+        /// <summary>
         /// The two overlap on at least the given share of the area that they cover together.
         /// </summary>
         public static bool IsSimilar(this Rectangle rectangle, Rectangle other, double threshold = 0.9)
