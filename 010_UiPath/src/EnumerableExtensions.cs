@@ -4,6 +4,33 @@ internal static class EnumerableExtensions
 {
     public static HashSet<T> ToSet<T>(this IEnumerable<T> source) => new HashSet<T>(source);
 
+    public static IReadOnlyList<T> AsReadOnlyList<T>(this IEnumerable<T> source) => source as IReadOnlyList<T> ?? source.ToList();
+
+    /// <summary>
+    /// The largest value that the selector gives for the items; the default value when there
+    /// are none.
+    /// </summary>
+    public static TResult MaxOrDefault<T, TResult>(this IEnumerable<T> source, Func<T, TResult> selector, TResult defaultValue = default)
+    {
+        var values = source.Select(selector).ToList();
+        return values.Count == 0 ? defaultValue : values.Max();
+    }
+
+    public static void ForEachWithIndex<T>(this IEnumerable<T> source, Action<T, int> action)
+    {
+        var index = 0;
+        foreach (var item in source)
+        {
+            action(item, index++);
+        }
+    }
+
+    public static void Deconstruct<TKey, TValue>(this KeyValuePair<TKey, TValue> pair, out TKey key, out TValue value)
+    {
+        key = pair.Key;
+        value = pair.Value;
+    }
+
     /// <summary>
     /// True for a null sequence or one without items; a string is a sequence of its characters.
     /// </summary>

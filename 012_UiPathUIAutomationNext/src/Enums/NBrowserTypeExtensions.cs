@@ -41,6 +41,12 @@ namespace UiPath.UIAutomationNext.Enums
             browserType is NBrowserType.Chrome or NBrowserType.Edge or NBrowserType.ChromeForTesting;
 
         /// <summary>
+        /// Whether the browser disables the sections of a date input that its minimum and maximum
+        /// leave no choice in; the Chromium browsers do.
+        /// </summary>
+        public static bool SupportsDateTimeDisabledSections(this NBrowserType browserType) => browserType.IsChromium();
+
+        /// <summary>
         /// The executable of the browser; null for no browser or a browser of no fixed executable.
         /// </summary>
         public static string GetExeName(this NBrowserType browserType) => browserType switch

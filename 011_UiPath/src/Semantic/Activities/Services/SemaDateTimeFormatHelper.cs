@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.Linq;
-using UiPath.OCR.Contracts.Models;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Utils;
 
