@@ -16,6 +16,27 @@ internal static class EnumerableExtensions
         return values.Count == 0 ? defaultValue : values.Max();
     }
 
+    /// <summary>
+    /// True when the predicate holds for every item with its index; true for no items.
+    /// </summary>
+    public static bool AllWithIndex<T>(this IEnumerable<T> source, Func<T, int, bool> predicate)
+    {
+        return source.Select((item, index) => predicate(item, index)).All(result => result);
+    }
+
+    public static bool AllWithIndex(this System.Collections.IEnumerable source, Func<object, int, bool> predicate)
+    {
+        return source.Cast<object>().AllWithIndex(predicate);
+    }
+
+    /// <summary>
+    /// Whether one of the texts equals the value under the comparison.
+    /// </summary>
+    public static bool Contains(this IEnumerable<string> source, string value, StringComparison comparison)
+    {
+        return source.Any(item => string.Equals(item, value, comparison));
+    }
+
     public static void ForEachWithIndex<T>(this IEnumerable<T> source, Action<T, int> action)
     {
         var index = 0;

@@ -49,5 +49,5 @@ internal interface ISchemaElement : ICloneableByKey<ISchemaElement>
     /// <summary>
     /// Optional parameters left unset keep the current values in the clone.
     /// </summary>
-    ISchemaElement Clone(string key = null , Optional<string> value = null, Optional<string> transformation = null, Optional<string> dateFormat = null);
+    ISchemaElement Clone(string key = null , Optional<string> value = null, Optional<string> transformation = null, Optional<string> dateFormat = null, Optional<string> rawValue = null);
 }

@@ -90,14 +90,15 @@ internal class SchemaElement : ISchemaElement, ICloneableByKey<ISchemaElement>
         string key = null,
         Optional<string> value = null,
         Optional<string> transformation = null,
-        Optional<string> dateFormat = null)
+        Optional<string> dateFormat = null,
+        Optional<string> rawValue = null)
     {
         // Assigning RawValue marks it as explicit, so a clone always serialises RawValue, taking
         // Value when the source had none.
         var newSchemaElement = new SchemaElement(key ?? Key)
         {
             Value = value is null ? Value : value.Value,
-            RawValue = RawValue,
+            RawValue = rawValue is null ? RawValue : rawValue.Value,
             Transformation = transformation is null ? Transformation : transformation.Value,
             DateFormat = dateFormat is null ? DateFormat : dateFormat.Value,
             Bounds = Bounds,

@@ -20,12 +20,12 @@ internal class SchemaElementCell : SchemaElement
     /// Each Optional argument left at its default keeps this cell's current value; a supplied
     /// Optional replaces it, even when what it carries is null. A null key keeps the current key.
     /// </summary>
-    public override ISchemaElement Clone(string key = default, Optional<string> value = default, Optional<string> transformation = default, Optional<string> dateFormat = default)
+    public override ISchemaElement Clone(string key = default, Optional<string> value = default, Optional<string> transformation = default, Optional<string> dateFormat = default, Optional<string> rawValue = default)
     {
         return new SchemaElementCell(key ?? Key)
         {
             Value = value is null ? Value : value.Value,
-            RawValue = RawValue,
+            RawValue = rawValue is null ? RawValue : rawValue.Value,
             Transformation = transformation is null ? Transformation : transformation.Value,
             DateFormat = dateFormat is null ? DateFormat : dateFormat.Value,
             Bounds = Bounds,
