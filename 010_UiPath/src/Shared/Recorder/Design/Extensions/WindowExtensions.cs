@@ -77,6 +77,19 @@ namespace UiPath.Shared.Recorder.Design.Extensions
             return hit as Button;
         }
 
+        /// <summary>The nearest ancestor of the type, up the visual tree or, past it, the logical one; null when none.</summary>
+        public static T GetParent<T>(this DependencyObject element)
+            where T : DependencyObject
+        {
+            var parent = element == null ? null : element is Visual ? VisualTreeHelper.GetParent(element) ?? LogicalTreeHelper.GetParent(element) : LogicalTreeHelper.GetParent(element);
+            while (parent != null && parent is not T)
+            {
+                parent = parent is Visual ? VisualTreeHelper.GetParent(parent) ?? LogicalTreeHelper.GetParent(parent) : LogicalTreeHelper.GetParent(parent);
+            }
+
+            return parent as T;
+        }
+
         /// <summary>The elements of the type anywhere in the visual tree under the parent.</summary>
         public static System.Collections.Generic.IEnumerable<T> GetAllVisual<T>(this DependencyObject parent)
             where T : DependencyObject
