@@ -6,7 +6,7 @@ using UiPath.UIAutomationNext.Activities.Design.Extensions;
 using UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
 
 using static UiPath.UIAutomationNext.Extensions.IPlatformInfoExtensions;
-using static UiPath.UIAutomationNext.Extensions.NBrowserTypeExtensions;
+using static UiPath.UIAutomationNext.Enums.NBrowserTypeExtensions;
 using static UiPath.UIAutomationNext.Services.PlatformInfo;
 
 namespace UiPath.UIAutomationNext.Activities.Design.ActivityValidators

@@ -35,6 +35,8 @@ using Size = System.Windows.Size;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Extensions
 {
+    using Shared = UiPath.Shared;
+
     /// <summary>
     /// Represents a ModelItem extensions class.
     /// </summary>

@@ -1,15 +1,12 @@
 using System.Activities;
 using UiPath.UIAutomationNext.Activities.Design.ObjectRecorder;
 using UiPath.UIAutomationNext.Activities.Design.Services;
-using UiPath.UIAutomationNext.Activities.Design.ViewModel.ObjectRepository;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.PropertySettings;
 using ApplicationCard = UiPath.UIAutomationNext.Activities.NApplicationCard;
-using UIElementTypeExtensions = UiPath.UIAutomationNext.Activities.Design.ObjectRecorder.UIElementTypeExtensions;
 using System;
-using UiPath.UiAutomation.Activities.Constants;
 using UiPath.UIAutomationNext.Activities.Design.Models;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.Shared.Activities;

@@ -11,6 +11,8 @@ using UiPath.Platform.ObjectLibrary;
 
 namespace UiPath.UIAutomationNext.Activities.Design.ObjectBrowserEditors;
 
+using Shared = UiPath.Shared;
+
 /// <summary>
 /// Interface to be implemented by both platforms.
 /// </summary>

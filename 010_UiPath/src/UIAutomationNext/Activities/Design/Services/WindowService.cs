@@ -17,6 +17,8 @@ using Size = System.Drawing.Size;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Services
 {
+    using Shared = UiPath.Shared;
+
     /// <summary>
     /// Applies Win32 window operations to WPF windows through their native handle. A window has no
     /// handle (IntPtr.Zero) until it has been shown or after it is closed, so every handle-based

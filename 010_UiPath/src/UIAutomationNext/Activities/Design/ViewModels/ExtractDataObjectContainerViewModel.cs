@@ -17,6 +17,8 @@ using UiPath.Studio.Activities.Api.SyncObjects;
 
 namespace UiPath.UIAutomationNext.Activities.Design.ViewModels
 {
+    using Shared = UiPath.Shared;
+
     internal class ExtractDataObjectContainerViewModel : TargetPreviewObjectContainerViewModel
     {
         private readonly IWindowService _windowService;

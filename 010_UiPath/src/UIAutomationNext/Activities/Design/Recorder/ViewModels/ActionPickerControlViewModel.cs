@@ -27,6 +27,8 @@ using UiPath.UIAutomationNext.Activities.Design.Properties;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Recorder.ViewModels;
 
+using Shared = UiPath.Shared;
+
 /// <summary>
 /// Picker of automation steps shown beside a highlighted element or a selected region. Pin state
 /// and orientation are static, so every instance shares them.

@@ -30,9 +30,9 @@ using UiPath.UIAutomationNext.Activities.Attributes;
 using UiPath.UIAutomationNext.Contracts;
 
 using static UiPath.UIAutomationNext.Activities.Design.Extensions.InitializationResultExtensions;
-using static UiPath.UIAutomationNext.Extensions.NBrowserTypeExtensions;
+using static UiPath.UIAutomationNext.Enums.NBrowserTypeExtensions;
 using static UiPath.UIAutomationNext.Extensions.IPlatformInfoExtensions;
-using static UiPath.UIAutomationNext.Extensions.ActivityOptionsExtensions;
+using static UiPath.UIAutomationNext.Activities.Extensions.ActivityOptionsExtensions;
 
 internal abstract class BaseActivityViewModel : DesignPropertiesViewModel
 {

@@ -11,6 +11,8 @@ using UiPath.UIAutomationNext.Models;
 
 namespace UiPath.UIAutomationNext.Activities.Design.ViewModels.Activities.Utils
 {
+    using Shared = UiPath.Shared;
+
     internal static class SelectionApplicationDataExtensions
     {
         public static ISelectionApplicationData GetSelectionApplicationData(ITargetApp targetApp, TargetAnchorableDto targetDto, IArgumentStringViewService argStringViewService)

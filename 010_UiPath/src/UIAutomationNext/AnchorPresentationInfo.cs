@@ -1,4 +1,6 @@
-namespace UiPath.UIAutomationNext.Activities
+using UiPath.UIAutomationNext.Activities;
+
+namespace UiPath.UIAutomationNext
 {
     /// <summary>
     /// An anchor of a target as the workflow keeps it and the property grid shows it.
