@@ -14,6 +14,9 @@ namespace UiPath.UIAutomationNext.Extensions
                 NullValueHandling = ignoreNullValues ? NullValueHandling.Ignore : NullValueHandling.Include,
             });
 
+        public static string ToJson(this object value, Formatting formatting, JsonSerializerSettings settings) =>
+            JsonConvert.SerializeObject(value, formatting, settings);
+
         public static T ToObject<T>(this string json) => JsonConvert.DeserializeObject<T>(json);
     }
 }
