@@ -26,7 +26,7 @@ internal class WindowsObjectRepositoryFactory : IPortableObjectRepositoryFactory
     /// Services are resolved per call, so a view model picks up whatever is registered at that
     /// moment rather than at factory construction.
     /// </summary>
-    public BaseObjectContainerViewModel GetTargetObjectRepositoryViewModel(TargetActivityViewModel targetActivityViewModel,
+    public LibraryObjectContainerViewModel GetTargetObjectRepositoryViewModel(TargetActivityViewModel targetActivityViewModel,
         BaseTargetPreviewViewModel targetPreviewViewModel)
     {
         return new TargetPreviewObjectContainerViewModel(targetPreviewViewModel,
@@ -44,7 +44,7 @@ internal class WindowsObjectRepositoryFactory : IPortableObjectRepositoryFactory
     /// Extract-data containers are not available on this platform; callers must not ask for one
     /// here.
     /// </summary>
-    public BaseObjectContainerViewModel GetExtractDataObjectContainerViewModel(
+    public LibraryObjectContainerViewModel GetExtractDataObjectContainerViewModel(
         BaseTargetPreviewViewModel targetPreviewViewModel)
     {
         throw new NotSupportedException();

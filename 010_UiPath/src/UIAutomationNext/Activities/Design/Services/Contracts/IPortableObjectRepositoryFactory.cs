@@ -10,7 +10,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.Services.Contracts
         /// Needs both the activity and its preview, whereas the extract-data variant below takes
         /// only the preview.
         /// </summary>
-        BaseObjectContainerViewModel GetTargetObjectRepositoryViewModel(TargetActivityViewModel targetActivityViewModel, BaseTargetPreviewViewModel targetPreviewViewModel);
-        BaseObjectContainerViewModel GetExtractDataObjectContainerViewModel(BaseTargetPreviewViewModel targetPreviewViewModel);
+        LibraryObjectContainerViewModel GetTargetObjectRepositoryViewModel(TargetActivityViewModel targetActivityViewModel, BaseTargetPreviewViewModel targetPreviewViewModel);
+        LibraryObjectContainerViewModel GetExtractDataObjectContainerViewModel(BaseTargetPreviewViewModel targetPreviewViewModel);
     }
 }

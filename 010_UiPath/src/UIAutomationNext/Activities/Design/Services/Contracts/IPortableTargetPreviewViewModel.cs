@@ -5,7 +5,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.Services.Contracts
 {
     internal interface IPortableTargetPreviewViewModel : IBaseTargetPreviewViewModel
     {
-        BaseObjectContainerViewModel ObjectContainerViewModel { get; set; }
+        LibraryObjectContainerViewModel ObjectContainerViewModel { get; set; }
 
         /// <summary>
         /// Read-only here, so consumers can query it but cannot set it through this contract.

@@ -12,7 +12,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.ViewModels.Contracts
     internal interface IApplicationCardViewModel
     {
         IObjectRepositoryDropService ObjectRepositoryDropService { get; }
-        BaseObjectContainerViewModel LibraryObjectContainerViewModel { get; }
+        LibraryObjectContainerViewModel LibraryObjectContainerViewModel { get; }
         Task<IApplicationDescriptorElement> IndicateTarget();
         void OnTargetUpdated();
         Task<bool> IndicateAndUpdateTarget(bool skipReuse = false);

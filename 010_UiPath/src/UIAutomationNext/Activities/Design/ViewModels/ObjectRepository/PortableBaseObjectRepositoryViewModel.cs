@@ -9,7 +9,7 @@ using UiPath.UIAutomationNext.Extensions;
 
 namespace UiPath.UIAutomationNext.Activities.Design.ViewModels.ObjectRepository;
 
-internal abstract class PortableBaseObjectRepositoryViewModel : BaseObjectContainerViewModel
+internal abstract class PortableBaseObjectRepositoryViewModel : LibraryObjectContainerViewModel
 {
     /// <summary>
     /// Shared by all instances and set only through Register. The contract retriever reads this

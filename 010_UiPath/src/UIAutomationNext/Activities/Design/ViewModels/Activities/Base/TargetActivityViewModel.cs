@@ -426,7 +426,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.ViewModels.Activities.Base
             return (IPortableTargetPreviewViewModel)tpvm;
         }
 
-        protected virtual BaseObjectContainerViewModel GetObjectRepositoryViewModel(BaseTargetPreviewViewModel targetPreviewViewModel)
+        protected virtual LibraryObjectContainerViewModel GetObjectRepositoryViewModel(BaseTargetPreviewViewModel targetPreviewViewModel)
         {
             return ObjectRepositoryFactory.GetTargetObjectRepositoryViewModel(this, targetPreviewViewModel);
         }
