@@ -40,6 +40,8 @@ namespace UiPath.UIAutomationNext
 
         public IUiNodeX NodeX { get; set; }
 
+        public IApplicationWindows ApplicationWindows { get; set; }
+
         public CombinedArea CombinedArea { get; set; }
 
         public bool Contains(RectangleF toCheck)

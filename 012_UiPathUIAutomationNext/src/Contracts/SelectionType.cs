@@ -7,6 +7,11 @@ namespace UiPath.UIAutomationNext.Contracts
 	{
 		Node,
 		Region,
-		Window
+		Window,
+		Target,
+		Application,
+		Topmost,
+		Firsttopmost,
+		Local
 	}
 }

@@ -1,5 +1,18 @@
+using UiPath.Shared.Recorder;
+
 namespace UiPath.UIAutomationNext.Contracts;
 
-internal interface ITargetDescriptorElement
+/// <summary>
+/// A target or anchor as the recorder shows it: the target it describes, the node it was made from,
+/// and what can be read from it.
+/// </summary>
+internal interface ITargetDescriptorElement : IDescriptorElement
 {
+    ITarget Element { get; }
+
+    IUiNodeX NodeX { get; set; }
+
+    string[] Items { get; set; }
+
+    IGetTextResult[] TextOptions { get; set; }
 }

@@ -1,5 +1,11 @@
 namespace UiPath.UIAutomationNext.Recorder.Contracts;
 
+/// <summary>
+/// Finds, through the driver, the element under a point of the screen.
+/// </summary>
 internal interface IDriverSelectionProvider
 {
+    Task<INodeAtPositionResponse> GetNodeAtPositionAsync(NodeAtPositionRequest request, CancellationToken token);
+
+    INodeAtPositionResponse GetNodeAtPosition(NodeAtPositionRequest request, CancellationToken token);
 }
