@@ -37,4 +37,7 @@ internal class VariableInfo
 
     /// <summary>The model item of the variable or argument, when it comes from a workflow.</summary>
     public object Reference { get; }
+
+    /// <summary>Made in an editor and not in a workflow yet: it has no model item.</summary>
+    public bool IsNew => Reference == null;
 }

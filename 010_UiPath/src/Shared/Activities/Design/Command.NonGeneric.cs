@@ -25,6 +25,9 @@ namespace UiPath.Shared.Activities.Design
 
         public bool CanExecute(object parameter) => _canExecute?.Invoke() ?? true;
 
+        /// <summary>Asks the bound controls to ask CanExecute again.</summary>
+        public void RaiseCanExecuteChanged() => CommandManager.InvalidateRequerySuggested();
+
         public void Execute(object parameter)
         {
             if (CanExecute(parameter))
