@@ -1,0 +1,21 @@
+using System.Activities;
+using System.Drawing;
+using UiPath.UIAutomationNext.Attributes;
+using UiPath.Vision.OCR;
+
+namespace UiPath.Core.Activities
+{
+    /// <summary>
+    /// Reads text with the Microsoft cloud engine.
+    /// </summary>
+    public class MicrosoftCloudOCR : OCREngineActivity
+    {
+        [UIAArgumentSetting(null)]
+        public override InArgument<string> Language { get; set; }
+        [UIAArgumentSetting(1.0)]
+        public override InArgument<double> Scale { get; set; }
+        public InArgument<string> ApiKey { get; set; }
+        public OCRProfile Profile { get; set; }
+        public InArgument<Rectangle> FilterRegion { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+using System.Activities;
+
+namespace UiPath.Core.Activities
+{
+    /// <summary>
+    /// Base of the classic activities kept for old workflows that gave back a result.
+    /// </summary>
+    public abstract class ObsoleteAsyncNativeActivity<T> : Activity<T>
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using System.Activities;
+
+namespace UiPath.Core.Activities
+{
+    /// <summary>
+    /// Lets the blocked event of a trigger through.
+    /// </summary>
+    public class ReplayUserEvent : Activity
+    {
+    }
+}
