@@ -2,7 +2,6 @@ using System.Activities.Presentation;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Windows;
-using UiPath.UIAutomationNext.API.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.Extensions;
 using UiPath.UIAutomationNext.Activities.Design.Services;
 using UiPath.UIAutomationNext.Contracts;

@@ -10,11 +10,11 @@ namespace UiPath.Core.Activities
         public InArgument<string> DestinationFile { get; set; }
         public OutArgument<string> ExportedString { get; set; }
         public InArgument<string> Filter { get; set; }
-        public InArgument<int> Format { get; set; }
+        public InArgument<UiTree.ExportFormat> Format { get; set; }
         public InArgument<bool> IncludeScreenshots { get; set; }
         public InArgument<int> OperationTimeoutMS { get; set; }
         public InArgument<bool> Overwrite { get; set; }
         public InArgument<int> Priority { get; set; }
-        public InArgument<int> UiFramework { get; set; }
+        public InArgument<UiTree.SelectorStrategy> UiFramework { get; set; }
     }
 }
