@@ -1,0 +1,19 @@
+using System.Activities;
+
+namespace UiPath.Core.Activities
+{
+    /// <summary>
+    /// Clicks an image found in a UI element.
+    /// </summary>
+    public class ClickImage : TargetAsyncActivity, IImageActivity
+    {
+        public ImageTarget Image { get; set; }
+        public ClickType ClickType { get; set; }
+        public MouseButton MouseButton { get; set; }
+        public KeyModifiers KeyModifiers { get; set; }
+        public InArgument<bool> SendWindowMessages { get; set; }
+        public InArgument<int> DelayBefore { get; set; }
+        public InArgument<int> DelayMS { get; set; }
+        public InArgument<bool> ContinueOnError { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+using System.Activities;
+
+namespace UiPath.Core.Activities
+{
+    /// <summary>
+    /// Closes a browser tab.
+    /// </summary>
+    public class CloseTab : BrowserActivity
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using System.Activities;
+
+namespace UiPath.Core.Activities
+{
+    /// <summary>
+    /// Goes back in a browser tab.
+    /// </summary>
+    public class GoBack : BrowserActivity
+    {
+    }
+}

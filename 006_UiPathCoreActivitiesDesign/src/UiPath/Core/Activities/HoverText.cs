@@ -1,0 +1,18 @@
+using System.Activities;
+
+namespace UiPath.Core.Activities
+{
+    /// <summary>
+    /// Hovers over a text found in a UI element.
+    /// </summary>
+    public class HoverText : TargetAsyncActivity
+    {
+        public InArgument<string> Text { get; set; }
+        public InArgument<int> Occurrence { get; set; }
+        public InArgument<bool> FormattedText { get; set; }
+        public InArgument<bool> SendWindowMessages { get; set; }
+        public InArgument<int> DelayBefore { get; set; }
+        public InArgument<int> DelayMS { get; set; }
+        public InArgument<bool> ContinueOnError { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+using System.Activities;
+
+namespace UiPath.Core.Activities
+{
+    /// <summary>
+    /// Maximizes a window.
+    /// </summary>
+    public class MaximizeWindow : BaseWindow
+    {
+    }
+}

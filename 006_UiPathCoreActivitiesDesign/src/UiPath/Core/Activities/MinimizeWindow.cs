@@ -1,0 +1,11 @@
+using System.Activities;
+
+namespace UiPath.Core.Activities
+{
+    /// <summary>
+    /// Minimizes a window.
+    /// </summary>
+    public class MinimizeWindow : BaseWindow
+    {
+    }
+}

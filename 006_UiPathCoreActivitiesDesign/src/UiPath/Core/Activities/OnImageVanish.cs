@@ -1,0 +1,15 @@
+using System.Activities;
+
+namespace UiPath.Core.Activities
+{
+    /// <summary>
+    /// Runs its body when an image vanishes.
+    /// </summary>
+    public class OnImageVanish : ScopeActivity, ITargetActivity, IImageActivity
+    {
+        public Target Target { get; set; }
+        public ImageTarget Image { get; set; }
+        public InArgument<bool> RepeatForever { get; set; }
+        public InArgument<bool> ContinueOnError { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+using System.Activities;
+
+namespace UiPath.Core.Activities
+{
+    /// <summary>
+    /// Reloads a browser tab.
+    /// </summary>
+    public class RefreshBrowser : BrowserActivity
+    {
+    }
+}

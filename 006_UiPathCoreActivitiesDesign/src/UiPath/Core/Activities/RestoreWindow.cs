@@ -1,0 +1,11 @@
+using System.Activities;
+
+namespace UiPath.Core.Activities
+{
+    /// <summary>
+    /// Restores a window.
+    /// </summary>
+    public class RestoreWindow : BaseWindow
+    {
+    }
+}
