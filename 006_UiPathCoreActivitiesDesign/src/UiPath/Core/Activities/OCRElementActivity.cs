@@ -9,7 +9,7 @@ namespace UiPath.Core.Activities
     /// </summary>
     public abstract class OCRElementActivity : TargetAsyncActivity
     {
-        public ActivityFunc<System.Drawing.Image,IEnumerable<KeyValuePair<Rectangle,string>>> OCREngine { get; set; }
+        public ActivityFunc<UiPath.Core.Image, IEnumerable<KeyValuePair<Rectangle,string>>> OCREngine { get; set; }
         public InArgument<bool> ContinueOnError { get; set; }
     }
 }

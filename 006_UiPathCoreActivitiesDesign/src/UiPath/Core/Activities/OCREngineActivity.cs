@@ -10,7 +10,7 @@ namespace UiPath.Core.Activities
     /// </summary>
     public abstract class OCREngineActivity : Activity<IEnumerable<KeyValuePair<Rectangle,string>>>, IOCREngineActivity
     {
-        public InArgument<System.Drawing.Image> Image { get; set; }
+        public InArgument<UiPath.Core.Image> Image { get; set; }
         public virtual InArgument<string> Language { get; set; }
         public virtual InArgument<double> Scale { get; set; }
         public OutArgument<string> Text { get; set; }
