@@ -4,6 +4,54 @@ internal static class EnumerableExtensions
 {
     public static HashSet<T> ToSet<T>(this IEnumerable<T> source) => new HashSet<T>(source);
 
+    public static IReadOnlyList<T> AsReadOnlyList<T>(this IEnumerable<T> source) => source as IReadOnlyList<T> ?? source.ToList();
+
+    /// <summary>
+    /// The largest value that the selector gives for the items; the default value when there
+    /// are none.
+    /// </summary>
+    public static TResult MaxOrDefault<T, TResult>(this IEnumerable<T> source, Func<T, TResult> selector, TResult defaultValue = default)
+    {
+        var values = source.Select(selector).ToList();
+        return values.Count == 0 ? defaultValue : values.Max();
+    }
+
+    /// <summary>
+    /// True when the predicate holds for every item with its index; true for no items.
+    /// </summary>
+    public static bool AllWithIndex<T>(this IEnumerable<T> source, Func<T, int, bool> predicate)
+    {
+        return source.Select((item, index) => predicate(item, index)).All(result => result);
+    }
+
+    public static bool AllWithIndex(this System.Collections.IEnumerable source, Func<object, int, bool> predicate)
+    {
+        return source.Cast<object>().AllWithIndex(predicate);
+    }
+
+    /// <summary>
+    /// Whether one of the texts equals the value under the comparison.
+    /// </summary>
+    public static bool Contains(this IEnumerable<string> source, string value, StringComparison comparison)
+    {
+        return source.Any(item => string.Equals(item, value, comparison));
+    }
+
+    public static void ForEachWithIndex<T>(this IEnumerable<T> source, Action<T, int> action)
+    {
+        var index = 0;
+        foreach (var item in source)
+        {
+            action(item, index++);
+        }
+    }
+
+    public static void Deconstruct<TKey, TValue>(this KeyValuePair<TKey, TValue> pair, out TKey key, out TValue value)
+    {
+        key = pair.Key;
+        value = pair.Value;
+    }
+
     /// <summary>
     /// True for a null sequence or one without items; a string is a sequence of its characters.
     /// </summary>
@@ -16,6 +64,11 @@ internal static class EnumerableExtensions
 
     /// <summary>The items that are not null.</summary>
     public static IEnumerable<T> WhereNotNull<T>(this IEnumerable<T> source) where T : class => source.Where(item => item != null);
+
+    /// <summary>
+    /// The sequence itself when it is a read-only collection, else its items copied to an array.
+    /// </summary>
+    public static IReadOnlyCollection<T> AsReadOnlyCollection<T>(this IEnumerable<T> source) => source as IReadOnlyCollection<T> ?? source.ToArray();
 
     public static void ForEach<T>(this IEnumerable<T> source, Action<T> action)
     {
