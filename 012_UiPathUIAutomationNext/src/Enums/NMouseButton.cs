@@ -3,6 +3,8 @@ namespace UiPath.UIAutomationNext.Enums
     public enum NMouseButton
     {
         Left,
+        Right,
+        Middle,
         LeftButton = Left,
     }
 }

@@ -61,6 +61,7 @@ namespace UiPath.UIAutomationNext.Properties
         internal static string ActivityNameCheck => ResourceManager.GetString("ActivityNameCheck", Culture);
         internal static string ActivityNameCheckElement => ResourceManager.GetString("ActivityNameCheckElement", Culture);
         internal static string ActivityNameCheckState => ResourceManager.GetString("ActivityNameCheckState", Culture);
+        internal static string ActivityDescriptionClick => ResourceManager.GetString("ActivityDescriptionClick", Culture);
         internal static string ActivityNameClick => ResourceManager.GetString("ActivityNameClick", Culture);
         internal static string ActivityNameClosePopup => ResourceManager.GetString("ActivityNameClosePopup", Culture);
         internal static string ActivityNameDragAndDrop => ResourceManager.GetString("ActivityNameDragAndDrop", Culture);

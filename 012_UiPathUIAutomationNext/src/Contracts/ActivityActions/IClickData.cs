@@ -14,6 +14,8 @@ namespace UiPath.UIAutomationNext.Contracts.ActivityActions
 
         NClickType ClickType { get; set; }
 
+        NKeyModifiers KeyModifiers { get; set; }
+
         CursorMotionType CursorMotionType { get; set; }
 
         bool AlterIfDisabled { get; set; }

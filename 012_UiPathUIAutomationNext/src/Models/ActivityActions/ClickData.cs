@@ -20,6 +20,8 @@ namespace UiPath.UIAutomationNext.Models.ActivityActions
 
         public NClickType ClickType { get; set; }
 
+        public NKeyModifiers KeyModifiers { get; set; }
+
         public CursorMotionType CursorMotionType { get; set; }
 
         public bool AlterIfDisabled { get; set; }
