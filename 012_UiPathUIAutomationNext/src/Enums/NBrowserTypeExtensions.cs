@@ -45,19 +45,5 @@ namespace UiPath.UIAutomationNext.Enums
         /// leave no choice in; the Chromium browsers do.
         /// </summary>
         public static bool SupportsDateTimeDisabledSections(this NBrowserType browserType) => browserType.IsChromium();
-
-        /// <summary>
-        /// The executable of the browser; null for no browser or a browser of no fixed executable.
-        /// </summary>
-        public static string GetExeName(this NBrowserType browserType) => browserType switch
-        {
-            NBrowserType.Chrome => "chrome.exe",
-            NBrowserType.ChromeForTesting => "chrome.exe",
-            NBrowserType.Edge => "msedge.exe",
-            NBrowserType.Firefox => "firefox.exe",
-            NBrowserType.IE => "iexplore.exe",
-            NBrowserType.Safari => "safari.exe",
-            _ => null,
-        };
     }
 }

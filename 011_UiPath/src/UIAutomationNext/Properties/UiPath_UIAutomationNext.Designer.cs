@@ -587,6 +587,9 @@ namespace UiPath.UIAutomationNext.Properties
         internal static string GoogleSheetsNotSupported => ResourceManager.GetString("GoogleSheetsNotSupported", Culture);
         internal static string GoogleSheetsQuotaLimitReached => ResourceManager.GetString("GoogleSheetsQuotaLimitReached", Culture);
         internal static string HealingAgentPrefix => ResourceManager.GetString("HealingAgentPrefix", Culture);
+        internal static string HealingAgent_Governance_Fail_App => ResourceManager.GetString("HealingAgent_Governance_Fail_App", Culture);
+        internal static string HealingAgent_Governance_Fail_Url => ResourceManager.GetString("HealingAgent_Governance_Fail_Url", Culture);
+        internal static string HealingAgent_Governance_Recommendation => ResourceManager.GetString("HealingAgent_Governance_Recommendation", Culture);
         internal static string Help => ResourceManager.GetString("Help", Culture);
         internal static string HelperControlHeader => ResourceManager.GetString("HelperControlHeader", Culture);
         internal static string HelperControlInstructions => ResourceManager.GetString("HelperControlInstructions", Culture);
@@ -1141,6 +1144,13 @@ namespace UiPath.UIAutomationNext.Properties
         internal static string UI_REL_001_IdxValueParam => ResourceManager.GetString("UI_REL_001_IdxValueParam", Culture);
         internal static string UI_REL_001_Name => ResourceManager.GetString("UI_REL_001_Name", Culture);
         internal static string UI_REL_001_Recommendation => ResourceManager.GetString("UI_REL_001_Recommendation", Culture);
+        internal static string UI_SEC_004_ErrorFormat => ResourceManager.GetString("UI_SEC_004_ErrorFormat", Culture);
+        internal static string UI_SEC_004_Name => ResourceManager.GetString("UI_SEC_004_Name", Culture);
+        internal static string UI_SEC_004_Recommendation => ResourceManager.GetString("UI_SEC_004_Recommendation", Culture);
+        internal static string UI_USG_011_ErrorFormat => ResourceManager.GetString("UI_USG_011_ErrorFormat", Culture);
+        internal static string UI_USG_011_Name => ResourceManager.GetString("UI_USG_011_Name", Culture);
+        internal static string UI_USG_011_NonAllowedAttributesParam => ResourceManager.GetString("UI_USG_011_NonAllowedAttributesParam", Culture);
+        internal static string UI_USG_011_Recommendation => ResourceManager.GetString("UI_USG_011_Recommendation", Culture);
         internal static string UniversalExtractor => ResourceManager.GetString("UniversalExtractor", Culture);
         internal static string UX_DBP_029_ErrorFormat => ResourceManager.GetString("UX_DBP_029_ErrorFormat", Culture);
         internal static string UX_DBP_029_Name => ResourceManager.GetString("UX_DBP_029_Name", Culture);

@@ -8,7 +8,6 @@ using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Contracts.ActivityActions;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Extensions;
-using UiPath.UIAutomationNext.Markup.Generated;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Properties;
 using UiPath.UIAutomationNext.Rules;
