@@ -63,7 +63,7 @@ namespace UiPath.UIAutomationNext.Models
             {
                 Point = point,
                 Strategy = _strategy,
-                IgnoredWindowsHandles = _ignoredWindowHandles
+                IgnoredWindowsHandles = _ignoredWindowHandles?.Select(h => h.ToInt32()).ToArray()
             };
 
             // A null result or a node without a usable position yields null.
