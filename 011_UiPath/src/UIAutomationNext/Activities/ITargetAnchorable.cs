@@ -33,6 +33,11 @@ namespace UiPath.UIAutomationNext.Activities
 
         string InformativeScreenshot { get; set; }
 
+        /// <summary>
+        /// Where on the element the action happens.
+        /// </summary>
+        PointOffset PointOffset { get; set; }
+
         Rectangle DesignTimeRectangle { get; }
 
         /// <summary>

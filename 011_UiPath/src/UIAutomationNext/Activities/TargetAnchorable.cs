@@ -35,6 +35,8 @@ namespace UiPath.UIAutomationNext.Activities
 
         public string InformativeScreenshot { get; set; }
 
+        public PointOffset PointOffset { get; set; }
+
         /// <summary>
         /// The object library entry the target is linked to; empty when it is linked to none.
         /// </summary>
@@ -124,6 +126,7 @@ namespace UiPath.UIAutomationNext.Activities
             copy.Version = Version;
             copy.BrowserURL = BrowserURL;
             copy.InformativeScreenshot = InformativeScreenshot;
+            copy.PointOffset = PointOffset == null ? null : new PointOffset { X = CopyArgument(PointOffset.X), Y = CopyArgument(PointOffset.Y), Position = PointOffset.Position };
             copy.Reference = Reference;
             copy.ContentHash = ContentHash;
             copy.WaitForReady = WaitForReady;
