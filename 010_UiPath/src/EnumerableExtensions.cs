@@ -37,6 +37,16 @@ internal static class EnumerableExtensions
         return source.Any(item => string.Equals(item, value, comparison));
     }
 
+    /// <summary>
+    /// The only item; the default when there is none or more than one, where SingleOrDefault
+    /// would throw.
+    /// </summary>
+    public static T SingleOrDefaultSafe<T>(this IEnumerable<T> source)
+    {
+        var items = source.Take(2).ToList();
+        return items.Count == 1 ? items[0] : default;
+    }
+
     public static void ForEachWithIndex<T>(this IEnumerable<T> source, Action<T, int> action)
     {
         var index = 0;

@@ -69,6 +69,37 @@ namespace UiPath.UIAutomationNext.Enums
         }
 
         /// <summary>
+        /// Whether the element takes a value from the user: a text, a choice or a date.
+        /// </summary>
+        public static bool IsInputElement(this UIElementType elementType)
+        {
+            switch (elementType)
+            {
+                case UIElementType.Input:
+                case UIElementType.InputBox:
+                case UIElementType.InputBoxPassword:
+                case UIElementType.Password:
+                case UIElementType.TextBox:
+                case UIElementType.TextArea:
+                case UIElementType.Edit:
+                case UIElementType.Date:
+                case UIElementType.Time:
+                case UIElementType.DateTime:
+                case UIElementType.CheckBox:
+                case UIElementType.Radio:
+                case UIElementType.RadioButton:
+                case UIElementType.RadioButtonGroup:
+                case UIElementType.DropDown:
+                case UIElementType.ComboBox:
+                case UIElementType.Select:
+                    return true;
+
+                default:
+                    return false;
+            }
+        }
+
+        /// <summary>
         /// Names an element's kind as the semantic activities describe a screen. Any type not
         /// listed is a plain division.
         /// </summary>

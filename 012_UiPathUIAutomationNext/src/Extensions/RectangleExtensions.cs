@@ -5,6 +5,19 @@ namespace UiPath.UIAutomationNext.Extensions
     internal static class RectangleExtensions
     {
         /// <summary>
+        /// The rectangle moved by the offset.
+        /// </summary>
+        public static Rectangle OffsetWith(this Rectangle rectangle, Point offset)
+        {
+            return new Rectangle(rectangle.X + offset.X, rectangle.Y + offset.Y, rectangle.Width, rectangle.Height);
+        }
+
+        /// <summary>
+        /// The point on the other side of the origin, to move by it backwards.
+        /// </summary>
+        public static Point Minus(this Point point) => new Point(-point.X, -point.Y);
+
+        /// <summary>
         /// The Right and Bottom edges lie one pixel past the last covered pixel. For example,
         /// Rectangle(10,10,5,5) has TopRight (15,10).
         /// </summary>

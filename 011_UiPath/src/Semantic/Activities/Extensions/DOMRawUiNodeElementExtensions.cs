@@ -5,6 +5,7 @@ using UiPath.Semantic.Activities.Contracts.Models;
 using UiPath.Semantic.Activities.Enums;
 using UiPath.Semantic.Activities.Models;
 using UiPath.UIAutomationNext.Extensions;
+using UiPath.UIAutomationNext.Enums;
 
 namespace UiPath.Semantic.Activities.Extensions
 {

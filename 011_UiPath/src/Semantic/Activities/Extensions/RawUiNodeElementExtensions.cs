@@ -1,6 +1,7 @@
 using System.Linq;
 using UiPath.Semantic.Activities.Models;
 using UiPath.UIAutomationNext.Extensions;
+using UiPath.UIAutomationNext.Enums;
 
 namespace UiPath.Semantic.Activities.Extensions
 {
