@@ -1,6 +1,0 @@
-
-namespace UiPath.Semantic.Activities.Services.Contracts;
-
-internal interface IDocumentUnderstandingDigitizeCustomExtractorService : IDocumentUnderstandingCustomExtractorService
-{
-}

@@ -1,7 +1,0 @@
-using UiPath.Semantic.Activities.Models;
-
-namespace UiPath.Semantic.Activities.Services.Contracts;
-
-internal interface IWordExtractorService : IExtractor<WordExtractSchemaRequest>
-{
-}
