@@ -197,5 +197,9 @@ internal enum DetectionType
     /// </summary>
     Manual,
     Auto,
-    Unknown
+    Unknown,
+    CSV,
+    PDFText,
+    SAPScreen,
+    VanillaOCR
 }

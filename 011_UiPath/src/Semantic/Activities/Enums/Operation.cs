@@ -6,6 +6,8 @@ namespace UiPath.Semantic.Activities.Enums
     internal enum Operation
     {
         Copy,
-        Paste
+        Paste,
+        Default,
+        Read
     }
 }

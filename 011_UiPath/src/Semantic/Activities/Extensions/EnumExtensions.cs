@@ -7,6 +7,16 @@ namespace UiPath.Semantic.Activities.Extensions
     internal static class EnumExtensions
     {
         /// <summary>
+        /// The name that the value's field shows, from its display name attribute; the value's
+        /// own name when it has none.
+        /// </summary>
+        public static string GetDisplayName(this Enum value)
+        {
+            var attribute = value.GetType().GetField(value.ToString())?.GetCustomAttribute<System.ComponentModel.DisplayNameAttribute>();
+            return attribute?.DisplayName ?? value.ToString();
+        }
+
+        /// <summary>
         /// Matches a name against each field's EnumMember value first, then the field name itself,
         /// so a serialized alias and the C# name both parse. The first match in field order wins.
         /// </summary>

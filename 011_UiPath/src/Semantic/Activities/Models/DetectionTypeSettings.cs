@@ -1,4 +1,5 @@
 using UiPath.Semantic.Activities.Enums;
+using UiPath.Semantic.Activities.Extensions;
 
 namespace UiPath.Semantic.Activities.Models
 {

@@ -21,7 +21,7 @@ static class RangeHelpers
     /// An axis is checked only when both its start index and the coordinate are non-null; otherwise
     /// it passes.
     /// </summary>
-    public static bool Contains (GridRange range, int? column, int? row)
+    public static bool Contains (this GridRange range, int? column, int? row = null)
     {
         bool isInRows = true;
         if (range.StartRowIndex != null && row != null)
@@ -94,7 +94,7 @@ static class RangeHelpers
         };
     }
 
-    public static bool Intersects (GridRange gridRange, CellRange cellRange)
+    public static bool Intersects (this GridRange gridRange, CellRange cellRange)
     {
         if (gridRange?.StartRowIndex == null || gridRange.StartColumnIndex == null
             || gridRange.EndRowIndex == null || gridRange.EndColumnIndex == null)

@@ -5,6 +5,7 @@ namespace UiPath.Semantic.Activities.Services.GoogleSheets.Models;
 /// </summary>
 record CellRange (string Sheet = null)
 {
+    public string Sheet { get; set; } = Sheet;
     public CellAddress Start { get; set; }
     public CellAddress Stop { get; set; }
     /// <summary>
