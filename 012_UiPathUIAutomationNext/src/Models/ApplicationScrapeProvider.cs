@@ -6,7 +6,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using UiPath.Core.Activities.Anchor2.Helpers;
 using UiPath.Shared.Recorder.Extensions;
-using UiPath.Shared.Recorder.RecordingModels.TargetEntities;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Extensions;
@@ -64,7 +63,7 @@ namespace UiPath.UIAutomationNext.Models
             {
                 Point = point,
                 Strategy = _strategy,
-                IgnoredWindowsHandles = _ignoredWindowHandles
+                IgnoredWindowsHandles = _ignoredWindowHandles?.Select(h => h.ToInt32()).ToArray()
             };
 
             // A null result or a node without a usable position yields null.
