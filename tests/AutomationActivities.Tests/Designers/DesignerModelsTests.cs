@@ -91,11 +91,11 @@ namespace AutomationActivities.Tests.Designers
         public async Task ACachedValueIsReadAgainOnlyOnceItExpired()
         {
             var reads = 0;
-            var cache = new CacheWithExpiration<int>((previous, _) => Task.FromResult(previous + ++reads * 10), 200);
+            var cache = new CacheWithExpiration<int>((previous, _) => Task.FromResult(previous + ++reads * 10), 1000);
 
             Assert.Equal(10, await cache.GetAsync());
             Assert.Equal(10, await cache.GetAsync());
-            await Task.Delay(300);
+            await Task.Delay(1100);
             // The read is handed the value it replaces.
             Assert.Equal(30, await cache.GetAsync());
             Assert.Equal(2, reads);
