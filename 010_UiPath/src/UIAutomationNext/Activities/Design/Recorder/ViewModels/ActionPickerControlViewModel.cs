@@ -24,6 +24,7 @@ using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Activities.Design.Services;
 using UiPath.UIAutomationNext.Activities.Design.Properties;
+using UiPath.Core.Activities.Design.Converters;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Recorder.ViewModels;
 
