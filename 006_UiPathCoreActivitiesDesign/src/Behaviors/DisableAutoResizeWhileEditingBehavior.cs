@@ -53,7 +53,7 @@ namespace UiPath.Core.Activities.Design.Behaviors
             if (_textBox.Expression == null)
                 return;
 
-            var parent = _textBox.GetParent<Window>();
+            var parent = _textBox.GetParent<System.Windows.Window>();
 
             if (parent is { SizeToContent: not SizeToContent.Manual })
             {
@@ -73,7 +73,7 @@ namespace UiPath.Core.Activities.Design.Behaviors
             _textBox.Dispatcher.BeginInvoke(() =>
             {
                 if (!IsAttached) return;
-                var parent = _textBox.GetParent<Window>();
+                var parent = _textBox.GetParent<System.Windows.Window>();
                 if (parent != null && _sizeModeToRestore.HasValue)
                 {
                     parent.SizeToContent = _sizeModeToRestore.Value;
@@ -88,7 +88,7 @@ namespace UiPath.Core.Activities.Design.Behaviors
         {
             // A size change while the window is Manual detaches the behaviour. The saved mode is
             // then not restored, because the deferred restore sees IsAttached false.
-            if (_textBox.GetParent<Window>() is { SizeToContent: SizeToContent.Manual })
+            if (_textBox.GetParent<System.Windows.Window>() is { SizeToContent: SizeToContent.Manual })
             {
                 Detach();
             }
