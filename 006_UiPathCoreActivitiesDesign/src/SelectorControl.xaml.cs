@@ -3,8 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using UiPath.Core.Activities.Design.ViewModels;
-using UiPath.Core.Enums;
-using UiPath.Core.Activities.IPC.Messaging.Screenshot;
 using UiPath.Shared.ObjectLibrary;
 
 namespace UiPath.Core.Activities.Design

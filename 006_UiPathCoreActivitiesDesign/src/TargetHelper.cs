@@ -1,5 +1,4 @@
 using UiPath.Core.Activities.Design.Extensions;
-using UiPath.Core.Activities.Resources;
 using UiPath.Shared.Activities.Services;
 using UiPath.UIAutomationCore.Contracts;
 using System;
@@ -17,7 +16,6 @@ using System.Windows.Controls;
 using UiPath.Core.Activities.Design;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.Services;
-using UiPath.Core.Enums;
 
 namespace UiPath.Core.Activities.Design
 {
