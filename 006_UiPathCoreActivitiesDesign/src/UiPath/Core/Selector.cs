@@ -45,6 +45,15 @@ namespace UiPath.Core
 
         public IReadOnlyList<SelectorTag> GetTags() => _tags;
 
+        /// <summary>
+        /// A selector made of the given tags, top-level when its first tag is a top-level one.
+        /// </summary>
+        internal static Selector FromTags(IEnumerable<SelectorTag> tags)
+        {
+            var list = tags.ToList();
+            return new Selector(list, list.Count > 0 && s_topLevelTags.Contains(list[0].Name, StringComparer.OrdinalIgnoreCase));
+        }
+
         public bool IsTopLevel() => _isTopLevel;
 
         public Selector SetIsTopLevel(bool isTopLevel)
