@@ -1,5 +1,3 @@
-using PresentationContracts.ObjectsAndTargets;
-using PresentationContracts.Utilities;
 using System;
 using System.Activities;
 using System.Activities.Core.Presentation;
@@ -15,7 +13,6 @@ using UiPath.Core.Activities.Design.Designers;
 using UiPath.Core.Activities.Design.Designers.ExportUiTree;
 using UiPath.Core.Activities.Design.Designers.SAP;
 using UiPath.Core.Activities.Design.Properties;
-using UiPath.Core.Activities.Design.PropertyEditors.Customizers;
 using UiPath.Core.Activities.Design.SAP;
 using UiPath.Core.Activities.Design.Tools;
 using UiPath.Core.Activities.SAP;
@@ -24,12 +21,13 @@ using UiPath.Shared.Contracts.Private;
 using UiPath.Shared.Contracts.Private.Studio;
 using UiPath.Studio.Activities.Api;
 using UiPath.UIAutomationNext;
-using UiPath.UiAutomation.Activities;
 using UiPath.UIAutomation.Activities.Design.Tools;
 using UiPath.UIAutomationNext.Activities.Design;
 using UiPath.UIAutomationNext.Activities.Design.Helpers;
 using UiPath.UIAutomationNext.Activities.Design.PropertyEditors;
 using UiPath.UIAutomationNext.Activities.Design.PropertyEditors.Customizers;
+using AnchorPresentationInfo = UiPath.UIAutomationNext.Activities.AnchorPresentationInfo;
+using TargetAnchorable = UiPath.UIAutomationNext.Activities.TargetAnchorable;
 
 namespace UiPath.Core.Activities.Design
 {
