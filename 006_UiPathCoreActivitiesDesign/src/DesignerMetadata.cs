@@ -13,7 +13,6 @@ using UiPath.UIAutomationNext.Activities.Rules;
 using UiPath.Core.Activities.Design.Services;
 using UiPath.Core.Activities.Design.ViewModels;
 using UiPath.Core.Activities.Rules;
-using UiPath.Platform.AnalyzerConfig;
 using UiPath.Platform.ResourceHandling;
 using UiPath.Platform.Triggers;
 using UiPath.Shared;
