@@ -13,6 +13,7 @@ namespace UiPath.Core.Activities.Design
     using UIAutomationNext.Attributes;
     using UIAutomationNext.Enums;
     using Vision.OCR;
+    using Image = UiPath.Core.Image;
 
     /// <summary>
     /// Base factory for text-recognition activities. Defaults come from the UIAArgumentSetting
