@@ -5,5 +5,6 @@ namespace UiPath.UIAutomationNext.Contracts
     /// </summary>
     internal interface IAttachedWindow
     {
+        IUiNodeX NodeX { get; }
     }
 }

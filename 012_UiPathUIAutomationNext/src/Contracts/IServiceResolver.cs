@@ -6,4 +6,6 @@ namespace UiPath.UIAutomationNext.Contracts;
 public interface IServiceResolver
 {
     T Get<T>() where T : class;
+
+    object Get(Type type);
 }

@@ -61,7 +61,7 @@ internal class CodedWfActivityContextWrapper : IActivityContextWrapper
     internal CodedWfActivityContextWrapper(
         IActivityContextWrapper? contextWrapper,
         UiPath.Platform.IServiceResolver? serviceResolver,
-        UiPath.UIAutomationNext.Contracts.IApplicationCardRuntimeData? applicationCardRuntime,
+        UiPath.UIAutomationNext.IApplicationCardRuntimeData? applicationCardRuntime,
         IDictionary<string, string>? variables,
         string activityInstanceId)
     {
@@ -72,7 +72,7 @@ internal class CodedWfActivityContextWrapper : IActivityContextWrapper
         // is no wrapped context.
         ActivityInstanceId = activityInstanceId.IsNullOrEmpty() ? contextWrapper?.ActivityInstanceId : activityInstanceId;
         _serviceResolver = serviceResolver;
-        _applicationCardRuntimes = applicationCardRuntime == null ? new List<UiPath.UIAutomationNext.Contracts.IApplicationCardRuntimeData>() : new List<UiPath.UIAutomationNext.Contracts.IApplicationCardRuntimeData> { applicationCardRuntime };
+        _applicationCardRuntimes = applicationCardRuntime == null ? new List<UiPath.UIAutomationNext.IApplicationCardRuntimeData>() : new List<UiPath.UIAutomationNext.IApplicationCardRuntimeData> { applicationCardRuntime };
         // Empty input shares one static dictionary across instances, so nothing may write to
         // _variables.
         _variables = variables.IsNullOrEmpty()
@@ -85,7 +85,7 @@ internal class CodedWfActivityContextWrapper : IActivityContextWrapper
     /// ", word" adds one capture to "value".
     /// </summary>
     private static readonly Regex _stringFormatParsingExpression = new Regex(@"(?:string\.Format\(""(?<format>.*?))""(?:, (?<value>\w+))+\)", RegexOptions.Compiled);
-    private readonly IList<UiPath.UIAutomationNext.Contracts.IApplicationCardRuntimeData> _applicationCardRuntimes;
+    private readonly IList<UiPath.UIAutomationNext.IApplicationCardRuntimeData> _applicationCardRuntimes;
     private readonly IActivityContextWrapper? _contextWrapper;
     private readonly IServiceResolver? _serviceResolver;
     private readonly Dictionary<string, object?> _variables;

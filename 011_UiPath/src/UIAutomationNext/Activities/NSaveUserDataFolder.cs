@@ -1,3 +1,5 @@
+using System.Activities;
+using System.ComponentModel;
 using UiPath.Shared.Activities;
 using UiPath.UIAutomationNext.Contracts;
 

@@ -15,6 +15,7 @@ using UiPath.UIAutomationNext.Activities.ActivityValidation;
 using UiPath.UIAutomationNext.Activities.Attributes;
 using UiPath.UIAutomationNext.Activities.Extensions;
 using UiPath.UIAutomationNext.Activities.SyncObjects;
+using UIAutomationNextResources = UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext;
 
 namespace UiPath.UIAutomationNext.Activities;
 

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using UiPath.UIAutomationNext.Attributes;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Activities.Extensions;
+using UIAutomationNextResources = UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext;
 
 namespace UiPath.UIAutomationNext.Activities;
 

@@ -1,6 +1,7 @@
 using System.Activities;
 using System.ComponentModel;
 using UiPath.UIAutomationNext.Attributes;
+using UIAutomationNextResources = UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext;
 
 namespace UiPath.UIAutomationNext.Activities;
 

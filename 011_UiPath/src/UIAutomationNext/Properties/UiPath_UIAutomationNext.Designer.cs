@@ -1230,5 +1230,10 @@ namespace UiPath.UIAutomationNext.Properties
         internal static string XMinsAgo => ResourceManager.GetString("XMinsAgo", Culture);
         internal static string Yes => ResourceManager.GetString("Yes", Culture);
         internal static string Yesterday => ResourceManager.GetString("Yesterday", Culture);
+        internal static string PropertyExpectedText => ResourceManager.GetString("PropertyExpectedText", Culture);
+        internal static string PropertyExpectedTextDescription => ResourceManager.GetString("PropertyExpectedTextDescription", Culture);
+        internal static string PropertySchedulingMode => ResourceManager.GetString("PropertySchedulingMode", Culture);
+        internal static string PropertySchedulingModeDescription => ResourceManager.GetString("PropertySchedulingModeDescription", Culture);
+        internal static string OrchestratorNotConnected => ResourceManager.GetString("OrchestratorNotConnected", Culture);
     }
 }

@@ -21,7 +21,10 @@ internal sealed class CoreServiceResolver : IServiceResolver, IServiceRegister
     /// The service registered for <typeparamref name="T"/>, or null when none is.
     /// </summary>
     public T Get<T>() where T : class =>
-        _factories.TryGetValue(typeof(T), out var factory) ? (T)factory() : null;
+        (T)Get(typeof(T));
+
+    public object Get(Type type) =>
+        _factories.TryGetValue(type, out var factory) ? factory() : null;
 
     /// <summary>
     /// A later registration of the same contract replaces the earlier one.
