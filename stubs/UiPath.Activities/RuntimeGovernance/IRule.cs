@@ -7,6 +7,8 @@ namespace UiPath.Activities.RuntimeGovernance
     {
         bool IsEnabled { get; }
 
+        RuleActionType DefaultAction { get; }
+
         IReadOnlyDictionary<string, IRuleParameter> Parameters { get; }
     }
 }

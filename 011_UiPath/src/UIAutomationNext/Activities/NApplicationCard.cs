@@ -36,6 +36,7 @@ using UiPath.Platform.ObjectLibrary;
 using UiPath.Platform.SyncObjects;
 using UiPath.Shared.ObjectLibrary;
 using Resources = UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext;
+using Image = UiPath.Core.Image;
 using ActivityData = UiPath.UIAutomationNext.Models.ActivityActions.ActivityData;
 using OrchestratorRestContext = UiPath.UIAutomationNext.Orchestrator.Rest.OrchestratorContext;
 using UiPath.OCR.Contracts.Activities;

@@ -12,7 +12,6 @@ using System.Runtime.ExceptionServices;
 using System.Threading;
 using UiPath.Platform.ObjectLibrary;
 using UiPath.Platform.SyncObjects;
-using UiPath.Shared.Interfaces;
 using UiPath.UIAutomationNext.Extensions;
 using Resources = UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext;
 

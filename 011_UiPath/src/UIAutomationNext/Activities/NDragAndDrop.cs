@@ -3,6 +3,7 @@ using System.Activities;
 using System.Threading;
 using System.Threading.Tasks;
 using System.ComponentModel;
+using UiPath.Platform.ObjectLibrary;
 using UiPath.Shared.ObjectLibrary;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Extensions;

@@ -1,5 +1,6 @@
 using System.Activities;
 using System.ComponentModel;
+using UiPath.Core;
 using UiPath.UIAutomationNext.Activities.Attributes;
 using UiPath.UIAutomationNext.Attributes;
 using UiPath.UIAutomationNext.Contracts;

@@ -1,3 +1,4 @@
+using System.Activities;
 using UiPath.UIAutomationNext.Contracts;
 
 using IRuntimeTargetArgumentsResolver = UiPath.UIAutomationNext.Activities.Services.Contracts.IRuntimeTargetArgumentsResolver;

@@ -20,6 +20,7 @@ using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Models.ActivityActions;
 using UiPath.UIAutomationNext.Models.CV;
 using UiPath.UIAutomationNext.Services.CV;
+using Image = System.Drawing.Image;
 
 namespace UiPath.UIAutomationNext.Activities.Services
 {

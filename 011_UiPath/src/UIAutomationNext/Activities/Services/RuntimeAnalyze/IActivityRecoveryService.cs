@@ -44,7 +44,7 @@ namespace UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze
         /// <summary>
         /// Returns the best target together with every analysis made while searching for it.
         /// </summary>
-        Task<(BestTargetDetection, IEnumerable<AnalysisResult>)> AnalyzeGetBestTargetDetectionExhaustive(ActivityRuntimeTargetContext context, AnalysisResult analysisResult, CancellationToken token);
+        Task<(BestTargetDetection Best, IEnumerable<AnalysisResult> targetsAnalysisResult)> AnalyzeGetBestTargetDetectionExhaustive(ActivityRuntimeTargetContext context, AnalysisResult analysisResult, CancellationToken token);
 
         /// <summary>
         /// Builds the recovery information for the chosen target.

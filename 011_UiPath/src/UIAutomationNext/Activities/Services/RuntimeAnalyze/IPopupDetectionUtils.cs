@@ -1,3 +1,4 @@
+using System.Drawing;
 using UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Contracts;
 using UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Models;
 using UiPath.UIAutomationNext.Contracts;

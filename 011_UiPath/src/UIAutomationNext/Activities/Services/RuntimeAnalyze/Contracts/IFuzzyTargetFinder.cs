@@ -13,6 +13,6 @@ namespace UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Contracts
         /// Returns null when no new target was found, otherwise the method that inferred it
         /// together with its search result.
         /// </summary>
-        Task<(NewTargetInferMethod, ISearchResult)?> FindNewTarget(ActivityRuntimeTargetContext runtimeContext, FuzzyTargetFinderParameters parameters, CancellationToken token);
+        Task<(NewTargetInferMethod method, ISearchResult searchResult)?> FindNewTarget(ActivityRuntimeTargetContext runtimeContext, FuzzyTargetFinderParameters parameters, CancellationToken token);
     }
 }
