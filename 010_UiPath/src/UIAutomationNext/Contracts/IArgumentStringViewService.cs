@@ -9,7 +9,11 @@ namespace UiPath.UIAutomationNext.Contracts;
 /// </summary>
 internal interface IArgumentStringViewService
 {
-    InArgument<string>? StringViewToArgument(string? input, bool isXmlSyntax = true);
+    /// <summary>
+    /// resetUniqueVariableNames is passed by editors that have just made new variables; the
+    /// service keeps no names between calls, so every call reads the names afresh from the input.
+    /// </summary>
+    InArgument<string>? StringViewToArgument(string? input, bool isXmlSyntax = true, bool resetUniqueVariableNames = false);
 
     string? StringViewToStringViewResolved(string? input, IVariablesProvider variablesProvider);
 

@@ -46,8 +46,9 @@ namespace UiPath.UIAutomationNext.Activities.Design.Services
         /// </summary>
         /// <param name="input">String view to convert</param>
         /// <param name="isXmlSyntax">True if input is expressed in plain string or Xml syntax, False if syntax is in JSON (used by Recorder)</param>
+        /// <param name="resetUniqueVariableNames">Passed by editors that have just made new variables; the names are always read afresh from the input</param>
         /// <returns>An 'InArgument string' object which contains a C# or VB values, else NULL</returns>
-        public InArgument<string>? StringViewToArgument(string? input, bool isXmlSyntax = true)
+        public InArgument<string>? StringViewToArgument(string? input, bool isXmlSyntax = true, bool resetUniqueVariableNames = false)
         {
             if (string.IsNullOrWhiteSpace(input))
                 return null;

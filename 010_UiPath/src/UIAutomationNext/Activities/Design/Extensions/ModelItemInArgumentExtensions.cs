@@ -1,0 +1,48 @@
+using System.Activities;
+using System.Activities.Presentation.Model;
+using UiPath.Shared.Activities;
+
+namespace UiPath.UIAutomationNext.Activities.Design.Extensions
+{
+    /// <summary>
+    /// The literal value that an in argument of an activity holds, read through its model item. An
+    /// argument bound to a variable or any other expression has no value.
+    /// </summary>
+    internal static class ModelItemInArgumentExtensions
+    {
+        /// <summary>
+        /// The literal of a value-type argument, or null when the property is missing, unset or not
+        /// a literal.
+        /// </summary>
+        public static T? GetInArgumentValue<T>(this ModelItem modelItem, string propertyName) where T : struct
+        {
+            return (modelItem?.Properties[propertyName]?.ComputedValue as InArgument<T>).GetInArgumentValue();
+        }
+
+        /// <summary>
+        /// The literal text of a string argument, or null. With reload, the argument is read from
+        /// the activity itself instead of the model tree, so a value set on the activity outside
+        /// the designer is seen.
+        /// </summary>
+        public static string GetInArgumentValue(this ModelItem modelItem, string propertyName, bool reload = false)
+        {
+            if (modelItem == null)
+            {
+                return null;
+            }
+
+            InArgument<string> argument;
+            if (reload)
+            {
+                var activity = modelItem.GetCurrentValue();
+                argument = activity?.GetType().GetProperty(propertyName)?.GetValue(activity) as InArgument<string>;
+            }
+            else
+            {
+                argument = modelItem.Properties[propertyName]?.ComputedValue as InArgument<string>;
+            }
+
+            return argument.GetInArgumentValue();
+        }
+    }
+}

@@ -1,0 +1,33 @@
+using UiPath.UIAutomationNext.Enums;
+
+namespace UiPath.UIAutomationNext
+{
+    /// <summary>
+    /// Fixed lists that the activities and their designers share.
+    /// </summary>
+    internal static class Constants
+    {
+        /// <summary>
+        /// The browsers that a run may be switched to; Default leaves the choice to the robot's
+        /// settings.
+        /// </summary>
+        public static readonly NBrowserType[] RuntimeBrowserTypes =
+        {
+            NBrowserType.Default,
+            NBrowserType.Chrome,
+            NBrowserType.Edge,
+            NBrowserType.Firefox,
+            NBrowserType.ChromeForTesting,
+        };
+
+        /// <summary>
+        /// The browsers whose pages the semantic activities can read and fill.
+        /// </summary>
+        public static readonly NBrowserType[] SemanticRuntimeBrowserTypes =
+        {
+            NBrowserType.Chrome,
+            NBrowserType.Edge,
+            NBrowserType.ChromeForTesting,
+        };
+    }
+}
