@@ -10,6 +10,7 @@ using System;
 using UiPath.UIAutomationNext.Activities.Design.Models;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.Shared.Activities;
+using UiPath.Shared.ObjectLibrary;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Extensions
 {
@@ -21,7 +22,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.Extensions
 		/// <summary>
 		/// Used when we don't have an application card as owner
 		/// </summary>
-		public static ITargetApp ToDesignTargetApp(this TargetApp targetApp, IVariablesProvider variablesProvider)
+		public static ITargetApp ToDesignTargetApp(this TargetApp targetApp, IVariablesProvider variablesProvider = null)
 		{
 			// Supplies an owner card that attaches to an existing app, and a
 			// DetachedVariablesProvider when none is given.
@@ -31,6 +32,15 @@ namespace UiPath.UIAutomationNext.Activities.Design.Extensions
 					AttachMode = NAppAttachMode.AttachToExisting
 				},
 				variablesProvider ?? new DetachedVariablesProvider());
+		}
+
+		/// <summary>
+		/// The application of a repository entry or of a bare TargetApp, resolved with the
+		/// variables the entry keeps; null when it holds no application.
+		/// </summary>
+		public static ITargetApp ToDesignTargetApp(this IObjectReference reference)
+		{
+			return reference.GetTargetApp()?.ToDesignTargetApp(reference.GetVariablesProvider());
 		}
 
 		public static ITargetApp ToDesignTargetApp(this TargetApp targetApp, ApplicationCard owner, IVariablesProvider variablesProvider)

@@ -1,0 +1,51 @@
+using System.Activities;
+using UiPath.Shared.ObjectLibrary;
+using UiPath.UIAutomationNext.Contracts;
+
+namespace UiPath.UIAutomationNext
+{
+    /// <summary>
+    /// A screen of the object repository as the modern activities keep it: the application and the
+    /// variables its arguments use. Older entries hold a bare TargetApp, which stays readable.
+    /// </summary>
+    public class ObjectRepositoryScreenData : ObjectRepositoryData, IObjectRepositoryScreenData
+    {
+        internal static SerializationInfo SerializationInfo { get; } =
+            new(nameof(ObjectRepositoryScreenData), nameof(TargetApp));
+
+        /// <summary>The content names an application card can be made from, this one first.</summary>
+        public static IReadOnlyList<string> CompatibleContentNames { get; } =
+            SerializationInfo.GetCompatibleContentNames().ToList();
+
+        public TargetApp TargetApp { get; set; }
+
+        /// <summary>
+        /// Wraps an application for the repository under its own reference; null for no
+        /// application.
+        /// </summary>
+        internal static ObjectRepositoryScreenData FromTargetApp(IObjectReference targetApp)
+        {
+            if (targetApp == null)
+            {
+                return null;
+            }
+
+            return new ObjectRepositoryScreenData
+            {
+                TargetApp = targetApp as TargetApp,
+                Reference = targetApp.Reference,
+                ContentHash = targetApp.ContentHash
+            };
+        }
+
+        protected override IEnumerable<InArgument<string>> GetArguments()
+        {
+            if (TargetApp == null)
+            {
+                return Enumerable.Empty<InArgument<string>>();
+            }
+
+            return new[] { TargetApp.Selector, TargetApp.Url, TargetApp.FilePath, TargetApp.Arguments, TargetApp.WorkingDirectory };
+        }
+    }
+}
