@@ -13,5 +13,8 @@ namespace UiPath.Platform.ObjectLibrary
         public LibraryObject LibraryObject { get; }
 
         public T Content { get; }
+
+        /// <summary>The content as resolved for its reader, when one was worked out.</summary>
+        public object ResolvedContent { get; set; }
     }
 }
