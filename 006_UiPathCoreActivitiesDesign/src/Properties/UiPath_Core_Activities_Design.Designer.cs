@@ -5072,5 +5072,65 @@ namespace UiPath.Core.Activities.Design.Properties {
                 return ResourceManager.GetString("ObjectBrowserDropHereText", resourceCulture);
             }
         }
+        
+        internal static string SelectorEditorTitle {
+            get {
+                return ResourceManager.GetString("SelectorEditorTitle", resourceCulture);
+            }
+        }
+        
+        internal static string SelectorEditorValidate {
+            get {
+                return ResourceManager.GetString("SelectorEditorValidate", resourceCulture);
+            }
+        }
+        
+        internal static string SelectorEditorHighlight {
+            get {
+                return ResourceManager.GetString("SelectorEditorHighlight", resourceCulture);
+            }
+        }
+        
+        internal static string SelectorEditorRepair {
+            get {
+                return ResourceManager.GetString("SelectorEditorRepair", resourceCulture);
+            }
+        }
+        
+        internal static string SelectorEditorOk {
+            get {
+                return ResourceManager.GetString("SelectorEditorOk", resourceCulture);
+            }
+        }
+        
+        internal static string SelectorEditorCancel {
+            get {
+                return ResourceManager.GetString("SelectorEditorCancel", resourceCulture);
+            }
+        }
+        
+        internal static string SelectorEditorValid {
+            get {
+                return ResourceManager.GetString("SelectorEditorValid", resourceCulture);
+            }
+        }
+        
+        internal static string SelectorEditorInvalid {
+            get {
+                return ResourceManager.GetString("SelectorEditorInvalid", resourceCulture);
+            }
+        }
+        
+        internal static string SelectorEditorUndefinedVariables {
+            get {
+                return ResourceManager.GetString("SelectorEditorUndefinedVariables", resourceCulture);
+            }
+        }
+        
+        internal static string SelectorEditorParentSelector {
+            get {
+                return ResourceManager.GetString("SelectorEditorParentSelector", resourceCulture);
+            }
+        }
     }
 }
