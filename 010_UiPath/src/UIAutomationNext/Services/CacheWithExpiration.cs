@@ -10,7 +10,7 @@ namespace UiPath.UIAutomationNext.Services
     /// A value that is read again once it is older than the expiration; callers that ask at the
     /// same time wait for one read. The read is handed the previous value, if any.
     /// </summary>
-    internal class CacheWithExpiration<T>
+    internal class CacheWithExpiration<T> : ICacheWithExpiration
     {
         private readonly Func<T, CancellationToken, Task<T>> _factory;
         private readonly int _expirationMs;
@@ -33,6 +33,8 @@ namespace UiPath.UIAutomationNext.Services
             _name = name;
             _logger = logger;
         }
+
+        async Task<object> ICacheWithExpiration.GetAsync(CancellationToken token) => await GetAsync(token);
 
         public async Task<T> GetAsync(CancellationToken token = default)
         {
