@@ -2,6 +2,6 @@ using UiPath.Semantic.Activities.Models;
 
 namespace UiPath.Semantic.Activities.Services.Contracts;
 
-internal interface IWordExtractorService : IExtractor<WordExtractSchemaRequest>
+internal interface IHistoryExtractorService : IExtractor<HistoryExtractorSchemaRequest>
 {
 }
