@@ -7,7 +7,6 @@ using System.Linq;
 using System.Windows;
 using UiPath.UIAutomationNext.Activities.Design.Extensions;
 using UiPath.UIAutomationNext.Activities.Design.ViewModels.Contracts;
-using UiPath.UIAutomationNext.Activities.Design.Views.ObjectRepository;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.Studio.Activities.Api.SyncObjects;
 

@@ -1,5 +1,4 @@
 using System.Activities.DesignViewModels;
-using System.Activities.Metadata;
 using System.Activities.Presentation.Model;
 using System.Collections.Generic;
 using System.ComponentModel;
