@@ -3,9 +3,9 @@ using System;
 namespace UiPath.UIAutomationNext.Contracts
 {
 	/// <summary>
-	/// Closed set of attribute keys: the constructor is private, so every key is one of the static
-	/// fields below. Converts implicitly to its string name, so a field can be passed where a
-	/// string key is expected.
+	/// Attribute keys: the static fields below, or any other name through <see cref="From"/>.
+	/// Converts implicitly to its string name, so a field can be passed where a string key is
+	/// expected.
 	/// </summary>
 	internal class UiNodeAttribute
 	{
@@ -162,6 +162,8 @@ namespace UiPath.UIAutomationNext.Contracts
 		{
 			AttributeName = name;
 		}
+
+		public static UiNodeAttribute From(string name) => new UiNodeAttribute(name);
 
 		/// <summary>
 		/// Passing a null attribute throws a NullReferenceException here rather than yielding null.

@@ -17,5 +17,7 @@ namespace UiPath.UIAutomationNext.Enums
         Shadow,
         Caret,
         CloseOrMinimizeButton,
+        CheckBoxRadio,
+        Radio,
     }
 }

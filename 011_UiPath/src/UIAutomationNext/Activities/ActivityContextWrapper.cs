@@ -66,7 +66,7 @@ namespace UiPath.UIAutomationNext.Activities
 
         public IAccessProvider CreateAccessProvider() => new AccessProviderFactory().CreateAccessProvider(_context);
 
-        public Shared.Contracts.Private.PrivateRuntimeContract LegacyContract(string featureName) => _context.LegacyContract(featureName);
+        public UiPath.Shared.Contracts.Private.PrivateRuntimeContract LegacyContract(string featureName) => _context.LegacyContract(featureName);
 
         public RuntimeContract RuntimeContract(string featureName) => _context.RuntimeContract(featureName);
 

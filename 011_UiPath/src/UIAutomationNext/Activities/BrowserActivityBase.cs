@@ -6,14 +6,10 @@ using UiPath.UIAutomationNext.Logger;
 using System;
 using System.Activities;
 using System.ComponentModel;
-using UiPath.UIAutomationNext.Engine;
 using UiPath.Core.Activities;
 using UiPath.UIAutomationNext.Enums;
-using UiPath.UIAutomationNext.Context.Contracts;
-using UiPath.UIAutomationNext.Extensions.Constants;
 using UiPath.Robot.Activities.Api;
 using UiPath.UIAutomationNext.Models;
-using UiPath.UIAutomationNext.Enums.DesignerValidation;
 using UiPath.UIAutomationNext.Exceptions;
 
 namespace UiPath.UIAutomationNext.Activities

@@ -87,7 +87,7 @@ internal class CodedWfActivityContextWrapper : IActivityContextWrapper
     private static readonly Regex _stringFormatParsingExpression = new Regex(@"(?:string\.Format\(""(?<format>.*?))""(?:, (?<value>\w+))+\)", RegexOptions.Compiled);
     private readonly IList<UiPath.UIAutomationNext.IApplicationCardRuntimeData> _applicationCardRuntimes;
     private readonly IActivityContextWrapper? _contextWrapper;
-    private readonly IServiceResolver? _serviceResolver;
+    private readonly UiPath.Platform.IServiceResolver? _serviceResolver;
     private readonly Dictionary<string, object?> _variables;
 
     /// <summary>

@@ -1,6 +1,5 @@
 using System.Activities;
 using UiPath.UIAutomationNext.Contracts;
-using UiPath.UIAutomationNext.Server;
 
 #nullable enable
 namespace UiPath.UIAutomationNext.Activities;

@@ -21,7 +21,6 @@ using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Exceptions;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Logger;
-using UiPath.UIAutomationNext.Logger.Extensions;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Utils;
 using UiPath.Semantic.Activities.Services.Contracts;

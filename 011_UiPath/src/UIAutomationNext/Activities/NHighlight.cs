@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Threading;
 using System.Threading.Tasks;
 using UiPath.UIAutomationNext.Activities.Attributes;
-using UiPath.UIAutomationNext.Activities.Constants;
 using UiPath.UIAutomationNext.Attributes;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Contracts.ActivityActions;

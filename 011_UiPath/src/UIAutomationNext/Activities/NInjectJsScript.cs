@@ -60,7 +60,7 @@ namespace UiPath.UIAutomationNext.Activities
         [LocalizedCategory(nameof(Resources.CategoryOptions))]
         [LocalizedDisplayName(nameof(Resources.PropertyExecutionWorld))]
         [LocalizedDescription(nameof(Resources.PropertyExecutionWorldDescription))]
-        [NextArgumentSetting(nameof(InjectJsExecutionWorld))]
+        [NextArgumentSetting("InjectJsExecutionWorld")]
         [DefaultValue(null)]
         public InArgument<NExecutionWorld> ExecutionWorld { get; set; }
 

@@ -14,7 +14,6 @@ using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Exceptions;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Models.ActivityActions;
-using UiPath.UIAutomationNext.Models.ObjectLibrary;
 using UiPath.UIAutomationNext.Properties;
 using Resources = UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext;
 #nullable enable

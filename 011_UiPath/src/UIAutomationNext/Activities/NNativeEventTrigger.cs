@@ -13,7 +13,6 @@ using UiPath.UIAutomationNext.Triggers;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.Platform.ObjectLibrary;
-using UiPath.UIAutomationNext.Models.ObjectLibrary;
 using UiPath.UIAutomationNext.Properties;
 using Resources = UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext;
 #nullable enable

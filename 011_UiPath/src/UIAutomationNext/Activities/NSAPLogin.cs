@@ -15,7 +15,6 @@ using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Models.ActivityActions;
 using UiPath.UIAutomationNext.Preview.Interfaces;
-using UiPath.UIAutomationNext.Preview.Models;
 using UiPath.UIAutomationNext.Properties;
 using UiPath.Shared.Activities;
 

@@ -1,7 +1,6 @@
 using System.Activities;
 using System.Diagnostics;
 using UiPath.Core.Activities;
-using UiPath.Core.Activities.Extensions;
 using UiPath.Robot.Activities.Api;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;

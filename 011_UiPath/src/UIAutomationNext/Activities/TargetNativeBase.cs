@@ -11,7 +11,6 @@ using UiPath.Shared.Activities;
 using UiPath.Shared.ObjectLibrary;
 using UiPath.UIAutomationNext.Activities.ActivityValidation;
 using UiPath.UIAutomationNext.Activities.Attributes;
-using UiPath.UIAutomationNext.Activities.Enums;
 using UiPath.UIAutomationNext.Activities.Extensions;
 using UiPath.UIAutomationNext.Activities.Services.Contracts;
 using UiPath.UIAutomationNext.Activities.SyncObjects;

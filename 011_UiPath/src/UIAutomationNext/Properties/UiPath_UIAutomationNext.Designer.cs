@@ -1235,5 +1235,6 @@ namespace UiPath.UIAutomationNext.Properties
         internal static string PropertySchedulingMode => ResourceManager.GetString("PropertySchedulingMode", Culture);
         internal static string PropertySchedulingModeDescription => ResourceManager.GetString("PropertySchedulingModeDescription", Culture);
         internal static string OrchestratorNotConnected => ResourceManager.GetString("OrchestratorNotConnected", Culture);
+        internal static string PropertyAttributeDescription => ResourceManager.GetString("PropertyAttributeDescription", Culture);
     }
 }

@@ -1,6 +1,5 @@
 using System.Activities.Validation;
 using System.Collections.Generic;
-using UiPath.Shared.Activities.Model;
 using UiPath.UIAutomationNext.Properties;
 
 namespace UiPath.UIAutomationNext.Activities.ActivityConstraintsValidation

@@ -4,7 +4,6 @@ using System.Activities.Validation;
 
 using UiPath.Shared.Activities;
 using UiPath.UIAutomationNext.Activities.Extensions;
-using UiPath.UIAutomationNext.Common.Runtime.ActivityConstraints;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Models;

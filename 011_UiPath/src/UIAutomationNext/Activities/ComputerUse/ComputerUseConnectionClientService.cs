@@ -4,8 +4,6 @@ using System.Linq;
 using System.Net.WebSockets;
 using System.Threading;
 using System.Threading.Tasks;
-using UiPath.UIAutomationNext.Activities.Contracts.ComputerUse;
-using UiPath.UIAutomationNext.API.Utils;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Logger;
 using UiPath.UIAutomationNext.Activities.Services;

@@ -5,7 +5,6 @@ using UiPath.Shared.Anchor2;
 using UiPath.UIAutomationNext.Activities.ActivityConstraintsValidation;
 using UiPath.UIAutomationNext.Activities.ActivityValidation;
 using UiPath.UIAutomationNext.Activities.Contracts;
-using UiPath.UIAutomationNext.Activities.CV;
 using UiPath.UIAutomationNext.Activities.Rules.Security;
 using UiPath.UIAutomationNext.Activities.Services;
 using UiPath.UIAutomationNext.Activities.Services.Contracts;

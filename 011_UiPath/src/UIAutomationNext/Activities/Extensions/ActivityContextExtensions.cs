@@ -5,7 +5,6 @@ using UiPath.Shared.Contracts;
 using UiPath.UIAutomationNext.Activities.Services;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.PropertySettings;
-using UiPath.UIAutomationNext.Shared.Business.Services;
 
 namespace UiPath.UIAutomationNext.Activities.Extensions
 {

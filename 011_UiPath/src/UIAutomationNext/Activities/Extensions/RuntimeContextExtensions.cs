@@ -1,4 +1,3 @@
-using UiPath.Shared.Activities.Runtimes;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
 

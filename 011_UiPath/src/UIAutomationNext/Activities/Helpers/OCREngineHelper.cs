@@ -6,7 +6,6 @@ using UiPath.UIAutomationNext.Activities.Services;
 using UiPath.Core.Activities;
 using UiPath.UIAutomationNext.Properties;
 using UiPath.Shared.Activities;
-using UiPath.Shared.Activities.Business;
 using UiPath.Shared.Activities.Services;
 using UiPath.OCR.Contracts;
 

@@ -3,7 +3,6 @@ using System.Activities;
 using System.Activities.Statements;
 using System.Linq;
 
-using UiPath.Shared.Abstracts;
 using UiPath.Shared.Activities.Services;
 using UiPath.Shared.Extensions;
 using UiPath.UIAutomationNext.Activities.Extensions;

@@ -15,7 +15,6 @@ using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Contracts.ActivityActions;
 using UiPath.UIAutomationNext.Logger;
 using UiPath.UIAutomationNext.Models;
-using UiPath.UIAutomationNext.Models.LogParameters;
 
 namespace UiPath.UIAutomationNext.Activities.Services
 {

@@ -8,7 +8,6 @@ using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.PropertySettings;
-using UiPath.UIAutomationNext.PropertySettings.Sections;
 using System.Activities;
 using CoreProperty = UiPath.Core.Activities.Property;
 

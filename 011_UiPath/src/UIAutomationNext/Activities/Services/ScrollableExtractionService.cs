@@ -15,7 +15,6 @@ using UiPath.UIAutomationNext.Activities.Services.Contracts;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Contracts.ActivityActions;
 using UiPath.UIAutomationNext.Enums;
-using UiPath.UIAutomationNext.Helpers.Extensions;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Models.ActivityActions;
 using UiPath.UIAutomationNext.Models.CV;

@@ -62,7 +62,7 @@ namespace UiPath.UIAutomationNext.Activities.Services
         /// Returns null whenever no element can be confirmed: no application, no hit, a zero-size
         /// element, or an element that doesn't cover the region well enough.
         /// </summary>
-        public async Task<IUiNodeX> InferNodeAsync(System.Drawing.Rectangle clientRegion, IUiNodeX application, Models.CV.VisionCategoryType categoryType, SelectionActivityType activityType)
+        public async Task<IUiNodeX> InferNodeAsync(System.Drawing.Rectangle clientRegion, IUiNodeX application, VisionCategoryType categoryType, SelectionActivityType activityType)
         {
             if (application == null)
             {
@@ -86,7 +86,7 @@ namespace UiPath.UIAutomationNext.Activities.Services
             }
             // A checkbox or radio detected visually can hit its text label instead of the control
             // itself.
-            if (categoryType == Models.CV.VisionCategoryType.CheckBoxRadio && (await _roleService.GetElementTypeAsync(node)) ==
+            if (categoryType == VisionCategoryType.CheckBoxRadio && (await _roleService.GetElementTypeAsync(node)) ==
                     UIElementType.Text)
             {
                 // Only when the label starts below and to the right of the region is the midpoint
@@ -107,7 +107,7 @@ namespace UiPath.UIAutomationNext.Activities.Services
             }
             // An input box may hit a single list item; in that case the owning list box is used
             // instead.
-            if (categoryType == Models.CV.VisionCategoryType.InputBox)
+            if (categoryType == VisionCategoryType.InputBox)
             {
                 var parentNode = await GetListDetectedAsInputBox(node);
                 if (parentNode != null)

@@ -4,12 +4,12 @@ using System.Linq;
 using System.Threading.Tasks;
 using UiPath.Platform.SyncObjects;
 using UiPath.UIAutomationNext.Activities.Services;
-using UiPath.UIAutomationNext.Telemetry;
 using Activities = System.Activities;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Services;
+using UiPath.UIAutomationNext.Telemetry;
 
 namespace UiPath.UIAutomationNext.Activities.SyncObjects
 {

@@ -3,7 +3,6 @@ using System.Diagnostics;
 using UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Contracts;
 using UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Extensions;
 using UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Models;
-using UiPath.UIAutomationNext.Exceptions.HandlingLevel;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Logger;
 using UiPath.UIAutomationNext.Telemetry;

@@ -1,6 +1,4 @@
 using System.Drawing;
-using UiPath.UIAutomationNext.Activities.Enums;
-using UiPath.UIAutomationNext.Activities.Exceptions;
 using UiPath.UIAutomationNext.Activities.Helpers;
 using UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Contracts;
 using UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Extensions;

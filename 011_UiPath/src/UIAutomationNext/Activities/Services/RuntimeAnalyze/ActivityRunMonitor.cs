@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 
 using UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Contracts;
 using UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Models;
-using UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Monitors;
 using UiPath.UIAutomationNext.Contracts;
 
 using ISearchResult = UiPath.UIAutomationNext.Contracts.ISearchResult;

@@ -12,7 +12,6 @@ using UiPath.UIAutomationNext.Logger;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Services;
 using static System.String;
-using static UiPath.UIAutomationNext.Enums.ElementDescriptionAttribute;
 
 // ReSharper disable once CheckNamespace
 namespace UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze;

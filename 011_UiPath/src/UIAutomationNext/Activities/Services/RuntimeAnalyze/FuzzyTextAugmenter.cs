@@ -2,7 +2,6 @@ using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Logger;
 using UiPath.UIAutomationNext.Models;
-using UiPath.UIAutomationNext.Services.RuntimeAnalyze.Contracts;
 using UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Contracts;
 
 namespace UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze;

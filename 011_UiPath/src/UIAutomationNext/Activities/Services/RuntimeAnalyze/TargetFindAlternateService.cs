@@ -6,13 +6,14 @@ using UiPath.Semantic.Activities.Models;
 using UiPath.Shared.Anchor2.ElementMatches;
 using UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Contracts;
 using UiPath.UIAutomationNext.Contracts;
-using UiPath.UIAutomationNext.Contracts.Custom;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Logger;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Models.CV;
 using TargetMatchesContainer = UiPath.UIAutomationNext.Models.TargetMatchesContainer;
+using TargetElementMatches = UiPath.Shared.Anchor2.ElementMatches.TargetElementMatches<UiPath.UIAutomationNext.Contracts.ITarget, UiPath.UIAutomationNext.Enums.TargetSearchSteps>;
+using TargetElementMatch = UiPath.Shared.Anchor2.ElementMatches.TargetElementMatch<UiPath.UIAutomationNext.Contracts.ITarget, UiPath.UIAutomationNext.Enums.TargetSearchSteps>;
 
 
 namespace UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze;

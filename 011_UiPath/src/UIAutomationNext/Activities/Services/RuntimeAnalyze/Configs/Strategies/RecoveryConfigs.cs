@@ -1,4 +1,3 @@
-using static UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Holders.AIRobotConfigurationHolder;
 
 namespace UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Configs.Strategies
 {

@@ -12,7 +12,6 @@ using System.Runtime.InteropServices;
 using System.Threading;
 using System.Threading.Tasks;
 using UiPath.UIAutomationNext.Activities.Extensions;
-using UiPath.UIAutomationNext.API.Contracts.NodeDataCollector;
 using UiPath.UIAutomationNext.API.Models;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Exceptions;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Threading.Tasks;
-using UiPath.UIAutomationNext.Activities.Common.Extensions;
 using UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Configs.Strategies;
 using UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Contracts;
 using UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Extensions;

@@ -11,7 +11,6 @@ using UiPath.UIAutomationNext.Exceptions;
 using UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Contracts;
 using UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Configs;
 using UiPath.UIAutomationNext.Contracts;
-using UiPath.UIAutomationNext.Contracts.NTargetConfigurator;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Logger;
 using System.Collections.Generic;
