@@ -19,6 +19,12 @@ internal class LocalizedEnum
         Value = value;
     }
 
+    public LocalizedEnum(string name, object value, string description)
+        : this(name, value)
+    {
+        Description = description;
+    }
+
     public string Name { get; set; }
 
     public string Description { get; set; }
@@ -29,12 +35,12 @@ internal class LocalizedEnum
 
     /// <summary>
     /// The values of an enum, each named by its display name, else its description, else the
-    /// member name.
+    /// member name; all the values of the enum when none are given.
     /// </summary>
-    public static List<LocalizedEnum> GetLocalizedValues(Type enumType, Array values)
+    public static List<LocalizedEnum> GetLocalizedValues(Type enumType, Array values = null)
     {
         var type = Nullable.GetUnderlyingType(enumType) ?? enumType;
-        return values.Cast<object>().Select(value => new LocalizedEnum(GetName(type, value), value)).ToList();
+        return (values ?? Enum.GetValues(type)).Cast<object>().Select(value => new LocalizedEnum(GetName(type, value), value)).ToList();
     }
 
     private static string GetName(Type enumType, object value)

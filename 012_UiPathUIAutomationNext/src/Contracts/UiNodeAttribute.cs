@@ -117,6 +117,14 @@ namespace UiPath.UIAutomationNext.Contracts
 
 		public static readonly UiNodeAttribute Url = new UiNodeAttribute("url");
 
+		public static readonly UiNodeAttribute HRef = new UiNodeAttribute("href");
+
+		public static readonly UiNodeAttribute Src = new UiNodeAttribute("src");
+
+		public static readonly UiNodeAttribute Alt = new UiNodeAttribute("alt");
+
+		public static readonly UiNodeAttribute FullText = new UiNodeAttribute("fulltext");
+
 		public static readonly UiNodeAttribute UiSystemName = new UiNodeAttribute("subsystem");
 
 		public static readonly UiNodeAttribute WindowHandle = new UiNodeAttribute("hwnd");

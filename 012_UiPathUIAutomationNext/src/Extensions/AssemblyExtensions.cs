@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -7,6 +8,8 @@ namespace UiPath.UIAutomationNext.Extensions
 {
     internal static class AssemblyExtensions
     {
+        private static readonly ConcurrentDictionary<string, Type> s_typesByKey = new ConcurrentDictionary<string, Type>();
+
         public static string GetVersionAsString(this Assembly assembly)
         {
             return assembly.GetName().Version?.ToString();
@@ -26,6 +29,16 @@ namespace UiPath.UIAutomationNext.Extensions
             {
                 return ex.Types.Where(t => t != null);
             }
+        }
+
+        /// <summary>
+        /// The first loadable type of the assembly that the predicate accepts, looked up once per
+        /// key and then kept, a missing one included; false when there is none.
+        /// </summary>
+        public static bool TryGetTypeByName(this Assembly assembly, Func<Type, bool> predicate, string key, out Type type)
+        {
+            type = s_typesByKey.GetOrAdd(key, _ => assembly.GetLoadableTypes().FirstOrDefault(predicate));
+            return type != null;
         }
     }
 }

@@ -1,5 +1,8 @@
 namespace UiPath.UIAutomationNext.Contracts;
 
-internal interface IProjectSettingsService
+/// <summary>
+/// The project settings as the designers read them; the same reads as at run time.
+/// </summary>
+internal interface IProjectSettingsService : IProjectSettingsServiceCore
 {
 }

@@ -15,5 +15,12 @@ namespace UiPath.Shared.Recorder.Enums
         Root,
         Scope,
         Html,
+        Unknown,
+        // Names the designers read for the element picked as the target.
+        Selection = Target,
+        Element = Target,
+        Control = Target,
+        Main = Target,
+        Simple = Target,
     }
 }

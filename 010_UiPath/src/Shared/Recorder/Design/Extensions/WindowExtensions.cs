@@ -14,6 +14,11 @@ namespace UiPath.Shared.Recorder.Design.Extensions
     internal static class WindowExtensions
     {
         /// <summary>
+        /// The native handle of a WPF window, created now if the window has none yet.
+        /// </summary>
+        public static IntPtr EnsureHandle(this Window window) => new WindowInteropHelper(window).EnsureHandle();
+
+        /// <summary>
         /// The native handle of a WPF window, or the first cached one; false while it has none.
         /// </summary>
         public static bool TryGetHandle(this IWindow window, out IntPtr handle)

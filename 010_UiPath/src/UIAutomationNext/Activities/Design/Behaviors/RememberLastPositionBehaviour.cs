@@ -8,7 +8,9 @@ using UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.Shared.Recorder;
 using UiPath.Shared.Recorder.Contracts;
+using UiPath.Shared.Recorder.Design.Extensions;
 using UiPath.Shared.Recorder.Services.Contracts;
+using WindowsApi = UiPath.Shared.Recorder.WindowsApi;
 using Point = System.Drawing.Point;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Behaviors

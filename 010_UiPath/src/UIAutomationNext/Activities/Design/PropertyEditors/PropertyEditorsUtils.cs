@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Activities.Presentation.PropertyEditing;
 
+using UiPath.Core.Activities.Design;
 using UiPath.Shared;
 
 using UiPath.UIAutomationNext.Enums;

@@ -8,7 +8,7 @@ namespace UiPath.Shared.Recorder.Design.ViewModels.Contracts
     /// </summary>
     internal class HighlightOptionButtonIcon
     {
-        public HighlightOptionButtonIcon(string name, IValueConverter converter, double width, double height)
+        public HighlightOptionButtonIcon(string name, IValueConverter converter, int width, int height)
         {
             Name = name;
             Converter = converter;
@@ -20,8 +20,8 @@ namespace UiPath.Shared.Recorder.Design.ViewModels.Contracts
 
         public IValueConverter Converter { get; }
 
-        public double Width { get; }
+        public int Width { get; }
 
-        public double Height { get; }
+        public int Height { get; }
     }
 }

@@ -1,5 +1,6 @@
 using System.Activities.DesignViewModels;
 using UiPath.Shared.Activities;
+using UiPath.UIAutomationNext.Activities.Design.Extensions;
 
 
 namespace UiPath.UIAutomationNext.Activities.Design.ViewModels.Activities.DataSources
