@@ -14,5 +14,10 @@ namespace UiPath.UIAutomationCore
         public T Value { get; }
 
         public static implicit operator Optional<T>(T value) => new Optional<T>(value);
+
+        /// <summary>
+        /// The given value; read only an Optional that is not null.
+        /// </summary>
+        public static implicit operator T(Optional<T> optional) => optional.Value;
     }
 }
