@@ -8,6 +8,7 @@ namespace UiPath.UIAutomationNext.Logger
         Off,
         Error,
         Warning,
+        Warn = Warning,
         Info,
         Debug,
         Verbose,

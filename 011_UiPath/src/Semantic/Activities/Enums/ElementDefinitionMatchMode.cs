@@ -6,6 +6,7 @@ namespace UiPath.Semantic.Activities.Enums
     internal enum ElementDefinitionMatchMode
     {
         Exact,
-        Similar
+        Similar,
+        Precise = Exact
     }
 }

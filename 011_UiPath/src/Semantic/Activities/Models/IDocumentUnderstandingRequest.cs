@@ -1,4 +1,3 @@
-using UiPath.Activities.Core.DataService.Models;
 
 namespace UiPath.Semantic.Activities.Models
 {

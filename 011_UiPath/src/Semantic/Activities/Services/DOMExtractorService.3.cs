@@ -6,19 +6,14 @@ using System.Linq.Expressions;
 using System.Threading.Tasks;
 using UiPath.Semantic.Activities.Extensions;
 using UiPath.Semantic.Activities.Models;
-using UiPath.Semantic.Activities.Services.Extractors;
 using UiPath.Semantic.Activities.Services.Contracts;
 using UiPath.Semantic.Activities.Services.Js;
-using UiPath.UiAutomation.Activities.JS.Enums;
-using UiPath.UiAutomation.Activities.JS.Models;
-using UiPath.UIAutomationNext.API.Contracts;
 using UiPath.UIAutomationNext.API.Models;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Models.CV;
-using UiPath.UIAutomationNext.Services.Contracts;
 
 namespace UiPath.Semantic.Activities.Services;
 

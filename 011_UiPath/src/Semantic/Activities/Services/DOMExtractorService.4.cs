@@ -16,11 +16,8 @@ using UiPath.Semantic.Activities.Services.Contracts;
 using Constants = UiPath.Semantic.Activities.Models.Constants;
 using UiPath.UIAutomationNext.Models.CV;
 using Newtonsoft.Json;
-using UiPath.Semantic.Activities.Utils;
 using UiPath.UIAutomationNext.Utils;
 using UiPath.Core;
-using UiPath.Core.Activities.Storage;
-using UiPath.UIAutomationNext.Services.Contracts;
 
 namespace UiPath.Semantic.Activities.Services
 {

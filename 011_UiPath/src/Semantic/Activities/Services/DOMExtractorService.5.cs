@@ -1,4 +1,3 @@
-using UiPath.Semantic.Activities.Utils;
 using System;
 using UiPath.Semantic.Activities.Services.Js;
 using System.Collections.Generic;

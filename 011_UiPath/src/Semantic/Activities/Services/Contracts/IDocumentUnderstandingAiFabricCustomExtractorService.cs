@@ -1,0 +1,6 @@
+
+namespace UiPath.Semantic.Activities.Services.Contracts;
+
+internal interface IDocumentUnderstandingAiFabricCustomExtractorService : IDocumentUnderstandingCustomExtractorService
+{
+}

@@ -1,0 +1,14 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+using UiPath.Semantic.Activities.Services.GoogleSheets.Services;
+using UiPath.UIAutomationNext.Contracts;
+using UiPath.UIAutomationNext.Logger;
+
+namespace UiPath.Semantic.Activities.Services.Contracts;
+
+internal interface IGoogleSheetsApiServiceFactory
+{
+    Task<IGoogleSheetsApiService?> Create(string url, IUiNodeX? targetBrowser, CancellationToken token);
+}
