@@ -13,7 +13,6 @@ using UiPath.Semantic.Activities.Models;
 using UiPath.Semantic.Activities.Extensions;
 using UiPath.Semantic.Activities.Services.Js;
 using UiPath.Semantic.Activities.Services.Contracts;
-using Constants = UiPath.Semantic.Activities.Models.Constants;
 using UiPath.UIAutomationNext.Models.CV;
 using Newtonsoft.Json;
 using UiPath.UIAutomationNext.Utils;
