@@ -25,7 +25,11 @@ internal class JsonTypedBagConverter : JsonConverter<TypedBagContainer>
     /// the same setting picks how type names are resolved on read, so writer and reader must use
     /// the same mode.
     /// </summary>
-    public JsonTypedBagConverter(JsonTypedBagConverterTypeHandling typeHandling = JsonTypedBagConverterTypeHandling.OnlyDecorated)
+    public JsonTypedBagConverter() : this(JsonTypedBagConverterTypeHandling.OnlyDecorated)
+    {
+    }
+
+    public JsonTypedBagConverter(JsonTypedBagConverterTypeHandling typeHandling)
     {
         _typeHandling = typeHandling;
     }
