@@ -1,4 +1,6 @@
+using System.IO;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using UiPath.Semantic.Activities.Collection;
 using UiPath.Semantic.Activities.Execution.Engine.Models;
 using Xunit;
@@ -8,16 +10,35 @@ namespace AutomationActivities.Tests.Semantic
     public class TypedBagTests
     {
         [Fact]
-        public void ABagKeepsInJsonTheValuesOfDecoratedTypesWithTheirTypesAndDropsTheOthers()
+        public void ABagIsWrittenToJsonWithTheValuesOfDecoratedTypesUnderTheirNamesOnly()
         {
             var bag = new TypedBagContainer();
-            bag.Set("element", FormElementType.Datepicker).Set("input", FormInputType.Autocomplete).Set("retries", 3);
+            bag.Set("element", FormElementType.Datepicker).Set("retries", 3);
 
-            var read = JsonConvert.DeserializeObject<TypedBagContainer>(JsonConvert.SerializeObject(bag));
+            var entries = JArray.Parse(JsonConvert.SerializeObject(bag));
 
-            Assert.Equal(FormElementType.Datepicker, read.Get<FormElementType>("element"));
+            var entry = Assert.Single(entries);
+            Assert.Equal("element", (string)entry["Key"]);
+            Assert.Equal("ElementType", (string)entry["Type"]);
+            Assert.Equal((int)FormElementType.Datepicker, (int)entry["Value"]);
+        }
+
+        [Fact]
+        public void ABagWrittenWithEveryTypeIsReadBackWithTheTypesOfItsValues()
+        {
+            var bag = new TypedBagContainer();
+            bag.Set("retries", 3).Set("input", FormInputType.Autocomplete);
+            var converter = new JsonTypedBagConverter(JsonTypedBagConverterTypeHandling.All);
+            var serializer = new JsonSerializer();
+            var json = new StringWriter();
+            converter.WriteJson(new JsonTextWriter(json), bag, serializer);
+
+            var reader = new JsonTextReader(new StringReader(json.ToString()));
+            reader.Read();
+            var read = converter.ReadJson(reader, typeof(TypedBagContainer), null, false, serializer);
+
+            Assert.Equal(3, read.Get<int>("retries"));
             Assert.Equal(FormInputType.Autocomplete, read.Get<FormInputType>("input"));
-            Assert.False(read.Has("retries"));
         }
 
         [Fact]
