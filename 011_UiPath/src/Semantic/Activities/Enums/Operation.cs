@@ -8,6 +8,8 @@ namespace UiPath.Semantic.Activities.Enums
         Copy,
         Paste,
         Default,
-        Read
+        Read,
+        Get,
+        Set
     }
 }

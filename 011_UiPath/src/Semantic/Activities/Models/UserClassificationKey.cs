@@ -1,5 +1,4 @@
 using System.Text.Json;
-using UiPath.Semantic.Activities.Helpers;
 using UiPath.UIAutomationNext.Extensions;
 
 namespace UiPath.Semantic.Activities.Models;

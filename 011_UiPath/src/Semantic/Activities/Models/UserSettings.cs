@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using Newtonsoft.Json;
 using UiPath.Semantic.Activities.Enums;
-using UiPath.Semantic.Activities.Helpers;
 
 namespace UiPath.Semantic.Activities.Models;
 

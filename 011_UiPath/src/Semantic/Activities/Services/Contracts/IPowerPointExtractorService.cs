@@ -1,0 +1,7 @@
+using UiPath.Semantic.Activities.Models;
+
+namespace UiPath.Semantic.Activities.Services.Contracts;
+
+internal interface IPowerPointExtractorService : IExtractor<PowerPointExtractSchemaRequest>
+{
+}
