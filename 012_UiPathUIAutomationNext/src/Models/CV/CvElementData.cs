@@ -1,4 +1,3 @@
-using System.Drawing;
 using UiPath.UIAutomationNext.Enums;
 
 namespace UiPath.UIAutomationNext.Models.CV
@@ -7,13 +6,11 @@ namespace UiPath.UIAutomationNext.Models.CV
     /// An element that computer vision detected on a screenshot: its category, how sure the
     /// detection is, its states, its region in the image and, once placed, on the screen.
     /// </summary>
-    internal class CvElementData
+    internal class CvElementData : CoreElementData
     {
         public VisionCategoryType CategoryType { get; set; }
         public VisionConfidenceType ConfidenceType { get; set; }
         public CvFlagType Flag { get; set; }
         public string Text { get; set; }
-        public Rectangle ClientRegion { get; set; }
-        public Rectangle AbsoluteRegion { get; set; }
     }
 }
