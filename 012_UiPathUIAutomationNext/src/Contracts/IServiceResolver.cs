@@ -1,3 +1,5 @@
+using System;
+
 namespace UiPath.UIAutomationNext.Contracts;
 
 /// <summary>
@@ -6,4 +8,9 @@ namespace UiPath.UIAutomationNext.Contracts;
 public interface IServiceResolver
 {
     T Get<T>() where T : class;
+
+    /// <summary>
+    /// The service registered for the type, for callers that know it only at run time.
+    /// </summary>
+    object Get(Type type);
 }

@@ -23,6 +23,9 @@ internal sealed class CoreServiceResolver : IServiceResolver, IServiceRegister
     public T Get<T>() where T : class =>
         _factories.TryGetValue(typeof(T), out var factory) ? (T)factory() : null;
 
+    public object Get(Type type) =>
+        _factories.TryGetValue(type, out var factory) ? factory() : null;
+
     /// <summary>
     /// A later registration of the same contract replaces the earlier one.
     /// </summary>
