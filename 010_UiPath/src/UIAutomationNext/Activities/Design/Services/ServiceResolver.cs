@@ -15,6 +15,12 @@ internal static partial class ServiceResolver
 
     public static T Get<T>() where T : class => Instance.Get<T>();
 
+    /// <summary>
+    /// Adds registrations to the container once it holds the registries' own; a contract that is
+    /// registered again is replaced.
+    /// </summary>
+    public static void Register(Action<IServiceRegister> registration) => registration((IServiceRegister)Instance);
+
     private static IServiceResolver Create()
     {
         IServiceResolver resolver = CoreServiceResolver.Instance;

@@ -11,7 +11,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using UiPath.Activities.Contracts;
-using UiPath.Activities.System.ObjectRepository;
 using UiPath.Shared.ObjectLibrary;
 using UiPath.Shared.ObjectLibrary.Services;
 using UiPath.Studio.Activities.Api;
