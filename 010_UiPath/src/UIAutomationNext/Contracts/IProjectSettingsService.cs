@@ -1,5 +1,8 @@
 namespace UiPath.UIAutomationNext.Contracts;
 
-internal interface IProjectSettingsService
+/// <summary>
+/// The project settings as the designers read them from the design host.
+/// </summary>
+internal interface IProjectSettingsService : IProjectSettingsServiceCore
 {
 }
