@@ -251,6 +251,29 @@ namespace UiPath.Core
 
         public void StopHighlight() => _node?.StopHighlight();
 
+        /// <summary>
+        /// The path of the node from this element, as the driver writes it.
+        /// </summary>
+        public string GetNodePath(UiElement node) => Node.GetNodePath(node.Node);
+
+        /// <summary>
+        /// The path of the tree node from the root of the tree that holds it; null when the node
+        /// is in no tree.
+        /// </summary>
+        public string Tree_GetNodePath(UiElement treeNode) => treeNode.FindTreeContainer()?.GetNodePath(treeNode);
+
+        /// <summary>
+        /// Releases the node that the element held, and holds this one instead.
+        /// </summary>
+        internal void Attach(UiNode node)
+        {
+            if (!ReferenceEquals(_node, node))
+            {
+                Dispose();
+                _node = node;
+            }
+        }
+
         public void Dispose()
         {
             if (_node != null)
