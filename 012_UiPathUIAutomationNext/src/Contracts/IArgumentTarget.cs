@@ -7,9 +7,9 @@ namespace UiPath.UIAutomationNext.Contracts
     /// </summary>
     public interface IArgumentTarget : ITarget
     {
-        InArgument<string> FullSelectorArgument { get; }
+        InArgument<string> FullSelectorArgument { get; set; }
 
-        InArgument<string> FuzzySelectorArgument { get; }
+        InArgument<string> FuzzySelectorArgument { get; set; }
 
         InArgument<string> NativeTextArgument { get; }
 

@@ -58,6 +58,11 @@ namespace UiPath.UIAutomationNext.Contracts
 
         bool IsAnchor();
 
+        /// <summary>A copy of the target, its anchors and its arguments, that shares nothing with it.</summary>
+        ITarget DeepCopy();
+
+        void Disable(TargetSearchSteps step);
+
         bool IsEnabled(TargetSearchSteps step);
 
         void Enable(TargetSearchSteps step);

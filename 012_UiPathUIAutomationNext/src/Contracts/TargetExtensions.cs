@@ -1,4 +1,7 @@
+using System.Activities;
 using System.Collections.Generic;
+using System.Linq;
+using UiPath.UIAutomationNext.Activities;
 
 namespace UiPath.UIAutomationNext.Contracts
 {
@@ -19,6 +22,45 @@ namespace UiPath.UIAutomationNext.Contracts
             {
                 yield return anchor;
             }
+        }
+
+        /// <summary>
+        /// The target itself, not one of its anchors.
+        /// </summary>
+        public static bool IsTarget(this ITarget target) => !target.IsAnchor();
+
+        /// <summary>
+        /// Sets the selectors of the target from their arguments, with the values of the variables
+        /// put in: the scope selector of an anchorable target, and the partial and fuzzy selectors
+        /// of the target and, unless told otherwise, of its anchors. Gives the variables that have
+        /// no value.
+        /// </summary>
+        public static IEnumerable<string> ResolveSelectors(this IArgumentTarget target, IArgumentStringViewService argumentStringViewService,
+            IVariablesProvider variablesProvider, bool resolveAnchors = true)
+        {
+            var undefinedVariables = new List<string>();
+
+            string Resolve(InArgument<string> argument)
+            {
+                var resolved = argumentStringViewService.StringViewToStringViewResolved(
+                    argumentStringViewService.ArgumentToStringView(argument), variablesProvider, out var undefined);
+                undefinedVariables.AddRange(undefined ?? Enumerable.Empty<string>());
+                return resolved;
+            }
+
+            if (target is ITargetAnchorable anchorable)
+            {
+                anchorable.ScopeSelector = Resolve(anchorable.ScopeSelectorArgument);
+            }
+
+            var targets = resolveAnchors ? target.GetTargetAndAnchors().OfType<IArgumentTarget>() : new[] { target };
+            foreach (var item in targets)
+            {
+                item.PartialSelector = Resolve(item.FullSelectorArgument);
+                item.FuzzyPartialSelector = Resolve(item.FuzzySelectorArgument);
+            }
+
+            return undefinedVariables.Distinct().ToList();
         }
     }
 }

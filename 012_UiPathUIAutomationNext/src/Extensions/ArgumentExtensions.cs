@@ -8,6 +8,18 @@ namespace UiPath.UIAutomationNext.Extensions
     internal static class ArgumentExtensions
     {
         /// <summary>
+        /// A new argument with the same value: a literal is copied, any other expression is
+        /// shared; null for no argument.
+        /// </summary>
+        public static InArgument<T> Clone<T>(this InArgument<T> argument) =>
+            argument?.Expression switch
+            {
+                null => argument == null ? null : new InArgument<T>(),
+                Literal<T> literal => new InArgument<T>(literal.Value),
+                var expression => new InArgument<T>(expression)
+            };
+
+        /// <summary>
         /// The argument is not set, or it holds the given value as a literal.
         /// </summary>
         public static bool IsEmptyOrDefault<T>(this InArgument<T> argument, T defaultValue = default) =>

@@ -70,6 +70,10 @@ namespace AutomationActivities.Tests.AutomationCore
 
         public void Enable(TargetSearchSteps step) => throw new NotSupportedException();
 
+        public void Disable(TargetSearchSteps step) => throw new NotSupportedException();
+
+        public ITarget DeepCopy() => throw new NotSupportedException();
+
         public bool IsValid(TargetSearchSteps step) => IsEnabled(step) && (step != TargetSearchSteps.Selector || !string.IsNullOrWhiteSpace(PartialSelector));
 
         public IEnumerable<TargetSearchSteps> GetValidSearchStepsEnumerable() =>

@@ -11,7 +11,7 @@ namespace UiPath.UIAutomationNext.Activities
     /// </summary>
     public interface ITargetAnchorable : IArgumentTarget
     {
-        InArgument<string> ScopeSelectorArgument { get; }
+        InArgument<string> ScopeSelectorArgument { get; set; }
 
         InArgument<NWaitForReady> WaitForReadyArgument { get; }
 

@@ -95,6 +95,8 @@ namespace UiPath.UIAutomationNext.Activities
 
         public void Enable(TargetSearchSteps step) => SearchSteps |= step;
 
+        public void Disable(TargetSearchSteps step) => SearchSteps &= ~step;
+
         public bool IsValid(TargetSearchSteps step)
         {
             if (!IsEnabled(step))
@@ -153,6 +155,8 @@ namespace UiPath.UIAutomationNext.Activities
         /// <summary>
         /// A copy whose arguments hold the same expressions and whose owner is not set.
         /// </summary>
+        ITarget ITarget.DeepCopy() => DeepCopy();
+
         public Target DeepCopy()
         {
             var copy = new Target();

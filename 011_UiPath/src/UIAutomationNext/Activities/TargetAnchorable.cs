@@ -108,6 +108,8 @@ namespace UiPath.UIAutomationNext.Activities
 
         public bool UsesSemantic() => SearchSteps.HasFlag(TargetSearchSteps.SemanticSearch);
 
+        ITarget ITarget.DeepCopy() => DeepCopy();
+
         public new TargetAnchorable DeepCopy()
         {
             var copy = new TargetAnchorable();
