@@ -8,6 +8,13 @@ namespace UiPath.UIAutomationNext.Extensions
     internal static class ArgumentExtensions
     {
         /// <summary>
+        /// The argument's value in the wrapped activity context.
+        /// </summary>
+        public static T Get<T>(this InArgument<T> argument, IActivityContextWrapper context) => context.Get(argument);
+
+        public static T Get<T>(this InOutArgument<T> argument, IActivityContextWrapper context) => context.Get(argument);
+
+        /// <summary>
         /// A new argument with the same value: a literal is copied, any other expression is
         /// shared; null for no argument.
         /// </summary>

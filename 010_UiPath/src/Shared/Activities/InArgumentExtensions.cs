@@ -22,6 +22,25 @@ namespace UiPath.Shared.Activities
         }
 
         /// <summary>
+        /// The argument is not set, or holds a null or empty literal.
+        /// </summary>
+        public static bool IsEmpty<T>(this InArgument<T> argument) =>
+            argument?.Expression == null
+            || argument.Expression is Literal<T> literal && (literal.Value == null || literal.Value is string text && text.Length == 0);
+
+        /// <summary>
+        /// The text of the argument: its literal value, or the text of its expression; null for
+        /// no argument.
+        /// </summary>
+        public static string AsString(this InArgument<string> argument) =>
+            argument?.Expression switch
+            {
+                Literal<string> literal => literal.Value,
+                ITextExpression expression => expression.ExpressionText,
+                _ => null
+            };
+
+        /// <summary>
         /// The value of a literal argument of a reference type, or null.
         /// </summary>
         public static T GetInArgumentValue<T>(this InArgument<T> argument) where T : class

@@ -45,9 +45,9 @@ internal class RuntimeContext : IRuntimeContext, IRuntimeDataCollectionContext
     /// Minimized windows are allowed for Simulate, for an unset input method, in background mode,
     /// and for the window-message methods.
     /// </summary>
-    public bool EnableMinimizedWindows => InputMethod is null or InputMethod.Simulate ||
+    public bool EnableMinimizedWindows => InputMethod is null or Enums.InputMethod.Simulate ||
                                           ApplicationRuntimeData?.IsBackgroundMode == true ||
-                                          InputMethod is InputMethod.WindowMessages or InputMethod.CDPWindowMessages;
+                                          InputMethod is Enums.InputMethod.WindowMessages or Enums.InputMethod.CDPWindowMessages;
     public bool EnableVisibility { get; set; }
     public bool IsInputElementProvided { get; set; }
     public bool IsVerificationContext { get; set; }

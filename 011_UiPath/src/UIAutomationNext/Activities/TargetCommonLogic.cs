@@ -168,7 +168,7 @@ internal class TargetCommonLogic
                 {
                     ex.Trace(TraceEventType.Error);
                     throw new UiAutomationException(
-                        string.Format(Properties.UiPath_UIAutomationNext.ApplicationCardCouldNotAttachToExternalScope,
+                        string.Format(UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext.ApplicationCardCouldNotAttachToExternalScope,
                             request.ScopeIdentifier) + Environment.NewLine + ex.Message);
                 }
                 finally
@@ -177,7 +177,7 @@ internal class TargetCommonLogic
                     // only adds the case of a null result with no exception.
                     if (runtimeContext.ApplicationRuntimeData is null)
                         throw new UiAutomationException(
-                            string.Format(Properties.UiPath_UIAutomationNext.ApplicationCardCouldNotAttachToExternalScope,
+                            string.Format(UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext.ApplicationCardCouldNotAttachToExternalScope,
                                 request.ScopeIdentifier));
                 }
             }
@@ -239,7 +239,7 @@ internal class TargetCommonLogic
         var runtimeLogger = runtimeContext.Logger;
             if (runtimeLogger is not null && runtimeContext.IsVerificationContext)
                 runtimeLogger = new PrefixedLogger(runtimeLogger,
-                    $"[{Properties.UiPath_UIAutomationNext.VerifyExecution}] ");
+                    $"[{UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext.VerifyExecution}] ");
 
             if (target != null && runtimeContext.ActivityType != SelectionActivityType.Unknown)
             {
@@ -259,7 +259,7 @@ internal class TargetCommonLogic
                 }
                 else
                 {
-                    throw new NotInitializedException(Properties.UiPath_UIAutomationNext.PropertyInUIElement);
+                    throw new NotInitializedException(UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext.PropertyInUIElement);
                 }
             }
 
@@ -630,12 +630,12 @@ internal class TargetCommonLogic
     {
         if (searchResult?.Message is { Type: SearchMessageLevel.Error } message)
         {
-            return new RuntimeFindException(string.Format(Properties.UiPath_UIAutomationNext.RuntimeFindException, message.SearchStep.GetDisplayName(), message.Message));
+            return new RuntimeFindException(string.Format(UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext.RuntimeFindException, message.SearchStep.GetDisplayName(), message.Message));
         }
 
         // Throw a special exception to differentiate node not found from node found but not visible.
         if (searchResult is { IsTargetFoundButNotVisible: true })
-            return new NodeNotFoundException(Properties.UiPath_UIAutomationNext.TargetFoundButNotVisibleException);
+            return new NodeNotFoundException(UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext.TargetFoundButNotVisibleException);
 
         if (searchResult is not { AllMatches.Count: > 1 })
             return new NodeNotFoundException();

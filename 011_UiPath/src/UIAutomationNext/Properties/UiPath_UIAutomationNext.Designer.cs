@@ -1236,5 +1236,7 @@ namespace UiPath.UIAutomationNext.Properties
         internal static string PropertySchedulingModeDescription => ResourceManager.GetString("PropertySchedulingModeDescription", Culture);
         internal static string OrchestratorNotConnected => ResourceManager.GetString("OrchestratorNotConnected", Culture);
         internal static string PropertyAttributeDescription => ResourceManager.GetString("PropertyAttributeDescription", Culture);
+        internal static string NodeAmbiguous => ResourceManager.GetString("NodeAmbiguous", Culture);
+        internal static string VerifyActivityExecutionFailed => ResourceManager.GetString("VerifyActivityExecutionFailed", Culture);
     }
 }

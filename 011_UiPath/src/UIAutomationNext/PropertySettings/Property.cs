@@ -47,6 +47,27 @@ namespace UiPath.UIAutomationNext.PropertySettings
         /// </summary>
         public static string Get(string section, string name) => CoreProperty.GetKey(section, name);
 
+        /// <summary>
+        /// The key and default value of the package's setting with the name, in any section; null
+        /// when the package has none.
+        /// </summary>
+        public static (string Key, object DefaultValue)? FindByName(string name)
+        {
+            foreach (var field in typeof(Property).GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static))
+            {
+                var setting = field.GetValue(null);
+                var type = setting?.GetType();
+                if (type is { IsGenericType: true } && type.GetGenericTypeDefinition() == typeof(ProjectSetting<>)
+                    && (string)type.GetProperty(nameof(ProjectSetting<object>.Name)).GetValue(setting) == name)
+                {
+                    return ((string)type.GetProperty(nameof(ProjectSetting<object>.Key)).GetValue(setting),
+                        type.GetProperty(nameof(ProjectSetting<object>.DefaultValue)).GetValue(setting));
+                }
+            }
+
+            return null;
+        }
+
         private static ProjectSetting<T> Create<T>(string section, string name, T defaultValue) =>
             new ProjectSetting<T>(Get(section, name), section, name, defaultValue);
     }

@@ -1,5 +1,10 @@
 using System;
+using System.Activities;
+using System.ComponentModel;
+using System.Linq;
 using UiPath.Activities.Contracts;
+using UiPath.Activities.RuntimeGovernance;
+using UiPath.UIAutomationNext.Attributes;
 using UiPath.Robot.Activities.Api;
 using UiPath.Shared.Contracts;
 using UiPath.UIAutomationNext.Activities.Services;
@@ -10,6 +15,9 @@ namespace UiPath.UIAutomationNext.Activities.Extensions
 {
     internal static class ActivityContextExtensions
     {
+        private static readonly System.Reflection.MethodInfo s_getSettingOrDefault = typeof(ActivityContextExtensions).GetMethods()
+            .Single(m => m.Name == nameof(GetSettingOrDefault) && m.GetParameters().Length == 3);
+
         /// <summary>
         /// Forces the Lazy, so the service is created on first use here and then initialized with
         /// the context.
@@ -49,6 +57,72 @@ namespace UiPath.UIAutomationNext.Activities.Extensions
             ProjectSetting<T> setting)
         {
             return context.GetSettingOrDefault(setting.Key, setting.DefaultValue);
+        }
+
+        /// <summary>
+        /// The value of the project setting with the key, as the robot's executor reads the
+        /// project's settings; the default without an executor or without the setting.
+        /// </summary>
+        public static T GetSettingOrDefault<T>(this System.Activities.ActivityContext context, string settingKey, T defaultValue)
+        {
+            var settings = context.GetExtension<IExecutorRuntime>()?.Settings;
+            return settings != null && settings.TryGetValue<T>(settingKey, out var value) ? value : defaultValue;
+        }
+
+        /// <summary>
+        /// Gives each argument of the object that the workflow left unset, and that names a
+        /// project setting, the value of that setting.
+        /// </summary>
+        public static void ApplyPropertySettings(this System.Activities.ActivityContext context, object activity)
+        {
+            if (activity == null)
+            {
+                return;
+            }
+
+            foreach (PropertyDescriptor property in TypeDescriptor.GetProperties(activity))
+            {
+                var settingName = property.Attributes.OfType<NextArgumentSettingAttribute>().FirstOrDefault()?.SettingName;
+                if (settingName == null || property.IsReadOnly || !typeof(InArgument).IsAssignableFrom(property.PropertyType)
+                    || (property.GetValue(activity) as InArgument)?.Expression != null)
+                {
+                    continue;
+                }
+
+                var setting = Property.FindByName(settingName);
+                var valueType = property.PropertyType.GetGenericArguments().FirstOrDefault();
+                if (setting == null || valueType == null)
+                {
+                    continue;
+                }
+
+                var defaultValue = valueType.IsInstanceOfType(setting.Value.DefaultValue)
+                    ? setting.Value.DefaultValue
+                    : valueType.IsValueType ? Activator.CreateInstance(valueType) : null;
+                var value = s_getSettingOrDefault.MakeGenericMethod(valueType).Invoke(null, new[] { context, setting.Value.Key, defaultValue });
+                property.SetValue(activity, Activator.CreateInstance(typeof(InArgument<>).MakeGenericType(valueType), value));
+            }
+        }
+
+        /// <summary>
+        /// The item that the enclosing scope hands its children: an application card's window, a
+        /// browser or an element.
+        /// </summary>
+        public static object GetContextItem(this System.Activities.ActivityContext context, bool checkAppCard = true) =>
+            context.AsWrapper().FindDataContextProperty(NApplicationCard.UiaContextItemName, true);
+
+        public static IGovernanceService GetGovernanceService(this System.Activities.ActivityContext context) =>
+            context.GetExtension<IGovernanceService>();
+
+        public static IHealingAgentGovernanceService GetHealingAgentGovernanceService(this System.Activities.ActivityContext context) =>
+            context.GetExtension<IHealingAgentGovernanceService>();
+
+        public static void SetArgumentValue<T>(this System.Activities.ActivityContext context, OutArgument<T> argument, T value)
+        {
+            if (argument != null)
+            {
+                argument.Set(context, value);
+            }
         }
 
         /// <summary>

@@ -43,7 +43,7 @@ internal class RuntimeTargetArgumentsResolver : IRuntimeTargetArgumentsResolver
 
         var resolver = new ActivityContextVariableResolver(context);
         // The scope selector is always resolved, whatever the search steps enable.
-        anchorable.ScopeSelector = Resolve(anchorable.ScopeSelectorArgument, context, true, resolver, target, Properties.UiPath_UIAutomationNext.PropertyScopeSelector);
+        anchorable.ScopeSelector = Resolve(anchorable.ScopeSelectorArgument, context, true, resolver, target, UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext.PropertyScopeSelector);
 
         // The browser service may replace the scope selector; the second out value is ignored.
         if (_runtimeBrowserService.TryUpdateIfRequired(context, anchorable.ScopeSelector, out var updatedSelector, out _))
@@ -66,8 +66,8 @@ internal class RuntimeTargetArgumentsResolver : IRuntimeTargetArgumentsResolver
         }
 
         // A disabled search step keeps the raw argument value, even if it is not a valid selector.
-        target.PartialSelector = Resolve(target.FullSelectorArgument, context, target.IsEnabled(TargetSearchSteps.PartialSelectorMatch), resolver, target, Properties.UiPath_UIAutomationNext.PropertyPartialSelector);
-        target.FuzzyPartialSelector = Resolve(target.FuzzySelectorArgument, context, target.IsEnabled(TargetSearchSteps.FuzzySelectorMatch), resolver, target, Properties.UiPath_UIAutomationNext.PropertyFuzzySelector);
+        target.PartialSelector = Resolve(target.FullSelectorArgument, context, target.IsEnabled(TargetSearchSteps.PartialSelectorMatch), resolver, target, UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext.PropertyPartialSelector);
+        target.FuzzyPartialSelector = Resolve(target.FuzzySelectorArgument, context, target.IsEnabled(TargetSearchSteps.FuzzySelectorMatch), resolver, target, UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext.PropertyFuzzySelector);
         target.NativeText = target.NativeTextArgument?.Get(context);
         target.CvText = target.CvTextArgument?.Get(context);
         // Semantic texts arrive as a JSON token and are converted to a string array, staying null
@@ -93,13 +93,13 @@ internal class RuntimeTargetArgumentsResolver : IRuntimeTargetArgumentsResolver
 
         // The error names the target itself, or the anchor by its 1-based position, e.g. index 0
         // reports as "Anchor 1".
-        var info = Properties.UiPath_UIAutomationNext.Target;
+        var info = UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext.Target;
         // An anchor's owner is a different target; the main target owns itself.
         if (target != target.OwnerTarget)
         {
             var index = target.OwnerTarget.GetAnchorIndex(target);
 
-            info = $"{Properties.UiPath_UIAutomationNext.Anchor} {index + 1}";
+            info = $"{UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext.Anchor} {index + 1}";
         }
 
         // Thrown only when the step is enabled and both the raw and resolved strings fail to

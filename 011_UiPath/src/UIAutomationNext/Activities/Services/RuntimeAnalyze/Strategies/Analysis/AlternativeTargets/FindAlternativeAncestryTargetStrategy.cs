@@ -99,7 +99,7 @@ namespace UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Strategies.
         {
             // Detections with no infer method never count, even when they are target detections.
             if (detections.OfType<TargetDetection>().Any(d => d.InferMethod.HasValue && GetNewTargetMethods().Contains(d.InferMethod.Value)))
-                return new TargetOrAnchorTargetChangedException(Properties.UiPath_UIAutomationNext.TargetOrAnchorsAttributesChanged, initialException);
+                return new TargetOrAnchorTargetChangedException(UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext.TargetOrAnchorsAttributesChanged, initialException);
             return null;
         }
     }

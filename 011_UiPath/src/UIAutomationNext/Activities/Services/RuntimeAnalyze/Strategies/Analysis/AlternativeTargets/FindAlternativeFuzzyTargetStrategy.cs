@@ -137,7 +137,7 @@ namespace UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Strategies.
             CancellationToken token
         ) =>
             detections.OfType<TargetDetection>().Any(d => d.InferMethod is NewTargetInferMethod.FuzzySearch)
-                ? new TargetOrAnchorTargetChangedException(Properties.UiPath_UIAutomationNext.TargetOrAnchorsAttributesChanged, initialException)
+                ? new TargetOrAnchorTargetChangedException(UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext.TargetOrAnchorsAttributesChanged, initialException)
                 : null;
 
         /// <summary>
