@@ -31,5 +31,21 @@ namespace UiPath.UIAutomationNext
         /// Fuzzy title matching is on unless turned off.
         /// </summary>
         public bool EnableFuzzyTitle { get; set; } = true;
+
+        /// <summary>The application attribute of the card's window.</summary>
+        public string AttributeApp { get; set; }
+
+        public string Identifier { get; set; }
+
+        public string DisplayName { get; set; }
+
+        public bool IsBackgroundMode { get; set; }
+
+        public Activities.NApplicationCardVersion Version { get; set; }
+
+        public NHealingAgentBehavior HealingAgentBehavior { get; set; }
+
+        /// <summary>The OCR engine that the card runs for its activities.</summary>
+        public Models.OCREngineData OCREngine { get; set; }
     }
 }

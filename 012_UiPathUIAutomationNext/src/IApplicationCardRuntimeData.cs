@@ -25,5 +25,16 @@ namespace UiPath.UIAutomationNext
 		object ExistingUIAContext { get; }
 
 		Contracts.IUiNodeX TopParent { get; }
+
+		/// <summary>The scope identifier of the card, by which its activities find it.</summary>
+		string Identifier { get; }
+
+		string DisplayName { get; }
+
+		bool IsBackgroundMode { get; }
+
+		bool IsCloseEnabled { get; }
+
+		Enums.NHealingAgentBehavior HealingAgentBehavior { get; }
 	}
 }

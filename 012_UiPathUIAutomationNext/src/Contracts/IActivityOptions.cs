@@ -29,5 +29,11 @@ namespace UiPath.UIAutomationNext.Contracts
 
         /// <summary>Whether the activity's targets can be kept in the object repository.</summary>
         bool IsObjectRepositorySupported { get; }
+
+        /// <summary>The activity needs its application in the foreground.</summary>
+        bool RequiresForeground { get; }
+
+        /// <summary>The activity works only in an application card of a browser.</summary>
+        bool IsAppCardBrowserRequired { get; }
     }
 }

@@ -13,5 +13,8 @@ namespace UiPath.UIAutomationNext.Contracts
         /// the scope does not tell.
         /// </summary>
         IEnumerable<string> ProcessNames { get; }
+
+        /// <summary>The identifier by which the activities inside name the scope.</summary>
+        string ScopeGuid { get; }
     }
 }

@@ -13,7 +13,7 @@ namespace UiPath.Shared.Activities
     /// for it, and with ContinueOnError set an exception that the activity deems continuable does
     /// not fault the workflow.
     /// </summary>
-    public abstract class ContinuableAsyncNativeActivity : NativeActivity
+    public abstract class ContinuableAsyncNativeActivity : NativeActivity, IWithTelemetryOperation
     {
         private readonly Variable<NoPersistHandle> _noPersistHandle = new();
         private readonly Variable<CancellationTokenSource> _cancellation = new();
@@ -39,6 +39,13 @@ namespace UiPath.Shared.Activities
         {
         }
 
+        /// <summary>
+        /// The telemetry of the run in progress, sent when the run ends.
+        /// </summary>
+        protected ITelemetryOperationWrapper TelemetryOperation { get; private set; }
+
+        public ITelemetryOperationWrapper GetTelemetryOperation() => TelemetryOperation;
+
         protected ITelemetryOperationWrapper CreateTelemetryOperation(string operationName, bool isCodedWorkflow) =>
             new TelemetryOperationWrapper(operationName ?? DisplayName);
 
@@ -54,6 +61,7 @@ namespace UiPath.Shared.Activities
         protected override void Execute(NativeActivityContext context)
         {
             _noPersistHandle.Get(context).Enter(context);
+            TelemetryOperation = CreateTelemetryOperation(null, false);
             Start(context);
         }
 
@@ -102,6 +110,7 @@ namespace UiPath.Shared.Activities
                 }
 
                 _noPersistHandle.Get(context).Exit(context);
+                TelemetryOperation?.SendWithException(ex);
                 if (IsThrowable(context, ex))
                 {
                     ExceptionDispatchInfo.Capture(ex).Throw();
@@ -112,6 +121,7 @@ namespace UiPath.Shared.Activities
 
             _noPersistHandle.Get(context).Exit(context);
             task.Result?.Invoke(context);
+            TelemetryOperation?.Send();
         }
     }
 }

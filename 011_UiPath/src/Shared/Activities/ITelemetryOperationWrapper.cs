@@ -7,6 +7,9 @@ namespace UiPath.Shared.Activities
     /// </summary>
     public interface ITelemetryOperationWrapper
     {
+        /// <summary>Adds a value to what the operation reports, replacing one of the same key.</summary>
+        void SetCustomDataKey(string key, object value);
+
         void Send();
 
         void SendWithException(Exception exception);

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Reflection;
 
 namespace UiPath.Shared.Extensions
@@ -15,5 +16,12 @@ namespace UiPath.Shared.Extensions
             attribute = value.GetType().GetField(value.ToString())?.GetCustomAttribute<TAttribute>();
             return attribute is not null;
         }
+
+        /// <summary>
+        /// The display name that the value's field carries, localized when its attribute is; the
+        /// value's name when it has none.
+        /// </summary>
+        public static string GetDisplayName(this Enum value) =>
+            value.TryGetAttribute<DisplayNameAttribute>(out var displayName) ? displayName.DisplayName : value.ToString();
     }
 }

@@ -50,7 +50,7 @@ namespace UiPath.UIAutomationNext.Activities
     [LocalizedDisplayName(nameof(Resources.ActivityNameApplicationCard))]
     [LocalizedDescription(nameof(Resources.ActivityDescriptionApplicationCard))]
     [SyncObjectsMetadataAttribute(typeof(SyncTargetAppMetadataProvider))]
-    public class NApplicationCard : ContinuableAsyncNativeActivity, IHasObjectReferences, IHasSyncObjects, IScopeActivityCore, IApplicationCard
+    public class NApplicationCard : ContinuableAsyncNativeActivity, IHasObjectReferences, IHasSyncObjects, IScopeActivityCore, IApplicationCard, IUIAutomationScopeIdentifier
     {
         private const string AuditActivityNameDesktop = "Use Application";
         private const string AuditAppExecutableFieldName = "applicationExe";
@@ -222,6 +222,13 @@ namespace UiPath.UIAutomationNext.Activities
 
         [BrowsableAttribute(false)]
         public string ScopeGuid { get; set; }
+
+        /// <summary>
+        /// The program of the card's application when the workflow names it as text; null otherwise.
+        /// </summary>
+        [Browsable(false)]
+        public IEnumerable<string> ProcessNames =>
+            TargetApp?.FilePath.AsString() is { Length: > 0 } filePath ? new[] { System.IO.Path.GetFileName(filePath) } : null;
 
         
         [DefaultValue(null)]

@@ -27,5 +27,9 @@ namespace UiPath.UIAutomationNext.Attributes
         public bool RequiresAppCardOnInputElement { get; set; }
 
         public bool IsObjectRepositorySupported { get; set; } = true;
+
+        public bool RequiresForeground { get; set; }
+
+        public bool IsAppCardBrowserRequired { get; set; }
     }
 }

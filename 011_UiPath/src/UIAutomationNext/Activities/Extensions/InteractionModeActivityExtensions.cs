@@ -15,5 +15,41 @@ namespace UiPath.UIAutomationNext.Activities.Extensions
 
             return mode.ToInputMethod(appCardInteractionMode);
         }
+
+        /// <summary>
+        /// The input method of an activity's interaction mode inside a card with the given mode:
+        /// the automatic mode takes the card's, the others name their own.
+        /// </summary>
+        public static InputMethod ToInputMethod(this NChildInteractionMode mode, NInteractionMode appCardInteractionMode) =>
+            mode switch
+            {
+                NChildInteractionMode.HardwareEvents => InputMethod.HardwareEvents,
+                NChildInteractionMode.Simulate => InputMethod.Simulate,
+                NChildInteractionMode.SimulateOrWindowMessages => appCardInteractionMode is NInteractionMode.Background or NInteractionMode.BackgroundResilient or NInteractionMode.WindowMessages
+                    ? InputMethod.WindowMessages
+                    : InputMethod.Simulate,
+                NChildInteractionMode.BestSuitable => InputMethod.AutoFallback,
+                NChildInteractionMode.Double => InputMethod.Driver,
+                NChildInteractionMode.UIA => InputMethod.UIAutomation,
+                NChildInteractionMode.OutOfProcess => InputMethod.Synthetic,
+                NChildInteractionMode.NInternal => InputMethod.Direct,
+                _ => appCardInteractionMode.ToInputMethod()
+            };
+
+        /// <summary>
+        /// The input method of an application card's interaction mode.
+        /// </summary>
+        public static InputMethod ToInputMethod(this NInteractionMode mode) =>
+            mode switch
+            {
+                NInteractionMode.HardwareEvents => InputMethod.HardwareEvents,
+                NInteractionMode.Simulate or NInteractionMode.Simulated => InputMethod.Simulate,
+                NInteractionMode.Background => InputMethod.BackgroundEvents,
+                NInteractionMode.BackgroundResilient => InputMethod.BackgroundWin,
+                NInteractionMode.Instantaneous => InputMethod.ChromiumApi,
+                NInteractionMode.Debugger => InputMethod.Debugger,
+                NInteractionMode.WindowMessages => InputMethod.WindowMessages,
+                _ => InputMethod.Default
+            };
     }
 }

@@ -3,8 +3,10 @@ using System.Linq;
 using System.Text;
 using UiPath.Shared.Extensions;
 using UiPath.UIAutomationNext.Contracts;
+using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Properties;
+using NodeType = UiPath.UIAutomationNext.Enums.UIElementType;
 
 namespace UiPath.UIAutomationNext.Activities.Extensions
 {

@@ -7,15 +7,15 @@ namespace UiPath.UIAutomationNext.Activities.Extensions
     {
         public static WindowSearchOptions GetWindowSearchOptions(this IRuntimeContext context)
         {
-            var windowSearchOptions = WindowSearchOptions.Default;
+            var windowSearchOptions = WindowSearchOptions.None;
             // Options are flags. Fuzzy titles and restoring minimized windows are each added only
             // when enabled.
             windowSearchOptions |= context.ApplicationRuntimeData?.EnableFuzzyTitle ?? false
-                ? WindowSearchOptions.FuzzyTitle
-                : WindowSearchOptions.Default;
+                ? WindowSearchOptions.EnableFuzzy
+                : WindowSearchOptions.None;
             windowSearchOptions |= context.EnableMinimizedWindows
-                ? WindowSearchOptions.RestoreMinimizedWindows
-                : WindowSearchOptions.Default;
+                ? WindowSearchOptions.EnableMinimizedWindows
+                : WindowSearchOptions.None;
 
             return windowSearchOptions;
         }
