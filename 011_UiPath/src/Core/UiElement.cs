@@ -58,11 +58,17 @@ namespace UiPath.Core
         public Region ClippingRegion_Normalized => ClippingRegion?.PhysicalToNormalized(ScaleFactor);
 
         /// <summary>
+        /// The target that the element was found from, kept so that an element whose node is gone
+        /// can be found again.
+        /// </summary>
+        internal UiPath.UIAutomationNext.API.Models.TargetAnchorableDto BackingTargetAnchorableDto { get; set; }
+
+        /// <summary>
         /// What kind of scope handed the element to its children; null when none did.
         /// </summary>
         public ActivityScopeType? ScopeType { get; set; }
 
-        UiNode global::UiPath.Core.Activities.IUiElement.uiNode => _node;
+        public UiNode uiNode => _node;
 
         public IUiNodeX NodeX => _node == null ? null : new UiNodeX(_node);
 

@@ -6,5 +6,9 @@ namespace UiPath.UIAutomationNext.Contracts
     internal interface IAttachedWindow
     {
         IUiNodeX NodeX { get; }
+
+        bool IsMinimized { get; }
+
+        int ProcessId { get; }
     }
 }

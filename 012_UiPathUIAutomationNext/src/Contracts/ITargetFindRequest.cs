@@ -25,5 +25,21 @@ namespace UiPath.UIAutomationNext.Contracts
         IApplicationCardRuntimeData ApplicationRuntimeData { get; set; }
 
         ILogger Logger { get; set; }
+
+        /// <summary>The primary search step is retried until the timeout before the others are tried.</summary>
+        bool WaitPrimaryUntilTimeout { get; set; }
+
+        /// <summary>A failed search logs the elements that came closest to the selector.</summary>
+        bool LogSelectorClosestMatches { get; set; }
+
+        Enums.RuntimeLogLevel LogSearchPerformance { get; set; }
+
+        /// <summary>How a cached search result of the application may be reused; null for the usual way.</summary>
+        Enums.CacheMatchingMode? EnforcedCachingMode { get; set; }
+
+        /// <summary>How the fuzzy selector step relaxes the selector; null for the target's own settings.</summary>
+        Models.FuzzyOptions FuzzyOptions { get; set; }
+
+        Enums.TextMatchingStrategy TextMatchingStrategy { get; set; }
     }
 }

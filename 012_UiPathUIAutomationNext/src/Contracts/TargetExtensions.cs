@@ -2,6 +2,7 @@ using System.Activities;
 using System.Collections.Generic;
 using System.Linq;
 using UiPath.UIAutomationNext.Activities;
+using UiPath.UIAutomationNext.Enums;
 
 namespace UiPath.UIAutomationNext.Contracts
 {
@@ -22,6 +23,28 @@ namespace UiPath.UIAutomationNext.Contracts
             {
                 yield return anchor;
             }
+        }
+
+        /// <summary>
+        /// The target can be found with its application in the background: none of its search
+        /// steps, or its anchors', looks at the screen.
+        /// </summary>
+        public static bool CanExecuteInBackground(this ITarget target) =>
+            target.GetTargetAndAnchors().All(t => !t.IsEnabled(TargetSearchSteps.Image) && !t.IsEnabled(TargetSearchSteps.ComputerVision));
+
+        /// <summary>
+        /// Turns the search step off when the target has other steps left; false when it is the
+        /// only one, which stays on.
+        /// </summary>
+        public static bool TryDisable(this ITarget target, TargetSearchSteps step)
+        {
+            if (!target.IsEnabled(step) || target.SearchSteps == step)
+            {
+                return false;
+            }
+
+            target.Disable(step);
+            return true;
         }
 
         /// <summary>

@@ -21,6 +21,7 @@ using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Logger;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Models.ActivityActions;
+using UiPath.UIAutomationNext.Services;
 using UiPath.Semantic.Activities.Services.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.CommonConverters;
 using UiPath.Shared.Activities;

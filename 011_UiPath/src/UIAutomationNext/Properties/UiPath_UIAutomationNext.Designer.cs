@@ -1238,5 +1238,9 @@ namespace UiPath.UIAutomationNext.Properties
         internal static string PropertyAttributeDescription => ResourceManager.GetString("PropertyAttributeDescription", Culture);
         internal static string NodeAmbiguous => ResourceManager.GetString("NodeAmbiguous", Culture);
         internal static string VerifyActivityExecutionFailed => ResourceManager.GetString("VerifyActivityExecutionFailed", Culture);
+        internal static string ApplicationOpenFailed => ResourceManager.GetString("ApplicationOpenFailed", Culture);
+        internal static string InvalidInUiElement => ResourceManager.GetString("InvalidInUiElement", Culture);
+        internal static string WrongTargetApplication => ResourceManager.GetString("WrongTargetApplication", Culture);
+        internal static string NotInitialized => ResourceManager.GetString("NotInitialized", Culture);
     }
 }

@@ -41,6 +41,30 @@ namespace UiPath.UIAutomationNext.Activities.Extensions
             service.Load(context);
         }
 
+        public static T GetSettingOrDefault<T>(this IActivityContextWrapper context, ProjectSetting<T> setting) =>
+            context.GetSettingOrDefault(setting.Key, setting.DefaultValue);
+
+        /// <summary>
+        /// The workflow runtime that runs the wrapped context, or null outside of one.
+        /// </summary>
+        public static IWorkflowRuntime GetWorkflowRuntime(this IActivityContextWrapper context) =>
+            context.GetExtension<IWorkflowRuntime>();
+
+        /// <summary>
+        /// The value of the data context property, matched without case; when there is none,
+        /// null, or an error if one was asked for.
+        /// </summary>
+        public static object FindDataContextProperty(this IActivityContextWrapper context, string propertyName, bool throwIfNotFound)
+        {
+            var value = context.FindDataContextProperty(propertyName, ignoreCase: true);
+            if (value == null && throwIfNotFound)
+            {
+                throw new InvalidOperationException($"The workflow has no property {propertyName} here.");
+            }
+
+            return value;
+        }
+
         public static IActivityContextWrapper AsWrapper(this System.Activities.ActivityContext context)
         {
             return new ActivityContextWrapper(context);
@@ -117,11 +141,14 @@ namespace UiPath.UIAutomationNext.Activities.Extensions
         public static IHealingAgentGovernanceService GetHealingAgentGovernanceService(this System.Activities.ActivityContext context) =>
             context.GetExtension<IHealingAgentGovernanceService>();
 
-        public static void SetArgumentValue<T>(this System.Activities.ActivityContext context, OutArgument<T> argument, T value)
+        /// <summary>
+        /// Sets an output to a value of another type that converts to it; nothing for no output.
+        /// </summary>
+        public static void SetArgumentValue(this System.Activities.ActivityContext context, OutArgument argument, object value)
         {
             if (argument != null)
             {
-                argument.Set(context, value);
+                context.Set(argument, value);
             }
         }
 
