@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Activities;
 using System.Drawing;
 using UiPath.Shared.Activities;
 using UiPath.UIAutomationNext.Activities.Design.CommonConverters;
@@ -70,7 +71,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.CommonConverters
         /// Builds an editable TargetAnchorable from its transfer object; selector texts become
         /// workflow arguments through the supplied service, which must not be null.
         /// </summary>
-        public static TargetAnchorable FromTargetDto(this TargetAnchorableDto selectedTarget, IArgumentStringViewService argumentStringViewService)
+        public static TargetAnchorable FromTargetDto(this TargetAnchorableDto selectedTarget, IArgumentStringViewService argumentStringViewService = null)
         {
             if (selectedTarget == null)
             {
@@ -87,9 +88,9 @@ namespace UiPath.UIAutomationNext.Activities.Design.CommonConverters
                 Version = selectedTarget.Version,
                 FuzzyAccuracy = selectedTarget.FuzzyAccuracy,
                 FuzzyMatches = selectedTarget.FuzzyMatches,
-                FuzzySelectorArgument = argumentStringViewService.StringViewToArgument(selectedTarget.FuzzySelector, true),
-                FullSelectorArgument = argumentStringViewService.StringViewToArgument(selectedTarget.Selector, true),
-                ScopeSelectorArgument = argumentStringViewService.StringViewToArgument(selectedTarget.ScopeSelector, true),
+                FuzzySelectorArgument = ToArgument(argumentStringViewService, selectedTarget.FuzzySelector),
+                FullSelectorArgument = ToArgument(argumentStringViewService, selectedTarget.Selector),
+                ScopeSelectorArgument = ToArgument(argumentStringViewService, selectedTarget.ScopeSelector),
                 WaitForReadyArgument = new System.Activities.InArgument<NWaitForReady>(selectedTarget.WaitForReady),
                 SelectionStrategy = selectedTarget.SelectionStrategy,
                 PointOffset = selectedTarget.PointOffset.FromDto(),
@@ -114,7 +115,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.CommonConverters
         /// Reverse of the DTO-to-model conversion. An unset wait-for-ready argument gives the enum
         /// default, and a null PointOffset gives a null PointOffset.
         /// </summary>
-        public static TargetAnchorableDto ToTargetDto(this TargetAnchorable selectedTarget, IArgumentStringViewService argumentStringViewService)
+        public static TargetAnchorableDto ToTargetDto(this TargetAnchorable selectedTarget, IArgumentStringViewService argumentStringViewService = null)
         {
             if (selectedTarget == null)
             {
@@ -131,9 +132,9 @@ namespace UiPath.UIAutomationNext.Activities.Design.CommonConverters
                 Version = selectedTarget.Version,
                 FuzzyAccuracy = selectedTarget.FuzzyAccuracy,
                 FuzzyMatches = selectedTarget.FuzzyMatches,
-                Selector = argumentStringViewService.ArgumentToStringView(selectedTarget.FullSelectorArgument),
-                FuzzySelector = argumentStringViewService.ArgumentToStringView(selectedTarget.FuzzySelectorArgument),
-                ScopeSelector = argumentStringViewService.ArgumentToStringView(selectedTarget.ScopeSelectorArgument),
+                Selector = ToStringView(argumentStringViewService, selectedTarget.FullSelectorArgument),
+                FuzzySelector = ToStringView(argumentStringViewService, selectedTarget.FuzzySelectorArgument),
+                ScopeSelector = ToStringView(argumentStringViewService, selectedTarget.ScopeSelectorArgument),
                 PointOffset = selectedTarget.PointOffset.ToDto(),
                 SearchSteps = selectedTarget.SearchSteps,
                 Visibility = selectedTarget.Visibility,
@@ -152,15 +153,15 @@ namespace UiPath.UIAutomationNext.Activities.Design.CommonConverters
         /// Unlike the anchorable overloads, a null input is not checked here; callers must pass a
         /// non-null anchor.
         /// </summary>
-        public static Target FromTargetDto(this TargetDto selectedTarget, IArgumentStringViewService argumentStringViewService)
+        public static Target FromTargetDto(this TargetDto selectedTarget, IArgumentStringViewService argumentStringViewService = null)
         {
             return new Target()
             {
                 Id = selectedTarget.Id,
                 FuzzyAccuracy = selectedTarget.FuzzyAccuracy,
                 FuzzyMatches = selectedTarget.FuzzyMatches,
-                FuzzySelectorArgument = argumentStringViewService.StringViewToArgument(selectedTarget.FuzzySelectorArgument, true),
-                FullSelectorArgument = argumentStringViewService.StringViewToArgument(selectedTarget.FullSelectorArgument, true),
+                FuzzySelectorArgument = ToArgument(argumentStringViewService, selectedTarget.FuzzySelectorArgument),
+                FullSelectorArgument = ToArgument(argumentStringViewService, selectedTarget.FullSelectorArgument),
                 SearchSteps = selectedTarget.SearchSteps,
                 Text = selectedTarget.Text,
                 FriendlyName = selectedTarget.FriendlyName,
@@ -175,15 +176,15 @@ namespace UiPath.UIAutomationNext.Activities.Design.CommonConverters
         /// Same as the reverse direction: a null input is not checked, and each selector argument
         /// is written back as text.
         /// </summary>
-        public static TargetDto ToTargetDto(this Target selectedTarget, IArgumentStringViewService argumentStringViewService)
+        public static TargetDto ToTargetDto(this Target selectedTarget, IArgumentStringViewService argumentStringViewService = null)
         {
             return new TargetDto()
             {
                 Id = selectedTarget.Id,
                 FuzzyAccuracy = selectedTarget.FuzzyAccuracy,
                 FuzzyMatches = selectedTarget.FuzzyMatches,
-                FuzzySelectorArgument = argumentStringViewService.ArgumentToStringView(selectedTarget.FuzzySelectorArgument),
-                FullSelectorArgument = argumentStringViewService.ArgumentToStringView(selectedTarget.FullSelectorArgument),
+                FuzzySelectorArgument = ToStringView(argumentStringViewService, selectedTarget.FuzzySelectorArgument),
+                FullSelectorArgument = ToStringView(argumentStringViewService, selectedTarget.FullSelectorArgument),
                 SearchSteps = selectedTarget.SearchSteps,
                 Text = selectedTarget.Text,
                 FriendlyName = selectedTarget.FriendlyName,
@@ -232,5 +233,17 @@ namespace UiPath.UIAutomationNext.Activities.Design.CommonConverters
         {
             return (rectangle == null) ? Rectangle.Empty : new Rectangle(rectangle.X, rectangle.Y, rectangle.Width, rectangle.Height);
         }
+
+        /// <summary>
+        /// The text as an argument: through the service when there is one, else as a literal, as
+        /// at run time, where the selectors hold no variables any more.
+        /// </summary>
+        private static InArgument<string> ToArgument(IArgumentStringViewService argumentStringViewService, string text) =>
+            argumentStringViewService != null
+                ? argumentStringViewService.StringViewToArgument(text, true)
+                : text == null ? null : new InArgument<string>(text);
+
+        private static string ToStringView(IArgumentStringViewService argumentStringViewService, InArgument<string> argument) =>
+            argumentStringViewService != null ? argumentStringViewService.ArgumentToStringView(argument) : argument.AsString();
     }
 }

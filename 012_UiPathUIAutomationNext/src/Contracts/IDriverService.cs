@@ -107,6 +107,9 @@ namespace UiPath.UIAutomationNext.Contracts
 
 		Task<IUiNodeX> GetReliableNodeAsync(IUiNodeX node);
 
+		/// <summary>The element that the request's selector finds within its timeout; null when none.</summary>
+		Task<IUiNodeX> FindNodeAsync(FindBySelectorRequest request, CancellationToken token);
+
 		Task<string> GetSearchErrorMessageAsync(string selector);
 
 		Task<ISelectItemInfo> GetNativeSelectItemInfoAsync(IUiNodeX node);

@@ -41,5 +41,8 @@ namespace UiPath.UIAutomationNext.Contracts
         Models.FuzzyOptions FuzzyOptions { get; set; }
 
         Enums.TextMatchingStrategy TextMatchingStrategy { get; set; }
+
+        /// <summary>How long a browser page may take to load before the search; null for no wait.</summary>
+        int? BrowserPageLoadTimeout { get; set; }
     }
 }

@@ -37,6 +37,17 @@ namespace UiPath.UIAutomationNext.Enums
             return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "UiPath", "PIP Browser Profiles", browserType.ToString());
         }
 
+        /// <summary>
+        /// The interaction mode that the browser can run: a mode that drives the browser through
+        /// its Chromium interfaces becomes Simulate in a browser that has none; any other mode, or
+        /// no browser, keeps its mode.
+        /// </summary>
+        public static NInteractionMode GetCompatibleInteractionMode(this NBrowserType browserType, NInteractionMode interactionMode) =>
+            browserType is NBrowserType.None or NBrowserType.Default || browserType.IsChromium()
+                || interactionMode is not (NInteractionMode.Instantaneous or NInteractionMode.Debugger or NInteractionMode.Background or NInteractionMode.BackgroundResilient)
+                ? interactionMode
+                : NInteractionMode.Simulate;
+
         public static bool IsChromium(this NBrowserType browserType) =>
             browserType is NBrowserType.Chrome or NBrowserType.Edge or NBrowserType.ChromeForTesting;
 

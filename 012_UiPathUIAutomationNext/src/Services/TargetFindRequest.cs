@@ -45,5 +45,7 @@ namespace UiPath.UIAutomationNext.Services
         public Models.FuzzyOptions FuzzyOptions { get; set; }
 
         public Enums.TextMatchingStrategy TextMatchingStrategy { get; set; }
+
+        public int? BrowserPageLoadTimeout { get; set; }
     }
 }

@@ -14,6 +14,7 @@ using UiPath.UIAutomationNext.Activities.Attributes;
 using UiPath.UIAutomationNext.Activities.Extensions;
 using UiPath.UIAutomationNext.Activities.Services.Contracts;
 using UiPath.UIAutomationNext.Activities.SyncObjects;
+using UiPath.UIAutomationNext.Activities.TelemetryActivities;
 using UiPath.UIAutomationNext.Attributes;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;

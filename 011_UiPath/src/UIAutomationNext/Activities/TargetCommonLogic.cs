@@ -651,7 +651,7 @@ internal class TargetCommonLogic
     private static void SetTelemetryTargetGuid(IRuntimeContext runtimeContext, ITarget? target)
     {
         if (runtimeContext.InputElement is null && target is not null)
-            SetTelemetryData(runtimeContext, nameof(target.Guid), target.Guid);
+            SetTelemetryData(runtimeContext, nameof(target.Guid), target.Guid.ToString());
     }
 
     private static void SetTelemetryData(IRuntimeContext runtimeContext, string key, string value)
