@@ -2,6 +2,7 @@ using System.Threading;
 using System.Threading.Tasks;
 
 using UiPath.UIAutomationNext.API.Models;
+using UiPath.UIAutomationNext.Contracts;
 
 namespace UiPath.UIAutomationNext.API
 {

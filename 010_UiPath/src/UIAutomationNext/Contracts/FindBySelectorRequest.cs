@@ -6,7 +6,7 @@ namespace UiPath.UIAutomationNext.Contracts;
 /// A search for the element that a selector finds: how long to look, in milliseconds, and how
 /// ready the application must be.
 /// </summary>
-internal class FindBySelectorRequest
+public class FindBySelectorRequest
 {
     public string Selector { get; set; }
 
