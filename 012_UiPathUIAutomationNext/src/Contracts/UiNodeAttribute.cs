@@ -125,6 +125,8 @@ namespace UiPath.UIAutomationNext.Contracts
 
 		public static readonly UiNodeAttribute FullText = new UiNodeAttribute("fulltext");
 
+		public static readonly UiNodeAttribute CssSelector = new UiNodeAttribute("css-selector");
+
 		public static readonly UiNodeAttribute UiSystemName = new UiNodeAttribute("subsystem");
 
 		public static readonly UiNodeAttribute WindowHandle = new UiNodeAttribute("hwnd");

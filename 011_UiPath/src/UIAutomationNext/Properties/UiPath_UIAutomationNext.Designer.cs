@@ -1014,6 +1014,7 @@ namespace UiPath.UIAutomationNext.Properties
         internal static string SemaNoItemsMatched => ResourceManager.GetString("SemaNoItemsMatched", Culture);
         internal static string SemaServiceUnavailable => ResourceManager.GetString("SemaServiceUnavailable", Culture);
         internal static string SemaTargetFieldDisabled => ResourceManager.GetString("SemaTargetFieldDisabled", Culture);
+        internal static string Settings => ResourceManager.GetString("Settings", Culture);
         internal static string SpecificDocuments => ResourceManager.GetString("SpecificDocuments", Culture);
         internal static string SWCannotCommunicateWithExtension => ResourceManager.GetString("SWCannotCommunicateWithExtension", Culture);
         internal static string SWErrorInitializingUIAForPlatform => ResourceManager.GetString("SWErrorInitializingUIAForPlatform", Culture);

@@ -269,7 +269,7 @@ internal class SelectorAttributeViewModel : BaseViewModel
         return matcher;
     }
 
-    private string GetResolvedValue() => _argumentStringViewService.StringViewToStringViewResolved(Value, (IVariablesResolver)_variablesProvider);
+    private string GetResolvedValue() => _argumentStringViewService.StringViewToStringViewResolved(Value, _variablesProvider);
 
     private string GetMatcherKey()
     {
