@@ -26,9 +26,6 @@ internal sealed class CoreServiceResolver : IServiceResolver, IServiceRegister
     public object Get(Type type) =>
         _factories.TryGetValue(type, out var factory) ? factory() : null;
 
-    public object Get(Type type) =>
-        _factories.TryGetValue(type, out var factory) ? factory() : null;
-
     /// <summary>
     /// A later registration of the same contract replaces the earlier one.
     /// </summary>
