@@ -1,7 +1,7 @@
 namespace UiPath.UIAutomationNext.Contracts;
 
 /// <summary>
-/// The project settings as the designers read them from the design host.
+/// The project settings as the designers read them; the same reads as at run time.
 /// </summary>
 internal interface IProjectSettingsService : IProjectSettingsServiceCore
 {
