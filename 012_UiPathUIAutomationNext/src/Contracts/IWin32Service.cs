@@ -41,5 +41,23 @@ namespace UiPath.UIAutomationNext.Contracts
         /// A visible window of a system UWP application (such as the start menu or the notification center).
         /// </summary>
         bool IsSystemUwpVisible(IntPtr hwnd);
+
+        void MinimizeWindow(IntPtr hwnd);
+
+        void MaximizeWindow(IntPtr hwnd);
+
+        void RestoreWindow(IntPtr hwnd);
+
+        bool IsMaximized(IntPtr hwnd);
+
+        /// <summary>Brings the window to the top of the z-order, without activating it.</summary>
+        void SetTop(IntPtr hwnd);
+
+        void SetBottom(IntPtr hwnd);
+
+        /// <summary>Places the window above, or takes it out of, the topmost windows.</summary>
+        void SetTopMost(IntPtr hwnd, bool enable = true);
+
+        bool IsTopMostWindow(IntPtr hwnd);
     }
 }

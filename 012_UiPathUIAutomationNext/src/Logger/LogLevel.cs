@@ -9,6 +9,7 @@ namespace UiPath.UIAutomationNext.Logger
         Error,
         Warning,
         Warn = Warning,
+        None = Off,
         Info,
         Debug,
         Verbose,

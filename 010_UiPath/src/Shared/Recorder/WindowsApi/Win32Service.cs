@@ -73,5 +73,26 @@ namespace UiPath.Shared.Recorder.WindowsApi
             User32.GetClassName(hwnd, className, className.Capacity);
             return className.ToString() == "Windows.UI.Core.CoreWindow";
         }
+
+        public void MinimizeWindow(IntPtr hwnd) => User32.ShowWindow(hwnd, User32.SW_MINIMIZE);
+
+        public void MaximizeWindow(IntPtr hwnd) => User32.ShowWindow(hwnd, User32.SW_MAXIMIZE);
+
+        public void RestoreWindow(IntPtr hwnd) => User32.ShowWindow(hwnd, User32.SW_RESTORE);
+
+        public bool IsMaximized(IntPtr hwnd) => User32.IsZoomed(hwnd);
+
+        public void SetTop(IntPtr hwnd) => SetZOrder(hwnd, User32.HWND_TOP);
+
+        public void SetBottom(IntPtr hwnd) => SetZOrder(hwnd, User32.HWND_BOTTOM);
+
+        public void SetTopMost(IntPtr hwnd, bool enable = true) => SetZOrder(hwnd, enable ? User32.HWND_TOPMOST : User32.HWND_NOTOPMOST);
+
+        public bool IsTopMostWindow(IntPtr hwnd) => (User32.GetWindowLong(hwnd, User32.GWL_EXSTYLE) & User32.WS_EX_TOPMOST) != 0;
+
+        private static void SetZOrder(IntPtr hwnd, IntPtr insertAfter)
+        {
+            User32.SetWindowPos(hwnd, insertAfter, 0, 0, 0, 0, User32.SWP_NOMOVE | User32.SWP_NOSIZE | User32.SWP_NOACTIVATE);
+        }
     }
 }

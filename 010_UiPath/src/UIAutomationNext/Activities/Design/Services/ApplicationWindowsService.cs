@@ -9,7 +9,7 @@ using UiPath.Shared.Activities.Design.Contracts;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Logger;
 using UiPath.UIAutomationNext.Win32;
-using IWin32Service = UiPath.Shared.Recorder.Services.Contracts.IWin32Service;
+using IWin32Service = UiPath.UIAutomationNext.Contracts.IWin32Service;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Services
 {
@@ -65,7 +65,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.Services
                 container.Value.ForEach(h =>
                 {
                     _logger.Info?.Write($"DisableTopMostAsync -> disable hwnd: {h.ToString("X")}, type: {HwndSource.FromHwnd(h)?.RootVisual?.GetType()?.ToString() ?? "NULL"}");
-                    _win32Service.AsTopMost(h, false);
+                    _win32Service.SetTopMost(h, false);
                 });
             });
 
@@ -102,7 +102,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.Services
                 container.Value.Reverse().ForEach(h =>
                 {
                     _logger.Info?.Write($"DisableTopMostAsync -> restore {h.ToString("X")}, type: {HwndSource.FromHwnd(h)?.RootVisual?.GetType()?.ToString() ?? "NULL"}");
-                    _win32Service.AsTopMost(h, true);
+                    _win32Service.SetTopMost(h, true);
                     // Read back only for the log.
                     var result = _win32Service.IsTopMostWindow(h);
                     _logger.Info?.Write($"DisableTopMostAsync -> IsTopMost {h.ToString("X")} -> {result}");

@@ -13,6 +13,7 @@ using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Contracts.ActivityActions;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Properties;
+using IScreenshotService = UiPath.Semantic.Activities.Services.Contracts.IScreenshotService;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Services;
 

@@ -1,4 +1,6 @@
+using System.Drawing;
 using UiPath.Shared.Recorder;
+using UiPath.UIAutomationNext.Activities.Design.Models;
 using UiPath.Shared.Recorder.Design.Contracts;
 using UiPath.Shared.Recorder.Enums;
 using UiPath.UIAutomationNext.Contracts.Target;

@@ -1,3 +1,4 @@
+using System.Drawing;
 using UiPath.Shared.Recorder.Design.Contracts;
 using UiPath.Shared.Recorder.Design.ViewModels.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.Recorder.Contracts;

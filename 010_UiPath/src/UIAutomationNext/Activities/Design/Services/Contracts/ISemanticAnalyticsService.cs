@@ -1,4 +1,5 @@
 using System.Activities.Presentation.Model;
+using UiPath.UIAutomationNext.Models;
 
 
 namespace UiPath.UIAutomationNext.Activities.Design.Services.Contracts
