@@ -80,6 +80,12 @@ namespace UiPath.UIAutomationNext.Models
         public bool UsePrintWindowScreenshot => Features.EnablePrintWindowScreenshot;
         public OCREngineData OCREngine { get; set; }
 
+        public bool IsSemanticSelection { get; set; }
+
+        public bool EnableCacheRefreshOnApp { get; set; }
+
+        public bool EnableCacheRefreshOnTarget { get; set; }
+
         public SelectionSessionData(
             ISelectionService selectionService,
             ITaggedLoggerFactory factory = null)
@@ -96,6 +102,11 @@ namespace UiPath.UIAutomationNext.Models
         }
 
         public ISelectionService SelectionService => _selectionService;
+
+        public Task EnsureCacheKeyAsync(IUiNodeX application)
+        {
+            return application == null ? Task.CompletedTask : GetApplicationKeyAsync(application);
+        }
 
         public async Task<IApplicationCache> GetOrAddApplicationCacheAsync(IUiNodeX application)
         {
