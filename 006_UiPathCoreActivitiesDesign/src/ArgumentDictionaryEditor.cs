@@ -34,7 +34,7 @@ internal class ArgumentDictionaryEditor : DialogPropertyValueEditor
         };
         // Dictionary is tried first; for a non-dictionary property the Collection view is edited
         // instead.
-        var modelItem = ownerActivity.Properties[propertyName].Dictionary ?? ownerActivity.Properties[propertyName].Collection;
+        var modelItem = (ModelItem)ownerActivity.Properties[propertyName].Dictionary ?? ownerActivity.Properties[propertyName].Collection;
         using ModelEditingScope editingScope = modelItem.BeginEdit(propertyName + "Editing");
         // Dialog edits go into the scope; OK completes it and Cancel reverts every change made in
         // the dialog.

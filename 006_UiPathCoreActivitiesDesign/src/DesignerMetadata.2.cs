@@ -168,18 +168,18 @@ namespace UiPath.Core.Activities.Design
             // These SAP activities are written with the SAP namespace prefix even though that
             // namespace is imported. Only Logon comes with a factory, so the rest are named as
             // activities alone.
-            builder.AddActivityDisplayName<SAP.SelectDatesInCalendar>(Design.Properties.UiPath_Core_Activities_Design.SelectDatesInCalendarDisplayName);
-            builder.AddActivityDisplayName<SAP.ClickToolbarButton>(Design.Properties.UiPath_Core_Activities_Design.ClickToolbarButtonDisplayName);
-            builder.AddActivityDisplayName<SAP.SelectMenuItem>(Design.Properties.UiPath_Core_Activities_Design.SelectMenuItemDisplayName);
-            builder.AddActivityDisplayName<SAP.ClickPictureOnScreen>(Design.Properties.UiPath_Core_Activities_Design.ClickPictureOnScreenDisplayName);
-            builder.AddActivityDisplayName<SAP.ReadStatusbar>(Design.Properties.UiPath_Core_Activities_Design.ReadStatusbarDisplayName);
-            builder.AddActivityDisplayName<SAP.ExpandTree>(Design.Properties.UiPath_Core_Activities_Design.ExpandTreeDisplayName);
-            builder.AddActivityDisplayName<SAP.ExpandALVTree>(Design.Properties.UiPath_Core_Activities_Design.ExpandALVTreeDisplayName);
-            builder.AddActivityDisplayName<SAP.ExpandALVHierarchicalTable>(Design.Properties.UiPath_Core_Activities_Design.ExpandALVHierarchicalTableDisplayName);
-            builder.AddActivityDisplayName<SAP.CallTransaction>(Design.Properties.UiPath_Core_Activities_Design.CallTransactionDisplayName);
+            builder.AddActivityDisplayName<UiPath.Core.Activities.SAP.SelectDatesInCalendar>(Design.Properties.UiPath_Core_Activities_Design.SelectDatesInCalendarDisplayName);
+            builder.AddActivityDisplayName<UiPath.Core.Activities.SAP.ClickToolbarButton>(Design.Properties.UiPath_Core_Activities_Design.ClickToolbarButtonDisplayName);
+            builder.AddActivityDisplayName<UiPath.Core.Activities.SAP.SelectMenuItem>(Design.Properties.UiPath_Core_Activities_Design.SelectMenuItemDisplayName);
+            builder.AddActivityDisplayName<UiPath.Core.Activities.SAP.ClickPictureOnScreen>(Design.Properties.UiPath_Core_Activities_Design.ClickPictureOnScreenDisplayName);
+            builder.AddActivityDisplayName<UiPath.Core.Activities.SAP.ReadStatusbar>(Design.Properties.UiPath_Core_Activities_Design.ReadStatusbarDisplayName);
+            builder.AddActivityDisplayName<UiPath.Core.Activities.SAP.ExpandTree>(Design.Properties.UiPath_Core_Activities_Design.ExpandTreeDisplayName);
+            builder.AddActivityDisplayName<UiPath.Core.Activities.SAP.ExpandALVTree>(Design.Properties.UiPath_Core_Activities_Design.ExpandALVTreeDisplayName);
+            builder.AddActivityDisplayName<UiPath.Core.Activities.SAP.ExpandALVHierarchicalTable>(Design.Properties.UiPath_Core_Activities_Design.ExpandALVHierarchicalTableDisplayName);
+            builder.AddActivityDisplayName<UiPath.Core.Activities.SAP.CallTransaction>(Design.Properties.UiPath_Core_Activities_Design.CallTransactionDisplayName);
             // Logon and Login are distinct activities with distinct keys; both are kept.
-            builder.AddActivityDisplayName<SAP.Logon, LogonFactory>(Design.Properties.UiPath_Core_Activities_Design.LogonDisplayName);
-            builder.AddActivityDisplayName<SAP.Login>(Design.Properties.UiPath_Core_Activities_Design.LoginDisplayName);
+            builder.AddActivityDisplayName<UiPath.Core.Activities.SAP.Logon, LogonFactory>(Design.Properties.UiPath_Core_Activities_Design.LogonDisplayName);
+            builder.AddActivityDisplayName<UiPath.Core.Activities.SAP.Login>(Design.Properties.UiPath_Core_Activities_Design.LoginDisplayName);
             builder.AddActivityDisplayName<ExportUiTree>(Design.Properties.UiPath_Core_Activities_Design.ExportUiTreeDisplayName);
             builder.AddActivityDisplayName<CellScope>(Design.Properties.UiPath_Core_Activities_Design.CellScopeDisplayName);
             // Sets the label of the Result property for every activity built on the open generic

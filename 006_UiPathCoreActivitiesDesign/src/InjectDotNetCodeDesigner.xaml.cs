@@ -93,9 +93,9 @@ public partial class InjectDotNetCodeDesigner : ActivityDesigner
     /// Each of these yields only a literal string; a path, type or method given as an expression
     /// does not drive the lists below.
     /// </summary>
-    private string TypeName => (ModelItem?.Properties["TypeName"].ComputedValue as InArgument<string>).GetArgumentLiteralValue();
-    private string AssemblyPath => (ModelItem?.Properties["AssemblyPath"].ComputedValue as InArgument<string>).GetArgumentLiteralValue();
-    private string MethodName => (ModelItem?.Properties["MethodName"].ComputedValue as InArgument<string>).GetArgumentLiteralValue();
+    private string TypeName => (ModelItem?.Properties["TypeName"].ComputedValue as InArgument<string>).GetInArgumentValue();
+    private string AssemblyPath => (ModelItem?.Properties["AssemblyPath"].ComputedValue as InArgument<string>).GetInArgumentValue();
+    private string MethodName => (ModelItem?.Properties["MethodName"].ComputedValue as InArgument<string>).GetInArgumentValue();
 
     /// <summary>
     /// Filter string for the file dialog, so only .dll files are offered.

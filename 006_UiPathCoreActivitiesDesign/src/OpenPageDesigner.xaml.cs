@@ -10,6 +10,7 @@ using UiPath.Core.Activities.Properties;
 using UiPath.Shared.Activities;
 using UiPath.Shared.Contracts;
 using UiPath.Shared.ObjectLibrary;
+using UiPath.UIAutomationNext.Activities.Design.Extensions;
 using UiPath.UIAutomationNext.Activities.Design.Services;
 using UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
 using UiPath.UIAutomationNext.Models;

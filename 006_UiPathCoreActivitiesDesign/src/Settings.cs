@@ -731,7 +731,7 @@ namespace UiPath.Core.Activities.Design
         /// </summary>
         private static string[] GetRuntimeBrowserValues()
         {
-            return Constants.RuntimeBrowserTypes.Select(b => b.ToString()).ToArray();
+            return UIAutomationNext.Constants.RuntimeBrowserTypes.Select(b => b.ToString()).ToArray();
         }
     }
 }

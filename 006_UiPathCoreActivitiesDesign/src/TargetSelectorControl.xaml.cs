@@ -459,7 +459,7 @@ namespace UiPath.Core.Activities.Design
 
         private bool WillGetItemsAfterUpdateElement(UiElement selectedNode)
         {
-            return ModelItem.GetActivity() is SAP.ExpandTree && selectedNode.IsWebCtrlSubsystem() ? true : false;
+            return ModelItem.GetActivity() is UiPath.Core.Activities.SAP.ExpandTree && selectedNode.IsWebCtrlSubsystem() ? true : false;
         }
 
         private bool TryGetItems(UiElement node, out List<string> processedItems)
@@ -529,9 +529,9 @@ namespace UiPath.Core.Activities.Design
 
         public Task AddToLibrary()
         {
-            // Passing force: true requests the add even when the view model would otherwise skip
-            // it.
-            return libraryObjectContainerControl.ViewModel.AddToLibraryAsync(force: true);
+            // As in the other target controls, an equal object already in the library is offered
+            // for reuse first.
+            return libraryObjectContainerControl.ViewModel.AddToLibraryAsync(true);
         }
 
         public Task RefreshLibraryContent()

@@ -2,6 +2,12 @@ namespace UiPath;
 
 internal static class EnumerableExtensions
 {
+    /// <summary>
+    /// Both sequences one after the other; a null sequence counts as empty.
+    /// </summary>
+    public static IEnumerable<T> ConcatSafe<T>(this IEnumerable<T> first, IEnumerable<T> second) =>
+        (first ?? Enumerable.Empty<T>()).Concat(second ?? Enumerable.Empty<T>());
+
     public static HashSet<T> ToSet<T>(this IEnumerable<T> source) => new HashSet<T>(source);
 
     public static IReadOnlyList<T> AsReadOnlyList<T>(this IEnumerable<T> source) => source as IReadOnlyList<T> ?? source.ToList();

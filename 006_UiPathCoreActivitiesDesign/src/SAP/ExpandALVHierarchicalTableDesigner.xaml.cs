@@ -178,7 +178,7 @@ internal partial class ExpandALVHierarchicalTableDesigner : BaseSelectDesigner, 
     {
         var combobox = e.OriginalSource as ComboBox;
         var owner = combobox!.Parent as FrameworkElement;
-        while (owner != null && owner is not ComboboxControl)
+        while (owner != null && owner is not UIAutomationNext.Activities.Design.Controls.ComboboxControl)
         {
             owner = owner?.Parent as FrameworkElement;
         }

@@ -8,6 +8,7 @@ using UiPath.Core.Activities.Design.Controls;
 using UiPath.Core.Activities.Design.Designers.SAP;
 using UiPath.Core.Activities.Design.Properties;
 using UiPath.Core.UI;
+using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Extensions;
 

@@ -8,6 +8,7 @@ using UiPath.UIAutomationNext.Properties;
 using UiPath.Core.Activities.Design.ViewModels;
 using System.Threading.Tasks;
 using System.Windows.Controls;
+using MenuItem = System.Windows.Controls.MenuItem;
 
 namespace UiPath.Core.Activities.Design.ViewModels
 {

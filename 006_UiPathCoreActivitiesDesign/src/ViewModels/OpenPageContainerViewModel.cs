@@ -1,12 +1,10 @@
 using System.Activities.Presentation.Model;
 using UiPath.Core.Activities.ScopeActivities;
 using UiPath.UIAutomationNext.Activities.Design.Models;
-using UiPath.UIAutomationNext.ObjectLibrary;
 using UiPath.Shared.ObjectLibrary;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using UiPath.UIAutomationNext.ObjectRepository;
 namespace UiPath.Core.Activities.Design.ViewModels
 {
     /// <summary>

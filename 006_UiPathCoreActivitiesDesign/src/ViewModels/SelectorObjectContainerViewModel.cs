@@ -1,8 +1,6 @@
-using UiPath.Core.Activities.Design.Models;
 using System.Activities.Presentation.Model;
 using System.Linq;
 using System.Windows.Controls;
-using UiPath.UIAutomationNext.ObjectLibrary;
 using UiPath.Shared.ObjectLibrary;
 using System.Threading.Tasks;
 using System.Collections.Generic;

@@ -10,13 +10,11 @@ using UiPath.Core.Activities.ScopeActivities;
 using System.Activities;
 using UiPath.UIAutomationNext;
 using UiPath.UIAutomationNext.Extensions;
-using UiPath.UIAutomationNext.ObjectLibrary;
 using UiPath.Core.Activities.Extensions;
 using UiPath.UIAutomationNext.Activities.Design.Models;
 using UiPath.UIAutomationNext.Activities.Design.Extensions;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.Shared.ObjectLibrary;
-using UiPath.UIAutomationNext.ObjectRepository;
 namespace UiPath.Core.Activities.Design.ViewModels
 {
     /// <summary>
@@ -101,7 +99,7 @@ namespace UiPath.Core.Activities.Design.ViewModels
             modelTreeManager.Load(applicationScopeActivity);
             return modelTreeManager.GetModelItem(target, true);
         }
-        protected override (ModelItem, IEnumerable<(Type type, string propertyName)>) GetParentInfo()
+        protected override (ModelItem ContainerContainerItem, IEnumerable<(Type, string)> ParentIdentifiers) GetParentInfo()
         {
             // Each entry pairs a parent activity type with a property name. Only NApplicationCard
             // names one, TargetApp.

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Controls;
 using UiPath.Core.Activities.ScopeActivities;
-using UiPath.UIAutomationNext.ObjectLibrary;
 using UiPath.Shared.ObjectLibrary;
 namespace UiPath.Core.Activities.Design.ViewModels
 {

@@ -1,6 +1,4 @@
-using UiPath.UIAutomationNext.Activities;
-
-namespace UiPath.UIAutomationNext
+namespace UiPath.UIAutomationNext.Activities
 {
     /// <summary>
     /// An anchor of a target as the workflow keeps it and the property grid shows it.

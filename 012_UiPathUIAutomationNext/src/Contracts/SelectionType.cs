@@ -12,6 +12,7 @@ namespace UiPath.UIAutomationNext.Contracts
 		Application,
 		Topmost,
 		Firsttopmost,
-		Local
+		Local,
+		Web
 	}
 }

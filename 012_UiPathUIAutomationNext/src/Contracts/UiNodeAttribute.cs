@@ -119,6 +119,8 @@ namespace UiPath.UIAutomationNext.Contracts
 
 		public static readonly UiNodeAttribute UiSystemName = new UiNodeAttribute("subsystem");
 
+		public static readonly UiNodeAttribute UiPathWebAutomationFramework = new UiNodeAttribute("uipath-web-automation-framework");
+
 		public static readonly UiNodeAttribute WindowHandle = new UiNodeAttribute("hwnd");
 
 		public static readonly UiNodeAttribute ProcessId = new UiNodeAttribute("pid");

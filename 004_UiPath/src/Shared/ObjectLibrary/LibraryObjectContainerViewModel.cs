@@ -147,17 +147,18 @@ namespace UiPath.Shared.ObjectLibrary
             return false;
         }
 
-        internal void FocusReference()
+        internal Task FocusReference()
         {
             if (!IsSupported())
             {
-                return;
+                return Task.CompletedTask;
             }
             var objRef = GetReferences().FirstOrDefault();
             if (!objRef.IsNullOrEmpty())
             {
                 ObjectLibrary.FocusObject(objRef, null);
             }
+            return Task.CompletedTask;
         }
 
         public virtual bool TargetIsScreen { get; set; }
@@ -323,7 +324,16 @@ namespace UiPath.Shared.ObjectLibrary
         /// Adds the activity's objects to the library, or, when searching, reuses an object already
         /// there; true when an object was added.
         /// </summary>
-        public virtual async Task<bool> AddToLibraryAsync(bool searchAndReuseExisting = true)
+        public virtual Task<bool> AddToLibraryAsync(bool searchAndReuseExisting = true)
+        {
+            return AddToLibraryInternalAsync(searchAndReuseExisting);
+        }
+
+        /// <summary>
+        /// The adding itself, which the view models that first indicate a target call once they
+        /// have content.
+        /// </summary>
+        protected async Task<bool> AddToLibraryInternalAsync(bool searchAndReuseExisting)
         {
             if (!IsSupported() || !HasContent())
             {
@@ -521,16 +531,25 @@ namespace UiPath.Shared.ObjectLibrary
 
             if (answer == true)
             {
-                ResetObjectLink();
+                await ResetObjectLink();
             }
             else if (answer == false)
             {
                 // When the user declines, the linked object is shown in the library. A null answer
                 // does nothing and returns false.
-                FocusReference();
+                await FocusReference();
             }
 
             return answer == true;
+        }
+
+        /// <summary>
+        /// Asks, before a linked object is changed, whether to unlink it; true when the change must
+        /// stop (the user kept the link or closed the question).
+        /// </summary>
+        internal async Task<bool> HandleLinkedObjectAsync(bool isReindicating)
+        {
+            return !await CheckModifyingLinkedObject(isReindicating);
         }
 
         protected virtual SearchCandidateCriteria GetValidSearchCriteria(IObjectReference objRef)
@@ -563,7 +582,7 @@ namespace UiPath.Shared.ObjectLibrary
             RefreshObjectState();
         }
 
-        public void ResetObjectLink()
+        public async Task ResetObjectLink()
         {
             _objectExists = false;
             _toolTipChanged = true;
@@ -583,7 +602,7 @@ namespace UiPath.Shared.ObjectLibrary
                 }
 
                 var resetObjects = objects.Select(reset).ToList();
-                SetObjectLibraryData(resetObjects, false).DoNotAwait();
+                await SetObjectLibraryData(resetObjects, false);
             }
 
             RefreshObjectState();

@@ -58,7 +58,7 @@ namespace UiPath.Core.Activities.Design.Designers.SAP
         {
             // If SelectType is unset or not a literal, type has no value and all three views stay
             // visible.
-            var type = (ModelItem.Properties["SelectType"]?.Value?.GetCurrentValue() as InArgument<DateSelectionType>).GetArgumentLiteralValue();
+            var type = (ModelItem.Properties["SelectType"]?.Value?.GetCurrentValue() as InArgument<DateSelectionType>).GetInArgumentValue();
             var displayDate = !type.HasValue || type is DateSelectionType.Date;
             var displayRange = !type.HasValue || type is DateSelectionType.DateRange;
             var displayWeek = !type.HasValue || type is DateSelectionType.Week;

@@ -14,10 +14,12 @@ using UiPath.Shared.Recorder.Design.Controls.Contracts;
 using UiPath.Shared.Recorder.Design.ViewModels;
 using UiPath.Shared.Recorder.Design.ViewModels.Contracts;
 using UiPath.Shared.Recorder.Enums;
+using UiPath.Shared.Recorder.Extensions;
 using UiPath.Shared.Recorder.Main.Contracts;
 using UiPath.Shared.Recorder.Services.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.Extensions;
 using UiPath.UIAutomationNext.Activities.Design.Helpers;
+using UiPath.UIAutomationNext.Activities.Design.Recorder;
 using UiPath.UIAutomationNext.Activities.Design.Recorder.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.Recorder.Enums;
 using UiPath.UIAutomationNext.Activities.Design.Recorder.Extensions;
@@ -28,6 +30,7 @@ using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Logger;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Recorder.Contracts;
+using Enums = UiPath.UIAutomationNext.Contracts;
 
 namespace UiPath.Core.Activities.Design.Services.Selection;
 
@@ -105,7 +108,7 @@ internal class UIADescriptorProvider : IUIADescriptorProvider
         {
             Point = point,
             SelectionType = selectionType,
-            Strategy = _helperViewModel.Strategy,
+            Strategy = (UIAutomationNext.Contracts.SelectorStrategy)_helperViewModel.Strategy,
             ElementPurpose = ElementPurpose,
             IgnoredWindowsHandles = commandParameters?.IgnoredWindowsHandles ?? Array.Empty<int>(),
         };
@@ -141,7 +144,7 @@ internal class UIADescriptorProvider : IUIADescriptorProvider
         var limit = position.Value.CapToSingleScreen(point, _screenInfos);
         // With validation off, every node is reported as Ok, which also drives the rendering
         // chosen below.
-        var resultCode = IsValidationEnabled ? nodeResponse.ResultCode : SelectionResultCode.Ok;
+        var resultCode = IsValidationEnabled ? nodeResponse.ResultCode : SelectionResultCode.Success;
 
         var descriptorElement = new DriverDescriptorElement(node, limit) { SelectionResult = resultCode };
         // Result codes with no specific rendering fall back to a plain fill with no icon.

@@ -82,6 +82,9 @@ namespace UiPath.Core
 
         public Selector Clone() => new Selector(_tags.Select(t => t.Clone()), _isTopLevel);
 
+        /// <summary>The selector as it is written.</summary>
+        public string Text => ToString();
+
         public override string ToString() => ToString(SelectorSerializationFlags.IncludePlaceholders | SelectorSerializationFlags.IncludeDefaultValues);
 
         public string ToString(SelectorSerializationFlags flags)

@@ -22,6 +22,20 @@ namespace UiPath.Shared.Activities
         }
 
         /// <summary>
+        /// The literal value of the argument; an argument that is not set takes the project setting
+        /// of the key instead. False for an expression, or for a setting the project does not hold.
+        /// </summary>
+        public static bool TryGetValue<T>(this InArgument<T> argument, string settingKey, out T value)
+        {
+            if (argument?.Expression == null)
+            {
+                return UiPath.Shared.Contracts.PropertySettings.TryGetSettingsValue(settingKey, out value);
+            }
+
+            return argument.TryGetInArgumentValue(out value);
+        }
+
+        /// <summary>
         /// The value of a literal argument of a reference type, or null.
         /// </summary>
         public static T GetInArgumentValue<T>(this InArgument<T> argument) where T : class

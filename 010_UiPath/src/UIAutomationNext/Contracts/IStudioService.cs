@@ -20,4 +20,6 @@ internal interface IStudioService
     bool IsObjectRepositoryReadOnly { get; }
 
     bool IsObjectRepositoryEnforced { get; }
+
+    UiPath.Core.Theme Theme { get; }
 }

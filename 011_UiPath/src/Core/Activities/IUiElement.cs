@@ -6,5 +6,8 @@ namespace UiPath.Core.Activities
     public interface IUiElement
     {
         UiNode uiNode { get; }
+
+        /// <summary>The zoom of the application that shows the element, 1 when not zoomed.</summary>
+        double AppZoomFactor { get; }
     }
 }

@@ -9,6 +9,6 @@ namespace UiPath.Core.Activities
     {
         public InArgument<int> OffsetX { get; set; }
         public InArgument<int> OffsetY { get; set; }
-        public InArgument<int> Position { get; set; }
+        public Position Position { get; set; }
     }
 }

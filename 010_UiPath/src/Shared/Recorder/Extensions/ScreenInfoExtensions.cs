@@ -50,6 +50,16 @@ namespace UiPath.Shared.Recorder.Extensions
 
         public static Rectangle ToRectangle(this RectangleF rectangle) => Rectangle.Round(rectangle);
 
+        /// <summary>
+        /// The part of the area that lies on the screen holding the point, so an element spanning
+        /// monitors is shown on one; the whole area when no screen holds the point.
+        /// </summary>
+        public static RectangleF CapToSingleScreen(this Rectangle area, Point point, IEnumerable<IScreenInfo> screens)
+        {
+            var screen = screens?.FirstOrDefault(s => s != null && s.PerMonitorAwareBounds.Contains(point));
+            return screen == null ? area : RectangleF.Intersect(area, screen.PerMonitorAwareBounds);
+        }
+
         public static RectangleF ToRectangleF(this Point point) => new RectangleF(point.X, point.Y, 0, 0);
 
         private static float Distance(RectangleF bounds, PointF point)

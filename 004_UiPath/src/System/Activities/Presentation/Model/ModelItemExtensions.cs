@@ -33,6 +33,9 @@ namespace System.Activities.Presentation.Model
             return null;
         }
 
+        /// <summary>The activity that the item stands for; null for an item of anything else.</summary>
+        public static Activity GetActivity(this ModelItem modelItem) => modelItem?.GetCurrentValue() as Activity;
+
         public static IEnumerable<Variable> GetScopeVariables(this ModelItem modelItem)
         {
             // Names are deduplicated in the order the internal walk yields them, which is

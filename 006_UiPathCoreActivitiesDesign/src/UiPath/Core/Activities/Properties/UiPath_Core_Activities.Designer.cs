@@ -46,6 +46,7 @@ namespace UiPath.Core.Activities.Properties
         internal static string EnableOpenBrowserRetry_Edge_Description => ResourceManager.GetString("EnableOpenBrowserRetry_Edge_Description", Culture);
         internal static string Endpoint => ResourceManager.GetString("Endpoint", Culture);
         internal static string ExpandALVHierarchicalTableError => ResourceManager.GetString("ExpandALVHierarchicalTableError", Culture);
+        internal static string ExpandALVTreeError => ResourceManager.GetString("ExpandALVTreeError", Culture);
         internal static string ExpandTreeError => ResourceManager.GetString("ExpandTreeError", Culture);
         internal static string ExtraCmdLineArgs_Chrome => ResourceManager.GetString("ExtraCmdLineArgs_Chrome", Culture);
         internal static string ExtraCmdLineArgs_Chrome_Description => ResourceManager.GetString("ExtraCmdLineArgs_Chrome_Description", Culture);

@@ -1,4 +1,5 @@
 using System.Activities;
+using System.Collections.Generic;
 
 namespace UiPath.Core.Activities.SAP
 {
@@ -8,6 +9,8 @@ namespace UiPath.Core.Activities.SAP
     public class ExpandTree : TargetAsyncActivity
     {
         public InArgument<string> Item { get; set; }
+        /// <summary>The paths of all the nodes of the tree, offered as choices for Item.</summary>
+        public List<string> Items { get; set; }
         public InArgument<int> DelayAfter { get; set; }
         public InArgument<int> DelayBefore { get; set; }
         public InArgument<bool> ContinueOnError { get; set; }

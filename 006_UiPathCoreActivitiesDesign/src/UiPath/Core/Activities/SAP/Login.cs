@@ -12,7 +12,7 @@ namespace UiPath.Core.Activities.SAP
         public InArgument<System.Security.SecureString> SecurePassword { get; set; }
         public InArgument<string> Client { get; set; }
         public InArgument<string> Language { get; set; }
-        public InArgument<int> MultiLogonOptionToChoose { get; set; }
+        public InArgument<MultiLogonOption> MultiLogonOptionToChoose { get; set; }
         public InArgument<int> Timeout { get; set; }
         public bool IsSecure { get; set; }
         public InArgument<Window> Window { get; set; }

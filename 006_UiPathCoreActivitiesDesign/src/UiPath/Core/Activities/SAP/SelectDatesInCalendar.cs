@@ -8,7 +8,7 @@ namespace UiPath.Core.Activities.SAP
     /// </summary>
     public class SelectDatesInCalendar : TargetAsyncActivity
     {
-        public InArgument<int> SelectType { get; set; }
+        public InArgument<DateSelectionType> SelectType { get; set; }
         public InArgument<DateTime> Date { get; set; }
         public InArgument<DateTime> StartDate { get; set; }
         public InArgument<DateTime> EndDate { get; set; }

@@ -90,6 +90,24 @@ namespace UiPath.Shared.Recorder.Design.Extensions
             return parent as T;
         }
 
+        /// <summary>The elements of the type anywhere in the logical tree under the parent.</summary>
+        public static System.Collections.Generic.IEnumerable<T> GetAllLogical<T>(this DependencyObject parent)
+            where T : DependencyObject
+        {
+            foreach (var child in LogicalTreeHelper.GetChildren(parent).OfType<DependencyObject>())
+            {
+                if (child is T match)
+                {
+                    yield return match;
+                }
+
+                foreach (var descendant in child.GetAllLogical<T>())
+                {
+                    yield return descendant;
+                }
+            }
+        }
+
         /// <summary>The elements of the type anywhere in the visual tree under the parent.</summary>
         public static System.Collections.Generic.IEnumerable<T> GetAllVisual<T>(this DependencyObject parent)
             where T : DependencyObject

@@ -15,5 +15,17 @@ namespace UiPath.Shared.Recorder.Main.Contracts
         Window,
 
         Idle,
+
+        // The classic activities' selection: one element, picked once; the helper's default,
+        // excluding and anchor (region) modes; a window with its content.
+        Single,
+
+        Default,
+
+        ExcludeSelection,
+
+        AnchorBase,
+
+        AppWithContent,
     }
 }

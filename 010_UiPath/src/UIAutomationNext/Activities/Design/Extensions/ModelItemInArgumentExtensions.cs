@@ -44,5 +44,28 @@ namespace UiPath.UIAutomationNext.Activities.Design.Extensions
 
             return argument.GetInArgumentValue();
         }
+
+        /// <summary>
+        /// Makes the in argument of the property hold the value as a literal; null clears it.
+        /// </summary>
+        public static void SetInArgumentValue<T>(this ModelItem modelItem, string propertyName, T value)
+        {
+            modelItem?.Properties[propertyName]?.SetValue(value == null ? null : new InArgument<T>(value));
+        }
+
+        /// <summary>
+        /// Sets the literal only when the argument does not already hold that value, so no change is
+        /// recorded for it otherwise.
+        /// </summary>
+        public static void SetIfChanged<T>(this ModelItem modelItem, string propertyName, T value)
+        {
+            var argument = modelItem?.Properties[propertyName]?.ComputedValue as InArgument<T>;
+            if ((argument == null && value == null) || (argument.TryGetInArgumentValue(out var current) && Equals(current, value)))
+            {
+                return;
+            }
+
+            modelItem.SetInArgumentValue(propertyName, value);
+        }
     }
 }

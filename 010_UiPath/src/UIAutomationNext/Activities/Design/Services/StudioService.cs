@@ -33,4 +33,6 @@ internal class StudioService : IStudioService
     public bool IsObjectRepositoryReadOnly { get; internal set; }
 
     public bool IsObjectRepositoryEnforced { get; internal set; }
+
+    public UiPath.Core.Theme Theme { get; internal set; }
 }

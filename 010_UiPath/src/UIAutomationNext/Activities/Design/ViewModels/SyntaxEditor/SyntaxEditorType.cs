@@ -8,5 +8,6 @@ namespace UiPath.UIAutomationNext.Activities.Design.ViewModels.SyntaxEditor
         Text,
         Xml,
         CSharp,
+        JSON,
     }
 }
