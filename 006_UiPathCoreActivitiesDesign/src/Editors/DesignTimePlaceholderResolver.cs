@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Activities.Presentation.Model;
+using ModelItem = System.Activities.Presentation.Model.ModelItem;
 using UiPath.UIAutomationNext.Activities.Design.Extensions;
 using UiPath.UIAutomationCore.UiExplorer;
 
