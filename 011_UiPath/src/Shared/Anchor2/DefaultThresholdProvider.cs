@@ -10,10 +10,10 @@ namespace UiPath.Shared.Anchor2
     {
         public static readonly DefaultThresholdProvider Instance = new DefaultThresholdProvider();
 
-        /// <summary>Pixels by which two elements must overlap vertically to stand on one line.</summary>
+        /// <summary>Pixels by which the top and bottom edges of two elements side by side may differ for them to stand as fields of one line.</summary>
         public virtual double RelationAlignmentVerticalOverlap => 1;
 
-        /// <summary>Share of the smaller side that two aligned elements must overlap by.</summary>
+        /// <summary>Share of the smaller side by which two elements must overlap to stand on one line or in one column.</summary>
         public virtual double AlignmentOverlapThreshold => 0.5;
 
         /// <summary>Degrees by which the angle from target to anchor may differ from the recorded one.</summary>
