@@ -1,0 +1,69 @@
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using UiPath;
+using UiPath.Core;
+using UiPath.Core.Activities.Design;
+using UiPath.UIAutomationCore.UiExplorer;
+using Xunit;
+
+namespace AutomationActivities.Tests.CoreDesign
+{
+    public class SelectorEditingTests
+    {
+        private static StandInUiNode Node(string tag, params (string Name, string Value)[] attributes) =>
+            new StandInUiNode(tag, attributes.ToDictionary(a => a.Name, a => a.Value), new Rectangle(0, 0, 10, 10));
+
+        [Fact]
+        public void EditingAValueChangesEveryAttributeHoldingItAndDroppingOneLeavesItOut()
+        {
+            using var model = new EditingModel("<wnd app='notepad.exe' title='Notes' /><ctrl name='Notes' role='push button' />", null, null);
+
+            Assert.Contains(model.GetAttributes(), a => a.Value == "Notes");
+            model.ChangeValues("Notes", "Draft");
+            Assert.Equal("<wnd app='notepad.exe' title='Draft' /><ctrl name='Draft' role='push button' />", model.SelectorString);
+
+            Assert.DoesNotContain(model.GetAttributes(), a => a.Value == "push button");
+            model.ChangeActive("notepad.exe", false);
+            Assert.Equal("<wnd title='Draft' /><ctrl name='Draft' role='push button' />", model.SelectorString);
+        }
+
+        [Fact]
+        public void EditedSelectorIsCheckedOnTheScreenAndForVariablesWithoutValue()
+        {
+            var ok = Node("ctrl", ("name", "OK"));
+            var desktop = Node("desktop");
+            desktop.Add(Node("wnd", ("app", "notepad.exe")).Add(ok));
+            var resolver = new Resolver(new Dictionary<string, InternalPlaceholder> { ["app"] = new InternalPlaceholder("app", "notepad.exe", "String"), ["empty"] = new InternalPlaceholder("empty", null, "String") });
+            using var timer = new SelectorValidationTimer(() => null, (valid, highlightable, notDefined) => { }, null, resolver, () => desktop);
+
+            var found = new UiElement();
+            Assert.True(timer.ValidateSelector(new Selector("<wnd app='{{app}}' /><ctrl name='OK' />"), found, out var none));
+            Assert.Empty(none);
+            Assert.Same(ok, ((UiPath.Core.Activities.IUiElement)found).uiNode);
+
+            Assert.False(timer.ValidateSelector(new Selector("<wnd app='calc.exe' />"), new UiElement(), out _));
+            Assert.False(timer.ValidateSelector(new Selector("<wnd app='{{empty}}' />"), new UiElement(), out var notDefined));
+            Assert.Equal(new[] { "empty" }, notDefined);
+        }
+
+        private class Resolver : PlaceholderResolver
+        {
+            private readonly Dictionary<string, InternalPlaceholder> _variables;
+
+            public Resolver(Dictionary<string, InternalPlaceholder> variables) => _variables = variables;
+
+            public override Dictionary<string, InternalPlaceholder> GetVariables() => _variables;
+
+            public override Dictionary<string, InternalPlaceholder> GetArguments() => new Dictionary<string, InternalPlaceholder>();
+
+            public override void UpdateVariables()
+            {
+            }
+
+            public override void UpdateArguments()
+            {
+            }
+        }
+    }
+}
