@@ -13,6 +13,7 @@ using System.Collections.Generic;
 using UiPath.UIAutomationNext.Contracts;
 using System.Runtime.CompilerServices;
 using UiPath.UIAutomationNext.Activities.Attributes;
+using UiPath.UIAutomationNext.Activities.Extensions;
 using UiPath.UIAutomationNext.Contracts.ActivityActions;
 using UiPath.UIAutomationNext.Models.ActivityActions;
 using Resources = UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext;

@@ -5,6 +5,7 @@ using UiPath.UIAutomationNext.Attributes;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Models.ActivityActions;
+using UiPath.UIAutomationNext.Activities.Extensions;
 using Resources = UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext;
 
 namespace UiPath.UIAutomationNext.Activities;

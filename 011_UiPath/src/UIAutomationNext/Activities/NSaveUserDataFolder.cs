@@ -3,6 +3,7 @@ using System.ComponentModel;
 using UiPath.Shared.Activities;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Services.UserData;
+using UiPath.UIAutomationNext.Activities.Extensions;
 
 namespace UiPath.UIAutomationNext.Activities;
 

@@ -1243,5 +1243,11 @@ namespace UiPath.UIAutomationNext.Properties
         internal static string InvalidInUiElement => ResourceManager.GetString("InvalidInUiElement", Culture);
         internal static string WrongTargetApplication => ResourceManager.GetString("WrongTargetApplication", Culture);
         internal static string NotInitialized => ResourceManager.GetString("NotInitialized", Culture);
+        internal static string ActivityDescriptionTypeInto => ResourceManager.GetString("ActivityDescriptionTypeInto", Culture);
+        internal static string PropertyTextDescription => ResourceManager.GetString("PropertyTextDescription", Culture);
+        internal static string PropertyClearBeforeDescription => ResourceManager.GetString("PropertyClearBeforeDescription", Culture);
+        internal static string PropertyActivateBefore => ResourceManager.GetString("PropertyActivateBefore", Culture);
+        internal static string ActivityDescriptionGoToUrl => ResourceManager.GetString("ActivityDescriptionGoToUrl", Culture);
+        internal static string PropertyUrlDescription => ResourceManager.GetString("PropertyUrlDescription", Culture);
     }
 }

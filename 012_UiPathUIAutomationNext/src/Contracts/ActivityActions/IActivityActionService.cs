@@ -40,6 +40,9 @@ namespace UiPath.UIAutomationNext.Contracts.ActivityActions
 
 		Task NavigateBrowserAsync(NavigateBrowserData data, CancellationToken token = default);
 
+		/// <summary>Sends the browser tab of the data to its page.</summary>
+		Task GoToUrlAsync(GoToUrlData data, CancellationToken token = default);
+
 		/// <summary>
 		/// The value that the script returned.
 		/// </summary>

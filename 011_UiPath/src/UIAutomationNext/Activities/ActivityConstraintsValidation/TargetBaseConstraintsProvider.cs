@@ -6,6 +6,7 @@ using UiPath.UIAutomationNext.Activities.Extensions;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Properties;
+using UiPath.UIAutomationNext.Contracts;
 
 namespace UiPath.UIAutomationNext.Activities.ActivityConstraintsValidation
 {

@@ -9,6 +9,7 @@ using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.PropertySettings;
 using System.Activities;
+using UiPath.UIAutomationNext.Activities.Extensions;
 using CoreProperty = UiPath.Core.Activities.Property;
 
 namespace UiPath.UIAutomationNext.Activities.Services;

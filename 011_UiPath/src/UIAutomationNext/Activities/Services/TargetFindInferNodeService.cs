@@ -6,6 +6,7 @@ using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Properties;
 using UiPath.Shared.Extensions;
+using UiPath.UIAutomationNext.Activities.Extensions;
 
 namespace UiPath.UIAutomationNext.Activities.Services
 {

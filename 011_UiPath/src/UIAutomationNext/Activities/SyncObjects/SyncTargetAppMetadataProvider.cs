@@ -10,6 +10,7 @@ using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Services;
 using UiPath.UIAutomationNext.Telemetry;
+using UiPath.Shared.Activities;
 
 namespace UiPath.UIAutomationNext.Activities.SyncObjects
 {

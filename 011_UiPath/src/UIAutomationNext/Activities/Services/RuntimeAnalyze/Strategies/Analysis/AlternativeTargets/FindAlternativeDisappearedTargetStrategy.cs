@@ -15,6 +15,7 @@ using UiPath.UIAutomationNext.Exceptions;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Logger;
 using UiPath.UIAutomationNext.Models;
+using UiPath.UIAutomationNext.Activities.Extensions;
 
 namespace UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Strategies.Analysis.AlternativeTargets;
 
