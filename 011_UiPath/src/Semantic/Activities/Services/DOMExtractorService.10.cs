@@ -19,7 +19,7 @@ using static BaseExtractor<ExtractDOMRequest>;
 
 partial class DOMExtractorService : BaseExtractor<ExtractDOMRequest>, IDOMExtractorService
 {
-    protected override async Task<Schema> GetSchemaInternalAsync(ExtractDOMRequest request, ExtractorSettings settings, CancellationToken token)
+    private async Task<Schema> GetSchemaInternalAsync(ExtractDOMRequest request, DOMSettings settings, CancellationToken token)
     {
         var node = request.IndicateData.Node;
 
@@ -104,7 +104,7 @@ partial class DOMExtractorService : BaseExtractor<ExtractDOMRequest>, IDOMExtrac
                 analysisRequest = new AnalysisRequest
                 {
                     ProgressAction = (message, duration) => detectionSummaryBuilder.Append($"{message} in {duration}ms, "),
-                    CVTask = GetCVElementsAsync(request, settings, frameworkHandler, attachDebuggerTask),
+                    CVTask = AddCVElements(settings, request, frameworkHandler, attachDebuggerTask),
                     DebuggerAttachTask = attachDebuggerTask,
                     Framework = framework,
                     FrameworkHandler = frameworkHandler,
@@ -125,7 +125,7 @@ partial class DOMExtractorService : BaseExtractor<ExtractDOMRequest>, IDOMExtrac
                     EnableTextNodes = request.EnableTextNodes,
                     EnableAds = request.EnableAds,
                 };
-                analysisResponse = await GetElementsAsync(node, analysisRequest, token);
+                analysisResponse = await GetElementsAsync(analysisRequest, node, token);
             }
             catch (Exception ex)
             {
