@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Threading;
 using System.Threading.Tasks;
 using UiPath.UIAutomationNext.Enums;
+using UiPath.UIAutomationNext.Models;
 
 namespace UiPath.UIAutomationNext.Contracts
 {
@@ -84,6 +85,13 @@ namespace UiPath.UIAutomationNext.Contracts
             bool enableDynamicMatchingWhenSelectorBecomeInvalid, int cacheRetentionTime, CancellationToken token);
 
         Task<IReadOnlyList<IUiNodeX>> GetDescendantsAsync(IUiNodeX parent, string selector, int timeout, CancellationToken token);
+
+        /// <summary>
+        /// Finds under the parent the elements of each selector, every match of a selector that asks
+        /// for all, keyed by the selector.
+        /// </summary>
+        Task<IDictionary<ISelectorData, UiNodeMatchesResponse>> MultiFindAsync(IUiNodeX parent, ISelectorData[] selectors,
+            NWaitForReady waitForReady, NElementVisibility visibility, int timeout, CancellationToken token);
 
         Task BringIntoViewAsync(IUiNodeX node);
 

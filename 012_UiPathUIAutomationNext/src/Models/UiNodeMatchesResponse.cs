@@ -8,6 +8,6 @@ namespace UiPath.UIAutomationNext.Models
     /// </summary>
     internal class UiNodeMatchesResponse
     {
-        public IReadOnlyList<IUiNodeXMatch> Matches { get; set; }
+        public IUiNodeXMatch[] Matches { get; set; }
     }
 }

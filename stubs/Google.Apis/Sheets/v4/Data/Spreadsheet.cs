@@ -6,5 +6,7 @@ namespace Google.Apis.Sheets.v4.Data
     public class Spreadsheet
     {
         public IList<Sheet> Sheets { get; set; }
+
+        public IList<NamedRange> NamedRanges { get; set; }
     }
 }

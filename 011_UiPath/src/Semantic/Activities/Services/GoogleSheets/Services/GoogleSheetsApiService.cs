@@ -7,7 +7,6 @@ using Google.Apis.Util.Store;
 using UiPath.Semantic.Activities.Enums;
 using UiPath.Semantic.Activities.Exceptions;
 using UiPath.Semantic.Activities.Models;
-using UiPath.Semantic.Activities.Properties;
 using UiPath.Semantic.Activities.Services.Contracts;
 using UiPath.Semantic.Activities.Services.GoogleSheets.Helpers;
 using UiPath.Semantic.Activities.Services.GoogleSheets.Models;
