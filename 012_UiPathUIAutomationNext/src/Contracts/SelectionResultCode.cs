@@ -10,6 +10,10 @@ namespace UiPath.UIAutomationNext.Contracts
 		Canceled,
 		BrowserError,
 		RdpError,
-		ElevatedError
+		ElevatedError,
+		NodeFound,
+		ComputerVisionCallRequired,
+		ElementNotPicked,
+		FocusNotChanged
 	}
 }

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Xml;
 using System.Text;
 
@@ -18,6 +19,14 @@ namespace UiPath.UIAutomationNext.Activities.Design.Helpers
             sb.Replace(System.Environment.NewLine, "");
 
             return sb.ToString();
+        }
+
+        /// <summary>
+        /// Joins the lines of the text, each trimmed, with the given separator; null stays null.
+        /// </summary>
+        public static string ToSingleLine(this string text, string separator)
+        {
+            return text == null ? null : string.Join(separator, text.Split(new[] { "\r\n", "\n", "\r" }, System.StringSplitOptions.None).Select(line => line.Trim()));
         }
 
         /// <summary>

@@ -14,6 +14,8 @@ namespace UiPath.UIAutomationNext.Activities.Design.Recorder
     {
         public IUiNodeX UiNode { get; }
 
+        public IUiNodeX NodeX => UiNode;
+
         public RectangleF Region { get; }
 
         public SelectionResultCode SelectionResult { get; set; }

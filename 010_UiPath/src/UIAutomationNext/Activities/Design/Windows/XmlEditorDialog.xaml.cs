@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Activities.Presentation;
 using UiPath.UIAutomationNext.Utils;
+using UiPath.UIAutomationNext.Activities.Design.Helpers;
 using UiPath.UIAutomationNext.Activities.Design.ViewModels.SyntaxEditor;
 using UiPath.Shared.Activities.Design.Extensions;
 

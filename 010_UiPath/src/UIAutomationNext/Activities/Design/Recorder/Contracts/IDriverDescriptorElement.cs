@@ -10,6 +10,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.Recorder.Contracts
     internal interface IDriverDescriptorElement : IDescriptorElement
     {
         IUiNodeX UiNode { get; }
+        IUiNodeX NodeX { get; }
         SelectionResultCode SelectionResult { get; }
     }
 }

@@ -1,7 +1,8 @@
 namespace UiPath.UIAutomationNext.Activities.Design.Recorder.Enums
 {
     /// <summary>
-    /// Implicit values 0 to 3 follow declaration order, so Valid is 0 and is the default value.
+    /// Valid is 0 and is the default value. ValidationFailed and DelegatedValidation are the older
+    /// names of Invalid and ExtensionRequired.
     /// </summary>
     internal enum ValidateResultType
     {
@@ -9,5 +10,10 @@ namespace UiPath.UIAutomationNext.Activities.Design.Recorder.Enums
         Invalid,
         ExtensionRequired,
         HelpRequested,
+        ModifiedApplication,
+        DeletedModifiedApplication,
+        Canceled,
+        ValidationFailed = Invalid,
+        DelegatedValidation = ExtensionRequired,
     }
 }
