@@ -1,6 +1,7 @@
 using UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.Services;
 using UiPath.Studio.Activities.Api;
+using UiPath.Studio.Activities.Api.OnlineServices;
 using UiPath.UIAutomationNext.Services;
 using UiPath.UIAutomationNext.Logger;
 

@@ -1,0 +1,63 @@
+using UiPath.Shared.Contracts;
+using UiPath.Shared.ObjectLibrary.Design;
+using UiPath.Shared.ObjectLibrary.Services;
+using UiPath.Shared.ObjectLibrary.ViewModels.DragDrop;
+using UiPath.Studio.Activities.Api;
+using UiPath.UIAutomationNext.Activities.Design.Services;
+using UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
+using UiPath.UIAutomationNext.Contracts;
+
+namespace UiPath.UIAutomationNext.Activities.Design
+{
+    /// <summary>
+    /// Hands the design host's API to the designers' parts that work through it, on every
+    /// platform: the object repository's drag overlays and contents, and the designers' services
+    /// that read the host (its windows, variables, expressions, widgets, code editor, project).
+    /// </summary>
+    internal static class SharedRegisterWorkflowDesignApi
+    {
+        public static void Register(IWorkflowDesignApi api)
+        {
+            if (api == null)
+            {
+                return;
+            }
+
+            DropViewModelFactory.Register(api);
+            ContentManager.Register<ObjectRepositoryScreenData>(api);
+            ContentManager.Register<ObjectRepositoryTargetData>(api);
+
+            InitializeServices(api, ServiceResolver.Instance);
+        }
+
+        internal static void InitializeServices(IWorkflowDesignApi api, IServiceResolver resolver)
+        {
+            resolver.Get<IProjectService>()?.Initialize(api);
+            resolver.Get<IStudioWindowService>()?.Initialize(api);
+            resolver.Get<IStudioGovernanceService>()?.Initialize(api);
+            resolver.Get<IStudioDotnetRuntime>()?.Initialize(api);
+            resolver.Get<IStudioCodedWfService>()?.Initialize(api);
+            resolver.Get<IStudioLegacyPropertiesPanelService>()?.Initialize(api);
+            resolver.Get<IExpressionTokenizerService>()?.Initialize(api);
+            resolver.Get<ISimpleExpressionEditorFactory>()?.Initialize(api);
+            resolver.Get<IWidgetSupportInfoService>()?.Initialize(api);
+
+            if (api.HasFeature("VariableServiceV1"))
+            {
+                resolver.Get<IVariableManagementProvider>()?.InitializeVariableService(api);
+                resolver.Get<IVariableTypeProvider>()?.InitializeVariableService(api);
+            }
+
+            if (api.HasFeature("ArgumentServiceV1"))
+            {
+                resolver.Get<IVariableManagementProvider>()?.InitializeArgumentService(api);
+                resolver.Get<IVariableTypeProvider>()?.InitializeArgumentService(api);
+            }
+
+            if (api.HasFeature(ObjectRepositorySettings.FeatureKey))
+            {
+                resolver.Get<ISyncObjectsService>()?.Initialize(new DesignLibraryService(new DesignerContract(api, ObjectRepositorySettings.FeatureKey)), api);
+            }
+        }
+    }
+}
