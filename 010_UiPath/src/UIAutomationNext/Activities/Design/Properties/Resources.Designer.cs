@@ -22,6 +22,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.Properties
         internal static string Edge => ResourceManager.GetString("Edge", Culture);
         internal static string Firefox => ResourceManager.GetString("Firefox", Culture);
         internal static string NBrowserTypeNone => ResourceManager.GetString("NBrowserTypeNone", Culture);
+        internal static string OpenApplicationQuestion => ResourceManager.GetString("OpenApplicationQuestion", Culture);
         internal static string SelectionHelperStateNoTarget => ResourceManager.GetString("SelectionHelperStateNoTarget", Culture);
         internal static string SelectionHelperStateTargetFound => ResourceManager.GetString("SelectionHelperStateTargetFound", Culture);
     }
