@@ -1,0 +1,52 @@
+using System.Collections.Generic;
+using UiPath.Shared.Recorder.Design.Services.Contracts;
+using UiPath.UIAutomationNext.Activities.Design.Services;
+using UiPath.UIAutomationNext.Enums;
+using UiPath.UIAutomationNext.Models;
+using UiPath.UIAutomationNext.Services;
+using Xunit;
+
+namespace AutomationActivities.Tests.Designers
+{
+    public class ObjectRepositoryMatchingTests
+    {
+        private class RecordingProcessService : IProcessService
+        {
+            public List<(string File, string Arguments)> Launched { get; } = new();
+
+            public bool LaunchProcess(string filePath, string arguments = null)
+            {
+                Launched.Add((filePath, arguments));
+                return true;
+            }
+        }
+
+        [Theory]
+        [InlineData("<wnd app='notepad.exe' title='* - Notepad' />", true)]
+        [InlineData("<wnd app='notepad.exe' title='Untitled - Notepad' />", true)]
+        [InlineData("<wnd app='notepad.exe' title='Settings' />", false)]
+        [InlineData("<wnd app='wordpad.exe' title='* - Notepad' />", false)]
+        [InlineData("<wnd app='notepad.exe' />", true)]
+        public void AScreenStandsForAWindowOfItsApplicationWhoseTitleItsTitleMatches(string screenSelector, bool expected)
+        {
+            var matching = new ObjectRepositoryMatchingService(null, new SelectorService(), null, null);
+
+            var isMatch = matching.IsScreenMatch(new TargetAppModel { Selector = screenSelector }, "<wnd app='notepad.exe' title='Untitled - Notepad' />", null);
+
+            Assert.Equal(expected, isMatch);
+        }
+
+        [Fact]
+        public void ACardOpensItsPageInTheBrowserOrStartsTheApplicationItsSelectorNames()
+        {
+            var processes = new RecordingProcessService();
+            var open = new OpenApplicationService(processes, new SelectorService(), null, null, null);
+
+            open.Launch(new TargetAppModel { BrowserType = NBrowserType.Chrome, Url = "https://example.com", Selector = "<html app='chrome.exe' />" });
+            open.Launch(new TargetAppModel { Selector = "<wnd app='notepad.exe' />", Arguments = "notes.txt" });
+            open.Launch(new TargetAppModel { FilePath = @"C:\tools\app.exe", Selector = "<wnd app='other.exe' />" });
+
+            Assert.Equal(new[] { ("https://example.com", (string)null), ("notepad.exe", "notes.txt"), (@"C:\tools\app.exe", (string)null) }, processes.Launched);
+        }
+    }
+}
