@@ -1014,6 +1014,7 @@ namespace UiPath.UIAutomationNext.Properties
         internal static string SemaNoItemsMatched => ResourceManager.GetString("SemaNoItemsMatched", Culture);
         internal static string SemaServiceUnavailable => ResourceManager.GetString("SemaServiceUnavailable", Culture);
         internal static string SemaTargetFieldDisabled => ResourceManager.GetString("SemaTargetFieldDisabled", Culture);
+        internal static string Settings => ResourceManager.GetString("Settings", Culture);
         internal static string SpecificDocuments => ResourceManager.GetString("SpecificDocuments", Culture);
         internal static string SWCannotCommunicateWithExtension => ResourceManager.GetString("SWCannotCommunicateWithExtension", Culture);
         internal static string SWErrorInitializingUIAForPlatform => ResourceManager.GetString("SWErrorInitializingUIAForPlatform", Culture);
@@ -1235,5 +1236,6 @@ namespace UiPath.UIAutomationNext.Properties
         internal static string PropertySchedulingMode => ResourceManager.GetString("PropertySchedulingMode", Culture);
         internal static string PropertySchedulingModeDescription => ResourceManager.GetString("PropertySchedulingModeDescription", Culture);
         internal static string OrchestratorNotConnected => ResourceManager.GetString("OrchestratorNotConnected", Culture);
+        internal static string PropertyAttributeDescription => ResourceManager.GetString("PropertyAttributeDescription", Culture);
     }
 }
