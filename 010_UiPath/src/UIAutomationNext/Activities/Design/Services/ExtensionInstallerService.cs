@@ -19,7 +19,6 @@ namespace UiPath.UIAutomationNext.Activities.Design.Services;
 internal class ExtensionInstallerService : IExtensionInstallerService
 {
     private readonly IWindowService _windowService;
-    private readonly IProcessService _processService;
     private readonly IJavaExtensionService _javaExtensionService;
     private readonly ITaggedLogger _logger;
     private IWorkflowDesignApi _api;
@@ -27,7 +26,6 @@ internal class ExtensionInstallerService : IExtensionInstallerService
     public ExtensionInstallerService(IWindowService windowService, IProcessService processService, IJavaExtensionService javaExtensionService, ITaggedLoggerFactory loggerFactory)
     {
         _windowService = windowService;
-        _processService = processService;
         _javaExtensionService = javaExtensionService;
         _logger = loggerFactory?.Create<ExtensionInstallerService>();
     }

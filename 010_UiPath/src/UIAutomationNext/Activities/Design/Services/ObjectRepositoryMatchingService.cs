@@ -21,14 +21,12 @@ internal class ObjectRepositoryMatchingService : IObjectRepositoryMatchingServic
 {
     private readonly IDriverService _driverService;
     private readonly ISelectorService _selectorService;
-    private readonly ITargetFindService _targetFindService;
     private readonly ITaggedLogger _logger;
 
     public ObjectRepositoryMatchingService(IDriverService driverService, ISelectorService selectorService, ITargetFindService targetFindService, ITaggedLoggerFactory loggerFactory)
     {
         _driverService = driverService;
         _selectorService = selectorService;
-        _targetFindService = targetFindService;
         _logger = loggerFactory?.Create<ObjectRepositoryMatchingService>();
     }
 

@@ -22,7 +22,6 @@ internal class OpenApplicationService : IOpenApplicationService
     private readonly IProcessService _processService;
     private readonly ISelectorService _selectorService;
     private readonly IDriverApplicationService _driverApplicationService;
-    private readonly IDriverAsyncService _driverAsyncService;
     private readonly IWindowService _windowService;
 
     public OpenApplicationService(IProcessService processService, ISelectorService selectorService, IDriverApplicationService driverApplicationService,
@@ -31,7 +30,6 @@ internal class OpenApplicationService : IOpenApplicationService
         _processService = processService;
         _selectorService = selectorService;
         _driverApplicationService = driverApplicationService;
-        _driverAsyncService = driverAsyncService;
         _windowService = windowService;
     }
 
