@@ -113,6 +113,12 @@ namespace UiPath.UIAutomationNext.Contracts
 
 		public static readonly UiNodeAttribute TableCol = new UiNodeAttribute("tableCol");
 
+		public static readonly UiNodeAttribute BrowserWindowId = new UiNodeAttribute("browserWindowId");
+
+		public static readonly UiNodeAttribute IsTabActiveInWindow = new UiNodeAttribute("isTabActiveInWindow");
+
+		public static readonly UiNodeAttribute BrowserTabIndexInWindow = new UiNodeAttribute("browserTabIndexInWindow");
+
 		public static readonly UiNodeAttribute Type = new UiNodeAttribute("type");
 
 		public static readonly UiNodeAttribute Url = new UiNodeAttribute("url");

@@ -11,5 +11,14 @@ namespace UiPath.UIAutomationNext.Extensions
         {
             return (nodeX as IDriverUiNode)?.UiNode;
         }
+
+        /// <summary>
+        /// What identifies the element: the driver's serialized form of its node; null when it
+        /// wraps no driver node.
+        /// </summary>
+        public static string GetId(this IUiNodeX nodeX)
+        {
+            return nodeX.AsDriver()?.SerializeNode();
+        }
     }
 }

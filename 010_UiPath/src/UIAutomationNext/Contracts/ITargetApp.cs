@@ -51,4 +51,10 @@ internal interface ITargetApp
     IActivityData CustomData { get; }
 
     IEnumerable<SelectorVariantType> EnabledSelectorTypes { get; }
+
+    /// <summary>A screenshot of the application's window when it was picked, as base64.</summary>
+    string ScreenshotBase64 { get; }
+
+    /// <summary>The file the screenshot shown for the application was saved to.</summary>
+    string InformativeScreenshot { get; set; }
 }

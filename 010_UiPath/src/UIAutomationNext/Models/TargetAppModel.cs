@@ -25,6 +25,8 @@ internal class TargetAppModel : ITargetApp, IDesignTimeTargetApp
 
     public string InformativeScreenshot { get; set; }
 
+    public string ScreenshotBase64 { get; set; }
+
     public string IconBase64 { get; set; }
 
     /// <summary>
