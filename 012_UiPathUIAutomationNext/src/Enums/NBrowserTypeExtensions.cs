@@ -45,5 +45,11 @@ namespace UiPath.UIAutomationNext.Enums
         /// leave no choice in; the Chromium browsers do.
         /// </summary>
         public static bool SupportsDateTimeDisabledSections(this NBrowserType browserType) => browserType.IsChromium();
+
+        /// <summary>
+        /// Whether the browser's extension is still a preview: Safari's, the one browser extension
+        /// that has no install command of its own (see ExtensionType).
+        /// </summary>
+        public static bool IsExtensionInPreview(this NBrowserType browserType) => browserType == NBrowserType.Safari;
     }
 }
