@@ -21,6 +21,8 @@ using UiPath.Shared.Recorder.Design;
 using UiPath.Shared.Recorder.Main;
 using UiPath.Activities.Contracts;
 using UiPath.Shared.Activities.Design.Contracts;
+using IClipboardService = UiPath.UIAutomationNext.Activities.Design.Services.Contracts.IClipboardService;
+using IKeyboardService = UiPath.UIAutomationNext.Activities.Design.Services.Contracts.IKeyboardService;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Configuration
 {
@@ -234,16 +236,16 @@ namespace UiPath.UIAutomationNext.Activities.Design.Configuration
                 r.Get<IDriverBrowserService>(), r.Get<IWindowService>(), r.Get<ILoadingService>(), r.Get<ITargetFindService>(),
                 r.Get<IArgumentStringViewService>(), r.Get<IUIAutomationScopeProviderService>(), r.Get<IInteractionModeService>()));
             register.RegisterSingleton<INativeTextSelectionProvider>(r => new NativeTextSelectionProvider());
-            // Registered under the qualified contract name, which is also the name that
-            // ElementScreenshotService and ApplicationWindowsService ask for.
-            register.RegisterSingleton<UiPath.Shared.Recorder.Services.Contracts.IWin32Service>(r => new UiPath.Shared.Recorder.WindowsApi.Win32Service());
-            register.RegisterSingleton<IElementScreenshotService>(r => new UiPath.Shared.Recorder.Design.Services.ElementScreenshotService(r.Get<UiPath.Shared.Recorder.Services.Contracts.IUiDpiService>(), r.Get<UiPath.Shared.Recorder.Services.Contracts.IWin32Service>()));
+            // Registered under the one Win32 contract, the name that ElementScreenshotService,
+            // ApplicationWindowsService and the window services ask for.
+            register.RegisterSingleton<IWin32Service>(r => new UiPath.Shared.Recorder.WindowsApi.Win32Service());
+            register.RegisterSingleton<IElementScreenshotService>(r => new UiPath.Shared.Recorder.Design.Services.ElementScreenshotService(r.Get<UiPath.Shared.Recorder.Services.Contracts.IUiDpiService>(), r.Get<IWin32Service>()));
             // Per request like IDriverDescriptorProvider. Every dependency it takes is a
             // singleton, so only the provider object itself differs between requests.
             register.Register<IObjectRepositoryProvider>(r => new ObjectRepositoryProvider(r.Get<IObjectRepositoryService>(),
                 r.Get<IObjectRepositoryMatchingService>(), r.Get<ISelectorService>(), r.Get<UiPath.UIAutomationNext.Contracts.IScreenshotService>(), r.Get<IWin32Service>()));
             register.RegisterSingleton<IApplicationProcessService>(r => new ApplicationProcessService(r.Get<IWin32Service>(), r.Get<IWindowService>()));
-            register.RegisterSingleton<IApplicationWindowsService>(r => new ApplicationWindowsService(r.Get<UiPath.Shared.Recorder.Services.Contracts.IWin32Service>(), r.Get<IDispatcherService>(), r.Get<ITaggedLoggerFactory>()));
+            register.RegisterSingleton<IApplicationWindowsService>(r => new ApplicationWindowsService(r.Get<IWin32Service>(), r.Get<IDispatcherService>(), r.Get<ITaggedLoggerFactory>()));
             register.RegisterSingleton<IDesignDataExtractionService>(r => new DesignDataExtractionService(r.Get<IArgumentStringViewService>(),r.Get<IDataExtractionService>()));
         }
 
