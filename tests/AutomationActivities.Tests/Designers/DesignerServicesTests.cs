@@ -111,5 +111,66 @@ namespace AutomationActivities.Tests.Designers
             Assert.Equal("IdentifierReference", tokens[1].Type);
             Assert.Empty(tokenizer.Tokenize(string.Empty));
         }
+    
+        [Fact]
+        public void TheProjectsSettingsAreReadFromStudioWithTheSettingsDefaultWhereStudioHasNone()
+        {
+            var stored = new Dictionary<string, object>();
+            var settings = new HostApi<UiPath.Studio.Activities.Api.Settings.IActivitiesSettingsService>().With("TryGetValue", args =>
+            {
+                var found = stored.TryGetValue((string)args[0], out var value);
+                args[1] = value;
+                return found;
+            });
+            var api = new HostApi<IWorkflowDesignApi>()
+                .With("HasFeature", args => (string)args[0] == UiPath.Shared.Contracts.PropertySettings.SettingsFeatureKey)
+                .With("get_Settings", settings.Object);
+            var retriever = UiPath.Shared.Contracts.PropertySettings.ContractRetriever;
+            UiPath.Shared.Contracts.PropertySettings.ContractRetriever = feature => new UiPath.Shared.Contracts.DesignerContract(api.Object, feature);
+            try
+            {
+                var project = new ProjectSettingsService();
+                Assert.True(project.IsScreenshotCaptureEnabled());
+
+                stored["UiPath.UiAutomation.Activities.Generic.CaptureScreenshots"] = false;
+                stored["UiPath.UiAutomation.Activities.Design.VerifyActivities"] = true;
+
+                Assert.False(project.IsScreenshotCaptureEnabled());
+                Assert.True(project.IsEnabled("UiPath.UiAutomation.Activities.Design.VerifyActivities"));
+                Assert.False(project.IsEnabled("UiPath.UiAutomation.Activities.Design.VerifyTypedText"));
+            }
+            finally
+            {
+                UiPath.Shared.Contracts.PropertySettings.ContractRetriever = retriever;
+            }
+        }
+    
+        [Fact]
+        public async Task AnExtensionIsInstalledAndCheckedThroughStudioByItsInstallCommand()
+        {
+            var installed = new List<string>();
+            var installer = new HostApi<IExtensionsInstallerService>()
+                .With("InstallExtension", args =>
+                {
+                    installed.Add((string)args[0]);
+                    return null;
+                })
+                .With("GetExtensionStatus", args => Task.FromResult(new ExtensionStatusData { ExtensionName = (string)args[0], IsInstalled = (string)args[0] == "Chrome" }));
+            var features = new HashSet<string> { "InstallExtensionsV1" };
+            var api = new HostApi<IWorkflowDesignApi>()
+                .With("HasFeature", args => features.Contains((string)args[0]))
+                .With("get_ExtensionsInstallerService", installer.Object);
+            var service = new ExtensionInstallerService(null, null, null, null);
+            service.Initialize(api.Object);
+
+            service.InstallExtension(UiPath.UIAutomationNext.Enums.ExtensionType.EdgeChromium);
+            var unknown = await service.IsExtensionInstalled(UiPath.UIAutomationNext.Enums.ExtensionType.Chrome);
+            features.Add("GetExtensionStatusV1");
+
+            Assert.Equal(new[] { "Edge" }, installed);
+            Assert.Null(unknown);
+            Assert.True(await service.IsExtensionInstalled(UiPath.UIAutomationNext.Enums.ExtensionType.Chrome));
+            Assert.False(await service.IsExtensionInstalled(UiPath.UIAutomationNext.Enums.ExtensionType.Firefox));
+        }
     }
 }

@@ -8,7 +8,8 @@ namespace AutomationActivities.Tests.Designers
 {
     /// <summary>
     /// An object of a design host interface whose members answer as the test tells, by member
-    /// name (a property by its getter, get_Name); any other member returns its type's default.
+    /// name (a property by its getter, get_Name); any other member returns its type's default. An
+    /// answer sets out parameters in the arguments it gets.
     /// </summary>
     internal class HostApi<T> : RealProxy where T : class
     {
@@ -32,10 +33,11 @@ namespace AutomationActivities.Tests.Designers
         {
             var call = (IMethodCallMessage)msg;
             var method = (MethodInfo)call.MethodBase;
+            var args = call.Args;
             var result = _members.TryGetValue(method.Name, out var answer)
-                ? answer(call.Args)
+                ? answer(args)
                 : method.ReturnType.IsValueType && method.ReturnType != typeof(void) ? Activator.CreateInstance(method.ReturnType) : null;
-            return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
+            return new ReturnMessage(result, args, args.Length, call.LogicalCallContext, call);
         }
     }
 }
