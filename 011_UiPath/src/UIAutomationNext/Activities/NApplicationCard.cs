@@ -14,6 +14,7 @@ using UiPath.UIAutomationNext.Activities.Attributes;
 using UiPath.UIAutomationNext.Activities.Extensions;
 using UiPath.UIAutomationNext.Activities.Services.Contracts;
 using UiPath.UIAutomationNext.Activities.SyncObjects;
+using UiPath.UIAutomationNext.Activities.TelemetryActivities;
 using UiPath.UIAutomationNext.Attributes;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
@@ -50,7 +51,7 @@ namespace UiPath.UIAutomationNext.Activities
     [LocalizedDisplayName(nameof(Resources.ActivityNameApplicationCard))]
     [LocalizedDescription(nameof(Resources.ActivityDescriptionApplicationCard))]
     [SyncObjectsMetadataAttribute(typeof(SyncTargetAppMetadataProvider))]
-    public class NApplicationCard : ContinuableAsyncNativeActivity, IHasObjectReferences, IHasSyncObjects, IScopeActivityCore, IApplicationCard
+    public class NApplicationCard : ContinuableAsyncNativeActivity, IHasObjectReferences, IHasSyncObjects, IScopeActivityCore, IApplicationCard, IUIAutomationScopeIdentifier
     {
         private const string AuditActivityNameDesktop = "Use Application";
         private const string AuditAppExecutableFieldName = "applicationExe";
@@ -222,6 +223,13 @@ namespace UiPath.UIAutomationNext.Activities
 
         [BrowsableAttribute(false)]
         public string ScopeGuid { get; set; }
+
+        /// <summary>
+        /// The program of the card's application when the workflow names it as text; null otherwise.
+        /// </summary>
+        [Browsable(false)]
+        public IEnumerable<string> ProcessNames =>
+            TargetApp?.FilePath.AsString() is { Length: > 0 } filePath ? new[] { System.IO.Path.GetFileName(filePath) } : null;
 
         
         [DefaultValue(null)]
