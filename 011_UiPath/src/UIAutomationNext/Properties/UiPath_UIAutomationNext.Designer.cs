@@ -1249,5 +1249,6 @@ namespace UiPath.UIAutomationNext.Properties
         internal static string PropertyActivateBefore => ResourceManager.GetString("PropertyActivateBefore", Culture);
         internal static string ActivityDescriptionGoToUrl => ResourceManager.GetString("ActivityDescriptionGoToUrl", Culture);
         internal static string PropertyUrlDescription => ResourceManager.GetString("PropertyUrlDescription", Culture);
+        internal static string TargetMethodNotSupportedByActivity => ResourceManager.GetString("TargetMethodNotSupportedByActivity", Culture);
     }
 }

@@ -1,6 +1,7 @@
 using System.Data;
+using UiPath.UIAutomationNext.Models.CV;
 
-namespace UiPath.UIAutomationNext.Services.CV
+namespace UiPath.UIAutomationNext.Contracts
 {
     /// <summary>
     /// Reads the cells of a table that computer vision found into a data table.

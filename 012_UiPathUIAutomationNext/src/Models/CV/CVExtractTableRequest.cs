@@ -1,6 +1,4 @@
-using UiPath.UIAutomationNext.Models.CV;
-
-namespace UiPath.UIAutomationNext.Services.CV
+namespace UiPath.UIAutomationNext.Models.CV
 {
     /// <summary>
     /// A detected table to read, whether its first row names the columns, whether empty rows are
