@@ -55,7 +55,7 @@ namespace UiPath.UIAutomationNext.Contracts
 
         Task<Rectangle?> GetPositionAsync(IUiNodeX node, CancellationToken token);
 
-        Task<Rectangle?> GetPositionAsync(IUiNodeX node, bool includeMouseOffset, bool includeSimulateClickLocationOffset);
+        Task<Rectangle?> GetPositionAsync(IUiNodeX node, bool absolute, bool considerClippingRegion);
 
         Task<IDictionary<IUiNodeX, Rectangle>> GetPositionAsync(IEnumerable<IUiNodeX> nodes, CancellationToken token);
 

@@ -59,7 +59,7 @@ namespace UiPath.UIAutomationNext.Contracts
 
 		Rectangle? GetPositionWithRetry(IUiNodeX node);
 
-		Task<IReadOnlyDictionary<IUiNodeX, Rectangle>> GetBulkPositionAsync(IEnumerable<IUiNodeX> nodes);
+		Task<IReadOnlyDictionary<IUiNodeX, Rectangle>> GetBulkPositionAsync(IEnumerable<IUiNodeX> nodes, bool absolute = true);
 
 		Size? GetSize(IUiNodeX node);
 

@@ -43,6 +43,12 @@ namespace UiPath.UIAutomationNext.Contracts
 
 		public static readonly UiNodeAttribute HtmlIsLeaf = new UiNodeAttribute("isleaf");
 
+		/// <summary>The text of a web element as it shows on the page, hidden parts left out.</summary>
+		public static readonly UiNodeAttribute HtmlVisibleInnerText = new UiNodeAttribute("visibleinnertext");
+
+		/// <summary>The id the DOM extraction marks a web element with: its session and element ids.</summary>
+		public static readonly UiNodeAttribute DomExtractor = new UiNodeAttribute("domextractor");
+
 		public static readonly UiNodeAttribute IsMDIChild = new UiNodeAttribute("isMDIChild");
 
 		public static readonly UiNodeAttribute IsMinimized = new UiNodeAttribute("isMinimized");

@@ -22,5 +22,12 @@ namespace UiPath.UIAutomationNext.Extensions
         public static int SecondsToMilliseconds(this double seconds) => (int)(seconds * 1000);
 
         public static int SecondsToMilliseconds(this int seconds) => seconds * 1000;
+
+        /// <summary>
+        /// Whether the smaller of two sizes is at least the threshold share of the larger, as the
+        /// widths 90 and 100 are at the default 0.9.
+        /// </summary>
+        public static bool IsSimilar(this int value, int other, double threshold = 0.9) =>
+            value == other || (Math.Max(value, other) > 0 && Math.Min(value, other) / (double)Math.Max(value, other) >= threshold);
     }
 }

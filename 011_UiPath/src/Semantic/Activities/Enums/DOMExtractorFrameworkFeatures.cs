@@ -13,5 +13,6 @@ internal enum DOMExtractorFrameworkFeatures : uint
     ExtractTables = 4U,
     DisableAIBasedAnchors = 8U,
     DisableGeometricalAnchors = 16U,
-    FieldValidation = 32U
+    FieldValidation = 32U,
+    ExtractDetails = 64U
 }

@@ -14,6 +14,12 @@ namespace UiPath.Semantic.Activities.Extensions
         public static bool IsInput(this DOMRawUiNodeElement element)
             => element.ElementType.IsInputElement();
 
+        /// <summary>
+        /// Whether the element shows within the bounds: its center lies inside them.
+        /// </summary>
+        public static bool InBounds(this DOMRawUiNodeElement element, Rectangle bounds)
+            => bounds.Contains(element.Area.Left + element.Area.Width / 2, element.Area.Top + element.Area.Height / 2);
+
         public static bool IsText(this DOMRawUiNodeElement element)
             => element?.ElementType == UiPath.UIAutomationNext.Enums.UIElementType.Text;
 

@@ -41,6 +41,20 @@ namespace UiPath.Semantic.Activities.Extensions
         }
 
         /// <summary>
+        /// Adds the value under the key unless the key is there already; whether it was added.
+        /// </summary>
+        public static bool TryAdd<TK, TV>(this IDictionary<TK, TV> dictionary, TK key, TV value)
+        {
+            if (dictionary.ContainsKey(key))
+            {
+                return false;
+            }
+
+            dictionary.Add(key, value);
+            return true;
+        }
+
+        /// <summary>
         /// Not thread-safe: two callers could both miss the lookup, and the second Add would then
         /// throw on the duplicate key.
         /// </summary>

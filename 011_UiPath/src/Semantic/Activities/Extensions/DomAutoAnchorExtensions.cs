@@ -44,8 +44,8 @@ internal static class DomAutoAnchorExtensions
         if (!domAutoAnchor.Text.IsNullOrWhiteSpace())
         {
             return new AutoAnchorDescriptor(
-                descriptor: domAutoAnchor.Text!,
-                type: AutoAnchorType.DOM,
+                textAnchor: domAutoAnchor.Text!,
+                anchorType: AutoAnchorType.DOM,
                 isMainAnchor: isMainAnchor,
                 isStrongAnchor: domAutoAnchor.HasStrongAnchor(elementType)
             );

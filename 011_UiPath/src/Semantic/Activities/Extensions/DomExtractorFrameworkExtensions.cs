@@ -1,12 +1,14 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Reflection;
 
 using UiPath.Semantic.Activities.Attributes;
 using UiPath.Semantic.Activities.Enums;
 using UiPath.Semantic.Activities.Services;
 using UiPath.Semantic.Activities.Services.Contracts;
+using UiPath.Semantic.Activities.Services.Js;
 
 namespace UiPath.Semantic.Activities.Extensions
 {
@@ -22,6 +24,13 @@ namespace UiPath.Semantic.Activities.Extensions
         {
             return framework.GetProperties()?.Features ?? DOMExtractorFrameworkFeatures.None;
         }
+
+        /// <summary>
+        /// The element that stands for a computer vision match around the center. None of the
+        /// frameworks puts another element of its own in the place of the one found, so the
+        /// candidate stays.
+        /// </summary>
+        public static WebElementData GetElementToRepresentCVMatch(this IDOMExtractorFramework framework, DOMCache cache, WebElementData candidate, Point center) => candidate;
 
         public static Type GetFrameworkInfoType(this IDOMExtractorFramework framework)
         {

@@ -5,7 +5,7 @@ namespace UiPath.Semantic.Activities.Extensions
     internal static class ElementTypeSourceExtensions
     {
         /// <summary>
-        /// Counts all five DOM-derived sources as DOM based. A new DOM variant must be added here,
+        /// Counts all six DOM-derived sources as DOM based. A new DOM variant must be added here,
         /// or it gets priority 0 and fails every DOM check.
         /// </summary>
         public static bool IsDOMBased(this ElementTypeSource source)
@@ -13,9 +13,10 @@ namespace UiPath.Semantic.Activities.Extensions
             return source switch
             {
                 ElementTypeSource.DOM
-                or ElementTypeSource.DOMAppended
-                or ElementTypeSource.DOMButton
-                or ElementTypeSource.DOMAnchor
+                or ElementTypeSource.DOMLabelFor
+                or ElementTypeSource.DOMParent
+                or ElementTypeSource.DOMLabelParent
+                or ElementTypeSource.DOMSibling
                 or ElementTypeSource.DOMFeatures => true,
                 _ => false,
             };

@@ -12,4 +12,16 @@ internal static class EnumerableExtensions
         // gives an empty string.
         return string.Join(" - ", labels).Replace("\"", string.Empty);
     }
+
+    /// <summary>
+    /// The item with the greatest key, the first of equals; the default when there is none.
+    /// </summary>
+    public static T MaxBy<T, TKey>(this IEnumerable<T> source, Func<T, TKey> keySelector) =>
+        source.OrderByDescending(keySelector).FirstOrDefault();
+
+    /// <summary>
+    /// The item with the least key, the first of equals; the default when there is none.
+    /// </summary>
+    public static T MinByOrDefault<T, TKey>(this IEnumerable<T> source, Func<T, TKey> keySelector) =>
+        source.OrderBy(keySelector).FirstOrDefault();
 }

@@ -27,4 +27,38 @@ internal static class RectangleExtensions
     {
         return ElementRelationData.Create(options, target, anchor);
     }
+
+    public static Point Center(this Rectangle rectangle) =>
+        new Point(rectangle.Left + rectangle.Width / 2, rectangle.Top + rectangle.Height / 2);
+
+    /// <summary>
+    /// Whether at least the given share of the other rectangle's area lies within this one.
+    /// </summary>
+    public static bool Contains(this Rectangle rectangle, Rectangle other, double share)
+    {
+        var intersection = Rectangle.Intersect(rectangle, other);
+        double otherArea = other.Width * other.Height;
+        return otherArea > 0 && intersection.Width * (double)intersection.Height / otherArea >= share;
+    }
+
+    /// <summary>
+    /// Of the two rectangles, the one whose center lies nearer to this rectangle's center; the
+    /// first on a tie.
+    /// </summary>
+    public static Rectangle ClosestByPosition(this Rectangle rectangle, Rectangle first, Rectangle second)
+    {
+        var center = rectangle.Center();
+        return center.SquareDistanceTo(second.Center()) < center.SquareDistanceTo(first.Center()) ? second : first;
+    }
+
+    public static int SquareDistanceTo(this Point point, Point other)
+    {
+        var dx = point.X - other.X;
+        var dy = point.Y - other.Y;
+        return dx * dx + dy * dy;
+    }
+
+    public static bool IsNullOrEmpty(this Rectangle rectangle) => rectangle.IsEmpty;
+
+    public static bool IsNullOrEmpty(this Rectangle? rectangle) => rectangle is not { } value || value.IsEmpty;
 }

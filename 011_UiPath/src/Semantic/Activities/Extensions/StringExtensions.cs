@@ -327,6 +327,26 @@ namespace UiPath.Semantic.Activities.Extensions
             };
         }
 
+        public static bool HasAnyLetter(this string text) => text is not null && text.Any(char.IsLetter);
+
+        /// <summary>
+        /// The text trimmed, when it says something: it holds a letter or a digit.
+        /// </summary>
+        public static bool TryGetValidText(this string text, out string validText)
+        {
+            validText = text?.Trim();
+            if (string.IsNullOrEmpty(validText) || !validText.Any(char.IsLetterOrDigit))
+            {
+                validText = null;
+                return false;
+            }
+
+            return true;
+        }
+
+        public static bool IsPdfFile(this string path) =>
+            !string.IsNullOrWhiteSpace(path) && path.Trim().EndsWith(".pdf", StringComparison.OrdinalIgnoreCase);
+
         /// <summary>
         /// Tries to convert text to a more user-friendly format.
         /// </summary>

@@ -24,7 +24,7 @@ internal class AutoAnchorDescriptor
     /// <summary>
     /// An anchor built from a node is always strong.
     /// </summary>
-    public AutoAnchorDescriptor(IRawUiNodeElement anchor, AutoAnchorType anchorType, bool isMainAnchor)
+    public AutoAnchorDescriptor(IRawUiNodeElement anchor, AutoAnchorType anchorType, bool isMainAnchor = false)
     {
         NodeAnchor = anchor;
         Type = anchorType;

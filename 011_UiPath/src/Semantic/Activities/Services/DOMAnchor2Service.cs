@@ -27,7 +27,7 @@ internal class DOMAnchor2Service : IDOMAnchor2Service
     {
         // Inputs that already have a strong anchor are left alone so an auto anchor never replaces
         // them.
-        var inputElements = elements.Where(e => e.IsInput && e.Anchor.IsStrongAnchor() is false).ToArray();
+        var inputElements = elements.Where(e => e.IsInput() && e.Anchor.IsStrongAnchor() is false).ToArray();
 
         elementsAnchorData.ForEach(anchorData =>
         {

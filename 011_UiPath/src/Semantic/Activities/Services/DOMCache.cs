@@ -5,6 +5,7 @@ using System.Linq;
 using UiPath.Semantic.Activities.Enums;
 using UiPath.Semantic.Activities.Extensions;
 using UiPath.Semantic.Activities.Models;
+using UiPath.Semantic.Activities.Services.Contracts;
 using UiPath.Semantic.Activities.Services.Js;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Extensions;
@@ -16,6 +17,23 @@ namespace UiPath.Semantic.Activities.Services
     {
         public string SessionId { get; set; }
         public DOMCVData CVData { get; set; }
+
+        /// <summary>The framework handler the page was extracted with; null for the generic path.</summary>
+        public IDOMExtractorFramework ExtractorFramework { get; set; }
+
+        /// <summary>The region, within the page, that the extraction started from.</summary>
+        public Rectangle StartingClientRegion { get; set; }
+
+        /// <summary>The region of the element chosen to stand for a computer vision match.</summary>
+        public Rectangle UIElementBoundingRectangle { get; set; }
+
+        /// <summary>The elements within the bounding rectangle, and the hidden ones among them.</summary>
+        public IReadOnlyList<WebElementData> RelevantElements { get; private set; } = Array.Empty<WebElementData>();
+
+        public IReadOnlyList<WebElementData> HiddenRelevantElements { get; private set; } = Array.Empty<WebElementData>();
+
+        /// <summary>The relevant elements with every ancestor of theirs: the part of the page they stand in.</summary>
+        public IReadOnlyList<WebElementData> SemanticContextElements { get; private set; } = Array.Empty<WebElementData>();
 
         private WebElementData[] _elements;
 
@@ -90,6 +108,26 @@ namespace UiPath.Semantic.Activities.Services
         public List<WebElementData> LabelsByTag
         {
             get => _labelsByTag ??= Elements.Where(e => e.IsLabelByTag()).ToList();
+        }
+
+        public bool TryGetExtractorFramework(out IDOMExtractorFramework framework)
+        {
+            framework = ExtractorFramework;
+            return framework != null;
+        }
+
+        public void SetRelevantElements(IEnumerable<WebElementData> childrenInBoundingRectangle, IEnumerable<WebElementData> hiddenInBoundingRectangle)
+        {
+            RelevantElements = childrenInBoundingRectangle?.ToArray() ?? Array.Empty<WebElementData>();
+            HiddenRelevantElements = hiddenInBoundingRectangle?.ToArray() ?? Array.Empty<WebElementData>();
+        }
+
+        public void SetSemanticContextElements()
+        {
+            SemanticContextElements = RelevantElements
+                .SelectMany(e => new[] { e }.Concat(GetAncestors(e)))
+                .Distinct()
+                .ToArray();
         }
 
         public IEnumerable<WebElementData> GetElementsInferredByCV()
@@ -230,6 +268,23 @@ namespace UiPath.Semantic.Activities.Services
         {
             // When recursive is false, only direct children are checked.
             return GetChildren(element, childrenFilter, e => recursive).Any();
+        }
+
+        /// <summary>
+        /// The definition of an element under its own type; an element of no known type takes the
+        /// type of the inputs it holds when they are all of one type, as a custom control wrapping
+        /// a native checkbox is a checkbox.
+        /// </summary>
+        public ElementDefinition GetElementDefinition(WebElementData root)
+        {
+            var definition = GetElementDefinition(root, root.ElementType);
+            var inputTypes = definition.InputElements.Select(i => i.ElementType).Distinct().ToArray();
+            if (definition.ElementType is UIElementType.Unknown or UIElementType.None && inputTypes.Length == 1)
+            {
+                definition.ElementType = inputTypes[0];
+            }
+
+            return definition;
         }
 
         public ElementDefinition GetElementDefinition(WebElementData root, UIElementType elementType)

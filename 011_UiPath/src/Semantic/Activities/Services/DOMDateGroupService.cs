@@ -1,3 +1,4 @@
+using UiPath.Shared.Anchor2;
 using System.Collections.Generic;
 using System.Linq;
 using UiPath.UIAutomationNext.Extensions;

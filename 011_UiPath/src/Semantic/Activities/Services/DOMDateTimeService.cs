@@ -341,6 +341,25 @@ internal partial class DOMDateTimeService : IDOMDateTimeService
         return "dd";
     }
 
+    /// <summary>
+    /// The input value wins over the placeholder. A month written in letters, such as "Jan" or the
+    /// token "mmm", gives "MMM"; otherwise "MM".
+    /// </summary>
+    private static string GetMonthFormat(WebElementData element)
+    {
+        var value = string.IsNullOrWhiteSpace(element.InputValue)
+            ? element.Placeholder
+            : element.InputValue;
+
+        if (string.IsNullOrWhiteSpace(value))
+            return "MM";
+
+        var token = value.Trim().ToLowerInvariant();
+        return token == "mmm" || (!GetStandardMonthFormats().Contains(token) && token.All(char.IsLetter))
+            ? "MMM"
+            : "MM";
+    }
+
     private static string GetYearFormat(WebElementData element)
     {
         // The input value wins over the placeholder. A value that is not a format token but has

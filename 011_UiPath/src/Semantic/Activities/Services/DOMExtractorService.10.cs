@@ -323,7 +323,7 @@ partial class DOMExtractorService : BaseExtractor<ExtractDOMRequest>, IDOMExtrac
                     ExecutionTime = $"{stopwatchElapsedMilliseconds}ms",
                     DOMRelationsExecutionTime = $"{relationsDurationMs}ms",
                     StepByStep = elements
-                        .Where(e => e.ElementTypeSource != ElementTypeSource.Invalid && e.ElementType.IsInputElement())
+                        .Where(e => e.ElementTypeSource != ElementTypeSource.None && e.ElementType.IsInputElement())
                         .GroupBy(e => e.ElementTypeSource)
                         .Select(e => new { Key = e.Key, Count = e.Count() }),
                     AnchorsUsed = elements
@@ -342,7 +342,7 @@ partial class DOMExtractorService : BaseExtractor<ExtractDOMRequest>, IDOMExtrac
                 // The recovery cache and session id are returned so that a later call can pass
                 // them back as RecoveryCache and PreviousSessionId; each call creates a new
                 // session id.
-                schema.DetectionData = new()
+                schema.DetectionData = new DOMDetectionData
                 {
                     RecoveryCache = new()
                     {

@@ -1,3 +1,4 @@
+using UiPath.Semantic.Activities.Enums;
 using System.Drawing;
 using UiPath.Semantic.Activities.Models;
 using UiPath.UIAutomationNext.Extensions;

@@ -1,3 +1,4 @@
+using UiPath.UIAutomationNext.Extensions;
 using System;
 using System.Linq;
 using System.Threading;

@@ -158,6 +158,11 @@ namespace UiPath.Semantic.Activities.Services
         }
 
         /// <summary>
+        /// An element out of sight: hidden, or laid out with no size.
+        /// </summary>
+        private static bool IsHidden(WebElementData element) => element.IsHidden || element.IsEmptySize;
+
+        /// <summary>
         /// Removes the elements reported as invisible by the page.
         /// </summary>
         /// <param name="request">The analysis request</param>
@@ -193,12 +198,12 @@ namespace UiPath.Semantic.Activities.Services
             var elementStatesAsArray = result.ToArray();
 
             // Field states are matched to elements by position, so they are applied only when the
-            // counts are equal. Otherwise no element is changed. A state of None keeps the
+            // counts are equal. Otherwise no element is changed. A state of Unknown keeps the
             // element's current state.
             if (elementStatesAsArray.Length == extracted.Count)
                 extracted.ForEachWithIndex((wd, idx) =>
                 {
-                    if (elementStatesAsArray[idx] != FieldState.None)
+                    if (elementStatesAsArray[idx] != FieldState.Unknown)
                         wd.FieldState = elementStatesAsArray[idx];
                 });
         }

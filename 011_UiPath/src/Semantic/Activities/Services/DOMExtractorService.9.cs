@@ -1,8 +1,12 @@
 using System;
 using System.Diagnostics;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using UiPath.Semantic.Activities.Enums;
+using UiPath.Semantic.Activities.Extensions;
 using UiPath.Semantic.Activities.Models;
+using UiPath.Semantic.Activities.Services.Js;
 using UiPath.Semantic.Activities.Services.Contracts;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Extensions;
@@ -65,5 +69,133 @@ internal partial class DOMExtractorService : BaseExtractor<ExtractDOMRequest>, I
         }
 
         return response;
+    }
+
+    /// <summary>
+    /// Extracts the elements of one layer of the page: the page reports its elements, which are
+    /// placed and typed (by their tags, computer vision, known definitions, the framework and its
+    /// patterns), have their tables, texts, dates, groups and anchors collected, and are cleaned
+    /// down to the ones that matter before they become raw elements with ids from the request's
+    /// root id on.
+    /// </summary>
+    private async Task<AnalysisResponse> GetElementsFromTopLayerAsync(IUiNodeX rootNode, IUiNodeX topLayerNode, AnalysisRequest request, CancellationToken token)
+    {
+        var webData = await ExtractElementsFromJsAsync(topLayerNode, request);
+        if (webData?.Elements is not { Length: > 0 })
+        {
+            return new AnalysisResponse { CVData = await request.CVTask };
+        }
+
+        var cache = new DOMCache
+        {
+            SessionId = request.SessionId,
+            Elements = webData.Elements,
+            ExtractorFramework = request.FrameworkHandler,
+        };
+        request.RecoveryCache?.ElementDefinitions?.ForEach(d => cache.AddElementDefinition(d));
+
+        // The page marks each element it reports with its extraction id, by which the nodes of the
+        // layer are matched to the elements to place them.
+        var descendants = await _driverAsyncService.GetDescendantsAsync(topLayerNode,
+            $"<webctrl {(string)UiNodeAttribute.DomExtractor}='{request.SessionId}_*' />", 0, token);
+        await FillAbsoluteRegionAsync(cache, descendants);
+        FillAbsolutePositionForTextNodes(cache);
+        cache.CVData = await request.CVTask;
+
+        InstrumentElements(cache, request);
+        FillElementTypeByDOM(cache, request);
+        FillElementTypeByCV(cache, request);
+        FillElementTypeByElementDefinition(cache, request);
+        await ExtractFromFramework(cache, request, token);
+        await FillElementByPatternsAsync(cache, request, topLayerNode, token);
+        await ExtractTables(cache, request, token);
+        await HandleInvisibleElements(request, cache, topLayerNode);
+
+        await MergeTextElementsAsync(cache, request);
+        EnsureAnchorsAreValidTextElements(cache, request);
+        await CleanInvisibleRelevantElementsByLayoutAsync(topLayerNode, cache, request);
+        FillGroupElements(cache);
+        FillDateTimeType(cache);
+
+        if (request.EnableAutoAnchors)
+        {
+            FillAutoAnchors(cache, request);
+            FillAutoAnchorsForGroups(cache, request.Config);
+            FillImageLabelText(cache, request.Config);
+            UpdateElementTypeIfNeeded(cache, request);
+        }
+
+        _domClickPointInfoService.FillClickPoints(cache);
+        FillRelevantContainers(cache, request);
+
+        // Frames of ads and captchas are dropped; the other frames and the file inputs are kept as
+        // they are.
+        cache.Elements.Where(e => IsIgnorableIFrame(request, e)).ForEach(e => e.Ignore());
+        var iframes = cache.Elements.Where(e => !e.IsIgnored && (e.IsIFrameByTag() || e.IsInputFile())).ToArray();
+        CleanElements(cache, iframes, request);
+
+        var kept = cache.Elements.Concat(iframes).Distinct().Where(e => !e.IsIgnored && e.IsRepresentedBy is null).ToList();
+        var rawByWebElement = kept.ToDictionary(e => e, e => ToRawElement(e, webData.WebContext));
+        foreach (var pair in rawByWebElement)
+        {
+            var element = pair.Key;
+            var anchors = (element.AutoAnchors ?? Array.Empty<DOMAutoAnchor>())
+                .Where(a => a != element.MainAutoAnchor)
+                .Select(a => a.ToAutoAnchorDescriptor(element.ElementType, rawByWebElement, false))
+                .ToList();
+            pair.Value.Anchors = anchors;
+            if (element.MainAutoAnchor is { } mainAnchor)
+            {
+                pair.Value.AddMainAnchor(mainAnchor.ToAutoAnchorDescriptor(element.ElementType, rawByWebElement, true));
+            }
+
+            FillAttributes(pair.Value, element, request.WebAttributes);
+        }
+
+        var extracted = rawByWebElement.Values.ToList();
+        // Kept elements now point at kept parents only, so the ids are given over the cleaned tree.
+        cache.Elements = kept.ToArray();
+        FillIdAndParentId(cache, extracted, request.RootElementId);
+        if (request.EnableFieldStateExtraction)
+        {
+            await SetFieldState(request, extracted, token);
+        }
+
+        return new AnalysisResponse
+        {
+            Elements = extracted.ToArray(),
+            ElementDefinitions = cache.ElementDefinitions?.ToArray(),
+            CVData = cache.CVData
+        };
+    }
+
+    private DOMRawUiNodeElement ToRawElement(WebElementData element, WebContextData webContext)
+    {
+        var raw = new DOMRawUiNodeElement
+        {
+            DOMElement = element,
+            WebContextData = webContext,
+            Node = element.Node,
+            Area = element.AbsoluteRegion,
+            ElementType = element.ElementType,
+            ElementTypeSource = element.ElementTypeSource,
+            Text = GetText(element),
+            Value = element.InputValue,
+            ClickPointInfo = element.ClickPointInfo,
+            ButtonInfo = element.ButtonInfo,
+            FrameworkInfo = element.FrameworkInfo,
+            FrameworkVariant = (uint)element.FrameworkVariant,
+            IsTextNode = element.IsTextNode,
+            WasExtractedInPreviousSession = element.WasExtractedInPreviousSession,
+            Anchors = Array.Empty<AutoAnchorDescriptor>(),
+        };
+
+        if (element.DateTimeType != DateTimeType.None)
+        {
+            raw.DateTimeInfo = new DateTimeInfo(element.DateTimeType, element.DateTimeComponentType,
+                _domDateTimeService.GetDateFormat(element, webContext), element.IsDateFormatRequired, element.MaxDate, element.MinDate);
+        }
+
+        return raw;
     }
 }

@@ -1,3 +1,4 @@
+using UiPath.Semantic.Activities.Enums;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UiPath.Semantic.Activities.Extensions;

@@ -1,6 +1,7 @@
 using System.Drawing;
 using UiPath.Semantic.Activities.Extensions;
 using UiPath.Semantic.Activities.Models;
+using UiPath.UIAutomationNext.Extensions;
 
 namespace UiPath.Semantic.Activities.Services
 {

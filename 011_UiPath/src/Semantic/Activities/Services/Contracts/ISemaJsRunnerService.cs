@@ -55,6 +55,7 @@ internal interface ISemaJsRunnerService
     Task<string> GetInputDatepickerValue(IUiNodeX targetNode);
     Task<bool> IsElementVisibleInDocument(IUiNodeX targetNode);
     Task<string[]> GetInvisibleElements(IUiNodeX targetNode, string sessionId, string[] elementExtractionIds);
+    Task AppendElementLayoutAsync(IUiNodeX rootNode, DOMCache cache);
     Task<bool> ScrollIntoViewIfNeeded(IUiNodeX targetNode);
     Task<bool> TryScrollIntoViewIfNeeded(IUiNodeX targetNode);
     Task<PointInTarget> GetEmptyPointInTarget(IUiNodeX node, uint horizontalPoints, uint verticalPoints);

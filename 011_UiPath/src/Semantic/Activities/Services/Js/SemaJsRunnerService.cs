@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using UiPath.Semantic.Activities.Enums;
@@ -316,6 +317,21 @@ namespace UiPath.Semantic.Activities.Services.Js
         public async Task<string[]> GetInvisibleElements(IUiNodeX targetNode, string sessionId, string[] elementExtractionIds)
         {
             return await RunJs<string[]>(targetNode, "getInvisibleElements", new { sessionId, elementExtractionIds });
+        }
+
+        /// <summary>
+        /// Marks the elements of the cache that the page lays out out of sight as hidden.
+        /// </summary>
+        public async Task AppendElementLayoutAsync(IUiNodeX rootNode, DOMCache cache)
+        {
+            var invisibleIds = await GetInvisibleElements(rootNode, cache.SessionId, cache.Elements.Select(e => e.ElementExtractionId).ToArray());
+            foreach (var id in invisibleIds ?? Array.Empty<string>())
+            {
+                if (cache.ElementsByExtractionId.TryGetValue(id, out var element))
+                {
+                    element.Hidden = 1;
+                }
+            }
         }
 
         public Task<bool> ScrollIntoViewIfNeeded(IUiNodeX targetNode) => RunJs<bool>(targetNode, "scrollIntoViewIfNeeded");

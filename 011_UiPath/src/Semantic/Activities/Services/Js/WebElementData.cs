@@ -15,6 +15,8 @@ namespace UiPath.Semantic.Activities.Services.Js;
 /// </summary>
 internal class WebElementData
 {
+    private static readonly System.Text.RegularExpressions.Regex s_numberOrDate = new(@"^[+-]?\d[\d\s.,:/-]*%?$");
+
     public string SessionId { get; set; }
     
     [JsonProperty("cId")]
@@ -152,6 +154,23 @@ internal class WebElementData
     public bool ContainsHiddenText => HiddenText == 1;
 
     public bool HasValidHref => Href == 1;
+
+    /// <summary>
+    /// Set by <see cref="Extensions.WebElementDataExtensions.Ignore"/>: the element is merged into
+    /// another or stands for nothing, and is left out of the extracted elements.
+    /// </summary>
+    public bool IsIgnored { get; set; }
+
+    /// <summary>
+    /// Text that is a number or a date, such as "12", "3.5" or "12/05/2023": it counts as a value
+    /// of its own even where its tag holds no text.
+    /// </summary>
+    public bool IsValidTextElementByRegEx => InnerText is { } text && s_numberOrDate.IsMatch(text.Trim());
+
+    public ElementComputedStyle ComputedStyle { get; set; }
+
+    /// <summary>The id the element has in the page it was extracted from.</summary>
+    public string NodeId => ElementExtractionId;
 
     public Rectangle AbsoluteRegion { get; set; }
 

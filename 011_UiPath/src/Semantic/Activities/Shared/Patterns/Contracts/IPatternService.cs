@@ -10,6 +10,6 @@ namespace UiPath.Semantic.Activities.Shared.Patterns.Contracts
     /// </summary>
     internal interface IPatternService
     {
-        Task ApplyAsync(DOMCache domCache, ApplyPatternsOptions options, WebElementData rootElement);
+        Task ApplyAsync(DOMCache domCache, ApplyPatternsOptions options, WebElementData rootElement = null);
     }
 }

@@ -1,0 +1,16 @@
+using System;
+
+namespace UiPath.UIAutomationNext.Exceptions
+{
+    /// <summary>
+    /// The element a node stood for is no longer there, or the node never held a usable element.
+    /// </summary>
+    [Serializable]
+    public class InvalidNodeException : UiAutomationException
+    {
+        public InvalidNodeException(string message)
+            : base(message)
+        {
+        }
+    }
+}
