@@ -99,7 +99,7 @@ namespace UiPath.UIAutomationNext.Contracts
 
 		IUiNodeX GetFocusedNodeInTarget(IUiNodeX target);
 
-		IUiNodeX FromFocus(IUiNodeX parentWindowFilter = null);
+		IFromFocusResult FromFocus(IUiNodeX parentWindowFilter = null);
 
 		IUiNodeX FindFirstDescendant(IUiNodeX parent, string selector, int timeout = 0);
 

@@ -7,7 +7,7 @@ namespace UiPath.UIAutomationNext.Contracts
     /// <summary>
     /// An <see cref="IUiNodeElementMatch"/> implementation that contains UINodeX information
     /// </summary>
-    internal sealed class UiNodeElementMatch : ElementMatch, IUiNodeElementMatch
+    internal class UiNodeElementMatch : ElementMatch, IUiNodeElementMatch
     {
         /// <summary>
         /// Score defaults to 1 when the caller gives no score; Priority is fixed at 1.0 whatever

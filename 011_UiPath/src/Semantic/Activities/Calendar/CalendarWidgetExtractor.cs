@@ -7,6 +7,7 @@ using UiPath.Semantic.Activities.Execution.Calendar.Contracts;
 using UiPath.Semantic.Activities.Models;
 using UiPath.Semantic.Activities.Services.Contracts;
 using UiPath.UIAutomationNext.Contracts;
+using UiPath.Semantic.Activities.Extensions;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Logger;
 using UiPath.UIAutomationNext.Enums;
@@ -705,6 +706,33 @@ internal partial class CalendarWidgetExtractor : ICalendarWidgetExtractor
         return false;
     }
 
+    /// <summary>
+    /// The month named by a word of a text that holds more, such as "march 2024".
+    /// </summary>
+    private static bool TryExtractMonth(string text, IReadOnlyList<string> browserLocaleMonths, out int month)
+    {
+        month = default;
+        foreach (var word in s_wordSeparatorRegex.Split(text))
+        {
+            if (word.Length > 0 && TryConvertToMonth(word, browserLocaleMonths, out month))
+            {
+                return true;
+            }
+        }
+
+        return false;
+    }
+
+    /// <summary>
+    /// The year written with four digits in a text, such as "march 2024".
+    /// </summary>
+    private static bool TryExtractYear(string text, out int year)
+    {
+        year = default;
+        var match = s_yearRegex.Match(text);
+        return match.Success && int.TryParse(match.Value, out year);
+    }
+
     private static bool TryUpdateMonthComponentIfNeeded(
         Calendar_CWExtractionContext context,
         out Calendar_CWTransitionElement? updatedComponent)
@@ -1086,5 +1114,7 @@ internal partial class CalendarWidgetExtractor : ICalendarWidgetExtractor
     }
 
     private static readonly Regex s_yearIntervalRegex = new Regex(@"\d{4}\s*-\s*\d{4}");
+    private static readonly Regex s_yearRegex = new Regex(@"\b\d{4}\b");
+    private static readonly Regex s_wordSeparatorRegex = new Regex(@"[\s,/]+");
     private static readonly IReadOnlyList<string> s_invariantMonthNames = GetInvariantMonthNames();
 }

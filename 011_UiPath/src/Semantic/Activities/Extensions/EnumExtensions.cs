@@ -20,7 +20,7 @@ namespace UiPath.Semantic.Activities.Extensions
         /// Matches a name against each field's EnumMember value first, then the field name itself,
         /// so a serialized alias and the C# name both parse. The first match in field order wins.
         /// </summary>
-        public static bool TryParseEnumWithAttributes<TEnum>(string value, out TEnum result)
+        public static bool TryParseEnumWithAttributes<TEnum>(this string value, out TEnum result)
             where TEnum : struct
         {
             result = default;

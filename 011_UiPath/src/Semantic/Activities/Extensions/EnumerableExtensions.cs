@@ -24,4 +24,12 @@ internal static class EnumerableExtensions
     /// </summary>
     public static T MinByOrDefault<T, TKey>(this IEnumerable<T> source, Func<T, TKey> keySelector) =>
         source.OrderBy(keySelector).FirstOrDefault();
+
+    public static void AddRange<T>(this IList<T> list, IEnumerable<T> items)
+    {
+        foreach (var item in items)
+        {
+            list.Add(item);
+        }
+    }
 }

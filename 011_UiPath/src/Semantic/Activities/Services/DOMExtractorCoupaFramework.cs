@@ -508,4 +508,12 @@ internal class DOMExtractorCoupaFramework : IDOMExtractorFramework, IDOMElementV
 
     WebElementData GetParentOrNull(DOMCache cache, WebElementData element) { return cache.TryGetParent(element, out var p) ? p : null; }
     #endregion
+
+    /// <summary>
+    /// Field state is not supported for this framework.
+    /// </summary>
+    public Task<IEnumerable<FieldState>> GetFieldStateAsync(IEnumerable<IRawUiNodeElement> elements, CancellationToken cancellationToken)
+    {
+        throw new NotSupportedException();
+    }
 }

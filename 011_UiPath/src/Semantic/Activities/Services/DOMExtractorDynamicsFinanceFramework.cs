@@ -80,4 +80,12 @@ partial class DOMExtractorDynamicsFinanceFramework : IDOMExtractorFramework, IDO
         // available as separate elements.
         cache.GetChildren(table).ForEach(child => child.Ignore());
     }
+
+    /// <summary>
+    /// Field state is not supported for this framework.
+    /// </summary>
+    public Task<IEnumerable<FieldState>> GetFieldStateAsync(IEnumerable<IRawUiNodeElement> elements, CancellationToken cancellationToken)
+    {
+        throw new NotSupportedException();
+    }
 }

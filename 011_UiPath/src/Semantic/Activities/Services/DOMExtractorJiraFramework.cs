@@ -34,4 +34,12 @@ namespace UiPath.Semantic.Activities.Services;
         // Jira disables all extraction features, this method should never be called =>
         throw new InvalidOperationException();
     }
+
+    /// <summary>
+    /// Field state is not supported for this framework.
+    /// </summary>
+    public Task<IEnumerable<FieldState>> GetFieldStateAsync(IEnumerable<IRawUiNodeElement> elements, CancellationToken cancellationToken)
+    {
+        throw new NotSupportedException();
+    }
 }

@@ -117,4 +117,12 @@ partial class DOMExtractorNetSuiteFramework : IDOMExtractorFramework, IDOMElemen
             inputElement.ExecutionPriority = priority++;
         }
     }
+
+    /// <summary>
+    /// Field state is not supported for this framework.
+    /// </summary>
+    public Task<IEnumerable<FieldState>> GetFieldStateAsync(IEnumerable<IRawUiNodeElement> elements, CancellationToken cancellationToken)
+    {
+        throw new NotSupportedException();
+    }
 }

@@ -1,5 +1,7 @@
 namespace UiPath.Semantic.Activities.Services;
 
+using LoadLazySchemaRequests = UiPath.Semantic.Activities.Models.LoadLazySchemaRequests;
+
 using System;
 using System.Collections.Generic;
 using System.Linq;

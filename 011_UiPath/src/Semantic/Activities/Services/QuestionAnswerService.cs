@@ -14,6 +14,8 @@ using UiPath.Semantic.Activities.Services.Contracts;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Models;
 
+using LoadLazySchemaRequests = UiPath.Semantic.Activities.Models.LoadLazySchemaRequests;
+
 namespace UiPath.Semantic.Activities.Services
 {
     /// <summary>

@@ -6,5 +6,7 @@ namespace UiPath.Semantic.Activities.Calendar.Models;
 internal enum CWNavigateDirection
 {
     Backward,
-    Forward
+    Forward,
+    Left = Backward,
+    Right = Forward
 }

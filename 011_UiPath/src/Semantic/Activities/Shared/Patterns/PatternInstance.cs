@@ -1,5 +1,6 @@
 using System.Collections;
 using UiPath.Semantic.Activities.Shared.Patterns.Contracts;
+using UiPath.Semantic.Activities.Extensions;
 using UiPath.UIAutomationNext.Extensions;
 
 namespace UiPath.Semantic.Activities.Shared.Patterns;

@@ -1,6 +1,7 @@
 using System.Reflection;
 
 using UiPath.Semantic.Activities.Enums;
+using DOMDateTimeType = UiPath.Semantic.Activities.Models.DateTimeType;
 using UiPath.Semantic.Activities.Extensions;
 using UiPath.Semantic.Activities.Models;
 using UiPath.Semantic.Activities.Shared.Patterns.Contracts;

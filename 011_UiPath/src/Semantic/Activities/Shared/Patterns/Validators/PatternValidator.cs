@@ -88,6 +88,37 @@ internal static partial class PatternValidator
         return null;
     }
 
+    /// <summary>
+    /// Every action must name an element the pattern gives an id to.
+    /// </summary>
+    public static string IsValidActions(Pattern pattern)
+    {
+        if (pattern.Actions is not { } actions)
+        {
+            return null;
+        }
+
+        var ids = new HashSet<string>();
+        CollectIds(pattern.Data, ids);
+        var actionIds = actions.SetTypes.Select(a => a.Id)
+            .Concat(actions.SetAnchors.Select(a => a.TargetId))
+            .Concat(actions.SetValues.Select(a => a.TargetId))
+            .Concat(actions.SetFrameworkInfo.Select(a => a.ElementId))
+            .Concat(actions.SetDateTimeInfo.Select(a => a.ElementId));
+        var unknown = actionIds.FirstOrDefault(id => !ids.Contains(id ?? string.Empty));
+        return unknown is null && actionIds.All(id => id is not null) ? null : $"Action for an element without id '{unknown}'";
+    }
+
+    private static void CollectIds(PatternData data, ISet<string> ids)
+    {
+        if (data.Context?.Id is { } id && !id.IsNullOrEmpty())
+        {
+            ids.Add(id);
+        }
+
+        data.Children?.ForEach(child => CollectIds(child, ids));
+    }
+
     private static int CountNonGenericTypes(PatternData data)
     {
         // Any and array nodes add nothing, while each attribute adds one. For example, an any root
