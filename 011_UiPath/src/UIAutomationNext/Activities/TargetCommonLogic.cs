@@ -21,6 +21,7 @@ using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Logger;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Models.ActivityActions;
+using UiPath.UIAutomationNext.Services;
 using UiPath.Semantic.Activities.Services.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.CommonConverters;
 using UiPath.Shared.Activities;
@@ -168,7 +169,7 @@ internal class TargetCommonLogic
                 {
                     ex.Trace(TraceEventType.Error);
                     throw new UiAutomationException(
-                        string.Format(Properties.UiPath_UIAutomationNext.ApplicationCardCouldNotAttachToExternalScope,
+                        string.Format(UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext.ApplicationCardCouldNotAttachToExternalScope,
                             request.ScopeIdentifier) + Environment.NewLine + ex.Message);
                 }
                 finally
@@ -177,7 +178,7 @@ internal class TargetCommonLogic
                     // only adds the case of a null result with no exception.
                     if (runtimeContext.ApplicationRuntimeData is null)
                         throw new UiAutomationException(
-                            string.Format(Properties.UiPath_UIAutomationNext.ApplicationCardCouldNotAttachToExternalScope,
+                            string.Format(UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext.ApplicationCardCouldNotAttachToExternalScope,
                                 request.ScopeIdentifier));
                 }
             }
@@ -239,7 +240,7 @@ internal class TargetCommonLogic
         var runtimeLogger = runtimeContext.Logger;
             if (runtimeLogger is not null && runtimeContext.IsVerificationContext)
                 runtimeLogger = new PrefixedLogger(runtimeLogger,
-                    $"[{Properties.UiPath_UIAutomationNext.VerifyExecution}] ");
+                    $"[{UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext.VerifyExecution}] ");
 
             if (target != null && runtimeContext.ActivityType != SelectionActivityType.Unknown)
             {
@@ -259,7 +260,7 @@ internal class TargetCommonLogic
                 }
                 else
                 {
-                    throw new NotInitializedException(Properties.UiPath_UIAutomationNext.PropertyInUIElement);
+                    throw new NotInitializedException(UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext.PropertyInUIElement);
                 }
             }
 
@@ -630,12 +631,12 @@ internal class TargetCommonLogic
     {
         if (searchResult?.Message is { Type: SearchMessageLevel.Error } message)
         {
-            return new RuntimeFindException(string.Format(Properties.UiPath_UIAutomationNext.RuntimeFindException, message.SearchStep.GetDisplayName(), message.Message));
+            return new RuntimeFindException(string.Format(UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext.RuntimeFindException, message.SearchStep.GetDisplayName(), message.Message));
         }
 
         // Throw a special exception to differentiate node not found from node found but not visible.
         if (searchResult is { IsTargetFoundButNotVisible: true })
-            return new NodeNotFoundException(Properties.UiPath_UIAutomationNext.TargetFoundButNotVisibleException);
+            return new NodeNotFoundException(UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext.TargetFoundButNotVisibleException);
 
         if (searchResult is not { AllMatches.Count: > 1 })
             return new NodeNotFoundException();
@@ -650,7 +651,7 @@ internal class TargetCommonLogic
     private static void SetTelemetryTargetGuid(IRuntimeContext runtimeContext, ITarget? target)
     {
         if (runtimeContext.InputElement is null && target is not null)
-            SetTelemetryData(runtimeContext, nameof(target.Guid), target.Guid);
+            SetTelemetryData(runtimeContext, nameof(target.Guid), target.Guid.ToString());
     }
 
     private static void SetTelemetryData(IRuntimeContext runtimeContext, string key, string value)

@@ -1237,5 +1237,11 @@ namespace UiPath.UIAutomationNext.Properties
         internal static string PropertySchedulingModeDescription => ResourceManager.GetString("PropertySchedulingModeDescription", Culture);
         internal static string OrchestratorNotConnected => ResourceManager.GetString("OrchestratorNotConnected", Culture);
         internal static string PropertyAttributeDescription => ResourceManager.GetString("PropertyAttributeDescription", Culture);
+        internal static string NodeAmbiguous => ResourceManager.GetString("NodeAmbiguous", Culture);
+        internal static string VerifyActivityExecutionFailed => ResourceManager.GetString("VerifyActivityExecutionFailed", Culture);
+        internal static string ApplicationOpenFailed => ResourceManager.GetString("ApplicationOpenFailed", Culture);
+        internal static string InvalidInUiElement => ResourceManager.GetString("InvalidInUiElement", Culture);
+        internal static string WrongTargetApplication => ResourceManager.GetString("WrongTargetApplication", Culture);
+        internal static string NotInitialized => ResourceManager.GetString("NotInitialized", Culture);
     }
 }

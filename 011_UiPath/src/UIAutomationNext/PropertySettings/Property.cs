@@ -25,6 +25,8 @@ namespace UiPath.UIAutomationNext.PropertySettings
         public static readonly ProjectSetting<bool> WaitPrimaryUntilTimeout = Create(RuntimeSection, nameof(WaitPrimaryUntilTimeout), false);
 
         public static readonly ProjectSetting<AuditLogLevel> AuditLogLevel = Create(LoggingSection, nameof(AuditLogLevel), Enums.AuditLogLevel.None);
+        public static readonly ProjectSetting<RuntimeLogLevel> TargetSearchLogLevel = Create(LoggingSection, nameof(TargetSearchLogLevel), RuntimeLogLevel.Off);
+        public static readonly ProjectSetting<RuntimeLogLevel> TargetSearchPerformanceLogLevel = Create(LoggingSection, nameof(TargetSearchPerformanceLogLevel), RuntimeLogLevel.Off);
         public static readonly ProjectSetting<bool> CaptureScreenshots = Create(GenericSection, nameof(CaptureScreenshots), true);
 
         public static readonly ProjectSetting<NClickMode> ClickBeforeMode = Create(DesignSection, nameof(ClickBeforeMode), default(NClickMode));
@@ -46,6 +48,27 @@ namespace UiPath.UIAutomationNext.PropertySettings
         /// The key of a setting of the package given by its section and name.
         /// </summary>
         public static string Get(string section, string name) => CoreProperty.GetKey(section, name);
+
+        /// <summary>
+        /// The key and default value of the package's setting with the name, in any section; null
+        /// when the package has none.
+        /// </summary>
+        public static (string Key, object DefaultValue)? FindByName(string name)
+        {
+            foreach (var field in typeof(Property).GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static))
+            {
+                var setting = field.GetValue(null);
+                var type = setting?.GetType();
+                if (type is { IsGenericType: true } && type.GetGenericTypeDefinition() == typeof(ProjectSetting<>)
+                    && (string)type.GetProperty(nameof(ProjectSetting<object>.Name)).GetValue(setting) == name)
+                {
+                    return ((string)type.GetProperty(nameof(ProjectSetting<object>.Key)).GetValue(setting),
+                        type.GetProperty(nameof(ProjectSetting<object>.DefaultValue)).GetValue(setting));
+                }
+            }
+
+            return null;
+        }
 
         private static ProjectSetting<T> Create<T>(string section, string name, T defaultValue) =>
             new ProjectSetting<T>(Get(section, name), section, name, defaultValue);
