@@ -2,7 +2,9 @@ namespace UiPath.UIAutomationNext.Enums
 {
     /// <summary>
     /// The kind of a UI element, as the roles (UiRole), the DOM extractors and computer vision
-    /// detect it. None (0) is an element of no known kind.
+    /// detect it. None (0) is an element of no known kind. A kind that the code names in more than
+    /// one way (a text field as an input, a box or a field; a drop-down as a combo box or a
+    /// select) is one value under each of its names.
     /// </summary>
     public enum UIElementType
     {
@@ -37,25 +39,20 @@ namespace UiPath.UIAutomationNext.Enums
         HiddenText,
         InvisibleText,
         SecureText,
-        Input,
         InputBox,
         InputBoxPassword,
         Password,
         TextBox,
         TextArea,
         Edit,
-        Field,
         File,
         Date,
         Time,
         DateTime,
         CheckBox,
-        Radio,
         RadioButton,
         RadioButtonGroup,
         DropDown,
-        ComboBox,
-        Select,
         SelectItem,
         Selectable,
         List,
@@ -67,5 +64,10 @@ namespace UiPath.UIAutomationNext.Enums
         TableColumnHeader,
         Cell,
         DataGrid,
+        Input = InputBox,
+        Field = InputBox,
+        Radio = RadioButton,
+        ComboBox = DropDown,
+        Select = DropDown,
     }
 }

@@ -76,7 +76,6 @@ namespace UiPath.UIAutomationNext.Enums
             switch (elementType)
             {
                 case UIElementType.Input:
-                case UIElementType.InputBox:
                 case UIElementType.InputBoxPassword:
                 case UIElementType.Password:
                 case UIElementType.TextBox:
@@ -87,11 +86,8 @@ namespace UiPath.UIAutomationNext.Enums
                 case UIElementType.DateTime:
                 case UIElementType.CheckBox:
                 case UIElementType.Radio:
-                case UIElementType.RadioButton:
                 case UIElementType.RadioButtonGroup:
                 case UIElementType.DropDown:
-                case UIElementType.ComboBox:
-                case UIElementType.Select:
                     return true;
 
                 default:
@@ -115,19 +111,15 @@ namespace UiPath.UIAutomationNext.Enums
                     return NSemanticElementType.Checkbox;
 
                 case UIElementType.DropDown:
-                case UIElementType.ComboBox:
-                case UIElementType.Select:
                     return NSemanticElementType.Dropdown;
 
                 case UIElementType.Radio:
-                case UIElementType.RadioButton:
                     return NSemanticElementType.RadioButton;
 
                 case UIElementType.RadioButtonGroup:
                     return NSemanticElementType.RadioGroup;
 
                 case UIElementType.Input:
-                case UIElementType.InputBox:
                 case UIElementType.TextBox:
                 case UIElementType.TextArea:
                 case UIElementType.Edit:
