@@ -76,7 +76,7 @@ namespace AutomationActivities.Tests.Semantic
 
         private IDOMExtractorService CreateExtractor()
         {
-            var loggers = new TaggedLoggerFactory(LogLevel.Off);
+            var loggers = new TaggedLoggerFactory(LogLevel.Error, (_, _, _, _, _) => { });
 
             var driver = new Mock<IDriverService>();
             driver.Setup(d => d.GetBulkPositionAsync(It.IsAny<IEnumerable<IUiNodeX>>(), true))
