@@ -2,7 +2,6 @@ using UiPath.Semantic.Activities.Enums;
 using UiPath.Semantic.Activities.Extensions;
 using UiPath.Semantic.Activities.Models;
 using UiPath.Semantic.Activities.Services.Contracts;
-using UiPath.UIAutomationNext.API.Contracts;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Logger;
 using UiPath.UIAutomationNext.Utils;

@@ -8,11 +8,8 @@ using UiPath.Semantic.Activities.Execution.Engine.Models;
 using UiPath.Semantic.Activities.Extensions;
 using UiPath.Semantic.Activities.Models;
 using UiPath.Semantic.Activities.Services.Contracts;
-using UiPath.Semantic.Activities.Services.Extractors;
 using UiPath.Semantic.Activities.Services.Helpers;
-using UiPath.Template.Activities.ServerTelemetry;
 using UiPath.UIAutomationNext.Enums;
-using UiPath.UiPathRemoteRuntime.Activities.Runtime;
 
 namespace UiPath.Semantic.Activities.Services
 {

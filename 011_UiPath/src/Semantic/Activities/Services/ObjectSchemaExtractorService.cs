@@ -10,7 +10,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using UiPath.Platform.Schema;
 using UiPath.Semantic.Activities.Enums;
 using UiPath.Semantic.Activities.Exceptions;
 using UiPath.Semantic.Activities.Extensions;

@@ -1,4 +1,3 @@
-using UiPath.Semantic.Activities.Constants.Internal;
 using UiPath.Semantic.Activities.Models;
 using UiPath.Semantic.Activities.Services.Contracts;
 using UiPath.Semantic.Activities.Extensions;

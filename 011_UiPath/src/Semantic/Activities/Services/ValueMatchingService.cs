@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using UiPath.Semantic.Activities.Constants.Internal;
 using UiPath.Semantic.Activities.Models;
 using UiPath.Semantic.Activities.Services.Contracts;
 using UiPath.UIAutomationNext.Extensions;

@@ -9,7 +9,6 @@ using UiPath.Semantic.Activities.Services.Contracts;
 using UiPath.UIAutomationNext.Activities.Services;
 using Newtonsoft.Json.Linq;
 using UiPath.UIAutomationNext.Extensions;
-using UiPath.UIAutomationNext.UIAutomationCore;
 using UiPath.Semantic.Activities.Contracts.Models;
 
 

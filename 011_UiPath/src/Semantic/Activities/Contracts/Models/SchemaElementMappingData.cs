@@ -1,5 +1,4 @@
 using UiPath.Semantic.Activities.Contracts.Models;
-using UiPath.UIAutomationNext.UIAutomationCore;
 
 namespace UiPath.Semantic.Activities.Contracts.Models
 {

@@ -13,7 +13,6 @@ using UiPath.Semantic.Activities.Contracts.Wingman;
 using UiPath.Semantic.Activities.Extensions;
 using UiPath.Semantic.Activities.Models;
 using UiPath.UIAutomationNext.Activities.Extensions;
-using UiPath.UIAutomationNext.API.Contracts;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Contracts.ActivityActions;
 using UiPath.UIAutomationNext.Enums;

@@ -16,7 +16,6 @@ using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Exceptions;
 using UiPath.UIAutomationNext.Logger;
-using UiPath.UIAutomationNext.Services.Contracts;
 using UiPath.UIAutomationNext.Utils;
 
 namespace UiPath.Semantic.Activities.Execution.Services;

@@ -15,7 +15,6 @@ using global::UiPath.UIAutomationNext.Contracts;
 using global::UiPath.UIAutomationNext.Enums;
 using global::UiPath.UIAutomationNext.Extensions;
 using global::UiPath.UIAutomationNext.Models;
-using global::UiPath.UIAutomationNext.Services.Helpers;
 
 /// <summary>
 /// Builds a data table for one SAP Fiori table from its cached child elements, using the UI5 cell

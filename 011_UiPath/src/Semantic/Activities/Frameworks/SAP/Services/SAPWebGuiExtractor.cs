@@ -14,7 +14,6 @@ namespace UiPath.Semantic.Activities.Frameworks.SAP.Services
     using UiPath.UIAutomationNext.Enums;
     using UiPath.UIAutomationNext.Logger;
     using UiPath.UIAutomationNext.Models;
-    using UiPath.UIAutomationNext.Services.Helpers;
     using Element = global::UiPath.Semantic.Activities.Services.Js.WebElementData;
 
     internal class SAPWebGuiExtractor : SAPBaseExtractor
