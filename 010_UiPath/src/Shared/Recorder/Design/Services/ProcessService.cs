@@ -20,5 +20,27 @@ namespace UiPath.Shared.Recorder.Design.Services
                 return false;
             }
         }
+    
+        public string GetCurrentProcess()
+        {
+            using var process = Process.GetCurrentProcess();
+            return process.ProcessName;
+        }
+
+        public bool TryGetProcessVersion(int processId, out string productVersion)
+        {
+            productVersion = null;
+            try
+            {
+                using var process = Process.GetProcessById(processId);
+                productVersion = process.MainModule?.FileVersionInfo.ProductVersion;
+                return productVersion != null;
+            }
+            catch (Exception e)
+            {
+                Trace.TraceError(e.ToString());
+                return false;
+            }
+        }
     }
 }
