@@ -19,6 +19,14 @@ namespace AutomationActivities.Tests.Designers
                 Launched.Add((filePath, arguments));
                 return true;
             }
+
+            public string GetCurrentProcess() => "studio";
+
+            public bool TryGetProcessVersion(int processId, out string productVersion)
+            {
+                productVersion = null;
+                return false;
+            }
         }
 
         [Theory]

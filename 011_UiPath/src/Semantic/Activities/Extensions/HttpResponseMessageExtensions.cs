@@ -140,7 +140,7 @@ namespace UiPath.Semantic.Activities.Extensions
         /// the status code and retry delay from every failure.
         /// </summary>
         public static void EnsureSuccessServiceResponse(
-            this HttpResponseMessage? response, DetectionType detectionType)
+            this HttpResponseMessage? response, DetectionType detectionType = DetectionType.None)
         {
             try
             {

@@ -327,6 +327,9 @@ namespace UiPath.Semantic.Activities.Extensions
             };
         }
 
+        /// <summary>The text in bold, as the messages shown to the user mark it.</summary>
+        public static string ToBold(this string text) => $"<b>{text}</b>";
+
         public static bool HasAnyLetter(this string text) => text is not null && text.Any(char.IsLetter);
 
         /// <summary>

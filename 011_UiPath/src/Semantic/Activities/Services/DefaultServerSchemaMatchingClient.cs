@@ -1,6 +1,9 @@
 using UiPath.Semantic.Activities.Models;
 using UiPath.Semantic.Activities.Services.Contracts;
 using System.Net.Http;
+using Newtonsoft.Json;
+using UiPath.Semantic.Activities.Extensions;
+using UiPath.UIAutomationNext.Extensions;
 
 namespace UiPath.Semantic.Activities.Services;
 
@@ -64,8 +67,7 @@ internal class DefaultServerSchemaMatchingClient : IServerSchemaMatchingClient
             targetElements = destinationElementMappings.Keys.Select(k => new { textValue = k }).ToArray(),
             userMappings
         }.ToJson(
-            formatting: Newtonsoft.Json.Formatting.None,
-            serialize: true);
+            formatting: Newtonsoft.Json.Formatting.None);
     }
 
     protected static object GetUserMappings(
