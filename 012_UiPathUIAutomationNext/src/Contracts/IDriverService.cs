@@ -59,7 +59,7 @@ namespace UiPath.UIAutomationNext.Contracts
 
 		Rectangle? GetPositionWithRetry(IUiNodeX node);
 
-		Task<IReadOnlyDictionary<IUiNodeX, Rectangle>> GetBulkPositionAsync(IEnumerable<IUiNodeX> nodes);
+		Task<IReadOnlyDictionary<IUiNodeX, Rectangle>> GetBulkPositionAsync(IEnumerable<IUiNodeX> nodes, bool absolute = true);
 
 		Size? GetSize(IUiNodeX node);
 
@@ -99,7 +99,7 @@ namespace UiPath.UIAutomationNext.Contracts
 
 		IUiNodeX GetFocusedNodeInTarget(IUiNodeX target);
 
-		IUiNodeX FromFocus(IUiNodeX parentWindowFilter = null);
+		IFromFocusResult FromFocus(IUiNodeX parentWindowFilter = null);
 
 		IUiNodeX FindFirstDescendant(IUiNodeX parent, string selector, int timeout = 0);
 

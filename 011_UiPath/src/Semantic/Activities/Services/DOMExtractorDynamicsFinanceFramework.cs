@@ -10,8 +10,6 @@ using UiPath.Semantic.Activities.Extensions;
 using UiPath.Semantic.Activities.Models;
 using UiPath.Semantic.Activities.Services.Contracts;
 using UiPath.Semantic.Activities.Services.Js;
-using UiPath.Semantic.Activities.Services.OCR.Utils;
-using UiPath.UIAutomationNext.Api.Contracts;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Extensions;
@@ -79,5 +77,13 @@ partial class DOMExtractorDynamicsFinanceFramework : IDOMExtractorFramework, IDO
         // Children are ignored only after a table was produced, so a failed extraction keeps them
         // available as separate elements.
         cache.GetChildren(table).ForEach(child => child.Ignore());
+    }
+
+    /// <summary>
+    /// Field state is not supported for this framework.
+    /// </summary>
+    public Task<IEnumerable<FieldState>> GetFieldStateAsync(IEnumerable<IRawUiNodeElement> elements, CancellationToken cancellationToken)
+    {
+        throw new NotSupportedException();
     }
 }

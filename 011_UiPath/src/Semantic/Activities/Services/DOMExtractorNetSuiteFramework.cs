@@ -10,8 +10,6 @@ using UiPath.Semantic.Activities.Extensions;
 using UiPath.Semantic.Activities.Models;
 using UiPath.Semantic.Activities.Services.Contracts;
 using UiPath.Semantic.Activities.Services.Js;
-using UiPath.Semantic.Activities.Services.OCR.Utils;
-using UiPath.UIAutomationNext.Api.Contracts;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Extensions;
@@ -116,5 +114,13 @@ partial class DOMExtractorNetSuiteFramework : IDOMExtractorFramework, IDOMElemen
         {
             inputElement.ExecutionPriority = priority++;
         }
+    }
+
+    /// <summary>
+    /// Field state is not supported for this framework.
+    /// </summary>
+    public Task<IEnumerable<FieldState>> GetFieldStateAsync(IEnumerable<IRawUiNodeElement> elements, CancellationToken cancellationToken)
+    {
+        throw new NotSupportedException();
     }
 }
