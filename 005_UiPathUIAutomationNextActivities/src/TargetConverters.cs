@@ -150,6 +150,12 @@ namespace UiPath.UIAutomationNext.Activities.Design.CommonConverters
         }
 
         /// <summary>
+        /// A target known only by its contract: converted as the model it is; null for any other.
+        /// </summary>
+        public static TargetAnchorableDto ToTargetDto(this ITargetAnchorable selectedTarget, IArgumentStringViewService argumentStringViewService = null) =>
+            (selectedTarget as TargetAnchorable).ToTargetDto(argumentStringViewService);
+
+        /// <summary>
         /// Unlike the anchorable overloads, a null input is not checked here; callers must pass a
         /// non-null anchor.
         /// </summary>
@@ -217,7 +223,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.CommonConverters
                 .ToArray();
         }
 
-        private static RectangleDto ToRectangleDto(this System.Drawing.Rectangle rectangle) => new RectangleDto
+        internal static RectangleDto ToRectangleDto(this System.Drawing.Rectangle rectangle) => new RectangleDto
         {
             Height = rectangle.Height,
             Width = rectangle.Width,

@@ -48,6 +48,11 @@ namespace UiPath.UIAutomationNext.Contracts
         double Accuracy { get; }
 
         /// <summary>
+        /// Where the target was on the screen when it was indicated; empty when it is not known.
+        /// </summary>
+        System.Drawing.Rectangle DesignTimeRectangle { get; }
+
+        /// <summary>
         /// The target that owns this one: itself for a target, the target for an anchor.
         /// </summary>
         ITargetAnchorable OwnerTarget { get; }

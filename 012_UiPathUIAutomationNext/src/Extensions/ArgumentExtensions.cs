@@ -8,6 +8,17 @@ namespace UiPath.UIAutomationNext.Extensions
     internal static class ArgumentExtensions
     {
         /// <summary>
+        /// Gives the argument the value for this run when the workflow set nothing for it.
+        /// </summary>
+        public static void SetIfNull<T>(this InArgument<T> argument, IActivityContextWrapper context, T value)
+        {
+            if (argument != null && argument.Expression == null)
+            {
+                context.Set(argument, value);
+            }
+        }
+
+        /// <summary>
         /// The argument's value in the wrapped activity context.
         /// </summary>
         public static T Get<T>(this InArgument<T> argument, IActivityContextWrapper context) => context.Get(argument);

@@ -4,6 +4,11 @@ namespace UiPath.UIAutomationNext.Extensions
 {
     internal static class DoubleExtensions
     {
+        /// <summary>
+        /// Equal within a millionth, so that scores computed by different roads still compare.
+        /// </summary>
+        public static bool AreEqual(this double d1, double d2) => Math.Abs(d1 - d2) < 1e-6;
+
         public static bool IsEqual(this double d1, double d2)
         {
             // Counts as equal only when the difference is at most the smallest positive double, so

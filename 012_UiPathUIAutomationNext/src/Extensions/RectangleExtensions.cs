@@ -35,6 +35,10 @@ namespace UiPath.UIAutomationNext.Extensions
         /// </summary>
         public static double Area(this Rectangle rectangle) => rectangle.Width * rectangle.Height;
 
+        /// <summary>The area that the two rectangles share; 0 when they do not meet.</summary>
+        public static double IntersectionArea(this Rectangle rectangle, Rectangle other) =>
+            Rectangle.Intersect(rectangle, other).Area();
+
         /// <summary>
         /// At least the given share of the rectangle lies inside the other one; an empty rectangle
         /// overlaps nothing.

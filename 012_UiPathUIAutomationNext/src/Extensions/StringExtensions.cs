@@ -7,6 +7,12 @@ namespace UiPath.UIAutomationNext.Extensions
         /// <summary>
         /// The text's UTF-8 bytes in base 64.
         /// </summary>
+        /// <summary>
+        /// What a secret text is written as where it is kept or shown: a fixed mask that tells
+        /// neither the text nor its length; an empty or null text stays as it is.
+        /// </summary>
+        public static string ToPasswordMask(this string text) => string.IsNullOrEmpty(text) ? text : "********";
+
         public static string ToBase64(this string text)
         {
             return Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(text));

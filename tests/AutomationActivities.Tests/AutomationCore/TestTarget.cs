@@ -52,6 +52,8 @@ namespace AutomationActivities.Tests.AutomationCore
 
         public double Accuracy => 0;
 
+        public System.Drawing.Rectangle DesignTimeRectangle => System.Drawing.Rectangle.Empty;
+
         public ITargetAnchorable OwnerTarget => null;
 
         public TestTarget WithAnchor(TestTarget anchor)

@@ -29,6 +29,13 @@ namespace UiPath.Shared.Activities
             || argument.Expression is Literal<T> literal && (literal.Value == null || literal.Value is string text && text.Length == 0);
 
         /// <summary>
+        /// The argument is not set, or holds a literal text that is empty or only white space.
+        /// </summary>
+        public static bool IsEmptyString(this InArgument<string> argument) =>
+            argument?.Expression == null
+            || argument.Expression is Literal<string> literal && string.IsNullOrWhiteSpace(literal.Value);
+
+        /// <summary>
         /// The text of the argument: its literal value, or the text of its expression; null for
         /// no argument.
         /// </summary>

@@ -38,8 +38,6 @@ namespace UiPath.UIAutomationNext.Activities
         /// </summary>
         PointOffset PointOffset { get; set; }
 
-        Rectangle DesignTimeRectangle { get; }
-
         /// <summary>
         /// The position of the anchor among the anchors, or -1.
         /// </summary>

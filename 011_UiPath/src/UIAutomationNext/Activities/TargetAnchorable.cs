@@ -84,6 +84,10 @@ namespace UiPath.UIAutomationNext.Activities
             }
         }
 
+        /// <summary>The number of anchors that are set.</summary>
+        [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public int AnchorCount => _anchors.Count(a => a != null);
+
         /// <summary>
         /// Puts the anchor in the first free place; a fourth anchor is not kept.
         /// </summary>

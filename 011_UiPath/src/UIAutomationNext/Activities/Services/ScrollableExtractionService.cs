@@ -19,6 +19,8 @@ using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Models.ActivityActions;
 using UiPath.UIAutomationNext.Models.CV;
 using UiPath.UIAutomationNext.Services.CV;
+using UiPath.UIAutomationNext.Extensions;
+using UiPath.Core.Activities.Anchor2.Helpers;
 using Image = System.Drawing.Image;
 
 namespace UiPath.UIAutomationNext.Activities.Services

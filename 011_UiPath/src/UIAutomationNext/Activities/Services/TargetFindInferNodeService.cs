@@ -7,6 +7,7 @@ using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Properties;
 using UiPath.Shared.Extensions;
 using UiPath.UIAutomationNext.Activities.Extensions;
+using UiPath.Core.Activities.Anchor2.Helpers;
 
 namespace UiPath.UIAutomationNext.Activities.Services
 {

@@ -5,6 +5,7 @@ using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Activities.Design.CommonConverters;
 using UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Contracts;
+using UiPath.Core.Activities.Anchor2.Helpers;
 
 namespace UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze;
 

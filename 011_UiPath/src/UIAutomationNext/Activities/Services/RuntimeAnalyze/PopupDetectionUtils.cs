@@ -8,6 +8,7 @@ using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Logger;
 using UiPath.UIAutomationNext.Models;
+using UiPath.UIAutomationNext.Extensions;
 
 namespace UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze;
 

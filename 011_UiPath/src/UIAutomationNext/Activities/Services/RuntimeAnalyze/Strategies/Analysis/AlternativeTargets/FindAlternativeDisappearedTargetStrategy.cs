@@ -16,6 +16,7 @@ using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Logger;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Activities.Extensions;
+using UiPath.Core.Activities.Anchor2.Helpers;
 
 namespace UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Strategies.Analysis.AlternativeTargets;
 
