@@ -10,7 +10,7 @@ using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Models;
 
 using IBaseTarget = UiPath.UIAutomationNext.Contracts.ITarget;
-using TargetAnchorable = UiPath.UIAutomationNext.TargetAnchorable;
+using TargetAnchorable = UiPath.UIAutomationNext.Activities.TargetAnchorable;
 
 namespace UiPath.UIAutomationNext.Activities.Design.PlatformWebServerless
 {

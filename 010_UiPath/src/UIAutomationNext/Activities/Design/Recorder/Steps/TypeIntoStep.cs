@@ -22,7 +22,7 @@ using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Win32;
 
-using Target = UiPath.UIAutomationNext.Target;
+using Target = UiPath.UIAutomationNext.Activities.Target;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Recorder.Steps
 {

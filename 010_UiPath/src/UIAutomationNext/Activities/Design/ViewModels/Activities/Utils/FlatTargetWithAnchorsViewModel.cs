@@ -183,37 +183,37 @@ namespace UiPath.UIAutomationNext.Activities.Design.ViewModels.Activities.Utils
 
 			_viewModel.RegisterRuleForProperty(ScopeSelector, () =>
 			{
-				OnTargetPropUpdated(p => p.SetValue(nameof(UiPath.UIAutomationNext.TargetAnchorable.ScopeSelectorArgument), ScopeSelector.Value));
+				OnTargetPropUpdated(p => p.SetValue(nameof(UiPath.UIAutomationNext.Activities.TargetAnchorable.ScopeSelectorArgument), ScopeSelector.Value));
 			}, _scope + "_ScopeSelector");
 
 			_viewModel.RegisterRuleForProperty(FullSelector, () =>
 			{
-				OnTargetPropUpdated(p => p.SetValue(nameof(UiPath.UIAutomationNext.TargetAnchorable.FullSelectorArgument), FullSelector.Value));
+				OnTargetPropUpdated(p => p.SetValue(nameof(UiPath.UIAutomationNext.Activities.TargetAnchorable.FullSelectorArgument), FullSelector.Value));
 			}, _scope + "_FullSelector");
 
 			_viewModel.RegisterRuleForProperty(FuzzySelector, () =>
 			{
-				OnTargetPropUpdated(p => p.SetValue(nameof(UiPath.UIAutomationNext.TargetAnchorable.FuzzySelectorArgument), FuzzySelector.Value));
+				OnTargetPropUpdated(p => p.SetValue(nameof(UiPath.UIAutomationNext.Activities.TargetAnchorable.FuzzySelectorArgument), FuzzySelector.Value));
 			}, _scope + "_FuzzySelector");
 
 			_viewModel.RegisterRuleForProperty(SearchSteps, OnSearchStepsUpdated, _scope + "_SearchSteps");
 
 			_viewModel.RegisterRuleForProperty(VisibilityProp, () =>
 			{
-				OnTargetPropUpdated(p => p.SetValue(nameof(UiPath.UIAutomationNext.TargetAnchorable.Visibility), VisibilityProp.Value));
+				OnTargetPropUpdated(p => p.SetValue(nameof(UiPath.UIAutomationNext.Activities.TargetAnchorable.Visibility), VisibilityProp.Value));
 			}, _scope + "_VisibilityProp");
 
 			if (WaitForReadyProp != null)
 			{
 				_viewModel.RegisterRuleForProperty(WaitForReadyProp, () =>
 				{
-					OnTargetPropUpdated(p => p.SetValue(nameof(UiPath.UIAutomationNext.TargetAnchorable.WaitForReadyArgument), WaitForReadyProp.Value));
+					OnTargetPropUpdated(p => p.SetValue(nameof(UiPath.UIAutomationNext.Activities.TargetAnchorable.WaitForReadyArgument), WaitForReadyProp.Value));
 				}, _scope + "_WaitForReadyProp");
 			}
 
 			_viewModel.RegisterRuleForProperty(IsResponsiveProp, () =>
 			{
-				OnTargetPropUpdated(p => p.SetValue(nameof(UiPath.UIAutomationNext.TargetAnchorable.IsResponsive), IsResponsiveProp.Value));
+				OnTargetPropUpdated(p => p.SetValue(nameof(UiPath.UIAutomationNext.Activities.TargetAnchorable.IsResponsive), IsResponsiveProp.Value));
 			}, _scope + "_IsResponsiveProp");
 
 			Anchor0?.Initialize(TargetPreviewViewModel, _scope, _viewModel);
@@ -453,7 +453,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.ViewModels.Activities.Utils
 		{
 			// The design-time enum is cast to the runtime enum so the model stores the type the
 			// activity expects.
-			OnTargetPropUpdated(p => p.SetValue(nameof(UiPath.UIAutomationNext.TargetAnchorable.SearchSteps), (UiPath.UIAutomationNext.Enums.TargetSearchSteps)SearchSteps.Value));
+			OnTargetPropUpdated(p => p.SetValue(nameof(UiPath.UIAutomationNext.Activities.TargetAnchorable.SearchSteps), (UiPath.UIAutomationNext.Enums.TargetSearchSteps)SearchSteps.Value));
 			FlatTargetViewModel.UpdateSelectorVisibility(SearchSteps.IsVisible, FullSelector, FuzzySelector, SearchSteps.Value);
 		}
 
