@@ -18,5 +18,7 @@ namespace UiPath.UIAutomationNext
         public static bool EnableDebuggerBannerDetection { get; set; } = true;
 
         public static bool EnforceWebScreenshot { get; set; } = true;
+
+        public static bool AutoCreateApplicationCard { get; set; } = true;
     }
 }

@@ -28,6 +28,8 @@ namespace UiPath.UIAutomationNext
 
         public IGetTextResult[] TextOptions { get; set; }
 
+        public TargetSearchSteps Step { get; set; }
+
         public bool Contains(RectangleF toCheck)
         {
             return Region.Contains(toCheck);

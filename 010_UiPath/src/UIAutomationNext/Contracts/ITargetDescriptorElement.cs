@@ -15,4 +15,7 @@ internal interface ITargetDescriptorElement : IDescriptorElement
     string[] Items { get; set; }
 
     IGetTextResult[] TextOptions { get; set; }
+
+    /// <summary>The search step that found the element; None for an element that no search found.</summary>
+    UiPath.UIAutomationNext.Enums.TargetSearchSteps Step { get; }
 }

@@ -8,6 +8,8 @@ namespace UiPath.UIAutomationNext.Activities.Design.Contracts
     /// </summary>
     internal interface IUIAutomationScopeDesignInfo : IUIAutomationScopeInfo, INotifyPropertyChanged
     {
+        new string DisplayName { get; set; }
+
         object Icon { get; set; }
 
         System.Activities.Presentation.Model.ModelItem ScopeModelItem { get; set; }

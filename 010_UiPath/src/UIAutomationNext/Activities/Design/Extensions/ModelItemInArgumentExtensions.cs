@@ -59,7 +59,19 @@ namespace UiPath.UIAutomationNext.Activities.Design.Extensions
         /// </summary>
         public static void SetIfChanged<T>(this ModelItem modelItem, string propertyName, T value)
         {
-            var argument = modelItem?.Properties[propertyName]?.ComputedValue as InArgument<T>;
+            // A plain property takes the value itself.
+            var property = modelItem?.Properties[propertyName];
+            if (property != null && !typeof(InArgument).IsAssignableFrom(property.PropertyType))
+            {
+                if (!Equals(property.ComputedValue, value))
+                {
+                    property.SetValue(value);
+                }
+
+                return;
+            }
+
+            var argument = property?.ComputedValue as InArgument<T>;
             if ((argument == null && value == null) || (argument.TryGetInArgumentValue(out var current) && Equals(current, value)))
             {
                 return;
@@ -67,5 +79,10 @@ namespace UiPath.UIAutomationNext.Activities.Design.Extensions
 
             modelItem.SetInArgumentValue(propertyName, value);
         }
+    
+        /// <summary>
+        /// The same for a value of no known type, such as null.
+        /// </summary>
+        public static void SetIfChanged(this ModelItem modelItem, string propertyName, object value) => modelItem.SetIfChanged<object>(propertyName, value);
     }
 }

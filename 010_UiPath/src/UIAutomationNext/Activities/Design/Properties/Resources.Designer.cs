@@ -23,6 +23,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.Properties
         internal static string Firefox => ResourceManager.GetString("Firefox", Culture);
         internal static string NBrowserTypeNone => ResourceManager.GetString("NBrowserTypeNone", Culture);
         internal static string SelectionHelperStateNoTarget => ResourceManager.GetString("SelectionHelperStateNoTarget", Culture);
+        internal static string TargetMenuRemoveInformativeScreenshot => ResourceManager.GetString("TargetMenuRemoveInformativeScreenshot", Culture);
         internal static string SelectionHelperStateTargetFound => ResourceManager.GetString("SelectionHelperStateTargetFound", Culture);
     }
 }

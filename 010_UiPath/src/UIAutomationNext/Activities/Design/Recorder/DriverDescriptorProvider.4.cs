@@ -31,7 +31,7 @@ internal sealed partial class DriverDescriptorProvider : IDriverDescriptorProvid
     /// the pick and keep the session open, SelectionChanges.ForceClose to end the session, or the
     /// set of elements to add.
     /// </summary>
-    public async Task<ISelectionChanges?> ElementAddedAsync(ISelectionInput context, IElementInfo added, ICancellationCallback? callback, CancellationToken token)
+    public async Task<ISelectionChanges?> ElementAddedAsync(ISelectionContext context, IElementInfo added, IProgressCallback callback, CancellationToken token)
     {
         var performanceLogger = _logger?.GetPerformanceLogger("ElementAddedAsync");
         performanceLogger?.Debug?.Write($"Type={added.Type}, Status={added.Status}");

@@ -238,13 +238,6 @@ namespace UiPath.UIAutomationNext.Activities.Design.Recorder
 		} = true;
 
 
-		public bool EnableCacheRefreshOnTarget
-		{
-			get;
-			set;
-		} = true;
-
-
 		public bool DisableTargetFind
 		{
 			get;

@@ -35,7 +35,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.ViewModels
 
             return new SelectionRequest
             {
-                Target = TargetConverters.ToTargetDto(target, ArgumentStringViewService),
+                Target = TargetConverters.ToTargetDto(target as TargetAnchorable, ArgumentStringViewService),
                 TargetApp = TargetConverters.ToTargetAppDto(targetApp),
                 IsPointOffsetSupported = IsPointOffsetSupported(),
                 Variables = variables,

@@ -235,7 +235,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.ViewModels
             if (parentReference == null)//application card may not exist if there is no application card
             {
                 scopeModelItem = _targetPreviewViewModel?.CurrentScope?.ScopeModelItem;
-                if (scopeModelItem?.View is IActivityDesigner activityDesignerVM
+                if (scopeModelItem?.View is IActivityDesigner2 activityDesignerVM
                     && scopeModelItem != null
                     && scopeModelItem.GetValue<TargetApp>("TargetApp")?.HasObjectLibraryContent() == true
                 )
