@@ -5,7 +5,7 @@ namespace UiPath.UIAutomationNext.Logger
     /// <summary>
     /// A logger whose messages carry its tag. Each level is null while that level is disabled.
     /// </summary>
-    internal interface ITaggedLogger
+    internal interface ITaggedLogger : IBaseLogger
     {
         LogWriter Error { get; }
         LogWriter Warning { get; }

@@ -25,6 +25,9 @@ namespace UiPath.Shared.Recorder.Contracts
 
         public RectangleF TopMostArea { get; private set; }
 
+        /// <summary>The smallest rectangle that holds all the areas.</summary>
+        public RectangleF UnionArea => _areas.Aggregate(RectangleF.Union);
+
         public bool IsVisible { get; set; }
 
         public void Add(RectangleF area, bool isTopMost)

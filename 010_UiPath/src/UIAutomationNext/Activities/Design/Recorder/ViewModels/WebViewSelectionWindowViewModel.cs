@@ -160,12 +160,12 @@ namespace UiPath.UIAutomationNext.Activities.Design.Recorder.ViewModels
         {
             switch (e.PropertyName)
             {
-                case nameof(IHighlightBaseViewModel.IsMouseOver):
-                case nameof(IHighlightBaseViewModel.IsAnchoringVisible):
-                case nameof(IHighlightBaseViewModel.IsSelected):
+                case nameof(IHighlightControlViewModel.IsMouseOver):
+                case nameof(IHighlightControlViewModel.IsAnchoringVisible):
+                case nameof(IHighlightControlViewModel.IsSelected):
                 case nameof(IHighlightBaseViewModel.IsVisible):
                 case nameof(IHighlightBaseViewModel.IsEnabled):
-                case nameof(IInputOutputHighlight.IsResizeVisible):
+                case nameof(IHighlightControlViewModel.IsResizeVisible):
                     UpdateHighlights();
                     break;
             }

@@ -7,5 +7,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.PlatformWeb.Communication.Co
 /// </summary>
 internal record RectangleDto(float X, float Y, float Width, float Height)
 {
+    public static RectangleDto Empty { get; } = new(0, 0, 0, 0);
+
     public static RectangleDto From(RectangleF rectangle) => new(rectangle.X, rectangle.Y, rectangle.Width, rectangle.Height);
 }
