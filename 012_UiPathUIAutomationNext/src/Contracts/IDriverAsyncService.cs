@@ -91,7 +91,7 @@ namespace UiPath.UIAutomationNext.Contracts
         /// for all, keyed by the selector.
         /// </summary>
         Task<IDictionary<ISelectorData, UiNodeMatchesResponse>> MultiFindAsync(IUiNodeX parent, ISelectorData[] selectors,
-            NWaitForReady waitForReady, NElementVisibility visibility, int timeout, CancellationToken token);
+            NWaitForReady waitForReady, NElementVisibility visibility, int timeout = 0, CancellationToken token = default);
 
         Task BringIntoViewAsync(IUiNodeX node);
 

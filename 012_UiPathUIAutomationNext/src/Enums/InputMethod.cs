@@ -29,5 +29,8 @@ namespace UiPath.UIAutomationNext.Enums
         ACTIONS,
         UIAutomation,
         AutoFallback,
+        Win32,
+        BackgroundWin32,
+        DEBUGGER_API,
     }
 }

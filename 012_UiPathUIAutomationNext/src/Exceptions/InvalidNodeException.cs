@@ -8,6 +8,11 @@ namespace UiPath.UIAutomationNext.Exceptions
     [Serializable]
     public class InvalidNodeException : UiAutomationException
     {
+        public InvalidNodeException()
+            : this(Properties.UiPath_UIAutomationNext.UINodeUninitializedElement)
+        {
+        }
+
         public InvalidNodeException(string message)
             : base(message)
         {

@@ -8,7 +8,7 @@ namespace UiPath.UIAutomationNext.Logger
         long ElapsedMilliseconds { get; }
 
         void Start();
-        void StepStart(string step);
+        void StepStart(string step = null);
         void StepEnd(string step = null, string details = null);
     }
 }

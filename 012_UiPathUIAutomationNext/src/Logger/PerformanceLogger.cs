@@ -24,7 +24,7 @@ namespace UiPath.UIAutomationNext.Logger
             _stopwatch.Restart();
         }
 
-        public void StepStart(string step)
+        public void StepStart(string step = null)
         {
             _stepStarts[step ?? string.Empty] = _stopwatch.ElapsedMilliseconds;
             Debug?.Write($"{step} START");

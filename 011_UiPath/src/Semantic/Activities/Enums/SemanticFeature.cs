@@ -19,6 +19,9 @@ internal enum SemanticFeature
     [AIUnitConsumptionCode("UIA.ExtractFormData")]
     ExtractFormData,
 
+    [AIUnitConsumptionCode("UIA.DiscoveryUi")]
+    DiscoveryUi,
+
     [AIUnitConsumptionCode("UIA.ClosePopup")]
     ClosePopup,
 

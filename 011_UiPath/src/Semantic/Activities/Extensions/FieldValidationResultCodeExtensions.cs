@@ -6,8 +6,8 @@ internal static class FieldValidationResultCodeExtensions
 {
     public static bool IsInvalid(this FieldValidationResultCode result)
     {
-        // Any code other than OK or Unvalidated is invalid, so a value that has not been validated
+        // Any code other than Valid or Unvalidated is invalid, so a value that has not been validated
         // is not a failure.
-        return !(result == FieldValidationResultCode.OK || result == FieldValidationResultCode.Unvalidated);
+        return !(result == FieldValidationResultCode.Valid || result == FieldValidationResultCode.Unvalidated);
     }
 }

@@ -92,7 +92,7 @@ internal class ActivityActionHelpers
         IUiNodeX node,
         InputMethod inputMethod,
         string text,
-        NEmptyFieldMode emptyFieldMode,
+        NEmptyFieldMode emptyFieldMode = NEmptyFieldMode.None,
         NClickMode clickMode = NClickMode.None,
         NPosition offsetPosition = NPosition.Center,
         float offset = 0)

@@ -622,7 +622,7 @@ internal class ExecuteSchemaWithDriverService : IExecuteSchemaWithDriverService
             _perfLogger.Info?.Write($"Execute {rawElement.ElementType}");
             if (_configService.IsDebugModeEnabled)
             {
-                await _activityActionService.ExecuteAsync(context.TargetNode.GetHighlightData());
+                await _activityActionService.ExecuteAsync(ActivityActionHelpers.GetHighlightData(context.TargetNode));
             }
 
             // Cached per-field data is loaded into the context before execution, so the executor
@@ -886,7 +886,7 @@ internal class ExecuteSchemaWithDriverService : IExecuteSchemaWithDriverService
 
     private async Task<SchemaMatchingElement[]> GetRowAsync(int rowNumber, ExecuteSchemaRequest request, SchemaMatchingGroup group, CancellationToken token)
     {
-        var rowsRequest = new GetRowRequest(request.SchemaMatching, rowNumber, elements: group.Elements.ToArray());
+        var rowsRequest = new GetRowRequest(request.SchemaMatching, rowNumber, mappings: group.Elements.ToArray());
         return await _schemaMatchingRowsService.GetRowAsync(rowsRequest, token);
     }
 

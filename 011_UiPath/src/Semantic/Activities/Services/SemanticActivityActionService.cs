@@ -101,7 +101,7 @@ internal partial class SemanticActivityActionService : ISemanticActivityActionSe
     public async Task<UIExtractedData> ExtractUnstructuredDataAsync(IExtractUnstructuredDataData data, CancellationToken token)
     {
         Schema schema;
-        if (data.InputType == ExtractUnstructuredDataInputType.TextOrPath)
+        if (data.InputType == ExtractUnstructuredDataInputType.Text)
         {
             schema = new Schema(DetectionType.GPT)
             {
@@ -517,7 +517,7 @@ internal partial class SemanticActivityActionService : ISemanticActivityActionSe
                 ImageArea = destinationSchema.ImageArea,
                 IndicateTargetData = destinationSchema.IndicateElementData,
                 TargetApp = destinationSchema.Node,
-                ValidationOptions = enableValidation ? ExecutionValidationOptions.Validate : ExecutionValidationOptions.Skip
+                ValidationOptions = enableValidation ? ExecutionValidationOptions.Strict : ExecutionValidationOptions.Basic
             }, token);
         }
         catch (ExecutionValidationException e)

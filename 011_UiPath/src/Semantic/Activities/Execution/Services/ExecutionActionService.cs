@@ -15,6 +15,7 @@ using UiPath.Semantic.Activities.Models;
 using UiPath.Semantic.Activities.Services;
 using UiPath.Semantic.Activities.Services.Contracts;
 using UiPath.Semantic.Activities.Services.Js;
+using UiPath.UIAutomationNext;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Contracts.ActivityActions;
 using UiPath.UIAutomationNext.Enums;
@@ -485,7 +486,7 @@ internal class ExecutionActionService : IExecutionActionService
                 return false;
             }
 
-            var specialKey = new[] { SpecialKey.BackSpace }.GetAsText();
+            var specialKey = new[] { SpecialKey.Back }.GetAsText();
             var options = ActivityActionHelpers.GetTypeIntoData(node, context.InputMethod, specialKey);
             await _activityActionService.TypeIntoAsync(options, token);
             

@@ -143,7 +143,7 @@ internal class ExecutionDatepickerService : IExecutionDatepickerService
                         context,
                         dateTimeValue,
                         TypeOptions.Overwrite,
-                        positionType: NPosition.TopLeft,
+                        clickPosition: NPosition.TopLeft,
                         fallbackClickPoint.X,
                         fallbackClickPoint.Y,
                         token);

@@ -39,7 +39,7 @@ internal class ExecutionInteractionService : IExecutionInteractionService
         
         // Stays zero for browser targets, which makes IsCoveredByPopupAsync skip the Win32 pop-up
         // check and use only the driver check.
-        var hwnd = nint.Zero;
+        var hwnd = IntPtr.Zero;
         if (!context.IsBrowser)
         {
             hwnd = _driverService.GetAttribute<int>(context.TargetApp, UiNodeAttribute.WindowHandle);

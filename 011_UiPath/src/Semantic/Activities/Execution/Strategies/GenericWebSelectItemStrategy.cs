@@ -155,13 +155,13 @@ internal class GenericWebSelectItemStrategy : BaseStrategy, IWebDropdownSelectCa
         // typed into; otherwise a double click focuses the field before typing.
         if (UseClickPointOnlyWhenAvailable && context.TryGetClickPointInfo(out var _))
         {
-            var options = ClearBeforeTyping ? TypeOptions.ClearField : TypeOptions.KeyboardKeys;
+            var options = ClearBeforeTyping ? TypeOptions.Overwrite : TypeOptions.None;
             result = await ExecutionActionService.TryOpenDropDownAsync(context, token)
                 && await _executionUtilsService.ExecuteWithRefreshAsync(context, () => ExecutionActionService.TypeAsync(context, searchText, options, token));
         }
         else
         {
-            var typeOptions = ClearBeforeTyping ? TypeOptions.UseX2Click | TypeOptions.ClearField : TypeOptions.UseX2Click | TypeOptions.KeyboardKeys;
+            var typeOptions = ClearBeforeTyping ? TypeOptions.ClickBefore | TypeOptions.Overwrite : TypeOptions.ClickBefore | TypeOptions.None;
             result = await ExecutionActionService.TypeAsync(context, searchText, typeOptions, token);
         }
 
@@ -292,7 +292,7 @@ internal class GenericWebSelectItemStrategy : BaseStrategy, IWebDropdownSelectCa
         // The script reports which kind of editable element the dropdown contains and is expected
         // to tag it with the run id used in the selector below.
         WebEditableElementType inputType = await JsRunner.GetDropdownEditableElement(context.TargetNode);
-        if (inputType == WebEditableElementType.None)
+        if (inputType == WebEditableElementType.Invalid)
         {
             return false;
         }

@@ -94,7 +94,7 @@ internal class NetSuiteSelectItemStrategy : BaseStrategy
                 {
                     // fallback: perform a simple typeInto action 
                     await _activityActionService.TypeIntoAsync(
-                        ActivityActionHelpers.GetTypeIntoData(context.TargetNode, inputMethod: InputMethod.Default, pressKeys: string.Empty, position: NPosition.Center),
+                        ActivityActionHelpers.GetTypeIntoData(context.TargetNode, inputMethod: InputMethod.Default, text: string.Empty, offsetPosition: NPosition.Center),
                         token
                     );
                 }
@@ -193,7 +193,7 @@ internal class NetSuiteSelectItemStrategy : BaseStrategy
     {
         try
         {
-            await _activityActionService.ClickAsync(ActivityActionHelpers.GetClickData(context.TargetNode, inputMethod: InputMethod.Default, position: NPosition.Center), token);
+            await _activityActionService.ClickAsync(ActivityActionHelpers.GetClickData(context.TargetNode, inputMethod: InputMethod.Default, offsetPosition: NPosition.Center), token);
     
             if (token.IsCancellationRequested) return SemanticResultCode.Fail;
 
@@ -207,7 +207,7 @@ internal class NetSuiteSelectItemStrategy : BaseStrategy
             }
 
             await _activityActionService.TypeIntoAsync(
-                ActivityActionHelpers.GetTypeIntoData(context.TargetNode, inputMethod: InputMethod.Default, pressKeys: text, position: NPosition.Center),
+                ActivityActionHelpers.GetTypeIntoData(context.TargetNode, inputMethod: InputMethod.Default, text: text, offsetPosition: NPosition.Center),
                 token
             );
     
@@ -267,7 +267,7 @@ internal class NetSuiteSelectItemStrategy : BaseStrategy
                 },
                 NWaitForReady.Complete,
                 NElementVisibility.Full,
-                cancellationToken: token);
+                token: token);
 
             var selectedItemNodes = findResult.GetNodes();
 
@@ -275,7 +275,7 @@ internal class NetSuiteSelectItemStrategy : BaseStrategy
             
             if (token.IsCancellationRequested) return SemanticResultCode.Fail;
 
-            await _activityActionService.ClickAsync(ActivityActionHelpers.GetClickData(selectedItemNodes[0], inputMethod: InputMethod.Default, position: NPosition.Center), token);
+            await _activityActionService.ClickAsync(ActivityActionHelpers.GetClickData(selectedItemNodes[0], inputMethod: InputMethod.Default, offsetPosition: NPosition.Center), token);
     
             if (token.IsCancellationRequested) return SemanticResultCode.Fail;
     

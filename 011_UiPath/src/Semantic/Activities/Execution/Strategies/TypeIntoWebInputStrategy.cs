@@ -159,7 +159,7 @@ internal class TypeIntoWebInputStrategy : BaseStrategy, IWebDropdownSelectCallba
     {
         var value = context.Matching.SourceElement.Value;
         var typed = await _executionActionService.TypeAsync(context, value, TypeOptions.All, token);
-        return typed ? DropdownOpenResult.Success : DropdownOpenResult.NotSupported;
+        return typed ? DropdownOpenResult.Opened : DropdownOpenResult.Failed;
     }
 
     async Task<bool> IWebDropdownSelectCallback.SelectOptionAsync(IUiNodeX dropdownOption, IExecutionContext context, CancellationToken token)

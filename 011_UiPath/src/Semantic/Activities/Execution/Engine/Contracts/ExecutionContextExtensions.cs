@@ -21,9 +21,9 @@ namespace UiPath.Semantic.Activities.Execution.Engine.Contracts
             return new ValueMatchingRequest
             {
                 Value = value,
-                ValueLabel = context.Matching.SourceElement?.GetDisplayName(excludeFallback: false),
+                ValueLabel = context.Matching.SourceElement?.GetDisplayName(),
                 Options = items,
-                OptionsLabel = context.Matching.TargetElement?.GetDisplayName(excludeFallback: false),
+                OptionsLabel = context.Matching.TargetElement?.GetDisplayName(),
                 IsSemanticValueMatchingEnabled = isSemanticValueMatchingEnabled
             };
         }

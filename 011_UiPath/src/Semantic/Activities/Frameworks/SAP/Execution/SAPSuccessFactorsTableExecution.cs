@@ -98,7 +98,7 @@ internal class SAPSuccessFactorsTableExecution : SAPFioriTableExecution
             1_000, 5, 150);
     }
 
-    protected override (ISchemaElement element, int columnIndex) GetCellElementFromRow(ISchemaElement[] rowElements, string rawKey)
+    protected override (ISchemaElement Element, int Row) GetCellElementFromRow(ISchemaElement[] rowElements, string rawKey)
     {
         // Matches rawKey followed by whitespace and a positive number in parentheses. For "Color",
         // "Color (2)" and "Color (12)" match, but "Color (0)" and "Color (02)" do not. Escaping
