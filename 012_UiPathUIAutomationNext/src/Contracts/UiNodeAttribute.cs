@@ -31,6 +31,10 @@ namespace UiPath.UIAutomationNext.Contracts
 
 		public static readonly UiNodeAttribute AriaLabelledBy = new UiNodeAttribute("aria-labelledby");
 
+		public static readonly UiNodeAttribute AriaRowCount = new UiNodeAttribute("aria-rowcount");
+
+		public static readonly UiNodeAttribute AriaRowIndex = new UiNodeAttribute("aria-rowindex");
+
 		public static readonly UiNodeAttribute Id = new UiNodeAttribute("id");
 
 		public static readonly UiNodeAttribute Disabled = new UiNodeAttribute("disabled");

@@ -39,7 +39,7 @@ internal class ExecutionInteractionService : IExecutionInteractionService
         
         // Stays zero for browser targets, which makes IsCoveredByPopupAsync skip the Win32 pop-up
         // check and use only the driver check.
-        var hwnd = IntPtr.Zero;
+        nint hwnd = 0;
         if (!context.IsBrowser)
         {
             hwnd = _driverService.GetAttribute<int>(context.TargetApp, UiNodeAttribute.WindowHandle);
