@@ -62,5 +62,16 @@ namespace UiPath.UIAutomationNext.Enums
         /// that has no install command of its own (see ExtensionType).
         /// </summary>
         public static bool IsExtensionInPreview(this NBrowserType browserType) => browserType == NBrowserType.Safari;
+
+        /// <summary>
+        /// The extension that the driver talks to the browser through; none for browsers without one.
+        /// </summary>
+        public static ExtensionType GetExtensionType(this NBrowserType browserType) => browserType switch
+        {
+            NBrowserType.Chrome or NBrowserType.ChromeForTesting => ExtensionType.Chrome,
+            NBrowserType.Firefox => ExtensionType.Firefox,
+            NBrowserType.Edge => ExtensionType.EdgeChromium,
+            _ => ExtensionType.None,
+        };
     }
 }

@@ -34,6 +34,23 @@ namespace UiPath.UIAutomationNext.Services
         private static readonly string[] s_topLevelTags = { "wnd", "html" };
         private static readonly string[] s_remoteApps = { "mstsc.exe", "wfica32.exe", "cdviewer.exe", "vmware-view.exe", "msrdc.exe" };
         private static readonly string[] s_sapApps = { "saplogon.exe", "sapgui.exe" };
+        private static readonly Dictionary<string, NBrowserType> s_browserApps = new Dictionary<string, NBrowserType>(StringComparer.OrdinalIgnoreCase)
+        {
+            ["chrome.exe"] = NBrowserType.Chrome,
+            ["firefox.exe"] = NBrowserType.Firefox,
+            ["msedge.exe"] = NBrowserType.Edge,
+            ["iexplore.exe"] = NBrowserType.IE,
+        };
+
+        /// <summary>
+        /// The browser that a process runs, by its program name; None for any other program.
+        /// </summary>
+        public static NBrowserType GetBrowserTypeByExe(string processName) =>
+            DriverApplicationService.GetExeName(processName) is { } exe && s_browserApps.TryGetValue(exe, out var browserType)
+                ? browserType
+                : NBrowserType.None;
+
+        public static bool IsBrowserExe(string processName) => GetBrowserTypeByExe(processName) != NBrowserType.None;
 
         public SelectorModel Create(string selector)
         {

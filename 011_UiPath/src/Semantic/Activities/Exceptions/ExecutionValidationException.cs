@@ -1,6 +1,6 @@
 using System;
 using UiPath.Semantic.Activities.Enums;
-using UiPath.UIAutomationNext.Activities.Design.Extensions;
+using UiPath.Semantic.Activities.Extensions;
 
 namespace UiPath.Semantic.Activities.Exceptions;
 

@@ -17,6 +17,13 @@ namespace UiPath.Semantic.Activities.Extensions
         }
 
         /// <summary>
+        /// The description that the value's field carries (a localized one reads the resources);
+        /// null when it has none.
+        /// </summary>
+        public static string GetDescription(this Enum value) =>
+            value.GetType().GetField(value.ToString())?.GetCustomAttribute<System.ComponentModel.DescriptionAttribute>()?.Description;
+
+        /// <summary>
         /// Matches a name against each field's EnumMember value first, then the field name itself,
         /// so a serialized alias and the C# name both parse. The first match in field order wins.
         /// </summary>

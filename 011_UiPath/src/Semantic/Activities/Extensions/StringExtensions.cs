@@ -350,6 +350,26 @@ namespace UiPath.Semantic.Activities.Extensions
         public static bool IsPdfFile(this string path) =>
             !string.IsNullOrWhiteSpace(path) && path.Trim().EndsWith(".pdf", StringComparison.OrdinalIgnoreCase);
 
+        public static bool IsWordFile(this string path) => path.HasFileExtension(".doc", ".docx");
+
+        public static bool IsPowerPointFile(this string path) => path.HasFileExtension(".ppt", ".pptx");
+
+        public static bool IsCsvFile(this string path) => path.HasFileExtension(".csv");
+
+        public static bool IsExcelFile(this string path) => path.HasFileExtension(".xls", ".xlsx", ".xlsm", ".xlsb");
+
+        public static bool IsTextFile(this string path) => path.HasFileExtension(".txt");
+
+        public static bool IsImageFile(this string path) => path.HasFileExtension(".png", ".jpg", ".jpeg", ".bmp", ".gif", ".tif", ".tiff");
+
+        /// <summary>
+        /// Whether the text matches a wildcard pattern (* and ?), case-insensitive and trimmed.
+        /// </summary>
+        public static bool IsWildcardMatch(this string text, string pattern) => UiPath.Shared.Text.TextMatcher.IsWildcardMatch(pattern, text);
+
+        private static bool HasFileExtension(this string path, params string[] extensions) =>
+            !string.IsNullOrWhiteSpace(path) && extensions.Any(e => path.Trim().EndsWith(e, StringComparison.OrdinalIgnoreCase));
+
         /// <summary>
         /// Tries to convert text to a more user-friendly format.
         /// </summary>

@@ -6,6 +6,10 @@ namespace UiPath.Semantic.Activities.Models
     /// </summary>
     internal class DocumentText
     {
+        public DocumentText(string text) : this(text, text)
+        {
+        }
+
         public DocumentText(string text, string textWithFormatting)
         {
             Text = text;

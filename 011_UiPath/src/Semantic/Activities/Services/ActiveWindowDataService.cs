@@ -318,8 +318,8 @@ internal class ActiveWindowDataService : IActiveWindowDataService
                 if (appData is not null)
                 {
                     return appData.AllowPlainText
-                        ? SingleInputType.PlainText
-                        : SingleInputType.Rich;
+                        ? SingleInputType.Text
+                        : SingleInputType.Table;
                 }
             }
         }
@@ -327,12 +327,12 @@ internal class ActiveWindowDataService : IActiveWindowDataService
         if (isUrlWebsite)
         {
             return await TryIsWebTextBoxAsync(focusedNode, checkMultiline) && IsVisible(focusedNode)
-                ? SingleInputType.PlainText
+                ? SingleInputType.Text
                 : SingleInputType.None;
         }
 
         return await IsGenericTextBoxAsync(focusedNode, checkMultiline) && IsVisible(focusedNode)
-            ? SingleInputType.PlainText
+            ? SingleInputType.Text
             : SingleInputType.None;
     }
 

@@ -16,6 +16,7 @@ using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Models.ActivityActions;
 using NKeyModifiersExtensions = UiPath.UIAutomationNext.Extensions.NKeyModifiersExtensions;
+using InputMethod = UiPath.UIAutomationNext.Enums.InputMethod;
 
 namespace UiPath.Semantic.Activities.Services
 {

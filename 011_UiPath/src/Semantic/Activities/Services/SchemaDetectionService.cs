@@ -197,6 +197,29 @@ namespace UiPath.Semantic.Activities.Services
         }
 
         /// <summary>
+        /// The lazy schema's own extractor answers the queries; the loaded schema keeps the
+        /// indicated element of the lazy one. Technologies that load nothing lazily give null.
+        /// </summary>
+        public async Task<ISchemaContext> LoadLazySchemaAsync(
+            LoadLazySchemaFromQueriesRequest request,
+            CancellationToken token)
+        {
+            var lazySchema = request.LazySchema;
+            if (lazySchema == null || !lazySchema.IsLazy || token.IsCancellationRequested) return null;
+
+            var schema = lazySchema.Technology switch
+            {
+                DetectionType.GPT => await _gptService.GetSchemaAsync(request, token),
+                DetectionType.QuestionAnswer => await _questionAnswerService.GetSchemaAsync(request, token),
+                _ => null
+            };
+            if (schema == null) return null;
+
+            schema.IndicateElementData ??= lazySchema.IndicateElementData;
+            return SchemaContext.From(lazySchema.IndicateElementData, schema);
+        }
+
+        /// <summary>
         /// Only Google Sheets needs a step before detection: the user must be signed in. Every
         /// other type succeeds right away.
         /// </summary>

@@ -49,7 +49,7 @@ namespace UiPath.Semantic.Activities.Services
             // We transform rows in groups of 20
             if (schemaMatching.Mappings.IsNullOrEmpty() || rowNumber + PrefetchBufferSize < schemaMatching.PrefetchCount) 
                 return; 
-            var rows = sourceSchema.GetRows(startRow: schemaMatching.PrefetchCount + 1, rowNumber: PrefetchBufferSize); // Get the next page
+            var rows = sourceSchema.GetRows(schemaMatching.PrefetchCount + 1, PrefetchBufferSize); // Get the next page
 
             if (rows == null) return;
 

@@ -241,13 +241,13 @@ namespace UiPath.Semantic.Activities.Services
             // matching instead of a server call.
             if (destinationSchema.Technology == DetectionType.Excel 
                 && destinationSchema.IsEmpty 
-                && !sourceSchema.IsEmptySchema(withLogging: true))
+                && !sourceSchema.IsEmptySchema(isSource: true))
             {
                 matching = SchemaMatching.CreateEmptyMatching(sourceSchema, destinationSchema);
             }
             else if (destinationSchema.Technology == DetectionType.GoogleSheet
                      && destinationSchema.IsEmpty 
-                     && !sourceSchema.IsEmptySchema(withLogging: true))
+                     && !sourceSchema.IsEmptySchema(isSource: true))
             {
                 matching = SchemaMatching.CreateEmptyMatching(sourceSchema, destinationSchema);
             }

@@ -10,6 +10,7 @@ using UiPath.Semantic.Activities.Contracts.Models;
 using UiPath.Semantic.Activities.Enums;
 using UiPath.Semantic.Activities.Exceptions;
 using UiPath.Semantic.Activities.Extensions;
+using UiPath.UIAutomationNext.Activities.Extensions;
 using UiPath.Semantic.Activities.Models;
 using UiPath.Semantic.Activities.Models.LoadLazySchemaRequests;
 using UiPath.Semantic.Activities.Services.Contracts;

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using UiPath.Semantic.Activities.Extensions;
+using UiPath.UIAutomationNext.Activities.Extensions;
 using UiPath.Semantic.Activities.Contracts.Models;
 using UiPath.Semantic.Activities.Enums;
 using UiPath.Semantic.Activities.Models;

@@ -19,5 +19,6 @@ internal interface ISchemaDetectionService
 {
     Task<ISchemaContext> RunDetectionAsync(IDetectSchemaRequest request, CancellationToken token);
     Task<ISchemaContext> LoadLazySchemaAsync( LoadLazySchemaFromSchemaRequest request, CancellationToken token);
+    Task<ISchemaContext> LoadLazySchemaAsync(LoadLazySchemaFromQueriesRequest request, CancellationToken token);
     Task<PrerequisitesResponse> EnsureDetectionPrerequisitesAsync(IIndicatedData indicatedData, DetectionType detectionType, CancellationToken token);
 }
