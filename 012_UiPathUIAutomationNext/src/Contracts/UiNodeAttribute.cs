@@ -35,6 +35,12 @@ namespace UiPath.UIAutomationNext.Contracts
 
 		public static readonly UiNodeAttribute AriaRowIndex = new UiNodeAttribute("aria-rowindex");
 
+		public static readonly UiNodeAttribute WindowStyle = new UiNodeAttribute("style");
+
+		public static readonly UiNodeAttribute TopLayer = new UiNodeAttribute("toplayer");
+
+		public static readonly UiNodeAttribute Popup = new UiNodeAttribute("popup");
+
 		public static readonly UiNodeAttribute Id = new UiNodeAttribute("id");
 
 		public static readonly UiNodeAttribute Disabled = new UiNodeAttribute("disabled");

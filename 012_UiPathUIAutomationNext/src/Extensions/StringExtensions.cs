@@ -42,5 +42,36 @@ namespace UiPath.UIAutomationNext.Extensions
 
             return -1;
         }
+
+        /// <summary>
+        /// A hash of the text that is the same in every process and run (string.GetHashCode is
+        /// not, where hashing is randomized): two 32-bit halves mixed over the text's UTF-16
+        /// code units, two at a time.
+        /// </summary>
+        public static int GetNonRandomizedHashCode(this string text)
+        {
+            uint hash1 = (5381 << 16) + 5381;
+            uint hash2 = hash1;
+            uint Pair(int index) =>
+                (index < text.Length ? text[index] : 0u) | ((index + 1 < text.Length ? (uint)text[index + 1] : 0u) << 16);
+            uint Rotate(uint value) => (value << 5) | (value >> 27);
+
+            var index = 0;
+            var length = text.Length;
+            while (length > 2)
+            {
+                length -= 4;
+                hash1 = (Rotate(hash1) + hash1) ^ Pair(index);
+                hash2 = (Rotate(hash2) + hash2) ^ Pair(index + 2);
+                index += 4;
+            }
+
+            if (length > 0)
+            {
+                hash2 = (Rotate(hash2) + hash2) ^ Pair(index);
+            }
+
+            return unchecked((int)(hash1 + hash2 * 1566083941));
+        }
     }
 }

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using UiPath.Semantic.Activities.Extensions;
 using UiPath.Semantic.Activities.Models;
 using UiPath.Semantic.Activities.Services.Contracts;
 using UiPath.Shared.Text;

@@ -172,12 +172,12 @@ internal class ServerConfigurationService : IServerConfigurationService
         // The relative "configuration" replaces the last path segment unless the base URI ends in
         // "/".
         var requestUri = new Uri(new Uri(baseUri), "configuration");
-        _serverConfigurations = await _httpClient.GetAsync<JObject>(requestUri.AbsoluteUri);
+        _serverConfigurations = await _httpClient.GetAsync<JObject>(requestUri.AbsoluteUri, CancellationToken.None);
     }
 
     private async Task LoadInternalAsync()
     {
-        _serverConfigurations = await _httpClient.GetAsync<JObject>("configuration");
+        _serverConfigurations = await _httpClient.GetAsync<JObject>("configuration", CancellationToken.None);
     }
 
     private void EnsureClient()

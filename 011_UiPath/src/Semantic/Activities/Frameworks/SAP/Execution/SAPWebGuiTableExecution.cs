@@ -18,7 +18,7 @@ using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Contracts.ActivityActions;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Utils;
-using static UiPath.UIAutomationNext.Models.UiNodeAttribute;
+using static UiPath.UIAutomationNext.Contracts.UiNodeAttribute;
 
 namespace UiPath.Semantic.Activities.Frameworks.SAP.Execution
 {
