@@ -77,6 +77,14 @@ internal abstract partial class DataCollectionUploadClient
 
     protected abstract Task<Uri> GetFileUploadUrlAsync(IDataCollectionUploadRequest request, bool refresh, CancellationToken token);
 
+    /// <summary>
+    /// Every upload carries the blob type header that the storage requires.
+    /// </summary>
+    protected virtual void EnsureHeaders(HttpRequestMessage request)
+    {
+        request.Headers.Add(MandatoryHeader.Key, MandatoryHeader.Value);
+    }
+
     private async Task<DataCollectionUploadStatus> UploadInternalAsync(IDataCollectionUploadRequest request, int retryCount, CancellationToken token)
     {
         try

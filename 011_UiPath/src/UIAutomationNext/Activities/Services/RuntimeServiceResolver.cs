@@ -1,3 +1,4 @@
+using System.Reflection;
 using UiPath.UIAutomationNext.Contracts;
 
 namespace UiPath.UIAutomationNext.Activities.Services;

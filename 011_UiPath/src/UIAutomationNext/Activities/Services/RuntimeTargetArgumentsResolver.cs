@@ -1,5 +1,7 @@
 using System.Activities;
 using UiPath.UIAutomationNext.Contracts;
+using UiPath.UIAutomationNext.Enums;
+using UiPath.UIAutomationNext.Extensions;
 
 using IRuntimeTargetArgumentsResolver = UiPath.UIAutomationNext.Activities.Services.Contracts.IRuntimeTargetArgumentsResolver;
 

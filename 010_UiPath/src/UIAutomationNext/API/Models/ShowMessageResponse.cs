@@ -1,0 +1,8 @@
+namespace UiPath.UIAutomationNext.API.Models;
+
+/// <summary>
+/// The design host's answer to a <see cref="ShowMessageRequest"/>.
+/// </summary>
+public class ShowMessageResponse
+{
+}
