@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using UiPath.Semantic.Activities.Enums;
 using UiPath.Semantic.Activities.Services.Contracts;
 using UiPath.Shared.Recorder.Contracts;
+using UiPath.Shared.Recorder.Extensions;
 using UiPath.Shared.Recorder.Services.Contracts;
 using UiPath.Shared.Recorder.WindowsApi;
 using UiPath.UIAutomationNext.Contracts;
