@@ -73,5 +73,25 @@ namespace UiPath.UIAutomationNext.Extensions
 
             return unchecked((int)(hash1 + hash2 * 1566083941));
         }
+
+        public static bool IsWordFile(this string path) => path.HasFileExtension(".doc", ".docx");
+
+        public static bool IsPowerPointFile(this string path) => path.HasFileExtension(".ppt", ".pptx");
+
+        public static bool IsCsvFile(this string path) => path.HasFileExtension(".csv");
+
+        public static bool IsExcelFile(this string path) => path.HasFileExtension(".xls", ".xlsx", ".xlsm", ".xlsb");
+
+        public static bool IsTextFile(this string path) => path.HasFileExtension(".txt");
+
+        public static bool IsImageFile(this string path) => path.HasFileExtension(".png", ".jpg", ".jpeg", ".bmp", ".gif", ".tif", ".tiff");
+
+        /// <summary>
+        /// Whether the text matches a wildcard pattern (* and ?), case-insensitive and trimmed.
+        /// </summary>
+        public static bool IsWildcardMatch(this string text, string pattern) => UiPath.Shared.Text.TextMatcher.IsWildcardMatch(pattern, text);
+
+        private static bool HasFileExtension(this string path, params string[] extensions) =>
+            !string.IsNullOrWhiteSpace(path) && extensions.Any(e => path.Trim().EndsWith(e, StringComparison.OrdinalIgnoreCase));
     }
 }

@@ -272,8 +272,8 @@ internal class IndicateElementDataService : IIndicateElementDataService
                 else
                 {
                     inferredDetectionType = spApp == SpecializedApp.Word
-                        ? DetectionType.WordWrittenDocument
-                        : DetectionType.PowerPointPresentation;
+                        ? DetectionType.Word
+                        : DetectionType.PowerPoint;
                 }
             }
             else if (processed.BrowserType != NBrowserType.None)

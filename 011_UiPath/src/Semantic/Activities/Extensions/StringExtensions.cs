@@ -350,25 +350,22 @@ namespace UiPath.Semantic.Activities.Extensions
         public static bool IsPdfFile(this string path) =>
             !string.IsNullOrWhiteSpace(path) && path.Trim().EndsWith(".pdf", StringComparison.OrdinalIgnoreCase);
 
-        public static bool IsWordFile(this string path) => path.HasFileExtension(".doc", ".docx");
-
-        public static bool IsPowerPointFile(this string path) => path.HasFileExtension(".ppt", ".pptx");
-
-        public static bool IsCsvFile(this string path) => path.HasFileExtension(".csv");
-
-        public static bool IsExcelFile(this string path) => path.HasFileExtension(".xls", ".xlsx", ".xlsm", ".xlsb");
-
-        public static bool IsTextFile(this string path) => path.HasFileExtension(".txt");
-
-        public static bool IsImageFile(this string path) => path.HasFileExtension(".png", ".jpg", ".jpeg", ".bmp", ".gif", ".tif", ".tiff");
+        public static byte[] Base64ToByteArray(this string base64) => Convert.FromBase64String(base64);
 
         /// <summary>
-        /// Whether the text matches a wildcard pattern (* and ?), case-insensitive and trimmed.
+        /// The image that the Base64 content holds; the caller disposes it.
         /// </summary>
-        public static bool IsWildcardMatch(this string text, string pattern) => UiPath.Shared.Text.TextMatcher.IsWildcardMatch(pattern, text);
+        public static System.Drawing.Image Base64ToImage(this string base64) => base64.Base64ToBitmap();
 
-        private static bool HasFileExtension(this string path, params string[] extensions) =>
-            !string.IsNullOrWhiteSpace(path) && extensions.Any(e => path.Trim().EndsWith(e, StringComparison.OrdinalIgnoreCase));
+        public static System.Drawing.Bitmap Base64ToBitmap(this string base64) =>
+            new System.Drawing.Bitmap(new MemoryStream(base64.Base64ToByteArray()));
+
+        /// <summary>
+        /// The local path of a file address (file:///C:/a.pdf gives C:\a.pdf); null for any other
+        /// address.
+        /// </summary>
+        public static string GetLocalFileUrl(this string url) =>
+            Uri.TryCreate(url, UriKind.Absolute, out var uri) && uri.IsFile ? uri.LocalPath : null;
 
         /// <summary>
         /// Tries to convert text to a more user-friendly format.

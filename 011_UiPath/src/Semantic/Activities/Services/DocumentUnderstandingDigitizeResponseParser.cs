@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using UiPath.DocumentUnderstanding.ML.DataModels;
+using DataModels = UiPath.DocumentUnderstanding.ML.DataModels;
 using UiPath.Semantic.Activities.Services.Contracts;
 
 namespace UiPath.Semantic.Activities.Services

@@ -1,4 +1,6 @@
 using UiPath.Semantic.Activities.Models;
+using Newtonsoft.Json;
+using UiPath.DocumentUnderstanding.ML.Converters;
 using UiPath.DocumentUnderstanding.ML.DataModels;
 using UiPath.Semantic.Activities.Enums;
 using System.Drawing;

@@ -1,5 +1,6 @@
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.Semantic.Activities.Services.Contracts;
+using UiPath.Semantic.Activities.Extensions;
 using UiPath.Semantic.Activities.Models;
 
 namespace UiPath.Semantic.Activities.Services;
