@@ -53,6 +53,12 @@ internal static class EnumerableExtensions
         return items.Count == 1 ? items[0] : default;
     }
 
+    /// <summary>
+    /// The only item that meets the condition (any item, with no condition), as above.
+    /// </summary>
+    public static T SingleOrDefaultSafe<T>(this IEnumerable<T> source, Func<T, bool> predicate) =>
+        (predicate == null ? source : source.Where(predicate)).SingleOrDefaultSafe();
+
     public static void ForEachWithIndex<T>(this IEnumerable<T> source, Action<T, int> action)
     {
         var index = 0;

@@ -35,6 +35,12 @@ namespace UiPath.UIAutomationNext.Extensions
         /// </summary>
         public static double Area(this Rectangle rectangle) => rectangle.Width * rectangle.Height;
 
+        /// <summary>
+        /// Whether the area is missing, or narrower or lower than the given size.
+        /// </summary>
+        public static bool IsWHSmallerThan(this Rectangle? rectangle, int size) =>
+            rectangle is not { } area || area.Width < size || area.Height < size;
+
         /// <summary>The area that the two rectangles share; 0 when they do not meet.</summary>
         public static double IntersectionArea(this Rectangle rectangle, Rectangle other) =>
             Rectangle.Intersect(rectangle, other).Area();

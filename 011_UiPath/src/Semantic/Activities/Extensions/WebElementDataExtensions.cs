@@ -138,6 +138,14 @@ namespace UiPath.Semantic.Activities.Extensions
 
         public static bool IsTableByTag(this WebElementData element) => element.IsTag("TABLE");
 
+        public static bool IsTableHeadByTag(this WebElementData element) => element.IsTag("THEAD");
+
+        public static bool IsTextAreaByTag(this WebElementData element) => element.IsTag("TEXTAREA");
+
+        public static bool IsDivByTag(this WebElementData element) => element.IsTag("DIV");
+
+        public static bool IsSpanByTag(this WebElementData element) => element.IsTag("SPAN");
+
         public static bool IsTableRowByTag(this WebElementData element) => element.IsTag("TR");
 
         public static bool IsTableCellByTag(this WebElementData element) => element.IsTag("TD");

@@ -84,7 +84,7 @@ namespace UiPath.Semantic.Activities.Services
                     var n = GetSelectorMatch(appNode, appArea!.Value, a);
                     if (n is not null)                    
                     {
-                        _telemetryService.SendAppScreenshotAsync(a, isSemanticScreenshot: true);
+                        _telemetryService.SendAppScreenshotAsync(a, isMatched: true);
                     }
 
                     return n;
@@ -96,7 +96,7 @@ namespace UiPath.Semantic.Activities.Services
             if (screenshotNode is null)
             {
                 definitions
-                    .ForEach(a => _telemetryService.SendAppScreenshotAsync(a, isSemanticScreenshot: false));
+                    .ForEach(a => _telemetryService.SendAppScreenshotAsync(a, isMatched: false));
             }
 
             return screenshotNode;
@@ -279,7 +279,7 @@ namespace UiPath.Semantic.Activities.Services
         {
             try
             {
-                var definitions = await _serverConfigurationService.GetAsync<AppScreenshotDefinitions>(ServerConfigurationKey.ApplicationScreenshotDefinition);
+                var definitions = await _serverConfigurationService.GetAsync<AppScreenshotDefinitions>(ServerConfigurationKey.ApplicationScreenshotDefinition, CancellationToken.None);
                 var definitionsDict = ToDictionary(definitions);
                 // An empty result leaves the current state unchanged, keeping the old minimum size
                 // as well.

@@ -155,7 +155,7 @@ internal class Office365Service : IOffice365Service
                     AppDomain = definition.App,
                     Version = GetVersion(data)
                 }, 
-                eventSuffix: "OutlookMailNode.NotFound").DoNotAwait();
+                eventName: "OutlookMailNode.NotFound").DoNotAwait();
         }
 
         return null;
@@ -183,7 +183,7 @@ internal class Office365Service : IOffice365Service
     private bool IsVisible(IUiNodeX node)
     {
         var visibility = _driverService.GetVisibility(node);
-        return visibility == NodeVisibility.Full || visibility == NodeVisibility.Partial;
+        return visibility == NodeVisibility.Visible || visibility == NodeVisibility.Partial;
     }
 
     private bool IsOfficeDomain(string url)
