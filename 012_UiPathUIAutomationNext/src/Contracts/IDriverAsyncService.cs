@@ -61,6 +61,11 @@ namespace UiPath.UIAutomationNext.Contracts
 
         Task<Rectangle?> GetClientPositionAsync(IUiNodeX node);
 
+        /// <summary>
+        /// The region the node is clipped to; null when it is not clipped.
+        /// </summary>
+        Rectangle? GetClippingRegion(IUiNodeX node);
+
         Task<IUiNodeX> GetParentAsync(IUiNodeX node);
 
         Task<IUiNodeX> GetTopParentAsync(IUiNodeX node);

@@ -38,6 +38,11 @@ namespace UiPath.UIAutomationNext.Contracts
         bool IsOverlayWindow(IntPtr hwnd);
 
         /// <summary>
+        /// Whether the window takes mouse and keyboard input.
+        /// </summary>
+        bool IsEnabled(IntPtr hwnd);
+
+        /// <summary>
         /// A visible window of a system UWP application (such as the start menu or the notification center).
         /// </summary>
         bool IsSystemUwpVisible(IntPtr hwnd);

@@ -6,5 +6,7 @@ namespace UiPath.UIAutomationNext.Models
     public class TelemetryException
     {
         public string Message { get; set; }
+
+        public string ApplicationName { get; set; }
     }
 }

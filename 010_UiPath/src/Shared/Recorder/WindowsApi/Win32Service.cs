@@ -54,6 +54,8 @@ namespace UiPath.Shared.Recorder.WindowsApi
 
         public void SetWindowPosition(IntPtr hwnd, Point position) => SetWindowPos(hwnd, position, true);
 
+        public bool IsEnabled(IntPtr hwnd) => User32.IsWindowEnabled(hwnd);
+
         public bool IsOverlayWindow(IntPtr hwnd)
         {
             var style = User32.GetWindowLong(hwnd, User32.GWL_EXSTYLE);

@@ -32,4 +32,12 @@ internal static class EnumerableExtensions
             list.Add(item);
         }
     }
+
+    /// <summary>
+    /// Whether both hold the same items by the comparison, in any order.
+    /// </summary>
+    public static bool ContentEquals<T>(this IReadOnlyCollection<T> first, IReadOnlyCollection<T> second, Func<T, T, bool> equals) =>
+        first.Count == second.Count
+        && first.All(a => second.Any(b => equals(a, b)))
+        && second.All(b => first.Any(a => equals(a, b)));
 }

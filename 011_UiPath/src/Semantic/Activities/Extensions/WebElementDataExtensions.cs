@@ -146,6 +146,13 @@ namespace UiPath.Semantic.Activities.Extensions
 
         public static bool IsSpanByTag(this WebElementData element) => element.IsTag("SPAN");
 
+        /// <summary>
+        /// The element's number in its extraction: what follows the last '_' of its extraction id
+        /// (0 when that is not a number).
+        /// </summary>
+        public static int GetId(this WebElementData element) =>
+            int.TryParse(element.ElementExtractionId?.Substring(element.ElementExtractionId.LastIndexOf('_') + 1), out var id) ? id : 0;
+
         public static bool IsTableRowByTag(this WebElementData element) => element.IsTag("TR");
 
         public static bool IsTableCellByTag(this WebElementData element) => element.IsTag("TD");

@@ -220,7 +220,7 @@ namespace UiPath.Semantic.Activities.Services
         private static PartialSelectorData CreateSelectorData(PdfViewerPageIndexSelector selector)
         {
             var selectorData = new PartialSelectorData();
-            ((SelectorData)selectorData).Selector = selector.Selector;
+            selectorData.Selector = selector.Selector;
             selectorData.FindAll = selector.FindAll;
             // A null visibility places no visibility constraint on the search.
             selectorData.Visibility = selector.EnsureVisibility ? NElementVisibility.Visible : (NElementVisibility?)null;

@@ -1,4 +1,5 @@
 using Newtonsoft.Json;
+using UiPath.Semantic.Activities.Extensions;
 using UiPath.Semantic.Activities.Models;
 using UiPath.Semantic.Activities.Services.Contracts;
 using UiPath.UIAutomationNext.Extensions;
