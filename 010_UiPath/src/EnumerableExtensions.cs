@@ -93,4 +93,27 @@ internal static class EnumerableExtensions
             action(item);
         }
     }
+
+    /// <summary>
+    /// The items of both sequences in pairs, as far as the shorter one goes.
+    /// </summary>
+    public static IEnumerable<(TFirst First, TSecond Second)> Zip<TFirst, TSecond>(this IEnumerable<TFirst> first, IEnumerable<TSecond> second) =>
+        first.Zip(second, (a, b) => (a, b));
+
+    /// <summary>
+    /// The item with the greatest key, the first of equals; the default when there is none.
+    /// </summary>
+    public static T MaxBy<T, TKey>(this IEnumerable<T> source, Func<T, TKey> keySelector) =>
+        source.OrderByDescending(keySelector).FirstOrDefault();
+
+    public static void RemoveWhere<T>(this IList<T> source, Func<T, bool> predicate)
+    {
+        for (var i = source.Count - 1; i >= 0; i--)
+        {
+            if (predicate(source[i]))
+            {
+                source.RemoveAt(i);
+            }
+        }
+    }
 }

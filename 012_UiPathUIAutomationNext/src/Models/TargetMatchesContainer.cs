@@ -19,10 +19,60 @@ namespace UiPath.UIAutomationNext.Models
     {
         private readonly ITarget[] _targets;
         private readonly List<ITargetStepSearchResult> _stepResults = new List<ITargetStepSearchResult>();
+        private readonly int _anchorTolerance;
 
         public TargetMatchesContainer(ITarget target, IEnumerable<ITarget> anchors)
+            : this(target, anchors, 0)
+        {
+        }
+
+        /// <summary>
+        /// An anchor match counts where it lies from a target match when its region, grown by
+        /// anchorTolerance pixels on each side, holds the expected point.
+        /// </summary>
+        public TargetMatchesContainer(ITarget target, IEnumerable<ITarget> anchors, int anchorTolerance)
         {
             _targets = new[] { target }.Concat(anchors ?? Enumerable.Empty<ITarget>()).ToArray();
+            _anchorTolerance = anchorTolerance;
+        }
+
+        public void Add(ITargetStepSearchResult stepResult)
+        {
+            if (stepResult != null)
+            {
+                _stepResults.Add(stepResult);
+            }
+        }
+
+        /// <summary>
+        /// The candidates of every combination of steps, around the design-time area of the target.
+        /// </summary>
+        public IEnumerable<TargetElementMatches<ITarget, TargetSearchSteps>> GetAllMatches()
+        {
+            return GetKeys().SelectMany(key => GetCandidates(key, _targets[0].DesignTimeRectangle, _anchorTolerance));
+        }
+
+        /// <summary>
+        /// The candidate with the highest score of its target and anchors together; null when none.
+        /// </summary>
+        public TargetElementMatches<ITarget, TargetSearchSteps> GetBestMatch()
+        {
+            return GetAllMatches()
+                .OrderByDescending(c => c.Target.Score + c.Anchors.Sum(a => a.Score))
+                .FirstOrDefault();
+        }
+
+        /// <summary>
+        /// Every match that was added, one for each match of each step result.
+        /// </summary>
+        public IEnumerable<TargetElementMatch<ITarget, TargetSearchSteps>> GetMatches()
+        {
+            return _stepResults.SelectMany(r => r.Matches.Select(m => ToTargetElementMatch(r, m)));
+        }
+
+        public IEnumerable<TargetElementMatch<ITarget, TargetSearchSteps>> GetMatches(ITarget target, TargetSearchSteps step)
+        {
+            return GetMatches().Where(m => m.Target == target && m.SearchStep == step);
         }
 
         public Task AddRange(IEnumerable<ITargetStepSearchResult> stepResults, CancellationToken token)
@@ -45,7 +95,7 @@ namespace UiPath.UIAutomationNext.Models
                     return Task.FromResult<IEnumerable<TargetSearchStepKeyMatch<ITarget, TargetSearchSteps>>>(null);
                 }
 
-                var candidates = GetCandidates(key, targetArea);
+                var candidates = GetCandidates(key, targetArea, _anchorTolerance);
                 keyMatches.Add(new TargetSearchStepKeyMatch<ITarget, TargetSearchSteps>
                 {
                     Key = new TargetSearchStepKey<TargetSearchSteps>(key.Select(r => r.Step)),
@@ -72,7 +122,7 @@ namespace UiPath.UIAutomationNext.Models
             return keys;
         }
 
-        private static TargetElementMatches<ITarget, TargetSearchSteps>[] GetCandidates(ITargetStepSearchResult[] key, Rectangle targetArea)
+        private static TargetElementMatches<ITarget, TargetSearchSteps>[] GetCandidates(ITargetStepSearchResult[] key, Rectangle targetArea, int anchorTolerance)
         {
             var targetCenter = Center(targetArea);
             // Where each anchor lies from the indicated target: taken from its match nearest to it.
@@ -88,7 +138,7 @@ namespace UiPath.UIAutomationNext.Models
                 for (var i = 0; i < anchorOffsets.Length && anchors.Count == i; i++)
                 {
                     var expected = Center(targetMatch.Region) + anchorOffsets[i];
-                    var anchorMatch = anchorOffsets[i].HasValue ? key[i + 1].Matches.FirstOrDefault(m => m.Region.Contains(expected.Value)) : null;
+                    var anchorMatch = anchorOffsets[i].HasValue ? key[i + 1].Matches.FirstOrDefault(m => Rectangle.Inflate(m.Region, anchorTolerance, anchorTolerance).Contains(expected.Value)) : null;
                     if (anchorMatch != null)
                     {
                         anchors.Add(ToTargetElementMatch(key[i + 1], anchorMatch));

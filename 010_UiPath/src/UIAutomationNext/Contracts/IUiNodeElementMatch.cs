@@ -1,5 +1,9 @@
 namespace UiPath.UIAutomationNext.Contracts;
 
-internal interface IUiNodeElementMatch
+/// <summary>
+/// An element match that carries the UI node it was found on.
+/// </summary>
+internal interface IUiNodeElementMatch : UiPath.Shared.Anchor2.ElementMatches.IElementMatch
 {
+    IUiNodeX Node { get; }
 }

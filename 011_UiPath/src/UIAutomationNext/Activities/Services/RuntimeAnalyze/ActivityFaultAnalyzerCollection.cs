@@ -5,7 +5,6 @@ using UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Extensions;
 using UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Models;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Logger;
-using UiPath.UIAutomationNext.Telemetry;
 
 namespace UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze;
 

@@ -20,7 +20,7 @@ internal class ActivityRecoveryService : IActivityRecoveryService
     private const int MinStrategiesWithTargets = 1;
 
     private static readonly IEqualityComparer<TargetWithRectangle> s_rectangleComparer =
-        EqualityComparer<TargetWithRectangle>.Create((a, b) => a.Rectangle.Equals(b.Rectangle), a => a.Rectangle.GetHashCode());
+        Helpers.EqualityComparer<TargetWithRectangle>.Create((a, b) => a.Rectangle.Equals(b.Rectangle), a => a.Rectangle.GetHashCode());
 
     private readonly IActivityFaultAnalyzer _activityFaultAnalyzer;
     private readonly IActivityFaultRecoveryRegistry _faultRecoveryRegistry;

@@ -40,7 +40,7 @@ internal class AncestryInfoTargetFinder : BaseTargetFuzzyFinder, IAncestryInfoTa
     /// first hit with the method that found it. Null means the element had no target, no usable
     /// stored ancestry, or the fuzzy text search found nothing.
     /// </summary>
-    public async Task<(NewTargetInferMethod found, ISearchResult target)?> FindNewTarget(
+    public async Task<(NewTargetInferMethod method, ISearchResult searchResult)?> FindNewTarget(
         ActivityRuntimeTargetContext runtimeContext,
         FuzzyTargetFinderParameters parameters,
         CancellationToken token)

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Models;
 
 namespace UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze;

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UiPath.UIAutomationNext.API.Models;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Models;
+using static UiPath.UIAutomationNext.Contracts.UiNodeAttribute;
 
 namespace UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Configs.Strategies;
 record FindAlternativeFuzzyTargetStrategyConfig : A4RStrategyBaseConfig

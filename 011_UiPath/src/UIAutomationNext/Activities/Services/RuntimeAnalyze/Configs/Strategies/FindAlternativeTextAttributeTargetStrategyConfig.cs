@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using UiPath.UIAutomationNext.Enums;
+using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Models;
 
 namespace UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Configs.Strategies;
