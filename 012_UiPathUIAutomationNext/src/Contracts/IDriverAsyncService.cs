@@ -77,7 +77,7 @@ namespace UiPath.UIAutomationNext.Contracts
         /// </summary>
         Task<IUiNodeX> GetWaitForReadyNodeAsync(IUiNodeX node);
 
-        Task<IUiNodeX> FromRelativePositionAsync(IUiNodeX root, int x, int y, SelectionElementPurpose purpose, SelectorStrategy strategy = SelectorStrategy.Default);
+        Task<IUiNodeX> FromRelativePositionAsync(IUiNodeX root, int x, int y, SelectionElementPurpose purpose = SelectionElementPurpose.Default, SelectorStrategy strategy = SelectorStrategy.Default);
 
         Task<IUiNodeX> FindFirstDescendantAsync(IUiNodeX parent, string selector, bool shadowhostId);
 

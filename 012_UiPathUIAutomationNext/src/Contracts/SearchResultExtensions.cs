@@ -19,5 +19,14 @@ namespace UiPath.UIAutomationNext.Contracts
         /// </summary>
         public static bool IsIdentifiedWithNonSelector(this ISearchResult result) =>
             result?.Target is { } target && !target.SearchStep.IsSelectorBased();
+
+        /// <summary>
+        /// Found by the first of the steps that its target searches with; the later ones are fallbacks.
+        /// </summary>
+        public static bool IsPrimarySearchStep(this ISearchTargetResult result)
+        {
+            var steps = (long)(result?.Target?.SearchSteps ?? TargetSearchSteps.None);
+            return steps != 0 && (long)result.SearchStep == (steps & -steps);
+        }
     }
 }

@@ -46,6 +46,8 @@ namespace UiPath.UIAutomationNext.Contracts
 		/// <summary>The text of a web element as it shows on the page, hidden parts left out.</summary>
 		public static readonly UiNodeAttribute HtmlVisibleInnerText = new UiNodeAttribute("visibleinnertext");
 
+		public static readonly UiNodeAttribute HtmlPlaceholder = new UiNodeAttribute("placeholder");
+
 		/// <summary>The id the DOM extraction marks a web element with: its session and element ids.</summary>
 		public static readonly UiNodeAttribute DomExtractor = new UiNodeAttribute("domextractor");
 

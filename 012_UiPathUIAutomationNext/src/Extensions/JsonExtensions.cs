@@ -17,6 +17,11 @@ namespace UiPath.UIAutomationNext.Extensions
         public static string ToJson(this object value, Formatting formatting, JsonSerializerSettings settings) =>
             JsonConvert.SerializeObject(value, formatting, settings);
 
+        public static string ToJson(this object value, JsonSerializerSettings settings) =>
+            JsonConvert.SerializeObject(value, Formatting.None, settings);
+
         public static T ToObject<T>(this string json) => JsonConvert.DeserializeObject<T>(json);
+
+        public static T ToObject<T>(this string json, JsonSerializerSettings settings) => JsonConvert.DeserializeObject<T>(json, settings);
     }
 }

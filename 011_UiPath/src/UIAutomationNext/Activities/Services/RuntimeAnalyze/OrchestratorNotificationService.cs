@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using System.Net.Http;
 using System.Runtime.CompilerServices;
 using UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Models;
 using UiPath.Semantic.Activities.Models;

@@ -84,23 +84,23 @@ internal static class StrategyIdentifiersExtensions
     /// ApplicationIsMinimized and InternalPopupWindowCoversApp count as popup detections here, even
     /// though they are declared without the design-time attribute.
     /// </summary>
-    public static bool IsPopupDetection(string id) =>
+    public static bool IsPopupDetection(this string id) =>
         StrategyIdentifiers.BrowserHtmlPopup == id ||
         StrategyIdentifiers.BrowserNativePopup == id ||
         StrategyIdentifiers.DesktopAppModalPopup == id ||
         StrategyIdentifiers.ApplicationIsMinimized == id ||
         StrategyIdentifiers.InternalPopupWindowCoversApp == id;
 
-    public static bool IsExternalInterferenceDetection(string id) =>
+    public static bool IsExternalInterferenceDetection(this string id) =>
         StrategyIdentifiers.ExternalNormalAppCoversTarget == id ||
         StrategyIdentifiers.ExternalSystemUWPAppCoversTarget == id ||
         StrategyIdentifiers.ExternalTopMostAppCoversTarget == id;
 
-    public static bool IsTimeoutDetection(string id) =>
+    public static bool IsTimeoutDetection(this string id) =>
         StrategyIdentifiers.BrowserWaitForPageLoadStrategy == id ||
         StrategyIdentifiers.FindAlternativeOriginalTargetStrategy == id;
 
-    public static bool IsRecoveredTargetDetection(string id) =>
+    public static bool IsRecoveredTargetDetection(this string id) =>
         id switch
         {
             StrategyIdentifiers.AncestryTargetStrategy or
