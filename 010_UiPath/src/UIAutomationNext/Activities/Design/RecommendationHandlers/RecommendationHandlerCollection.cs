@@ -27,7 +27,7 @@ internal class RecommendationHandlerCollection : IRecommendationHandlerCollectio
     /// </summary>
     public void AddHandler(string strategyId, Func<IServiceResolver, IRecommendationHandler> handler)
     {
-        _recommendationHandlers.Add(strategyId, new Lazy<Func<IServiceResolver, IRecommendationHandler>>(handler));
+        _recommendationHandlers.Add(strategyId, new Lazy<Func<IServiceResolver, IRecommendationHandler>>(() => handler));
     }
 
     /// <summary>

@@ -14,6 +14,7 @@ using UiPath.UIAutomationNext.Exceptions;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Logger;
 using UiPath.UIAutomationNext.Models;
+using UiPath.UIAutomationNext.Services;
 
 namespace UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze;
 

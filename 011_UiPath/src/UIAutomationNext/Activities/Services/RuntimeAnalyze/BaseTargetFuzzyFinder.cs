@@ -11,6 +11,7 @@ using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Logger;
 using UiPath.UIAutomationNext.Models;
+using UiPath.UIAutomationNext.Services;
 
 namespace UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze
 {

@@ -38,7 +38,7 @@ internal static class SearchResultExtensions
 
                 return new SearchResultDto
                 {
-                    Target = (t as global::UiPath.UIAutomationNext.Target)?.ToTargetDto(),
+                    Target = (t as global::UiPath.UIAutomationNext.Activities.Target)?.ToTargetDto(),
                     Matches = matches?.Select(m => new TargetSearchResultDto()
                     {
                         Score = m.Score,
@@ -106,7 +106,7 @@ internal static class SearchResultExtensions
                 .Where(g => g.Target is not null)
                 .GroupBy(g => g.Target!).Select(async g => new SearchResultDto()
         {
-            Target = g.Key as global::UiPath.UIAutomationNext.Target is { } target ? target.ToTargetDto() : null,
+            Target = g.Key as global::UiPath.UIAutomationNext.Activities.Target is { } target ? target.ToTargetDto() : null,
             Matches = await Task.WhenAll(g.Select(async anchor => await ToTargetSelectorAsync(driverAsyncService, anchor))),
         }));
 

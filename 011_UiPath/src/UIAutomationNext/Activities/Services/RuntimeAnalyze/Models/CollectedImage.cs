@@ -12,7 +12,7 @@ namespace UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Models;
 internal class CollectedImage
 {
     [DefaultValue(false)]
-    public bool IsApplication { get; init; }
+    public bool IsApplication { get; set; }
 
     public string Id { get; set; } = Guid.NewGuid().ToString();
 
@@ -20,8 +20,8 @@ internal class CollectedImage
     public string Content { get; set; }
 
     [JsonProperty(NullValueHandling = NullValueHandling.Ignore)]
-    public string Name { get; init; }
+    public string Name { get; set; }
 
     [JsonConverter(typeof(StringEnumConverter))]
-    public CollectTime CollectTime { get; init; }
+    public CollectTime CollectTime { get; set; }
 }

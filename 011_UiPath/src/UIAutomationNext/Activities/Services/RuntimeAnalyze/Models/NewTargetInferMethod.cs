@@ -24,4 +24,14 @@ internal enum NewTargetInferMethod
     MultipleNodesMatch,
     UserIndicate,
     CheckText,
+    None,
+    /// <summary>
+    /// The original target, found again by its selector; the recovery takes it before any other.
+    /// </summary>
+    Original,
+    SelectorMatch = Original,
+    /// <summary>
+    /// The original target, found again only by its fuzzy selector.
+    /// </summary>
+    Fuzzy,
 }

@@ -97,7 +97,7 @@ internal class BrowserWaitForPageLoadStrategy(
         }
         // An attribute value of "1" means ready; any other value, or null, falls through to the
         // wait.
-        if ((await _driverService.GetAttributeAsync(node, _config.ReadyState, false, TimeoutToken.FromCancellationToken(token)))?.ToString() == "1")
+        if ((await _driverService.GetAttributeAsync(node, UiNodeAttribute.From(_config.ReadyState), false, TimeoutToken.FromCancellationToken(token)))?.ToString() == "1")
         {
             _logger.Debug?.Write("Node is ready before waiting");
             return true;

@@ -18,6 +18,7 @@ using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Logger;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Properties;
+using UiPath.UIAutomationNext.Services;
 
 namespace UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Strategies.Analysis;
 

@@ -370,7 +370,7 @@ internal abstract class FindAlternativeTarget<T> : IFaultAnalyzerAlternativeTarg
             .ForEach(t =>
             {
                 t.FailedTargetOrAnchorGuids = GetFailedTargetAndAnchors(context.TargetInfo?.Target, context.TargetInfo?.OriginalSearchResult, t.SearchResult)
-                    .Select(t2 => t2.Guid).ToList();
+                    .Select(t2 => t2.Guid.ToString()).ToList();
             });
     }
 
