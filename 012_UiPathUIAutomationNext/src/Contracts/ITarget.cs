@@ -15,7 +15,7 @@ namespace UiPath.UIAutomationNext.Contracts
 
         Guid Guid { get; }
 
-        string Text { get; }
+        string Text { get; set; }
 
         string FriendlyName { get; }
 
@@ -23,7 +23,7 @@ namespace UiPath.UIAutomationNext.Contracts
 
         TargetType TargetType { get; set; }
 
-        TargetSearchSteps SearchSteps { get; }
+        TargetSearchSteps SearchSteps { get; set; }
 
         /// <summary>
         /// The selector of the window that holds the target; anchors share their owner's.
@@ -50,12 +50,12 @@ namespace UiPath.UIAutomationNext.Contracts
         /// <summary>
         /// Where the target was on the screen when it was indicated; empty when it is not known.
         /// </summary>
-        System.Drawing.Rectangle DesignTimeRectangle { get; }
+        System.Drawing.Rectangle DesignTimeRectangle { get; set; }
 
         /// <summary>
         /// The target that owns this one: itself for a target, the target for an anchor.
         /// </summary>
-        ITargetAnchorable OwnerTarget { get; }
+        ITargetAnchorable OwnerTarget { get; set; }
 
         IEnumerable<ITarget> GetAnchors();
 

@@ -48,6 +48,9 @@ namespace UiPath.UIAutomationNext.Contracts
 
 		public static readonly UiNodeAttribute HtmlPlaceholder = new UiNodeAttribute("placeholder");
 
+		/// <summary>Set on a web element that only darkens the page behind a popup.</summary>
+		public static readonly UiNodeAttribute PopupOverlay = new UiNodeAttribute("popupoverlay");
+
 		/// <summary>The id the DOM extraction marks a web element with: its session and element ids.</summary>
 		public static readonly UiNodeAttribute DomExtractor = new UiNodeAttribute("domextractor");
 

@@ -22,6 +22,12 @@ namespace UiPath.UIAutomationNext.Extensions
 
         public static T ToObject<T>(this string json) => JsonConvert.DeserializeObject<T>(json);
 
+        /// <summary>
+        /// A copy of the object, of its own type, that shares nothing with it; made through JSON.
+        /// </summary>
+        public static object DeepClone(this object value) =>
+            value == null ? null : JsonConvert.DeserializeObject(JsonConvert.SerializeObject(value), value.GetType());
+
         public static T ToObject<T>(this string json, JsonSerializerSettings settings) => JsonConvert.DeserializeObject<T>(json, settings);
     }
 }

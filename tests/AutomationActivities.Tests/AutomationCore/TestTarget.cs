@@ -20,13 +20,14 @@ namespace AutomationActivities.Tests.AutomationCore
             Id = id;
             PartialSelector = partialSelector;
             SearchSteps = searchSteps;
+            Text = id;
         }
 
         public string Id { get; }
 
         public Guid Guid { get; } = Guid.NewGuid();
 
-        public string Text => Id;
+        public string Text { get; set; }
 
         public string FriendlyName => Id;
 
@@ -34,7 +35,7 @@ namespace AutomationActivities.Tests.AutomationCore
 
         public TargetType TargetType { get; set; } = TargetType.SelectorBased;
 
-        public TargetSearchSteps SearchSteps { get; }
+        public TargetSearchSteps SearchSteps { get; set; }
 
         public string ScopeSelector => null;
 
@@ -52,9 +53,9 @@ namespace AutomationActivities.Tests.AutomationCore
 
         public double Accuracy => 0;
 
-        public System.Drawing.Rectangle DesignTimeRectangle => System.Drawing.Rectangle.Empty;
+        public System.Drawing.Rectangle DesignTimeRectangle { get; set; }
 
-        public ITargetAnchorable OwnerTarget => null;
+        public ITargetAnchorable OwnerTarget { get; set; }
 
         public TestTarget WithAnchor(TestTarget anchor)
         {

@@ -300,7 +300,7 @@ internal class ActivityRecoveryService : IActivityRecoveryService
                 if (!targetWithAnchorable.IsEqualByPosition(currentBestTargetDetection.Target.InferredTarget) && !recoveredAnchors.Any(a => a.IsEqualByPosition(currentBestTargetDetection.Target.InferredTarget)))
                 {
                     recoveredAnchors.Add(recoverTargetAnchorable);
-                    (targetWithAnchorable as TargetAnchorable).Anchors = recoveredAnchors;
+                    (targetWithAnchorable as TargetAnchorable).Anchors = recoveredAnchors.Cast<Target>().ToList();
                 }
                 else
                 {

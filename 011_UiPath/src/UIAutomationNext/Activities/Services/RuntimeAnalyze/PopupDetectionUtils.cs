@@ -9,7 +9,7 @@ using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Logger;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Extensions;
-using UiPath.Core.Activities.Anchor2.Helpers;
+using UiPath.Semantic.Activities.Extensions;
 
 namespace UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze;
 

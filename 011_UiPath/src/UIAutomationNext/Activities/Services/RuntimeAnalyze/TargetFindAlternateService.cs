@@ -135,7 +135,7 @@ internal partial class TargetFindAlternateService : ITargetFindAlternateService
                     UiNode = anchor.UiNode, Target = anchorTarget
                 }
             };
-            targetAnchorable.Anchors = new List<ITarget>
+            targetAnchorable.Anchors = new List<Target>
             {
                 anchorTarget
             };

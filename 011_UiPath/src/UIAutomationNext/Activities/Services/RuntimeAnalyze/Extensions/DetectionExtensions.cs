@@ -26,7 +26,7 @@ internal static class DetectionExtensions
     /// Records one external recovery entry per popup detection; without a result every entry gets
     /// Unknown. A null recovery info is left untouched.
     /// </summary>
-    public static void SetRecoveredExternally(this RecoveryInfo? recoveryInfo, IEnumerable<DetectionBase> popupDetections, RecoveryResult? recoveryResult)
+    public static void SetRecoveredExternally(this RecoveryInfo? recoveryInfo, IEnumerable<DetectionBase> popupDetections, RecoveryResult? recoveryResult = null)
     {
         if (recoveryInfo == null)
             return;

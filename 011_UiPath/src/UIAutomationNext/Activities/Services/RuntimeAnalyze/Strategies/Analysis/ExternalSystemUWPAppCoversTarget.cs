@@ -85,7 +85,7 @@ internal class ExternalSystemUWPAppCoversTarget : ExternalAppCoversTarget
             // top-level window exists.
             var handle = NativeMethods.FindWindow("Windows.UI.Core.CoreWindow", windowName);
 
-            if (handle != nint.Zero && Win32Service.IsSystemUwpVisible(handle))
+            if (handle != IntPtr.Zero && Win32Service.IsSystemUwpVisible(handle))
             {
                 Logger.Debug?.Write($"System UWP app {windowName} is visible");
 

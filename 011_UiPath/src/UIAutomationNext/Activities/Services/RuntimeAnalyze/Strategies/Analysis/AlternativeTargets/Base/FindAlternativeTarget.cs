@@ -286,7 +286,7 @@ internal abstract class FindAlternativeTarget<T> : IFaultAnalyzerAlternativeTarg
         var target = new TargetAnchorable
         {
             DesignTimeRectangle = foundAnchor.DesignTimeRectangle,
-            Anchors = anchors,
+            Anchors = anchors.Cast<Target>().ToList(),
             IsResponsive = true,
             Version = foundAnchor is ITargetAnchorable anchorableFoundAnchor ? anchorableFoundAnchor.Version : NTargetVersion.V3
         };
@@ -410,7 +410,7 @@ internal abstract class FindAlternativeTarget<T> : IFaultAnalyzerAlternativeTarg
 
                 // Anchors and InferredTarget are set only after every element was created, so the
                 // detection stays unchanged on failure.
-                ownerTarget.Anchors = inferredAnchors;
+                ownerTarget.Anchors = inferredAnchors.Cast<Target>().ToList();
                 detection.InferredTarget = ownerTarget;
             }
             catch (Exception e)
