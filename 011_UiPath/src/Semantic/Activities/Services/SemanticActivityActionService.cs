@@ -10,6 +10,7 @@ using UiPath.Semantic.Activities.Contracts.Models;
 using UiPath.Semantic.Activities.Enums;
 using UiPath.Semantic.Activities.Exceptions;
 using UiPath.Semantic.Activities.Extensions;
+using UiPath.UIAutomationNext.Activities.Extensions;
 using UiPath.Semantic.Activities.Models;
 using UiPath.Semantic.Activities.Models.LoadLazySchemaRequests;
 using UiPath.Semantic.Activities.Services.Contracts;
@@ -101,7 +102,7 @@ internal partial class SemanticActivityActionService : ISemanticActivityActionSe
     public async Task<UIExtractedData> ExtractUnstructuredDataAsync(IExtractUnstructuredDataData data, CancellationToken token)
     {
         Schema schema;
-        if (data.InputType == ExtractUnstructuredDataInputType.TextOrPath)
+        if (data.InputType == ExtractUnstructuredDataInputType.Text)
         {
             schema = new Schema(DetectionType.GPT)
             {
@@ -517,7 +518,7 @@ internal partial class SemanticActivityActionService : ISemanticActivityActionSe
                 ImageArea = destinationSchema.ImageArea,
                 IndicateTargetData = destinationSchema.IndicateElementData,
                 TargetApp = destinationSchema.Node,
-                ValidationOptions = enableValidation ? ExecutionValidationOptions.Validate : ExecutionValidationOptions.Skip
+                ValidationOptions = enableValidation ? ExecutionValidationOptions.Strict : ExecutionValidationOptions.Basic
             }, token);
         }
         catch (ExecutionValidationException e)
