@@ -72,6 +72,12 @@ namespace UiPath.UIAutomationNext.Activities.Design.Extensions
 		{
 			return $"[k({key})]";
 		}
+
+		/// <summary>The text as the literal of an in argument; null stays null.</summary>
+		public static System.Activities.InArgument<string> ToInArgument(this string value)
+		{
+			return value == null ? null : global::UiPath.Shared.Activities.Services.ArgumentFactoryHelper.CreateLiteralArgument(value);
+		}
 		
 	    public static string SingleSpacing(this string text)
 	    {
