@@ -11,9 +11,9 @@ using UiPath.UIAutomationNext.Activities.Design.Extensions;
 using UiPath.UIAutomationNext.Activities.Design.Models;
 using UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
 using UiPath.UIAutomationNext.Contracts;
+using UiPath.Shared.Activities.Services.Interfaces;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Properties;
-using UiPath.Studio.Activities.Api.SyncObjects;
 
 namespace UiPath.UIAutomationNext.Activities.Design.ViewModels
 {

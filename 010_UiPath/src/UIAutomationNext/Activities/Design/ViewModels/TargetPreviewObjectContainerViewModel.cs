@@ -14,9 +14,9 @@ using UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.ViewModels.Contracts;
 using UiPath.UIAutomationNext.Activities.Extensions;
 using UiPath.UIAutomationNext.Contracts;
+using UiPath.Shared.Activities.Services.Interfaces;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Extensions;
-using UiPath.Studio.Activities.Api.SyncObjects;
 using Resources = UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext;
 
 namespace UiPath.UIAutomationNext.Activities.Design.ViewModels

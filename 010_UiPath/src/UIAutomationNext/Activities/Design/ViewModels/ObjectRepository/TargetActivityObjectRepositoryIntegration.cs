@@ -8,7 +8,7 @@ using System.Windows;
 using UiPath.UIAutomationNext.Activities.Design.Extensions;
 using UiPath.UIAutomationNext.Activities.Design.ViewModels.Contracts;
 using UiPath.UIAutomationNext.Contracts;
-using UiPath.Studio.Activities.Api.SyncObjects;
+using UiPath.Shared.Activities.Services.Interfaces;
 
 namespace UiPath.UIAutomationNext.Activities.Design.ViewModels.ObjectRepository
 {
