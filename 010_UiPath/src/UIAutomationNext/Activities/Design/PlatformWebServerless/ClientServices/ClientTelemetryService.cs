@@ -8,5 +8,12 @@ namespace UiPath.UIAutomationNext.Activities.Design.PlatformWebServerless.Client
         /// Telemetry is always reported as disabled on this client.
         /// </summary>
         public bool IsEnabled => false;
+
+        /// <summary>
+        /// Nothing is sent, as telemetry is disabled here.
+        /// </summary>
+        public void TrackEvent<T>(T telemetryEvent, string eventName = null)
+        {
+        }
     }
 }
