@@ -14,6 +14,7 @@ using System.Windows.Input;
 using UiPath.Shared.Activities.Design;
 using UiPath.UIAutomationNext.Activities.Design.Models;
 using UiPath.UIAutomationNext.Attributes;
+using UiPath.Core.Activities.Design.Converters;
 
 namespace UiPath.UIAutomationNext.Activities.Design.ViewModels
 {

@@ -5,6 +5,7 @@ using UiPath.Shared.ObjectLibrary;
 using UiPath.Shared.ObjectLibrary.Services;
 using UiPath.Shared.ObjectLibrary.ViewModels.DragDrop;
 using System.Collections.Generic;
+using UiPath.Shared.Contracts;
 using UiPath.UIAutomationNext.Extensions;
 
 namespace UiPath.UIAutomationNext.Activities.Design.ViewModels.ObjectRepository;
