@@ -11,6 +11,7 @@ using static UiPath.NativeMessageBox;
 using UiPath.Activities.Contracts;
 using UiPath.UIAutomationNext.Activities.Rules;
 using UiPath.Core.Activities.Design.Services;
+using ProjectService = UiPath.Core.Activities.Design.Services.ProjectService;
 using UiPath.Core.Activities.Design.ViewModels;
 using UiPath.Core.Activities.Rules;
 using UiPath.Platform.ResourceHandling;
