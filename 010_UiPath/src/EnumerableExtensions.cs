@@ -92,11 +92,43 @@ internal static class EnumerableExtensions
     /// </summary>
     public static IReadOnlyCollection<T> AsReadOnlyCollection<T>(this IEnumerable<T> source) => source as IReadOnlyCollection<T> ?? source.ToArray();
 
+    /// <summary>Adds the items to the collection, one after the other.</summary>
+    public static void AddRange<T>(this ICollection<T> collection, IEnumerable<T> items)
+    {
+        foreach (var item in items)
+        {
+            collection.Add(item);
+        }
+    }
+
     public static void ForEach<T>(this IEnumerable<T> source, Action<T> action)
     {
         foreach (var item in source)
         {
             action(item);
+        }
+    }
+
+    /// <summary>
+    /// The items of both sequences in pairs, as far as the shorter one goes.
+    /// </summary>
+    public static IEnumerable<(TFirst First, TSecond Second)> Zip<TFirst, TSecond>(this IEnumerable<TFirst> first, IEnumerable<TSecond> second) =>
+        first.Zip(second, (a, b) => (a, b));
+
+    /// <summary>
+    /// The item with the greatest key, the first of equals; the default when there is none.
+    /// </summary>
+    public static T MaxBy<T, TKey>(this IEnumerable<T> source, Func<T, TKey> keySelector) =>
+        source.OrderByDescending(keySelector).FirstOrDefault();
+
+    public static void RemoveWhere<T>(this IList<T> source, Func<T, bool> predicate)
+    {
+        for (var i = source.Count - 1; i >= 0; i--)
+        {
+            if (predicate(source[i]))
+            {
+                source.RemoveAt(i);
+            }
         }
     }
 }

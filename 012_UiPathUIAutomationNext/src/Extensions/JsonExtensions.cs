@@ -17,6 +17,17 @@ namespace UiPath.UIAutomationNext.Extensions
         public static string ToJson(this object value, Formatting formatting, JsonSerializerSettings settings) =>
             JsonConvert.SerializeObject(value, formatting, settings);
 
+        public static string ToJson(this object value, JsonSerializerSettings settings) =>
+            JsonConvert.SerializeObject(value, Formatting.None, settings);
+
         public static T ToObject<T>(this string json) => JsonConvert.DeserializeObject<T>(json);
+
+        /// <summary>
+        /// A copy of the object, of its own type, that shares nothing with it; made through JSON.
+        /// </summary>
+        public static object DeepClone(this object value) =>
+            value == null ? null : JsonConvert.DeserializeObject(JsonConvert.SerializeObject(value), value.GetType());
+
+        public static T ToObject<T>(this string json, JsonSerializerSettings settings) => JsonConvert.DeserializeObject<T>(json, settings);
     }
 }
