@@ -12,6 +12,7 @@ namespace UiPath.Robot.Activities.Api
         string ProcessName { get; }
         string InitiatedBy { get; }
         string ProjectDirectory { get; }
+        string WorkflowFilePath { get; }
         ProjectTargetFramework TargetFramework { get; }
         IDictionary<string, string> InternalArgumentsDictionary { get; }
     }

@@ -24,10 +24,8 @@ namespace UiPath.Semantic.Activities.Extensions
                 return default;
             }
 
-            // The result of TryGetValue is ignored. A missing key leaves value at default.
-            payload.TryGetValue(key, out T? value);
-
-            return value;
+            // A missing key, or a value of another type, gives default.
+            return payload.TryGetValue(key, out var value) && value is T typed ? typed : default;
         }
     }
 }

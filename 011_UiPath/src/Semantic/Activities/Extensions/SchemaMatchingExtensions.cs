@@ -54,8 +54,8 @@ internal static class SchemaMatchingExtensions
             return sourceElements.Length == 0 || sourceElements.Any(e => string.IsNullOrWhiteSpace(e.Value)) || targetElements.Length == 0;
         }
 
-        // If SchemaMatching isn't normal or cached, skip validation
-        if (schemaMatching.Origin != SchemaMatchingOrigin.Normal && schemaMatching.Origin != SchemaMatchingOrigin.Cached)
+        // If SchemaMatching isn't from the server or cached, skip validation
+        if (schemaMatching.Origin != SchemaMatchingOrigin.Server && schemaMatching.Origin != SchemaMatchingOrigin.Cached)
         {
             return false;
         }

@@ -193,7 +193,10 @@ namespace UiPath.Shared.Testing.Orchestrator.Rest
             {
                 clone.Headers.Add(header.Key, header.Value);
             }
-            clone.Options.AddRange(httpRequestMessage.Options);
+            foreach (var property in httpRequestMessage.Properties)
+            {
+                clone.Properties[property.Key] = property.Value;
+            }
             return clone;
         }
 
