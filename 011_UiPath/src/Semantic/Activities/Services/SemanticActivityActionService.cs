@@ -372,6 +372,36 @@ internal partial class SemanticActivityActionService : ISemanticActivityActionSe
         }
     }
 
+    /// <summary>
+    /// Writes one value into the semantic element found in the cache: a matching of that single
+    /// field, executed as a form fill is. An element that the cached schema does not list is
+    /// targeted through its own raw element.
+    /// </summary>
+    public async Task SetValueAsync(ISetValueData data, CancellationToken token)
+    {
+        var destinationSchema = data.Cache.GetSchema() ?? throw new NoDestinationFieldsException();
+        var targetElement = destinationSchema.GetElements().FirstOrDefault(e => ReferenceEquals(e.RawElement, data.Element.RawElement))
+            ?? new SchemaElement(data.Element.Description ?? string.Empty) { RawElement = data.Element.RawElement };
+        var sourceElement = SchemaElement.KeyValue(targetElement.GetIdentifier(), data.Value);
+
+        var matching = new SchemaMatching
+        {
+            SourceSchema = new Schema(DetectionType.Manual, new[] { sourceElement })
+            {
+                IndicateElementData = new()
+                {
+                    Node = destinationSchema.Node,
+                    BrowserType = destinationSchema.IndicateElementData?.BrowserType ?? NBrowserType.None,
+                },
+            },
+            TargetSchema = destinationSchema,
+            Mappings = new[] { new SchemaMatchingElement { SourceElement = sourceElement, TargetElement = targetElement } },
+            Origin = SchemaMatchingOrigin.None,
+        };
+
+        await ExecuteMatchingAsync(matching, data.InputMethod, data.EnableValidation, token);
+    }
+
     private async Task<Schema> GetFormSchemaAsync(FormSchemaRequest request, TimeoutToken token)
     {
         // The window is brought forward before the screenshot, because the form fields are located

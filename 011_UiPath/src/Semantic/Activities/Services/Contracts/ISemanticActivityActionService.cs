@@ -27,4 +27,5 @@ internal interface ISemanticActivityActionService
     Task<UIExtractedData> ExtractUnstructuredDataAsync(IExtractUnstructuredDataData data, CancellationToken token);
     Task<T> ExtractFormDataAsync<T>(IExtractFormData data, TimeoutToken token);
     Task FillFormAsync(IFillFormData data, TimeoutToken token);
+    Task SetValueAsync(ISetValueData data, CancellationToken token);
 }
