@@ -176,6 +176,22 @@ namespace UiPath.UIAutomationNext.Contracts
 
 		public static readonly UiNodeAttribute Ui5Class = new UiNodeAttribute("ui5-class");
 
+		public static readonly UiNodeAttribute Ui5Label = new UiNodeAttribute("ui5-label");
+
+		public static readonly UiNodeAttribute Ui5CellRow = new UiNodeAttribute("ui5-cellrow");
+
+		public static readonly UiNodeAttribute Ui5CellColumn = new UiNodeAttribute("ui5-cellcolumn");
+
+		public static readonly UiNodeAttribute Ui5ColumnLabel = new UiNodeAttribute("ui5-columnlabel");
+
+		public static readonly UiNodeAttribute SAPWebId = new UiNodeAttribute("sapweb-id");
+
+		public static readonly UiNodeAttribute SAPWebCellRow = new UiNodeAttribute("sapweb-cellrow");
+
+		public static readonly UiNodeAttribute SAPWebCellColumn = new UiNodeAttribute("sapweb-cellcolumn");
+
+		public static readonly UiNodeAttribute SAPWebColumnTooltip = new UiNodeAttribute("sapweb-columntooltip");
+
 		public static readonly UiNodeAttribute SelectedItem = new UiNodeAttribute("selectedItem");
 
 		/// <summary>

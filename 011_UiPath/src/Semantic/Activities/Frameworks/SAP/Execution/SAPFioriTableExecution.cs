@@ -142,12 +142,12 @@ internal class SAPFioriTableExecution : SAPTableExecutionStrategy
             var visibility = DriverService.GetVisibility(moreElement);
             // A partly visible button counts as unclickable. It is scrolled into view once and the
             // loop stops if it is still not fully visible.
-            if (visibility is NodeVisibility.NotFound or NodeVisibility.Partial or NodeVisibility.Nil)
+            if (visibility is NodeVisibility.Hidden or NodeVisibility.Partial or NodeVisibility.Unknown)
             {
                 Logger.Verbose?.Write("Found MORE Button that is invisible.");
                 DriverService.TryScrollIntoView(moreElement);
                 visibility = DriverService.GetVisibility(moreElement);
-                if (visibility is NodeVisibility.NotFound or NodeVisibility.Partial or NodeVisibility.Nil)
+                if (visibility is NodeVisibility.Hidden or NodeVisibility.Partial or NodeVisibility.Unknown)
                     break;
             }
 

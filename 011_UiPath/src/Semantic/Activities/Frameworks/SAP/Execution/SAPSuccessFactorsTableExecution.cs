@@ -70,7 +70,7 @@ internal class SAPSuccessFactorsTableExecution : SAPFioriTableExecution
 
         // Takes the last element whose key starts with the target's key, so keys that extend the
         // target key also count.
-        var updatedElement = updatedSchema.GetElements().ToArray().Reverse().FirstOrDefault(e => e.Key.StartsWith(context.Matching.TargetElement.Key));
+        var updatedElement = updatedSchema.GetElements().Reverse().FirstOrDefault(e => e.Key.StartsWith(context.Matching.TargetElement.Key));
 
         if (updatedElement is null || !updatedElement.TryGetRawUiNodeElement(out var newNodeElem)) return;
 
@@ -106,7 +106,7 @@ internal class SAPSuccessFactorsTableExecution : SAPFioriTableExecution
         var regexCellWithSuffx = new Regex($@"{Regex.Escape(rawKey ?? string.Empty)}\s\([1-9]\d*\)");
 
         // Reverse picks the last matching element in the row.
-        var element = rowElements.Reverse().FirstOrDefault(e => e.RawKey == rawKey || regexCellWithSuffx.Match(e.RawKey).Success);
+        var element = rowElements.AsEnumerable().Reverse().FirstOrDefault(e => e.RawKey == rawKey || regexCellWithSuffx.Match(e.RawKey).Success);
 
         if (element == null) return (null, -1);
 

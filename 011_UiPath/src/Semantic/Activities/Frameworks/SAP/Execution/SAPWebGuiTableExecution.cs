@@ -127,7 +127,7 @@ namespace UiPath.Semantic.Activities.Frameworks.SAP.Execution
             }
 
             // A row has to be selected before the add-row button is clicked.
-            var clickData = selectionCell.GetClickData();
+            var clickData = ActivityActionHelpers.GetClickData(selectionCell, InputMethod.Default);
             await ActionService.ClickAsync(clickData, token);
             token.ThrowIfCancellationRequested();
 
@@ -150,7 +150,7 @@ namespace UiPath.Semantic.Activities.Frameworks.SAP.Execution
 
             Logger.Verbose?.Write("Add new row button found.");
 
-            clickData = addRowButton.GetClickData();
+            clickData = ActivityActionHelpers.GetClickData(addRowButton, InputMethod.Default);
             await ActionService.ClickAsync(clickData, token);
             token.ThrowIfCancellationRequested();
 
@@ -203,7 +203,7 @@ namespace UiPath.Semantic.Activities.Frameworks.SAP.Execution
             token.ThrowIfCancellationRequested();
 
             // Pressing Tab after clicking the cell commits the typed value in WebGUI.
-            await _executionActionService.TypeAsync(context, SpecialKey.Tab.ToKeyPress(), TypeOptions.None, token);
+            await _executionActionService.TypeAsync(context, new[] { SpecialKey.Tab }.GetAsText(), TypeOptions.None, token);
         }
 
         protected override ISchemaElement[] GetTableElements(Schema schema) => schema.GetElements().ToArray();
@@ -257,7 +257,7 @@ namespace UiPath.Semantic.Activities.Frameworks.SAP.Execution
             {
                 // SAPWebId is the table id, and the prefix and the refreshed-table selector are
                 // both built from it.
-                tableId = DriverService.GetAttribute<string>(table.Node, UiPath.UIAutomationNext.Models.UiNodeAttribute.SAPWebId);
+                tableId = DriverService.GetAttribute<string>(table.Node, UiPath.UIAutomationNext.Contracts.UiNodeAttribute.SAPWebId);
                 return !String.IsNullOrWhiteSpace(tableId);
             }
             catch (Exception e)

@@ -148,7 +148,7 @@ namespace UiPath.Semantic.Activities.Frameworks.SAP.Services
                 // A node counts as disabled only when the driver returned true for it. A missing
                 // value or false gives Ok, so the result has one entry per input element, in input
                 // order.
-                var state = disabled.TryGetValue(node, out var isDisabled) && isDisabled ? FieldState.FieldState_Disabled : FieldState.FieldState_Ok;
+                var state = disabled.TryGetValue(node, out var isDisabled) && isDisabled ? FieldState.Disabled : FieldState.Ok;
                 result.Add(state);
             }
 

@@ -212,7 +212,7 @@ namespace UiPath.Semantic.Activities.Frameworks.SAP.Services
         /// </summary>
         private void UpdateDateTimeElements(WebElementData[] elements)
         {
-            elements.Where(e => e.ElementTypeSource.IsFrameworkBased() && e.DateTimeType != UIDateTimeType.None)
+            elements.Where(e => e.ElementTypeSource.IsFrameworkBased() && e.DateTimeType != Activities.Models.DateTimeType.None)
                 .ForEach(el => { el.IsDateFormatRequired = false; });
         }
     }
