@@ -66,6 +66,12 @@ namespace UiPath.UIAutomationNext.Contracts
         /// </summary>
         Rectangle? GetClippingRegion(IUiNodeX node);
 
+        /// <summary>
+        /// The first element that the request's selector finds, waited for as the request says;
+        /// null when none is found in its time.
+        /// </summary>
+        Task<IUiNodeX> FindNodeAsync(FindBySelectorRequest request, CancellationToken token);
+
         Task<IUiNodeX> GetParentAsync(IUiNodeX node);
 
         Task<IUiNodeX> GetTopParentAsync(IUiNodeX node);

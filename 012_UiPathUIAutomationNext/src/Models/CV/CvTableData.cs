@@ -18,6 +18,9 @@ namespace UiPath.UIAutomationNext.Models.CV
         /// <summary>The region of the table on the screen, once moved by where the image was taken.</summary>
         public Rectangle AbsoluteRegion;
 
+        /// <summary>The region of the table in the image, as the semantic extraction names it.</summary>
+        public Rectangle Area => ClientRegion;
+
         public CvTableData(IEnumerable<int> columns, IEnumerable<int> rows)
             : this(columns, rows, 1, null, null)
         {

@@ -10,6 +10,7 @@ using UiPath.Semantic.Activities.Services.Js;
 using UiPath.UIAutomationNext;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
+using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Logger;
 using UiPath.UIAutomationNext.Models.ExtractData;
 

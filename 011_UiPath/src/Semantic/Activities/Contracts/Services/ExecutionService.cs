@@ -93,7 +93,7 @@ namespace UiPath.Semantic.Activities.Contracts.Services
 
             //the element will target the entire schema of a browser app.
             //for execution, we need it to be the element itself
-            domElement = domElement.Clone(identifier: null,anchors: null);
+            domElement = domElement.Clone();
 
             // The source element pairs the cloned element's identifier with the value to write;
             // the same instance is reused in the source schema and in the mapping, keeping the two
