@@ -10,6 +10,7 @@ using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Contracts.ActivityActions;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Extensions;
+using UiPath.Core.Activities.Anchor2.Helpers;
 using UiPath.UIAutomationNext.Logger;
 using UiPath.UIAutomationNext.Utils;
 using IScreenshotService = UiPath.Semantic.Activities.Services.Contracts.IScreenshotService;
@@ -79,7 +80,7 @@ internal class AppStabilizationChecker
 
                 return result;
             },
-            retries: 10);
+            retryCount: 10);
 
         // Disposes the screenshot result once its image is Base64-encoded, so the returned data
         // never holds the live image. A null result after all retries still yields data with an

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using UiPath.UIAutomationNext.Extensions;
 using System.Linq;
 
 namespace UiPath.Shared.Recorder.Design.Services
