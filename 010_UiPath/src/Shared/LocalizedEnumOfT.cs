@@ -13,4 +13,10 @@ internal static class LocalizedEnum<T> where T : struct
         var values = Enum.GetValues(typeof(T)).Cast<T>().Where(v => filter?.Invoke(v) ?? true).ToArray();
         return LocalizedEnum.GetLocalizedValues(typeof(T), values);
     }
+
+    /// <summary>
+    /// The localized value of one member.
+    /// </summary>
+    public static LocalizedEnum GetLocalizedValue(T value) =>
+        LocalizedEnum.GetLocalizedValues(typeof(T), new[] { value }).Single();
 }

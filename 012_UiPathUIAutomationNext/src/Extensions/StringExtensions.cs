@@ -1,4 +1,8 @@
 using System;
+using System.Drawing;
+using System.IO;
+using System.Security.Cryptography;
+using System.Text;
 
 namespace UiPath.UIAutomationNext.Extensions
 {
@@ -41,6 +45,39 @@ namespace UiPath.UIAutomationNext.Extensions
             }
 
             return -1;
+        }
+
+        /// <summary>
+        /// The text as a format with the given arguments filled in.
+        /// </summary>
+        public static string Format(this string format, params object[] args) => string.Format(format, args);
+
+        public static byte[] ToByteArray(this string text) => Encoding.UTF8.GetBytes(text);
+
+        public static string ToUTF8String(this byte[] bytes) => Encoding.UTF8.GetString(bytes);
+
+        /// <summary>
+        /// A readable stream of the text's UTF-8 bytes, at its start.
+        /// </summary>
+        public static MemoryStream ToMemoryStream(this string text) => new MemoryStream(text.ToByteArray());
+
+        /// <summary>
+        /// The image that a base 64 text holds.
+        /// </summary>
+        public static Image Base64ToImage(this string base64)
+        {
+            using var stream = new MemoryStream(Convert.FromBase64String(base64));
+            return new Bitmap(Image.FromStream(stream));
+        }
+
+        /// <summary>
+        /// A text that stands for the given one in telemetry without telling it: the hex SHA-256 of
+        /// its UTF-8 bytes; the same text always gives the same value.
+        /// </summary>
+        public static string Anonymize(this string text)
+        {
+            using var sha = SHA256.Create();
+            return BitConverter.ToString(sha.ComputeHash(text.ToByteArray())).Replace("-", string.Empty).ToLowerInvariant();
         }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Activities;
 using System.Activities.Expressions;
 
@@ -19,6 +20,42 @@ namespace UiPath.Shared.Activities
 
             value = default;
             return false;
+        }
+
+        /// <summary>
+        /// The literal value of an in-out argument: the value of the location it was given.
+        /// </summary>
+        public static bool TryGetInOutArgumentValue<T>(InOutArgument<T> argument, out T value)
+        {
+            if (argument?.Expression is Literal<Location<T>> literal && literal.Value != null)
+            {
+                value = literal.Value.Value;
+                return true;
+            }
+
+            value = default;
+            return false;
+        }
+
+        /// <summary>
+        /// The literal value of an argument of a value type; null for an expression or no argument.
+        /// </summary>
+        public static T? GetArgumentLiteralValue<T>(this InArgument<T> argument) where T : struct =>
+            argument.TryGetInArgumentValue(out var value) ? value : null;
+
+        /// <summary>
+        /// The member of an enum argument, given as a literal or as an expression that names the
+        /// member, such as NDateSelectionType.Single.
+        /// </summary>
+        public static bool TryGetEnumValue<T>(this InArgument<T> argument, out T value) where T : struct, Enum
+        {
+            if (argument.TryGetInArgumentValue(out value))
+            {
+                return true;
+            }
+
+            var text = (argument?.Expression as ITextExpression)?.ExpressionText;
+            return Enum.TryParse(text?.Substring(text.LastIndexOf('.') + 1).Trim(), out value);
         }
 
         /// <summary>

@@ -22,6 +22,21 @@ internal interface ITargetApp
 
     NBrowserType BrowserType { get; }
 
+    NBrowserFlags BrowserFlags { get; }
+
+    /// <summary>
+    /// The object repository entry the application comes from.
+    /// </summary>
+    string Reference { get; }
+
+    NWindowResize ResizeMode { get; }
+
+    BrowserUserDataFolderMode FolderMode { get; }
+
+    string FolderPath { get; }
+
+    bool DownloadWebDriver { get; }
+
     NInteractionMode InteractionMode { get; }
 
     NAppAttachMode AttachMode { get; }

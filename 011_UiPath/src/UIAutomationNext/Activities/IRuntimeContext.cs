@@ -64,6 +64,11 @@ internal interface IRuntimeContext : IRuntimeDataCollectionContext
     
     bool WaitPrimaryUntilTimeout { get; }
 
+    /// <summary>Milliseconds; a search made later in the run gets what is left of it.</summary>
+    new int Timeout { get; set; }
+
+    new int DelayBefore { get; set; }
+
     bool AskAtRuntime { get; set; }
 
     bool VerifyRetry { get; set; }

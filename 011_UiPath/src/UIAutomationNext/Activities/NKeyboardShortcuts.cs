@@ -18,6 +18,7 @@ using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Models.ActivityActions;
 using UiPath.UIAutomationNext.Properties;
 using UiPath.UIAutomationNext.Contracts.ActivityActions;
+using UiPath.UIAutomationCore.Contracts;
 using Resources = UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext;
 
 namespace UiPath.UIAutomationNext.Activities

@@ -4,6 +4,7 @@ using UiPath.UIAutomationNext.Activities.Attributes;
 using UiPath.UIAutomationNext.Attributes;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
+using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Models.ActivityActions;
 using UiPath.Shared.Activities;
 using Resources = UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext;

@@ -1,9 +1,11 @@
 using System.Activities;
+using System.Activities.Statements;
 using System.ComponentModel;
 using UiPath.UIAutomationNext.Activities.Attributes;
 using UiPath.UIAutomationNext.Attributes;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
+using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Models.ActivityActions;
 using UiPath.UIAutomationNext.Activities.Extensions;
 using Resources = UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext;

@@ -2,6 +2,7 @@ using System.Activities;
 using System.ComponentModel;
 using UiPath.Shared.Activities;
 using UiPath.UIAutomationNext.Contracts;
+using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Services.UserData;
 using UiPath.UIAutomationNext.Activities.Extensions;
 

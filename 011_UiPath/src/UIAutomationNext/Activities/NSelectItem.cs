@@ -4,6 +4,8 @@ using UiPath.UIAutomationNext.Activities.Attributes;
 using UiPath.UIAutomationNext.Attributes;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
+using UiPath.UIAutomationNext.Exceptions;
+using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Models.ActivityActions;
 using Resources = UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext;
 

@@ -1094,6 +1094,8 @@ namespace UiPath.UIAutomationNext.Properties
         internal static string TargetMenuIndicateNoShortcut => ResourceManager.GetString("TargetMenuIndicateNoShortcut", Culture);
         internal static string TargetMenuRemoveVerification => ResourceManager.GetString("TargetMenuRemoveVerification", Culture);
         internal static string TargetNotFound => ResourceManager.GetString("TargetNotFound", Culture);
+        internal static string BrowserNotFound => ResourceManager.GetString("BrowserNotFound", Culture);
+        internal static string InvalidRuntimeBrowserType => ResourceManager.GetString("InvalidRuntimeBrowserType", Culture);
         internal static string TargetOrAnchorsAttributesChanged => ResourceManager.GetString("TargetOrAnchorsAttributesChanged", Culture);
         internal static string TargetOrUiElementRequired => ResourceManager.GetString("TargetOrUiElementRequired", Culture);
         internal static string TargetRequired => ResourceManager.GetString("TargetRequired", Culture);

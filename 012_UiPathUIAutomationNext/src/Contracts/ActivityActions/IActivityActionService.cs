@@ -74,6 +74,10 @@ namespace UiPath.UIAutomationNext.Contracts.ActivityActions
 
 		Task SAPLoginAsync(SAPLoginData data, CancellationToken token = default);
 
+		Task<ISAPLogonResult> SAPLogonAsync(SAPLogonData data, CancellationToken token = default);
+
+		Task<ISAPTableCellResult> SAPGetTableCellAsync(SAPTableCellScopeData data, CancellationToken token = default);
+
 		Task<ISAPReadStatusbarResult> SAPReadStatusbarAsync(SAPReadStatusbarData data, CancellationToken token = default);
 
 		Task SAPSelectDatesInCalendarAsync(SAPSelectDatesInCalendarData data, CancellationToken token = default);

@@ -14,5 +14,13 @@ namespace UiPath.UIAutomationNext.Models.ActivityActions
     /// </summary>
     internal class SAPExpandALVHierarchicalTableData : ActivityData
     {
+        /// <summary>The column whose cell gets the focus in the expanded row.</summary>
+        public string FocusedColumn { get; set; }
+
+        /// <summary>The column that picks the row on each level, level 0 first.</summary>
+        public string[] ConditionColumns { get; set; }
+
+        /// <summary>The value each condition column must hold, at the same index.</summary>
+        public string[] ConditionValues { get; set; }
     }
 }

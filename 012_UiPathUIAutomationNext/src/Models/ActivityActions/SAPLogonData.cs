@@ -17,5 +17,11 @@ namespace UiPath.UIAutomationNext.Models.ActivityActions
         public int Retries { get; set; }
 
         public int DelayBetweenRetries { get; set; }
+
+        /// <summary>The SAP Logon program.</summary>
+        public string SAPLogonPath { get; set; }
+
+        /// <summary>The connection of SAP Logon to open.</summary>
+        public string ConnectionName { get; set; }
     }
 }
