@@ -62,6 +62,26 @@ internal static class EnumerableExtensions
         }
     }
 
+    /// <summary>
+    /// The index of the first item equal to the given one; false when none is.
+    /// </summary>
+    public static bool TryGetElementFirstIndex<T>(this IEnumerable<T> source, T element, out int index)
+    {
+        index = 0;
+        foreach (var item in source)
+        {
+            if (EqualityComparer<T>.Default.Equals(item, element))
+            {
+                return true;
+            }
+
+            index++;
+        }
+
+        index = -1;
+        return false;
+    }
+
     public static void Deconstruct<TKey, TValue>(this KeyValuePair<TKey, TValue> pair, out TKey key, out TValue value)
     {
         key = pair.Key;

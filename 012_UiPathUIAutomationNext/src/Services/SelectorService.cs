@@ -96,6 +96,17 @@ namespace UiPath.UIAutomationNext.Services
             return xml != null;
         }
 
+        /// <summary>
+        /// The browser whose program the file or process name is, with or without its extension;
+        /// None for any other program.
+        /// </summary>
+        public static NBrowserType GetBrowserTypeByExe(string exe)
+        {
+            var name = System.IO.Path.GetFileNameWithoutExtension(exe ?? string.Empty);
+            return new[] { NBrowserType.Chrome, NBrowserType.Edge, NBrowserType.Firefox, NBrowserType.IE, NBrowserType.Safari }
+                .FirstOrDefault(browser => string.Equals(name, System.IO.Path.GetFileNameWithoutExtension(browser.GetExeName()), StringComparison.OrdinalIgnoreCase));
+        }
+
         public NBrowserType GetBrowserType(string selector, bool allowPartialMatch = false)
         {
             var app = GetAppName(selector, false);

@@ -15,7 +15,7 @@ namespace UiPath.UIAutomationNext.Activities.Extensions
         /// literals, e.g. "\"Ok\"". An empty input gives an empty argument. Any language other than
         /// VB or C# throws.
         /// </summary>
-        public static InArgument<string[]> GetInArgumentStringArrayExpression(IEnumerable<string> buttons)
+        public static InArgument<string[]> GetInArgumentStringArrayExpression(this IEnumerable<string> buttons)
         {
             var newButtons = buttons as string[] ?? buttons.ToArray();
             if (newButtons.Any())

@@ -1,5 +1,6 @@
 using System.Diagnostics;
 using UiPath.Activities.Contracts;
+using UiPath.UIAutomationNext.Activities.Extensions;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Extensions;
