@@ -77,7 +77,7 @@ namespace UiPath.UIAutomationNext.Contracts
         /// </summary>
         Task<IUiNodeX> GetWaitForReadyNodeAsync(IUiNodeX node);
 
-        Task<IUiNodeX> FromRelativePositionAsync(IUiNodeX root, int x, int y, SelectionElementPurpose purpose, SelectorStrategy strategy = SelectorStrategy.Default);
+        Task<IUiNodeX> FromRelativePositionAsync(IUiNodeX root, int x, int y, SelectionElementPurpose purpose = SelectionElementPurpose.Default, SelectorStrategy strategy = SelectorStrategy.Default);
 
         Task<IUiNodeX> FindFirstDescendantAsync(IUiNodeX parent, string selector, bool shadowhostId);
 
@@ -91,7 +91,7 @@ namespace UiPath.UIAutomationNext.Contracts
         /// for all, keyed by the selector.
         /// </summary>
         Task<IDictionary<ISelectorData, UiNodeMatchesResponse>> MultiFindAsync(IUiNodeX parent, ISelectorData[] selectors,
-            NWaitForReady waitForReady, NElementVisibility visibility, int timeout, CancellationToken token);
+            NWaitForReady waitForReady, NElementVisibility visibility, int timeout = 0, CancellationToken token = default);
 
         Task BringIntoViewAsync(IUiNodeX node);
 

@@ -31,6 +31,16 @@ namespace UiPath.UIAutomationNext.Contracts
 
 		public static readonly UiNodeAttribute AriaLabelledBy = new UiNodeAttribute("aria-labelledby");
 
+		public static readonly UiNodeAttribute AriaRowCount = new UiNodeAttribute("aria-rowcount");
+
+		public static readonly UiNodeAttribute AriaRowIndex = new UiNodeAttribute("aria-rowindex");
+
+		public static readonly UiNodeAttribute WindowStyle = new UiNodeAttribute("style");
+
+		public static readonly UiNodeAttribute TopLayer = new UiNodeAttribute("toplayer");
+
+		public static readonly UiNodeAttribute Popup = new UiNodeAttribute("popup");
+
 		public static readonly UiNodeAttribute Id = new UiNodeAttribute("id");
 
 		public static readonly UiNodeAttribute Disabled = new UiNodeAttribute("disabled");
@@ -45,6 +55,11 @@ namespace UiPath.UIAutomationNext.Contracts
 
 		/// <summary>The text of a web element as it shows on the page, hidden parts left out.</summary>
 		public static readonly UiNodeAttribute HtmlVisibleInnerText = new UiNodeAttribute("visibleinnertext");
+
+		public static readonly UiNodeAttribute HtmlPlaceholder = new UiNodeAttribute("placeholder");
+
+		/// <summary>Set on a web element that only darkens the page behind a popup.</summary>
+		public static readonly UiNodeAttribute PopupOverlay = new UiNodeAttribute("popupoverlay");
 
 		/// <summary>The id the DOM extraction marks a web element with: its session and element ids.</summary>
 		public static readonly UiNodeAttribute DomExtractor = new UiNodeAttribute("domextractor");
