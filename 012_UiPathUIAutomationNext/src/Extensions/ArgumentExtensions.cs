@@ -45,6 +45,13 @@ namespace UiPath.UIAutomationNext.Extensions
             || argument.Expression is Literal<T> literal && EqualityComparer<T>.Default.Equals(literal.Value, defaultValue);
 
         /// <summary>
+        /// The argument is not set, or it holds a value other than the given one as a literal.
+        /// </summary>
+        public static bool IsEmptyOrNonDefault<T>(this InArgument<T> argument, T defaultValue = default) =>
+            argument?.Expression == null
+            || argument.Expression is Literal<T> literal && !EqualityComparer<T>.Default.Equals(literal.Value, defaultValue);
+
+        /// <summary>
         /// A duration in seconds as whole milliseconds.
         /// </summary>
         public static int GetAsMilliseconds(this InArgument<double> seconds, ActivityContext context) =>
