@@ -1,5 +1,6 @@
 using System.Activities;
 using System.Drawing;
+using UiPath.Shared.Activities;
 using UiPath.Shared.ObjectLibrary;
 using UiPath.UIAutomationNext.Enums;
 
@@ -45,6 +46,21 @@ namespace UiPath.UIAutomationNext
         public bool HasObjectLibraryContent() => !string.IsNullOrEmpty(Reference);
 
         IObjectReference IObjectReference.ShallowCopy() => (TargetApp)MemberwiseClone();
+
+        /// <summary>
+        /// The two describe the same screen of the object library: the same window selector, page,
+        /// program, arguments, folder, browser, title matching and area.
+        /// </summary>
+        public bool ObjectLibraryEquals(TargetApp other) =>
+            other != null
+            && Selector.AsString() == other.Selector.AsString()
+            && Url.AsString() == other.Url.AsString()
+            && FilePath.AsString() == other.FilePath.AsString()
+            && Arguments.AsString() == other.Arguments.AsString()
+            && WorkingDirectory.AsString() == other.WorkingDirectory.AsString()
+            && BrowserType == other.BrowserType
+            && IsExactTitleEnabled == other.IsExactTitleEnabled
+            && Area == other.Area;
 
         /// <summary>
         /// Makes the arguments of the application arguments of the card that holds it.
