@@ -1,5 +1,7 @@
 using System.Activities;
 using UiPath.Shared.ObjectLibrary;
+using UiPath.Shared.ObjectLibrary.Attributes;
+using UiPath.Shared.ObjectLibrary.Design;
 using UiPath.UIAutomationNext.Contracts;
 
 namespace UiPath.UIAutomationNext
@@ -8,6 +10,7 @@ namespace UiPath.UIAutomationNext
     /// A screen of the object repository as the modern activities keep it: the application and the
     /// variables its arguments use. Older entries hold a bare TargetApp, which stays readable.
     /// </summary>
+    [ObjectRepositoryMetadata(typeof(MetadataProvider))]
     public class ObjectRepositoryScreenData : ObjectRepositoryData, IObjectRepositoryScreenData
     {
         internal static SerializationInfo SerializationInfo { get; } =
@@ -46,6 +49,12 @@ namespace UiPath.UIAutomationNext
             }
 
             return new[] { TargetApp.Selector, TargetApp.Url, TargetApp.FilePath, TargetApp.Arguments, TargetApp.WorkingDirectory };
+        }
+
+        /// <summary>Hands the library the serialization info of the type.</summary>
+        private sealed class MetadataProvider : IObjectRepositoryMetadataProvider
+        {
+            public SerializationInfo SerializationInfo => ObjectRepositoryScreenData.SerializationInfo;
         }
     }
 }

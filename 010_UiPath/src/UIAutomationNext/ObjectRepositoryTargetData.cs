@@ -1,5 +1,7 @@
 using System.Activities;
 using UiPath.Shared.ObjectLibrary;
+using UiPath.Shared.ObjectLibrary.Attributes;
+using UiPath.Shared.ObjectLibrary.Design;
 using UiPath.UIAutomationNext.Activities;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Models;
@@ -12,6 +14,7 @@ namespace UiPath.UIAutomationNext
     /// data; an extraction also keeps its next page link and settings here. Older entries hold a
     /// bare TargetAnchorable, which stays readable.
     /// </summary>
+    [ObjectRepositoryMetadata(typeof(MetadataProvider))]
     public class ObjectRepositoryTargetData : ObjectRepositoryData, IObjectRepositoryTargetData
     {
         internal static SerializationInfo SerializationInfo { get; } =
@@ -91,6 +94,12 @@ namespace UiPath.UIAutomationNext
                         t.FullSelectorArgument, t.FuzzySelectorArgument, t.NativeTextArgument, t.CvTextArgument,
                         t.SemanticTextArgument
                     }));
+        }
+
+        /// <summary>Hands the library the serialization info of the type.</summary>
+        private sealed class MetadataProvider : IObjectRepositoryMetadataProvider
+        {
+            public SerializationInfo SerializationInfo => ObjectRepositoryTargetData.SerializationInfo;
         }
     }
 }

@@ -34,5 +34,11 @@ namespace UiPath.UIAutomationNext.Models
 		Rectangle? ImageAbsoluteRegion { get; }
 
 		Rectangle? ImageClientRegion { get; }
+
+		UIElementType ElementType { get; }
+
+		WordInfoModel WordInfo { get; }
+
+		CvElementInfo CvElement { get; }
 	}
 }

@@ -1,4 +1,7 @@
 using System;
+using System.Threading;
+using System.Threading.Tasks;
+using UiPath.Platform.ObjectLibrary;
 using UiPath.Shared.ObjectLibrary.Design;
 
 namespace UiPath.Shared.ObjectLibrary
@@ -14,6 +17,12 @@ namespace UiPath.Shared.ObjectLibrary
             }
 
             return provider.SerializationInfo;
+        }
+
+        /// <summary>Reads the object's content as an object of the template's type.</summary>
+        public static Task<IObjectReference> FromLibraryObject(this ILibraryService library, LibraryObject obj, IObjectReference template, CancellationToken ct)
+        {
+            return library.FromLibraryObject(obj, template.GetSerializationInfo(), ct);
         }
     }
 }

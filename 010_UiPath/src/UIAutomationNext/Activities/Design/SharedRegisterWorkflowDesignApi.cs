@@ -3,6 +3,7 @@ using UiPath.Shared.ObjectLibrary.Design;
 using UiPath.Shared.ObjectLibrary.Services;
 using UiPath.Shared.ObjectLibrary.ViewModels.DragDrop;
 using UiPath.Studio.Activities.Api;
+using UiPath.UIAutomationNext.Activities.Design.ObjectBrowserEditors;
 using UiPath.UIAutomationNext.Activities.Design.Services;
 using UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
 using UiPath.UIAutomationNext.Contracts;
@@ -11,7 +12,7 @@ namespace UiPath.UIAutomationNext.Activities.Design
 {
     /// <summary>
     /// Hands the design host's API to the designers' parts that work through it, on every
-    /// platform: the object repository's drag overlays and contents, and the designers' services
+    /// platform: the object repository's drag overlays, contents and selector, and the designers' services
     /// that read the host (its windows, variables, expressions, widgets, code editor, project).
     /// </summary>
     internal static class SharedRegisterWorkflowDesignApi
@@ -26,6 +27,7 @@ namespace UiPath.UIAutomationNext.Activities.Design
             DropViewModelFactory.Register(api);
             ContentManager.Register<ObjectRepositoryScreenData>(api);
             ContentManager.Register<ObjectRepositoryTargetData>(api);
+            UnifiedTargetSelector.Register(api);
 
             InitializeServices(api, ServiceResolver.Instance);
         }

@@ -344,7 +344,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.Recorder
         /// A null message text clears the computer-vision error. A Warning sets it and shows a
         /// message, an Error only sets it, and an Info shows a notification without touching it.
         /// </summary>
-        private async Task ProcessResponseMessage(SearchResponseMessage resultMessage, IProgressCallback callback, CancellationToken token)
+        private async Task ProcessResponseMessage(SearchMessage resultMessage, IProgressCallback callback, CancellationToken token)
         {
             if (resultMessage == null)
             {

@@ -22,8 +22,6 @@ using UiPath.UIAutomationNext.Activities.Design.Recorder.ViewModels;
 using UiPath.UIAutomationNext.Activities.Design.ViewModels;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Recorder;
-using UiPath.UIAutomationNext.Recorder.Settings;
-using UiPath.UIAutomationNext.Settings;
 using Size = System.Windows.Size;
 using UiPath.UIAutomationNext.Activities.Design.Recorder.Extensions;
 using UiPath.UIAutomationNext.Enums;

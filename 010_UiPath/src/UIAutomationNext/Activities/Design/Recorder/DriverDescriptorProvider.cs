@@ -130,7 +130,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.Recorder
 
 		private bool _preparingToTriggerComputerVision;
 
-		private SemanticOperationScope _semanticOperationScope;
+		private UiPath.Semantic.Activities.Models.IOperationScope _semanticOperationScope;
 
 		private Task<SemanticRefreshResult> _semanticInitialCacheTask;
 

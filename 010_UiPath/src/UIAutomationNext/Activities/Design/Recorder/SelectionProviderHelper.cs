@@ -88,7 +88,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.Recorder
             // returned.
             if (provider.SelectionSessionData?.SelectionService != null)
             {
-                var hwnd = await provider.SelectionSessionData.SelectionService.GetIntAttributeAsync(response.Node, UIAutomationNext.Models.UiNodeAttribute.WindowHandle);
+                var hwnd = await provider.SelectionSessionData.SelectionService.GetIntAttributeAsync(response.Node, UiNodeAttribute.WindowHandle);
                 var window = asDescriptor.ApplicationWindows?.Windows?.OfType<IDesignTimeApplicationWindow>().FirstOrDefault(w => w.WindowHandle == hwnd);
                 if (window != null) return window.NodeX?.UiNodeX;
             }
