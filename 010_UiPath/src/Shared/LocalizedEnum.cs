@@ -43,6 +43,12 @@ internal class LocalizedEnum
         return (values ?? Enum.GetValues(type)).Cast<object>().Select(value => new LocalizedEnum(GetName(type, value), value)).ToList();
     }
 
+    /// <summary>The entry of one value of an enum, named as in GetLocalizedValues.</summary>
+    public static LocalizedEnum GetLocalizedValue(Type enumType, object value)
+    {
+        return new LocalizedEnum(GetName(Nullable.GetUnderlyingType(enumType) ?? enumType, value), value);
+    }
+
     private static string GetName(Type enumType, object value)
     {
         var field = enumType.GetField(Enum.GetName(enumType, value) ?? string.Empty);

@@ -13,4 +13,6 @@ internal static class LocalizedEnum<T> where T : struct
         var values = Enum.GetValues(typeof(T)).Cast<T>().Where(v => filter?.Invoke(v) ?? true).ToArray();
         return LocalizedEnum.GetLocalizedValues(typeof(T), values);
     }
+
+    public static LocalizedEnum GetLocalizedValue(T value) => LocalizedEnum.GetLocalizedValue(typeof(T), value);
 }

@@ -53,5 +53,14 @@ namespace UiPath.UIAutomationNext.Contracts
         /// Like GetPosition, without the checks that make it exact.
         /// </summary>
         Rectangle? GetPositionSlim(IUiNodeX node);
+
+        Task<T> GetAttributeAsync<T>(IUiNodeX node, UiNodeAttribute attribute);
+
+        Task<int> GetIntAttributeAsync(IUiNodeX node, UiNodeAttribute attribute);
+
+        /// <summary>
+        /// The activities that can act on the element; null for an element that any can.
+        /// </summary>
+        Task<SelectionActivityType[]> GetSupportedActivityTypesAsync(UiPath.Shared.Recorder.IDescriptorElement element);
     }
 }

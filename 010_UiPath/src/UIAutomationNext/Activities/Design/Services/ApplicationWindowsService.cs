@@ -99,7 +99,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.Services
             {
                 // Runs in reverse of the captured z-order, so the first captured handle is the
                 // last one made topmost.
-                container.Value.Reverse().ForEach(h =>
+                Enumerable.Reverse(container.Value).ForEach(h =>
                 {
                     _logger.Info?.Write($"DisableTopMostAsync -> restore {h.ToString("X")}, type: {HwndSource.FromHwnd(h)?.RootVisual?.GetType()?.ToString() ?? "NULL"}");
                     _win32Service.SetTopMost(h, true);
