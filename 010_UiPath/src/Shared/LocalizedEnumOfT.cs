@@ -14,9 +14,5 @@ internal static class LocalizedEnum<T> where T : struct
         return LocalizedEnum.GetLocalizedValues(typeof(T), values);
     }
 
-    /// <summary>
-    /// The localized value of one member.
-    /// </summary>
-    public static LocalizedEnum GetLocalizedValue(T value) =>
-        LocalizedEnum.GetLocalizedValues(typeof(T), new[] { value }).Single();
+    public static LocalizedEnum GetLocalizedValue(T value) => LocalizedEnum.GetLocalizedValue(typeof(T), value);
 }
