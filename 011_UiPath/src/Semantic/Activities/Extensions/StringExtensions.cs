@@ -352,11 +352,6 @@ namespace UiPath.Semantic.Activities.Extensions
 
         public static byte[] Base64ToByteArray(this string base64) => Convert.FromBase64String(base64);
 
-        /// <summary>
-        /// The image that the Base64 content holds; the caller disposes it.
-        /// </summary>
-        public static System.Drawing.Image Base64ToImage(this string base64) => base64.Base64ToBitmap();
-
         public static System.Drawing.Bitmap Base64ToBitmap(this string base64) =>
             new System.Drawing.Bitmap(new MemoryStream(base64.Base64ToByteArray()));
 
