@@ -2,6 +2,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UiPath.Robot.Activities.Api;
 using UiPath.Semantic.Activities.Enums;
+using UiPath.Semantic.Activities.Services.Contracts;
 using UiPath.UIAutomationNext.Activities.Services.Contracts;
 using UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Configs;
 using UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Contracts;
