@@ -171,7 +171,7 @@ namespace UiPath.UIAutomationNext.Shared.RecoveryPanel.RecommendationHandlers.Me
                 StrategyId = suggestion.AnalysisInformationId,
                 SuggestedFix = true,
                 Success = applyResult?.Success ?? false,
-                FailedTargetGuid = collectedData.FailedTarget?.Guid
+                FailedTargetGuid = collectedData.FailedTarget?.Guid.ToString()
             };
             if (!string.IsNullOrWhiteSpace(applyResult?.Message))
             {

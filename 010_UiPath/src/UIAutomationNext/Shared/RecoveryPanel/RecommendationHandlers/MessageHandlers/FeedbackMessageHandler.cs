@@ -44,7 +44,7 @@ internal class FeedbackMessageHandler : IMessageHandler
             DetectionId = feedback.DetectionId,
             StrategyId = feedback.AnalysisInformationId,
             GoodSuggestion = feedback.IsPositive,
-            FailedTargetGuid = collectedData?.FailedTarget?.Guid,
+            FailedTargetGuid = collectedData?.FailedTarget?.Guid.ToString(),
         };
 
         const string TelemetryEventName = "A4R.Feedback";
