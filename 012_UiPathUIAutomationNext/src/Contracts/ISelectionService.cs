@@ -21,6 +21,16 @@ namespace UiPath.UIAutomationNext.Contracts
         Bitmap GetScreenshot(Rectangle screenArea);
 
         /// <summary>
+        /// The selector model of the text; false, with no model, when the text is no selector.
+        /// </summary>
+        bool TryCreateSelector(string selector, out SelectorModel model);
+
+        /// <summary>
+        /// The selector model of a fuzzy selector's text.
+        /// </summary>
+        SelectorModel GetFuzzySelector(string fuzzySelector);
+
+        /// <summary>
         /// The words that OCR reads in the image.
         /// </summary>
         Task<ScrapeResultModel> ScrapeAsync(Image image, CancellationToken token);

@@ -3,11 +3,12 @@ using System.Drawing;
 namespace UiPath.Shared.Anchor2.ElementMatches
 {
     /// <summary>
-    /// A match at a fixed region with a fixed score; each kind of match sets its own priority.
+    /// A match at a fixed region with a score that a later ranking may replace; a match of a
+    /// region alone has no priority, each kind of match with more to it sets its own.
     /// </summary>
-    public abstract class ElementMatch : IElementMatch
+    public class ElementMatch : IElementMatch
     {
-        protected ElementMatch(Rectangle region, double score)
+        public ElementMatch(Rectangle region, double score)
         {
             Region = region;
             Score = score;
@@ -15,8 +16,8 @@ namespace UiPath.Shared.Anchor2.ElementMatches
 
         public Rectangle Region { get; }
 
-        public double Score { get; }
+        public double Score { get; set; }
 
-        public abstract double Priority { get; }
+        public virtual double Priority => 0;
     }
 }
