@@ -66,6 +66,9 @@ namespace UiPath.UIAutomationNext.Contracts
         /// <summary>A copy of the target, its anchors and its arguments, that shares nothing with it.</summary>
         ITarget DeepCopy();
 
+        /// <summary>Copies the target, its anchors and its arguments over the other one.</summary>
+        void DeepCopyTo(ITarget other);
+
         void Disable(TargetSearchSteps step);
 
         bool IsEnabled(TargetSearchSteps step);

@@ -51,7 +51,7 @@ namespace UiPath.UIAutomationNext.Extensions
         /// Indicated at the same place, and so are their anchors, in order; a target indicated
         /// nowhere is at no one's place.
         /// </summary>
-        public static bool IsEqualByPosition(this ITargetAnchorable target, ITargetAnchorable other)
+        public static bool IsEqualByPosition(this ITarget target, ITarget other)
         {
             if (target == null || other == null || target.DesignTimeRectangle.IsEmpty || target.DesignTimeRectangle != other.DesignTimeRectangle)
             {

@@ -77,6 +77,8 @@ namespace AutomationActivities.Tests.AutomationCore
 
         public ITarget DeepCopy() => throw new NotSupportedException();
 
+        public void DeepCopyTo(ITarget other) => throw new NotSupportedException();
+
         public bool IsValid(TargetSearchSteps step) => IsEnabled(step) && (step != TargetSearchSteps.Selector || !string.IsNullOrWhiteSpace(PartialSelector));
 
         public IEnumerable<TargetSearchSteps> GetValidSearchStepsEnumerable() =>

@@ -43,6 +43,9 @@ namespace UiPath.UIAutomationNext.Activities
         /// </summary>
         int GetAnchorIndex(ITarget anchor);
 
+        /// <summary>The number of anchors that are set.</summary>
+        int AnchorCount { get; }
+
         TargetAnchorable DeepCopy();
 
         void DeepCopyTo(TargetAnchorable copy);

@@ -164,6 +164,14 @@ namespace UiPath.UIAutomationNext.Activities
             return copy;
         }
 
+        public virtual void DeepCopyTo(ITarget other)
+        {
+            if (other is Target target)
+            {
+                CopyTo(target);
+            }
+        }
+
         protected void CopyTo(Target copy)
         {
             copy.Id = Id;

@@ -121,6 +121,18 @@ namespace UiPath.UIAutomationNext.Activities
             return copy;
         }
 
+        public override void DeepCopyTo(ITarget other)
+        {
+            if (other is TargetAnchorable copy)
+            {
+                DeepCopyTo(copy);
+            }
+            else
+            {
+                base.DeepCopyTo(other);
+            }
+        }
+
         public void DeepCopyTo(TargetAnchorable copy)
         {
             CopyTo(copy);

@@ -241,7 +241,7 @@ internal class ActivityRecoveryService : IActivityRecoveryService
         if (bestTargetDetection?.Target?.InferredTarget != null || runtimeTargetInfo.Target is null || !runtimeTargetInfo.Target.HasAnchors())
             return (bestTargetDetection, Array.Empty<AnalysisResult>());
 
-        var originalTarget = runtimeTargetInfo.Target.DeepCopy();
+        ITargetAnchorable originalTarget = runtimeTargetInfo.Target.DeepCopy();
 
         var anchorsAndTarget = originalTarget.DeepCopy().GetTargetAndAnchors().ToList();
         var recoveredAnchors = new List<ITarget>();
@@ -284,7 +284,7 @@ internal class ActivityRecoveryService : IActivityRecoveryService
 
             allBestTargetDetections.Add(currentBestTargetDetection);
 
-            var targetWithAnchorable = originalTarget.DeepCopy();
+            ITargetAnchorable targetWithAnchorable = originalTarget.DeepCopy();
             ITarget recoverTargetAnchorable = targetAnchorable.IsAnchor()
                 ? new Target() { OwnerTarget = targetWithAnchorable }
                 : new TargetAnchorable();
