@@ -12,10 +12,8 @@ namespace UiPath.UIAutomationNext.Models.ActivityActions
     /// <summary>
     /// Key combinations sent to the element one after another.
     /// </summary>
-    internal class KeyboardShortcutData : ActivityData, IInputMethodActivityData
+    internal class KeyboardShortcutData : MousePositionData, IInputMethodActivityData
     {
-        public InputMethod InputMethod { get; set; }
-
         public IEnumerable<string> Shortcuts { get; set; }
 
         public NClickMode ClickBeforeMode { get; set; }
@@ -25,11 +23,5 @@ namespace UiPath.UIAutomationNext.Models.ActivityActions
         public int DelayBetweenKeys { get; set; }
 
         public int DelayBetweenShortcuts { get; set; }
-
-        public NPosition OffsetPosition { get; set; }
-
-        public float OffsetX { get; set; }
-
-        public float OffsetY { get; set; }
     }
 }
