@@ -47,7 +47,7 @@ namespace UiPath.UIAutomationNext.Contracts
 
         Task<string> GetBrowserInnerTextAsync(IUiNodeX node, CancellationToken token);
 
-        Task<IDictionary<IUiNodeX, string>> GetTextAsync(IEnumerable<IUiNodeX> nodes, GetTextMethod textMethod, CancellationToken token);
+        Task<IReadOnlyDictionary<IUiNodeX, string>> GetTextAsync(IEnumerable<IUiNodeX> nodes, GetTextMethod textMethod, CancellationToken token);
 
         Task<ISelectItemInfo> GetSelectItemInfoAsync(IUiNodeX node, bool includeItems);
 

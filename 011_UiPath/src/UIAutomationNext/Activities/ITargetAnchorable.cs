@@ -23,6 +23,12 @@ namespace UiPath.UIAutomationNext.Activities
 
         bool IsResponsive { get; set; }
 
+        /// <summary>The scale factor of the screen the target was indicated on.</summary>
+        float DesignTimeScaleFactor { get; set; }
+
+        /// <summary>The anchors that are set, in order.</summary>
+        IList<Target> Anchors { get; }
+
         int FuzzyMatches { get; }
 
         SelectorStrategy SelectionStrategy { get; }

@@ -27,6 +27,8 @@ namespace UiPath.UIAutomationNext.Activities
 
         public bool IsResponsive { get; set; }
 
+        public float DesignTimeScaleFactor { get; set; } = 1;
+
         public SelectorStrategy SelectionStrategy { get; set; }
 
         public NTargetVersion Version { get; set; }
@@ -140,6 +142,7 @@ namespace UiPath.UIAutomationNext.Activities
             copy.WaitForReadyArgument = CopyArgument(WaitForReadyArgument);
             copy.Visibility = Visibility;
             copy.IsResponsive = IsResponsive;
+            copy.DesignTimeScaleFactor = DesignTimeScaleFactor;
             copy.SelectionStrategy = SelectionStrategy;
             copy.Version = Version;
             copy.BrowserURL = BrowserURL;

@@ -242,6 +242,30 @@ internal class FuzzyTargetFinder : BaseTargetFuzzyFinder, IFuzzyTargetFinder
         );
     }
 
+    /// <summary>
+    /// One candidate for each alternative: the target's node match and each anchor's at the same
+    /// place in their lists, as far as every list goes.
+    /// </summary>
+    private static List<TargetElementMatches<ITarget, TargetSearchSteps>> ToTargetElementMatches(
+        ITargetAnchorable target, Dictionary<ITarget, List<IUiNodeElementMatch>> matches)
+    {
+        if (!matches.TryGetValue(target, out var targetMatches))
+        {
+            return [];
+        }
+
+        var anchors = target.GetAnchors().Where(matches.ContainsKey).ToList();
+        var count = anchors.Select(a => matches[a].Count).Append(targetMatches.Count).Min();
+        return Enumerable.Range(0, count).Select(i => new TargetElementMatches<ITarget, TargetSearchSteps>
+        {
+            Target = ToTargetElementMatch(target, targetMatches[i]),
+            Anchors = anchors.Select(a => ToTargetElementMatch(a, matches[a][i])).ToList()
+        }).ToList();
+    }
+
+    private static TargetElementMatch<ITarget, TargetSearchSteps> ToTargetElementMatch(ITarget target, IUiNodeElementMatch match) =>
+        new() { Target = target, SearchStep = TargetSearchSteps.UiAutomation, ElementMatch = match };
+
     private static (NewTargetInferMethod, ISearchResult) ToAlternativeMatchesOnlyResult(
         List<TargetElementMatches<ITarget, TargetSearchSteps>> allAlternativeMatches)
     {
