@@ -45,11 +45,18 @@ namespace UiPath.UIAutomationNext.Models
         }
 
         /// <summary>
-        /// The candidates of every combination of steps, around the design-time area of the target.
+        /// The candidates of every combination of steps, each anchor where it lay from the target
+        /// when both were indicated.
         /// </summary>
         public IEnumerable<TargetElementMatches<ITarget, TargetSearchSteps>> GetAllMatches()
         {
-            return GetKeys().SelectMany(key => GetCandidates(key, _targets[0].DesignTimeRectangle, _anchorTolerance));
+            var targetCenter = Center(_targets[0].DesignTimeRectangle);
+            var anchorOffsets = _targets.Skip(1)
+                .Select(a => _targets[0].DesignTimeRectangle.IsEmpty || a.DesignTimeRectangle.IsEmpty
+                    ? (Size?)null
+                    : new Size(Center(a.DesignTimeRectangle).X - targetCenter.X, Center(a.DesignTimeRectangle).Y - targetCenter.Y))
+                .ToArray();
+            return GetKeys().SelectMany(key => GetCandidates(key, anchorOffsets, _anchorTolerance));
         }
 
         /// <summary>
@@ -130,7 +137,11 @@ namespace UiPath.UIAutomationNext.Models
                 .Select(a => a.Matches.Select(m => Center(m.Region)).OrderBy(c => Distance(c, targetCenter)).Cast<Point?>().FirstOrDefault())
                 .Select(c => c.HasValue ? new Size(c.Value.X - targetCenter.X, c.Value.Y - targetCenter.Y) : (Size?)null)
                 .ToArray();
+            return GetCandidates(key, anchorOffsets, anchorTolerance);
+        }
 
+        private static TargetElementMatches<ITarget, TargetSearchSteps>[] GetCandidates(ITargetStepSearchResult[] key, Size?[] anchorOffsets, int anchorTolerance)
+        {
             var candidates = new List<TargetElementMatches<ITarget, TargetSearchSteps>>();
             foreach (var targetMatch in key[0].Matches)
             {
