@@ -91,7 +91,7 @@ namespace UiPath.Core.Activities.Design.Editors
             {
                 return;
             }
-            var varCollection = modelItem.GetScopeVariableCollection();
+            var varCollection = UiPath.UIAutomationNext.Activities.Design.Extensions.ModelItemExtensions.GetScopeVariableCollection(modelItem);
 
             if (varCollection == null)
             {
