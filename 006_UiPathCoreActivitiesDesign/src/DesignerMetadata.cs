@@ -47,13 +47,18 @@ namespace UiPath.Core.Activities.Design
             // The retriever captures the raw api object, not the cast result, so it is set even
             // when api is not an IWorkflowDesignApi.
             ContractRetriever = (fn) => new DesignerContract(api, fn);
-            // The designers' own parts that work through the host (object repository, services)
-            // get the API on every platform.
-            SharedRegisterWorkflowDesignApi.Register(designApi);
+            // Portable projects stop here, after the contract retriever is set and the designers'
+            // host registration of their platform has run, so settings, HasSettings and every
+            // host feature below stay uninitialized for them.
+            if (IsPortableProject)
+            {
+                new PortableRegisterWorkflowDesignApi().Initialize(designApi);
+                return;
+            }
 
-            // Portable projects stop here, after the contract retriever is set, so settings,
-            // HasSettings and every host feature below stay uninitialized for them.
-            if (IsPortableProject) return;
+            // The designers' own parts that work through the host (object repository, services)
+            // get the API.
+            SharedRegisterWorkflowDesignApi.Register(designApi);
 
             Settings.Publish(designApi);
             PropertySettings.ContractRetriever = ContractRetriever;
