@@ -30,16 +30,16 @@ internal class ActivityRecoveryService : IActivityRecoveryService
     private readonly IActivityRecoveredTargetEnhancer _activityRecoveredTargetEnhancer;
     private readonly ITaggedLogger _logger;
 
-    public ActivityRecoveryService(IActivityFaultAnalyzer activityFaultAnalyzer,
-                            IActivityFaultRecoveryRegistry faultRecoveryRegistry,
+    public ActivityRecoveryService(IActivityFaultAnalyzer faultAnalyzer,
+                            IActivityFaultRecoveryRegistry recoveryRegistry,
                             IDriverApplicationService driverApplicationService,
                             IDriverAsyncService driverAsyncService,
                             ITargetFindService targetFindService,
                             IActivityRecoveredTargetEnhancer activityRecoveredTargetEnhancer,
                             ITaggedLoggerFactory loggerFactory)
     {
-        _activityFaultAnalyzer = activityFaultAnalyzer;
-        _faultRecoveryRegistry = faultRecoveryRegistry;
+        _activityFaultAnalyzer = faultAnalyzer;
+        _faultRecoveryRegistry = recoveryRegistry;
         _driverApplicationService = driverApplicationService;
         _driverAsyncService = driverAsyncService;
         _targetFindService = targetFindService;
