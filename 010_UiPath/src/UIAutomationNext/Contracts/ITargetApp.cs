@@ -20,6 +20,12 @@ internal interface ITargetApp
 
     string WorkingDirectory { get; }
 
+    /// <summary>The name of the application the window belongs to; empty when not known.</summary>
+    string ApplicationName { get; }
+
+    /// <summary>The title of the application's window.</summary>
+    string Title { get; }
+
     NBrowserType BrowserType { get; }
 
     NBrowserFlags BrowserFlags { get; }
