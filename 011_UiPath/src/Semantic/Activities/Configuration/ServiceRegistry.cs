@@ -33,6 +33,10 @@ using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Contracts.ActivityActions;
 using UiPath.UIAutomationNext.Logger;
 using UiPath.UIAutomationNext.Models;
+using UiPath.Semantic.Activities.Services.Helpers;
+using UiPath.Shared.Recorder.Design.Services.Contracts;
+using UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
+using IScreenshotService = UiPath.Semantic.Activities.Services.Contracts.IScreenshotService;
 
 namespace UiPath.Semantic.Activities.Configuration;
 
