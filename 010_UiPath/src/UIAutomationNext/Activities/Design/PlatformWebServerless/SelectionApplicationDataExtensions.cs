@@ -6,6 +6,7 @@ using UiPath.Shared.Recorder.Main;
 using UiPath.Shared.Recorder.Main.Contracts;
 using UiPath.UIAutomationNext.API.Models;
 using UiPath.UIAutomationNext.Contracts;
+using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Models;
 
