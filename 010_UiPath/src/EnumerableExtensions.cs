@@ -53,6 +53,12 @@ internal static class EnumerableExtensions
         return items.Count == 1 ? items[0] : default;
     }
 
+    /// <summary>
+    /// The only item that meets the condition (any item, with no condition), as above.
+    /// </summary>
+    public static T SingleOrDefaultSafe<T>(this IEnumerable<T> source, Func<T, bool> predicate) =>
+        (predicate == null ? source : source.Where(predicate)).SingleOrDefaultSafe();
+
     public static void ForEachWithIndex<T>(this IEnumerable<T> source, Action<T, int> action)
     {
         var index = 0;
@@ -60,6 +66,26 @@ internal static class EnumerableExtensions
         {
             action(item, index++);
         }
+    }
+
+    /// <summary>
+    /// The index of the first item equal to the given one; false when none is.
+    /// </summary>
+    public static bool TryGetElementFirstIndex<T>(this IEnumerable<T> source, T element, out int index)
+    {
+        index = 0;
+        foreach (var item in source)
+        {
+            if (EqualityComparer<T>.Default.Equals(item, element))
+            {
+                return true;
+            }
+
+            index++;
+        }
+
+        index = -1;
+        return false;
     }
 
     public static void Deconstruct<TKey, TValue>(this KeyValuePair<TKey, TValue> pair, out TKey key, out TValue value)

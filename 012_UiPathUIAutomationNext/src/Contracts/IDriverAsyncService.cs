@@ -47,7 +47,7 @@ namespace UiPath.UIAutomationNext.Contracts
 
         Task<string> GetBrowserInnerTextAsync(IUiNodeX node, CancellationToken token);
 
-        Task<IDictionary<IUiNodeX, string>> GetTextAsync(IEnumerable<IUiNodeX> nodes, GetTextMethod textMethod, CancellationToken token);
+        Task<IReadOnlyDictionary<IUiNodeX, string>> GetTextAsync(IEnumerable<IUiNodeX> nodes, GetTextMethod textMethod, CancellationToken token);
 
         Task<ISelectItemInfo> GetSelectItemInfoAsync(IUiNodeX node, bool includeItems);
 
@@ -60,6 +60,17 @@ namespace UiPath.UIAutomationNext.Contracts
         Task<IDictionary<IUiNodeX, Rectangle>> GetPositionAsync(IEnumerable<IUiNodeX> nodes, CancellationToken token);
 
         Task<Rectangle?> GetClientPositionAsync(IUiNodeX node);
+
+        /// <summary>
+        /// The region the node is clipped to; null when it is not clipped.
+        /// </summary>
+        Rectangle? GetClippingRegion(IUiNodeX node);
+
+        /// <summary>
+        /// The first element that the request's selector finds, waited for as the request says;
+        /// null when none is found in its time.
+        /// </summary>
+        Task<IUiNodeX> FindNodeAsync(FindBySelectorRequest request, CancellationToken token);
 
         Task<IUiNodeX> GetParentAsync(IUiNodeX node);
 

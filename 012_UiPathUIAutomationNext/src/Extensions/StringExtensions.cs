@@ -1,4 +1,8 @@
 using System;
+using System.Drawing;
+using System.IO;
+using System.Security.Cryptography;
+using System.Text;
 
 namespace UiPath.UIAutomationNext.Extensions
 {
@@ -44,6 +48,39 @@ namespace UiPath.UIAutomationNext.Extensions
         }
 
         /// <summary>
+        /// The text as a format with the given arguments filled in.
+        /// </summary>
+        public static string Format(this string format, params object[] args) => string.Format(format, args);
+
+        public static byte[] ToByteArray(this string text) => Encoding.UTF8.GetBytes(text);
+
+        public static string ToUTF8String(this byte[] bytes) => Encoding.UTF8.GetString(bytes);
+
+        /// <summary>
+        /// A readable stream of the text's UTF-8 bytes, at its start.
+        /// </summary>
+        public static MemoryStream ToMemoryStream(this string text) => new MemoryStream(text.ToByteArray());
+
+        /// <summary>
+        /// The image that a base 64 text holds.
+        /// </summary>
+        public static Image Base64ToImage(this string base64)
+        {
+            using var stream = new MemoryStream(Convert.FromBase64String(base64));
+            return new Bitmap(Image.FromStream(stream));
+        }
+
+        /// <summary>
+        /// A text that stands for the given one in telemetry without telling it: the hex SHA-256 of
+        /// its UTF-8 bytes; the same text always gives the same value.
+        /// </summary>
+        public static string Anonymize(this string text)
+        {
+            using var sha = SHA256.Create();
+            return BitConverter.ToString(sha.ComputeHash(text.ToByteArray())).Replace("-", string.Empty).ToLowerInvariant();
+        }
+
+        /// <summary>
         /// A hash of the text that is the same in every process and run (string.GetHashCode is
         /// not, where hashing is randomized): two 32-bit halves mixed over the text's UTF-16
         /// code units, two at a time.
@@ -73,5 +110,25 @@ namespace UiPath.UIAutomationNext.Extensions
 
             return unchecked((int)(hash1 + hash2 * 1566083941));
         }
+
+        public static bool IsWordFile(this string path) => path.HasFileExtension(".doc", ".docx");
+
+        public static bool IsPowerPointFile(this string path) => path.HasFileExtension(".ppt", ".pptx");
+
+        public static bool IsCsvFile(this string path) => path.HasFileExtension(".csv");
+
+        public static bool IsExcelFile(this string path) => path.HasFileExtension(".xls", ".xlsx", ".xlsm", ".xlsb");
+
+        public static bool IsTextFile(this string path) => path.HasFileExtension(".txt");
+
+        public static bool IsImageFile(this string path) => path.HasFileExtension(".png", ".jpg", ".jpeg", ".bmp", ".gif", ".tif", ".tiff");
+
+        /// <summary>
+        /// Whether the text matches a wildcard pattern (* and ?), case-insensitive and trimmed.
+        /// </summary>
+        public static bool IsWildcardMatch(this string text, string pattern) => UiPath.Shared.Text.TextMatcher.IsWildcardMatch(pattern, text);
+
+        private static bool HasFileExtension(this string path, params string[] extensions) =>
+            !string.IsNullOrWhiteSpace(path) && extensions.Any(e => path.Trim().EndsWith(e, StringComparison.OrdinalIgnoreCase));
     }
 }

@@ -23,6 +23,12 @@ namespace UiPath.UIAutomationNext.Activities
 
         bool IsResponsive { get; set; }
 
+        /// <summary>The scale factor of the screen the target was indicated on.</summary>
+        float DesignTimeScaleFactor { get; set; }
+
+        /// <summary>The anchors that are set, in order.</summary>
+        IList<Target> Anchors { get; }
+
         int FuzzyMatches { get; }
 
         SelectorStrategy SelectionStrategy { get; }
@@ -47,6 +53,9 @@ namespace UiPath.UIAutomationNext.Activities
         /// The position of the anchor among the anchors, or -1.
         /// </summary>
         int GetAnchorIndex(ITarget anchor);
+
+        /// <summary>The number of anchors that are set.</summary>
+        int AnchorCount { get; }
 
         TargetAnchorable DeepCopy();
 
