@@ -45,11 +45,6 @@ namespace UiPath.UIAutomationNext.Activities
         PointOffset PointOffset { get; set; }
 
         /// <summary>
-        /// The anchors of the target, in their order.
-        /// </summary>
-        System.Collections.Generic.IList<Target> Anchors { get; }
-
-        /// <summary>
         /// The position of the anchor among the anchors, or -1.
         /// </summary>
         int GetAnchorIndex(ITarget anchor);
