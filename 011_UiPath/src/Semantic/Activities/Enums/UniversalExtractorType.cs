@@ -8,5 +8,7 @@ internal enum UniversalExtractorType
     None,
     Screen,
     Document,
-    Text
+    Text,
+    Ocr,
+    File
 }
