@@ -7,5 +7,9 @@ namespace BitMiracle.Docotic.Pdf
         private PdfControl()
         {
         }
+
+        public string Name { get; }
+
+        public string Value { get; set; }
     }
 }

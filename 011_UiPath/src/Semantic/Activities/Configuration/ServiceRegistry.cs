@@ -35,7 +35,7 @@ using UiPath.UIAutomationNext.Logger;
 using UiPath.UIAutomationNext.Models;
 using UiPath.Semantic.Activities.Services.Helpers;
 using UiPath.Shared.Recorder.Design.Services.Contracts;
-using UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
+using ISemanticGroupHighlightService = UiPath.UIAutomationNext.Activities.Design.Services.Contracts.ISemanticGroupHighlightService;
 using IScreenshotService = UiPath.Semantic.Activities.Services.Contracts.IScreenshotService;
 
 namespace UiPath.Semantic.Activities.Configuration;
