@@ -141,14 +141,21 @@ internal static class EnumerableExtensions
     public static T MaxBy<T, TKey>(this IEnumerable<T> source, Func<T, TKey> keySelector) =>
         source.OrderByDescending(keySelector).FirstOrDefault();
 
-    public static void RemoveWhere<T>(this IList<T> source, Func<T, bool> predicate)
+    /// <summary>
+    /// Removes the items that match; returns how many were removed.
+    /// </summary>
+    public static int RemoveWhere<T>(this IList<T> source, Func<T, bool> predicate)
     {
+        var removed = 0;
         for (var i = source.Count - 1; i >= 0; i--)
         {
             if (predicate(source[i]))
             {
                 source.RemoveAt(i);
+                removed++;
             }
         }
+
+        return removed;
     }
 }

@@ -110,6 +110,11 @@ namespace UiPath.UIAutomationNext.Contracts
 		/// <summary>The element that the request's selector finds within its timeout; null when none.</summary>
 		Task<IUiNodeX> FindNodeAsync(FindBySelectorRequest request, CancellationToken token);
 
+		/// <summary>
+		/// The element at each screen point, in the order of the points; null where none is found.
+		/// </summary>
+		Task<IEnumerable<IUiNodeX>> FromScreenPointsAsync(IEnumerable<FromScreenPointData> points, CancellationToken token);
+
 		Task<string> GetSearchErrorMessageAsync(string selector);
 
 		Task<ISelectItemInfo> GetNativeSelectItemInfoAsync(IUiNodeX node);

@@ -9,6 +9,9 @@ namespace UiPath.UIAutomationNext.Contracts
 		GetText,
 		WindowOnly,
 		SelectItem,
-		ActiveX
+		ActiveX,
+		Open,
+		Check,
+		Auto
 	}
 }

@@ -204,6 +204,8 @@ namespace UiPath.UIAutomationNext.Contracts
 
 		public static readonly UiNodeAttribute WebScrapingCommonParentId = new UiNodeAttribute("data-uipath-common-parent");
 
+		public static readonly UiNodeAttribute AutoAnchor = new UiNodeAttribute("data-uipath-auto-anchor");
+
 		public static readonly UiNodeAttribute RowCount = new UiNodeAttribute("rowCount");
 
 		public static readonly UiNodeAttribute ColumnCount = new UiNodeAttribute("columnCount");

@@ -50,7 +50,7 @@ namespace UiPath.Shared.Recorder.WindowsApi
         }
 
         /// <summary>Runs the calling thread with the awareness until the result is disposed.</summary>
-        public IDisposable ChangeDpiAwareness(DpiAwareness awareness)
+        public DpiAwarenessScope ChangeDpiAwareness(DpiAwareness awareness)
         {
             var context = new IntPtr(awareness switch
             {
@@ -59,7 +59,7 @@ namespace UiPath.Shared.Recorder.WindowsApi
                 _ => -4,
             });
             var previous = User32.SetThreadDpiAwarenessContext(context);
-            return new Restore(previous);
+            return new DpiAwarenessScope(previous);
         }
 
         private static double SystemFactor() => User32.GetDpiForSystem() / DefaultDpi;
@@ -86,23 +86,5 @@ namespace UiPath.Shared.Recorder.WindowsApi
 
         private static Rectangle Scale(Rectangle area, double scale) =>
             new Rectangle((int)Math.Round(area.X * scale), (int)Math.Round(area.Y * scale), (int)Math.Round(area.Width * scale), (int)Math.Round(area.Height * scale));
-
-        private sealed class Restore : IDisposable
-        {
-            private readonly IntPtr _previous;
-
-            public Restore(IntPtr previous)
-            {
-                _previous = previous;
-            }
-
-            public void Dispose()
-            {
-                if (_previous != IntPtr.Zero)
-                {
-                    User32.SetThreadDpiAwarenessContext(_previous);
-                }
-            }
-        }
     }
 }

@@ -15,4 +15,6 @@ public class PasteClipboardAISchemaResponse
     public PasteOperationStatusCode StatusCode { get; set; }
 
     public string StatusMessage { get; set; }
+
+    public string OperationId { get; set; }
 }

@@ -201,5 +201,6 @@ internal enum DetectionType
     CSV,
     PDFText,
     SAPScreen,
-    VanillaOCR
+    VanillaOCR,
+    UnstructuredDoc
 }

@@ -350,6 +350,11 @@ namespace UiPath.Semantic.Activities.Extensions
         public static bool IsPdfFile(this string path) =>
             !string.IsNullOrWhiteSpace(path) && path.Trim().EndsWith(".pdf", StringComparison.OrdinalIgnoreCase);
 
+        /// <summary>
+        /// A file of rows and columns: CSV or a workbook.
+        /// </summary>
+        public static bool IsTableBasedFile(this string path) => path.IsCsvFile() || path.IsExcelFile();
+
         public static byte[] Base64ToByteArray(this string base64) => Convert.FromBase64String(base64);
 
         public static System.Drawing.Bitmap Base64ToBitmap(this string base64) =>

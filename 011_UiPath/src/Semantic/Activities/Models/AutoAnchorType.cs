@@ -10,5 +10,7 @@ internal enum AutoAnchorType
     Relations,
     Geometric,
     Anchor2Relation,
-    CV
+    CV,
+    Parent,
+    Left
 }

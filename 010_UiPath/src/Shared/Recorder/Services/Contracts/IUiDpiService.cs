@@ -24,6 +24,6 @@ namespace UiPath.Shared.Recorder.Services.Contracts
         /// <summary>
         /// Switches the calling thread's DPI awareness until the result is disposed.
         /// </summary>
-        IDisposable ChangeDpiAwareness(DpiAwareness awareness);
+        DpiAwarenessScope ChangeDpiAwareness(DpiAwareness awareness);
     }
 }

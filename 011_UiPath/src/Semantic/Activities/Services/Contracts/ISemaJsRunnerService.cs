@@ -19,6 +19,10 @@ internal interface ISemaJsRunnerService
     Task<IUiNodeX> GetFocusTarget(IUiNodeX targetApp, IUiNodeX node);
     Task<DOMFrameworkTypeWithVariant> GetFrameworkAsync(IUiNodeX node);
     Task<WebInputInfo> GetFocusedInputInfo(IUiNodeX node);
+    /// <summary>
+    /// Finds the label or attribute that names the element, and tags a found label with the id.
+    /// </summary>
+    Task<DetectAutoAnchorResult> DetectAutoAnchor(IUiNodeX node, string id);
     Task<NetSuitePopupDropdownState> GetNetSuitePopupDropdownState(IUiNodeX node);
     Task<string[]> GetNetSuitePopupDropdownItems(IUiNodeX node, string runId);
     Task<string[]> GetNetSuiteDropdownItems(IUiNodeX node);

@@ -108,6 +108,11 @@ namespace UiPath.Semantic.Activities.Services.Js
             return await RunJs<WebInputInfo>(node, "getFocusedInputInfo");
         }
 
+        public async Task<DetectAutoAnchorResult> DetectAutoAnchor(IUiNodeX node, string id)
+        {
+            return await RunJs<DetectAutoAnchorResult>(node, "detectAutoAnchor", new { id, attribute = UiNodeAttribute.AutoAnchor.ToString() });
+        }
+
         public async Task<NetSuitePopupDropdownState> GetNetSuitePopupDropdownState(IUiNodeX node)
         {
             // All NetSuite helpers run in the main world because they work with the page's own
