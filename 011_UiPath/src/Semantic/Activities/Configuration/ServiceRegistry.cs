@@ -35,7 +35,8 @@ using UiPath.UIAutomationNext.Logger;
 using UiPath.UIAutomationNext.Models;
 using UiPath.Semantic.Activities.Services.Helpers;
 using UiPath.Shared.Recorder.Design.Services.Contracts;
-using ISemanticGroupHighlightService = UiPath.UIAutomationNext.Activities.Design.Services.Contracts.ISemanticGroupHighlightService;
+using UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
+using IClipboardService = UiPath.Semantic.Activities.Services.Contracts.IClipboardService;
 using IScreenshotService = UiPath.Semantic.Activities.Services.Contracts.IScreenshotService;
 
 namespace UiPath.Semantic.Activities.Configuration;

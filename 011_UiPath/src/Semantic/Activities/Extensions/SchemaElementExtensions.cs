@@ -76,6 +76,11 @@ namespace UiPath.Semantic.Activities.Extensions
             }
         }
 
+        /// <summary>
+        /// A schema element formats as the element contract it is cloned as.
+        /// </summary>
+        public static ISchemaElement FormatKey(this SchemaElement element) => ((ISchemaElement)element).FormatKey();
+
         public static T FormatKey<T>(this T element) where T : ICloneableByKey<T>
         {
             // Blank keys are returned untouched, and their RawKey is not reformatted either.

@@ -43,14 +43,14 @@ internal class AppStabilizationChecker
 
     /// <summary>
     /// Captures the node's screen, retrying up to 10 times while no image is returned. When
-    /// attachDebugger is true, the debugger scope is attached first and handed to the caller inside
+    /// prefetchImage is true, the debugger scope is attached first, for the page image to be prefetched through it, and handed to the caller inside
     /// the returned data.
     /// </summary>
     public async Task<AppStabilizationData> GetDataAsync(IUiNodeX node, NBrowserType browserType,
-    bool attachDebugger, CancellationToken token)
+    bool prefetchImage, CancellationToken token)
     {
         IBrowserDebuggerScope? scope = null;
-        if (attachDebugger)
+        if (prefetchImage)
         {
             _logger.Debug?.Write("GetScreenshotAsync ::: start attach debugger");
             scope = _debuggerScopeFactory.CreateScope();

@@ -5,6 +5,7 @@ using UiPath.Semantic.Activities.Services.Contracts;
 using UiPath.Semantic.Activities.Shared.Models.Semantic;
 using UiPath.Shared.Anchor2.ElementMatches;
 using UiPath.UIAutomationNext;
+using UiPath.UIAutomationNext.Activities;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Exceptions;
@@ -301,7 +302,7 @@ internal class SemanticRuntimeService : ISemanticRuntimeService
         var schemaMatchingResult = await _schemaMatchingService.GetSchemaMatchingAsync(
             schemaToVerify,
             searchedSchema,
-            skipTableMatching: false,
+            applyTransformations: false,
             token.CancellationToken);
         // A null result from this method is passed straight to HashSet.UnionWith by the caller.
         if (token.IsCancellationRequested || schemaMatchingResult is null)
