@@ -1,10 +1,10 @@
 using System;
-using System.ComponentModel;
 
 namespace UiPath.UIAutomationNext.Activities.Services
 {
     /// <summary>
-    /// Tells whether the PDF library may be used: only once its licence is initialised and valid.
+    /// Tells whether the PDF library may be used: only once its licence is initialised and valid;
+    /// a licence that can't be read or isn't valid leaves it off.
     /// </summary>
     internal static class PdfServiceLibrary
     {
@@ -17,7 +17,7 @@ namespace UiPath.UIAutomationNext.Activities.Services
                     Licensing.Docotic.Init();
                     return true;
                 }
-                catch (LicenseException)
+                catch (Exception)
                 {
                     return false;
                 }
