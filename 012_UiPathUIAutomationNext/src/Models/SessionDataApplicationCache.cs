@@ -104,6 +104,23 @@ namespace UiPath.UIAutomationNext.Models
             return _refreshNativeTask;
         }
 
+        public bool IsNativeScrapingLoaded => _refreshNativeTask?.Status == TaskStatus.RanToCompletion;
+
+        /// <summary>
+        /// The shared native scrape, started again when asked; the token ends only the caller's wait.
+        /// </summary>
+        public Task<ScrapeResultModel> GetNativeScrapingResultAsync(bool forceRefresh, CancellationToken token)
+        {
+            if (forceRefresh)
+            {
+                _refreshNativeTokenSource?.CancelAsync();
+                _refreshNativeTokenSource = null;
+            }
+
+            var scrape = GetNativeScrapingResultAsync();
+            return token.CanBeCanceled ? scrape.ContinueWith(t => t, token, TaskContinuationOptions.None, TaskScheduler.Default).Unwrap() : scrape;
+        }
+
         public async Task<ScrapeResultModel> ScrapeAsync(Rectangle clientRegion)
         {
             // Awaiting the task throws if no OCR refresh has ever been started, because the task

@@ -11,6 +11,9 @@ namespace UiPath.Shared.Recorder
         /// <summary>An area of the given size whose top-left corner is the point.</summary>
         public static RectangleF ToRectangleF(this Point point, float width, float height) => new RectangleF(point.X, point.Y, width, height);
 
+        /// <summary>The area from the point, its top-left corner, to the other, its bottom-right.</summary>
+        public static Rectangle RectangleTo(this Point topLeft, Point bottomRight) => Rectangle.FromLTRB(topLeft.X, topLeft.Y, bottomRight.X, bottomRight.Y);
+
         /// <summary>
         /// The two areas share at least the given part of the smaller one; empty areas overlap
         /// nothing.

@@ -23,7 +23,9 @@ internal interface IApplicationCache : IDisposable
 
     Task<ScrapeResultModel> GetOcrResultAsync();
 
-    Task<ScrapeResultModel> GetNativeScrapingResultAsync();
+    bool IsNativeScrapingLoaded { get; }
+
+    Task<ScrapeResultModel> GetNativeScrapingResultAsync(bool forceRefresh, CancellationToken token);
 
     Task<ScrapeResultModel> ScrapeAsync(Rectangle clientRegion);
 

@@ -13,6 +13,7 @@ using UiPath.UIAutomationNext.Activities.Design.Recorder.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.Recorder.Extensions;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
+using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Properties;
 using UiPath.UIAutomationNext.Recorder;
