@@ -21,6 +21,7 @@ namespace UiPath.UIAutomationNext.Models
     internal sealed class SessionDataApplicationCache : IApplicationCache, ILazySearchCache, IDisposable
     {
         private readonly ISelectionService _selectionService;
+        private readonly UiPath.Semantic.Activities.Services.Contracts.ISemanticRuntimeService _semanticRuntimeService;
 
         private Task<ScrapeResultModel> _refreshOcrTask;
         private Task<ScrapeResultModel> _refreshNativeTask;
@@ -28,9 +29,10 @@ namespace UiPath.UIAutomationNext.Models
         private CancellationTokenSource _refreshOcrTokenSource;
         private CancellationTokenSource _refreshNativeTokenSource;
 
-        public SessionDataApplicationCache(ISelectionService selectionService)
+        public SessionDataApplicationCache(ISelectionService selectionService, UiPath.Semantic.Activities.Services.Contracts.ISemanticRuntimeService semanticRuntimeService = null)
         {
             _selectionService = selectionService;
+            _semanticRuntimeService = semanticRuntimeService;
         }
 
         public IUiNodeX Application { get; set; }
@@ -102,6 +104,22 @@ namespace UiPath.UIAutomationNext.Models
             }
 
             return _refreshNativeTask;
+        }
+
+        public ISemanticCache SemanticCache { get; private set; }
+
+        /// <summary>
+        /// The semantic elements of the application, read once and again when asked; none without a
+        /// semantic runtime.
+        /// </summary>
+        public async Task<ISemanticCache> GetSemanticResultAsync(bool refresh, CancellationToken token)
+        {
+            if ((refresh || SemanticCache is null) && _semanticRuntimeService != null)
+            {
+                SemanticCache = await _semanticRuntimeService.GetSemanticCacheAsync(Application, token);
+            }
+
+            return SemanticCache;
         }
 
         public bool IsNativeScrapingLoaded => _refreshNativeTask?.Status == TaskStatus.RanToCompletion;
@@ -231,6 +249,7 @@ namespace UiPath.UIAutomationNext.Models
 
             _refreshNativeTokenSource?.CancelAsync();
             _refreshNativeTokenSource = null;
+            SemanticCache = null;
 
             ApplicationScreenshot?.Dispose();
             ApplicationScreenshot = null;

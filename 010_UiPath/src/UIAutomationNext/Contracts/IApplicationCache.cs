@@ -27,6 +27,13 @@ internal interface IApplicationCache : IDisposable
 
     Task<ScrapeResultModel> GetNativeScrapingResultAsync(bool forceRefresh, CancellationToken token);
 
+    /// <summary>
+    /// The semantic elements of the application, once read.
+    /// </summary>
+    ISemanticCache SemanticCache { get; }
+
+    Task<ISemanticCache> GetSemanticResultAsync(bool refresh, CancellationToken token);
+
     Task<ScrapeResultModel> ScrapeAsync(Rectangle clientRegion);
 
     Task<Image> GetScreenshotAsync(Rectangle clientRegion);

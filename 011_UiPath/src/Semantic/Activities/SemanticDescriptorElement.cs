@@ -10,7 +10,7 @@ using UiPath.UIAutomationNext.Models;
 
 namespace UiPath.Semantic.Activities;
 
-internal class SemanticDescriptorElement : ISemanticDescriptorElement, IRegionUpdateableDescriptorElement, IDescriptorElementWithRenderedArea
+internal class SemanticDescriptorElement : ISemanticDescriptorElement, IRegionUpdateableDescriptorElement, IDescriptorElementWithRenderedArea, UiPath.UIAutomationNext.Activities.Design.Recorder.Contracts.IDriverDescriptorElement
 {
     /// <summary>
     /// NodeX and Region start as the element's values; the Update methods replace them without
@@ -26,6 +26,8 @@ internal class SemanticDescriptorElement : ISemanticDescriptorElement, IRegionUp
     public ISemanticElement Element { get; }
 
     public IUiNodeX NodeX { get; private set; }
+
+    public IUiNodeX UiNode => NodeX;
 
     public RectangleF Region { get; private set; }
 

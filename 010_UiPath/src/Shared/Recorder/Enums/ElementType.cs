@@ -16,6 +16,9 @@ namespace UiPath.Shared.Recorder.Enums
         Scope,
         Html,
         Unknown,
+        // The kinds of semantic element the semantic selection picks.
+        Input,
+        Text,
         // Names the designers read for the element picked as the target.
         Selection = Target,
         Element = Target,

@@ -10,10 +10,7 @@ using UiPath.UIAutomationNext.Enums;
 
 namespace UiPath.Semantic.Activities.Models;
 
-internal interface ISemanticInteractiveElement
+internal interface ISemanticInteractiveElement : ISemanticElement
 {
-    Rectangle HighlightRegion { get; }
-    NSemanticElementType ElementType { get; }
     string[] Labels { get; init; }
-    string Description { get; }
 }

@@ -8,7 +8,7 @@ using UiPath.UIAutomationNext.Enums;
 
 namespace UiPath.Semantic.Activities.Models;
 
-internal interface ISemanticTextElement
+internal interface ISemanticTextElement : UiPath.UIAutomationNext.Contracts.ISemanticElement
 {
     string Text { get; init; }
     Rectangle HighlightRegion { get; }

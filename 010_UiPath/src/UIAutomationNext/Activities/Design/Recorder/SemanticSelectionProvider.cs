@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using UiPath.Semantic.Activities;
 using UiPath.Semantic.Activities.Models;
 using UiPath.Shared.Recorder;
 using UiPath.Shared.Recorder.Design.Contracts;
