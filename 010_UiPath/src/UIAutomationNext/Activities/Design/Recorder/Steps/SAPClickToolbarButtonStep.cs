@@ -27,7 +27,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.Recorder.Steps
         {
             // The cast assumes the base step returns SelectItemData; any other type yields null
             // and the next line throws.
-            var data = base.GetActivityData() as Models.ActivityActions.SelectItemData;
+            var data = base.GetActivityData() as UIAutomationNext.Models.ActivityActions.SelectItemData;
             // Overrides whatever timeout the base produced with 5000, giving the button a short
             // wait.
             data.Timeout = 5000;

@@ -28,7 +28,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.Recorder.Steps
 
             // Builds fresh data instead of extending the base result, so only NodeX, Item and
             // Timeout are set here.
-            var menuData = new Models.ActivityActions.SelectItemData();
+            var menuData = new UIAutomationNext.Models.ActivityActions.SelectItemData();
             menuData.NodeX = topLevel;
             menuData.Item = SelectedItem;
             // 5000 gives the menu item a short wait.
