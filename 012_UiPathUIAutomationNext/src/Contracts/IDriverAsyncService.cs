@@ -49,6 +49,12 @@ namespace UiPath.UIAutomationNext.Contracts
 
         Task<IDictionary<IUiNodeX, string>> GetTextAsync(IEnumerable<IUiNodeX> nodes, GetTextMethod textMethod, CancellationToken token);
 
+        /// <summary>
+        /// The parents of the node from the top-level window down, within the given ancestors and the
+        /// selector that constrains them.
+        /// </summary>
+        Task<UiPath.Core.Activities.AncestryInfo> GetAncestryInfoAsync(IUiNodeX node, IUiNodeX[] ancestors, string selectorConstraints);
+
         Task<ISelectItemInfo> GetSelectItemInfoAsync(IUiNodeX node, bool includeItems);
 
         Task<Rectangle?> GetPositionAsync(IUiNodeX node);

@@ -12,6 +12,8 @@ using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Logger;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Services;
+using AncestryInfo = UiPath.Core.Activities.AncestryInfo;
+using NodeInfo = UiPath.Core.Activities.NodeInfo;
 namespace UiPath.UIAutomationNext.Activities.Design.Recorder;
 
 using UiPath.UIAutomationNext.Activities.Design.Recorder.Extensions;
