@@ -20,5 +20,8 @@ public enum PromptActionType
     GoToUrl,
     MouseScroll,
     Finish,
-    ExtractInfoFromScreen
+    ExtractInfoFromScreen,
+    Write,
+    Focus,
+    Select
 }
