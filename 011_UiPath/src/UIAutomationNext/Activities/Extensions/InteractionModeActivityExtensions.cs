@@ -1,3 +1,4 @@
+using System.Activities;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Extensions;
 
@@ -53,20 +54,18 @@ namespace UiPath.UIAutomationNext.Activities.Extensions
             };
 
         /// <summary>
-        /// The interaction mode of an input method, the reverse of the above; null for the methods
-        /// that no mode stands for.
+        /// The activity simulates its input inside the given card.
         /// </summary>
-        public static NInteractionMode? ToInteractionMode(this InputMethod method) =>
-            method switch
-            {
-                InputMethod.HardwareEvents => NInteractionMode.HardwareEvents,
-                InputMethod.Simulate => NInteractionMode.Simulate,
-                InputMethod.BackgroundEvents => NInteractionMode.Background,
-                InputMethod.BackgroundWin => NInteractionMode.BackgroundResilient,
-                InputMethod.ChromiumApi => NInteractionMode.Instantaneous,
-                InputMethod.Debugger => NInteractionMode.Debugger,
-                InputMethod.WindowMessages => NInteractionMode.WindowMessages,
-                _ => null
-            };
+        public static bool UsesSimulate(this ITargetWithInputMode activity, Activity scope) =>
+            activity.GetInputMethod(scope) == InputMethod.Simulate;
+
+        /// <summary>
+        /// The activity sends its input as window messages inside the given card.
+        /// </summary>
+        public static bool UsesWindowsMessages(this ITargetWithInputMode activity, Activity scope) =>
+            activity.GetInputMethod(scope) == InputMethod.WindowMessages;
+
+        private static InputMethod GetInputMethod(this ITargetWithInputMode activity, Activity scope) =>
+            activity.InteractionMode.ToInputMethod((scope as NApplicationCard)?.InteractionMode ?? NInteractionMode.Background);
     }
 }
