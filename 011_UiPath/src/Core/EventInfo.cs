@@ -30,6 +30,14 @@ namespace UiPath.Core
 
         public Point Position { get; }
 
+        /// <summary>
+        /// The attributes that changed, for an event of a SAP session monitor; null otherwise.
+        /// </summary>
+        public SapSessionAttributesInfo SapSessionAttributesInfo { get; private set; }
+
+        internal static EventInfo FromSapSessionAttributes(SapSessionAttributesInfo info) =>
+            new EventInfo(null, null, default, Point.Empty) { SapSessionAttributesInfo = info };
+
         internal static EventInfo FromNodeMouse(UiEventInfo eventInfo) =>
             new EventInfo((MouseButton)eventInfo.mouseButton, null, (KeyModifiers)eventInfo.keyModifiers, new Point(eventInfo.x, eventInfo.y));
 

@@ -26,5 +26,17 @@ namespace UiPath.UIAutomationNext.Contracts
         SearchMessage Message { get; }
 
         bool IsTargetFoundButNotVisible { get; }
+
+        /// <summary>
+        /// The target as the search found it, before a node was inferred in its place; null when
+        /// none was.
+        /// </summary>
+        ISearchTargetResult OriginalTarget { get; }
+
+        /// <summary>
+        /// Puts the inferred node, found by the given step, in place of the found target, which
+        /// stays as the original target.
+        /// </summary>
+        void SetInferredTarget(IUiNodeX node, TargetSearchSteps searchStep);
     }
 }

@@ -29,5 +29,19 @@ namespace UiPath.UIAutomationNext.Contracts
 
         /// <inheritdoc />
         public bool IsTargetFoundButNotVisible { get; set; }
+
+        public ISearchTargetResult OriginalTarget { get; private set; }
+
+        public void SetInferredTarget(IUiNodeX node, TargetSearchSteps searchStep)
+        {
+            OriginalTarget = Target;
+            Target = new SearchTargetResult
+            {
+                Target = Target?.Target,
+                SearchStep = searchStep,
+                ElementMatch = Target?.ElementMatch,
+                UiNode = node
+            };
+        }
     }
 }

@@ -21,6 +21,12 @@ namespace UiPath.UIAutomationNext.Contracts
             result?.Target is { } target && !target.SearchStep.IsSelectorBased();
 
         /// <summary>
+        /// The target was found, by a step other than the first that it searches with.
+        /// </summary>
+        public static bool IsIdentifiedWithNonPrimarySearchStep(this ISearchResult result) =>
+            result?.Target is { } target && !target.IsPrimarySearchStep();
+
+        /// <summary>
         /// Found by the first of the steps that its target searches with; the later ones are fallbacks.
         /// </summary>
         public static bool IsPrimarySearchStep(this ISearchTargetResult result)

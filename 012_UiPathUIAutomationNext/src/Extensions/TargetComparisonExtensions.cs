@@ -65,6 +65,11 @@ namespace UiPath.UIAutomationNext.Extensions
         }
 
         /// <summary>
+        /// A target found by its own selectors only; a target that is no anchorable target is not.
+        /// </summary>
+        public static bool IsSelfSelectorBased(this ITarget target) => (target as ITargetAnchorable).IsSelfSelectorBased();
+
+        /// <summary>
         /// Found by its own selectors only: a selector search is valid and no image, computer
         /// vision, text or semantic search is.
         /// </summary>

@@ -16,13 +16,13 @@ namespace UiPath.Shared.Activities
         /// Folds the parents of the activity of type <typeparamref name="TParent"/>, the innermost
         /// first, into one state with <paramref name="blockingCases"/>, starting from the default
         /// state; when <paramref name="predicate"/> does not hold for the final state, the
-        /// constraint reports <paramref name="message"/> as a warning or an error.
+        /// constraint reports <paramref name="hint"/> as a warning or an error.
         /// </summary>
         public static Constraint CheckParentChain<TParent, TState>(
             Func<TParent, TState, TState> blockingCases,
             Func<TState, bool> predicate,
-            Func<TState, string> message,
-            bool isWarning)
+            Func<TState, string> hint,
+            bool isWarning = false)
             where TParent : Activity
         {
             var element = new DelegateInArgument<Activity>();
@@ -51,7 +51,7 @@ namespace UiPath.Shared.Activities
                             new AssertValidation
                             {
                                 Assertion = new InArgument<bool>(ctx => predicate(state.Get(ctx))),
-                                Message = new InArgument<string>(ctx => message(state.Get(ctx))),
+                                Message = new InArgument<string>(ctx => hint(state.Get(ctx))),
                                 IsWarning = isWarning
                             }
                         }

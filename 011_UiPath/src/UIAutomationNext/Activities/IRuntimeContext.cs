@@ -67,6 +67,18 @@ internal interface IRuntimeContext : IRuntimeDataCollectionContext
     /// <summary>Milliseconds; a search made later in the run gets what is left of it.</summary>
     new int Timeout { get; set; }
 
+    /// <summary>
+    /// How many times the activity has run its action in this context; a verification retry
+    /// starts again from 0.
+    /// </summary>
+    int ExecutionCounter { get; }
+
+    /// <summary>
+    /// The longest the activity waits for its target before the action, in milliseconds; null
+    /// leaves the wait to the timeout.
+    /// </summary>
+    int? InitWaitTime { get; }
+
     new int DelayBefore { get; set; }
 
     bool AskAtRuntime { get; set; }
@@ -97,5 +109,7 @@ internal interface IRuntimeContext : IRuntimeDataCollectionContext
         bool? isVerificationContext = null,
         bool? isLooseTarget = null,
         Optional<IApplicationCardRuntimeData> applicationRuntimeData = null,
-        Optional<IUiElement> inputElement = null);
+        Optional<IUiElement> inputElement = null,
+        int? executionCounter = null,
+        int? InitWaitTime = null);
 }

@@ -5,7 +5,6 @@ using System.Security;
 using System.Threading;
 using System.Threading.Tasks;
 using UiPath.Core;
-using UiPath.Core.Activities.Storage;
 using UiPath.UIAutomationNext.Activities.Attributes;
 using UiPath.UIAutomationNext.Attributes;
 using UiPath.UIAutomationNext.Contracts;

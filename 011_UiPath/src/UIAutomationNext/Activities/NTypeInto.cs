@@ -3,6 +3,7 @@ using System.Activities;
 using System.ComponentModel;
 using System.Threading;
 using System.Threading.Tasks;
+using UiPath.Shared.Activities;
 using UiPath.UIAutomationNext.Activities.Attributes;
 using UiPath.UIAutomationNext.Activities.Extensions;
 using UiPath.UIAutomationNext.Activities.Services.Contracts;
@@ -24,7 +25,7 @@ namespace UiPath.UIAutomationNext.Activities
     [LocalizedActivityCategory]
     [LocalizedDisplayName(nameof(Resources.ActivityNameTypeInto))]
     [LocalizedDescription(nameof(Resources.ActivityDescriptionTypeInto))]
-    public class NTypeInto : TargetWithInputMode, IVerifyExecutionActivity, IExternalToolsActivity
+    public class NTypeInto : TargetWithInputMode, IAutoVerifyExecutionActivity, IExternalToolsActivity
     {
         private readonly Lazy<IVerifyExecutionService> _verifyExecutionService;
 

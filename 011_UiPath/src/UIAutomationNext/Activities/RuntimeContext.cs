@@ -25,6 +25,10 @@ internal class RuntimeContext : IRuntimeContext, IRuntimeDataCollectionContext
     public int DelayBefore { get; set; }
     public int DelayAfter { get; set; }
     public int Timeout { get; set; }
+
+    public int ExecutionCounter { get; private set; }
+
+    public int? InitWaitTime { get; private set; }
     public bool ContinueOnError { get; set; }
     public bool IsInputUiElementUsed => InputElement?.uiNode != null;
 
@@ -87,7 +91,9 @@ internal class RuntimeContext : IRuntimeContext, IRuntimeDataCollectionContext
         bool? isVerificationContext = null,
         bool? isLooseTarget = null,
         UiPath.UIAutomationCore.Optional<IApplicationCardRuntimeData> applicationRuntimeData = null,
-        UiPath.UIAutomationCore.Optional<IUiElement?> inputElement = null
+        UiPath.UIAutomationCore.Optional<IUiElement?> inputElement = null,
+        int? executionCounter = null,
+        int? InitWaitTime = null
     )
     {
         // MemberwiseClone is shallow and copies the stopwatch reference, so the clone's remaining
@@ -106,6 +112,8 @@ internal class RuntimeContext : IRuntimeContext, IRuntimeDataCollectionContext
             // the nullable parameters above cannot clear.
             ctx.ApplicationRuntimeData = applicationRuntimeData == null ? ApplicationRuntimeData : applicationRuntimeData.Value;
             ctx.InputElement = inputElement == null ? InputElement : inputElement.Value;
+            ctx.ExecutionCounter = executionCounter ?? ExecutionCounter;
+            ctx.InitWaitTime = InitWaitTime ?? this.InitWaitTime;
             return ctx;
         }
         return null;

@@ -38,6 +38,9 @@ namespace UiPath.UIAutomationNext.Contracts.ActivityActions
 
 		Task SetBrowserDataAsync(SetBrowserData data, CancellationToken token = default);
 
+		/// <summary>Reads the session data of the browser of the data.</summary>
+		Task<string> GetBrowserDataAsync(GetBrowserData data, CancellationToken token = default);
+
 		Task NavigateBrowserAsync(NavigateBrowserData data, CancellationToken token = default);
 
 		/// <summary>Sends the browser tab of the data to its page.</summary>

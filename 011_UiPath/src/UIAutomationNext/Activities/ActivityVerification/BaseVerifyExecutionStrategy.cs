@@ -101,7 +101,7 @@ namespace UiPath.UIAutomationNext.Activities.ActivityVerification
             return runtimeContext.Clone(
                 verifyContext.DelayBefore,
                 null,
-                Enums.SelectionActivityType.Click,
+                SelectionActivityType.Click,
                 null,
                 verifyContext.Timeout,
                 false,

@@ -14,6 +14,12 @@ namespace UiPath.UIAutomationNext.Activities.Extensions
             options.DesignContext.IsVerifyElementEnabled;
 
         /// <summary>
+        /// Options that name no target leave the verification to the activity itself.
+        /// </summary>
+        public static bool IsAutoVerify(this VerifyExecutionOptions options) =>
+            options != null && options.Target == null;
+
+        /// <summary>
         /// The verification target's arguments and the options' own are registered under the
         /// "VerifyOptions" prefix.
         /// </summary>

@@ -154,7 +154,7 @@ namespace UiPath.UIAutomationNext.Activities.Models
 
     class FindTargetDataCollection
     {
-        public string TargetId { get; set; }
+        public Guid TargetId { get; set; }
         [JsonIgnore]
         public DateTime Start { get; } = DateTime.UtcNow;
         [JsonIgnore]

@@ -10,7 +10,6 @@ using Newtonsoft.Json.Linq;
 using UiPath.Activities.Contracts;
 using UiPath.Core;
 using UiPath.Core.Activities;
-using UiPath.Core.Activities.Storage;
 using UiPath.Robot.Activities.Api;
 using UiPath.Shared.Testing.Orchestrator.Interfaces;
 using UiPath.Shared.Testing.Orchestrator.Services;

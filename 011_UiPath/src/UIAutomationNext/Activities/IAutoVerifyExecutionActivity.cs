@@ -1,0 +1,8 @@
+namespace UiPath.UIAutomationNext.Activities;
+
+/// <summary>
+/// An activity that verifies its own action when its verification options name no target.
+/// </summary>
+internal interface IAutoVerifyExecutionActivity : IVerifyExecutionActivity
+{
+}
