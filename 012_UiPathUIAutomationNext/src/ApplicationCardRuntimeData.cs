@@ -45,6 +45,8 @@ namespace UiPath.UIAutomationNext
 
         public NHealingAgentBehavior HealingAgentBehavior { get; set; }
 
+        public double? ScaleFactor { get; set; }
+
         /// <summary>The OCR engine that the card runs for its activities.</summary>
         public Models.OCREngineData OCREngine { get; set; }
     }

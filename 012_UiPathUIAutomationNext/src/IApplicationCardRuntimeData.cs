@@ -36,5 +36,10 @@ namespace UiPath.UIAutomationNext
 		bool IsCloseEnabled { get; }
 
 		Enums.NHealingAgentBehavior HealingAgentBehavior { get; }
+
+		/// <summary>
+		/// The display scale of the card's window when it was attached; null when not known.
+		/// </summary>
+		double? ScaleFactor { get; }
 	}
 }

@@ -165,6 +165,26 @@ namespace UiPath.Core
             new Region(ToInt(Get("x", false)), ToInt(Get("y", false)), ToInt(Get("width", false)), ToInt(Get("height", false)));
 
         /// <summary>
+        /// Where the element lies on the whole screen, in physical pixels or, when normalized, in
+        /// pixels of the element's scale factor.
+        /// </summary>
+        public Rectangle GetAbsolutePosition(bool normalized)
+        {
+            var position = GetPosition();
+            return (normalized ? position.PhysicalToNormalized(ScaleFactor) : position).Rectangle;
+        }
+
+        /// <summary>
+        /// The element is the window of a remote desktop session.
+        /// </summary>
+        public bool IsRemoteDesktopTopLevel() => Selector.IsRemoteDesktopTopLevel();
+
+        /// <summary>
+        /// Whether an action on the element first brings its window to the front.
+        /// </summary>
+        public bool Activate { get; set; } = true;
+
+        /// <summary>
         /// The point at which the element is acted on, its centre, relative to its top-left corner.
         /// </summary>
         public Region GetSelectionPoint()

@@ -21,5 +21,21 @@ namespace UiPath.UIAutomationNext.Extensions
             image.Save(stream, ImageFormat.Png);
             return Convert.ToBase64String(stream.ToArray());
         }
+
+        /// <summary>
+        /// The image as a PNG in a stream set at its start; null for no image.
+        /// </summary>
+        public static Stream ToStream(this Image image)
+        {
+            if (image == null)
+            {
+                return null;
+            }
+
+            var stream = new MemoryStream();
+            image.Save(stream, ImageFormat.Png);
+            stream.Position = 0;
+            return stream;
+        }
     }
 }

@@ -29,5 +29,10 @@ internal interface IArgumentStringViewService
 
     string? ArgumentToStringViewResolved(InArgument<string>? arg, IVariablesProvider variablesProvider, out IEnumerable<string> undefinedVariables, MissingVariableOptions? options = null);
 
+    /// <summary>
+    /// The same, with the values of a running activity's variables.
+    /// </summary>
+    string? ArgumentToStringViewResolved(InArgument<string>? arg, IVariablesResolver variablesResolver, MissingVariableOptions? options = null);
+
     IEnumerable<string> ParseVariables(string? text);
 }

@@ -45,6 +45,14 @@ namespace UiPath.UIAutomationNext.Activities
         public InArgument<string> Text { get; set; }
 
         /// <summary>
+        /// The field is a password field, as the recorder marks it: the text it types is kept out
+        /// of the data collected at runtime.
+        /// </summary>
+        [Browsable(false)]
+        [DefaultValue(false)]
+        public bool IsPassword { get; set; }
+
+        /// <summary>
         /// Whether the field is emptied before the text is typed; unset takes the project setting.
         /// </summary>
         [LocalizedCategory(nameof(Resources.CategoryInput))]
@@ -113,6 +121,7 @@ namespace UiPath.UIAutomationNext.Activities
                 DelayBetweenKeys = (DelayBetweenKeys.IsEmpty() ? context.GetSettingOrDefault(PropertySettings.Property.DelayBetweenKeys) : DelayBetweenKeys.Get(context)).SecondsToMilliseconds(),
                 ActivateBefore = ActivateBefore.Get(context),
                 AlterIfDisabled = AlterIfDisabled.Get(context),
+                IsPassword = IsPassword,
                 DelayAfter = runtimeContext.DelayAfter,
                 OffsetPosition = offset?.Position ?? NPosition.Center,
                 OffsetX = offset?.X?.Get(context) ?? 0,

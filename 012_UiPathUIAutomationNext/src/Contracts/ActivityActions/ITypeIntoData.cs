@@ -12,6 +12,16 @@ namespace UiPath.UIAutomationNext.Contracts.ActivityActions
     {
         string Text { get; set; }
 
+        /// <summary>
+        /// The text goes into a password field.
+        /// </summary>
+        bool IsPassword { get; set; }
+
+        /// <summary>
+        /// The text came from a secure string.
+        /// </summary>
+        bool IsSecureText { get; set; }
+
         NClickMode ClickBeforeMode { get; set; }
 
         NEmptyFieldMode EmptyFieldMode { get; set; }

@@ -18,6 +18,10 @@ namespace UiPath.UIAutomationNext.Models.ActivityActions
 
         public string Text { get; set; }
 
+        public bool IsPassword { get; set; }
+
+        public bool IsSecureText { get; set; }
+
         public NClickMode ClickBeforeMode { get; set; }
 
         public NEmptyFieldMode EmptyFieldMode { get; set; }

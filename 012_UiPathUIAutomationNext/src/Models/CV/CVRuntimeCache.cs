@@ -13,5 +13,10 @@ namespace UiPath.UIAutomationNext.Models.CV
 
         /// <summary>The words of the image, those of the OCR and of the detected text joined.</summary>
         public IEnumerable<WordInfoModel> MergedWords { get; set; } = [];
+
+        /// <summary>
+        /// The text that OCR read in the image, with its words; null when OCR was not asked for.
+        /// </summary>
+        public ScrapeResultModel ScrapeResult { get; set; }
     }
 }

@@ -33,6 +33,7 @@ using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Contracts.ActivityActions;
 using UiPath.UIAutomationNext.Logger;
 using UiPath.UIAutomationNext.Models;
+using IScreenshotService = UiPath.Semantic.Activities.Services.Contracts.IScreenshotService;
 
 namespace UiPath.Semantic.Activities.Configuration;
 

@@ -4,6 +4,7 @@ using UiPath.Semantic.Activities.Services.Contracts;
 using UiPath.Shared.Anchor2;
 using UiPath.UIAutomationNext.Activities.ActivityConstraintsValidation;
 using UiPath.UIAutomationNext.Activities.ActivityValidation;
+using UiPath.UIAutomationNext.Activities.ComputerUse;
 using UiPath.UIAutomationNext.Activities.Contracts;
 using UiPath.UIAutomationNext.Activities.Rules.Security;
 using UiPath.UIAutomationNext.Activities.Services;

@@ -12,7 +12,7 @@ namespace UiPath.UIAutomationNext.Activities.Models
             Name = name;
             BrowserType = browserType;
             // Assigned from the same value, so both properties always describe the same browser.
-            ClassicBrowserType = browserType;
+            ClassicBrowserType = System.Enum.TryParse(browserType.ToString(), out Core.BrowserType classic) ? classic : Core.BrowserType.Chrome;
         }
         public string Name { get; }
         public NBrowserType BrowserType { get;}

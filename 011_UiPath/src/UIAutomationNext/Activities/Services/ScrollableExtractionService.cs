@@ -776,7 +776,7 @@ namespace UiPath.UIAutomationNext.Activities.Services
             }
 
             // Only words at least 90% inside the area are kept.
-            var allWordsInRectangle = area == null ? words : words.Where(e => area.Value.Overlaps(e.ClientRegion, 0.9));
+            var allWordsInRectangle = area == null ? words : words.Where(e => UiPath.UIAutomationNext.Extensions.RectangleExtensions.Overlaps(area.Value, e.ClientRegion, 0.9));
 
             data.TextData.Add(new TextStitchingInfo { Texts = allWordsInRectangle, Order = order, VerticalSearch = verticalSearch, ImageHeight = bitmapHeight });
         }

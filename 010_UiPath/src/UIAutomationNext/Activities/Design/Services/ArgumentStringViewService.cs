@@ -275,6 +275,25 @@ namespace UiPath.UIAutomationNext.Activities.Design.Services
             return result;
         }
 
+        /// <summary>
+        /// Convert an argument to a resolved string with the values that the resolver holds;
+        /// variables it does not hold stay as they are, or become the wildcard.
+        /// </summary>
+        public string? ArgumentToStringViewResolved(InArgument<string>? arg, IVariablesResolver variablesResolver, MissingVariableOptions? options = null)
+        {
+            var wildcardValue = options?.WildcardValue ?? WildcardValue;
+
+            return ArgumentToStringExpanded(arg, varName =>
+            {
+                if (!string.IsNullOrWhiteSpace(varName) && variablesResolver != null &&
+                    variablesResolver.TryGetValue(varName, out var value) && value?.ToString() is { } varValue &&
+                    (IsValidXmlString(varValue) || _selectorService.TryCreate(varValue, out _)))
+                    return varValue;
+
+                return options?.UseWildcard == true ? wildcardValue : GetNameWithDelimiters(varName);
+            });
+        }
+
         #endregion
 
         public IEnumerable<string> ParseVariables(string? text)
