@@ -14,5 +14,10 @@ namespace UiPath.UIAutomationNext.Models
         public NBrowserType BrowserType { get; set; }
 
         public AppInstanceAutoRecoveryInfo AutoRecovery { get; set; }
+
+        /// <summary>
+        /// Searches start from the application's own node rather than from its top window.
+        /// </summary>
+        public bool PrioritizeApplicationNode { get; set; }
     }
 }
