@@ -40,6 +40,40 @@ namespace UiPath.UIAutomationNext.Contracts
 
         string NativeText { get; set; }
 
+        /// <summary>
+        /// The text that computer vision reads on the target.
+        /// </summary>
+        string CvText { get; set; }
+
+        /// <summary>
+        /// What computer vision took the target for.
+        /// </summary>
+        UIVisionCategoryType CvType { get; set; }
+
+        /// <summary>
+        /// Where computer vision found the element and its text, on the screen it was indicated on.
+        /// </summary>
+        System.Drawing.Rectangle? CvElementArea { get; set; }
+
+        System.Drawing.Rectangle? CvTextArea { get; set; }
+
+        /// <summary>
+        /// The image of the screen that computer vision analysed, by its id.
+        /// </summary>
+        string CVScreenId { get; set; }
+
+        /// <summary>
+        /// The image of the element as indicated, in base64, for a search by image.
+        /// </summary>
+        string ImageBase64 { get; set; }
+
+        NSemanticElementType SemanticElementType { get; set; }
+
+        /// <summary>
+        /// Turns a search step off and drops what it found before, on the target and its anchors.
+        /// </summary>
+        void CleanSearchStep(TargetSearchSteps step);
+
         double FuzzyAccuracy { get; set; }
 
         /// <summary>

@@ -39,6 +39,22 @@ namespace AutomationActivities.Tests.AutomationCore
 
         public string ScopeSelector => null;
 
+        public string CvText { get; set; }
+
+        public UIVisionCategoryType CvType { get; set; }
+
+        public System.Drawing.Rectangle? CvElementArea { get; set; }
+
+        public System.Drawing.Rectangle? CvTextArea { get; set; }
+
+        public string CVScreenId { get; set; }
+
+        public string ImageBase64 { get; set; }
+
+        public NSemanticElementType SemanticElementType { get; set; }
+
+        public void CleanSearchStep(TargetSearchSteps step) => SearchSteps &= ~step;
+
         public string PartialSelector { get; set; }
 
         public string FuzzyPartialSelector { get; set; }

@@ -20,6 +20,16 @@ internal interface ITargetApp
 
     string WorkingDirectory { get; }
 
+    /// <summary>
+    /// The title of the application's window.
+    /// </summary>
+    string Title { get; }
+
+    /// <summary>
+    /// The name of the application, such as the program it runs; empty when not known.
+    /// </summary>
+    string ApplicationName { get; }
+
     NBrowserType BrowserType { get; }
 
     NBrowserFlags BrowserFlags { get; }

@@ -23,6 +23,8 @@ internal class TargetAppModel : ITargetApp, IDesignTimeTargetApp
 
     public string Title { get; set; }
 
+    public string ApplicationName { get; set; }
+
     public string InformativeScreenshot { get; set; }
 
     public string ScreenshotBase64 { get; set; }

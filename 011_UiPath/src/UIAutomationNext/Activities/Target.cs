@@ -77,6 +77,24 @@ namespace UiPath.UIAutomationNext.Activities
         public string CvText { get; set; }
 
         [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public UIVisionCategoryType CvType { get; set; }
+
+        [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public Rectangle? CvElementArea { get; set; }
+
+        [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public Rectangle? CvTextArea { get; set; }
+
+        [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public string CVScreenId { get; set; }
+
+        [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public string ImageBase64 { get; set; }
+
+        [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public NSemanticElementType SemanticElementType { get; set; }
+
+        [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public string[] SemanticTexts { get; set; }
 
         [Browsable(false)]
@@ -96,6 +114,26 @@ namespace UiPath.UIAutomationNext.Activities
         public void Enable(TargetSearchSteps step) => SearchSteps |= step;
 
         public void Disable(TargetSearchSteps step) => SearchSteps &= ~step;
+
+        public void CleanSearchStep(TargetSearchSteps step)
+        {
+            foreach (var target in new ITarget[] { this }.Concat(GetAnchors()))
+            {
+                target.Disable(step);
+                if (step == TargetSearchSteps.ComputerVision)
+                {
+                    target.CvText = null;
+                    target.CvType = UIVisionCategoryType.Unknown;
+                    target.CvElementArea = null;
+                    target.CvTextArea = null;
+                    target.CVScreenId = null;
+                }
+                else if (step == TargetSearchSteps.ImageBase64)
+                {
+                    target.ImageBase64 = null;
+                }
+            }
+        }
 
         public bool IsValid(TargetSearchSteps step)
         {
@@ -196,6 +234,12 @@ namespace UiPath.UIAutomationNext.Activities
             copy.FuzzyPartialSelector = FuzzyPartialSelector;
             copy.NativeText = NativeText;
             copy.CvText = CvText;
+            copy.CvType = CvType;
+            copy.CvElementArea = CvElementArea;
+            copy.CvTextArea = CvTextArea;
+            copy.CVScreenId = CVScreenId;
+            copy.ImageBase64 = ImageBase64;
+            copy.SemanticElementType = SemanticElementType;
             copy.SemanticTexts = SemanticTexts?.ToArray();
         }
 
