@@ -23,7 +23,16 @@ internal interface IApplicationCache : IDisposable
 
     Task<ScrapeResultModel> GetOcrResultAsync();
 
-    Task<ScrapeResultModel> GetNativeScrapingResultAsync();
+    bool IsNativeScrapingLoaded { get; }
+
+    Task<ScrapeResultModel> GetNativeScrapingResultAsync(bool forceRefresh, CancellationToken token);
+
+    /// <summary>
+    /// The semantic elements of the application, once read.
+    /// </summary>
+    ISemanticCache SemanticCache { get; }
+
+    Task<ISemanticCache> GetSemanticResultAsync(bool refresh, CancellationToken token);
 
     Task<ScrapeResultModel> ScrapeAsync(Rectangle clientRegion);
 

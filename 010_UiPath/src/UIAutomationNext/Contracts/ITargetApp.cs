@@ -20,15 +20,11 @@ internal interface ITargetApp
 
     string WorkingDirectory { get; }
 
-    /// <summary>
-    /// The title of the application's window.
-    /// </summary>
-    string Title { get; }
-
-    /// <summary>
-    /// The name of the application, such as the program it runs; empty when not known.
-    /// </summary>
+    /// <summary>The name of the application the window belongs to; empty when not known.</summary>
     string ApplicationName { get; }
+
+    /// <summary>The title of the application's window.</summary>
+    string Title { get; }
 
     NBrowserType BrowserType { get; }
 
