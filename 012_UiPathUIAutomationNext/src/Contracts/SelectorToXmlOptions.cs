@@ -19,6 +19,8 @@ namespace UiPath.UIAutomationNext.Contracts
 		KeepDollar = 4,
 		RPA = 8,
 		WithHierarchyOnly = 16,
-		IncludeVersion = 32
+		IncludeVersion = 32,
+		/// <summary>The form a fuzzy selector is searched with: the plain one.</summary>
+		ForUiaNextFuzzySearch = Default
 	}
 }

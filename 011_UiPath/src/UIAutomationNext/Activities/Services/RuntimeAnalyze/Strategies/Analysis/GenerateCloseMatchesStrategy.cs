@@ -323,7 +323,7 @@ internal class GenerateCloseMatchesStrategy : IFaultAnalyzer
 
                     proposedForTarget.Add(new ProposedTextMatchData
                     {
-                        Selector = fuzzySelector.ToXml(Enums.SelectorToXmlOptions.ForUiaNextFuzzySearch),
+                        Selector = fuzzySelector.ToXml(SelectorToXmlOptions.ForUiaNextFuzzySearch),
                         Text = match.Text ?? string.Empty,
                         Score = match.Score
                     });
