@@ -36,6 +36,7 @@ using UiPath.UIAutomationNext.Models;
 using UiPath.Semantic.Activities.Services.Helpers;
 using UiPath.Shared.Recorder.Design.Services.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
+using IClipboardService = UiPath.Semantic.Activities.Services.Contracts.IClipboardService;
 using IScreenshotService = UiPath.Semantic.Activities.Services.Contracts.IScreenshotService;
 
 namespace UiPath.Semantic.Activities.Configuration;
