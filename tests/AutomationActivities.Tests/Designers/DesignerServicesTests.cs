@@ -11,6 +11,7 @@ using Xunit;
 
 namespace AutomationActivities.Tests.Designers
 {
+    [Collection("Project settings of the host")]
     public class DesignerServicesTests
     {
         private class LibraryObjectReference : IObjectReference

@@ -9,6 +9,7 @@ using Xunit;
 
 namespace AutomationActivities.Tests.UIAutomationNext
 {
+    [Collection("Project settings of the host")]
     public class AuditLogLevelRuleTests : IDisposable
     {
         private static void ProjectAuditLevel(AuditLogLevel? level)

@@ -14,10 +14,17 @@ namespace UiPath.Shared.Anchor2.ElementMatches
             Score = score;
         }
 
-        public Rectangle Region { get; }
+        public Rectangle Region { get; private set; }
 
         public double Score { get; set; }
 
         public virtual double Priority => 0;
+
+        public void Offset(Point offset)
+        {
+            var region = Region;
+            region.Offset(offset);
+            Region = region;
+        }
     }
 }

@@ -18,5 +18,10 @@ namespace UiPath.Shared.Anchor2.ElementMatches
         /// Weighs the match against matches of other kinds for the same element.
         /// </summary>
         double Priority { get; }
+
+        /// <summary>
+        /// Moves the matched region by the offset, such as from a screenshot's corner to the screen.
+        /// </summary>
+        void Offset(Point offset);
     }
 }
