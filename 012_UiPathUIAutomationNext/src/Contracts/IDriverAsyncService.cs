@@ -61,7 +61,11 @@ namespace UiPath.UIAutomationNext.Contracts
 
         Task<Rectangle?> GetPositionAsync(IUiNodeX node, CancellationToken token);
 
-        Task<Rectangle?> GetPositionAsync(IUiNodeX node, bool absolute, bool considerClippingRegion);
+        /// <summary>
+        /// The node's region: on the screen or in its window, within the clipping region or not,
+        /// moved by the mouse offset and by the simulated click location when asked.
+        /// </summary>
+        Task<Rectangle?> GetPositionAsync(IUiNodeX node, bool absolute = false, bool considerClippingRegion = false, bool includeMouseOffset = false, bool includeSimulateClickLocationOffset = false);
 
         Task<IDictionary<IUiNodeX, Rectangle>> GetPositionAsync(IEnumerable<IUiNodeX> nodes, CancellationToken token);
 

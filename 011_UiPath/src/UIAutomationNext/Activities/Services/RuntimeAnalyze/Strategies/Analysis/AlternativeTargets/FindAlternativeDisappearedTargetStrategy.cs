@@ -103,7 +103,7 @@ internal class FindAlternativeDisappearedTargetStrategy : FindAlternativeTarget<
         newTargetRegion = adjustedTargetRegion;
         // At least 70% overlap is required, so an element that merely shares the center point but
         // is much larger or shifted is rejected.
-        if (!targetRegion.Overlaps(newTargetRegion.Value, PercentageOverlapThreshold))
+        if (!UiPath.Core.Activities.Anchor2.Helpers.RectangleExtensions.Overlaps(targetRegion, newTargetRegion.Value, PercentageOverlapThreshold))
         {
             Logger.Debug?.Write($"Target region {targetRegion} does not overlap new target region {newTargetRegion.Value}");
             return null;
