@@ -1,4 +1,5 @@
 using UiPath.UIAutomationNext.Contracts;
+using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.PropertySettings;
 
 namespace UiPath.UIAutomationNext.Extensions
@@ -18,5 +19,9 @@ namespace UiPath.UIAutomationNext.Extensions
 
         public static bool TryGetValue<T>(this IProjectSettingsServiceCore service, ProjectSetting<T> setting, out T value)
             => service.TryGetValue(setting.Key, out value);
+
+        /// <summary>How application cards resize their window when the project does not say.</summary>
+        public static NWindowResize GetResizeWindow(this IProjectSettingsServiceCore service)
+            => service.TryGetValue(Property.ResizeWindow, out var resize) ? resize : Property.ResizeWindow.DefaultValue;
     }
 }

@@ -6,5 +6,9 @@ namespace UiPath.UIAutomationNext.PropertySettings
     internal interface IProjectSetting
     {
         string Key { get; }
+
+        string Section { get; }
+
+        object DefaultValue { get; }
     }
 }

@@ -166,6 +166,58 @@ namespace UiPath.UIAutomationNext.Models
         [Description("LWin")]
         LWin = 70,
         [Description("RWin")]
-        RWin = 71
+        RWin = 71,
+        [Description("Apps")]
+        ContextMenu = 72,
+        [Description("Fn")]
+        Fn = 160,
+        [Description("LCommand")]
+        LeftCommand = 161,
+        [Description("RCommand")]
+        RightCommand = 162,
+        /// <summary>
+        /// The long names below are aliases of the keys above, with the same codes and
+        /// descriptions; the upper-case ones are the names the computer-use server sends.
+        /// </summary>
+        [Description("Alt")]
+        LeftAlt = 120,
+        [Description("RAlt")]
+        RightAlt = 121,
+        [Description("Ctrl")]
+        LeftControl = 118,
+        [Description("RCtrl")]
+        RightControl = 119,
+        [Description("Shift")]
+        LeftShift = 116,
+        [Description("RShift")]
+        RightShift = 117,
+        [Description("Ins")]
+        Insert = 31,
+        [Description("Del")]
+        Delete = 32,
+        [Description("LWin")]
+        Win = 70,
+        [Description("LWin")]
+        LeftWin = 70,
+        [Description("RWin")]
+        RightWin = 71,
+        [Description("Enter")]
+        ENTER = 6,
+        [Description("Shift")]
+        SHIFT = 116,
+        [Description("RShift")]
+        RIGHT_SHIFT = 117,
+        [Description("Alt")]
+        ALT = 120,
+        [Description("RAlt")]
+        RIGHT_ALT = 121,
+        [Description("Ctrl")]
+        CTRL = 118,
+        [Description("RCtrl")]
+        RIGHT_CTRL = 119,
+        [Description("Up")]
+        UP = 24,
+        [Description("Down")]
+        DOWN = 26
     }
 }

@@ -9,6 +9,10 @@ namespace UiPath.UIAutomationNext.PropertySettings
     {
         Server,
         ApiKey,
-        UseLocalServer
+        UseLocalServer,
+        CaptionStyleImageName,
+        ExtractionMethodImageName,
+        ScalingFactor,
+        EnableInvertColour
     }
 }

@@ -21,5 +21,7 @@ namespace UiPath.UIAutomationNext.PropertySettings
         public string Name { get; }
 
         public T DefaultValue { get; }
+
+        object IProjectSetting.DefaultValue => DefaultValue;
     }
 }

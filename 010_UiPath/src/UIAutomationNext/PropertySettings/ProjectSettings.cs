@@ -1,3 +1,7 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
 namespace UiPath.UIAutomationNext.PropertySettings
 {
     /// <summary>
@@ -28,5 +32,36 @@ namespace UiPath.UIAutomationNext.PropertySettings
             value = setting.DefaultValue;
             return TryGetValue(setting.Key, ref value);
         }
+
+        /// <summary>
+        /// The settings of the package by section, as <see cref="Property"/> declares them; with
+        /// the computer vision scope's settings after them when asked. Without the common sections
+        /// the Generic section, which every package shares, is left out.
+        /// </summary>
+        public static List<(string Name, List<IProjectSetting> Settings)> GetProjectSettings(bool withCv, bool ignoreCommonSections)
+        {
+            var sections = typeof(Property).GetFields(BindingFlags.Public | BindingFlags.Static)
+                .Select(field => field.GetValue(null))
+                .OfType<IProjectSetting>()
+                .GroupBy(setting => setting.Section)
+                .Where(section => !ignoreCommonSections || section.Key != GenericSection)
+                .Select(section => (section.Key, section.ToList()))
+                .ToList();
+
+            if (withCv)
+            {
+                var cvScope = nameof(CvProjectSection.CvScope);
+                sections.Add((cvScope, new List<IProjectSetting>
+                {
+                    new ProjectSetting<string>(CvProjectSetting.Server.GetKey(), cvScope, nameof(CvProjectSetting.Server)),
+                    new ProjectSetting<string>(CvProjectSetting.ApiKey.GetKey(), cvScope, nameof(CvProjectSetting.ApiKey)),
+                    new ProjectSetting<bool>(CvProjectSetting.UseLocalServer.GetKey(), cvScope, nameof(CvProjectSetting.UseLocalServer))
+                }));
+            }
+
+            return sections;
+        }
+
+        private const string GenericSection = "Generic";
     }
 }

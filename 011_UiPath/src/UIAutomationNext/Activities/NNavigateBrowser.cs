@@ -99,4 +99,8 @@ public class NNavigateBrowser : BrowserActivityBase
 
         return new ActivityResult(runtimeContext, data.NodeX);
     }
+
+    /// <summary>The activity's name with the localized name of its action.</summary>
+    internal string GetComposedDisplayName()
+        => $"{Resources.ActivityNameNavigateBrowser}: {LocalizedEnum<NNavigateBrowserAction>.GetLocalizedValue(Action).Name}";
 }

@@ -43,6 +43,11 @@ namespace UiPath.UIAutomationNext.PropertySettings
         public static readonly ProjectSetting<string> UserDataFolderPath = Create(BrowserSection, nameof(UserDataFolderPath), string.Empty);
 
         public static readonly ProjectSetting<NAppOpenMode> OpenMode = Create(ApplicationCardSection, nameof(OpenMode), default(NAppOpenMode));
+        public static readonly ProjectSetting<NWindowResize> ResizeWindow = Create(ApplicationCardSection, nameof(ResizeWindow), NWindowResize.None);
+        /// <summary>
+        /// The OCR engine of new application cards; the default is the embedded engine's display name.
+        /// </summary>
+        public static readonly ProjectSetting<string> DefaultAppCardOCREngine = Create(ApplicationCardSection, nameof(DefaultAppCardOCREngine), Properties.UiPath_UIAutomationNext.EmbeddedOCRDisplayName);
 
         /// <summary>
         /// The key of a setting of the package given by its section and name.

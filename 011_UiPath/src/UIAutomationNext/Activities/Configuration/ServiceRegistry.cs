@@ -1,5 +1,6 @@
 using UiPath.Semantic.Activities;
 using UiPath.Semantic.Activities.Contracts.Services;
+using UiPath.Semantic.Activities.Services;
 using UiPath.Semantic.Activities.Services.Contracts;
 using UiPath.Shared.Anchor2;
 using UiPath.UIAutomationNext.Activities.ActivityConstraintsValidation;

@@ -8,6 +8,7 @@ using UiPath.UIAutomationNext.Properties;
 using UiPath.Shared.Activities;
 using UiPath.Shared.Activities.Services;
 using UiPath.OCR.Contracts;
+using Image = UiPath.Core.Image;
 
 namespace UiPath.UIAutomationNext.Activities.Helpers
 {

@@ -5,6 +5,7 @@ using System.Linq;
 
 using UiPath.Shared.Activities.Services;
 using UiPath.Shared.Extensions;
+using UiPath.UIAutomationNext.Activities.Design.Extensions;
 using UiPath.UIAutomationNext.Activities.Extensions;
 using UiPath.UIAutomationNext.Activities.Helpers;
 using UiPath.UIAutomationNext.Activities.Services.Contracts;
