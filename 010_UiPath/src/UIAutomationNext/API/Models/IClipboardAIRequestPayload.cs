@@ -1,0 +1,8 @@
+namespace UiPath.UIAutomationNext.API.Models;
+
+/// <summary>
+/// A request that the Clipboard AI process makes to the robot.
+/// </summary>
+public interface IClipboardAIRequestPayload
+{
+}

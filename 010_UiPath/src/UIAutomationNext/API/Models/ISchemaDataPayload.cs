@@ -1,0 +1,8 @@
+namespace UiPath.UIAutomationNext.API.Models;
+
+/// <summary>
+/// The source of data that Clipboard AI reads: a schema, a file, a base64 file or a text.
+/// </summary>
+public interface ISchemaDataPayload
+{
+}
