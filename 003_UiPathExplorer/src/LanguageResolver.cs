@@ -75,6 +75,26 @@ namespace UiPath.Explorer
             return _defaultLanguage;
         }
 
+        /// <summary>
+        /// The culture that UIPATH_LANGUAGE names, when it names a supported one; false when it is
+        /// unset or unsupported.
+        /// </summary>
+        public bool TryGetEnvironmentCultureInfo(out CultureInfo cultureInfo)
+        {
+            var lang = null as string;
+            try
+            {
+                lang = _getEnvironmentLanguage();
+            }
+            catch (Exception e)
+            {
+                Trace.TraceError(e.ToString());
+            }
+
+            cultureInfo = Resolve(typeof(LanguageResolver).Assembly, lang);
+            return cultureInfo != null;
+        }
+
         private CultureInfo Resolve(Assembly asm, string lang)
         {
             if (lang == null)

@@ -16,6 +16,7 @@ using UiPath.Semantic.Activities.Extensions;
 using UiPath.Semantic.Activities.Models;
 using UiPath.Semantic.Activities.Services.Contracts;
 using UiPath.Shared.Activities.Services;
+using UiPath.Explorer;
 using UiPath.UIAutomationCore;
 using UiPath.UIAutomationCore.Services.Contracts;
 using UiPath.UIAutomationNext.Activities;
