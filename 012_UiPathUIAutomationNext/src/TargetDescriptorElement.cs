@@ -30,6 +30,17 @@ namespace UiPath.UIAutomationNext
 
         public TargetSearchSteps Step { get; set; }
 
+        public Models.CV.CvTableData CvTable { get; set; }
+
+        public ISelectItemInfo SelectItemInfo { get; set; }
+
+        /// <summary>
+        /// The native events of the element that an event trigger can wait for.
+        /// </summary>
+        public string[] NativeEvents { get; set; }
+
+        public bool IsSelectItemAvailable() => SelectItemInfo?.IsSelectionPossible ?? false;
+
         public bool Contains(RectangleF toCheck)
         {
             return Region.Contains(toCheck);

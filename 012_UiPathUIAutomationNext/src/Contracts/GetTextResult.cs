@@ -21,8 +21,19 @@ namespace UiPath.UIAutomationNext.Contracts
             Method = method;
         }
 
+        /// <summary>
+        /// Creates a new instance of <see cref="GetTextResult"/> that keeps the words of the text.
+        /// </summary>
+        public GetTextResult(string text, IEnumerable<Models.WordInfoModel> words, GetTextMethod method) : this(text, method)
+        {
+            Words = words;
+        }
+
         /// <inheritdoc />
         public string Text { get; }
+
+        /// <inheritdoc />
+        public IEnumerable<Models.WordInfoModel> Words { get; }
 
         /// <inheritdoc />
         public GetTextMethod Method { get; }

@@ -4,6 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Models;
+using UiPath.UIAutomationNext.Models.CV;
 
 namespace UiPath.UIAutomationNext.Contracts
 {
@@ -72,5 +73,82 @@ namespace UiPath.UIAutomationNext.Contracts
         /// The activities that can act on the element; null for an element that any can.
         /// </summary>
         Task<SelectionActivityType[]> GetSupportedActivityTypesAsync(UiPath.Shared.Recorder.IDescriptorElement element);
+
+        Task<bool> AreEqualAsync(IUiNodeX node, IUiNodeX otherNode);
+
+        /// <summary>
+        /// The node that the activity acts on, inferred from the one indicated.
+        /// </summary>
+        Task<IUiNodeX> InferUiNode(IUiNodeX node, SelectionActivityType activityType, CancellationToken token);
+
+        Task<SelectorModel> GetSelectorAsync(IUiNodeX node);
+
+        /// <summary>
+        /// False for a selector of an application that the project cannot run in, as a portable one.
+        /// </summary>
+        bool IsValidApplication(SelectorModel selector);
+
+        bool IsRemoteDesktopOrApplication(SelectorModel selector);
+
+        Task<bool> IsMDIChildAsync(IUiNodeX node);
+
+        /// <summary>
+        /// The selector split into the scope of its application window and the rest; an MDI child
+        /// keeps its own window in the scope.
+        /// </summary>
+        ScopedSelectorModel GetScopedSelector(SelectorModel selector, bool isMDIChild);
+
+        Task<UIElementType> GetUIElementTypeAsync(IUiNodeX node);
+
+        TargetSearchSteps GetSearchSteps(SelectionActivityType activityType, TargetType targetType, bool isTarget);
+
+        Task<Rectangle?> GetPositionAsync(IUiNodeX node);
+
+        Task<Rectangle?> GetClientPositionAsync(IUiNodeX node);
+
+        bool IsSilverlight(string selector);
+
+        bool IsExcel(string selector);
+
+        Task<string> GetAttributeAsync(IUiNodeX node, UiNodeAttribute attribute);
+
+        Task<ISelectItemInfo> GetSelectItemInfoAsync(IUiNodeX node);
+
+        /// <summary>
+        /// The native events that the node raises, for an event trigger.
+        /// </summary>
+        Task<string[]> GetNativeEventsAsync(IUiNodeX node);
+
+        Task<bool> IsAttributeSupportedAsync(IUiNodeX node, UiNodeAttribute attribute);
+
+        /// <summary>
+        /// The element of the computer vision result that covers the area, in its application's
+        /// window; null when none does.
+        /// </summary>
+        /// <summary>
+        /// What computer vision finds on the request's image.
+        /// </summary>
+        Task<CVRuntimeCache> GetComputerVisionResultAsync(CVRuntimeRequest request, CancellationToken token);
+
+        CvElementInfo GetCvElementInfo(CVRuntimeCache cvResult, Rectangle absoluteRegion, Rectangle designTimeRegion);
+
+        Task<IGetTextResult> GetTextAsync(GetTextRequest request, CancellationToken token);
+
+        /// <summary>
+        /// The attributes of the tag that a fuzzy selector may add.
+        /// </summary>
+        IEnumerable<UiNodeAttribute> GetFuzzySelectorAttributes(string tag);
+
+        /// <summary>
+        /// The attributes of the tag that hold the element's text.
+        /// </summary>
+        IEnumerable<UiNodeAttribute> GetTextAttributes(string tag);
+
+        /// <summary>
+        /// The fuzzy selector with the text checks of the text read by the method.
+        /// </summary>
+        SelectorModel AddFuzzyChecks(SelectorModel fuzzySelector, GetTextMethod textMethod, string text);
+
+        Task<string> GetFriendlyNameAsync(IUiNodeX node);
     }
 }

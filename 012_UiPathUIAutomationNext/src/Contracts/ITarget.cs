@@ -17,7 +17,9 @@ namespace UiPath.UIAutomationNext.Contracts
 
         string Text { get; set; }
 
-        string FriendlyName { get; }
+        string FriendlyName { get; set; }
+
+        GetTextMethod TextMethod { get; set; }
 
         UIElementType ElementType { get; }
 

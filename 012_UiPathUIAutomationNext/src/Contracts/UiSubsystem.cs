@@ -65,6 +65,15 @@ namespace UiPath.UIAutomationNext.Contracts
             throw new NotImplementedException();
         }
 
+        /// <summary>
+        /// Whether the subsystem name is that of a browser page.
+        /// </summary>
+        public static bool IsWeb(string subsystem)
+        {
+            return string.Equals(subsystem, Web, StringComparison.OrdinalIgnoreCase)
+                || string.Equals(subsystem, Html, StringComparison.OrdinalIgnoreCase);
+        }
+
         public static string GetSubsystemByTag(string tag)
         {
             // The tag is lowercased first, so "WND" also gives "win32"; a null tag throws before

@@ -33,6 +33,11 @@ namespace UiPath.UIAutomationNext.Models
         /// </summary>
         public string GetAttribute(string name) => FindAttribute(name)?.Value;
 
+        /// <summary>
+        /// Whether the tag has an attribute of that name, with or without a prefix.
+        /// </summary>
+        public bool Contains(string name) => Attributes.Any(a => string.Equals(a.Name, name, StringComparison.OrdinalIgnoreCase));
+
         public void AddAttribute(string name, string value) => AddAttribute(name, null, value);
 
         /// <summary>

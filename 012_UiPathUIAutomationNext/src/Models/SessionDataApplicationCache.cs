@@ -8,7 +8,9 @@ using UiPath.Shared.Anchor2;
 using UiPath.Shared.Recorder.Extensions;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Exceptions;
+using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Extensions;
+using UiPath.UIAutomationNext.Models.CV;
 using UiPath.UIAutomationNext.Services;
 using UiPath.Vision.OCR;
 
@@ -29,10 +31,24 @@ namespace UiPath.UIAutomationNext.Models
         private CancellationTokenSource _refreshOcrTokenSource;
         private CancellationTokenSource _refreshNativeTokenSource;
 
+        private OCREngineData _ocrEngine;
+        private Task<CVRuntimeCache> _computerVisionTask;
+
         public SessionDataApplicationCache(ISelectionService selectionService, UiPath.Semantic.Activities.Services.Contracts.ISemanticRuntimeService semanticRuntimeService = null)
         {
             _selectionService = selectionService;
             _semanticRuntimeService = semanticRuntimeService;
+        }
+
+        /// <summary>
+        /// A cache of the application, with its screenshot taken and its OCR started; computer
+        /// vision reads the screenshot with the OCR engine given.
+        /// </summary>
+        public static async Task<SessionDataApplicationCache> CreateAsync(ISelectionService selectionService, IUiNodeX application, OCREngineData ocrEngine)
+        {
+            var cache = new SessionDataApplicationCache(selectionService) { _ocrEngine = ocrEngine };
+            await cache.RefreshAsync(application, refreshOcr: true, CancellationToken.None);
+            return cache;
         }
 
         public IUiNodeX Application { get; set; }
@@ -80,6 +96,54 @@ namespace UiPath.UIAutomationNext.Models
                 IsInitialized = true;
                 return Task.CompletedTask;
             }, token);
+        }
+
+        public bool IsDirty => ApplicationScreenshot == null;
+
+        public async Task RefreshAsync(bool refreshScreenshot, SelectionActivityType activityType, CancellationToken token)
+        {
+            if (!refreshScreenshot && !IsDirty)
+            {
+                return;
+            }
+
+            await RefreshAsync(Application, refreshOcr: true, token);
+
+            // A result of the old screenshot no longer fits; it is analysed again only when one
+            // was asked for before.
+            if (_computerVisionTask != null)
+            {
+                ClearCVCache();
+                TaskExtensions.DoNotAwait(GetComputerVisionResultAsync(CvRefreshType.Init, activityType, token));
+            }
+        }
+
+        public Task<CVRuntimeCache> GetComputerVisionResultAsync(CvRefreshType refreshType, SelectionActivityType activityType, CancellationToken token)
+        {
+            var isKept = refreshType is CvRefreshType.Init or CvRefreshType.ReloadCachedResult;
+            if ((_computerVisionTask == null || !isKept) && ApplicationScreenshot != null)
+            {
+                // The analysis reads a clone, so that a refresh may dispose the screenshot meanwhile.
+                var image = (Image)ApplicationScreenshot.Clone();
+                _computerVisionTask = AnalyseAsync(new CVRuntimeRequest
+                {
+                    // Scraping reads tables, other activities the elements and their text.
+                    AnalysisType = activityType == SelectionActivityType.Scraping ? CvAnalysisType.All : CvAnalysisType.OcrAndElementDetection,
+                    CacheMatching = refreshType == CvRefreshType.DoNotCheckCache ? CacheMatchingMode.DifferentImage : CacheMatchingMode.CacheContains,
+                    Image = image,
+                    OCREngine = _ocrEngine,
+                }, token);
+            }
+
+            return _computerVisionTask ?? Task.FromResult<CVRuntimeCache>(null);
+        }
+
+        /// <summary>
+        /// Drops the computer vision result, so that the next one is analysed anew.
+        /// </summary>
+        public void ClearCVCache()
+        {
+            _computerVisionTask = null;
         }
 
         public Task<Image> GetApplicationScreenshotAsync()
@@ -207,6 +271,14 @@ namespace UiPath.UIAutomationNext.Models
             }
         }
 
+        private async Task<CVRuntimeCache> AnalyseAsync(CVRuntimeRequest request, CancellationToken token)
+        {
+            using (request.Image)
+            {
+                return await _selectionService.GetComputerVisionResultAsync(request, token);
+            }
+        }
+
         private async Task<ScrapeResultModel> RefreshNativeAsync(CancellationToken token)
         {
             var nativeScrape = await _selectionService.ScrapeNativeAsync(Application, token);
@@ -250,6 +322,7 @@ namespace UiPath.UIAutomationNext.Models
             _refreshNativeTokenSource?.CancelAsync();
             _refreshNativeTokenSource = null;
             SemanticCache = null;
+            _computerVisionTask = null;
 
             ApplicationScreenshot?.Dispose();
             ApplicationScreenshot = null;

@@ -21,6 +21,7 @@ namespace AutomationActivities.Tests.AutomationCore
             PartialSelector = partialSelector;
             SearchSteps = searchSteps;
             Text = id;
+            FriendlyName = id;
         }
 
         public string Id { get; }
@@ -29,7 +30,9 @@ namespace AutomationActivities.Tests.AutomationCore
 
         public string Text { get; set; }
 
-        public string FriendlyName => Id;
+        public string FriendlyName { get; set; }
+
+        public GetTextMethod TextMethod { get; set; }
 
         public UIElementType ElementType => default;
 

@@ -19,6 +19,23 @@ internal interface IApplicationCache : IDisposable
 
     Task RefreshAsync(IUiNodeX application, bool refreshOcr, CancellationToken token);
 
+    /// <summary>
+    /// True while the cache holds no screenshot of the application, so that it must be refreshed
+    /// before it is searched.
+    /// </summary>
+    bool IsDirty { get; }
+
+    /// <summary>
+    /// Takes the application's screenshot again when asked, or when the cache is dirty; a
+    /// computer vision result that was kept is then analysed again for the activity.
+    /// </summary>
+    Task RefreshAsync(bool refreshScreenshot, UiPath.UIAutomationNext.Contracts.SelectionActivityType activityType, CancellationToken token);
+
+    /// <summary>
+    /// What computer vision finds on the application's screenshot; null when there is no screenshot.
+    /// </summary>
+    Task<Models.CV.CVRuntimeCache> GetComputerVisionResultAsync(UiPath.UIAutomationNext.Enums.CvRefreshType refreshType, UiPath.UIAutomationNext.Contracts.SelectionActivityType activityType, CancellationToken token);
+
     Task<Image> GetApplicationScreenshotAsync();
 
     Task<ScrapeResultModel> GetOcrResultAsync();

@@ -18,4 +18,7 @@ internal interface ITargetDescriptorElement : IDescriptorElement
 
     /// <summary>The search step that found the element; None for an element that no search found.</summary>
     UiPath.UIAutomationNext.Enums.TargetSearchSteps Step { get; }
+
+    /// <summary>Whether an item of the element can be selected, as its select item info tells.</summary>
+    bool IsSelectItemAvailable();
 }

@@ -14,4 +14,16 @@ internal class CvElementInfo
     public RectangleF AbsoluteRegion { get; set; }
 
     public RectangleF ClientRegion { get; set; }
+
+    public CV.CvElementData Element { get; set; }
+
+    /// <summary>The text that computer vision read on the element.</summary>
+    public WordInfoModel Text { get; set; }
+
+    public CV.CvTableData TableData { get; set; }
+
+    /// <summary>The scale of the analysed image and its id on the computer vision server.</summary>
+    public double Scale { get; set; }
+
+    public string ImageId { get; set; }
 }

@@ -7,6 +7,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
+using UiPath.Shared.Recorder.Extensions;
 using UiPath.Shared.Text;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
@@ -721,7 +722,7 @@ namespace UiPath.UIAutomationNext.Models
                 target.CVScreenId = cvResponse.ImageId;
             }
 
-            target.CvElementArea = ((Models.CV.CoreElementData) cvResponse.Element)?.Rectangle;
+            target.CvElementArea = ((Models.CV.CoreElementData) cvResponse.Element)?.ClientRegion;
             target.CvTextArea = cvResponse.Text?.ClientRegion;
 
         }

@@ -62,6 +62,12 @@ namespace UiPath.UIAutomationNext.Activities
         void EnforceFriendlyName(string friendlyName);
 
         /// <summary>
+        /// Keeps, for the telemetry of the target, the scale and the id of the image that computer
+        /// vision analysed when the target was indicated.
+        /// </summary>
+        void SetCvImageTelemetry(double scale, string imageId);
+
+        /// <summary>
         /// The target is searched semantically, by its texts, rather than by selectors.
         /// </summary>
         bool UsesSemantic();

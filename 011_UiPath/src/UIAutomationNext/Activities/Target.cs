@@ -11,7 +11,7 @@ namespace UiPath.UIAutomationNext.Activities
     /// the values of its selectors and texts resolved for the current run. On its own it is an
     /// anchor of a <see cref="TargetAnchorable"/>.
     /// </summary>
-    public class Target : IArgumentTarget
+    public class Target : IArgumentTarget, IDisposable
     {
         private static readonly TargetSearchSteps[] s_searchSteps = (TargetSearchSteps[])Enum.GetValues(typeof(TargetSearchSteps));
 
@@ -114,6 +114,11 @@ namespace UiPath.UIAutomationNext.Activities
         public void Enable(TargetSearchSteps step) => SearchSteps |= step;
 
         public void Disable(TargetSearchSteps step) => SearchSteps &= ~step;
+
+        /// <summary>
+        /// Lets go of the owner of a target that is dropped before it is used.
+        /// </summary>
+        public void Dispose() => OwnerTarget = null;
 
         public void CleanSearchStep(TargetSearchSteps step)
         {

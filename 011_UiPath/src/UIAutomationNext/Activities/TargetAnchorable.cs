@@ -112,6 +112,18 @@ namespace UiPath.UIAutomationNext.Activities
 
         public void EnforceFriendlyName(string friendlyName) => FriendlyName = friendlyName;
 
+        [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public double CvImageScale { get; private set; }
+
+        [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public string CvImageId { get; private set; }
+
+        public void SetCvImageTelemetry(double scale, string imageId)
+        {
+            CvImageScale = scale;
+            CvImageId = imageId;
+        }
+
         public bool UsesSemantic() => SearchSteps.HasFlag(TargetSearchSteps.SemanticSearch);
 
         ITarget ITarget.DeepCopy() => DeepCopy();
