@@ -1,4 +1,5 @@
 using System.Threading.Tasks;
+using UiPath.Activities.Api.Base;
 
 namespace UiPath.UIAutomationNext.Contracts
 {
@@ -8,6 +9,11 @@ namespace UiPath.UIAutomationNext.Contracts
     public interface IAccessProviderService
     {
         bool IsInitialized { get; }
+
+        /// <summary>
+        /// Hands the service the access that the host holds; until then it has none.
+        /// </summary>
+        void Initialize(IAccessProvider accessProvider);
 
         Task<bool> IsLoggedInAsync();
 

@@ -15,5 +15,10 @@ namespace UiPath.UIAutomationNext.Models.ActivityActions
         public IUiNodeX NodeX { get; set; }
 
         public int Timeout { get; set; }
+
+        /// <summary>
+        /// A shallow copy: the activity and the node stay shared with the original.
+        /// </summary>
+        public ActivityData ShallowCopy() => (ActivityData)MemberwiseClone();
     }
 }

@@ -190,15 +190,34 @@ namespace UiPath.UIAutomationNext.Activities.Models
         private readonly long _initialElapsed;
         private readonly bool _useDelayBefore;
         private readonly bool _useDelayAfter;
+        private readonly bool _ownsStopWatch = true;
 
-        public ActivityDataCollectionScope(ActivityDataCollection data, bool useDelayBefore = false, bool useDelayAfter = false)
+        /// <summary>
+        /// With verify, a scope opened while the stopwatch already runs leaves it to the section
+        /// that started it, so that section's time is neither counted twice nor cut short. With
+        /// updateDynamicData, the values that the activity may change while it runs are read again
+        /// from its runtime context.
+        /// </summary>
+        public ActivityDataCollectionScope(ActivityDataCollection data, bool useDelayBefore = false, bool useDelayAfter = false, bool verify = false, bool updateDynamicData = false)
         {
             _data = data;
             _useDelayBefore = useDelayBefore;
             _useDelayAfter = useDelayAfter;
             // Taken before Start so Elapsed counts only this scope's section.
             _initialElapsed = data.StopWatch.ElapsedMilliseconds;
+            if (verify && data.StopWatch.IsRunning)
+            {
+                _ownsStopWatch = false;
+            }
             data.StopWatch.Start();
+
+            if (updateDynamicData && data.RuntimeContext is not null)
+            {
+                data.DelayBefore = data.RuntimeContext.DelayBefore;
+                data.DelayAfter = data.RuntimeContext.DelayAfter;
+                data.Timeout = data.RuntimeContext.Timeout;
+                data.ContinueOnError = data.RuntimeContext.ContinueOnError;
+            }
         }
 
         public int Elapsed => (int)(_data.StopWatch.ElapsedMilliseconds - _initialElapsed);
@@ -206,6 +225,10 @@ namespace UiPath.UIAutomationNext.Activities.Models
         public void Dispose()
         {
             // Stopped before reading Elapsed so the delay is measured over this section alone.
+            if (!_ownsStopWatch)
+            {
+                return;
+            }
             _data.StopWatch.Stop();
             if (_useDelayBefore || _useDelayAfter)
             {

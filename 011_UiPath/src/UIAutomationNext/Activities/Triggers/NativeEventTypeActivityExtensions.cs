@@ -98,4 +98,28 @@ internal static class NativeEventTypeActivityExtensions
     {
         return s_eventTypeToEventArgs.TryGetValue(eventType, out var system) ? system : typeof(EmptyArgs);
     }
+
+    /// <summary>
+    /// Events that come in bursts while something moves, so that a run of them may be filtered
+    /// down to fewer triggers.
+    /// </summary>
+    public static bool IsCollapsible(this NNativeEventType eventType) => eventType is
+        NNativeEventType.NLocationChanged or NNativeEventType.NHtmlEventWindowMoved or
+        NNativeEventType.NJavaMouseMoved or NNativeEventType.NWebMouseMove or NNativeEventType.NWebMouseWheel;
+
+    /// <summary>
+    /// The desktop's key and mouse hooks: their element can be matched while the input is held,
+    /// before it reaches the application.
+    /// </summary>
+    public static bool IsMatchSyncSupported(this NNativeEventType eventType) => eventType is
+        NNativeEventType.NKeyPress or NNativeEventType.NMouseClicked;
+
+    /// <summary>
+    /// Key and mouse button events, which a child of the target may receive in its stead.
+    /// </summary>
+    public static bool IsIncludeChildrenSupported(this NNativeEventType eventType) => eventType is
+        NNativeEventType.NKeyPress or NNativeEventType.NMouseClicked or
+        NNativeEventType.NJavaKeyPressed or NNativeEventType.NJavaMouseClicked or
+        NNativeEventType.NJavaMousePressed or NNativeEventType.NJavaMouseReleased or
+        NNativeEventType.NWebKeyDown or NNativeEventType.NWebMouseDown or NNativeEventType.NWebMouseUp;
 }
