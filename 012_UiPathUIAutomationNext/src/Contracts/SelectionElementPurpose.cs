@@ -12,6 +12,7 @@ namespace UiPath.UIAutomationNext.Contracts
 		ActiveX,
 		Open,
 		Check,
-		Auto
+		Auto,
+		Target
 	}
 }

@@ -12,6 +12,8 @@ namespace UiPath.UIAutomationNext.Contracts
 		[LocalizedDisplayName("SelectorStrategyAA")]
 		AA,
 		[LocalizedDisplayName("SelectorStrategyUIA")]
-		UIA = 3
+		UIA = 3,
+		/// <summary>The plain window strategy that a runtime search asks for outside UIA.</summary>
+		Win32 = 4
 	}
 }

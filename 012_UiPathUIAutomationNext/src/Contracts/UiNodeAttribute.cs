@@ -184,6 +184,8 @@ namespace UiPath.UIAutomationNext.Contracts
 
 		public static readonly UiNodeAttribute Ui5ColumnLabel = new UiNodeAttribute("ui5-columnlabel");
 
+		public static readonly UiNodeAttribute SapScriptingStatus = new UiNodeAttribute("sapScriptingStatus");
+
 		public static readonly UiNodeAttribute SAPWebId = new UiNodeAttribute("sapweb-id");
 
 		public static readonly UiNodeAttribute SAPWebCellRow = new UiNodeAttribute("sapweb-cellrow");

@@ -63,5 +63,20 @@ namespace UiPath.UIAutomationNext.Extensions
             var union = rectangle.Area() + other.Area() - Rectangle.Intersect(rectangle, other).Area();
             return union > 0 ? Rectangle.Intersect(rectangle, other).Area() / union >= threshold : rectangle == other;
         }
+
+        /// <summary>
+        /// The width to height ratios of the two differ by at most the given share of the larger
+        /// one; a rectangle without height only matches one of the same size.
+        /// </summary>
+        public static bool AreSameProportion(this Rectangle rectangle, Rectangle other, double tolerance)
+        {
+            if (rectangle.Height == 0 || other.Height == 0)
+            {
+                return rectangle.Size == other.Size;
+            }
+            var ratio = (double)rectangle.Width / rectangle.Height;
+            var otherRatio = (double)other.Width / other.Height;
+            return Math.Abs(ratio - otherRatio) <= tolerance * Math.Max(ratio, otherRatio);
+        }
     }
 }

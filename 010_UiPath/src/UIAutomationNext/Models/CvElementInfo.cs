@@ -1,5 +1,6 @@
 using System.Drawing;
 using UiPath.UIAutomationNext.Enums;
+using UiPath.UIAutomationNext.Models.CV;
 
 namespace UiPath.UIAutomationNext.Models;
 
@@ -14,4 +15,13 @@ internal class CvElementInfo
     public RectangleF AbsoluteRegion { get; set; }
 
     public RectangleF ClientRegion { get; set; }
+
+    /// <summary>The detected element; null when only text was found.</summary>
+    public CvElementData Element { get; set; }
+
+    /// <summary>The text read in the element's region; null when there is none.</summary>
+    public OcrElementData Text { get; set; }
+
+    /// <summary>The id of the image that the element was found on.</summary>
+    public string ImageId { get; set; }
 }

@@ -30,6 +30,15 @@ internal class SelectorModel
         return string.Join(separator, Tags.Select(ToXml));
     }
 
+    /// <summary>
+    /// The selector below its top-level window tag, which the application holds. Version 1 is the
+    /// only selector syntax that the model writes.
+    /// </summary>
+    public string ToPartialXml(int version, SelectorToXmlOptions options)
+    {
+        return new SelectorModel(Tags.Skip(1)).ToXml(options);
+    }
+
     private static string ToXml(SelectorTagModel tag)
     {
         var xml = new StringBuilder("<").Append(tag.Tag);

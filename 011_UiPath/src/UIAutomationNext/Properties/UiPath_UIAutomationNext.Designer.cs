@@ -1045,6 +1045,10 @@ namespace UiPath.UIAutomationNext.Properties
         internal static string SectionLoggingDescription => ResourceManager.GetString("SectionLoggingDescription", Culture);
         internal static string SectionLoggingDisplayName => ResourceManager.GetString("SectionLoggingDisplayName", Culture);
         internal static string SectionSAP => ResourceManager.GetString("SectionSAP", Culture);
+        internal static string SapScriptingAttachNotificationEnabled => ResourceManager.GetString("SapScriptingAttachNotificationEnabled", Culture);
+        internal static string SapScriptingDisabledOnClient => ResourceManager.GetString("SapScriptingDisabledOnClient", Culture);
+        internal static string SapScriptingDisabledOnServer => ResourceManager.GetString("SapScriptingDisabledOnServer", Culture);
+        internal static string SapScriptingNotAvailable => ResourceManager.GetString("SapScriptingNotAvailable", Culture);
         internal static string SectionSAPDescription => ResourceManager.GetString("SectionSAPDescription", Culture);
         internal static string SelectAncestorTagDescription => ResourceManager.GetString("SelectAncestorTagDescription", Culture);
         internal static string SelectBreadCrumbDescription => ResourceManager.GetString("SelectBreadCrumbDescription", Culture);

@@ -54,6 +54,23 @@ namespace UiPath.UIAutomationNext.Activities.Extensions
             };
 
         /// <summary>
+        /// The interaction mode of an input method, the reverse of the above; null for the methods
+        /// that no mode stands for.
+        /// </summary>
+        public static NInteractionMode? ToInteractionMode(this InputMethod method) =>
+            method switch
+            {
+                InputMethod.HardwareEvents => NInteractionMode.HardwareEvents,
+                InputMethod.Simulate => NInteractionMode.Simulate,
+                InputMethod.BackgroundEvents => NInteractionMode.Background,
+                InputMethod.BackgroundWin => NInteractionMode.BackgroundResilient,
+                InputMethod.ChromiumApi => NInteractionMode.Instantaneous,
+                InputMethod.Debugger => NInteractionMode.Debugger,
+                InputMethod.WindowMessages => NInteractionMode.WindowMessages,
+                _ => null
+            };
+
+        /// <summary>
         /// The activity simulates its input inside the given card.
         /// </summary>
         public static bool UsesSimulate(this ITargetWithInputMode activity, Activity scope) =>

@@ -6,5 +6,6 @@ namespace UiPath.UIAutomationNext.Activities.Design.Recorder
     /// </summary>
     internal class CvElementSelectionResult
     {
+        public UiPath.UIAutomationNext.Models.CvElementInfo CVElement { get; set; }
     }
 }

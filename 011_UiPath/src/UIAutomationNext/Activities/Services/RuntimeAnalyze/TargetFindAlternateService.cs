@@ -304,8 +304,8 @@ internal partial class TargetFindAlternateService : ITargetFindAlternateService
             // one is chosen later by the container, giving 1 best plus 4 alternatives.
             foreach (var match in scoreFilteredMatches.Take(MaxNoOfAlternativeMatches - 1) /*1 best + 4 alternatives = 5 */)
             {
-                var rect = await _driverAsyncService.GetPositionAsync(match.NodeX, token) ?? Rectangle.Empty;
-                matchesFound.Add(new UiNodeElementMatch(match.NodeX, rect, match.Score));
+                var rect = await _driverAsyncService.GetPositionAsync(match.Node, token) ?? Rectangle.Empty;
+                matchesFound.Add(new UiNodeElementMatch(match.Node, rect, match.Score));
             }
 
             var strictMatch = new TargetStepSearchResult
@@ -684,7 +684,7 @@ internal partial class TargetFindAlternateService : ITargetFindAlternateService
             SemanticTextArgument = InArgument<string>.FromValue(GetTargetText(t).ToJson()), // for UI display
             SemanticTexts = new[] { GetTargetText(t) },
             OwnerTarget = semanticTarget
-        });
+        }).ToList();
 
         var request = new TargetFindRequest
         {
