@@ -1,5 +1,6 @@
 using System.Drawing;
 using UiPath.UIAutomationNext.Enums;
+using UiPath.UIAutomationNext.Models.CV;
 
 namespace UiPath.UIAutomationNext.Models;
 
@@ -15,10 +16,11 @@ internal class CvElementInfo
 
     public RectangleF ClientRegion { get; set; }
 
+    /// <summary>The detected element; null when only text was found.</summary>
     public CV.CvElementData Element { get; set; }
 
-    /// <summary>The text that computer vision read on the element.</summary>
-    public WordInfoModel Text { get; set; }
+    /// <summary>The text read in the element's region; null when there is none.</summary>
+    public OcrElementData Text { get; set; }
 
     public CV.CvTableData TableData { get; set; }
 
