@@ -33,5 +33,13 @@ namespace UiPath.UIAutomationNext.API
         /// wizard with no change.
         /// </summary>
         Task<ExtractDataResponse> StartExtractDataWizard(ExtractDataRequest request, CancellationToken token = default);
+
+        /// <summary>
+        /// Asks the user at runtime to point at the element, or to skip or stop. Null when the user
+        /// gave no answer.
+        /// </summary>
+        Task<AskAtRuntimeResponse> AskAtRuntimeAsync(AskAtRuntimeRequest request, CancellationToken token = default);
+
+        Task<ShowMessageResponse> ShowMessageAsync(ShowMessageRequest request, CancellationToken token = default);
     }
 }

@@ -15,7 +15,7 @@ namespace UiPath.UIAutomationNext.Telemetry
 
         public string IndicateData { get; set; }
 
-        public string TargetId { get; set; }
+        public Guid TargetId { get; set; }
 
         public AskAtRuntimeOption UserChoice { get; set; }
 

@@ -20,6 +20,10 @@ public class TargetDto
     public double FuzzyAccuracy { get; set; }
     public int FuzzyMatches { get; set; }
     public string Text { get; set; }
+    public string NativeText { get; set; }
+    public string NativeTextArgument { get; set; }
+    public string CvText { get; set; }
+    public string CvTextArgument { get; set; }
     /// <summary>
     /// Enum members use StringEnumConverter, so the JSON holds their names, not numbers; renaming a
     /// member breaks stored targets, while reordering them does not.

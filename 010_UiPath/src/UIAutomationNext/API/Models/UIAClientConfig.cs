@@ -10,6 +10,8 @@ namespace UiPath.UIAutomationNext.API.Models;
 /// </summary>
 internal class UIAClientConfig
 {
+    public Language Language { get; set; }
+
     public Theme Theme { get; set; }
 
     public string ProjectDirectory { get; set; }

@@ -34,6 +34,7 @@ using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Properties;
 using UiPath.UIAutomationNext.Telemetry;
 using ProjectTargetFramework = UiPath.UIAutomationCore.ProjectTargetFramework;
+using Language = UiPath.UIAutomationNext.API.Models.Language;
 
 namespace UiPath.UIAutomationNext.Activities.Services;
 
@@ -137,6 +138,20 @@ internal class RuntimeUIAutomationClientService : IRuntimeUIAutomationClientServ
 		_logger = loggerFactory.Create<RuntimeUIAutomationClientService>();
 		_createClientLockObject = new object();
 		_createClipboardAIConnectorSemaphore = new SemaphoreSlim(1, 1);
+	}
+
+	/// <summary>
+	/// Reads the job's project, the ask-at-runtime project setting and the folder of the runtime
+	/// design library, which is the folder of this assembly.
+	/// </summary>
+	public void Initialize(IActivityContextWrapper activityContext)
+	{
+		InitializeProjectInformation(activityContext.GetExtension<IExecutorRuntime>());
+		_askAtRuntimeProjectSetting = activityContext.GetSettingOrDefault(PropertySettings.Property.AskAtRuntime.Key, PropertySettings.Property.AskAtRuntime.DefaultValue);
+		_runtimeDesignLibDirectory = Path.GetDirectoryName(typeof(RuntimeUIAutomationClientService).Assembly.Location);
+		_uninitializedUiaClient ??= new UIAutomationClient();
+		_clipboardAIConnector ??= new ClipboardAIConnector();
+		IsInitialized = true;
 	}
 
 	public async Task<AskAtRuntimeResponse?> IndicateAtRuntimeAsync(IRuntimeContext runtimeContext, ITargetAnchorable target, Exception? triggerEx, CancellationToken token)
