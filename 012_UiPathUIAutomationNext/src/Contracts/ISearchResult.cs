@@ -27,6 +27,8 @@ namespace UiPath.UIAutomationNext.Contracts
 
         bool IsTargetFoundButNotVisible { get; }
 
+        ISemanticCache SemanticCache { get; }
+
         /// <summary>
         /// The target as the search found it, before a node was inferred in its place; null when
         /// none was.

@@ -30,6 +30,9 @@ namespace UiPath.UIAutomationNext.Contracts
         /// <inheritdoc />
         public bool IsTargetFoundButNotVisible { get; set; }
 
+        /// <inheritdoc />
+        public ISemanticCache SemanticCache { get; set; }
+
         public ISearchTargetResult OriginalTarget { get; private set; }
 
         public void SetInferredTarget(IUiNodeX node, TargetSearchSteps searchStep)

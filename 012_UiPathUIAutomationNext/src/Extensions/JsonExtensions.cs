@@ -23,6 +23,15 @@ namespace UiPath.UIAutomationNext.Extensions
         public static T ToObject<T>(this string json) => JsonConvert.DeserializeObject<T>(json);
 
         /// <summary>
+        /// The object read from JSON; with the type names that the JSON carries when asked.
+        /// </summary>
+        public static T ToObject<T>(this string json, bool canAddType) =>
+            JsonConvert.DeserializeObject<T>(json, new JsonSerializerSettings
+            {
+                TypeNameHandling = canAddType ? TypeNameHandling.Auto : TypeNameHandling.None,
+            });
+
+        /// <summary>
         /// A copy of the object, of its own type, that shares nothing with it; made through JSON.
         /// </summary>
         public static object DeepClone(this object value) =>

@@ -89,6 +89,7 @@ namespace UiPath.UIAutomationNext.Models
 
         public SelectionSessionData(
             ISelectionService selectionService,
+            IFeaturesService featuresService,
             ITaggedLoggerFactory factory = null)
         {
             _selectionService = selectionService;

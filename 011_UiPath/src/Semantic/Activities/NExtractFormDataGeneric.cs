@@ -6,6 +6,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using UiPath.Semantic.Activities.Models;
 using UiPath.Semantic.Activities.Services.Contracts;
+using UiPath.UIAutomationNext;
 using UiPath.UIAutomationNext.Activities;
 using UiPath.UIAutomationNext.Activities.Attributes;
 using UiPath.UIAutomationNext.Activities.Extensions;

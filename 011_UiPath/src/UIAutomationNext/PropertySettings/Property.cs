@@ -27,6 +27,7 @@ namespace UiPath.UIAutomationNext.PropertySettings
         public static readonly ProjectSetting<AuditLogLevel> AuditLogLevel = Create(LoggingSection, nameof(AuditLogLevel), Enums.AuditLogLevel.None);
         public static readonly ProjectSetting<RuntimeLogLevel> TargetSearchLogLevel = Create(LoggingSection, nameof(TargetSearchLogLevel), RuntimeLogLevel.Off);
         public static readonly ProjectSetting<RuntimeLogLevel> TargetSearchPerformanceLogLevel = Create(LoggingSection, nameof(TargetSearchPerformanceLogLevel), RuntimeLogLevel.Off);
+        public static readonly ProjectSetting<RuntimeLogLevel> UITaskLogLevel = Create(LoggingSection, nameof(UITaskLogLevel), RuntimeLogLevel.Off);
         public static readonly ProjectSetting<bool> CaptureScreenshots = Create(GenericSection, nameof(CaptureScreenshots), true);
 
         public static readonly ProjectSetting<NClickMode> ClickBeforeMode = Create(DesignSection, nameof(ClickBeforeMode), default(NClickMode));

@@ -1,4 +1,5 @@
 using System.Reflection;
+using UiPath.UIAutomationNext.Activities.Configuration;
 using UiPath.UIAutomationNext.Contracts;
 
 namespace UiPath.UIAutomationNext.Activities.Services;

@@ -8,6 +8,7 @@ using UiPath.Semantic.Activities.Contracts.Models;
 using UiPath.Semantic.Activities.Contracts.Services;
 using UiPath.Semantic.Activities.Models;
 using UiPath.UIAutomationNext.Activities.Contracts;
+using UiPath.UIAutomationNext.Activities.Extensions;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Extensions;
@@ -52,7 +53,7 @@ internal class UITaskService(
             Node = data.NodeX,
             Logger = data.Logger,
             LogLevel = data.LogLevel,
-            InteractionMode = data.InputMethod.ToInteractionMode(),
+            InteractionMode = data.InputMethod.ToInteractionMode() ?? NInteractionMode.Simulated,
             IsContinueOnErrorEnabled = data.IsContinueOnErrorEnabled,
             CustomConfig = data.CustomConfig,
             Prompts = new[]
