@@ -11,5 +11,7 @@ namespace UiPath.UIAutomationNext.Contracts
         event EventHandler<MonitorNativeEventArgs> OnNativeEvent;
 
         event EventHandler<MonitorUiEventArgs> OnKeyboardEvent;
+
+        event EventHandler<MonitorUiEventArgs> OnMouseEvent;
     }
 }

@@ -10,6 +10,8 @@ namespace UiPath.UIAutomationNext.Contracts
     {
         IEventMonitor Create(TriggerHotkeyData hotkey);
 
+        IEventMonitor Create(TriggerClickData click);
+
         /// <summary>
         /// One monitor for the events of all the selectors.
         /// </summary>

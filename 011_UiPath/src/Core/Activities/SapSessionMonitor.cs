@@ -26,6 +26,8 @@ namespace UiPath.Core.Activities
 
             public event EventHandler<MonitorUiEventArgs> OnKeyboardEvent { add { } remove { } }
 
+            public event EventHandler<MonitorUiEventArgs> OnMouseEvent { add { } remove { } }
+
             public void Dispose()
             {
             }

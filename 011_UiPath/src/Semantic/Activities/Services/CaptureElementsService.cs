@@ -1,5 +1,6 @@
 using UiPath.Semantic.Activities.Services.Contracts;
 using UiPath.UIAutomationNext.Contracts;
+using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Logger;
 
 namespace UiPath.Semantic.Activities.Services;
@@ -49,5 +50,25 @@ internal class CaptureElementsService : ICaptureElementsService
         _loggerFactory = loggerFactory;
         _driverAsyncService = driverAsyncService;
         _driverBrowserService = driverBrowserService;
+    }
+
+    public async Task<IReadOnlyList<IUiNodeX>> CaptureElementsAsync(IUiNodeX root, ICollection<UIElementType> elementTypes, CancellationToken token)
+    {
+        // The elements of a page are web controls, those of a desktop window are controls.
+        var uiSystem = await _driverAsyncService.GetAttributeAsync<string>(root, UiNodeAttribute.UiSystemName);
+        var selector = uiSystem is "html" or "webctrl" ? "<webctrl />" : "<ctrl />";
+        var descendants = await _driverAsyncService.GetDescendantsAsync(root, selector, 0, token) ?? Array.Empty<IUiNodeX>();
+
+        var elements = new List<IUiNodeX>();
+        foreach (var node in descendants)
+        {
+            token.ThrowIfCancellationRequested();
+            if (elementTypes.Contains(await _uiRoleService.GetElementTypeAsync(node)))
+            {
+                elements.Add(node);
+            }
+        }
+
+        return elements;
     }
 }

@@ -1,3 +1,6 @@
+using UiPath.UIAutomationNext.Contracts;
+using UiPath.UIAutomationNext.Enums;
+
 namespace UiPath.Semantic.Activities.Services.Contracts;
 
 /// <summary>
@@ -5,4 +8,8 @@ namespace UiPath.Semantic.Activities.Services.Contracts;
 /// </summary>
 internal interface ICaptureElementsService
 {
+    /// <summary>
+    /// The elements under the root whose role is one of the given types, in the driver's order.
+    /// </summary>
+    Task<IReadOnlyList<IUiNodeX>> CaptureElementsAsync(IUiNodeX root, ICollection<UIElementType> elementTypes, CancellationToken token);
 }

@@ -1,0 +1,7 @@
+namespace UiPath.UIAutomationNext.Triggers
+{
+    public enum NClickTriggerMode
+    {
+        When,
+    }
+}
