@@ -1,0 +1,45 @@
+using System.Collections.Generic;
+using Moq;
+using UiPath.Core.Activities.Properties;
+using UiPath.Studio.Analyzer.Models;
+using UiPath.UIAutomationNext.Activities.Rules.PerformanceAndReusability;
+using UiPath.UIAutomationNext.Activities.Rules.ProjectAnatomy;
+using Xunit;
+
+namespace AutomationActivities.Tests.UIAutomationNext
+{
+    /// <summary>
+    /// The rules that read this package's own activities load their types, which need the workflow
+    /// runtime; these run on the classic activities, which the rules read by name alone.
+    /// </summary>
+    public class AnalyzerRulesTests
+    {
+        private static IActivityModel ClassicActivity(string argument, string expression) =>
+            Mock.Of<IActivityModel>(a => a.Type == "UiPath.Core.Activities.Click, UiPath.Core.Activities" && a.DisplayName == "Click" &&
+                a.Arguments == new List<IArgumentModel> { Mock.Of<IArgumentModel>(m => m.DisplayName == argument && m.DefinedExpression == expression) });
+
+        [Fact]
+        public void ADelayWrittenAsANumberIsReportedAndOneFromAVariableIsNot()
+        {
+            var rule = HardcodedDelaysRule.Get();
+            Assert.True(rule.Inspect(ClassicActivity(UiPath_Core_Activities.DelayAfter, "300"), rule).HasErrors);
+            Assert.False(rule.Inspect(ClassicActivity(UiPath_Core_Activities.DelayAfter, "delay"), rule).HasErrors);
+        }
+
+        [Fact]
+        public void AProjectIsReportedOnlyWhenAnActivityContinuesOnErrorLiterally()
+        {
+            var rule = ContinueOnErrorTrueRule.Get();
+            IProjectModel Project(string continueOnError)
+            {
+                var workflow = Mock.Of<IWorkflowModel>(w => w.DisplayName == "Main" &&
+                    w.Root == ClassicActivity(UiPath_Core_Activities.ContinueOnError, continueOnError));
+                return Mock.Of<IProjectModel>(p => p.Workflows == new List<IWorkflowModel> { workflow });
+            }
+
+            Assert.True(rule.Inspect(Project("True"), rule).HasErrors);
+            Assert.False(rule.Inspect(Project("False"), rule).HasErrors);
+            Assert.False(rule.Inspect(Project("isRetry"), rule).HasErrors);
+        }
+    }
+}
