@@ -123,7 +123,7 @@ internal class RuntimeActivityAnalyzer : IRuntimeActivityAnalyzer
             return analyzerResult;
         }
 
-        var targetContext = ToTargetContext(context);
+        var targetContext = context.ToActivityRuntimeTargetContext();
         var settings = CollectDataSettings.DefaultFaultSettings;
         var analysis = await _recoveryService.Analyze(targetContext, settings.CollectImages, settings, token);
         (context.CollectedData.AnalysisResult ??= []).Add(analysis);
@@ -171,36 +171,4 @@ internal class RuntimeActivityAnalyzer : IRuntimeActivityAnalyzer
     private ActivityRuntimeContext GetContext(string activityInstanceId) => _contexts.GetOrAdd(activityInstanceId, _ => new ActivityRuntimeContext());
 
     private static IRecoverableTargetBase Recoverable(ActivityRuntimeContext context) => context.ActivityData?.Activity as IRecoverableTargetBase;
-
-    /// <summary>
-    /// The target context of the failed search, from what the run recorded: the target is the one
-    /// the activity searched for.
-    /// </summary>
-    private static ActivityRuntimeTargetContext ToTargetContext(ActivityRuntimeContext context)
-    {
-        var target = context.RuntimeContext.Target;
-        context.TargetSearchResults.TryGetValue(target, out var originalResult);
-        return new ActivityRuntimeTargetContext
-        {
-            TargetInfo = new RecoveryTargetInfo
-            {
-                Target = Recoverable(context)?.RecoveryInfo?.RecoveredTarget?.Target ?? target,
-                SecondaryTarget = context.SecondaryTarget,
-                OriginalSearchResult = originalResult,
-                RuntimeInputNode = context.RuntimeContext.InputNode,
-                FailedTarget = context.CollectedData.FailedTarget,
-            },
-            RecoveredExternally = Recoverable(context)?.RecoveryInfo?.RecoveredExternally,
-            AnalysisResult = context.CollectedData.AnalysisResult,
-            ActivityType = context.ActivityData?.Activity?.GetType(),
-            TargetApp = context.TargetApp,
-            TargetAppNode = context.TargetAppNode,
-            ApplicationRuntimeData = context.RuntimeData,
-            ActivityException = context.ActivityException,
-            IsRemoteTarget = context.IsRemoteTarget,
-            IsRemoteTargetApp = context.IsRemoteTargetApp,
-            ActivityVariables = context.CollectedData.ActivityVariables,
-            FailedTargetAnchorable = target,
-        };
-    }
 }
