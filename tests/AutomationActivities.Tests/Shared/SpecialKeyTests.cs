@@ -15,5 +15,12 @@ namespace AutomationActivities.Tests.Shared
             Assert.Equal(SpecialKey.Enter, SpecialKey.NumEnter);
             Assert.False(Enum.TryParse("NotAKey", true, out SpecialKey _));
         }
+
+        [Fact]
+        public void KeysAreWrittenByTheFirstNameOfTheirCode()
+        {
+            // Aliases appended later (LeftControl, ENTER, ...) share a code; typed text keeps the first name.
+            Assert.Equal("[k(ctrl)][k(enter)][k(down)]", new[] { SpecialKey.LeftControl, SpecialKey.ENTER, SpecialKey.DOWN }.GetAsText());
+        }
     }
 }

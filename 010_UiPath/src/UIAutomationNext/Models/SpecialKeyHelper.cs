@@ -16,6 +16,12 @@ internal static class SpecialKeyHelper
 {
     private static readonly Regex s_marker = new Regex(@"\[\[|\[([kdu])\(([^)]*)\)\]", RegexOptions.IgnoreCase | RegexOptions.Compiled);
 
+    // Keys that share a code have alias names; a key is written by the first name declared for its code.
+    private static readonly Dictionary<SpecialKey, string> s_names = typeof(SpecialKey)
+        .GetFields(BindingFlags.Public | BindingFlags.Static)
+        .GroupBy(field => (SpecialKey)field.GetValue(null))
+        .ToDictionary(group => group.Key, group => group.First().Name);
+
     /// <summary>
     /// The tokens of the text in order; a marker whose key is no special key stays text. Null or
     /// empty text has no tokens.
@@ -98,7 +104,7 @@ internal static class SpecialKeyHelper
     /// <summary>The keys pressed one after the other, as markers: [k(key)] each.</summary>
     public static string GetAsText(this IEnumerable<SpecialKey> keys)
     {
-        return string.Concat(keys.Select(key => $"[k({key.ToString().ToLowerInvariant()})]"));
+        return string.Concat(keys.Select(key => $"[k({(s_names.TryGetValue(key, out var name) ? name : key.ToString()).ToLowerInvariant()})]"));
     }
 
     private static bool TryParseKey(string name, out SpecialKey key)
