@@ -55,6 +55,12 @@ namespace UiPath.UIAutomationNext.Contracts
         /// </summary>
         Task<UiPath.Core.Activities.AncestryInfo> GetAncestryInfoAsync(IUiNodeX node, IUiNodeX[] ancestors, string selectorConstraints);
 
+        /// <summary>
+        /// The index that the selector gives the node among the elements it finds below the parent,
+        /// within the timeout in milliseconds; negative when the selector does not find the node.
+        /// </summary>
+        Task<int> GetNodeIdxAsync(IUiNodeX node, IUiNodeX parent, string selector, int timeout);
+
         Task<ISelectItemInfo> GetSelectItemInfoAsync(IUiNodeX node, bool includeItems);
 
         Task<Rectangle?> GetPositionAsync(IUiNodeX node);

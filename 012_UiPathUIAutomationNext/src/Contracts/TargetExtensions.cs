@@ -33,6 +33,13 @@ namespace UiPath.UIAutomationNext.Contracts
             target.GetTargetAndAnchors().All(t => !t.IsEnabled(TargetSearchSteps.Image) && !t.IsEnabled(TargetSearchSteps.ComputerVision));
 
         /// <summary>
+        /// The target's image is searched for: by the image search step, or by a computer vision
+        /// template.
+        /// </summary>
+        public static bool IsImageBase64Used(this ITarget target) =>
+            target.IsEnabled(TargetSearchSteps.Image) || target.TargetType == TargetType.ComputerVision && target.CvType == UIVisionCategoryType.Template;
+
+        /// <summary>
         /// Turns the search step off when the target has other steps left; false when it is the
         /// only one, which stays on.
         /// </summary>

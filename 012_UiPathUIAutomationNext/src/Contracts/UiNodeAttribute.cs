@@ -43,6 +43,17 @@ namespace UiPath.UIAutomationNext.Contracts
 
 		public static readonly UiNodeAttribute Id = new UiNodeAttribute("id");
 
+		public static readonly UiNodeAttribute Identifier = new UiNodeAttribute("identifier");
+
+		public static readonly UiNodeAttribute Tooltip = new UiNodeAttribute("tooltip");
+
+		/// <summary>The steps of a nav tag: how many levels up, and how many siblings forward or back.</summary>
+		public static readonly UiNodeAttribute Up = new UiNodeAttribute("up");
+
+		public static readonly UiNodeAttribute Next = new UiNodeAttribute("next");
+
+		public static readonly UiNodeAttribute Prev = new UiNodeAttribute("prev");
+
 		public static readonly UiNodeAttribute Disabled = new UiNodeAttribute("disabled");
 
 		public static readonly UiNodeAttribute DriverVersion = new UiNodeAttribute("driverVersion");

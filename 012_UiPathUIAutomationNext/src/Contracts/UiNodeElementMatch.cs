@@ -20,6 +20,12 @@ namespace UiPath.UIAutomationNext.Contracts
         public IUiNodeX Node { get; }
 
         /// <inheritdoc />
+        public int Id { get; init; }
+
+        /// <inheritdoc />
+        public int ParentId { get; init; }
+
+        /// <inheritdoc />
         public override double Priority => 1.0;
     }
 }

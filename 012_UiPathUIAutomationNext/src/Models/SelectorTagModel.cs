@@ -85,5 +85,23 @@ namespace UiPath.UIAutomationNext.Models
             clone.Attributes.AddRange(Attributes.Select(a => a.Clone()));
             return clone;
         }
+
+        /// <summary>
+        /// The tag's text, such as &lt;ctrl name='OK' /&gt;.
+        /// </summary>
+        public string ToXml()
+        {
+            var xml = new System.Text.StringBuilder("<").Append(Tag);
+            foreach (var attribute in Attributes)
+            {
+                xml.Append(' ');
+                if (!string.IsNullOrEmpty(attribute.Prefix))
+                {
+                    xml.Append(attribute.Prefix).Append(':');
+                }
+                xml.Append(attribute.Name).Append("='").Append(System.Security.SecurityElement.Escape(attribute.Value ?? string.Empty)).Append('\'');
+            }
+            return xml.Append(" />").ToString();
+        }
     }
 }

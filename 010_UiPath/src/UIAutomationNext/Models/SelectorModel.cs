@@ -1,5 +1,3 @@
-using System.Security;
-using System.Text;
 using UiPath.UIAutomationNext.Contracts;
 
 namespace UiPath.UIAutomationNext.Models;
@@ -27,7 +25,7 @@ internal class SelectorModel
     public string ToXml(SelectorToXmlOptions options)
     {
         var separator = options.HasFlag(SelectorToXmlOptions.TagPerLine) ? Environment.NewLine : string.Empty;
-        return string.Join(separator, Tags.Select(ToXml));
+        return string.Join(separator, Tags.Select(t => t.ToXml()));
     }
 
     /// <summary>
@@ -37,20 +35,5 @@ internal class SelectorModel
     public string ToPartialXml(int version, SelectorToXmlOptions options)
     {
         return new SelectorModel(Tags.Skip(1)).ToXml(options);
-    }
-
-    private static string ToXml(SelectorTagModel tag)
-    {
-        var xml = new StringBuilder("<").Append(tag.Tag);
-        foreach (var attribute in tag.Attributes)
-        {
-            xml.Append(' ');
-            if (!string.IsNullOrEmpty(attribute.Prefix))
-            {
-                xml.Append(attribute.Prefix).Append(':');
-            }
-            xml.Append(attribute.Name).Append("='").Append(SecurityElement.Escape(attribute.Value ?? string.Empty)).Append('\'');
-        }
-        return xml.Append(" />").ToString();
     }
 }

@@ -93,12 +93,12 @@ namespace UiPath.UIAutomationNext.Activities
         /// <summary>
         /// Puts the anchor in the first free place; a fourth anchor is not kept.
         /// </summary>
-        public void AddAnchor(Target anchor)
+        public void AddAnchor(ITarget anchor)
         {
             var index = Array.IndexOf(_anchors, null);
             if (index >= 0)
             {
-                SetAnchor(index, anchor);
+                SetAnchor(index, (Target)anchor);
             }
         }
 

@@ -15,7 +15,7 @@ internal record AdvancedAnalysisNodeAttribute(string Name, string Value)
     ///     Whether the attribute was selected in the advanced selector designer manually or because the Fuzzy priority tag
     ///     is set, or whether it was selected automatically.
     /// </summary>
-    public bool IsUserDefined { get; init; }
+    public bool IsUserDefined { get; set; }
 
     public bool IsSelected { get; init; }
 

@@ -738,7 +738,7 @@ namespace UiPath.UIAutomationNext.Shared.PlatformWeb.Models
 
             _selectionInteraction.HideElements();
             _highlightedElement = highlightedElement;
-            await _selectionInteraction.ShowCustomElementsAsync(new[] { _highlightedElement }, forceShow: true);
+            await _selectionInteraction.ShowCustomElementsAsync(new[] { _highlightedElement }, showFirstAsTarget: true);
         }
 
         private void HideAdvancedAnalysisHighlights()

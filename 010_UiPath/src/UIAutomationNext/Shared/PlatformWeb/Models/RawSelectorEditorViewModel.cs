@@ -4,6 +4,7 @@ using System;
 using System.Activities;
 using System.Threading;
 using System.Threading.Tasks;
+using UiPath.UIAutomationNext.Activities;
 using UiPath.UIAutomationNext.Activities.Design.Extensions;
 using UiPath.UIAutomationNext.Activities.Design.PlatformWeb;
 using UiPath.UIAutomationNext.Activities.Design.PlatformWeb.Communication;

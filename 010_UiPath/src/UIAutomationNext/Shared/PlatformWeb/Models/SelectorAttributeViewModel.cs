@@ -59,7 +59,7 @@ internal class SelectorAttributeViewModel : BaseViewModel
     /// default level first and an explicit level then overrides it. The baseline is read afterwards
     /// from the already normalized properties.
     /// </summary>
-    public void Initialize(string name, string matchType, string value, bool isSelected, double? fuzzyLevel, string liveValue, bool isUserDefined)
+    public void Initialize(string name, string matchType, string value, bool isSelected, double? fuzzyLevel = null, string liveValue = null, bool isUserDefined = false)
     {
         Name = name;
         MatchType = matchType;
