@@ -73,6 +73,10 @@ namespace UiPath.UIAutomationNext.Activities.Design.ViewModels
             }
         }
 
+        public override string IconPackage => ObjectBrowserEditors.EditorConstants.IconPackage;
+
+        protected override UiPath.Shared.ObjectLibrary.Services.IUiNodeProvider GetUiNodeProvider() => null;
+
         public ISyncObjectsService SyncObjectsService => _syncObjectsService;
 
         public IAttachedDataService AttachedDataService => _attachedDataService;

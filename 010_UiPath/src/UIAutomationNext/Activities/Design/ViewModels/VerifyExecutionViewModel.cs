@@ -15,6 +15,7 @@ using UiPath.UIAutomationNext.Activities.Design.Extensions;
 using UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
 using UiPath.UIAutomationNext.Properties;
 using UiPath.UIAutomationNext.Activities.Design.ViewModels.Contracts;
+using UiPath.UIAutomationNext.Activities.Extensions;
 using ListExtensions = System.Collections.Generic.ListExtensions;
 
 namespace UiPath.UIAutomationNext.Activities.Design.ViewModels
