@@ -6,6 +6,11 @@ namespace UiPath.UIAutomationNext.Enums
     internal static class UIElementTypeExtensions
     {
         /// <summary>
+        /// The taxonomy of a repository element is the name of its element type.
+        /// </summary>
+        public static string ToTaxonomyType(this UIElementType elementType) => elementType.ToString();
+
+        /// <summary>
         /// Collapses recorder element types into anchor categories. Any type not listed falls back
         /// to Visual.
         /// </summary>

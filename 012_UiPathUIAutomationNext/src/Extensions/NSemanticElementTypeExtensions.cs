@@ -5,6 +5,11 @@ namespace UiPath.UIAutomationNext.Extensions
     internal static class NSemanticElementTypeExtensions
     {
         /// <summary>
+        /// The taxonomy of a semantic repository element is the name of its semantic type.
+        /// </summary>
+        public static string ToTaxonomyType(this NSemanticElementType elementType) => elementType.ToString();
+
+        /// <summary>
         /// The elements that take a value: text, password and date fields, drop-downs, check boxes,
         /// radio buttons and their groups.
         /// </summary>

@@ -11,6 +11,33 @@ namespace UiPath.UIAutomationNext.Extensions
     /// </summary>
     internal static class ObjectRepositoryExtensions
     {
+        /// <summary>
+        /// Adds to the workflow the variables that the entry uses and the workflow lacks, each name
+        /// once.
+        /// </summary>
+        public static void EnsureVariablesInContext(this IObjectReference reference, IVariablesProvider variablesProvider)
+        {
+            if (reference is not ObjectRepositoryData data || variablesProvider == null)
+            {
+                return;
+            }
+
+            var missing = (data.UsedVariables ?? new List<ObjectRepositoryVariable>())
+                .Select(variable => variable.ToVariable())
+                .Where(variable => variable.Type != null && !variablesProvider.TryGetVariable(variable.Name, out _))
+                .GroupBy(variable => variable.Name)
+                .Select(group => group.First())
+                .ToList();
+
+            if (missing.Count == 0)
+            {
+                return;
+            }
+
+            variablesProvider.AddVariables(missing);
+            variablesProvider.SaveChanges(true);
+        }
+
         public static TargetAnchorable GetTargetAnchorable(this IObjectReference reference)
         {
             return reference switch

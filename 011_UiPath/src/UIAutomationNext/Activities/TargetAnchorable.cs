@@ -108,6 +108,11 @@ namespace UiPath.UIAutomationNext.Activities
 
         public bool HasObjectLibraryContent() => !string.IsNullOrEmpty(Reference);
 
+        /// <summary>
+        /// Unlinks the target from its repository entry, as the copy saved as a new entry must be.
+        /// </summary>
+        public void Reset() => Reference = ContentHash = null;
+
         IObjectReference IObjectReference.ShallowCopy() => (TargetAnchorable)MemberwiseClone();
 
         public void EnforceFriendlyName(string friendlyName) => FriendlyName = friendlyName;

@@ -96,9 +96,10 @@ namespace UiPath.UIAutomationNext.Activities.Design.ViewModels
         }
 
         /// <summary>
-        /// The object library container that the control shows.
+        /// The container the control shows; without one given, a target container is made for this
+        /// preview.
         /// </summary>
-        public LibraryObjectContainerViewModel LibraryObjectContainerViewModel => ObjectContainerViewModel;
+        public LibraryObjectContainerViewModel LibraryObjectContainerViewModel => ObjectContainerViewModel ??= CreateObjectContainerViewModel();
 
         protected virtual bool DisableMenuItemsShortcuts => false;
 
@@ -200,6 +201,18 @@ namespace UiPath.UIAutomationNext.Activities.Design.ViewModels
         {
             (HasTarget ? ModelItem.Properties[TargetPropertyName]?.Value : null)?.SetValue(nameof(ITargetAnchorable.InformativeScreenshot), null);
             ResetMenuItems();
+        }
+
+        private LibraryObjectContainerViewModel CreateObjectContainerViewModel()
+        {
+            return new TargetPreviewObjectContainerViewModel(this,
+                _resolver.Get<UiPath.Shared.Activities.Design.Contracts.IDispatcherService>(),
+                _resolver.Get<IObjectRepositoryService>(),
+                _resolver.Get<IAttachedDataService>(),
+                _resolver.Get<ITargetingMethodsService>(),
+                _resolver.Get<IWindowService>(),
+                _resolver.Get<ISyncObjectsService>(),
+                ObjectRepositoryActivityConfig.Default);
         }
     }
 }
