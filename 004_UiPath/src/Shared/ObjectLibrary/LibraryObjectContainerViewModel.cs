@@ -655,11 +655,6 @@ namespace UiPath.Shared.ObjectLibrary
         /// <summary>The key of the project setting that adds new targets to the library by themselves.</summary>
         public virtual string AutoAddProjectSettingKey => null;
 
-        /// <summary>
-        /// Whether the project adds indicated objects to the library by itself.
-        /// </summary>
-        public bool IsAutoAddEnabled() => ObjectLibrary?.IsAutoAddEnabled(AutoAddProjectSettingKey) == true;
-
         protected virtual bool CanAddVariablesToContext => false;
 
         /// <summary>The host contract of a feature, from the one the designers were registered with.</summary>

@@ -93,6 +93,22 @@ namespace UiPath.UIAutomationNext.Activities.Design.Extensions
         }
 
         /// <summary>
+        /// Gets the value of the closest parent activity of type T, or null when none holds the item.
+        /// </summary>
+        public static T GetParentActivityValue<T>(this ModelItem modelItem) where T : class
+        {
+            return modelItem.GetParent(parent => parent.GetCurrentValue() is T)?.GetCurrentValue() as T;
+        }
+
+        /// <summary>
+        /// Gets the closest parent activity of type T of a collection, or null when none holds it.
+        /// </summary>
+        public static ModelItem GetParentActivity<T>(this ModelItemCollection collection) where T : class
+        {
+            return collection.GetParent(parent => parent.GetCurrentValue() is T);
+        }
+
+        /// <summary>
         /// Gets all the parents matching the parentFilter criteria.
         /// </summary>
         /// <param name="modelItem">The model item.</param>
