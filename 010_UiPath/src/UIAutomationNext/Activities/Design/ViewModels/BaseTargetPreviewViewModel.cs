@@ -382,6 +382,12 @@ namespace UiPath.UIAutomationNext.Activities.Design.ViewModels
         protected virtual async Task<bool> StartSelectionAsync(IndicateMode mode, ITargetApp targetApp, ITargetAnchorable target, IVariablesProvider variablesProvider)
         {
             var provider = _serviceResolver.Get<IDriverDescriptorProvider>();
+            var selectionService = _serviceResolver.Get<IUISelectionService>();
+            if (provider == null || selectionService == null)
+            {
+                return false;
+            }
+
             provider.ActivityType = GetActivityType();
             provider.VariablesProvider = variablesProvider;
 
@@ -407,7 +413,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.ViewModels
                 options.Applications = new[] { application };
             }
 
-            var result = await _serviceResolver.Get<IUISelectionService>().StartSelectionAsync(provider, options);
+            var result = await selectionService.StartSelectionAsync(provider, options);
             var element = result?.Elements?.FirstOrDefault(e => e.Type == ElementType.Target)?.Element as ITargetDescriptorElement;
             if (element?.Element is not ITargetAnchorable indicated)
             {
