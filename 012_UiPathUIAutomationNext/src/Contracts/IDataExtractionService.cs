@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Data;
 using System.Threading.Tasks;
+using UiPath.UIAutomationNext.Models;
 
 namespace UiPath.UIAutomationNext.Contracts
 {
@@ -24,5 +25,28 @@ namespace UiPath.UIAutomationNext.Contracts
         Task<string> ExtractDataAsync(IUiNodeX target, string metadata);
 
         bool ImportXmlData(string xmlData, DataTable dataTable);
+
+        /// <summary>
+        /// The metadata that extracts the columns; target is set to the element that holds them all.
+        /// </summary>
+        string GetMetadata(IEnumerable<ColumnData> columns, ref IUiNodeX target);
+
+        string ExtractData(IUiNodeX target, string metadata);
+
+        /// <summary>Marks on screen the elements of the column extracted under that name.</summary>
+        void HighlightResults(IUiNodeX target, string columnName);
+
+        void RemoveHighlightResults(IUiNodeX target);
+
+        /// <summary>
+        /// Extracts with the metadata, at most maxResults rows (0: all) after the first skipped
+        /// ones, and flags the elements read; null when nothing can be read.
+        /// </summary>
+        Task<IDataScrapingResult> ExtractDataAndFlagResultsAsync(IUiNodeX target, string metadata, int maxResults, int skipped);
+
+        /// <summary>
+        /// Adds the rows of source to target under the formats of the columns.
+        /// </summary>
+        void ApplyColumnFormats(IEnumerable<Models.ExtractData.DataColumn> formats, DataTable source, DataTable target);
     }
 }

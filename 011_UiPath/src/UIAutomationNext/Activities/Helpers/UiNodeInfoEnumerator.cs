@@ -9,6 +9,7 @@ using UiPath.UIAutomationNext.Activities.Models;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Models.ExtractData;
+using UiPath.UIAutomationNext.Properties;
 using DataColumn = UiPath.UIAutomationNext.Models.ExtractData.DataColumn;
 
 namespace UiPath.UIAutomationNext.Activities.Helpers
@@ -65,6 +66,45 @@ namespace UiPath.UIAutomationNext.Activities.Helpers
         }
 
         public void Dispose() { }
+
+        /// <summary>
+        /// The first call extracts the first rows. Once they are all read, the table is extracted
+        /// again past the rows already taken, until a pass adds no rows, the limit is reached or
+        /// the extraction stopped.
+        /// </summary>
+        public bool MoveNext()
+        {
+            if (ColumnFormats is null)
+            {
+                InitializeAsync(_token).GetAwaiter().GetResult();
+            }
+            else if (_currentIndex + 1 >= _rows.Count && !_stopExtraction)
+            {
+                ExtractNextRowsAsync(_token).GetAwaiter().GetResult();
+            }
+
+            if (_currentIndex + 1 >= _rows.Count)
+            {
+                return false;
+            }
+
+            _currentIndex++;
+            return true;
+        }
+
+        private async Task ExtractNextRowsAsync(CancellationToken token)
+        {
+            var processedRows = _request.DataTable.Rows.Count;
+            if (processedRows == _prevProcessedRows ||
+                (_request.Limit.Type == LimitType.Max && _request.Limit.Count > 0 && processedRows >= _request.Limit.Count))
+            {
+                _stopExtraction = true;
+                return;
+            }
+
+            _prevProcessedRows = processedRows;
+            await ExtractToDataTableAsync(token, processedRows);
+        }
 
         /// <summary>
         /// Sets the index to 0 rather than -1, so after a reset the first MoveNext moves past row
