@@ -1,7 +1,9 @@
 // Stand-in for Xceed.Wpf.Toolkit.Wizard of a third-party WPF toolkit: holds its pages and the
-// current one, and raises Next, Previous and Help for the window to handle.
+// current one, and raises Next, Previous and Help for the window to handle; the page commands move
+// to the page's next or previous page (else the one beside it) unless a handler cancels.
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 using Xceed.Wpf.Toolkit.Core;
 
 namespace Xceed.Wpf.Toolkit;
@@ -16,6 +18,14 @@ public class Wizard : ItemsControl
 
     public static readonly DependencyProperty CurrentPageProperty =
         DependencyProperty.Register(nameof(CurrentPage), typeof(WizardPage), typeof(Wizard));
+
+    public Wizard()
+    {
+        CommandBindings.Add(new CommandBinding(WizardCommands.NextPage, (_, _) => Move(NextEvent, CurrentPage?.NextPage ?? Neighbour(1)),
+            (_, e) => e.CanExecute = CurrentPage?.CanSelectNextPage == true));
+        CommandBindings.Add(new CommandBinding(WizardCommands.PreviousPage, (_, _) => Move(PreviousEvent, CurrentPage?.PreviousPage ?? Neighbour(-1)),
+            (_, e) => e.CanExecute = CurrentPage?.CanSelectPreviousPage == true));
+    }
 
     public event CancelRoutedEventHandler Next
     {
@@ -39,5 +49,27 @@ public class Wizard : ItemsControl
     {
         get => (WizardPage)GetValue(CurrentPageProperty);
         set => SetValue(CurrentPageProperty, value);
+    }
+
+    protected override void OnItemsChanged(System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+    {
+        base.OnItemsChanged(e);
+        CurrentPage ??= Items.Count > 0 ? Items[0] as WizardPage : null;
+    }
+
+    private void Move(RoutedEvent routedEvent, WizardPage page)
+    {
+        var args = new CancelRoutedEventArgs(routedEvent, this);
+        RaiseEvent(args);
+        if (!args.Cancel && page != null)
+        {
+            CurrentPage = page;
+        }
+    }
+
+    private WizardPage Neighbour(int step)
+    {
+        var index = Items.IndexOf(CurrentPage) + step;
+        return index >= 0 && index < Items.Count ? Items[index] as WizardPage : null;
     }
 }

@@ -43,7 +43,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.Extensions
 			return reference.GetTargetApp()?.ToDesignTargetApp(reference.GetVariablesProvider());
 		}
 
-		public static ITargetApp ToDesignTargetApp(this TargetApp targetApp, ApplicationCard owner, IVariablesProvider variablesProvider)
+		public static ITargetApp ToDesignTargetApp(this TargetApp targetApp, ApplicationCard owner, IVariablesProvider variablesProvider = null)
 		{
 			// A null owner falls back to the overload that supplies a default card.
 			if (owner == null)

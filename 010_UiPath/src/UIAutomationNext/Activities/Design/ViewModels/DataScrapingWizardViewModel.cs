@@ -28,6 +28,8 @@ using UiPath.UIAutomationNext.Properties;
 using Xceed.Wpf.Toolkit;
 using Xceed.Wpf.Toolkit.Core;
 using UiPath.Shared.Recorder.Design.Services.Contracts;
+using static UiPath.Shared.Recorder.Design.Wpf;
+using SelectionMode = UiPath.Shared.Recorder.Main.Contracts.SelectionMode;
 
 namespace UiPath.UIAutomationNext.Activities.Design.ViewModels
 {
@@ -484,7 +486,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.ViewModels
                     if (!subsystem.Equals("webctrl", StringComparison.InvariantCultureIgnoreCase) ||
                         _windowService.ShowQuestion(UiPath_UIAutomationNext.ExtractTableQuestion, UiPath_UIAutomationNext.ExtractTable_MessageBox_Title))
                     {
-                        var tableDescriptor = await _driverDescriptorProvider.GetTargetDescriptorElement(table);
+                        var tableDescriptor = await _driverDescriptorProvider.GetTargetDescriptorElement(table, System.Threading.CancellationToken.None);
                         (tableDescriptor.Element as ITargetAnchorable).InformativeScreenshot = (firstElement?.Element as ITargetAnchorable)?.InformativeScreenshot; //NOLINT
 
                         // the table may move so the xml metadata is invalid
@@ -540,7 +542,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.ViewModels
             // is passed by ref and written back.
             XmlMetadata = _dataExtractionService.GetMetadata(_columns, ref target);
             Target = target;
-            var tableDescriptor = await _driverDescriptorProvider.GetTargetDescriptorElement(Target);
+            var tableDescriptor = await _driverDescriptorProvider.GetTargetDescriptorElement(Target, System.Threading.CancellationToken.None);
             // The table descriptor reuses the screenshot of the second element.
             if (tableDescriptor?.Element is ITargetAnchorable targetAnchorable)
             {
@@ -600,7 +602,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.ViewModels
             // caller treat this as a cancel.
             if (targetApplication != null)
             {
-                applicationElement = await _driverDescriptorProvider.GetApplicationDescriptor(targetApplication, true);
+                applicationElement = await _driverDescriptorProvider.GetApplicationDescriptorAsync(targetApplication, true, System.Threading.CancellationToken.None);
                 if (applicationElement == null)
                 {
                     _windowService.ShowError(UiPath_UIAutomationNext.OpenApplicationError);

@@ -13,6 +13,7 @@ using UiPath.Shared.Recorder.Enums;
 using UiPath.Shared.Recorder.Main;
 using UiPath.Shared.Recorder.Main.Contracts;
 using UiPath.UIAutomationNext.Activities.Extensions;
+using UiPath.UIAutomationNext.Activities.Design.Extensions;
 using UiPath.UIAutomationNext.Properties;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Windows
@@ -84,7 +85,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.Windows
 
             provider.ActivityType = SelectionActivityType.Scraping;
             var targetApplication = GetTargetApplication(appCard);
-            var teeyTarget = await provider.GetApplicationDescriptor(targetApplication, showWindowsExplorer: true);
+            var teeyTarget = await provider.GetApplicationDescriptorAsync(targetApplication, true, System.Threading.CancellationToken.None);
             if (teeyTarget is null)
             {
                 s_windowService.ShowError(UiPath_UIAutomationNext.OpenApplicationError);
