@@ -13,8 +13,9 @@ namespace UiPath.UIAutomationNext.Activities;
 
 /// <summary>
 /// Extracts the table that the target holds, page by page: after each page it clicks the next
-/// link, when one is set, until no next link is found or the limit of results is reached. The
-/// forms of the activity say where the rows go.
+/// link, when one is set, until no next link is found or the limit of results is reached. Columns
+/// the wizard renamed or deleted are added under their formats. The forms of the activity say where
+/// the rows go.
 /// </summary>
 public abstract class NExtractDataBase : TargetBase, IDataExtractionActivity
 {
@@ -75,6 +76,8 @@ public abstract class NExtractDataBase : TargetBase, IDataExtractionActivity
     {
         var runtimeContext = PrepareRuntimeContext(context, cancellationToken);
         var metadata = context.Get(ExtractMetadata);
+        var formats = ScrapeTable.Deserialize(ExtractDataSettings == null ? null : context.Get(ExtractDataSettings)).Formats;
+        var anyFormatChanged = formats.Any(format => format.IsChanged());
         var maximum = LimitExtractionTo == LimitType.None ? 0 : (MaximumResults == null ? 0 : context.Get(MaximumResults));
         var delayBetweenPages = DelayBetweenPages == null ? 0 : (int)(context.Get(DelayBetweenPages) * 1000);
 
@@ -90,7 +93,14 @@ public abstract class NExtractDataBase : TargetBase, IDataExtractionActivity
         {
             var page = new DataTable();
             await _dataExtractionService.Value.ExtractPageDataAsync(node, page, metadata, TimeoutToken.FromCancellationToken(cancellationToken));
-            dataTable.Merge(page, true, MissingSchemaAction.Add);
+            if (anyFormatChanged)
+            {
+                _dataExtractionService.Value.ApplyColumnFormats(formats, page, dataTable);
+            }
+            else
+            {
+                dataTable.Merge(page, true, MissingSchemaAction.Add);
+            }
 
             if (maximum > 0 && dataTable.Rows.Count - firstRow >= maximum)
             {
