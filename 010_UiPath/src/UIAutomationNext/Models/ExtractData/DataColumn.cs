@@ -33,5 +33,5 @@ internal class DataColumn : DataEntry
     /// <summary>
     /// True when the output column differs from the extracted one: deleted or renamed.
     /// </summary>
-    public bool IsChanged() => IsDeleted || (!string.IsNullOrEmpty(Name) && Name != ReferenceName);
+    public bool IsChanged() => IsDeleted || (!string.IsNullOrWhiteSpace(Name) && Name != ReferenceName);
 }
