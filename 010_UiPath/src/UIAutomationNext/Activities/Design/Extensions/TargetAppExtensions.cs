@@ -43,6 +43,33 @@ namespace UiPath.UIAutomationNext.Activities.Design.Extensions
 			return reference.GetTargetApp()?.ToDesignTargetApp(reference.GetVariablesProvider());
 		}
 
+		/// <summary>
+		/// The application as an activity keeps it: its texts become literal arguments; the icon
+		/// and content hash come along when it is the designer's model.
+		/// </summary>
+		public static TargetApp ToTargetApp(this ITargetApp targetApp)
+		{
+			var model = targetApp as TargetAppModel;
+			return new TargetApp
+			{
+				Selector = ToLiteral(targetApp.Selector),
+				Url = ToLiteral(targetApp.Url),
+				FilePath = ToLiteral(targetApp.FilePath),
+				Arguments = ToLiteral(targetApp.Arguments),
+				WorkingDirectory = ToLiteral(targetApp.WorkingDirectory),
+				Title = targetApp.Title,
+				InformativeScreenshot = targetApp.InformativeScreenshot,
+				IconBase64 = model?.IconBase64,
+				Reference = targetApp.Reference,
+				ContentHash = model?.ContentHash,
+				BrowserType = targetApp.BrowserType,
+				IsExactTitleEnabled = targetApp.IsExactTitleEnabled,
+				Area = targetApp.Area
+			};
+		}
+
+		private static InArgument<string> ToLiteral(string value) => value == null ? null : new InArgument<string>(value);
+
 		public static ITargetApp ToDesignTargetApp(this TargetApp targetApp, ApplicationCard owner, IVariablesProvider variablesProvider = null)
 		{
 			// A null owner falls back to the overload that supplies a default card.
