@@ -137,7 +137,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.ViewModels
                 metadata.SetNextLinkTarget(_targetPreviewViewModel.NextLink as TargetAnchorable);
             }
 
-            toSave.OfType<ObjectRepositoryData>().ForEach(td => BaseTargetPreviewViewModel.PrepareTargetDataForSave(td, _targetPreviewViewModel));
+            toSave.OfType<ObjectRepositoryData>().ForEach(td => PrepareTargetDataForSave(td, _targetPreviewViewModel));
         }
 
         public override Task UpdateObjectLibraryData(string reference = null)
