@@ -8,6 +8,7 @@ using UiPath.UIAutomationNext.Activities.Design.Services;
 using UiPath.UIAutomationNext.Activities.Design.Windows;
 using UiPath.Studio.Activities.Api.Wizards;
 using UiPath.UIAutomationNext.Activities.Extensions;
+using UiPath.UIAutomationNext.Activities.Design.Extensions;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Models;
