@@ -10,5 +10,9 @@ namespace UiPath.UIAutomationNext.Enums
         UseBrowserDrivers = 1 << 2,
         WebDriver = 1 << 3,
         AttachToCurrentSession = 1 << 4,
+        /// <summary>
+        /// Brings the browser window that shows the opened page to the front.
+        /// </summary>
+        NBF_SWITCH_WINDOW = 1 << 5,
     }
 }

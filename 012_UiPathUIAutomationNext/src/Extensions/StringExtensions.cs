@@ -61,6 +61,13 @@ namespace UiPath.UIAutomationNext.Extensions
         /// </summary>
         public static MemoryStream ToMemoryStream(this string text) => new MemoryStream(text.ToByteArray());
 
+        public static MemoryStream ToMemoryStream(this byte[] bytes) => new MemoryStream(bytes);
+
+        /// <summary>
+        /// The bytes that a base 64 text holds.
+        /// </summary>
+        public static byte[] FromBase64(this string base64) => Convert.FromBase64String(base64);
+
         /// <summary>
         /// The image that a base 64 text holds.
         /// </summary>

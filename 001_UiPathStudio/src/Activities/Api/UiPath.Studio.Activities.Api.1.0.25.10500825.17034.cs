@@ -195,6 +195,13 @@ namespace UiPath.Studio.Activities.Api
         UiPath.Studio.Activities.Api.Workflow.IWorkflowOperationsService WorkflowOperationsService { get; }
 
         /// <summary>
+        /// Gets the AI robot service, with which a package registers the panels it shows in the AI
+        /// robot area; null when the studio has none.
+        /// </summary>
+        [FeatureRequirement("AiRobotV1")]
+        UiPath.Studio.Activities.Api.AiRobot.IAiRobotService AiRobotService { get; }
+
+        /// <summary>
         /// Gets the package bindings service property.
         /// </summary>
         [FeatureRequirement("PackageBindingsV1")]

@@ -12,8 +12,8 @@ public class WebViewSource
     /// Initializes the class with the gives source and source type.
     /// </summary>
     /// <param name="source">The source url of an html page or the content of an html page.</param>
-    /// <param name="sourceType">One of <see cref="SourceType"/>.</param>
-    public WebViewSource(string source, SourceType sourceType)
+    /// <param name="sourceType">One of <see cref="SourceType"/>; a package when not given.</param>
+    public WebViewSource(string source, SourceType sourceType = SourceType.Package)
     {
         // Nothing is validated, and source may be null. Whether it is a URL or HTML content
         // depends only on sourceType. Neither value can change later.

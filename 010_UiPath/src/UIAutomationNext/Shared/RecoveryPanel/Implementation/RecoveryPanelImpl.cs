@@ -250,7 +250,7 @@ internal class RecoveryPanelImpl : IRecoveryPanelImpl, IAiRobotClient
 
     /// <summary>
     /// Every missing folder, missing file or unparsable JSON yields null; read errors from
-    /// ReadAllTextAsync are not caught here and reach the caller.
+    /// ReadAllText are not caught here and reach the caller.
     /// </summary>
     private async Task<RecoverySummaryCollection?> LoadSummary(string? folderPath)
     {
@@ -273,7 +273,7 @@ internal class RecoveryPanelImpl : IRecoveryPanelImpl, IAiRobotClient
             return null;
         }
 
-        string jsonString = await File.ReadAllTextAsync(filePath);
+        string jsonString = await Task.Run(() => File.ReadAllText(filePath));
 
         try
         {

@@ -2,6 +2,7 @@ using System.Activities.Presentation.Model;
 using System.Threading.Tasks;
 using UiPath.Shared.Activities.Design.Contracts;
 using UiPath.UIAutomationNext.Activities;
+using UiPath.UIAutomationNext.Activities.Design.Extensions;
 using UiPath.UIAutomationNext.Activities.Design.RecommendationHandlers;
 using UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Models;
 

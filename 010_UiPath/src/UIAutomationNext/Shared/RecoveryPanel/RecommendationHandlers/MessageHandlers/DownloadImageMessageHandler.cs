@@ -58,7 +58,7 @@ internal class DownloadImageMessageHandler : IMessageHandler
 
             // FileMode.Create overwrites an earlier file with the same image id in that folder.
             var fileFullPath = Path.Combine(projectPicturePath, $"{collectedImage.Id}.png");
-            await using var fileStream = new FileStream(fileFullPath, FileMode.Create);
+            using var fileStream = new FileStream(fileFullPath, FileMode.Create);
 
             await stream.CopyToAsync(fileStream);
 
