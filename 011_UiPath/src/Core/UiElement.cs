@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using UiPath.UIAutomationCore.Contracts;
@@ -287,6 +288,25 @@ namespace UiPath.Core
         /// is in no tree.
         /// </summary>
         public string Tree_GetNodePath(UiElement treeNode) => treeNode.FindTreeContainer()?.GetNodePath(treeNode);
+
+        /// <summary>
+        /// The paths of all the items of this tree from its root, in the order the driver finds
+        /// them.
+        /// </summary>
+        public IEnumerable<string> Tree_GetAllPaths() =>
+            Node.FindAll(UiFindScope.Descendants, $"<webctrl aria-role='{TreeItemRole}' />").Nodes.Select(item => Node.GetNodePath(item));
+
+        /// <summary>
+        /// What picks the row of the node in this SAP hierarchical table: the focused column, the
+        /// columns of levels 0 and 1 with their level prefix ("0/", "1/"), and the names and values
+        /// of the columns that identify the row. The SAP GUI's table is read through its scripting,
+        /// which the driver here does not reach.
+        /// </summary>
+        public void GetWhereClause(UiElement node, out string focused, out string[] focusedRow, out string[] focusedRow2,
+            out string[] columnNames, out string[] columnValues)
+        {
+            throw new NotSupportedException("Reading an SAP table needs the SAP GUI scripting of the automation driver.");
+        }
 
         /// <summary>
         /// Releases the node that the element held, and holds this one instead.

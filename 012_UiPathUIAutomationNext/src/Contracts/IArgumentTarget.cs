@@ -13,7 +13,7 @@ namespace UiPath.UIAutomationNext.Contracts
 
         InArgument<string> NativeTextArgument { get; }
 
-        InArgument<string> CvTextArgument { get; }
+        InArgument<string> CvTextArgument { get; set; }
 
         /// <summary>
         /// The semantic texts as a JSON array.
