@@ -126,6 +126,31 @@ namespace UiPath.UIAutomationNext.Activities
 
         public bool UsesSemantic() => SearchSteps.HasFlag(TargetSearchSteps.SemanticSearch);
 
+        /// <summary>
+        /// Drops, from the target and each anchor, the arguments of the selector and text steps it
+        /// no longer searches by, so that only what its search uses is kept.
+        /// </summary>
+        public void CleanupUnusedSteps()
+        {
+            foreach (Target target in new ITarget[] { this }.Concat(GetAnchors()).OfType<Target>())
+            {
+                if (!target.IsEnabled(TargetSearchSteps.Selector))
+                {
+                    target.FullSelectorArgument = null;
+                }
+
+                if (!target.IsEnabled(TargetSearchSteps.FuzzySelector))
+                {
+                    target.FuzzySelectorArgument = null;
+                }
+
+                if (!target.IsEnabled(TargetSearchSteps.Ocr))
+                {
+                    target.CvTextArgument = null;
+                }
+            }
+        }
+
         ITarget ITarget.DeepCopy() => DeepCopy();
 
         public new TargetAnchorable DeepCopy()
