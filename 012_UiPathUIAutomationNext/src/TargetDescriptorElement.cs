@@ -39,6 +39,12 @@ namespace UiPath.UIAutomationNext
         /// </summary>
         public string[] NativeEvents { get; set; }
 
+        public ISAPCellProperties SAPCellProperties { get; set; }
+
+        public ISAPALVTreeNodeInfo ALVTreeNodeInfo { get; set; }
+
+        public ISAPALVHierarchicalTableNodeInfo TableNodeInfo { get; set; }
+
         public bool IsSelectItemAvailable() => SelectItemInfo?.IsSelectionPossible ?? false;
 
         public bool Contains(RectangleF toCheck)

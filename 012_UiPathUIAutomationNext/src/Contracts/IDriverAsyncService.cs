@@ -33,6 +33,9 @@ namespace UiPath.UIAutomationNext.Contracts
 
         Task<T> GetAttributeAsync<T>(IUiNodeX node, UiNodeAttribute attribute);
 
+        /// <summary>Every attribute the driver reads on the element, with its value.</summary>
+        Task<IEnumerable<AttributeData>> GetAttributesAsync(IUiNodeX node);
+
         /// <summary>
         /// Like <see cref="GetAttributeAsync{T}"/>, but the default of T instead of an error when the node has no such attribute.
         /// </summary>

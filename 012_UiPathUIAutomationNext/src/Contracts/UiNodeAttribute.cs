@@ -37,6 +37,8 @@ namespace UiPath.UIAutomationNext.Contracts
 
 		public static readonly UiNodeAttribute WindowStyle = new UiNodeAttribute("style");
 
+		public static readonly UiNodeAttribute WindowExStyle = new UiNodeAttribute("exstyle");
+
 		public static readonly UiNodeAttribute TopLayer = new UiNodeAttribute("toplayer");
 
 		public static readonly UiNodeAttribute Popup = new UiNodeAttribute("popup");

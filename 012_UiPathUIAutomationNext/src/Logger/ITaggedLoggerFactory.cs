@@ -4,6 +4,7 @@ namespace UiPath.UIAutomationNext.Logger
     {
         ITaggedLogger Create(string tag);
         ITaggedLogger Create<T>();
+        ITaggedLogger Create(System.Type type);
 
         /// <summary>
         /// False, with a null logger, while logging is off.

@@ -19,7 +19,9 @@ namespace UiPath.UIAutomationNext.Logger
 
         public ITaggedLogger Create(string tag) => new TaggedLogger(tag, _level, _handler);
 
-        public ITaggedLogger Create<T>() => Create(typeof(T).Name);
+        public ITaggedLogger Create<T>() => Create(typeof(T));
+
+        public ITaggedLogger Create(System.Type type) => Create(type.Name);
 
         public bool TryCreate(string tag, out ITaggedLogger logger)
         {

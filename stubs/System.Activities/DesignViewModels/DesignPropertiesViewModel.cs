@@ -73,6 +73,15 @@ public abstract class DesignPropertiesViewModel : IDesignerPropertiesViewModel
         return new ValueTask<object>(value);
     }
 
+    /// <summary>Writes the value of a design property into the activity's property of the same name.</summary>
+    protected void StorePropertyChange(DesignProperty property)
+    {
+        var name = GetType().GetProperties()
+            .FirstOrDefault(p => typeof(DesignProperty).IsAssignableFrom(p.PropertyType) && p.GetIndexParameters().Length == 0 && ReferenceEquals(p.GetValue(this), property))?.Name;
+        if (name != null)
+            ModelItem?.Properties[name]?.SetValue(property.Value);
+    }
+
     private sealed class ImmediateDispatcher : IViewModelDispatcher
     {
         public void Invoke(Action mutation) => mutation();

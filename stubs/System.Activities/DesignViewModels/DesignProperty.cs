@@ -73,6 +73,8 @@ public class DesignProperty : INotifyPropertyChanged
 
     public void AddMenuAction(MenuAction action) => _menuActions.Add(action);
 
+    public void ClearMenuActions() => _menuActions.Clear();
+
     public void RegisterService<T>(T service) where T : class => _services[typeof(T)] = service;
 
     public T GetService<T>() where T : class => _services.TryGetValue(typeof(T), out var service) ? (T)service : null;

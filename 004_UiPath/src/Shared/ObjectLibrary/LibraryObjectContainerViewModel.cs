@@ -227,7 +227,7 @@ namespace UiPath.Shared.ObjectLibrary
         }
 
 
-        private IEnumerable<string> GetReferences()
+        internal IEnumerable<string> GetReferences()
         {
             return GetObjectReferences()?.Select(r => r?.Reference).WhereNotNull();
         }
@@ -654,6 +654,9 @@ namespace UiPath.Shared.ObjectLibrary
 
         /// <summary>The key of the project setting that adds new targets to the library by themselves.</summary>
         public virtual string AutoAddProjectSettingKey => null;
+
+        /// <summary>New targets go to the library by themselves, as the project setting of <see cref="AutoAddProjectSettingKey"/> says.</summary>
+        public bool IsAutoAddEnabled() => ObjectLibrary?.IsAutoAddEnabled(AutoAddProjectSettingKey) ?? false;
 
         protected virtual bool CanAddVariablesToContext => false;
 

@@ -20,5 +20,14 @@ internal interface ITargetDescriptorElement : IDescriptorElement
     UiPath.UIAutomationNext.Enums.TargetSearchSteps Step { get; }
 
     /// <summary>Whether an item of the element can be selected, as its select item info tells.</summary>
+    /// <summary>The cell of a SAP grid the element is, or null.</summary>
+    ISAPCellProperties SAPCellProperties { get; }
+
+    /// <summary>The node of a SAP report tree the element is, or null.</summary>
+    ISAPALVTreeNodeInfo ALVTreeNodeInfo { get; }
+
+    /// <summary>The node of a SAP hierarchical report grid the element is, or null.</summary>
+    ISAPALVHierarchicalTableNodeInfo TableNodeInfo { get; }
+
     bool IsSelectItemAvailable();
 }

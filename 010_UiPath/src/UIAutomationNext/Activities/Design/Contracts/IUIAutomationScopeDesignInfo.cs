@@ -19,5 +19,8 @@ namespace UiPath.UIAutomationNext.Activities.Design.Contracts
         bool IsSelected { get; set; }
 
         bool IsLoose { get; set; }
+
+        /// <summary>The selector of the scope's application window.</summary>
+        System.Activities.InArgument<string> Selector { get; }
     }
 }

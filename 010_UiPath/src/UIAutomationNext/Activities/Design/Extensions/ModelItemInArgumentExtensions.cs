@@ -46,6 +46,15 @@ namespace UiPath.UIAutomationNext.Activities.Design.Extensions
         }
 
         /// <summary>
+        /// False, with the default value, when the property is missing or its argument holds no literal.
+        /// </summary>
+        public static bool TryGetInArgumentValue<T>(this ModelItem modelItem, string propertyName, out T value)
+        {
+            value = default;
+            return modelItem?.Properties[propertyName]?.ComputedValue is InArgument<T> argument && argument.TryGetInArgumentValue(out value);
+        }
+
+        /// <summary>
         /// Makes the in argument of the property hold the value as a literal; null clears it.
         /// </summary>
         public static void SetInArgumentValue<T>(this ModelItem modelItem, string propertyName, T value)

@@ -5,13 +5,16 @@ namespace UiPath.UIAutomationNext.Activities.Design.Models;
 /// </summary>
 internal class SearchableComboBoxItem
 {
-    public SearchableComboBoxItem(string name, string description = null)
+    public SearchableComboBoxItem(string name, string value = null, string description = null)
     {
         Name = name;
+        Value = value;
         Description = description;
     }
 
     public string Name { get; }
+
+    public string Value { get; }
 
     public string Description { get; }
 

@@ -51,6 +51,8 @@ namespace UiPath.UIAutomationNext.Activities.Design.Models
             set => Set(ref _isLoose, value);
         }
 
+        public System.Activities.InArgument<string> Selector { get; set; }
+
         private void Set<T>(ref T field, T value, [CallerMemberName] string propertyName = null)
         {
             if (EqualityComparer<T>.Default.Equals(field, value))

@@ -1,5 +1,6 @@
 using System.Activities.Presentation.Model;
 using System.ComponentModel;
+using UiPath.UIAutomationNext.Contracts;
 
 namespace UiPath.UIAutomationNext.Activities.Design.ViewModels;
 
@@ -10,6 +11,17 @@ namespace UiPath.UIAutomationNext.Activities.Design.ViewModels;
 internal abstract class ActivityViewModel : BaseViewModel
 {
     private ModelItem _modelItem;
+
+    protected ActivityViewModel()
+    {
+    }
+
+    /// <summary>
+    /// For the view models that take their services from the resolver they are given.
+    /// </summary>
+    protected ActivityViewModel(IServiceResolver serviceResolver)
+    {
+    }
 
     public ModelItem ModelItem
     {

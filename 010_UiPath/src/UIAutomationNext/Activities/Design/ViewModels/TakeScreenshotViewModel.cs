@@ -1,5 +1,7 @@
 using System.Activities.Presentation.Model;
 
+using UiPath.UIAutomationNext.Activities.Design.Extensions;
+using UiPath.UIAutomationNext.Activities.Design.Services;
 using UiPath.UIAutomationNext.Enums;
 
 namespace UiPath.UIAutomationNext.Activities.Design.ViewModels

@@ -33,6 +33,7 @@ using static UiPath.UIAutomationNext.Activities.Design.Extensions.Initialization
 using static UiPath.UIAutomationNext.Enums.NBrowserTypeExtensions;
 using static UiPath.UIAutomationNext.Extensions.IPlatformInfoExtensions;
 using static UiPath.UIAutomationNext.Activities.Extensions.ActivityOptionsExtensions;
+using static UiPath.UIAutomationNext.Extensions.ActivityOptionsTypeExtensions;
 
 internal abstract class BaseActivityViewModel : DesignPropertiesViewModel
 {

@@ -34,7 +34,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.ViewModels.Activities.Utils
         /// A null anchor clears all three values and hides them; the selectors are then hidden
         /// again based on which search steps are enabled.
         /// </summary>
-        public void UpdateAnchor(bool isTargetVisible, AnchorPresentationInfo anchor)
+        public void UpdateAnchor(bool isTargetVisible, Target anchor)
         {
             FullSelector.Value = anchor?.FullSelectorArgument;
             FullSelector.IsVisible = isTargetVisible && anchor != null;

@@ -152,7 +152,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.ViewModels.Activities.Utils
 			TargetPreviewViewModel.PropertyChanged += TargetPreviewViewModelOnPropertyChanged;
 			if (TargetContainer != null)
 			{
-				TargetContainer.Value = TargetPreviewViewModel.HasTarget ? TargetContainerType.HasTarget : TargetContainerType.NoTarget;
+				TargetContainer.Value = TargetPreviewViewModel.HasTarget ? TargetContainerType.SpecificContainer : TargetContainerType.EntirePage;
 				// All three target widgets share the slot just after the container choice. Only
 				// one of them is visible at a time.
 				TargetImage.OrderIndex = TargetContainer.OrderIndex+1;
@@ -370,9 +370,9 @@ namespace UiPath.UIAutomationNext.Activities.Design.ViewModels.Activities.Utils
 
 			ObjectRepositoryTarget.Value = target?.InformativeScreenshot;
 
-			// A NoTarget container overrides the visibility computed above, so all target widgets
+			// An EntirePage container overrides the visibility computed above, so all target widgets
 			// stay hidden.
-			if (TargetContainer != null && TargetContainer.Value == TargetContainerType.NoTarget)
+			if (TargetContainer != null && TargetContainer.Value == TargetContainerType.EntirePage)
 			{
 				IndicateTarget.IsVisible = false;
 				TargetImage.IsVisible = false;
@@ -498,7 +498,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.ViewModels.Activities.Utils
 			bool indicateWidgetEnabled = viewModel.IsORSupported() && _viewModel.IsObjectRepositoryWidgetSupported();
 
 			// No Target
-			if (TargetContainer.Value == TargetContainerType.NoTarget)
+			if (TargetContainer.Value == TargetContainerType.EntirePage)
 			{
 				// If no target is set, then store the old target and erase it
 				if (viewModel.HasTarget)
