@@ -37,10 +37,15 @@ namespace UiPath.UIAutomationNext.Activities.Design
         protected static bool UseStudioXCategories { get; private set; }
 
         /// <summary>
-        /// Reads what the host tells of itself before the attributes are registered.
+        /// Registers the Windows platform and reads what the host tells of itself before the
+        /// attributes are registered.
         /// </summary>
         protected virtual void OnInitialize(IWorkflowDesignApi api)
         {
+            // The activity view models of the Studio host take their services from the Windows
+            // platform initializer.
+            PlatformInitializer.RegisterPlatformInitializer(new PlatformWindows.WindowsPlatformInitializerFactory());
+
             if (api == null)
                 return;
 
