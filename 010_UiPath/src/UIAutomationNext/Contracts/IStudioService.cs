@@ -22,4 +22,9 @@ internal interface IStudioService
     bool IsObjectRepositoryEnforced { get; }
 
     UiPath.Core.Theme Theme { get; }
+
+    /// <summary>
+    /// The object library of the project; null when the host has none.
+    /// </summary>
+    UiPath.Shared.ObjectLibrary.ILibraryService LibraryService { get; }
 }

@@ -3,6 +3,8 @@ using UiPath.Shared.ObjectLibrary.Design;
 using UiPath.Shared.ObjectLibrary.Services;
 using UiPath.Shared.ObjectLibrary.ViewModels.DragDrop;
 using UiPath.Studio.Activities.Api;
+using UiPath.UIAutomationNext.Activities.ActivityValidation;
+using UiPath.UIAutomationNext.Activities.Design.Configuration;
 using UiPath.UIAutomationNext.Activities.Design.ObjectBrowserEditors;
 using UiPath.UIAutomationNext.Activities.Design.Services;
 using UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
@@ -58,8 +60,12 @@ namespace UiPath.UIAutomationNext.Activities.Design
 
             if (api.HasFeature(ObjectRepositorySettings.FeatureKey))
             {
-                resolver.Get<ISyncObjectsService>()?.Initialize(new DesignLibraryService(new DesignerContract(api, ObjectRepositorySettings.FeatureKey)), api);
+                var libraryService = new DesignLibraryService(new DesignerContract(api, ObjectRepositorySettings.FeatureKey));
+                StudioService.Instance.LibraryService = libraryService;
+                resolver.Get<ISyncObjectsService>()?.Initialize(libraryService, api);
             }
+
+            ActivityValidationRegistry.Initialize(resolver.Get<IActivityValidationService>(), resolver.Get<IStudioService>());
         }
     }
 }

@@ -35,4 +35,6 @@ internal class StudioService : IStudioService
     public bool IsObjectRepositoryEnforced { get; internal set; }
 
     public UiPath.Core.Theme Theme { get; internal set; }
+
+    public UiPath.Shared.ObjectLibrary.ILibraryService LibraryService { get; internal set; }
 }
