@@ -6,10 +6,13 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
+using Moq;
 using UiPath.Semantic.Activities.Services;
 using UiPath.Semantic.Activities.Services.Contracts;
+using UiPath.UIAutomationCore.Services.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.Services;
 using UiPath.UIAutomationNext.Activities.Services;
+using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Logger;
 using UiPath.UIAutomationNext.Models;
 using Xunit;
@@ -17,10 +20,39 @@ using Xunit;
 namespace AutomationActivities.Tests.Design
 {
     /// <summary>
-    /// The designer's data-collection upload client, against a server of its own on this machine.
+    /// The designer's data collection and its upload client, against a server of its own on this
+    /// machine.
     /// </summary>
     public class DesignTimeDataCollectionUploadTests
     {
+        [Fact]
+        public async Task ACollectedScreenshotIsUploadedWhenTheCollectionEnds()
+        {
+            var requests = new List<(string Method, string Path, string BlobType, string Body)>();
+            using var listener = StartServer(out var url, requests);
+            var loggerFactory = new TaggedLoggerFactory(LogLevel.Off);
+            var settings = new Mock<IProjectSettingsService>();
+            settings.Setup(s => s.IsScreenshotCaptureEnabled()).Returns(true);
+            var access = new Mock<IAccessProviderService>();
+            access.Setup(a => a.IsLoggedInAsync()).ReturnsAsync(true);
+            var uploadService = new DesignTimeDataCollectionUploadService(new ServerAt(url), CreateClientFactory(url), Mock.Of<IFileSystemService>(),
+                access.Object, settings.Object, Mock.Of<IEnvironmentService>(), loggerFactory);
+            var node = Mock.Of<IUiNodeX>();
+            var screenshots = new Mock<INodeScreenshotService>();
+            screenshots.Setup(s => s.GetScreenshotBase64Async(node)).ReturnsAsync(Convert.ToBase64String(Encoding.UTF8.GetBytes("png")));
+            var telemetry = new Mock<IUIATelemetryService>();
+            telemetry.Setup(t => t.IsEnabled).Returns(true);
+
+            using (var collection = new DesignTimeDataCollectionService(uploadService, screenshots.Object, telemetry.Object, loggerFactory))
+            {
+                Assert.True(await collection.CollectScreenshotAsync(node, "button.png", CancellationToken.None));
+                Assert.False(await collection.CollectScreenshotAsync(Mock.Of<IUiNodeX>(), "none.png", CancellationToken.None));
+            }
+
+            Assert.Equal(("PUT", "/DesignTime/button.png", "BlockBlob", "png"), Assert.Single(requests));
+            telemetry.Verify(t => t.TrackEvent(It.IsAny<DataCollectionTelemetryStats>(), "DesignTimeDataCollection"), Times.Once);
+        }
+
         [Fact]
         public async Task AFileIsPutUnderItsFolderAndNameOnTheLocatedServer()
         {
