@@ -1,6 +1,8 @@
 using System.Activities.Presentation.Metadata;
 using System.Activities.Presentation.PropertyEditing;
 using System.ComponentModel;
+using UiPath.UIAutomationNext.Activities.Design;
+using UiPath.UIAutomationNext.Activities.Design.Configuration;
 
 namespace UiPath.Core.Activities.Design
 {
@@ -8,7 +10,9 @@ namespace UiPath.Core.Activities.Design
     {
         /// <summary>
         /// Gives the OCR engines' Language an editor that offers the engine's languages: the local
-        /// engines list what is installed here, the cloud engines take any language name.
+        /// engines list what is installed here, the cloud engines take any language name. The
+        /// target models get the inline editors of the property editor registry, and their
+        /// property resolver.
         /// </summary>
         private void AddPropertyEditors(AttributeTableBuilder builder)
         {
@@ -19,6 +23,13 @@ namespace UiPath.Core.Activities.Design
             var cloudLanguages = new EditorAttribute(typeof(OCRLanguageComboboxEditor), typeof(PropertyValueEditor));
             builder.AddCustomAttributes(typeof(GoogleCloudOCR), nameof(GoogleCloudOCR.Language), cloudLanguages);
             builder.AddCustomAttributes(typeof(MicrosoftAzureComputerVisionOCR), nameof(MicrosoftAzureComputerVisionOCR.Language), cloudLanguages);
+
+            var profile = Profile == nameof(StudioProfile.Business) ? StudioProfile.Business : StudioProfile.Normal;
+            foreach (var editor in PropertyEditorRegistry.GetEditors(profile))
+            {
+                builder.AddCustomAttributes(editor.Type, editor.PropertyName, new EditorAttribute(editor.EditorType, editor.BaseEditorType));
+            }
+            PropertyEditorRegistry.RegisterResolver();
         }
     }
 }
