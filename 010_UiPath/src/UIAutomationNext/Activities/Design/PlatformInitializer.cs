@@ -105,6 +105,7 @@ namespace UiPath.UIAutomationNext.Activities.Design
                     // Validation is wired only after InitializeOnce has registered the services it
                     // resolves here.
                     PortableActivityValidationRegistry.Initialize(resolver.Get<IActivityValidationService>(), resolver.Get<IInitializationService>());
+                    ActivityValidationRegistry.Initialize(resolver.Get<IActivityValidationService>(), resolver.Get<IStudioService>());
                     
                 }
             }

@@ -3,8 +3,6 @@ using UiPath.Shared.ObjectLibrary.Design;
 using UiPath.Shared.ObjectLibrary.Services;
 using UiPath.Shared.ObjectLibrary.ViewModels.DragDrop;
 using UiPath.Studio.Activities.Api;
-using UiPath.UIAutomationNext.Activities.ActivityValidation;
-using UiPath.UIAutomationNext.Activities.Design.Configuration;
 using UiPath.UIAutomationNext.Activities.Design.ObjectBrowserEditors;
 using UiPath.UIAutomationNext.Activities.Design.Services;
 using UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
@@ -62,10 +60,9 @@ namespace UiPath.UIAutomationNext.Activities.Design
             {
                 var libraryService = new DesignLibraryService(new DesignerContract(api, ObjectRepositorySettings.FeatureKey));
                 StudioService.Instance.LibraryService = libraryService;
+                StudioService.Instance.IsObjectRepositoryEnforced = libraryService.IsEnforced();
                 resolver.Get<ISyncObjectsService>()?.Initialize(libraryService, api);
             }
-
-            ActivityValidationRegistry.Initialize(resolver.Get<IActivityValidationService>(), resolver.Get<IStudioService>());
         }
     }
 }
