@@ -10,7 +10,13 @@ namespace UiPath.UIAutomationNext.Models
     {
         private const int MAX_TARGET_LEN = 100;
 
-        public static string FormatTargetText(string input)
+        public static string FormatTargetText(string input) => FormatTargetText(input, false);
+
+        /// <summary>
+        /// The same; text set as a value of an object, such as an activity's display name, is not
+        /// made safe for XAML, which its serializer does.
+        /// </summary>
+        public static string FormatTargetText(string input, bool isObjectValue)
         {
             var trimmed = input?.Trim();
             // Null, empty or whitespace-only input comes back trimmed and unescaped (null stays
@@ -21,7 +27,7 @@ namespace UiPath.UIAutomationNext.Models
             }
 
             var formattedText = EnsureMaxLength(trimmed);
-            return formattedText.ToSafeXaml();
+            return isObjectValue ? formattedText : formattedText.ToSafeXaml();
         }
 
         /// <summary>

@@ -17,6 +17,8 @@ namespace AutomationActivities.Tests.AutomationCore
             Assert.Equal(new string('a', 95), TextHelper.FormatTargetText(text));
             Assert.Equal(new string('c', 100), TextHelper.FormatTargetText(new string('c', 150)));
             Assert.Equal("{}{Binding}", TextHelper.FormatTargetText("  {Binding} "));
+            // A display name set on the activity is left to its serializer to escape.
+            Assert.Equal("{Binding}", TextHelper.FormatTargetText("  {Binding} ", true));
             Assert.Null(TextHelper.FormatTargetText(null));
         }
 

@@ -50,6 +50,17 @@ namespace UiPath.UIAutomationNext.Activities.Models
         }
 
         /// <summary>
+        /// The same, for an activity that reads its arguments through the context wrapper.
+        /// </summary>
+        internal void SaveValues(IActivityContextWrapper context)
+        {
+            foreach (var filter in Filters)
+            {
+                _values[filter] = filter.Value == null ? null : context.Get(filter.Value);
+            }
+        }
+
+        /// <summary>
         /// A missing criterion key in a row throws, and a null value makes the text operators
         /// throw, except IsEmpty and IsNotEmpty.
         /// </summary>

@@ -21,6 +21,7 @@ using UiPath.UIAutomationNext.Activities.Triggers;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Utils;
+using TextHelper = UiPath.UIAutomationNext.Models.TextHelper;
 using ILibraryService = UiPath.Shared.ObjectLibrary.ILibraryService;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Services
