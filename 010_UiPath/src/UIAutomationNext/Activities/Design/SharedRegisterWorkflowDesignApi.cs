@@ -58,7 +58,10 @@ namespace UiPath.UIAutomationNext.Activities.Design
 
             if (api.HasFeature(ObjectRepositorySettings.FeatureKey))
             {
-                resolver.Get<ISyncObjectsService>()?.Initialize(new DesignLibraryService(new DesignerContract(api, ObjectRepositorySettings.FeatureKey)), api);
+                var libraryService = new DesignLibraryService(new DesignerContract(api, ObjectRepositorySettings.FeatureKey));
+                StudioService.Instance.LibraryService = libraryService;
+                StudioService.Instance.IsObjectRepositoryEnforced = libraryService.IsEnforced();
+                resolver.Get<ISyncObjectsService>()?.Initialize(libraryService, api);
             }
         }
     }
