@@ -108,6 +108,11 @@ namespace UiPath.UIAutomationNext.Activities
 
         public bool HasObjectLibraryContent() => !string.IsNullOrEmpty(Reference);
 
+        /// <summary>
+        /// Unlinks the target from its repository entry, as the copy saved as a new entry must be.
+        /// </summary>
+        public void Reset() => Reference = ContentHash = null;
+
         IObjectReference IObjectReference.ShallowCopy() => (TargetAnchorable)MemberwiseClone();
 
         public void EnforceFriendlyName(string friendlyName) => FriendlyName = friendlyName;
@@ -125,6 +130,31 @@ namespace UiPath.UIAutomationNext.Activities
         }
 
         public bool UsesSemantic() => SearchSteps.HasFlag(TargetSearchSteps.SemanticSearch);
+
+        /// <summary>
+        /// Drops, from the target and each anchor, the arguments of the selector and text steps it
+        /// no longer searches by, so that only what its search uses is kept.
+        /// </summary>
+        public void CleanupUnusedSteps()
+        {
+            foreach (Target target in new ITarget[] { this }.Concat(GetAnchors()).OfType<Target>())
+            {
+                if (!target.IsEnabled(TargetSearchSteps.Selector))
+                {
+                    target.FullSelectorArgument = null;
+                }
+
+                if (!target.IsEnabled(TargetSearchSteps.FuzzySelector))
+                {
+                    target.FuzzySelectorArgument = null;
+                }
+
+                if (!target.IsEnabled(TargetSearchSteps.Ocr))
+                {
+                    target.CvTextArgument = null;
+                }
+            }
+        }
 
         ITarget ITarget.DeepCopy() => DeepCopy();
 

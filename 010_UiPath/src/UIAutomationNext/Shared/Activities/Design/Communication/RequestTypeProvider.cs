@@ -1,68 +1,45 @@
 using System;
+using System.Collections.Concurrent;
 using System.Linq;
 using System.Reflection;
-using UiPath.UIAutomationNext.Activities.Design.PlatformWeb;
 
-namespace UiPath.UIAutomationNext.Shared.Activities.Design.Communication
+namespace UiPath.UIAutomationNext.Shared.Activities.Design.Communication;
+
+/// <summary>
+/// Names the shared messages by their <see cref="RequestTypeAttribute"/>, and finds them again by
+/// that name once <see cref="FillCache"/> has read their assembly.
+/// </summary>
+internal class RequestTypeProvider : ITypeProvider
 {
+    private readonly ConcurrentDictionary<string, Type> _types = new();
+
+    public static RequestTypeProvider Instance { get; } = new();
+
     /// <summary>
-    /// Names message types by their RequestType attribute, and finds the message type of a name
-    /// among the messages of this assembly.
+    /// Caches every message of the assembly that carries a request type name.
     /// </summary>
-    internal class RequestTypeProvider : ITypeProvider
+    public void FillCache(Assembly assembly)
     {
-        public static RequestTypeProvider Instance { get; } = new RequestTypeProvider();
-
-        private readonly Lazy<Type[]> _messageTypes = new Lazy<Type[]>(() =>
-            GetLoadableTypes(typeof(RequestTypeProvider).Assembly)
-                .Where(IsMessageType)
-                .ToArray());
-
-        /// <summary>
-        /// A name that no loaded assembly declares gives a plain Exception.
-        /// </summary>
-        public Type GetExceptionType(string exceptionType)
+        foreach (var type in assembly.GetTypes().Where(typeof(IBaseMessage).IsAssignableFrom))
         {
-            var type = AppDomain.CurrentDomain.GetAssemblies()
-                .Select(a => a.GetType(exceptionType, false))
-                .FirstOrDefault(t => t != null);
-            return type != null && typeof(Exception).IsAssignableFrom(type) ? type : typeof(Exception);
-        }
-
-        public string GetTypeName(Type type) => RequestTypeCache.GetMessageType(type);
-
-        /// <summary>
-        /// The types of the assembly that load; one whose references are missing is left out.
-        /// </summary>
-        private static Type[] GetLoadableTypes(Assembly assembly)
-        {
-            try
+            if (type.GetCustomAttribute<RequestTypeAttribute>()?.Type is { Length: > 0 } name)
             {
-                return assembly.GetTypes();
-            }
-            catch (ReflectionTypeLoadException ex)
-            {
-                return ex.Types.Where(t => t != null).ToArray();
+                _types[name] = type;
             }
         }
-
-        /// <summary>
-        /// A type that cannot be loaded, for a base type or attribute whose assembly is missing, is
-        /// no message.
-        /// </summary>
-        private static bool IsMessageType(Type type)
-        {
-            try
-            {
-                return typeof(IBaseMessage).IsAssignableFrom(type) && type.GetCustomAttribute<RequestTypeAttribute>() != null;
-            }
-            catch (TypeLoadException)
-            {
-                return false;
-            }
-        }
-
-        public Type FromTypeName(string typeName) =>
-            string.IsNullOrWhiteSpace(typeName) ? null : _messageTypes.Value.FirstOrDefault(t => GetTypeName(t) == typeName);
     }
+
+    /// <summary>
+    /// The request type name of the message, or its full name when it carries none.
+    /// </summary>
+    public string GetTypeName(Type type) => type.GetCustomAttribute<RequestTypeAttribute>()?.Type ?? type.FullName;
+
+    public Type FromTypeName(string typeName) =>
+        typeName != null && _types.TryGetValue(typeName, out var type) ? type : null;
+
+    /// <summary>
+    /// The exception type of that full name; null when the name is no exception's.
+    /// </summary>
+    public Type GetExceptionType(string exceptionType) =>
+        Type.GetType(exceptionType) is { } type && typeof(Exception).IsAssignableFrom(type) ? type : null;
 }
