@@ -33,6 +33,11 @@ namespace UiPath.UIAutomationNext.Contracts
 
         Task<T> GetAttributeAsync<T>(IUiNodeX node, UiNodeAttribute attribute);
 
+        /// <summary>
+        /// The element's telemetry data; null when the driver tells none.
+        /// </summary>
+        Task<UiPath.UIAutomationNext.Models.UiNodeTelemetryData> GetTelemetryDataAsync(IUiNodeX node);
+
         /// <summary>Every attribute the driver reads on the element, with its value.</summary>
         Task<IEnumerable<AttributeData>> GetAttributesAsync(IUiNodeX node);
 

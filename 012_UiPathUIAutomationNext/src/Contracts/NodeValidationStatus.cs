@@ -8,7 +8,7 @@ namespace UiPath.UIAutomationNext.Contracts
     /// </summary>
     internal class NodeValidationStatus : INodeValidationStatus
     {
-        public NodeValidationStatus(IUiNodeX nodeX)
+        public NodeValidationStatus(IUiNodeX nodeX = null)
         {
             Node = nodeX;
         }

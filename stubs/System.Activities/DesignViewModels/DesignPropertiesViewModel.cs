@@ -8,7 +8,7 @@ using System.Reflection;
 
 namespace System.Activities.DesignViewModels;
 
-public abstract class DesignPropertiesViewModel : IDesignerPropertiesViewModel
+public abstract class DesignPropertiesViewModel : IDesignerPropertiesViewModel, INotifyPropertyChanged, IDisposable
 {
     private readonly Dictionary<string, (Func<Task> Run, bool RunOnInit)> _rules = new();
 
@@ -18,6 +18,8 @@ public abstract class DesignPropertiesViewModel : IDesignerPropertiesViewModel
     }
 
     public IDesignServices Services { get; }
+
+    public event PropertyChangedEventHandler PropertyChanged;
 
     /// <summary>The activity that the view model shows; the host sets it before initialization.</summary>
     public ModelItem ModelItem { get; set; }
@@ -80,6 +82,20 @@ public abstract class DesignPropertiesViewModel : IDesignerPropertiesViewModel
             .FirstOrDefault(p => typeof(DesignProperty).IsAssignableFrom(p.PropertyType) && p.GetIndexParameters().Length == 0 && ReferenceEquals(p.GetValue(this), property))?.Name;
         if (name != null)
             ModelItem?.Properties[name]?.SetValue(property.Value);
+    }
+
+    protected void OnPropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null) =>
+        PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+
+    /// <summary>The host disposes the view model when its designer closes.</summary>
+    public void Dispose()
+    {
+        Dispose(true);
+        GC.SuppressFinalize(this);
+    }
+
+    protected virtual void Dispose(bool disposing)
+    {
     }
 
     private sealed class ImmediateDispatcher : IViewModelDispatcher

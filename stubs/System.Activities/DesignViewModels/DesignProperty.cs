@@ -27,6 +27,8 @@ public class DesignProperty : INotifyPropertyChanged
         }
     }
 
+    public bool HasValue => _value != null;
+
     public bool IsVisible
     {
         get => _isVisible;

@@ -4,9 +4,24 @@ namespace System.Activities.ViewModels;
 
 public class ImageWidget : DefaultWidget
 {
-    public static ImageWidget Inline { get; } = new() { Type = "Image", IsExternal = false };
+    /// <summary>How the widget shows its value; its lower-case name stands in the "Mode" metadata.</summary>
+    public enum Mode
+    {
+        placeholder,
+        inline,
+        external
+    }
 
-    public static ImageWidget External { get; } = new() { Type = "Image", IsExternal = true };
+    public static ImageWidget Inline { get; } = Create(false);
+
+    public static ImageWidget External { get; } = Create(true);
 
     public bool IsExternal { get; private set; }
+
+    private static ImageWidget Create(bool isExternal)
+    {
+        var widget = new ImageWidget { Type = "Image", IsExternal = isExternal };
+        widget.Metadata["Mode"] = (isExternal ? Mode.external : Mode.inline).ToString();
+        return widget;
+    }
 }

@@ -1,5 +1,6 @@
 using System.Activities;
 using System.Activities.Presentation.Model;
+using System.Activities.Statements;
 using UiPath.UIAutomationNext.Activities.Design.ViewModels;
 using UiPath.UIAutomationNext.Activities.Design.ViewModels.Activities;
 
@@ -23,7 +24,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.Designers
             return ViewModel.ModelItem?
                 .Properties[nameof(NApplicationCard.Body)]?.Value?
                 .Properties[nameof(ActivityAction.Handler)]?.Value?
-                .Properties[nameof(NSequence.Activities)]?.Collection;
+                .Properties[nameof(Sequence.Activities)]?.Collection;
         }
     }
 }

@@ -9,7 +9,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
 /// </summary>
 internal class BrowserTabInfo
 {
-    public BrowserTabInfo(string title, string domain, IUiNodeX? node, string? id = null)
+    public BrowserTabInfo(string title, string domain, IUiNodeX? node = null, string? id = null)
     {
         Title = title;
         Domain = domain;

@@ -22,7 +22,6 @@ using UiPath.UIAutomationNext.Activities.Design.Services;
 using UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.ViewModels.Activities.Base;
 using UiPath.UIAutomationNext.Activities.Design.ViewModels.Activities.DataSources;
-using UiPath.UIAutomationNext.Activities.Design.PlatformWeb.Extensions;
 using UiPath.UIAutomationNext.Activities.Design.PlatformWeb.Services;
 using UiPath.UIAutomationNext.API;
 using UiPath.UIAutomationNext.API.Models;
@@ -33,6 +32,7 @@ using UiPath.UIAutomationNext.Exceptions;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Properties;
+using UiPath.UIAutomationNext.Services.UserData;
 using UiPath.Shared.Activities.Design.Models.Interfaces;
 using UiPath.Studio.Activities.Api.OnlineServices;
 
@@ -306,16 +306,16 @@ namespace UiPath.UIAutomationNext.Activities.Design.ViewModels.Activities
             }
             else if (await IsExtensionRequiredAsync())
             {
-                var messageSettings = new NodeValidationStatus() { Error = NodeValidationError.FailedToInitialize, ExtensionToInstall = ExtensionType.Google }.GetExtensionMessageSettings(false);
+                var messageSettings = new NodeValidationStatus() { Error = NodeValidationError.FailedToInitialize, ExtensionToInstall = ExtensionType.Chrome }.GetExtensionMessageSettings(false);
                 var result = await _windowService.ShowAsync(messageSettings);
                 if (result == MessageBoxResult.Yes)
                 {
-                    _extensionInstallerService.InstallExtension(ExtensionType.Google);
+                    _extensionInstallerService.InstallExtension(ExtensionType.Chrome);
                 }
             }
             else
             {
-                await _windowService.ShowWarningAsync(string.Format(UiPath_UIAutomationNext.ChromeTabsNotLoadedDescription, UiPath.UIAutomationNext.Extensions.ExtensionTypeExtensions.GetDocumentationLink(ExtensionType.Google)), UiPath_UIAutomationNext.ChromeTabsNotLoaded);
+                await _windowService.ShowWarningAsync(string.Format(UiPath_UIAutomationNext.ChromeTabsNotLoadedDescription, UiPath.UIAutomationNext.Extensions.ExtensionTypeExtensions.GetDocumentationLink(ExtensionType.Chrome)), UiPath_UIAutomationNext.ChromeTabsNotLoaded);
             }
         }
 
@@ -425,6 +425,8 @@ namespace UiPath.UIAutomationNext.Activities.Design.ViewModels.Activities
         /// the cast fails if Activities is not a ModelItemCollection.
         /// </summary>
         private ModelItemCollection GetBodySequenceActivities() => (ModelItemCollection)this.ModelItem.Properties["Body"].Value.Properties["Handler"].Value.Properties["Activities"].Value;
+
+        internal ModelItemCollection GetCollection() => GetBodySequenceActivities();
 
         /// <summary>
         /// Generation runs without being awaited, and the returned task completes at once. Errors
@@ -937,7 +939,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.ViewModels.Activities
                 return true;
             }
 
-            bool? result = await _extensionInstallerService.IsExtensionInstalled(ExtensionType.Google);
+            bool? result = await _extensionInstallerService.IsExtensionInstalled(ExtensionType.Chrome);
 
             if (result == null || result == true)
             {

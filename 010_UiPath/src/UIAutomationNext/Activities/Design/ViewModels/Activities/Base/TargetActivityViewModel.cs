@@ -77,7 +77,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.ViewModels.Activities.Base
             return options;
         }
 
-        private void UpdateScopeSelection(IViewModelDispatcher dispatcher)
+        internal void UpdateScopeSelection(IViewModelDispatcher dispatcher)
         {
             FlatTargetViewModel.UpdateApplicationScopeSelection(dispatcher);
             // Indicate state is restored after the scope selection changes, so a pending indicate
