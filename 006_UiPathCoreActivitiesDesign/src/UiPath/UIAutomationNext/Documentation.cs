@@ -14,5 +14,10 @@ namespace UiPath.UIAutomationNext
         {
             return string.Format(domain == DocumentationDomain.Studio ? StudioFormat : ProductDocumentationFormat, topic);
         }
+
+        /// <summary>
+        /// The Studio topic on syncing the workflow's targets with the object repository.
+        /// </summary>
+        public static string GetSyncObjectsUrl() => GetUrl("object-repository-sync-objects", DocumentationDomain.Studio);
     }
 }
