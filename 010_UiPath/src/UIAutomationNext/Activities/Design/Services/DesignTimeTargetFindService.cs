@@ -14,8 +14,8 @@ namespace UiPath.UIAutomationNext.Activities.Design.Services
 {
     /// <summary>
     /// Finds the target of an activity of the designer in its application: the application of the
-    /// card the activity is attached to (else the closest one) and a copy of its target with the
-    /// selectors resolved from the variables in scope.
+    /// card the activity is attached to (else the closest one, else the one its target names) and a
+    /// copy of its target with the selectors resolved from the variables in scope.
     /// </summary>
     internal class DesignTimeTargetFindService : IDesignTimeTargetFindService
     {
@@ -84,8 +84,14 @@ namespace UiPath.UIAutomationNext.Activities.Design.Services
 
         public ITargetApp GetTargetApp(ModelItem targetBaseActivity)
         {
+            var variablesProvider = new DesignVariablesProvider(targetBaseActivity);
             var card = (_scopeProviderService.GetAttachedScope(targetBaseActivity) ?? _scopeProviderService.GetClosestScope(targetBaseActivity))?.ApplicationCard;
-            return card?.TargetApp?.ToDesignTargetApp(card, new DesignVariablesProvider(targetBaseActivity));
+            if (card?.TargetApp != null)
+            {
+                return card.TargetApp.ToDesignTargetApp(card, variablesProvider);
+            }
+
+            return (targetBaseActivity?.GetCurrentValue() as ITargetBase)?.Target?.GetLooseTargetApp(variablesProvider);
         }
     }
 }
