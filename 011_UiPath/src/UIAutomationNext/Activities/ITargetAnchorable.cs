@@ -39,6 +39,9 @@ namespace UiPath.UIAutomationNext.Activities
 
         string InformativeScreenshot { get; set; }
 
+        /// <summary>The hash of the object repository content the target was copied from.</summary>
+        string ContentHash { get; set; }
+
         /// <summary>
         /// Where on the element the action happens.
         /// </summary>

@@ -21,6 +21,17 @@ namespace UiPath.UIAutomationNext.Activities.Design.Services.Contracts
             return Task.CompletedTask;
         }
 
+        public static Task ShowWarningAsync(this IWindowService service, string message, string title = null)
+        {
+            if (service is IWindowServiceAsync asyncService)
+            {
+                return asyncService.ShowWarningAsync(message, title);
+            }
+
+            service.ShowWarning(message, title);
+            return Task.CompletedTask;
+        }
+
         public static Task ShowInfoAsync(this IWindowService service, string message, string title = null)
         {
             if (service is IWindowServiceAsync asyncService)
