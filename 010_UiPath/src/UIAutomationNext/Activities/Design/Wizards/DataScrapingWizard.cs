@@ -153,7 +153,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.Wizards
 
         private static NApplicationCard WrapInApplicationCard(ITargetApp windowElement, Activity activity, bool isBrowser)
         {
-            NApplicationCard toReturn = NApplicationCardFactory.Create();
+            NApplicationCard toReturn = new NApplicationCardFactory().CreateActivity();
             toReturn.TargetApp = windowElement.ToTargetApp();
             if (isBrowser)
             {
