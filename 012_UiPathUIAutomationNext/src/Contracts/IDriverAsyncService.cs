@@ -33,6 +33,9 @@ namespace UiPath.UIAutomationNext.Contracts
 
         Task<T> GetAttributeAsync<T>(IUiNodeX node, UiNodeAttribute attribute);
 
+        /// <summary>Every attribute the driver reads on the element, with its value.</summary>
+        Task<IEnumerable<AttributeData>> GetAttributesAsync(IUiNodeX node);
+
         /// <summary>
         /// Like <see cref="GetAttributeAsync{T}"/>, but the default of T instead of an error when the node has no such attribute.
         /// </summary>
@@ -54,6 +57,12 @@ namespace UiPath.UIAutomationNext.Contracts
         /// selector that constrains them.
         /// </summary>
         Task<UiPath.Core.Activities.AncestryInfo> GetAncestryInfoAsync(IUiNodeX node, IUiNodeX[] ancestors, string selectorConstraints);
+
+        /// <summary>
+        /// The index that the selector gives the node among the elements it finds below the parent,
+        /// within the timeout in milliseconds; negative when the selector does not find the node.
+        /// </summary>
+        Task<int> GetNodeIdxAsync(IUiNodeX node, IUiNodeX parent, string selector, int timeout);
 
         Task<ISelectItemInfo> GetSelectItemInfoAsync(IUiNodeX node, bool includeItems);
 
