@@ -47,6 +47,12 @@ namespace UiPath.UIAutomationNext.Contracts
 
         bool IsRemoteDesktopOrApplication(string selector);
 
+        /// <summary>
+        /// The selector finds a cell of a table or grid: its last tag has a cell's role or is a
+        /// web table cell.
+        /// </summary>
+        bool IsCell(string selector);
+
         bool CanSimulateClick(string scopeSelector);
 
         bool CanSimulatePointOffset(string scopeSelector);

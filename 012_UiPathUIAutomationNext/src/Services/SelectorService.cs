@@ -34,6 +34,7 @@ namespace UiPath.UIAutomationNext.Services
         private static readonly string[] s_topLevelTags = { "wnd", "html" };
         private static readonly string[] s_remoteApps = { "mstsc.exe", "wfica32.exe", "cdviewer.exe", "vmware-view.exe", "msrdc.exe" };
         private static readonly string[] s_sapApps = { "saplogon.exe", "sapgui.exe" };
+        private static readonly string[] s_cellRoles = { "cell", "gridcell", "table cell" };
         private static readonly Dictionary<string, NBrowserType> s_browserApps = new Dictionary<string, NBrowserType>(StringComparer.OrdinalIgnoreCase)
         {
             ["chrome.exe"] = NBrowserType.Chrome,
@@ -178,6 +179,17 @@ namespace UiPath.UIAutomationNext.Services
         /// </summary>
         public bool IsRemoteDesktopOrApplication(string selector) =>
             s_remoteApps.Contains(GetAppName(selector, false) ?? string.Empty, StringComparer.OrdinalIgnoreCase);
+
+        public bool IsCell(string selector)
+        {
+            if (!TryCreate(selector, out var model))
+            {
+                return false;
+            }
+            var tag = model.Tags.Last();
+            return s_cellRoles.Contains(tag.GetAttribute(UiNodeAttribute.Role.AttributeName) ?? string.Empty, StringComparer.OrdinalIgnoreCase)
+                || string.Equals(tag.GetAttribute(UiNodeAttribute.HtmlTag.AttributeName), "td", StringComparison.OrdinalIgnoreCase);
+        }
 
         /// <summary>
         /// A simulated click needs the element in this machine: not in a remote desktop or remote

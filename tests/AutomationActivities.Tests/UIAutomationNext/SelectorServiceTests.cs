@@ -24,6 +24,15 @@ namespace AutomationActivities.Tests.UIAutomationNext
         }
 
         [Fact]
+        public void ACellIsToldByTheRoleOrWebTagOfTheLastTag()
+        {
+            Assert.True(_service.IsCell("<wnd app='excel.exe' /><ctrl name='B2' role='cell' />"));
+            Assert.True(_service.IsCell("<html app='msedge.exe' /><webctrl tag='TD' />"));
+            Assert.False(_service.IsCell("<wnd app='excel.exe' /><ctrl role='table' /><ctrl name='Name' role='editable text' />"));
+            Assert.False(_service.IsCell("not a selector"));
+        }
+
+        [Fact]
         public void TextThatIsNoRunOfTagsIsNoSelector()
         {
             Assert.False(_service.TryCreate("<wnd app='a.exe' /> trailing", out _));

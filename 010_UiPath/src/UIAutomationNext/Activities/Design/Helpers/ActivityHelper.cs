@@ -1,6 +1,7 @@
 using System.Activities.Presentation.Model;
 using UiPath.UIAutomationNext.Activities.Design.Extensions;
 using UiPath.UIAutomationNext.Enums;
+using UiPath.UIAutomationNext.PropertySettings;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Helpers
 {
@@ -16,6 +17,18 @@ namespace UiPath.UIAutomationNext.Activities.Design.Helpers
             if (appCard is null)
                 return null;
             return appCard.GetAppCardTargetApp()?.Url != null ? NUITaskAgentType.Browser : NUITaskAgentType.MultimodalAgent;
+        }
+
+        /// <summary>
+        /// A Type Into that the recorder inserts starts with the project's design settings: how it
+        /// clicks before typing and whether it empties the field.
+        /// </summary>
+        public static void SetTypeIntoDefaults(ModelItem modelItem)
+        {
+            ProjectSettings.TryGetValue(Property.ClickBeforeMode, out var clickBeforeMode);
+            modelItem.SetInArgumentValue(nameof(NTypeInto.ClickBeforeMode), clickBeforeMode);
+            ProjectSettings.TryGetValue(Property.EmptyFieldMode, out var emptyFieldMode);
+            modelItem.SetInArgumentValue(nameof(NTypeInto.EmptyFieldMode), emptyFieldMode);
         }
     }
 }

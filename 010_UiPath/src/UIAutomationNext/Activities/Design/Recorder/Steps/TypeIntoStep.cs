@@ -20,6 +20,8 @@ using UiPath.UIAutomationNext.Contracts.ActivityActions;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Models;
+using UiPath.UIAutomationNext.Models.ActivityActions;
+using UiPath.UIAutomationNext.Activities.Extensions;
 using UiPath.UIAutomationNext.Win32;
 
 using Target = UiPath.UIAutomationNext.Activities.Target;
