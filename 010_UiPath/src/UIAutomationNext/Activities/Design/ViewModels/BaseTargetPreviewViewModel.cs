@@ -173,6 +173,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.ViewModels
                 TryGetTargetApplication(out targetApp);
             }
 
+            _lastIndicatedNode = null;
             if (!await StartSelectionAsync(mode, targetApp, Target, GetVariablesProvider()))
             {
                 return IndicateResult.Canceled;
@@ -261,10 +262,10 @@ namespace UiPath.UIAutomationNext.Activities.Design.ViewModels
 
         public ITargetApp GetDesignTimeApplicationOverride() => _designTimeApplicationOverride;
 
-        public bool IsORSupported()
-        {
-            return _objectContainerViewModel != null && GetActivityOptions()?.IsObjectRepositorySupported != false;
-        }
+        /// <summary>
+        /// The object repository serves this target when its container has a library to work with.
+        /// </summary>
+        public bool IsORSupported() => _objectContainerViewModel?.IsSupported() == true;
 
         /// <summary>
         /// Valid inside an application card, for activities whose card is optional, and for a
