@@ -37,11 +37,24 @@ namespace UiPath.UIAutomationNext.Contracts
 
 		public static readonly UiNodeAttribute WindowStyle = new UiNodeAttribute("style");
 
+		public static readonly UiNodeAttribute WindowExStyle = new UiNodeAttribute("exstyle");
+
 		public static readonly UiNodeAttribute TopLayer = new UiNodeAttribute("toplayer");
 
 		public static readonly UiNodeAttribute Popup = new UiNodeAttribute("popup");
 
 		public static readonly UiNodeAttribute Id = new UiNodeAttribute("id");
+
+		public static readonly UiNodeAttribute Identifier = new UiNodeAttribute("identifier");
+
+		public static readonly UiNodeAttribute Tooltip = new UiNodeAttribute("tooltip");
+
+		/// <summary>The steps of a nav tag: how many levels up, and how many siblings forward or back.</summary>
+		public static readonly UiNodeAttribute Up = new UiNodeAttribute("up");
+
+		public static readonly UiNodeAttribute Next = new UiNodeAttribute("next");
+
+		public static readonly UiNodeAttribute Prev = new UiNodeAttribute("prev");
 
 		public static readonly UiNodeAttribute Disabled = new UiNodeAttribute("disabled");
 
