@@ -14,6 +14,7 @@ using UiPath.UIAutomationCore.Services.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.Extensions;
 using UiPath.UIAutomationNext.Activities.Design.Models;
+using UiPath.UIAutomationNext.Activities.Design.Recorder;
 using UiPath.UIAutomationNext.Activities.Design.Recorder.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.ViewModels.Contracts;
@@ -403,11 +404,19 @@ namespace UiPath.UIAutomationNext.Activities.Design.ViewModels
                 }
             }
 
+            // The pick may take anchors, and a point offset where the activity has one.
             var options = new SelectionOptions
             {
                 SelectionMode = SelectionMode.Element,
                 AutoClose = true,
                 AutoShowEdit = mode == IndicateMode.Edit,
+                EnableAddAnchor = true,
+                EnableChangeAnchor = true,
+                PointOptions =
+                {
+                    Enable = IsPointOffsetSupported(),
+                    Point = target?.PointOffset?.ToPointData() ?? new PointData(),
+                },
             };
             if (application != null)
             {
@@ -416,7 +425,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.ViewModels
 
             var result = await selectionService.StartSelectionAsync(provider, options);
             var element = result?.Elements?.FirstOrDefault(e => e.Type == ElementType.Target)?.Element as ITargetDescriptorElement;
-            if (element?.Element is not ITargetAnchorable indicated)
+            if (result.AsTargetAnchorable() is not { } indicated)
             {
                 return false;
             }
