@@ -43,17 +43,6 @@ namespace UiPath.UIAutomationNext.Activities.Design.Services.Contracts
             return Task.CompletedTask;
         }
 
-        public static Task ShowWarningAsync(this IWindowService service, string message, string title = null)
-        {
-            if (service is IWindowServiceAsync asyncService)
-            {
-                return asyncService.ShowWarningAsync(message, title);
-            }
-
-            service.ShowWarning(message, title);
-            return Task.CompletedTask;
-        }
-
         public static Task<MessageBoxResult> ShowAsync(this IWindowService service, IMessageSettings messageSettings)
         {
             return service is IWindowServiceAsync asyncService
