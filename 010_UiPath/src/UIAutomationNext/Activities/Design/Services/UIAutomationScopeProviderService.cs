@@ -65,6 +65,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.Services
             ScopeGuid = GetIdentifier(modelItem)?.ScopeGuid,
             ScopeModelItem = modelItem,
             GuidPropertyModelItem = modelItem.Properties[ScopeGuidPropertyName]?.Value,
+            Selector = (modelItem.GetCurrentValue() as NApplicationCard)?.TargetApp?.Selector,
         };
 
         /// <summary>
