@@ -34,6 +34,12 @@ namespace UiPath.UIAutomationNext.Contracts
         string GetAppName(string selector, bool removeExtension);
 
         /// <summary>
+        /// The application of the selector's top tag, as it is written; false when the selector
+        /// names none.
+        /// </summary>
+        bool TryGetApp(string selector, out string app);
+
+        /// <summary>
         /// Both selectors start in the same top-level window.
         /// </summary>
         bool IsSameParent(string selector, string otherSelector);

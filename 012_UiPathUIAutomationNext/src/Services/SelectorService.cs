@@ -152,6 +152,12 @@ namespace UiPath.UIAutomationNext.Services
             return removeExtension && app != null ? Path.GetFileNameWithoutExtension(app) : app;
         }
 
+        public bool TryGetApp(string selector, out string app)
+        {
+            app = GetAppName(selector, false);
+            return !string.IsNullOrEmpty(app);
+        }
+
         /// <summary>
         /// The top tags of both selectors hold the same attributes with the same values, in any
         /// order and any letter case.

@@ -38,6 +38,15 @@ namespace UiPath.UIAutomationNext.Extensions
             variablesProvider.SaveChanges(true);
         }
 
+        /// <summary>
+        /// Sets the selectors of the entry's target from their arguments, with the values of the
+        /// variables the entry keeps.
+        /// </summary>
+        public static void ResolveSelectors(this IObjectReference reference)
+        {
+            reference.GetTargetAnchorable()?.ResolveSelectors(ServiceResolver.Get<IArgumentStringViewService>(), reference.GetVariablesProvider());
+        }
+
         public static TargetAnchorable GetTargetAnchorable(this IObjectReference reference)
         {
             return reference switch

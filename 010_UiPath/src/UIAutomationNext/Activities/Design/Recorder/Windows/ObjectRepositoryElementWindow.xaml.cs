@@ -1,0 +1,67 @@
+using System;
+using ActiproSoftware.Windows.Controls.Ribbon;
+using ActiproSoftware.Windows.Themes;
+using UiPath.Shared.Recorder.Design.Windows.Contracts;
+using UiPath.UIAutomationNext.Activities.Design.Recorder.ViewModels.Contracts;
+
+namespace UiPath.UIAutomationNext.Activities.Design.Recorder.Windows
+{
+    /// <summary>
+    /// The window of the object picker, showing its view model's object selector; it has no caption
+    /// buttons, as the pick or its cancel closes it.
+    /// </summary>
+    internal partial class ObjectRepositoryElementWindow : RibbonWindow, IWindow
+    {
+        public ObjectRepositoryElementWindow(IObjectRepositoryElementWindowViewModel viewModel)
+        {
+            viewModel = viewModel ?? throw new ArgumentNullException(nameof(viewModel));
+            viewModel.Window = this;
+            DataContext = viewModel;
+
+            InitializeComponent();
+
+            var chrome = WindowChrome.GetChrome(this);
+            if (chrome != null)
+            {
+                chrome.HasCloseButton = false;
+                chrome.HasMaximizeButton = false;
+                chrome.HasMinimizeButton = false;
+            }
+
+            SizeChanged += (s, ev) => viewModel.OnSizeChanged(new System.Drawing.SizeF((float)ev.NewSize.Width, (float)ev.NewSize.Height));
+        }
+
+        void IWindow.Show() => Show();
+        void IWindow.Hide() => Hide();
+        bool IWindow.Activate() => Activate();
+        void IWindow.Close() => Close();
+
+        event EventHandler IWindow.SourceInitialized
+        {
+            add { SourceInitialized += value; }
+            remove { SourceInitialized -= value; }
+        }
+
+        event EventHandler IWindow.LocationChanged
+        {
+            add { LocationChanged += value; }
+            remove { LocationChanged -= value; }
+        }
+
+        event EventHandler IWindow.Closed
+        {
+            add { Closed += value; }
+            remove { Closed -= value; }
+        }
+
+        bool IWindow.Topmost { get => Topmost; set => Topmost = value; }
+
+        double IWindow.Left { get => Left; set => Left = value; }
+        double IWindow.Top { get => Top; set => Top = value; }
+        double IWindow.Width { get => Width; set => Width = value; }
+        double IWindow.Height { get => Height; set => Height = value; }
+        double IWindow.ActualWidth => ActualWidth;
+        double IWindow.ActualHeight => ActualHeight;
+        bool IWindow.IsVisible => IsVisible;
+    }
+}
