@@ -5,6 +5,7 @@ using UiPath.Shared.Activities.Design.Contracts;
 using UiPath.Shared.ObjectLibrary;
 using UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
 using UiPath.UIAutomationNext.Contracts;
+using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Models;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Services;
@@ -110,23 +111,12 @@ internal class ObjectRepositoryDropService : IObjectRepositoryDropService
             return;
         }
 
-        var missing = objects.OfType<ObjectRepositoryData>()
-            .SelectMany(data => data.UsedVariables ?? new List<ObjectRepositoryVariable>())
-            .Select(variable => variable.ToVariable())
-            .Where(variable => variable.Type != null && !variablesProvider.TryGetVariable(variable.Name, out _))
-            .GroupBy(variable => variable.Name)
-            .Select(group => group.First())
-            .ToList();
-
-        if (missing.Count == 0)
-        {
-            return;
-        }
-
         try
         {
-            variablesProvider.AddVariables(missing);
-            variablesProvider.SaveChanges(true);
+            foreach (var reference in objects)
+            {
+                reference.EnsureVariablesInContext(variablesProvider);
+            }
         }
         catch (Exception e)
         {
