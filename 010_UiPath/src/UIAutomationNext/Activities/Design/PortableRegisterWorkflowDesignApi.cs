@@ -24,6 +24,7 @@ namespace UiPath.UIAutomationNext.Activities.Design
 
             // Shared registrations run before the configuration singleton is added.
             SharedRegisterWorkflowDesignApi.Register(api);
+            ViewModels.ObjectRepository.PortableBaseObjectRepositoryViewModel.Register(api);
 
             // The configuration service is created lazily from the API's access provider.
             ServiceResolver.Register(register =>

@@ -28,6 +28,8 @@ namespace UiPath.UIAutomationNext.Activities.Design
             ContentManager.Register<ObjectRepositoryScreenData>(api);
             ContentManager.Register<ObjectRepositoryTargetData>(api);
             UnifiedTargetSelector.Register(api);
+            if (api.HasFeature(DesignFeatureKeys.ActivitySynonyms))
+                ActivitySynonymService.Initialize(api);
 
             InitializeServices(api, ServiceResolver.Instance);
         }
@@ -62,6 +64,7 @@ namespace UiPath.UIAutomationNext.Activities.Design
                 StudioService.Instance.LibraryService = libraryService;
                 StudioService.Instance.IsObjectRepositoryEnforced = libraryService.IsEnforced();
                 resolver.Get<ISyncObjectsService>()?.Initialize(libraryService, api);
+                ActivityFactoryApiRegistration.Initialize(api, libraryService, resolver.Get<IObjectRepositoryDropService>());
             }
         }
     }
