@@ -71,8 +71,6 @@ namespace UiPath.Core
             }
         }
 
-        public string GetHashFileName() => $"{Hash}.png";
-
         /// <summary>
         /// Replaces the image with the one in the file.
         /// </summary>
@@ -95,16 +93,6 @@ namespace UiPath.Core
             }
 
             _bitmap.Save(path, GetFormat(Path.GetExtension(path)));
-        }
-
-        /// <summary>
-        /// Saves the image as PNG in the folder, named after its hash; the folder is made if it is
-        /// missing.
-        /// </summary>
-        public void SaveFileByHashName(string folder)
-        {
-            Directory.CreateDirectory(folder);
-            SaveFile(Path.Combine(folder, GetHashFileName()));
         }
 
         /// <summary>

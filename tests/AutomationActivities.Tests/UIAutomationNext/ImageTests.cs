@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using UiPath.Core.Activities.Design;
 using Xunit;
 using CoreImage = UiPath.Core.Image;
 using Region = UiPath.Core.Region;
