@@ -149,6 +149,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.Configuration
             // is not among the using directives.
             register.RegisterSingleton<UiPath.Shared.Activities.Services.Interfaces.IAttachedDataService>(_ =>
                 new UiPath.Shared.Activities.Services.AttachedDataService());
+            register.RegisterSingleton<ITargetAttachedDataService>(_ => new TargetAttachedDataService());
             register.RegisterSingleton<IExtensionInstallerService>(r => new ExtensionInstallerService(
                 r.Get<IWindowService>(), 
                 r.Get<IProcessService>(), 
