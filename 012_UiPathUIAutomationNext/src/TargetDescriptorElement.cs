@@ -20,6 +20,11 @@ namespace UiPath.UIAutomationNext
 
         public RectangleF Region { get; set; }
 
+        /// <summary>
+        /// Takes the region the element was resized or moved to.
+        /// </summary>
+        public void Update(RectangleF region) => Region = region;
+
         public ITarget Element { get; }
 
         public string[] Items { get; set; }

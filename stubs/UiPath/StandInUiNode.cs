@@ -225,6 +225,8 @@ namespace UiPath
         public string InjectAndRunJS(string jsCode, string inputParameter, UiInjectJsExecutionWorld world) => throw new NotSupportedException();
         public object InvokeActiveX(string methodName, ActiveXInvokeMethod method, object[] args) => throw new NotSupportedException();
         public UiBrowserBlockedByDialogResult IsBrowserBlockedByADialog() => throw new NotSupportedException();
+
+        public UiMobileOCRSetting[] QueryMobileOCRSettings() => throw new NotSupportedException();
         UiRegion IUiElement2.IsBrowserBlockedByADialog() => throw new NotSupportedException();
         UiRegion IUiElement.IsBrowserBlockedByADialog() => throw new NotSupportedException();
         public UiBrowserBlockedByModalResult IsBrowserBlockedByAModal() => throw new NotSupportedException();

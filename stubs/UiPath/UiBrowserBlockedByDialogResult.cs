@@ -3,5 +3,6 @@ namespace UiPath
 {
     public interface UiBrowserBlockedByDialogResult
     {
+        bool IsBlocked { get; }
     }
 }

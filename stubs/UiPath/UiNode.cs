@@ -18,6 +18,8 @@ namespace UiPath
 
         UiAttributeInfo[] GetAllAttributes();
 
+        UiMobileOCRSetting[] QueryMobileOCRSettings();
+
         string GetRelativeSelector(UiNode relativeAncestor);
 
         void GetSplitSelector(out string uiNodeSelector, out string childName);

@@ -11,7 +11,7 @@ namespace UiPath.UIAutomationNext.Contracts
 
         InArgument<string> FuzzySelectorArgument { get; set; }
 
-        InArgument<string> NativeTextArgument { get; }
+        InArgument<string> NativeTextArgument { get; set; }
 
         InArgument<string> CvTextArgument { get; set; }
 

@@ -90,6 +90,12 @@ namespace UiPath.UIAutomationNext.Contracts
         /// </summary>
         Rectangle? GetClippingRegion(IUiNodeX node);
 
+        Task<int?> GetProcessIdAsync(IUiNodeX node);
+
+        Task<Rectangle?> GetPositionWithRetryAsync(IUiNodeX node, bool absolute, bool considerClippingRegion);
+
+        Task<IReadOnlyDictionary<IUiNodeX, Rectangle>> GetBulkPositionAsync(IEnumerable<IUiNodeX> nodes, bool absolute);
+
         /// <summary>
         /// The first element that the request's selector finds, waited for as the request says;
         /// null when none is found in its time.

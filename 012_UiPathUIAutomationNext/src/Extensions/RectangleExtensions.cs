@@ -18,6 +18,11 @@ namespace UiPath.UIAutomationNext.Extensions
         public static Point Minus(this Point point) => new Point(-point.X, -point.Y);
 
         /// <summary>
+        /// The region relative to the area's top-left corner.
+        /// </summary>
+        public static RectangleF Minus(this RectangleF region, RectangleF area) => new RectangleF(region.X - area.X, region.Y - area.Y, region.Width, region.Height);
+
+        /// <summary>
         /// The Right and Bottom edges lie one pixel past the last covered pixel. For example,
         /// Rectangle(10,10,5,5) has TopRight (15,10).
         /// </summary>

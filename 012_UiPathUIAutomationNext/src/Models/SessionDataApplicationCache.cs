@@ -118,6 +118,8 @@ namespace UiPath.UIAutomationNext.Models
             }
         }
 
+        public CVRuntimeCache CVCache => _computerVisionTask?.Status == TaskStatus.RanToCompletion ? _computerVisionTask.Result : null;
+
         public Task<CVRuntimeCache> GetComputerVisionResultAsync(CvRefreshType refreshType, SelectionActivityType activityType, CancellationToken token)
         {
             var isKept = refreshType is CvRefreshType.Init or CvRefreshType.ReloadCachedResult;

@@ -36,6 +36,11 @@ internal interface IApplicationCache : IDisposable
     /// </summary>
     Task<Models.CV.CVRuntimeCache> GetComputerVisionResultAsync(UiPath.UIAutomationNext.Enums.CvRefreshType refreshType, UiPath.UIAutomationNext.Contracts.SelectionActivityType activityType, CancellationToken token);
 
+    /// <summary>
+    /// The computer vision result once its analysis has ended; null before.
+    /// </summary>
+    Models.CV.CVRuntimeCache CVCache { get; }
+
     Task<Image> GetApplicationScreenshotAsync();
 
     Task<ScrapeResultModel> GetOcrResultAsync();

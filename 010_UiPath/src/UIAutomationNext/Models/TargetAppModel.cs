@@ -62,6 +62,15 @@ internal class TargetAppModel : ITargetApp, IDesignTimeTargetApp
 
     public bool IsInferredFromTarget { get; set; }
 
+    /// <summary>
+    /// Mobile for a device's screen, read through OCR; then OCRMode names the engine the run checks for.
+    /// </summary>
+    public UiPath.UIAutomationNext.Enums.TargetType Type { get; set; }
+
+    public bool RuntimeValidation { get; set; }
+
+    public string OCRMode { get; set; }
+
     public bool EnableForegroundChecks { get; set; }
 
     public bool DownloadWebDriver { get; set; }

@@ -62,6 +62,12 @@ namespace UiPath.UIAutomationNext.PropertySettings
             return sections;
         }
 
+        /// <summary>
+        /// A message that names the targeting-methods section of the project settings it is about.
+        /// </summary>
+        public static string FormatCategoryAndTargetMethodSection(string format, string section)
+            => string.Format(format, string.IsNullOrEmpty(section) ? GenericSection : section);
+
         private const string GenericSection = "Generic";
     }
 }

@@ -129,6 +129,18 @@ namespace UiPath.UIAutomationNext.Activities
             CvImageId = imageId;
         }
 
+        [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        internal UiPath.UIAutomationNext.Models.UiNodeTelemetryData NodeTelemetryData { get; private set; }
+
+        [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public string WebsiteUrl { get; private set; }
+
+        internal void SetTelemetryInitialData(UiPath.UIAutomationNext.Models.UiNodeTelemetryData nodeData, string websiteUrl)
+        {
+            NodeTelemetryData = nodeData;
+            WebsiteUrl = websiteUrl;
+        }
+
         public bool UsesSemantic() => SearchSteps.HasFlag(TargetSearchSteps.SemanticSearch);
 
         /// <summary>

@@ -621,6 +621,7 @@ namespace UiPath.UIAutomationNext.Properties
         internal static string InvalidSelector => ResourceManager.GetString("InvalidSelector", Culture);
         internal static string InvalidSelectors => ResourceManager.GetString("InvalidSelectors", Culture);
         internal static string InvalidTargetElementForActivityType => ResourceManager.GetString("InvalidTargetElementForActivityType", Culture);
+        internal static string NoTargetingMethodsForSelectedElement => ResourceManager.GetString("NoTargetingMethodsForSelectedElement", Culture);
         internal static string InvalidTargetElementForSemanticActivityType => ResourceManager.GetString("InvalidTargetElementForSemanticActivityType", Culture);
         internal static string JustNow => ResourceManager.GetString("JustNow", Culture);
         internal static string LabelNativeText => ResourceManager.GetString("LabelNativeText", Culture);

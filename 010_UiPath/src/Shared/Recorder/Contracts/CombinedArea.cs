@@ -30,6 +30,11 @@ namespace UiPath.Shared.Recorder.Contracts
 
         public bool IsVisible { get; set; }
 
+        /// <summary>
+        /// True when no area covers anything.
+        /// </summary>
+        public bool IsEmpty => _areas.All(a => a.IsEmpty);
+
         public void Add(RectangleF area, bool isTopMost)
         {
             _areas.Add(area);

@@ -5,6 +5,11 @@ namespace UiPath.UIAutomationNext.Recorder.Contracts;
 /// </summary>
 internal interface IDriverSelectionProvider : UiPath.Shared.Recorder.Contracts.ISelectionProvider, IDisposable
 {
+    /// <summary>
+    /// True when every found node is highlighted as its whole window.
+    /// </summary>
+    bool IsWindowModeEnforced { get; }
+
     Task<INodeAtPositionResponse> GetNodeAtPositionAsync(NodeAtPositionRequest request, CancellationToken token);
 
     INodeAtPositionResponse GetNodeAtPosition(NodeAtPositionRequest request, CancellationToken token);

@@ -18,7 +18,7 @@ namespace UiPath.Shared.Recorder.Design.Contracts
 
         public IDescriptorElement Application { get; }
 
-        public IDescriptorElement Element { get; }
+        public IDescriptorElement Element { get; set; }
 
         public ElementType Type { get; }
 
@@ -26,7 +26,7 @@ namespace UiPath.Shared.Recorder.Design.Contracts
 
         public ElementStatusReason StatusReason { get; set; }
 
-        public ElementRendering Rendering { get; }
+        public ElementRendering Rendering { get; set; }
 
         public IElementActionInfo ActionInfo { get; set; }
     }

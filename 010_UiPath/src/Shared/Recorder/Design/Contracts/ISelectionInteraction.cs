@@ -31,6 +31,11 @@ namespace UiPath.Shared.Recorder.Design.Contracts
 
         bool IsClosing { get; }
 
+        /// <summary>
+        /// True when the selection options show the helper, that is outside window mode.
+        /// </summary>
+        bool IsHelperRequired();
+
         SelectionMode SelectionMode { get; set; }
 
         SelectionMousePassthroughMode MousePassthroughMode { get; set; }

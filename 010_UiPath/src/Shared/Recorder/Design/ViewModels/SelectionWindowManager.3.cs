@@ -167,6 +167,8 @@ namespace UiPath.Shared.Recorder.Design.ViewModels
         /// </summary>
         private static bool IsHelperRequired(ISelectionOptions options) => options is not { SelectionMode: SelectionMode.Window } && options is { EnableHelper: true };
 
+        public bool IsHelperRequired() => IsHelperRequired(_selectionOptions);
+
         /// <summary>
         /// Cached windows are reused only when the screen count matches and each screen, index by
         /// index, has the same bounds and DPI. A different screen order therefore forces a rebuild.

@@ -12,5 +12,6 @@ namespace UiPath.UIAutomationNext.Activities.Design.Enums
         None = 0, 
         NoScreenshot = 0x1, 
         Default = 0x2, 
+        Clear = 0x4,
     }
 }

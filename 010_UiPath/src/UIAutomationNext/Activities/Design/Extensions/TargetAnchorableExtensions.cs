@@ -11,6 +11,14 @@ namespace UiPath.UIAutomationNext.Activities.Design.Extensions
 	internal static class TargetAnchorableExtensions
 	{
 		/// <summary>
+		/// Keeps on the target what telemetry tells of the indicated element and of its site.
+		/// </summary>
+		public static void SetTelemetryInitialData(this ITargetAnchorable target, UiNodeTelemetryData nodeData, string websiteUrl)
+		{
+			(target as TargetAnchorable)?.SetTelemetryInitialData(nodeData, websiteUrl);
+		}
+
+		/// <summary>
 		/// Uses the semantic element type when the target uses semantics, otherwise the element
 		/// type; a null target gives null.
 		/// </summary>

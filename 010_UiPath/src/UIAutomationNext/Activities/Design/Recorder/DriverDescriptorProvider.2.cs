@@ -27,6 +27,7 @@ using UiPath.UIAutomationNext.Activities.Design.Recorder.ViewModels.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.ObjectRecorder.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.Recorder.Extensions;
 using UiPath.UIAutomationNext.Services;
+using MouseButton = UiPath.Shared.Recorder.Enums.MouseButton;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Recorder
 {
@@ -492,7 +493,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.Recorder
                 NodeX = request.Node,
                 ActivityType = ActivityType,
                 ApplicationCache = cache,
-                ElementType = request.ElementType,
+                ElementType = request.ElementType.GetValueOrDefault(),
                 Selector = request.Selector,
                 IsTarget = request.OwnerTarget == null,
                 OwnerTarget = request.OwnerTarget,

@@ -67,11 +67,9 @@ internal sealed partial class DriverDescriptorProvider : IDriverDescriptorProvid
                 // continues with the application as created.
                 if (_selectionService.TryCreateSelector(app.Selector, out var selector))
                 {
-                    var validResult = _selectionService.IsValidApplication(selector);
-
-                    if (!validResult.IsValid)
+                    if (!_selectionService.IsValidApplication(selector))
                     {
-                        await callback.ShowErrorAsync(validResult.ErrorMessage);
+                        await callback.ShowErrorAsync(_selectionService.IsRemoteDesktopOrApplication(selector) ? UiPath_UIAutomationNext.InvalidRemotePortableApplication : UiPath_UIAutomationNext.InvalidPortableApplication);
                         return null;
                     }
                 }

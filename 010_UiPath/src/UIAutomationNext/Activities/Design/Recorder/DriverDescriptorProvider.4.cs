@@ -169,7 +169,7 @@ internal sealed partial class DriverDescriptorProvider : IDriverDescriptorProvid
         if (IsSemanticSelection && applicationCache.SemanticCache is null)
         {
             // This runs as fire-and-forget warm-up; the result is not awaited here.
-            TaskExtensions.DoNotAwait(applicationCache.GetSemanticResultAsync(ifNotExists: false, token));
+            TaskExtensions.DoNotAwait(applicationCache.GetSemanticResultAsync(refresh: false, token));
         }
 
         // In hoverable mode an existing computer-vision cache is refreshed asynchronously instead
@@ -360,7 +360,7 @@ internal sealed partial class DriverDescriptorProvider : IDriverDescriptorProvid
         if (isTarget && context.EnabledElementTypes.HasFlag(SelectionElementTypes.Anchor) && TargetingMethodSettings.EnableAnchors)
         {
             performanceLogger?.StepStart("AutoAnchor");
-            var scrapeProvider = new ApplicationScrapeProvider(applicationCache, _selectionService);
+            var scrapeProvider = new ApplicationScrapeProvider(applicationCache, SelectionProvider, _selectionService, Strategy, callback.GetCommandParameters().IgnoredWindowsHandles.Select(h => new IntPtr(h)).ToArray());
             var autoAnchorAsyncResult = await GetAutoAnchorAsync(scrapeProvider, parentApp, created, applicationCache, callback, token);
             var autoAnchor = autoAnchorAsyncResult?.ToList();
             if (autoAnchor != null)

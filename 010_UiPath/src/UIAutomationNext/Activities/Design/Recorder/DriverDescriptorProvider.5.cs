@@ -15,6 +15,10 @@ using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Properties;
+using UiPath.UIAutomationNext.Extensions;
+using UiPath.UIAutomationNext.Activities.Design.Recorder.Enums;
+using UiPath.UIAutomationNext.Services;
+using UiPath.Shared.Recorder.Extensions;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Recorder
 {
@@ -203,8 +207,10 @@ namespace UiPath.UIAutomationNext.Activities.Design.Recorder
 
         private class ApplicationInfo
         {
-            public ITargetApp ApplicationId;
+            public IUiNodeX ApplicationId;
             public IApplicationCache ApplicationCache;
+            public CombinedArea Area;
+            public IApplicationWindows Windows;
         }
 
         /// <summary>
@@ -215,7 +221,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.Recorder
         /// </summary>
         private async Task<ApplicationInfo> IsCorrectOCREngine2(IUiNodeX node, TargetAppModel target, IProgressCallback callback, CancellationToken cancellationToken)
         {
-            if (target.Type is Enums.TargetType.Mobile)
+            if (target.Type is UIAutomationNext.Enums.TargetType.Mobile)
             {
                 var engines = node.QueryMobileOCRSettings().Where(q => q.IsInstalled);
 

@@ -18,6 +18,7 @@ using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Recorder.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.Recorder.Contracts;
 using UiPath.UIAutomationNext.Recorder;
+using UiPath.UIAutomationNext.Extensions;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Recorder
 {

@@ -26,6 +26,7 @@ using Size = System.Windows.Size;
 using UiPath.UIAutomationNext.Activities.Design.Recorder.Extensions;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Extensions;
+using UiPath.UIAutomationNext.Services;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Recorder
 {

@@ -595,7 +595,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.Recorder
 		{
 			// Task.Run keeps the node checks and foregrounding off the caller's thread. If the
 			// token is already cancelled, the work never starts.
-			return Task.Run(async delegate
+			return Task.Run<IApplicationDescriptorElement>(async delegate
 			{
 				ITargetApp targetApp = element.Application;
 				IUiNodeX liveApp = null;
