@@ -196,14 +196,19 @@ namespace UiPath.UIAutomationNext.Activities.Design.Recorder
         public Task<RectangleF> ElementResizingAsync(IElementInfo original, RectangleF current, RectangleF desired)
             => Task.FromResult(GetElementResizeMode(original) == ElementResizeMode.NotSupported ? current : desired);
 
-        public bool MouseWheelCompletedRequiresProcessing() => !IsSemanticSelection;
+        /// <summary>
+        /// Native text and computer vision read the application's screenshot, which a scroll makes
+        /// stale; the driver reads the live application.
+        /// </summary>
+        public bool MouseWheelCompletedRequiresProcessing()
+            => _helperViewModel is { } helper && (helper.IsNativeScrapingEnabled || helper.IsComputerVisionEnabled);
 
         public async Task ProcessMouseWheelCompletedAsync(ISelectionContext context, IProgressCallback callback, Point mousePosition, CancellationToken token)
         {
             // Scrolling changes what the application shows, so its session data is read again.
             foreach (var application in context.Applications.OfType<IApplicationDescriptorElement>().Where(a => a.NodeX != null && a.Contains(new RectangleF(mousePosition, SizeF.Empty))))
             {
-                await RefreshApplicationSessionData(application.NodeX, callback, true, token);
+                await RefreshApplicationSessionData(application.NodeX, callback, false, token);
             }
         }
 
@@ -440,10 +445,20 @@ namespace UiPath.UIAutomationNext.Activities.Design.Recorder
         private string GetInvalidTargetMessage(ITargetDescriptorElement created)
             => string.Format(IsSemanticSelection ? UiPath_UIAutomationNext.InvalidTargetElementForSemanticActivityType : UiPath_UIAutomationNext.InvalidTargetElementForActivityType, ActivityType);
 
+        /// <summary>
+        /// The anchors the session data gave the created target, each where it lies on screen.
+        /// </summary>
         private IEnumerable<IElementInfo> GetSemanticAnchorsElementInfo(IApplicationDescriptorElement application, ITargetDescriptorElement created)
-            => created.Element is ITargetAnchorable { Anchors: { } anchors }
-                ? anchors.Select(a => (IElementInfo)new ElementInfo(application, new TargetDescriptorElement(a) { NodeX = created.NodeX, Region = created.Region }, ElementType.Anchor, ElementStatus.Created))
+        {
+            var origin = application?.Region.Location ?? PointF.Empty;
+            return created.Element is ITargetAnchorable { Anchors: { } anchors }
+                ? anchors.Select(a => (IElementInfo)new ElementInfo(application, new TargetDescriptorElement(a)
+                {
+                    NodeX = created.NodeX,
+                    Region = new RectangleF(a.DesignTimeRectangle.X + origin.X, a.DesignTimeRectangle.Y + origin.Y, a.DesignTimeRectangle.Width, a.DesignTimeRectangle.Height)
+                }, ElementType.Anchor, ElementStatus.Created))
                 : Enumerable.Empty<IElementInfo>();
+        }
 
         private async Task<IEnumerable<IElementInfo>> GetAutoAnchorAsync(IApplicationScrapeProvider scrapeProvider, IDescriptorElement application, ITargetDescriptorElement target, IApplicationCache cache, IProgressCallback callback, CancellationToken token)
         {
@@ -531,19 +546,25 @@ namespace UiPath.UIAutomationNext.Activities.Design.Recorder
             return Task.CompletedTask;
         }
 
+        /// <summary>
+        /// The targeting sections (web, desktop ...) whose project settings turn the selector off.
+        /// </summary>
         private ISet<string> GetSectionsWithDisabledSelectors()
             => new HashSet<string>(Enum.GetNames(typeof(TargetingSettingsType))
-                .Where(section => _projectSettingsService != null && _projectSettingsService.TryGetValue($"{section}.EnableSelector", out bool enabled) && !enabled));
+                .Where(section => _projectSettingsService != null && _projectSettingsService.TryGetValue(PropertySettings.Property.Get(section, "EnableSelector"), out bool enabled) && !enabled));
 
         private Task<bool> IsTargetBlockedByBrowserDialog(ITargetAnchorable target, IUiNodeX application)
             => Task.Run(() => application?.AsDriver() is { } browser && target?.BrowserURL != null && browser.IsBrowserBlockedByADialog()?.IsBlocked == true);
 
+        /// <summary>
+        /// A browser dialog covers the page: its elements are shown as hidden, not as invalid.
+        /// </summary>
         private ISelectionChanges GetSelectionChangesForWebTargetBlocked(ISelectionContext context)
         {
             var changes = new SelectionChanges();
             foreach (var element in context.Elements.Where(e => e.Type is ElementType.Target or ElementType.Anchor))
             {
-                element.Status = ElementStatus.Invalid;
+                element.Status = ElementStatus.Hidden;
                 changes.Update(element);
             }
             return changes;
