@@ -1,0 +1,95 @@
+using System;
+using System.Drawing;
+using UiPath.Shared.Activities.Design.Contracts;
+using UiPath.Shared.Recorder.Design.Contracts;
+using UiPath.Shared.Recorder.Design.Services.Contracts;
+using UiPath.Shared.Recorder.Design.ViewModels;
+using UiPath.Shared.Recorder.Design.ViewModels.Contracts;
+using UiPath.Shared.Recorder.Main.Contracts;
+using UiPath.UIAutomationCore.Services.Contracts;
+using UiPath.UIAutomationNext.Activities.Design.PlatformWeb.Communication;
+using UiPath.UIAutomationNext.Activities.Design.Recorder.Contracts;
+using UiPath.UIAutomationNext.Activities.Design.Recorder.ViewModels;
+using UiPath.UIAutomationNext.Activities.Design.Recorder.ViewModels.Contracts;
+using UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
+using UiPath.UIAutomationNext.Activities.Design.ViewModels.Element;
+using UiPath.UIAutomationNext.Activities.Design.WebView;
+using UiPath.UIAutomationNext.Contracts;
+using UiPath.UIAutomationNext.Logger;
+
+namespace UiPath.UIAutomationNext.Activities.Design.Services;
+
+/// <summary>
+/// Builds the view models of the desktop selection screen. With the web view flag on, the
+/// selection window is drawn by a web view control that talks to its view model over a channel of
+/// its own; otherwise it is the classic WPF overlay.
+/// </summary>
+internal class SelectionScreenUIComponentFactory : ISelectionScreenUIComponentFactory
+{
+    private readonly IDispatcherService _dispatcherService;
+    private readonly ITargetingMethodsService _targetingMethodsService;
+    private readonly IStudioService _studioService;
+    private readonly IUserSettingsService _userSettingsService;
+    private readonly IWindowService _windowService;
+    private readonly IFeaturesService _featuresService;
+    private readonly IProcessService _processService;
+    private readonly ISelectionProcessingService _selectionProcessingService;
+    private readonly ISelectionService _selectionService;
+    private readonly ISelectorService _selectorService;
+    private readonly IArgumentStringViewService _argumentStringViewService;
+    private readonly IProcessUserSettingsService _processUserSettingsService;
+    private readonly IDriverAsyncService _driverAsyncService;
+    private readonly IServiceResolver _serviceResolver;
+
+    public SelectionScreenUIComponentFactory(IDispatcherService dispatcherService, ITargetingMethodsService targetingMethodsService,
+        IStudioService studioService, IUserSettingsService userSettingsService, IWindowService windowService, IFeaturesService featuresService,
+        IProcessService processService, ISelectionProcessingService selectionProcessingService, ISelectionService selectionService,
+        ISelectorService selectorService, IArgumentStringViewService argumentStringViewService, IProcessUserSettingsService processUserSettingsService,
+        IDriverAsyncService driverAsyncService, IServiceResolver serviceResolver)
+    {
+        _dispatcherService = dispatcherService;
+        _targetingMethodsService = targetingMethodsService;
+        _studioService = studioService;
+        _userSettingsService = userSettingsService;
+        _windowService = windowService;
+        _featuresService = featuresService;
+        _processService = processService;
+        _selectionProcessingService = selectionProcessingService;
+        _selectionService = selectionService;
+        _selectorService = selectorService;
+        _argumentStringViewService = argumentStringViewService;
+        _processUserSettingsService = processUserSettingsService;
+        _driverAsyncService = driverAsyncService;
+        _serviceResolver = serviceResolver;
+    }
+
+    public IDriverActionPickerViewModel CreateActionPicker()
+        => new ActionPickerControlViewModel(_dispatcherService, _targetingMethodsService, _selectionService, _studioService);
+
+    public ITargetAnchorableEditorViewModel CreateSelectionEditor(IDriverDescriptorProvider driverDescriptorProvider, ISelectionInteraction selectionInteraction, ISelectionActions selectionActions)
+        => throw new NotSupportedException("No selection editor view model ships with the desktop selection screen.");
+
+    public ITargetAnchorableOfflineEditorViewModel CreateOfflineEditor(IServiceResolver serviceResolver, SelectionActivityType activityType, IVariablesProvider variablesProvider)
+        => throw new NotSupportedException("The web view offline editor's base view model is not in the designer.");
+
+    public ISelectionWindowViewModel CreateSelectionWindow(SizeF size)
+    {
+        if (_featuresService?.EnableSelectionHelperWebView != true)
+        {
+            return new SelectionWindowViewModel { Size = size };
+        }
+
+        var loggerFactory = _serviceResolver.Get<ITaggedLoggerFactory>();
+        // The web view control carries the channel over its own in-process port.
+        var channel = new CommunicationChannel(null, loggerFactory.Create<CommunicationChannel>());
+        var viewModel = new WebViewSelectionWindowViewModel(channel, loggerFactory) { Size = size };
+        _ = new WebViewSelectionControl(viewModel, channel, false, true, loggerFactory);
+        return viewModel;
+    }
+
+    public ISelectionHelperViewModel CreateSelectionHelper(IDriverDescriptorProvider driverDescriptorProvider, ISelectionInteraction selectionInteraction, ISelectionActions selectionActions)
+        => throw new NotSupportedException("The web view selection helper's base view model is not in the designer.");
+
+    public TargetViewModel CreateTarget(IDriverDescriptorProvider driverDescriptorProvider, ISelectionInteraction selectionInteraction, ISelectionActions selectionActions, bool resizeWindowOnExpandChange = true)
+        => new TargetViewModel(_argumentStringViewService, _selectorService, driverDescriptorProvider.VariablesProvider, selectionActions);
+}
