@@ -29,16 +29,10 @@ internal class SelectionScreenUIComponentFactory : ISelectionScreenUIComponentFa
     private readonly IDispatcherService _dispatcherService;
     private readonly ITargetingMethodsService _targetingMethodsService;
     private readonly IStudioService _studioService;
-    private readonly IUserSettingsService _userSettingsService;
-    private readonly IWindowService _windowService;
     private readonly IFeaturesService _featuresService;
-    private readonly IProcessService _processService;
-    private readonly ISelectionProcessingService _selectionProcessingService;
     private readonly ISelectionService _selectionService;
     private readonly ISelectorService _selectorService;
     private readonly IArgumentStringViewService _argumentStringViewService;
-    private readonly IProcessUserSettingsService _processUserSettingsService;
-    private readonly IDriverAsyncService _driverAsyncService;
     private readonly IServiceResolver _serviceResolver;
 
     public SelectionScreenUIComponentFactory(IDispatcherService dispatcherService, ITargetingMethodsService targetingMethodsService,
@@ -50,16 +44,10 @@ internal class SelectionScreenUIComponentFactory : ISelectionScreenUIComponentFa
         _dispatcherService = dispatcherService;
         _targetingMethodsService = targetingMethodsService;
         _studioService = studioService;
-        _userSettingsService = userSettingsService;
-        _windowService = windowService;
         _featuresService = featuresService;
-        _processService = processService;
-        _selectionProcessingService = selectionProcessingService;
         _selectionService = selectionService;
         _selectorService = selectorService;
         _argumentStringViewService = argumentStringViewService;
-        _processUserSettingsService = processUserSettingsService;
-        _driverAsyncService = driverAsyncService;
         _serviceResolver = serviceResolver;
     }
 
@@ -67,7 +55,7 @@ internal class SelectionScreenUIComponentFactory : ISelectionScreenUIComponentFa
         => new ActionPickerControlViewModel(_dispatcherService, _targetingMethodsService, _selectionService, _studioService);
 
     public ITargetAnchorableEditorViewModel CreateSelectionEditor(IDriverDescriptorProvider driverDescriptorProvider, ISelectionInteraction selectionInteraction, ISelectionActions selectionActions)
-        => throw new NotSupportedException("No selection editor view model ships with the desktop selection screen.");
+        => throw new NotSupportedException("No target editor view model for the selection screen is in the designer.");
 
     public ITargetAnchorableOfflineEditorViewModel CreateOfflineEditor(IServiceResolver serviceResolver, SelectionActivityType activityType, IVariablesProvider variablesProvider)
         => throw new NotSupportedException("The web view offline editor's base view model is not in the designer.");
