@@ -460,10 +460,41 @@ namespace UiPath.UIAutomationNext.Activities.Design.Recorder
                 : Enumerable.Empty<IElementInfo>();
         }
 
+        /// <summary>
+        /// Each word the auto-anchor service picks near the target becomes a text anchor of it,
+        /// on the node under the word.
+        /// </summary>
         private async Task<IEnumerable<IElementInfo>> GetAutoAnchorAsync(IApplicationScrapeProvider scrapeProvider, IDescriptorElement application, ITargetDescriptorElement target, IApplicationCache cache, IProgressCallback callback, CancellationToken token)
         {
-            var anchors = await _autoAnchorService.GetAutoAnchorsAsync(scrapeProvider, target, ActivityType, token);
-            return anchors?.Select(a => (IElementInfo)new ElementInfo(application, a, ElementType.Anchor, ElementStatus.Created)).ToList();
+            var words = await _autoAnchorService.GetAutoAnchorsAsync(scrapeProvider, Rectangle.Round(target.Region.Minus(cache.ApplicationArea)), token);
+            var app = application as IApplicationDescriptorElement;
+            var anchors = new List<IElementInfo>();
+            foreach (var word in words ?? Array.Empty<WordInfoModel>())
+            {
+                var node = scrapeProvider.GetNodeFromClientPointAsync(word.ClientRegion.X + word.ClientRegion.Width / 2, word.ClientRegion.Y + word.ClientRegion.Height / 2, token)?.UiNodeX;
+                if (node == null || token.IsCancellationRequested)
+                {
+                    continue;
+                }
+                var response = await _selectionSessionData.CreateAsync(new CreateElementRequest
+                {
+                    NodeX = node,
+                    AppNodeX = app?.NodeX,
+                    IsTarget = false,
+                    OwnerTarget = target.Element as ITargetAnchorable,
+                    ActivityType = SelectionActivityType.None,
+                    Strategy = Strategy,
+                    WordInfo = word,
+                    TargetType = TargetType.Native,
+                    TargetApplication = app?.Application,
+                    ApplicationCache = cache
+                }, token);
+                if (response?.Created != null && string.IsNullOrWhiteSpace(response.ErrorMessage))
+                {
+                    anchors.Add(new ElementInfo(application, response.Created, ElementType.Anchor, ElementStatus.Created));
+                }
+            }
+            return anchors;
         }
 
         private void ToggleTargetUnstableSelector(ITarget target, bool hasAnchors)

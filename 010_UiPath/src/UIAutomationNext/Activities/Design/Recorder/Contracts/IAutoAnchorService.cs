@@ -7,8 +7,9 @@ namespace UiPath.UIAutomationNext.Activities.Design.Recorder.Contracts
     internal interface IAutoAnchorService
     {
         /// <summary>
-        /// The anchors around the target, read from the application's scrape; none when there are none.
+        /// The words of the application's scrape that anchor a target at the given client region;
+        /// none when no word lies near it.
         /// </summary>
-        System.Threading.Tasks.Task<System.Collections.Generic.IEnumerable<UiPath.UIAutomationNext.Contracts.ITargetDescriptorElement>> GetAutoAnchorsAsync(UiPath.UIAutomationNext.IApplicationScrapeProvider scrapeProvider, UiPath.UIAutomationNext.Contracts.ITargetDescriptorElement target, UiPath.UIAutomationNext.Contracts.SelectionActivityType activityType, System.Threading.CancellationToken token);
+        System.Threading.Tasks.Task<System.Collections.Generic.IReadOnlyList<UiPath.UIAutomationNext.Models.WordInfoModel>> GetAutoAnchorsAsync(UiPath.UIAutomationNext.IApplicationScrapeProvider scrapeProvider, System.Drawing.Rectangle targetClientRegion, System.Threading.CancellationToken token);
     }
 }
