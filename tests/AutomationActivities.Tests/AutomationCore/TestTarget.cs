@@ -90,9 +90,9 @@ namespace AutomationActivities.Tests.AutomationCore
 
         public bool IsEnabled(TargetSearchSteps step) => step != TargetSearchSteps.None && SearchSteps.HasFlag(step);
 
-        public void Enable(TargetSearchSteps step) => throw new NotSupportedException();
+        public void Enable(TargetSearchSteps step) => SearchSteps |= step;
 
-        public void Disable(TargetSearchSteps step) => throw new NotSupportedException();
+        public void Disable(TargetSearchSteps step) => SearchSteps &= ~step;
 
         public ITarget DeepCopy() => throw new NotSupportedException();
 

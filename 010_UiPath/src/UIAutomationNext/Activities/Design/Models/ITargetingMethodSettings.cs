@@ -7,6 +7,17 @@ namespace UiPath.UIAutomationNext.Activities.Design.Models;
 /// </summary>
 internal interface ITargetingMethodSettings
 {
+    bool EnableSelector { get; }
+
+    bool EnableFuzzySelector { get; }
+
+    bool EnableImage { get; }
+
+    /// <summary>
+    /// A selector that tells the element by its index among its siblings is not used.
+    /// </summary>
+    bool IgnoreSelectorsWithIdx { get; }
+
     bool EnableAnchors { get; }
 
     bool EnableComputerVision { get; }
