@@ -604,6 +604,7 @@ namespace UiPath.UIAutomationNext.Properties
         internal static string IndicateInBrowserTab => ResourceManager.GetString("IndicateInBrowserTab", Culture);
         internal static string IndicateInBrowserTabDescription => ResourceManager.GetString("IndicateInBrowserTabDescription", Culture);
         internal static string IndicateScreenEmptyInfo => ResourceManager.GetString("IndicateScreenEmptyInfo", Culture);
+        internal static string InputMethodAutodetectionQuestion => ResourceManager.GetString("InputMethodAutodetectionQuestion", Culture);
         internal static string InputMethodAutoUpdated => ResourceManager.GetString("InputMethodAutoUpdated", Culture);
         internal static string InputMethodAutoUpdatedReasonBrowserIncompatibility => ResourceManager.GetString("InputMethodAutoUpdatedReasonBrowserIncompatibility", Culture);
         internal static string InputMethodAutoUpdatedReasonNonSelectorTarget => ResourceManager.GetString("InputMethodAutoUpdatedReasonNonSelectorTarget", Culture);
