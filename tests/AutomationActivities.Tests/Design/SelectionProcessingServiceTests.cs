@@ -41,6 +41,15 @@ namespace AutomationActivities.Tests.Design
         }
 
         [Fact]
+        public void ATriggerOnNativeEventsOffersOnlyTheFullSelectorVisibility()
+        {
+            var service = new SelectionProcessingService(null, null, null, null, null, null, null, null);
+
+            Assert.Equal("FullSelectorOnly", string.Join(",", service.GetVisibilityOptions(null, SelectionActivityType.NativeMonitor)));
+            Assert.Equal("None,Interactive,Visible", string.Join(",", service.GetVisibilityOptions(null, SelectionActivityType.Click)));
+        }
+
+        [Fact]
         public void OnlyAMatchOfTheTargetByItsFullSelectorCounts()
         {
             var service = new SelectionProcessingService(null, null, null, null, null, null, null, null);
