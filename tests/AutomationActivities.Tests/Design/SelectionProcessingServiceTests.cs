@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Threading.Tasks;
 using AutomationActivities.Tests.AutomationCore;
 using Moq;
@@ -47,6 +48,29 @@ namespace AutomationActivities.Tests.Design
 
             Assert.Equal("FullSelectorOnly", string.Join(",", service.GetVisibilityOptions(null, SelectionActivityType.NativeMonitor)));
             Assert.Equal("None,Interactive,Visible", string.Join(",", service.GetVisibilityOptions(null, SelectionActivityType.Click)));
+        }
+
+        [Fact]
+        public async Task TheFuzzyAccuracyGoesDownOnlyToTheScoreOfTheIndicatedNode()
+        {
+            var indicated = Mock.Of<IUiNodeX>();
+            var other = Mock.Of<IUiNodeX>();
+            var driver = new Mock<IDriverAsyncService>();
+            driver.Setup(d => d.AreEqualAsync(It.IsAny<IUiNodeX>(), It.IsAny<IUiNodeX>())).ReturnsAsync((IUiNodeX a, IUiNodeX b) => a == b);
+            var target = new TestTarget("name", "<webctrl id='name' />", TargetSearchSteps.Selector | TargetSearchSteps.FuzzySelector) { FuzzyAccuracy = 0.8 };
+            UiPath.Shared.Anchor2.ElementMatches.TargetElementMatch<ITarget, TargetSearchSteps> Match(IUiNodeX node, double score) => new()
+            {
+                Target = target,
+                SearchStep = TargetSearchSteps.FuzzySelector,
+                ElementMatch = Mock.Of<IUiNodeElementMatch>(m => m.Node == node && m.Score == score)
+            };
+            var matches = new[] { Match(other, 0.5), Match(indicated, 0.634) };
+            var result = Mock.Of<ISearchResult>(r => r.SearchStepMatches == matches);
+            var service = new SelectionProcessingService(driver.Object, null, null, null, null, null, null, null);
+
+            Assert.True(await service.UpdateFuzzyMatchesIfRequiredAsync(new Dictionary<ITarget, IUiNodeX> { [target] = indicated }, result));
+            Assert.Equal(0.63, target.FuzzyAccuracy);
+            Assert.False(await service.UpdateFuzzyMatchesIfRequiredAsync(new Dictionary<ITarget, IUiNodeX> { [target] = indicated }, result));
         }
 
         [Fact]
