@@ -75,11 +75,18 @@ internal class AutodetectService : IAutodetectService
             foreach (var candidate in s_candidates.Where(c => _interactionModeService.IsAvailable(c.Mode)))
             {
                 token.ThrowIfCancellationRequested();
-                await TypeAsync(node, candidate.Method, probe, token);
-                if ((await GetTextAsync(node, token))?.Contains(probe) == true)
+                try
                 {
-                    await TypeAsync(node, candidate.Method, original, token);
-                    return candidate.Mode;
+                    await TypeAsync(node, candidate.Method, probe, token);
+                    if ((await GetTextAsync(node, token))?.Contains(probe) == true)
+                    {
+                        await TypeAsync(node, candidate.Method, original, token);
+                        return candidate.Mode;
+                    }
+                }
+                catch (Exception ex) when (ex is not OperationCanceledException)
+                {
+                    // A mode that the element refuses is one that does not work; the next is tried.
                 }
             }
 
