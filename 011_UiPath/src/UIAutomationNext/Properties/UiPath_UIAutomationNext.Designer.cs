@@ -604,6 +604,7 @@ namespace UiPath.UIAutomationNext.Properties
         internal static string IndicateInBrowserTab => ResourceManager.GetString("IndicateInBrowserTab", Culture);
         internal static string IndicateInBrowserTabDescription => ResourceManager.GetString("IndicateInBrowserTabDescription", Culture);
         internal static string IndicateScreenEmptyInfo => ResourceManager.GetString("IndicateScreenEmptyInfo", Culture);
+        internal static string InputMethodAutodetectionQuestion => ResourceManager.GetString("InputMethodAutodetectionQuestion", Culture);
         internal static string InputMethodAutoUpdated => ResourceManager.GetString("InputMethodAutoUpdated", Culture);
         internal static string InputMethodAutoUpdatedReasonBrowserIncompatibility => ResourceManager.GetString("InputMethodAutoUpdatedReasonBrowserIncompatibility", Culture);
         internal static string InputMethodAutoUpdatedReasonNonSelectorTarget => ResourceManager.GetString("InputMethodAutoUpdatedReasonNonSelectorTarget", Culture);
@@ -621,6 +622,7 @@ namespace UiPath.UIAutomationNext.Properties
         internal static string InvalidSelector => ResourceManager.GetString("InvalidSelector", Culture);
         internal static string InvalidSelectors => ResourceManager.GetString("InvalidSelectors", Culture);
         internal static string InvalidTargetElementForActivityType => ResourceManager.GetString("InvalidTargetElementForActivityType", Culture);
+        internal static string NoTargetingMethodsForSelectedElement => ResourceManager.GetString("NoTargetingMethodsForSelectedElement", Culture);
         internal static string InvalidTargetElementForSemanticActivityType => ResourceManager.GetString("InvalidTargetElementForSemanticActivityType", Culture);
         internal static string JustNow => ResourceManager.GetString("JustNow", Culture);
         internal static string LabelNativeText => ResourceManager.GetString("LabelNativeText", Culture);

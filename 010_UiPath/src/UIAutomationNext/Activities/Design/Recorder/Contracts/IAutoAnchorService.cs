@@ -6,5 +6,10 @@ namespace UiPath.UIAutomationNext.Activities.Design.Recorder.Contracts
     /// </summary>
     internal interface IAutoAnchorService
     {
+        /// <summary>
+        /// The words of the application's scrape that anchor a target at the given client region;
+        /// none when no word lies near it.
+        /// </summary>
+        System.Threading.Tasks.Task<System.Collections.Generic.IReadOnlyList<UiPath.UIAutomationNext.Models.WordInfoModel>> GetAutoAnchorsAsync(UiPath.UIAutomationNext.IApplicationScrapeProvider scrapeProvider, System.Drawing.Rectangle targetClientRegion, System.Threading.CancellationToken token);
     }
 }
