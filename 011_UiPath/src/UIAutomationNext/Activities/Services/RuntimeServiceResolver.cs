@@ -27,6 +27,7 @@ public class RuntimeServiceResolver
     {
         // All registrations must finish before the core instance is returned, or early Get calls
         // would miss services.
+        UIAutomationNext.Configuration.ServiceRegistry.Register(CoreServiceResolver.Register);
         ServiceRegistry.Register(CoreServiceResolver.Register);
         Semantic.Activities.Configuration.ServiceRegistry.Register(CoreServiceResolver.Register);
         RegisterExternalIntegration();
