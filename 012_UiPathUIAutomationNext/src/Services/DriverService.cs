@@ -11,6 +11,7 @@ using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Utils;
+using UiPath.UIAutomationNext.Win32;
 
 namespace UiPath.UIAutomationNext.Services
 {
@@ -129,8 +130,10 @@ namespace UiPath.UIAutomationNext.Services
         public bool TopParentEquals(IUiNodeX first, IUiNodeX second) => AreEqual(GetTopParent(first), GetTopParent(second));
 
         /// <summary>
-        /// The node's screen rectangle; normalized gives it at display scale 1. Null when the driver
-        /// gives no position.
+        /// The node's screen rectangle, always read anew from the driver; null when it gives none.
+        /// includeImageRect narrows it to the node's clipping region (the image found in it), and
+        /// normalized turns a rectangle of negative width or height into the same area with a
+        /// positive one.
         /// </summary>
         public Rectangle? GetPosition(IUiNodeX node, bool includeImageRect = false, bool normalized = false, bool updateFromDriver = false)
         {
@@ -140,10 +143,19 @@ namespace UiPath.UIAutomationNext.Services
                 UiRegion region => new Rectangle(region.x, region.y, region.width, region.height),
                 _ => null,
             };
-            var scale = normalized ? GetAttribute<float>(node, UiNodeAttribute.ScaleFactor) : 0;
-            return position is { } r && scale > 0
-                ? new Rectangle((int)(r.X / scale), (int)(r.Y / scale), (int)(r.Width / scale), (int)(r.Height / scale))
-                : position;
+            if (position is not { } r)
+            {
+                return null;
+            }
+
+            if (includeImageRect && GetClippingRegion(node) is { IsEmpty: false } clipping)
+            {
+                r = new Rectangle(r.X + clipping.X, r.Y + clipping.Y, clipping.Width, clipping.Height);
+            }
+
+            return normalized
+                ? Rectangle.FromLTRB(Math.Min(r.Left, r.Right), Math.Min(r.Top, r.Bottom), Math.Max(r.Left, r.Right), Math.Max(r.Top, r.Bottom))
+                : r;
         }
 
         public Rectangle? GetPositionWithRetry(IUiNodeX node) => Retry<Rectangle?>.Do(() => GetPosition(node), PositionRetryTimeout);
@@ -226,8 +238,11 @@ namespace UiPath.UIAutomationNext.Services
         public IUiNodeX GetBrowserNode(IUiNodeX node) => IsWeb(node) || IsBrowser(node) ? GetTopParent(node) : null;
 
         /// <summary>The window that owns the node's top-level window; null when it has no owner.</summary>
-        public IUiNodeX GetOwnerWindow(IUiNodeX node) =>
-            GetAttribute<int>(node, UiNodeAttribute.From("ownerhwnd")) is var handle and not 0 ? GetFromWindowHandle(handle) : null;
+        public IUiNodeX GetOwnerWindow(IUiNodeX node)
+        {
+            var owner = NativeMethods.GetWindow(new IntPtr(GetAttribute<int>(node, UiNodeAttribute.WindowHandle)), NativeConstants.GW_OWNER);
+            return owner == IntPtr.Zero ? null : GetFromWindowHandle(owner.ToInt32());
+        }
 
         public IUiNodeX GetParentTable(IUiNodeX node) => Wrap(Driver(node).FindParentTable());
 

@@ -32,6 +32,8 @@ namespace AutomationActivities.Tests.Core
 
             Assert.Equal("OK", service.GetAttribute<string>(button, UiNodeAttribute.Name));
             Assert.True(service.GetAttribute<bool>(button, UiNodeAttribute.Disabled));
+            Assert.Throws<FormatException>(() => service.GetAttribute<int>(button, UiNodeAttribute.Name));
+            Assert.Equal(0, service.GetValue<int>(button, UiNodeAttribute.Name));
             Assert.False(service.IsWeb(button));
             Assert.Equal(new Rectangle(150, 120, 40, 20), service.GetPosition(button));
             var window = service.GetParent(button);
