@@ -297,7 +297,8 @@ namespace UiPath.UIAutomationNext.Services
         /// The node itself while it is valid; else the element that its selector finds again.
         /// </summary>
         public Task<IUiNodeX> GetReliableNodeAsync(IUiNodeX node) =>
-            Task.Run(() => node == null || IsValid(node) ? node : FindFirstDescendant(Wrap(Desktop()), GetSelectorSafe(node)));
+            Task.Run(() => node == null || IsValid(node) ? node
+                : GetSelectorSafe(node) is { } selector ? FindFirstDescendant(Wrap(Desktop()), selector) : null);
 
         public async Task<IUiNodeX> FindNodeAsync(FindBySelectorRequest request, CancellationToken token)
         {
