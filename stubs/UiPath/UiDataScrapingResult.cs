@@ -3,5 +3,9 @@ namespace UiPath
 {
     public interface UiDataScrapingResult
     {
+        /// <summary>
+        /// The extracted data, as the XML text that the driver gives back.
+        /// </summary>
+        string xmlData { get; }
     }
 }

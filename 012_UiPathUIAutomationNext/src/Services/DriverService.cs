@@ -312,8 +312,13 @@ namespace UiPath.UIAutomationNext.Services
             return found;
         }
 
+        /// <summary>The element at each point; for the purpose WindowOnly, its top-level window.</summary>
         public Task<IEnumerable<IUiNodeX>> FromScreenPointsAsync(IEnumerable<FromScreenPointData> points, CancellationToken token) =>
-            Task.Run(() => points.Select(p => Wrap(Desktop().FromScreenPoint(p.Point.X, p.Point.Y))).ToArray().AsEnumerable(), token);
+            Task.Run(() => points.Select(p =>
+            {
+                var node = Wrap(Desktop().FromScreenPoint(p.Point.X, p.Point.Y));
+                return p.Purpose == SelectionElementPurpose.WindowOnly ? GetTopParent(node) : node;
+            }).ToArray().AsEnumerable(), token);
 
         /// <summary>
         /// Which tag of the selector no element matches, after the closest element that its tags
@@ -448,7 +453,7 @@ namespace UiPath.UIAutomationNext.Services
             }
         }
 
-        public string ExtractData(IUiNodeX node, string xmlMetadata) => Driver(node).ExtractData(xmlMetadata)?.ToString();
+        public string ExtractData(IUiNodeX node, string xmlMetadata) => Driver(node).ExtractData(xmlMetadata)?.xmlData;
 
         public string SerializeNode(IUiNodeX node) => node?.AsDriver()?.SerializeNode();
 
