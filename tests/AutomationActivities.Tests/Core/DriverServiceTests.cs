@@ -4,6 +4,8 @@ using System.Drawing;
 using System.Threading;
 using System.Threading.Tasks;
 using UiPath;
+using UiPath.Core;
+using UiPath.UIAutomationNext.Activities.Services;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Services;
 using Xunit;
@@ -26,9 +28,17 @@ namespace AutomationActivities.Tests.Core
         [Fact]
         public async Task AFoundNodeGivesItsAttributesPositionAndRelatives()
         {
-            var service = Service;
-
-            var button = await service.FindNodeAsync(new FindBySelectorRequest { Selector = "<wnd app='notepad.exe' /><ctrl name='OK' />" }, CancellationToken.None);
+            var service = RuntimeServiceResolver.Get<IDriverService>();
+            IUiNodeX button;
+            UiElement.DesktopNode = () => _desktop;
+            try
+            {
+                button = await service.FindNodeAsync(new FindBySelectorRequest { Selector = "<wnd app='notepad.exe' /><ctrl name='OK' />" }, CancellationToken.None);
+            }
+            finally
+            {
+                UiElement.DesktopNode = null;
+            }
 
             Assert.Equal("OK", service.GetAttribute<string>(button, UiNodeAttribute.Name));
             Assert.True(service.GetAttribute<bool>(button, UiNodeAttribute.Disabled));
