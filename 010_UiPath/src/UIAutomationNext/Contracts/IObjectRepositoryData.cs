@@ -1,4 +1,5 @@
 using System.Activities;
+using UiPath.Shared.ObjectLibrary;
 using UiPath.UIAutomationNext.Activities;
 
 namespace UiPath.UIAutomationNext.Contracts;
@@ -7,7 +8,7 @@ namespace UiPath.UIAutomationNext.Contracts;
 /// What an object repository element keeps besides its target for the activities that need more:
 /// the next link of an extraction and the extraction settings.
 /// </summary>
-internal interface IObjectRepositoryData
+internal interface IObjectRepositoryData : IObjectReference
 {
     bool HasNextLinkTarget();
 

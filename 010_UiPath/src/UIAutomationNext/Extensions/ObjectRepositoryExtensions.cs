@@ -57,6 +57,22 @@ namespace UiPath.UIAutomationNext.Extensions
             };
         }
 
+        /// <summary>
+        /// The entry with the given target in place of its own: a copy of a repository element,
+        /// or the bare target for an entry that is only a target.
+        /// </summary>
+        public static IObjectReference FromTarget(this IObjectReference reference, ITargetAnchorable target)
+        {
+            if (reference is not ObjectRepositoryTargetData)
+            {
+                return target as IObjectReference;
+            }
+
+            var copy = (ObjectRepositoryTargetData)reference.ShallowCopy();
+            copy.TargetAnchorable = target as TargetAnchorable;
+            return copy;
+        }
+
         public static TargetApp GetTargetApp(this IObjectReference reference)
         {
             return reference switch

@@ -28,6 +28,7 @@ namespace UiPath.UIAutomationNext.Activities.Design
             ContentManager.Register<ObjectRepositoryScreenData>(api);
             ContentManager.Register<ObjectRepositoryTargetData>(api);
             UnifiedTargetSelector.Register(api);
+            ObjectRepositoryScreenEditor.Register(api);
             if (api.HasFeature(DesignFeatureKeys.ActivitySynonyms))
                 ActivitySynonymService.Initialize(api);
 

@@ -217,6 +217,14 @@ internal class ObjectRepositoryService : IObjectRepositoryService
         return Library.GetAttribute(objReference, attribute, token);
     }
 
+    public async Task<ObjectRepositoryDesignData> GetDesignData(ObjectRepositoryTargetData target, CancellationToken token = default)
+    {
+        if (string.IsNullOrEmpty(target?.Reference))
+            return null;
+
+        return (await GetAsync<ObjectRepositoryTargetData>(target.Reference, token))?.Content?.DesignData;
+    }
+
     /// <summary>
     /// An application's name in the repository: the page's domain for a browser, else the name of
     /// the application its selector finds.

@@ -7,6 +7,8 @@ namespace UiPath.UIAutomationNext.Activities.Design.ViewModels
     {
         Default,
         Loose,
-        Edit
+        Edit,
+        // Indicates anew with the edit of the element's anchors open.
+        EditAnchor
     }
 }

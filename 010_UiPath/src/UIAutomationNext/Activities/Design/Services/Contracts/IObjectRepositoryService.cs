@@ -1,6 +1,7 @@
 using UiPath.Platform.ObjectLibrary;
 using UiPath.Shared.ObjectLibrary;
 using UiPath.UIAutomationNext.Contracts;
+using UiPath.UIAutomationNext.Models;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
 
@@ -35,4 +36,9 @@ internal interface IObjectRepositoryService : IService
 
     Task<string> GetAttribute<T>(string reference, string attribute, CancellationToken token) where T : IObjectReference;
     Task<string> GetAttribute(IObjectReference objReference, string attribute, CancellationToken token);
+
+    /// <summary>
+    /// What the library keeps now for the designer with the given element; null when it keeps none.
+    /// </summary>
+    Task<ObjectRepositoryDesignData> GetDesignData(ObjectRepositoryTargetData target, CancellationToken token = default);
 }
