@@ -1,5 +1,3 @@
-using UiPath.UIAutomationNext;
-
 namespace UiPath.UIAutomationNext.Activities.Design.ObjectRecorder;
 
 /// <summary>

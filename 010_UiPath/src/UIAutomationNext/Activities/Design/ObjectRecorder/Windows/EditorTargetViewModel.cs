@@ -1,7 +1,5 @@
-using System.Linq;
 using System.Threading;
 using UiPath.Shared.ObjectLibrary;
-using UiPath.Shared.Recorder.Enums;
 using UiPath.Shared.Recorder.Main;
 using UiPath.Shared.Recorder.Main.Contracts;
 using UiPath.UIAutomationCore.Services.Contracts;
@@ -12,7 +10,6 @@ using UiPath.UIAutomationNext.Activities.Design.ViewModels;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Extensions;
-using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Properties;
 using UiPath.UIAutomationNext.Telemetry;
 
