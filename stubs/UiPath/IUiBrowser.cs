@@ -35,5 +35,11 @@ namespace UiPath
         bool IsBrowserExtensionInstalled();
 
         IUiBrowser OpenTab(string url);
+
+        bool StartWebRequestMonitoring();
+
+        bool HasAnyWebRequestsInFlight();
+
+        void StopWebRequestMonitoring();
     }
 }

@@ -3,5 +3,12 @@ namespace UiPath
 {
     public interface UiRegion
     {
+        int x { get; set; }
+
+        int y { get; set; }
+
+        int width { get; set; }
+
+        int height { get; set; }
     }
 }
