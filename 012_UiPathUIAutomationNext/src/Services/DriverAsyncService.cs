@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Globalization;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
@@ -123,10 +124,14 @@ namespace UiPath.UIAutomationNext.Services
             return Array.FindIndex(matches, match => match.IsEqual(driverNode));
         });
 
+        /// <summary>
+        /// Null for an element without items: it has nothing to select.
+        /// </summary>
         public Task<ISelectItemInfo> GetSelectItemInfoAsync(IUiNodeX node, bool includeItems) => Run(() =>
         {
             var driverNode = node.AsDriver();
-            return (ISelectItemInfo)new SelectItemInfo(includeItems ? driverNode.GetAllItems(false) : new string[0], driverNode.GetSelectedItem(false));
+            var items = driverNode.GetAllItems(false);
+            return items == null || items.Length == 0 ? null : (ISelectItemInfo)new SelectItemInfo(includeItems ? items : new string[0], driverNode.GetSelectedItem(false));
         });
 
         public Task<Rectangle?> GetPositionAsync(IUiNodeX node) => GetPositionAsync(node, CancellationToken.None);
@@ -190,7 +195,21 @@ namespace UiPath.UIAutomationNext.Services
         /// </summary>
         public Task<IUiNodeX> GetBrowserNodeAsync(IUiNodeX node) => GetTopParentAsync(node);
 
-        public Task<IUiNodeX> GetWaitForReadyNodeAsync(IUiNodeX node) => Run(() => Wrap(node.AsDriver().WaitForReady(ToWaitLevel(NWaitForReady.Complete))));
+        /// <summary>
+        /// The driver's wait failing (its timeout passed) means the page did not become ready.
+        /// </summary>
+        public Task<IUiNodeX> GetWaitForReadyNodeAsync(IUiNodeX node) => Run(() =>
+        {
+            try
+            {
+                return Wrap(node.AsDriver().WaitForReady(ToWaitLevel(NWaitForReady.Complete)));
+            }
+            catch (COMException e)
+            {
+                e.Trace("GetWaitForReadyNode");
+                return null;
+            }
+        });
 
         /// <summary>
         /// The purpose and the strategy have the driver's values (see <see cref="SelectorStrategy"/>).
@@ -205,6 +224,10 @@ namespace UiPath.UIAutomationNext.Services
         public Task<IUiNodeX> FindFirstDescendantAsync(IUiNodeX parent, string selector, bool shadowhostId) =>
             Run(() => Wrap(parent.AsDriver().FindFirst(UiFindScope.Descendants, selector)?.Nodes.FirstOrDefault()));
 
+        /// <summary>
+        /// No match leaves the matches null; with dynamic matching, the elements most like the
+        /// selector are then the closest matches, scored as the driver matches them to it.
+        /// </summary>
         public Task<FindFirstResult> FindFirstAsync(IUiNodeX parent, string partialSelector, NWaitForReady waitForReady,
             bool enableDynamicMatchingWhenSelectorBecomeInvalid, int cacheRetentionTime, CancellationToken token) => Run(() =>
         {
@@ -214,11 +237,16 @@ namespace UiPath.UIAutomationNext.Services
                 parentNode.WaitForReady(ToWaitLevel(waitForReady));
             }
 
-            var found = parentNode.FindFirst(UiFindScope.Descendants, partialSelector)?.Nodes ?? new UiNode[0];
+            var found = parentNode.FindFirst(UiFindScope.Descendants, partialSelector)?.Nodes;
+            if (found is { Length: > 0 } || !enableDynamicMatchingWhenSelectorBecomeInvalid)
+            {
+                return new FindFirstResult { Matches = found?.Select(n => ToElementMatch(n, 1)).ToArray() };
+            }
+
+            var closest = parentNode.FindSimilarElements(UiFindScope.Descendants, partialSelector, 0, 0)?.Nodes ?? new UiNode[0];
             return new FindFirstResult
             {
-                Matches = found.Select(n => (IUiNodeElementMatch)new UiNodeElementMatch(Wrap(n), GetRectangle(n) ?? Rectangle.Empty)).ToArray(),
-                ClosestMatches = new IUiNodeElementMatch[0]
+                ClosestMatches = closest.Select(n => ToElementMatch(n, n.MatchSelectors(new[] { partialSelector }, new[] { 0d }).FirstOrDefault())).ToArray()
             };
         }, token);
 
@@ -230,7 +258,8 @@ namespace UiPath.UIAutomationNext.Services
         }, token);
 
         /// <summary>
-        /// Each selector gets every element it finds, scored 1: the driver's matches are exact.
+        /// An exact selector's matches score 1: the first one, or all when it asks for all; a fuzzy
+        /// selector's similar elements score as the driver matches them to it.
         /// </summary>
         public Task<IDictionary<ISelectorData, UiNodeMatchesResponse>> MultiFindAsync(IUiNodeX parent, ISelectorData[] selectors,
             NWaitForReady waitForReady, NElementVisibility visibility, int timeout = 0, CancellationToken token = default) => Run(() =>
@@ -246,8 +275,7 @@ namespace UiPath.UIAutomationNext.Services
             foreach (var selector in selectors)
             {
                 token.ThrowIfCancellationRequested();
-                var nodes = parentNode.FindAll(UiFindScope.Descendants, selector.Selector)?.Nodes ?? new UiNode[0];
-                results[selector] = new UiNodeMatchesResponse { Matches = nodes.Select(n => (IUiNodeXMatch)new UiNodeXMatch(Wrap(n), 1)).ToArray() };
+                results[selector] = new UiNodeMatchesResponse { Matches = FindMatches(parentNode, selector) };
             }
 
             return (IDictionary<ISelectorData, UiNodeMatchesResponse>)results;
@@ -289,6 +317,24 @@ namespace UiPath.UIAutomationNext.Services
         }
 
         public string SerializeNode(IUiNodeX node) => node.GetId();
+
+        private static IUiNodeElementMatch ToElementMatch(UiNode node, double score) =>
+            new UiNodeElementMatch(Wrap(node), GetRectangle(node) ?? Rectangle.Empty, score);
+
+        private static IUiNodeXMatch[] FindMatches(UiNode parent, ISelectorData selector)
+        {
+            if (selector is IFuzzySelectorData fuzzy)
+            {
+                var maxResults = (fuzzy as FuzzySelectorData)?.MaxResults ?? 0;
+                var similar = parent.FindSimilarElements(UiFindScope.Descendants, fuzzy.Selector, fuzzy.Accuracy, maxResults)?.Nodes ?? new UiNode[0];
+                return similar.Select(n => (IUiNodeXMatch)new UiNodeXMatch(Wrap(n), n.MatchSelectors(new[] { fuzzy.Selector }, new[] { fuzzy.Accuracy }).FirstOrDefault())).ToArray();
+            }
+
+            var found = (selector as PartialSelectorData)?.FindAll == true
+                ? parent.FindAll(UiFindScope.Descendants, selector.Selector)
+                : parent.FindFirst(UiFindScope.Descendants, selector.Selector);
+            return (found?.Nodes ?? new UiNode[0]).Select(n => (IUiNodeXMatch)new UiNodeXMatch(Wrap(n), 1)).ToArray();
+        }
 
         private static Task<T> Run<T>(Func<T> call, CancellationToken token = default) => Task.Run(call, token);
 

@@ -23,13 +23,13 @@ namespace UiPath.UIAutomationNext.Services
         }
 
         /// <summary>
-        /// The browser gets the arguments of the request's user data folder, and the driver's
+        /// The browser gets the arguments of the request's user data folder and its own, and the driver's
         /// browser and flag values of the request's ones.
         /// </summary>
         public Task<IUiNodeX> OpenBrowserAsync(IOpenBrowserRequest request, CancellationToken token = default) => Task.Run(() =>
         {
             var system = _uiSystem ?? throw new NotSupportedException("Starting a browser needs the automation driver's system object.");
-            var arguments = request.FolderMode.GetCmdLineArguments(request.BrowserType, request.FolderPath);
+            var arguments = (request.FolderMode.GetCmdLineArguments(request.BrowserType, request.FolderPath) + " " + (request as OpenBrowserRequest)?.Arguments).Trim();
             var node = system.StartBrowser(null, request.Url, arguments, (UiBrowserName)(int)request.BrowserType, OpenBrowserTimeoutMs, (UiBrowserFlags)(int)request.BrowserFlags);
             return node == null ? null : (IUiNodeX)new UiNodeX(node);
         }, token);

@@ -3,7 +3,12 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using AutomationActivities.Tests.AutomationCore;
+using UiPath;
 using UiPath.UIAutomationNext;
+using UiPath.UIAutomationNext.Contracts;
+using UiPath.UIAutomationNext.Enums;
+using UiPath.UIAutomationNext.Extensions;
+using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Services;
 using Xunit;
 
@@ -31,6 +36,21 @@ namespace AutomationActivities.Tests.Core
         }
 
         [Fact]
+        public async Task AMultipleSearchGivesTheFirstMatchOfASelectorAndAllOfOneThatAsksForAll()
+        {
+            var start = new DriverStart();
+            start.AddButton("OK", new Rectangle(150, 160, 80, 30));
+            start.AddButton("Cancel", new Rectangle(250, 160, 80, 30));
+            var first = new PartialSelectorData { Selector = "<ctrl role='push button' />" };
+            var all = new PartialSelectorData { Selector = "<ctrl role='push button' />", FindAll = true };
+
+            var found = await new DriverAsyncService().MultiFindAsync(new UiNodeX(start.Window), new ISelectorData[] { first, all }, NWaitForReady.None, NElementVisibility.None);
+
+            Assert.Equal(new[] { "OK" }, found[first].Matches.Select(m => ((StandInUiNode)m.NodeX.AsDriver()).Get("name")));
+            Assert.Equal(new[] { "OK", "Cancel" }, found[all].Matches.Select(m => ((StandInUiNode)m.NodeX.AsDriver()).Get("name")));
+        }
+
+        [Fact]
         public async Task AttributesAreReadAsTheAskedTypeAndAMissingOneGivesTheDefault()
         {
             var start = new DriverStart();
@@ -42,7 +62,7 @@ namespace AutomationActivities.Tests.Core
             Assert.True(await service.IsMinimizedAsync(window));
             Assert.True(await service.IsWebAsync(window));
             Assert.False(await service.IsBrowserAsync(window));
-            Assert.Null(await service.GetValueAsync<string>(window, UiPath.UIAutomationNext.Contracts.UiNodeAttribute.Url));
+            Assert.Null(await service.GetValueAsync<string>(window, UiNodeAttribute.Url));
         }
     }
 }
