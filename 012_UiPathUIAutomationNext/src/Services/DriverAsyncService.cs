@@ -115,13 +115,17 @@ namespace UiPath.UIAutomationNext.Services
             return new AncestryInfo { TopDownHierarchy = Enumerable.Reverse(infos).ToArray() };
         });
 
+        /// <summary>
+        /// The selector's idx, counted from 1; 0 when the selector finds the node alone.
+        /// </summary>
         public Task<int> GetNodeIdxAsync(IUiNodeX node, IUiNodeX parent, string selector, int timeout) => Run(() =>
         {
             var parentNode = parent.AsDriver();
             parentNode.timeout = timeout;
             var matches = parentNode.FindAll(UiFindScope.Descendants, selector)?.Nodes ?? new UiNode[0];
             var driverNode = node.AsDriver();
-            return Array.FindIndex(matches, match => match.IsEqual(driverNode));
+            var position = Array.FindIndex(matches, match => match.IsEqual(driverNode));
+            return position < 0 ? -1 : matches.Length == 1 ? 0 : position + 1;
         });
 
         /// <summary>

@@ -28,7 +28,8 @@ namespace AutomationActivities.Tests.Core
             var buttons = await service.GetDescendantsAsync(window, "<ctrl role='push button' />", 0, CancellationToken.None);
 
             Assert.Equal(2, buttons.Count);
-            Assert.Equal(1, await service.GetNodeIdxAsync(buttons[1], window, "<ctrl role='push button' />", 0));
+            Assert.Equal(2, await service.GetNodeIdxAsync(buttons[1], window, "<ctrl role='push button' />", 0));
+            Assert.Equal(0, await service.GetNodeIdxAsync(buttons[0], window, "<ctrl name='OK' />", 0));
             Assert.Equal(-1, await service.GetNodeIdxAsync(buttons[1], window, "<ctrl name='OK' />", 0));
             Assert.Equal(new Rectangle(150, 60, 80, 30), await service.GetPositionAsync(buttons[1], absolute: false));
             var positions = await service.GetBulkPositionAsync(buttons, absolute: true);
