@@ -21,5 +21,7 @@ internal static class ServiceRegistry
         register.RegisterSingleton<IUiDpiService>(_ => new UiDpiService());
         register.RegisterSingleton<IUiHighlightService>(r => new UiHighlightService(r.Get<IActivityActionService>()));
         register.RegisterSingleton<IDriverService>(r => new DriverService(r.Get<ISelectorService>(), new Lazy<IDriverAsyncService>(() => r.Get<IDriverAsyncService>())));
+        register.RegisterSingleton<IDriverAsyncService>(_ => new DriverAsyncService());
+        register.RegisterSingleton<IDriverBrowserService>(_ => new DriverBrowserService());
     }
 }
