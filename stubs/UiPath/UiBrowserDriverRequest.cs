@@ -6,10 +6,12 @@ namespace UiPath
         DetachBrowserExtensionDebugger,
         ExecuteScript,
         ForceDetachBrowserExtensionDebugger,
+        GetBrowserData,
         GetReliableElement,
         IsCoveredByPopup,
         LoadScript,
         RouteEventsToMainFrame,
+        SetBrowserData,
         ToggleBlurEventsInTab
     }
 }

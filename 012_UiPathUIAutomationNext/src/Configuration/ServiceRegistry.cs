@@ -20,5 +20,6 @@ internal static class ServiceRegistry
         register.RegisterSingleton<IWin32Service>(_ => new UiPath.Shared.Recorder.WindowsApi.Win32Service());
         register.RegisterSingleton<IUiDpiService>(_ => new UiDpiService());
         register.RegisterSingleton<IUiHighlightService>(r => new UiHighlightService(r.Get<IActivityActionService>()));
+        register.RegisterSingleton<IActivityActionService>(r => new ActivityActionService(r.Get<IDriverService>()));
     }
 }
