@@ -39,8 +39,7 @@ namespace UiPath.UIAutomationNext.Services
             var node = Node(data);
             AlterIfDisabled(node, data.AlterIfDisabled);
             var point = Offset(data, data.OffsetPosition, data.OffsetX, data.OffsetY, data.IsDPIScalingEnabled);
-            node.Click(point.X, point.Y, (UiClickType)data.ClickType, (UiMouseButton)data.MouseButton, (UiInputMethod)data.InputMethod,
-                (UiCursorMotionType)data.CursorMotionType, 0, (UiKeyModifier)data.KeyModifiers);
+            Click(node, point, data.ClickType, data.MouseButton, data.InputMethod, data.CursorMotionType, data.KeyModifiers);
             return Task.CompletedTask;
         }
 
@@ -58,8 +57,7 @@ namespace UiPath.UIAutomationNext.Services
             {
                 var point = Offset(data, data.OffsetPosition, data.OffsetX, data.OffsetY, data.IsDPIScalingEnabled);
                 var clickType = data.ClickBeforeMode == NClickMode.DoubleClick ? NClickType.Double : NClickType.Single;
-                node.Click(point.X, point.Y, (UiClickType)clickType, (UiMouseButton)NMouseButton.Left, (UiInputMethod)data.InputMethod,
-                    (UiCursorMotionType)data.CursorMotionType, 0, (UiKeyModifier)NKeyModifiers.None);
+                Click(node, point, clickType, NMouseButton.Left, data.InputMethod, data.CursorMotionType, NKeyModifiers.None);
             }
 
             var empty = data.EmptyFieldMode is not (NEmptyFieldMode.None or NEmptyFieldMode.NoAction or NEmptyFieldMode.NoEmpty);
@@ -186,8 +184,7 @@ namespace UiPath.UIAutomationNext.Services
             {
                 var point = Offset(data, data.OffsetPosition, data.OffsetX, data.OffsetY, false);
                 var clickType = data.ClickBeforeMode == NClickMode.DoubleClick ? NClickType.Double : NClickType.Single;
-                node.Click(point.X, point.Y, (UiClickType)clickType, (UiMouseButton)NMouseButton.Left, (UiInputMethod)data.InputMethod,
-                    (UiCursorMotionType)CursorMotionType.Instant, 0, (UiKeyModifier)NKeyModifiers.None);
+                Click(node, point, clickType, NMouseButton.Left, data.InputMethod, CursorMotionType.Instant, NKeyModifiers.None);
             }
 
             var first = true;
@@ -280,8 +277,7 @@ namespace UiPath.UIAutomationNext.Services
             {
                 AlterIfDisabled(node, data.AlterIfDisabled);
                 var point = Offset(data, NPosition.Center, 0, 0, false);
-                node.Click(point.X, point.Y, (UiClickType)NClickType.Single, (UiMouseButton)NMouseButton.Left, default,
-                    (UiCursorMotionType)CursorMotionType.Instant, 0, (UiKeyModifier)NKeyModifiers.None);
+                Click(node, point, NClickType.Single, NMouseButton.Left, InputMethod.Default, CursorMotionType.Instant, NKeyModifiers.None);
             }
 
             return Task.CompletedTask;
@@ -316,8 +312,7 @@ namespace UiPath.UIAutomationNext.Services
             }
 
             AlterIfDisabled(node, data.AlterIfDisabled);
-            node.Click(data.PictureOffsetX, data.PictureOffsetY, (UiClickType)data.ClickType, (UiMouseButton)NMouseButton.Left, default,
-                (UiCursorMotionType)CursorMotionType.Instant, 0, (UiKeyModifier)data.KeyModifiers);
+            Click(node, new Point(data.PictureOffsetX, data.PictureOffsetY), data.ClickType, NMouseButton.Left, InputMethod.Default, CursorMotionType.Instant, data.KeyModifiers);
             return Task.CompletedTask;
         }
 
@@ -452,6 +447,13 @@ namespace UiPath.UIAutomationNext.Services
             };
             return new Point(origin.X + offset.X, origin.Y + offset.Y);
         }
+
+        /// <summary>
+        /// The driver's click at the point of the element; the project's enumerations go to the
+        /// driver's by value.
+        /// </summary>
+        private static void Click(UiNode node, Point point, NClickType clickType, NMouseButton button, InputMethod inputMethod, CursorMotionType motion, NKeyModifiers modifiers) =>
+            node.Click(point.X, point.Y, (UiClickType)clickType, (UiMouseButton)button, (UiInputMethod)inputMethod, (UiCursorMotionType)motion, 0, (UiKeyModifier)modifiers);
 
         /// <summary>
         /// Lets the driver act on the element even while it is disabled, when the data asks for it.
