@@ -23,5 +23,6 @@ internal static class ServiceRegistry
         register.RegisterSingleton<IDriverService>(r => new DriverService(r.Get<ISelectorService>(), new Lazy<IDriverAsyncService>(() => r.Get<IDriverAsyncService>())));
         register.RegisterSingleton<IDriverAsyncService>(_ => new DriverAsyncService());
         register.RegisterSingleton<IDriverBrowserService>(_ => new DriverBrowserService());
+        register.RegisterSingleton<IActivityActionService>(r => new ActivityActionService(r.Get<IDriverService>()));
     }
 }
