@@ -3,5 +3,12 @@ namespace UiPath
 {
     public interface UiDataScrapingMetadata
     {
+        /// <summary>The element that holds the whole table of the described columns; null when none does.</summary>
+        UiNode tableContainer { get; }
+
+        /// <summary>The metadata that extracts the table's pages from the table container.</summary>
+        string tableMetadata { get; }
+
+        bool isSapWebTable { get; }
     }
 }

@@ -7,5 +7,10 @@ namespace UiPath
         /// The extracted data, as the XML text that the driver gives back.
         /// </summary>
         string xmlData { get; }
+
+        /// <summary>
+        /// The elements that the cells of a column were read from, one a row.
+        /// </summary>
+        UiNode[] GetColumn(int index);
     }
 }

@@ -24,5 +24,8 @@ internal static class ServiceRegistry
         register.RegisterSingleton<IDriverAsyncService>(_ => new DriverAsyncService());
         register.RegisterSingleton<IDriverBrowserService>(_ => new DriverBrowserService());
         register.RegisterSingleton<IActivityActionService>(r => new ActivityActionService(r.Get<IDriverService>()));
+        register.RegisterSingleton<IDataExtractionService>(r => new DataExtractionService(r.Get<IDriverService>()));
+        register.RegisterSingleton<ITextMatchingService>(r => new TextMatchingService(new Lazy<UiPath.Semantic.Activities.Services.Contracts.ITextItemMatchingService>(() => r.Get<UiPath.Semantic.Activities.Services.Contracts.ITextItemMatchingService>())));
+        register.RegisterSingleton<IUiRoleService>(r => new UiRoleService(r.Get<IDriverAsyncService>()));
     }
 }

@@ -7,7 +7,7 @@ namespace UiPath.UIAutomationNext.Contracts
     /// </summary>
     internal interface ITextMatchingService
     {
-        /// <summary>The best match, or null when no candidate matches.</summary>
+        /// <summary>The best match; a result of no match type (None) when no candidate matches.</summary>
         Task<TextMatchResult> Match(TextMatchRequest request, CancellationToken token);
     }
 }
