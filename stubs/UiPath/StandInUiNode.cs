@@ -117,10 +117,15 @@ namespace UiPath
         /// The selector from the top-level window down to this node, one tag per level, with every
         /// attribute of the level.
         /// </summary>
-        public string GetSelector(bool refreshSel)
+        public string GetSelector(bool refreshSel) => GetRelativeSelector(null);
+
+        /// <summary>
+        /// The selector from below the ancestor (the top-level window when none) down to this node.
+        /// </summary>
+        public string GetRelativeSelector(UiNode relativeAncestor)
         {
             var chain = new List<StandInUiNode>();
-            for (var node = this; node?.ParentNode != null; node = node.ParentNode)
+            for (var node = this; node?.ParentNode != null && !ReferenceEquals(node, relativeAncestor); node = node.ParentNode)
             {
                 chain.Insert(0, node);
             }
@@ -208,7 +213,6 @@ namespace UiPath
         public int GetProcessID() => throw new NotSupportedException();
         public string GetProcessName() => throw new NotSupportedException();
         public UiScrapeOptions GetRecommendedScrapeOptions(UiScrapeOptions userOptions) => throw new NotSupportedException();
-        public string GetRelativeSelector(UiNode relativeAncestor) => throw new NotSupportedException();
         public UiRemoteExtension GetRemoteExtensionType() => throw new NotSupportedException();
         public string GetSelectedItem(bool nativeSelectionOnly) => throw new NotSupportedException();
         public string[] GetSelectedItems(bool nativeSelectionOnly) => throw new NotSupportedException();

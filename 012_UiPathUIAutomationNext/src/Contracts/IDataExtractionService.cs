@@ -38,6 +38,17 @@ namespace UiPath.UIAutomationNext.Contracts
 
         void RemoveHighlightResults(IUiNodeX target);
 
+        Task HighlightResultsAsync(IUiNodeX target, string columnName);
+
+        /// <summary>Marks the elements of the column in the color of the selected column.</summary>
+        Task HighlightSelectionAsync(IUiNodeX target, string columnName);
+
+        /// <summary>
+        /// Clears the marks; with removeExtractAttribute, also the attribute that the extraction set
+        /// on the elements it read.
+        /// </summary>
+        Task RemoveHighlightResultsAsync(IUiNodeX target, bool removeExtractAttribute);
+
         /// <summary>
         /// Extracts with the metadata, at most maxResults rows (0: all) after the first skipped
         /// ones, and flags the elements read; null when nothing can be read.

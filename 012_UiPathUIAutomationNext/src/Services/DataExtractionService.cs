@@ -143,21 +143,22 @@ namespace UiPath.UIAutomationNext.Services
 
         public string ExtractData(IUiNodeX target, string metadata) => _driverService.ExtractData(target, metadata);
 
-        public void HighlightResults(IUiNodeX target, string columnName)
-        {
-            if (target != null)
-            {
-                ExtractData(target, new XElement("highlight", new XAttribute("column_name", columnName ?? string.Empty)).ToString());
-            }
-        }
+        /// <summary>
+        /// Highlighting is a command of the driver's data scraping, sent as metadata to the table's
+        /// container, like the cleanup of a scraping session.
+        /// </summary>
+        public void HighlightResults(IUiNodeX target, string columnName) =>
+            Command(target, new XElement("highlight", new XAttribute("column_name", columnName ?? string.Empty)));
 
-        public void RemoveHighlightResults(IUiNodeX target)
-        {
-            if (target != null)
-            {
-                ExtractData(target, new XElement("remove-highlight").ToString());
-            }
-        }
+        public void RemoveHighlightResults(IUiNodeX target) => Command(target, new XElement("remove-highlight"));
+
+        public Task HighlightResultsAsync(IUiNodeX target, string columnName) => Task.Run(() => HighlightResults(target, columnName));
+
+        public Task HighlightSelectionAsync(IUiNodeX target, string columnName) => Task.Run(() =>
+            Command(target, new XElement("highlight", new XAttribute("column_name", columnName ?? string.Empty), new XAttribute("selection", 1))));
+
+        public Task RemoveHighlightResultsAsync(IUiNodeX target, bool removeExtractAttribute) => Task.Run(() =>
+            Command(target, new XElement("remove-highlight", new XAttribute("remove_extract_attr", removeExtractAttribute ? 1 : 0))));
 
         public Task<IDataScrapingResult> ExtractDataAndFlagResultsAsync(IUiNodeX target, string metadata, int maxResults, int skipped) => Task.Run(() =>
         {
@@ -184,6 +185,15 @@ namespace UiPath.UIAutomationNext.Services
                 var added = target.NewRow();
                 kept.ForEach(column => added[column.To] = row[column.From]);
                 target.Rows.Add(added);
+            }
+        }
+
+        /// <summary>No command goes to no element: the wizard clears its marks before any is found.</summary>
+        private void Command(IUiNodeX target, XElement command)
+        {
+            if (target != null)
+            {
+                ExtractData(target, command.ToString());
             }
         }
 
