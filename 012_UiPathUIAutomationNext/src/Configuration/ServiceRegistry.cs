@@ -20,5 +20,6 @@ internal static class ServiceRegistry
         register.RegisterSingleton<IWin32Service>(_ => new UiPath.Shared.Recorder.WindowsApi.Win32Service());
         register.RegisterSingleton<IUiDpiService>(_ => new UiDpiService());
         register.RegisterSingleton<IUiHighlightService>(r => new UiHighlightService(r.Get<IActivityActionService>()));
+        register.RegisterSingleton<ITargetFindService>(r => new TargetFindService(r.Get<ISelectorService>(), r.Get<IDriverService>(), r.Get<IOcrService>(), r.Get<ISearchService>(), r.Get<IImageService>()));
     }
 }

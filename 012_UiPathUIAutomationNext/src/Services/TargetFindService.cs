@@ -1,0 +1,87 @@
+using System.Drawing;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using UiPath.Shared.Anchor2.ElementMatches;
+using UiPath.UIAutomationNext.Contracts;
+using UiPath.UIAutomationNext.Enums;
+using UiPath.UIAutomationNext.Extensions;
+using UiPath.UIAutomationNext.Models;
+
+namespace UiPath.UIAutomationNext.Services
+{
+    /// <summary>
+    /// Finds the element of a target at runtime: every valid step of the target and of its anchors
+    /// searches the application's window at once, within the request's time, and the best
+    /// candidate is the target's match with its anchors where they lay from it when indicated.
+    /// </summary>
+    internal class TargetFindService : TargetServiceBase, ITargetFindService
+    {
+        public TargetFindService(
+            ISelectorService selectorService,
+            IDriverService driverService,
+            IOcrService ocrService,
+            ISearchService searchService,
+            IImageService imageService) : base(selectorService, driverService, ocrService, searchService, imageService)
+        {
+        }
+
+        /// <summary>
+        /// Without anchors that confirm it, the target's own best match is taken unless the
+        /// request requires the anchors.
+        /// </summary>
+        public async Task<ISearchResult> FindAsync(ITargetFindRequest request, CancellationToken token)
+        {
+            var target = request.Target;
+            var application = request.ApplicationRuntimeData?.MainWindow?.NodeX ?? request.ApplicationRuntimeData?.TopParent;
+            using var cache = new SearchCache
+            {
+                Application = application,
+                ApplicationArea = application.AsDriver()?.Get(UiNodeAttribute.Position) as Rectangle? ?? Rectangle.Empty,
+                Logger = request.Logger,
+            };
+
+            var steps = GetAllSearchSteps(target).ToArray();
+            if (steps.Length > 0)
+            {
+                await UpdateCache(cache, steps.Select(GetRequirements).Aggregate((r1, r2) => r1 | r2), request.ReportProgressAsync, token);
+            }
+
+            var timeout = new TimeoutToken(request.Timeout, token);
+            var stepResults = await Task.WhenAll(target.GetTargetAndAnchors()
+                .SelectMany(t => t.GetValidSearchStepsEnumerable().Select(s => GetMatchesByTargetStep(t, s, cache, GetAttachableWindowBySingleWindow(target, application), timeout)))
+                .ToArray());
+
+            var container = new TargetMatchesContainer(target, target.GetAnchors());
+            await container.AddRange(stepResults, token);
+            var best = container.GetBestMatch();
+            if (best == null && !request.IsAnchorSearchRequired)
+            {
+                var targetOnly = new TargetMatchesContainer(target, null);
+                await targetOnly.AddRange(stepResults.Where(r => r.Target == target), token);
+                best = targetOnly.GetBestMatch();
+            }
+
+            var found = ToResult(best?.Target);
+            return new SearchResult
+            {
+                Target = found,
+                Anchors = best?.Anchors.Select(ToResult).ToArray() ?? new ISearchTargetResult[0],
+                AllMatches = container.GetAllMatches().ToArray(),
+                SearchStepMatches = container.GetMatches().ToArray(),
+                FullSelectorMatch = found?.SearchStep == TargetSearchSteps.Selector ? found : null,
+            };
+        }
+
+        private static ISearchTargetResult ToResult(TargetElementMatch<ITarget, TargetSearchSteps> match)
+        {
+            return match == null ? null : new SearchTargetResult
+            {
+                Target = match.Target,
+                SearchStep = match.SearchStep,
+                ElementMatch = match.ElementMatch,
+                UiNode = (match.ElementMatch as IUiNodeElementMatch)?.Node,
+            };
+        }
+    }
+}
