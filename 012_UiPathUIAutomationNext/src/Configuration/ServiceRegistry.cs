@@ -25,5 +25,8 @@ internal static class ServiceRegistry
         register.RegisterSingleton<IImageService>(_ => new ImageService());
         register.RegisterSingleton<IEnvironmentService>(_ => new EnvironmentService());
         register.RegisterSingleton<IFileSystemService>(_ => new FileSystemService());
+        register.RegisterSingleton<IWindowsRegistryService>(_ => new WindowsRegistryService());
+        register.RegisterSingleton<ISynchronizationContextService>(_ => new SynchronizationContextService());
+        register.RegisterSingleton<IEmbeddedResourceService>(_ => new EmbeddedResourceService());
     }
 }
