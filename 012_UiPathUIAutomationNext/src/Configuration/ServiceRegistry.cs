@@ -28,5 +28,8 @@ internal static class ServiceRegistry
         register.RegisterSingleton<IWindowsRegistryService>(_ => new WindowsRegistryService());
         register.RegisterSingleton<ISynchronizationContextService>(_ => new SynchronizationContextService());
         register.RegisterSingleton<IEmbeddedResourceService>(_ => new EmbeddedResourceService());
+        register.RegisterSingleton<IDriverService>(r => new DriverService(r.Get<ISelectorService>(), new Lazy<IDriverAsyncService>(() => r.Get<IDriverAsyncService>())));
+        register.RegisterSingleton<IDriverAsyncService>(_ => new DriverAsyncService());
+        register.RegisterSingleton<IDriverBrowserService>(_ => new DriverBrowserService());
     }
 }
