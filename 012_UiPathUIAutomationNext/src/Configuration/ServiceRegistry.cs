@@ -25,6 +25,7 @@ internal static class ServiceRegistry
         register.RegisterSingleton<IImageService>(_ => new ImageService());
         register.RegisterSingleton<IEnvironmentService>(_ => new EnvironmentService());
         register.RegisterSingleton<IFileSystemService>(_ => new FileSystemService());
+        register.RegisterSingleton<IAccessProviderService>(_ => new AccessProviderService());
         register.RegisterSingleton<IWindowsRegistryService>(_ => new WindowsRegistryService());
         register.RegisterSingleton<ISynchronizationContextService>(_ => new SynchronizationContextService());
         register.RegisterSingleton<IEmbeddedResourceService>(_ => new EmbeddedResourceService());
