@@ -27,6 +27,7 @@ internal static class ServiceRegistry
         register.RegisterSingleton<IFileSystemService>(_ => new FileSystemService());
         register.RegisterSingleton<IAccessProviderService>(_ => new AccessProviderService());
         register.RegisterSingleton<IWindowsRegistryService>(_ => new WindowsRegistryService());
+        register.RegisterSingleton<IUiSystemService>(_ => new UiSystemService());
         register.RegisterSingleton<ISynchronizationContextService>(_ => new SynchronizationContextService());
         register.RegisterSingleton<IEmbeddedResourceService>(_ => new EmbeddedResourceService());
         register.RegisterSingleton<IDriverService>(r => new DriverService(r.Get<ISelectorService>(), new Lazy<IDriverAsyncService>(() => r.Get<IDriverAsyncService>())));

@@ -27,8 +27,9 @@ namespace UiPath.UIAutomationNext.Services
         }
 
         /// <summary>
-        /// Without anchors that confirm it, the target's own best match is taken unless the
-        /// request requires the anchors.
+        /// Without anchors that confirm it, the target's own match is taken unless the request
+        /// requires the anchors. Candidates that score alike leave the target ambiguous: none is
+        /// found, and all of them are in the result's matches.
         /// </summary>
         public async Task<ISearchResult> FindAsync(ITargetFindRequest request, CancellationToken token)
         {
@@ -54,24 +55,29 @@ namespace UiPath.UIAutomationNext.Services
 
             var container = new TargetMatchesContainer(target, target.GetAnchors());
             await container.AddRange(stepResults, token);
-            var best = container.GetBestMatch();
-            if (best == null && !request.IsAnchorSearchRequired)
+            var candidates = container.GetAllMatches().ToArray();
+            if (candidates.Length == 0 && !request.IsAnchorSearchRequired)
             {
                 var targetOnly = new TargetMatchesContainer(target, null);
                 await targetOnly.AddRange(stepResults.Where(r => r.Target == target), token);
-                best = targetOnly.GetBestMatch();
+                candidates = targetOnly.GetAllMatches().ToArray();
             }
 
+            var ranked = candidates.OrderByDescending(Score).ToArray();
+            var best = ranked.Length == 1 || (ranked.Length > 1 && Score(ranked[0]) > Score(ranked[1])) ? ranked[0] : null;
             var found = ToResult(best?.Target);
             return new SearchResult
             {
                 Target = found,
                 Anchors = best?.Anchors.Select(ToResult).ToArray() ?? new ISearchTargetResult[0],
-                AllMatches = container.GetAllMatches().ToArray(),
+                AllMatches = candidates,
                 SearchStepMatches = container.GetMatches().ToArray(),
                 FullSelectorMatch = found?.SearchStep == TargetSearchSteps.Selector ? found : null,
             };
         }
+
+        private static double Score(TargetElementMatches<ITarget, TargetSearchSteps> candidate) =>
+            candidate.Target.Score + candidate.Anchors.Sum(a => a.Score);
 
         private static ISearchTargetResult ToResult(TargetElementMatch<ITarget, TargetSearchSteps> match)
         {

@@ -52,5 +52,17 @@ namespace AutomationActivities.Tests.Core
             Assert.Same(save, (await FindAsync(target)).Target.UiNode.AsDriver());
             Assert.Null((await FindAsync(target, anchorRequired: true)).Target);
         }
+
+        [Fact]
+        public async Task DuplicatesThatNothingTellsApartLeaveTheTargetAmbiguous()
+        {
+            _start.AddButton("Save", new Rectangle(150, 150, 80, 30));
+            _start.AddButton("Save", new Rectangle(150, 450, 80, 30));
+
+            var result = await FindAsync(new TestTarget("save", "<ctrl name='Save' />"));
+
+            Assert.Null(result.Target);
+            Assert.Equal(2, result.AllMatches.Count);
+        }
     }
 }
