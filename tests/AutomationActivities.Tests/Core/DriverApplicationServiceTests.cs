@@ -5,6 +5,8 @@ using System.Threading;
 using System.Threading.Tasks;
 using UiPath;
 using UiPath.UIAutomationNext;
+using UiPath.UIAutomationNext.Activities.Services;
+using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Services;
@@ -29,7 +31,9 @@ namespace AutomationActivities.Tests.Core
         [Fact]
         public async Task AnElementsApplicationIsItsWindowAsACardStoresIt()
         {
-            var app = (TargetAppModel)await Service.CreateApplicationAsync(new UiNodeX(_button), CancellationToken.None);
+            var service = RuntimeServiceResolver.Get<IDriverApplicationService>();
+
+            var app = (TargetAppModel)await service.CreateApplicationAsync(new UiNodeX(_button), CancellationToken.None);
 
             Assert.Equal("<wnd app='notepad.exe' title='Untitled' />", app.Selector);
             Assert.Equal("Untitled", app.Title);

@@ -3,6 +3,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using AutomationActivities.Tests.AutomationCore;
 using UiPath.UIAutomationNext;
+using UiPath.UIAutomationNext.Activities.Services;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Services;
@@ -23,7 +24,7 @@ namespace AutomationActivities.Tests.Core
                 IsAnchorSearchRequired = anchorRequired,
                 ApplicationRuntimeData = new ApplicationCardRuntimeData { TopParent = new UiNodeX(_start.Window) },
             };
-            return new TargetFindService(null, null, null, null, null).FindAsync(request, CancellationToken.None);
+            return RuntimeServiceResolver.Get<ITargetFindService>().FindAsync(request, CancellationToken.None);
         }
 
         [Fact]
