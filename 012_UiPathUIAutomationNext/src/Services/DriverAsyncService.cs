@@ -402,14 +402,6 @@ namespace UiPath.UIAutomationNext.Services
             return positions;
         }
 
-        private static T ToValue<T>(object value)
-        {
-            if (value is T typed)
-            {
-                return typed;
-            }
-
-            return value == null || value is string { Length: 0 } ? default : (T)Convert.ChangeType(value, Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T), CultureInfo.InvariantCulture);
-        }
+        private static T ToValue<T>(object value) => value is string { Length: 0 } ? default : DriverService.ConvertValue<T>(value);
     }
 }

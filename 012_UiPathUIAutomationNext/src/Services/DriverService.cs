@@ -475,7 +475,7 @@ namespace UiPath.UIAutomationNext.Services
         /// The driver's value as the asked type: numbers and text convert, "0" and "1" read as false
         /// and true; no value gives the type's default.
         /// </summary>
-        private static T ConvertValue<T>(object value)
+        internal static T ConvertValue<T>(object value)
         {
             if (value == null || value is DBNull)
             {
