@@ -24,5 +24,9 @@ internal static class ServiceRegistry
         register.RegisterSingleton<IDriverAsyncService>(_ => new DriverAsyncService());
         register.RegisterSingleton<IDriverBrowserService>(_ => new DriverBrowserService());
         register.RegisterSingleton<IActivityActionService>(r => new ActivityActionService(r.Get<IDriverService>()));
+        register.RegisterSingleton<IDriverAsyncBrowserService>(r => new DriverAsyncBrowserService(r.Get<IDriverService>(), r.Get<IDriverAsyncService>(), r.Get<IDriverBrowserService>()));
+        register.RegisterSingleton<INodeScreenshotService>(r => new NodeScreenshotService(r.Get<IDriverAsyncService>(), r.Get<IImageService>()));
+        register.RegisterSingleton<IDriverCachedJsExecutorService>(_ => new DriverCachedJsExecutorService());
+        register.RegisterSingleton<IWindowAreaService>(r => new WindowAreaService(r.Get<IDriverService>(), r.Get<IWin32Service>()));
     }
 }

@@ -1,0 +1,81 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Threading.Tasks;
+using Moq;
+using UiPath;
+using UiPath.UIAutomationNext;
+using UiPath.UIAutomationNext.Contracts;
+using UiPath.UIAutomationNext.Models;
+using UiPath.UIAutomationNext.Services;
+using UiPath.UIAutomationNext.UIManager;
+using Xunit;
+
+namespace AutomationActivities.Tests.AutomationCore
+{
+    public class BrowserAndWindowServicesTests
+    {
+        private static StandInUiNode Tab(string title) =>
+            new StandInUiNode("html", new Dictionary<string, string> { ["app"] = "chrome.exe", ["title"] = title }, new Rectangle(0, 80, 1200, 700));
+
+        [Fact]
+        public async Task TheTabsAreThePagesOfTheDesktopWithTheirTitlesInOrder()
+        {
+            var start = new DriverStart();
+            var browser = new StandInUiNode("wnd", new Dictionary<string, string> { ["app"] = "chrome.exe" });
+            start.Desktop.Add(browser.Add(Tab("Mail")).Add(Tab("News")));
+            var service = new DriverAsyncBrowserService(null, new DriverAsyncService(), new DriverBrowserService(), () => start.Desktop);
+
+            var tabs = await service.GetTabsAsync();
+
+            Assert.Equal(new[] { "Mail", "News" }, await service.GetTabsAttributeAsync<string>(tabs, UiNodeAttribute.Title));
+        }
+
+        [Fact]
+        public async Task AScreenshotIsTakenOfTheElementsAreaAndNoneOfAnElementWithoutOne()
+        {
+            var start = new DriverStart();
+            var hidden = start.AddButton("Hidden", Rectangle.Empty);
+            var images = new Mock<IImageService>();
+            images.Setup(i => i.GetScreenshot(start.Window.Bounds)).Returns(() => new Bitmap(2, 2));
+            var service = new NodeScreenshotService(new DriverAsyncService(), images.Object);
+
+            var screenshot = await service.GetScreenshotBase64Async(new UiNodeX(start.Window));
+
+            Assert.Equal(new Size(2, 2), Image.FromStream(new System.IO.MemoryStream(Convert.FromBase64String(screenshot))).Size);
+            Assert.Null(await service.GetScreenshotBase64Async(new UiNodeX(hidden)));
+        }
+
+        [Fact]
+        public async Task AScriptThePageDoesNotHoldIsLoadedOnceAndThenRun()
+        {
+            var requests = new List<string>();
+            var node = new Mock<UiNode>();
+            node.Setup(n => n.ExecuteBrowserDriverRequest(It.IsAny<UiBrowserDriverRequest>(), It.IsAny<string>(), It.IsAny<bool>()))
+                .Returns((UiBrowserDriverRequest request, string json, bool _) =>
+                {
+                    requests.Add(request + " " + json);
+                    return request == UiBrowserDriverRequest.LoadScript ? "{\"Success\":true}"
+                        : requests.Any(r => r.StartsWith("LoadScript")) ? "{\"RetCode\":2,\"ResponseJson\":\"42\"}" : "{\"RetCode\":1}";
+                });
+            var service = new DriverCachedJsExecutorService();
+            var key = service.RegisterScript("return inputJson;", "echo");
+
+            var answer = await service.ExecuteAsync(new UiNodeX(node.Object), key, "42", UiInjectJsExecutionWorld.MainWorld);
+
+            Assert.Equal("42", answer);
+            Assert.Equal(new[] { "ExecuteScript", "LoadScript", "ExecuteScript" }, requests.Select(r => r.Split(' ')[0]));
+            Assert.Contains("return inputJson;", requests[1]);
+        }
+
+        [Fact]
+        public void AWindowWithoutAHandleHasTheAreaWhereTheDriverPlacesIt()
+        {
+            var start = new DriverStart();
+            var service = new WindowAreaService(new DriverService(new SelectorService(), null, () => start.Desktop), null);
+
+            Assert.Equal(new Rectangle(100, 100, 800, 600), service.GetWindowArea(new WindowAreaRequest { Node = new UiNodeX(start.Window), NodeArea = new Rectangle(150, 150, 10, 10) }));
+        }
+    }
+}
