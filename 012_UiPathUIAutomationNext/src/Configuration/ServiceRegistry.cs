@@ -28,5 +28,6 @@ internal static class ServiceRegistry
         register.RegisterSingleton<INodeScreenshotService>(r => new NodeScreenshotService(r.Get<IDriverAsyncService>(), r.Get<IImageService>()));
         register.RegisterSingleton<IDriverCachedJsExecutorService>(_ => new DriverCachedJsExecutorService());
         register.RegisterSingleton<IWindowAreaService>(r => new WindowAreaService(r.Get<IDriverService>(), r.Get<IWin32Service>()));
+        register.RegisterSingleton<ISearchService>(r => new SearchService(r.Get<ISelectorService>(), r.Get<IDriverService>()));
     }
 }
