@@ -35,7 +35,7 @@ namespace UiPath.UIAutomationNext.Activities
 
         NTargetVersion Version { get; }
 
-        string BrowserURL { get; }
+        string BrowserURL { get; set; }
 
         string InformativeScreenshot { get; set; }
 

@@ -527,6 +527,8 @@ namespace UiPath.UIAutomationNext.Properties
         internal static string ExtractDataPreview => ResourceManager.GetString("ExtractDataPreview", Culture);
         internal static string ExtractDataPreviewDescription => ResourceManager.GetString("ExtractDataPreviewDescription", Culture);
         internal static string ExtractDataSelectionIdle => ResourceManager.GetString("ExtractDataSelectionIdle", Culture);
+        internal static string ExtractDataSelectionIdleNoNextLink => ResourceManager.GetString("ExtractDataSelectionIdleNoNextLink", Culture);
+        internal static string ExtractDataSelectionIdleWithNextLink => ResourceManager.GetString("ExtractDataSelectionIdleWithNextLink", Culture);
         internal static string ExtractDataSelectionSelectFirst => ResourceManager.GetString("ExtractDataSelectionSelectFirst", Culture);
         internal static string ExtractDataSelectionSelectNextLink => ResourceManager.GetString("ExtractDataSelectionSelectNextLink", Culture);
         internal static string ExtractDataSelectionSelectSecond => ResourceManager.GetString("ExtractDataSelectionSelectSecond", Culture);

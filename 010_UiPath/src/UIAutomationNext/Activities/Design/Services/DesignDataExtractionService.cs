@@ -44,7 +44,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.Services
             // Without a table and the metadata of its columns, the user has to pick them.
             if (configs.Length == 0 || configs.Any(c => c.TableTarget == null || string.IsNullOrWhiteSpace(c.EditMetadata)))
             {
-                throw new NotSupportedException("Picking the columns of a table needs the extraction wizard (ScrapeTableViewModel), which this design package does not hold yet.");
+                throw new NotSupportedException("Picking the columns of a table needs the selection screen of the extraction wizard (a BaseDataSelectionProvider for ScrapeTableViewModel), which this design package does not hold yet.");
             }
 
             var dataTable = new DataTable();

@@ -11,4 +11,5 @@ internal enum HighlightOptionType
     Edit,
     Delete,
     Cancel,
+    ExitLeftArrow,
 }

@@ -28,6 +28,14 @@ internal abstract class BaseDataSelectionProvider
 
     public abstract event EventHandler<ComputerVisionRefreshEventArgs> CvDataUpdated;
 
+    /// <summary>An option of a highlighted element picked while the selection is idle.</summary>
+    public abstract event EventHandler<OptionSelectedEventArgs> IdleOptionSelected;
+
+    /// <summary>Asks whether an option is offered for a highlighted element.</summary>
+    public abstract event EventHandler<OptionSelectedEventArgs> IsIdleOptionAvailable;
+
+    public abstract event EventHandler ExtensionInstallRequested;
+
     /// <summary>The running selection, null when none runs.</summary>
     public abstract ISelection Selection { get; }
 

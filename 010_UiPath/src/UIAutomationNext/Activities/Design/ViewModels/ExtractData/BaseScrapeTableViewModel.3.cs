@@ -9,6 +9,7 @@ using UiPath.Activities.Contracts;
 using UiPath.Core;
 using UiPath.Studio.Activities.Api;
 using UiPath.UIAutomationNext.Activities.Design.Extensions;
+using UiPath.UIAutomationNext.Activities.Design.Helpers;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Models.ExtractData;

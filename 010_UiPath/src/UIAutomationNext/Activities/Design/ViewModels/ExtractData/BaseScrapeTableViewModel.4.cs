@@ -9,7 +9,6 @@ using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Models.ExtractData;
-using UiPath.UIAutomationNext.UITask.Settings;
 
 namespace UiPath.UIAutomationNext.Activities.Design.ViewModels.ExtractData;
 
@@ -21,7 +20,7 @@ internal partial class BaseScrapeTableViewModel : BaseViewModel, IScrapeTableVie
     /// Deletes an entry from the available data entries.
     /// </summary>
     /// <param name="extractDataEntry">Current value of the items is of type {<see cref="DataEntry"/> }.</param>
-    private async Task DeleteEntry(object extractDataEntry)
+    internal async Task DeleteEntry(object extractDataEntry)
     {
         _logger.Debug?.Write($"DeleteEntry {extractDataEntry}");
 

@@ -24,6 +24,7 @@ using UiPath.UIAutomationNext.Exceptions;
 using UiPath.UIAutomationNext.Logger;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Models.ExtractData;
+using BrowserType = UiPath.UIAutomationNext.Enums.NBrowserType;
 
 namespace UiPath.UIAutomationNext.Activities.Design.ViewModels.ExtractData
 {

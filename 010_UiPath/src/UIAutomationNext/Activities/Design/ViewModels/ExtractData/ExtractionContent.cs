@@ -11,6 +11,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.ViewModels.ExtractData
         [DocumentationLink("table-extraction", DocumentationDomain.Studio)]
         Default,
         [DocumentationLink("ui-elements-extraction", DocumentationDomain.Studio)]
-        UiElement
+        UiElement,
+        Table
     }
 }
