@@ -18,6 +18,9 @@ internal static class ServiceRegistry
         register.RegisterSingleton<ITaggedLoggerFactory>(_ => new TaggedLoggerFactory());
         register.RegisterSingleton<ISelectorService>(_ => new SelectorService());
         register.RegisterSingleton<IWin32Service>(_ => new UiPath.Shared.Recorder.WindowsApi.Win32Service());
+        register.RegisterSingleton<UiPath.Shared.Recorder.Design.Services.Contracts.IProcessService>(_ => new UiPath.Shared.Recorder.Design.Services.ProcessService());
+        register.RegisterSingleton<IPlatformInfo>(_ => PlatformInfo.Instance);
+        register.RegisterSingleton<IUIAutomationScopeInfoService>(_ => new UIAutomationScopeInfoService());
         register.RegisterSingleton<IUiDpiService>(_ => new UiDpiService());
         register.RegisterSingleton<IUiHighlightService>(r => new UiHighlightService(r.Get<IActivityActionService>()));
         register.RegisterSingleton<IOcrService>(_ => new OcrDummyService());

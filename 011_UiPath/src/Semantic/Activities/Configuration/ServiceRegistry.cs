@@ -294,7 +294,8 @@ internal static class ServiceRegistry
         register.RegisterSingleton<IUniversalExtractorService>(r => new UniversalExtractorService(r.Get<IHttpClientFactory>(), r.Get<IIndicatedDataService>()));
         // Identifier provider depends on schema detection.
         register.RegisterSingleton<IDocumentIdentifierProvider>(r => new DocumentIdentifierProvider(r.Get<ISchemaDetectionService>()));
-        // History extraction needs ISchemaHistoryProvider, which is registered outside this class.
+        // History extraction reads the schemas kept by the history provider.
+        register.RegisterSingleton<ISchemaHistoryProvider>(r => new SchemaHistoryProvider(r.Get<IPersistenceService>(), r.Get<IApplicationIconProvider>(), r.Get<ITaggedLoggerFactory>(), r.Get<IFileSystemService>(), r.Get<ISemanticTelemetryService>()));
         register.RegisterSingleton<IHistoryExtractorService>(r => new HistoryExtractorService(r.Get<ISchemaHistoryProvider>(), r.Get<IUniversalExtractorService>()));
         register.RegisterSingleton<IAmazonTextractService>(r => new AmazonTextractService(r.Get<IHttpClientFactory>(), r.Get<IIndicatedDataService>(), r.Get<ITaggedLoggerFactory>()));
 
@@ -574,6 +575,7 @@ internal static class ServiceRegistry
         // extraction, screenshots, the classifier, Google Sheets, drop-down detection and PDF all
         // receive this same instance, so none of them can rely on data persisted through it.
         register.RegisterSingleton<IPersistenceService>(_ => new PersistenceServiceNoImpl());
+        register.RegisterSingleton<IUserSettingsProvider>(r => new UserSettingsProvider(r.Get<IPersistenceService>()));
         // The default user id service backs IOperationContextStrategyFactory at 474.
         register.RegisterSingleton<IUserIdService>(_ => new DefaultActivitiesUserIdService());
         // Execution data collection is a NoImpl injected into ExecuteSchemaWithDriverService.

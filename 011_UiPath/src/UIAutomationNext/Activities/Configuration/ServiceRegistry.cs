@@ -67,11 +67,14 @@ internal static class ServiceRegistry
         // it is built with the same five dependencies as the monitor upload service above.
         register.RegisterSingleton<IRuntimeAIRDataCollectionUploadService>(r => new RuntimeFaultDataCollectionUploadService(r.Get<IFileSystemService>(), r.Get<IEnvironmentService>(), r.Get<IHttpClientFactory>(), r.Get<IAccessProviderService>(), r.Get<ITaggedLoggerFactory>()));
         register.RegisterSingleton<IOrchestratorNotificationService>(r => new OrchestratorNotificationService(r.Get<IAccessProviderService>(), r.Get<IHttpClientFactory>(), r.Get<ITaggedLoggerFactory>()));
+        register.RegisterSingleton<IDriverLocatorService>(_ => new DriverLocatorService());
+        register.RegisterSingleton<UiPath.UIAutomationCore.Services.Contracts.IUIATelemetryService>(_ => new UiPath.UIAutomationCore.Services.ActivityTelemetryHandler());
         register.RegisterSingleton<IRuntimeUIAutomationClientService>(r => new RuntimeUIAutomationClientService(r.Get<IDriverLocatorService>(), r.Get<IAccessProviderService>(), r.Get<UiPath.UIAutomationCore.Services.Contracts.IUIATelemetryService>(), r.Get<IDriverService>(), r.Get<ISAPIntegrationService>(), r.Get<IUpdateServiceClientInstallationIdService>(), r.Get<IOperationContextService>(), r.Get<ITaggedLoggerFactory>()));
         register.RegisterSingleton<IActivityFactoryService>(r => new ActivityFactoryService(r.Get<IProjectSettingsService>(), r.Get<IStudioService>(), r.Get<IWindowsRegistryService>()));
         register.RegisterSingleton<ITargetFindInferNodeService>(r => new TargetFindInferNodeService(r.Get<IDriverAsyncService>(), r.Get<IUiRoleService>()));
 
         // UI Task Services
+        register.RegisterSingleton<IArgumentStringViewService>(r => new Design.Services.ArgumentStringViewService(r.Get<ISelectorService>()));
         register.RegisterSingleton<IRuntimeTargetArgumentsResolver>(r => new RuntimeTargetArgumentsResolver(r.Get<IRuntimeBrowserService>(), r.Get<ISelectorService>(), r.Get<IArgumentStringViewService>()));
         register.RegisterSingleton<ICVTableExtractionService>(r => new CVTableExtractionService());
         register.RegisterSingleton<IScrollableExtractionService>(r => new ScrollableExtractionService(r.Get<IImageService>(), r.Get<IUiInputService>(), r.Get<ICVRuntimeService>(), r.Get<ICVTableExtractionService>(), r.Get<IVisionService>(), r.Get<IWindowAreaService>()));
@@ -230,6 +233,7 @@ internal static class ServiceRegistry
         register.Register<IDesignTimeTargetImagePersistenceService>(r => new DesignTimeTargetImagePersistenceService(r.Get<IPlatformPersistenceService>()));
         register.Register<IAncestryInfoTargetFinder>(r => new AncestryInfoTargetFinder(r.Get<ISelectionService>(),r.Get<ITargetFindService>(),
             r.Get<ITargetFindAlternateService>(), r.Get<IAncestryPersistenceService>(), r.Get<ITaggedLoggerFactory>()));
+        register.RegisterSingleton<IAnchor2Service>(_ => new Anchor2Service());
         register.Register<IFuzzyTargetFinder>(r => new FuzzyTargetFinder(r.Get<IDriverService>(), r.Get<ISelectionService>(),
             r.Get<ITargetFindService>(), r.Get<ITaggedLoggerFactory>(), r.Get<IAnchor2Service>(), r.Get<IDriverAsyncService>(),
             r.Get<ITextMatchingService>(), r.Get<IFuzzyTextAugmenter>()));

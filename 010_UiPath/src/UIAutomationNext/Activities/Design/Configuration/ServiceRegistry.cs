@@ -92,6 +92,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.Configuration
                 r.Get<IDriverAsyncService>(),
                 r.Get<ISearchService>(),
                 r.Get<ITaggedLoggerFactory>()));
+            register.RegisterSingleton<IAutoAnchorService>(_ => new AutoAnchorService());
             // Registered per request, so each consumer gets its own provider. It pulls in several
             // dozen services, but nearly all of them are singletons registered here and are
             // shared. A singleton that takes this provider would keep only the first instance it
@@ -174,6 +175,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.Configuration
             // gets its own object, but persistence goes through the same platform service.
             register.Register<IDesignTimeTargetImagePersistenceService>(r => new DesignTimeTargetImagePersistenceService(r.Get<IPlatformPersistenceService>()));
             register.RegisterSingleton<IProcessUserSettingsService>(r => new ProcessUserSettingsService());
+            register.RegisterSingleton<IUserSettingsService>(_ => new PlatformWeb.Services.WebUserSettingsService());
             // Two IScreenshotService contracts are in scope. The one from the Semantic namespace
             // is used here, while UISelectionService and ObjectRepositoryProvider take the one
             // from UIAutomationNext.Contracts. Keep the qualified names so the using directives do
@@ -221,6 +223,10 @@ namespace UiPath.UIAutomationNext.Activities.Design.Configuration
             register.RegisterSingleton<IWindowBuilderService>(r => new WindowBuilderService(r.Get<IFeaturesService>()));
             register.RegisterSingleton<IKeyboardService>(r => new KeyboardService());
             register.RegisterSingleton<IClipboardService>(r => new ClipboardService());
+            register.RegisterSingleton<IBrowserTabsService>(r => new BrowserTabsService(r.Get<IDriverAsyncService>(), r.Get<IDriverAsyncBrowserService>(),
+                r.Get<IPlatformInfo>(), r.Get<UiPath.UIAutomationNext.API.IUIAutomationClient>(), r.Get<ITaggedLoggerFactory>()));
+            register.RegisterSingleton<ITabSelection>(r => new TabSelection(r.Get<IDriverApplicationService>(), r.Get<IDriverAsyncService>(), r.Get<ITaggedLoggerFactory>(),
+                r.Get<ISaveAndRestoreStudioFactory>(), r.Get<UiPath.UIAutomationNext.Contracts.IScreenshotService>(), r.Get<IBrowserTabsService>()));
             register.RegisterSingleton<IOpenApplicationService>(r => new OpenApplicationService(r.Get<IProcessService>(), r.Get<ISelectorService>(),
                 r.Get<IDriverApplicationService>(), r.Get<IDriverAsyncService>(), r.Get<IWindowService>()));
             // ISimpleExpressionEditorFactory is registered on the next line. As with other forward
