@@ -3,5 +3,7 @@ namespace UiPath
 {
     public interface UiScrapeResult
     {
+        /// <summary>The text that the scrape read.</summary>
+        string text { get; }
     }
 }

@@ -24,5 +24,8 @@ internal static class ServiceRegistry
         register.RegisterSingleton<IDriverAsyncService>(_ => new DriverAsyncService());
         register.RegisterSingleton<IDriverBrowserService>(_ => new DriverBrowserService());
         register.RegisterSingleton<IActivityActionService>(r => new ActivityActionService(r.Get<IDriverService>()));
+        register.RegisterSingleton<ISelectionService>(r => new SelectionService(r.Get<IDriverService>(), r.Get<IDriverAsyncService>(), r.Get<ISelectorService>(),
+            new Lazy<IImageService>(() => r.Get<IImageService>()), new Lazy<IOcrService>(() => r.Get<IOcrService>()), new Lazy<ICVRuntimeService>(() => r.Get<ICVRuntimeService>())));
+        register.RegisterSingleton<IUiInputService>(r => new UiInputService(r.Get<IDriverService>(), r.Get<IDriverAsyncService>(), r.Get<IActivityActionService>()));
     }
 }
