@@ -134,8 +134,8 @@ namespace UiPath.UIAutomationNext.Services
         public Task<string> GetAttributeAsync(IUiNodeX node, UiNodeAttribute attribute) => _driverAsyncService.GetValueAsync<string>(node, attribute);
 
         /// <summary>
-        /// The activities named as the actions that the driver tells the element supports; null for
-        /// an element with no node, which any activity takes.
+        /// The activities named as the actions that the driver tells the element supports; null,
+        /// which any activity takes, for an element with no node or none of whose actions names one.
         /// </summary>
         public Task<SelectionActivityType[]> GetSupportedActivityTypesAsync(IDescriptorElement element) => Task.Run(() =>
         {
@@ -144,11 +144,12 @@ namespace UiPath.UIAutomationNext.Services
                 return null;
             }
 
-            return node.GetSupportedActions()
+            var types = node.GetSupportedActions()
                 .Select(action => Enum.TryParse<SelectionActivityType>(action.ToString(), true, out var type) ? type : SelectionActivityType.None)
                 .Where(type => type != SelectionActivityType.None)
                 .Distinct()
                 .ToArray();
+            return types.Length == 0 ? null : types;
         });
 
         public Task<bool> AreEqualAsync(IUiNodeX node, IUiNodeX otherNode) => _driverAsyncService.AreEqualAsync(node, otherNode);
