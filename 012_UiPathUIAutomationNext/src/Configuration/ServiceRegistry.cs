@@ -20,12 +20,28 @@ internal static class ServiceRegistry
         register.RegisterSingleton<IWin32Service>(_ => new UiPath.Shared.Recorder.WindowsApi.Win32Service());
         register.RegisterSingleton<IUiDpiService>(_ => new UiDpiService());
         register.RegisterSingleton<IUiHighlightService>(r => new UiHighlightService(r.Get<IActivityActionService>()));
+        register.RegisterSingleton<IOcrService>(_ => new OcrDummyService());
+        register.RegisterSingleton<ITargetFindService>(r => new TargetFindService(r.Get<ISelectorService>(), r.Get<IDriverService>(), r.Get<IOcrService>(), r.Get<ISearchService>(), r.Get<IImageService>()));
+        register.RegisterSingleton<IDriverApplicationService>(r => new DriverApplicationService(r.Get<IDriverService>(), r.Get<IDriverBrowserService>(), r.Get<ISelectorService>(), r.Get<IWin32Service>(), r.Get<IImageService>()));
+        register.RegisterSingleton<IImageService>(_ => new ImageService());
+        register.RegisterSingleton<IEnvironmentService>(_ => new EnvironmentService());
+        register.RegisterSingleton<IFileSystemService>(_ => new FileSystemService());
+        register.RegisterSingleton<IAccessProviderService>(_ => new AccessProviderService());
+        register.RegisterSingleton<IWindowsRegistryService>(_ => new WindowsRegistryService());
+        register.RegisterSingleton<IUiSystemService>(_ => new UiSystemService());
+        register.RegisterSingleton<ISynchronizationContextService>(_ => new SynchronizationContextService());
+        register.RegisterSingleton<IEmbeddedResourceService>(_ => new EmbeddedResourceService());
         register.RegisterSingleton<IDriverService>(r => new DriverService(r.Get<ISelectorService>(), new Lazy<IDriverAsyncService>(() => r.Get<IDriverAsyncService>())));
         register.RegisterSingleton<IDriverAsyncService>(_ => new DriverAsyncService());
         register.RegisterSingleton<IDriverBrowserService>(_ => new DriverBrowserService());
         register.RegisterSingleton<IActivityActionService>(r => new ActivityActionService(r.Get<IDriverService>()));
+        register.RegisterSingleton<IDriverAsyncBrowserService>(r => new DriverAsyncBrowserService(r.Get<IDriverService>(), r.Get<IDriverAsyncService>(), r.Get<IDriverBrowserService>()));
+        register.RegisterSingleton<INodeScreenshotService>(r => new NodeScreenshotService(r.Get<IDriverAsyncService>(), r.Get<IImageService>()));
+        register.RegisterSingleton<IDriverCachedJsExecutorService>(_ => new DriverCachedJsExecutorService());
+        register.RegisterSingleton<IWindowAreaService>(r => new WindowAreaService(r.Get<IDriverService>(), r.Get<IWin32Service>()));
+        register.RegisterSingleton<ISearchService>(r => new SearchService(r.Get<ISelectorService>(), r.Get<IDriverService>()));
         register.RegisterSingleton<ISelectionService>(r => new SelectionService(r.Get<IDriverService>(), r.Get<IDriverAsyncService>(), r.Get<ISelectorService>(),
-            new Lazy<IImageService>(() => r.Get<IImageService>()), new Lazy<IOcrService>(() => r.Get<IOcrService>()), new Lazy<ICVRuntimeService>(() => r.Get<ICVRuntimeService>())));
+            r.Get<IImageService>(), r.Get<IOcrService>(), r.Get<ICVRuntimeService>()));
         register.RegisterSingleton<IUiInputService>(r => new UiInputService(r.Get<IDriverService>(), r.Get<IDriverAsyncService>(), r.Get<IActivityActionService>()));
     }
 }

@@ -45,12 +45,12 @@ namespace UiPath.UIAutomationNext.Services
         private readonly IDriverService _driverService;
         private readonly IDriverAsyncService _driverAsyncService;
         private readonly ISelectorService _selectorService;
-        private readonly Lazy<IImageService> _imageService;
-        private readonly Lazy<IOcrService> _ocrService;
-        private readonly Lazy<ICVRuntimeService> _cvRuntimeService;
+        private readonly IImageService _imageService;
+        private readonly IOcrService _ocrService;
+        private readonly ICVRuntimeService _cvRuntimeService;
 
         public SelectionService(IDriverService driverService, IDriverAsyncService driverAsyncService, ISelectorService selectorService,
-            Lazy<IImageService> imageService, Lazy<IOcrService> ocrService, Lazy<ICVRuntimeService> cvRuntimeService)
+            IImageService imageService, IOcrService ocrService, ICVRuntimeService cvRuntimeService)
         {
             _driverService = driverService;
             _driverAsyncService = driverAsyncService;
@@ -67,13 +67,13 @@ namespace UiPath.UIAutomationNext.Services
 
         public Rectangle? GetPositionSlim(IUiNodeX node) => _driverService.GetPosition(node);
 
-        public Bitmap GetScreenshot(Rectangle screenArea) => Required(_imageService).GetScreenshot(screenArea);
+        public Bitmap GetScreenshot(Rectangle screenArea) => _imageService.GetScreenshot(screenArea);
 
         public bool TryCreateSelector(string selector, out SelectorModel model) => _selectorService.TryCreate(selector, out model);
 
         public SelectorModel GetFuzzySelector(string fuzzySelector) => _selectorService.ToFuzzySelector(fuzzySelector);
 
-        public Task<ScrapeResultModel> ScrapeAsync(Image image, CancellationToken token) => Required(_ocrService).ScrapeAsync(image, token);
+        public Task<ScrapeResultModel> ScrapeAsync(Image image, CancellationToken token) => _ocrService.ScrapeAsync(image, token);
 
         /// <summary>
         /// The driver's native scrape of the application, with the scrape options it recommends.
@@ -267,8 +267,8 @@ namespace UiPath.UIAutomationNext.Services
 
         public Task<string> GetFriendlyNameAsync(IUiNodeX node) => Task.Run(() => node.AsDriver().GetFriendlyName());
 
-        private static T Required<T>(Lazy<T> service) where T : class =>
-            service.Value ?? throw new NotSupportedException($"No {typeof(T).Name} is registered.");
+        private static T Required<T>(T service) where T : class =>
+            service ?? throw new NotSupportedException($"No {typeof(T).Name} is registered.");
 
         private static int[] ReadPixels(Bitmap bitmap)
         {

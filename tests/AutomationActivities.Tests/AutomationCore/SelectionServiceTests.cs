@@ -19,7 +19,7 @@ namespace AutomationActivities.Tests.AutomationCore
             var selectors = new SelectorService();
             var driverAsync = new DriverAsyncService();
             return new SelectionService(new DriverService(selectors, new Lazy<IDriverAsyncService>(() => driverAsync)), driverAsync, selectors,
-                new Lazy<IImageService>(() => null), new Lazy<IOcrService>(() => null), new Lazy<ICVRuntimeService>(() => null));
+                null, null, null);
         }
 
         [Fact]
