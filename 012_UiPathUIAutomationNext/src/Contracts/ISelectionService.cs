@@ -122,14 +122,14 @@ namespace UiPath.UIAutomationNext.Contracts
         Task<bool> IsAttributeSupportedAsync(IUiNodeX node, UiNodeAttribute attribute);
 
         /// <summary>
-        /// The element of the computer vision result that covers the area, in its application's
-        /// window; null when none does.
-        /// </summary>
-        /// <summary>
         /// What computer vision finds on the request's image.
         /// </summary>
         Task<CVRuntimeCache> GetComputerVisionResultAsync(CVRuntimeRequest request, CancellationToken token);
 
+        /// <summary>
+        /// The element of the computer vision result that covers the area, in its application's
+        /// window; null when none does.
+        /// </summary>
         CvElementInfo GetCvElementInfo(CVRuntimeCache cvResult, Rectangle absoluteRegion, Rectangle designTimeRegion);
 
         Task<IGetTextResult> GetTextAsync(GetTextRequest request, CancellationToken token);

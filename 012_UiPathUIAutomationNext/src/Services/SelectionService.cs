@@ -223,7 +223,14 @@ namespace UiPath.UIAutomationNext.Services
 
         public Task<ISelectItemInfo> GetSelectItemInfoAsync(IUiNodeX node) => _driverAsyncService.GetSelectItemInfoAsync(node, true);
 
-        public Task<string[]> GetNativeEventsAsync(IUiNodeX node) => _driverAsyncService.GetAttributeAsync<string[]>(node, UiNodeAttribute.From("nativeevents"));
+        /// <summary>The events that the driver lists in the element's attribute, as an array or one per line.</summary>
+        public Task<string[]> GetNativeEventsAsync(IUiNodeX node) => Task.Run(() => node.AsDriver().Get(UiNodeAttribute.From("nativeevents")) switch
+        {
+            string[] events => events,
+            object[] events => events.Select(Convert.ToString).ToArray(),
+            string events => events.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries),
+            _ => new string[0],
+        });
 
         public Task<bool> IsAttributeSupportedAsync(IUiNodeX node, UiNodeAttribute attribute) => Task.Run(() => node.AsDriver().HasAttribute(attribute));
 
