@@ -71,5 +71,22 @@ namespace AutomationActivities.Tests.AutomationCore
             Assert.Equal(0.9, Create().CompareImages(first, second), 3);
             Assert.Equal(0, Create().CompareImages(first, new Bitmap(5, 4)));
         }
+
+        [Fact]
+        public void AnElementsKindIsReadByTheAttributesOfItsSubsystem()
+        {
+            var start = new DriverStart();
+            var button = start.AddButton("OK", new Rectangle(150, 160, 80, 30));
+            button.Set("tag", "input");
+            button.Set("subsystem", "webctrl");
+            var node = new UiNodeX(button);
+            var service = Create();
+
+            var asWeb = service.GetUIElementType(node);
+            button.Set("subsystem", "aa");
+
+            Assert.Equal(UIElementType.InputBox, asWeb);
+            Assert.Equal(UIElementType.Button, service.GetUIElementType(node));
+        }
     }
 }
