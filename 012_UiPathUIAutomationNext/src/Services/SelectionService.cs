@@ -71,12 +71,15 @@ namespace UiPath.UIAutomationNext.Services
 
         public bool TryCreateSelector(string selector, out SelectorModel model) => _selectorService.TryCreate(selector, out model);
 
-        public SelectorModel GetFuzzySelector(string fuzzySelector) => _selectorService.ToFuzzySelector(fuzzySelector);
+        /// <summary>Null for a text that is no selector.</summary>
+        public SelectorModel GetFuzzySelector(string fuzzySelector) =>
+            _selectorService.TryCreate(fuzzySelector, out _) ? _selectorService.ToFuzzySelector(fuzzySelector) : null;
 
         public Task<ScrapeResultModel> ScrapeAsync(Image image, CancellationToken token) => _ocrService.ScrapeAsync(image, token);
 
         /// <summary>
-        /// The driver's native scrape of the application, with the scrape options it recommends.
+        /// The driver's native scrape of the application, with the scrape options it recommends;
+        /// the driver's result hands on its text, and no words with their areas.
         /// </summary>
         public Task<ScrapeResultModel> ScrapeNativeAsync(IUiNodeX application, CancellationToken token) => Task.Run(() =>
         {
