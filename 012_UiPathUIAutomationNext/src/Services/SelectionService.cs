@@ -45,16 +45,18 @@ namespace UiPath.UIAutomationNext.Services
         private readonly IDriverService _driverService;
         private readonly IDriverAsyncService _driverAsyncService;
         private readonly ISelectorService _selectorService;
+        private readonly IUiRoleService _uiRoleService;
         private readonly IImageService _imageService;
         private readonly IOcrService _ocrService;
         private readonly ICVRuntimeService _cvRuntimeService;
 
         public SelectionService(IDriverService driverService, IDriverAsyncService driverAsyncService, ISelectorService selectorService,
-            IImageService imageService, IOcrService ocrService, ICVRuntimeService cvRuntimeService)
+            IUiRoleService uiRoleService, IImageService imageService, IOcrService ocrService, ICVRuntimeService cvRuntimeService)
         {
             _driverService = driverService;
             _driverAsyncService = driverAsyncService;
             _selectorService = selectorService;
+            _uiRoleService = uiRoleService;
             _imageService = imageService;
             _ocrService = ocrService;
             _cvRuntimeService = cvRuntimeService;
@@ -107,23 +109,7 @@ namespace UiPath.UIAutomationNext.Services
 
         public IUiNodeX GetParent(IUiNodeX node) => _driverService.GetParent(node);
 
-        /// <summary>The element's kind, read from the attributes that its subsystem tells it by.</summary>
-        public UIElementType GetUIElementType(IUiNodeX node)
-        {
-            string Read(UiNodeAttribute attribute) => _driverService.GetValue<string>(node, attribute);
-            var role = Read(UiNodeAttribute.Role);
-            return _driverService.GetSubsystem(node)?.ToLowerInvariant() switch
-            {
-                UiSubsystem.Web or UiSubsystem.Html => UiRole.GetWebUIElementType(Read(UiNodeAttribute.HtmlTag), Read(UiNodeAttribute.Type)),
-                UiSubsystem.ActiveAccessibility => UiRole.GetAAUIElementType(role, Read(UiNodeAttribute.ActiveAccessibilityState), Read(UiNodeAttribute.AutomationId)),
-                UiSubsystem.Win32 => UiRole.GetWin32UIElementType(role, Read(UiNodeAttribute.ActiveAccessibilityState), Read(UiNodeAttribute.ClassName)),
-                UiSubsystem.Java => UiRole.GetJavaUIElementType(role, Read(UiNodeAttribute.ActiveAccessibilityState)),
-                UiSubsystem.Silverlight => UiRole.GetSilverlightUIElementType(role),
-                UiSubsystem.Sap => UiRole.GetSAPUIElementType(Read(UiNodeAttribute.ActiveAccessibilityState), Read(UiNodeAttribute.Type)),
-                UiSubsystem.UIA => UiRole.GetUIAutomationUIElementType(role, _driverService.GetValue<int>(node, UiNodeAttribute.TableRow), _driverService.GetValue<int>(node, UiNodeAttribute.TableCol)),
-                _ => UiRole.GetUIElementType(role),
-            };
-        }
+        public UIElementType GetUIElementType(IUiNodeX node) => _uiRoleService.GetElementTypeAsync(node).GetAwaiter().GetResult();
 
         public async Task<IEnumerable<IUiNodeX>> GetDescendantsAsync(IUiNodeX parent, string partialSelector, CancellationToken token) =>
             await _driverAsyncService.GetDescendantsAsync(parent, partialSelector, 0, token);
@@ -209,7 +195,7 @@ namespace UiPath.UIAutomationNext.Services
             };
         }
 
-        public Task<UIElementType> GetUIElementTypeAsync(IUiNodeX node) => Task.Run(() => GetUIElementType(node));
+        public Task<UIElementType> GetUIElementTypeAsync(IUiNodeX node) => _uiRoleService.GetElementTypeAsync(node);
 
         public TargetSearchSteps GetSearchSteps(SelectionActivityType activityType, TargetType targetType, bool isTarget) =>
             TargetSearchStepHelper.GetSearchSteps(activityType, targetType, isTarget);
