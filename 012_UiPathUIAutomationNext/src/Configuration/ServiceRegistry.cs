@@ -43,5 +43,11 @@ internal static class ServiceRegistry
         register.RegisterSingleton<IDriverCachedJsExecutorService>(_ => new DriverCachedJsExecutorService());
         register.RegisterSingleton<IWindowAreaService>(r => new WindowAreaService(r.Get<IDriverService>(), r.Get<IWin32Service>()));
         register.RegisterSingleton<ISearchService>(r => new SearchService(r.Get<ISelectorService>(), r.Get<IDriverService>()));
+        register.RegisterSingleton<IDataExtractionService>(r => new DataExtractionService(r.Get<IDriverService>()));
+        register.RegisterSingleton<ITextMatchingService>(r => new TextMatchingService(new Lazy<UiPath.Semantic.Activities.Services.Contracts.ITextItemMatchingService>(() => r.Get<UiPath.Semantic.Activities.Services.Contracts.ITextItemMatchingService>())));
+        register.RegisterSingleton<IUiRoleService>(r => new UiRoleService(r.Get<IDriverAsyncService>()));
+        register.RegisterSingleton<ISelectionService>(r => new SelectionService(r.Get<IDriverService>(), r.Get<IDriverAsyncService>(), r.Get<ISelectorService>(),
+            r.Get<IUiRoleService>(), r.Get<IImageService>(), r.Get<IOcrService>(), r.Get<ICVRuntimeService>()));
+        register.RegisterSingleton<IUiInputService>(r => new UiInputService(r.Get<IDriverService>(), r.Get<IDriverAsyncService>(), r.Get<IActivityActionService>()));
     }
 }
