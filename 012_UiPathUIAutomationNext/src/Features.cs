@@ -20,5 +20,7 @@ namespace UiPath.UIAutomationNext
         public static bool EnforceWebScreenshot { get; set; } = true;
 
         public static bool AutoCreateApplicationCard { get; set; } = true;
+
+        public static bool EnableSelectionHelperWebView { get; set; } = true;
     }
 }

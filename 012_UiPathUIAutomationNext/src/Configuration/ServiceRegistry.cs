@@ -24,5 +24,11 @@ internal static class ServiceRegistry
         register.RegisterSingleton<IDriverAsyncService>(_ => new DriverAsyncService());
         register.RegisterSingleton<IDriverBrowserService>(_ => new DriverBrowserService());
         register.RegisterSingleton<IActivityActionService>(r => new ActivityActionService(r.Get<IDriverService>()));
+        register.RegisterSingleton<IFeaturesService>(_ => new FeaturesService());
+        register.RegisterSingleton<ITargetingMethodsService>(_ => new TargetingMethodsService());
+        register.RegisterSingleton<IProjectSettingsTargetingMethodsService>(_ => new ProjectSettingsTargetingMethodsService());
+        register.RegisterSingleton<IDomainParserService>(_ => new DomainParserService());
+        register.RegisterSingleton<IEnvironmentExecutionService>(_ => new EnvironmentExecutionService(isRuntime: true));
+        register.RegisterSingleton<IInteractionModeService>(r => new InteractionModeService(r.Get<IEnvironmentExecutionService>()));
     }
 }

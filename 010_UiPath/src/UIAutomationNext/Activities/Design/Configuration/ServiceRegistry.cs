@@ -248,6 +248,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.Configuration
             register.RegisterSingleton<IApplicationProcessService>(r => new ApplicationProcessService(r.Get<IWin32Service>(), r.Get<IWindowService>()));
             register.RegisterSingleton<IApplicationWindowsService>(r => new ApplicationWindowsService(r.Get<IWin32Service>(), r.Get<IDispatcherService>(), r.Get<ITaggedLoggerFactory>()));
             register.RegisterSingleton<IDesignDataExtractionService>(r => new DesignDataExtractionService(r.Get<IArgumentStringViewService>(),r.Get<IDataExtractionService>()));
+            register.RegisterSingleton<IEnvironmentExecutionService>(_ => new EnvironmentExecutionService(isRuntime: false));
         }
 
         #endregion
