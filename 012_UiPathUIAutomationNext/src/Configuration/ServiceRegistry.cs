@@ -30,5 +30,6 @@ internal static class ServiceRegistry
         register.RegisterSingleton<IDomainParserService>(_ => new DomainParserService());
         register.RegisterSingleton<IEnvironmentExecutionService>(_ => new EnvironmentExecutionService(isRuntime: true));
         register.RegisterSingleton<IInteractionModeService>(r => new InteractionModeService(r.Get<IEnvironmentExecutionService>()));
+        register.RegisterSingleton<IApplicationWindowCacheFactory>(r => new ApplicationWindowCacheFactory(r.Get<IDriverService>()));
     }
 }
