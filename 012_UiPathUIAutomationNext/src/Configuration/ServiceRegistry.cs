@@ -49,5 +49,12 @@ internal static class ServiceRegistry
         register.RegisterSingleton<ISelectionService>(r => new SelectionService(r.Get<IDriverService>(), r.Get<IDriverAsyncService>(), r.Get<ISelectorService>(),
             r.Get<IUiRoleService>(), r.Get<IImageService>(), r.Get<IOcrService>(), r.Get<ICVRuntimeService>()));
         register.RegisterSingleton<IUiInputService>(r => new UiInputService(r.Get<IDriverService>(), r.Get<IDriverAsyncService>(), r.Get<IActivityActionService>()));
+        register.RegisterSingleton<IFeaturesService>(_ => new FeaturesService());
+        register.RegisterSingleton<ITargetingMethodsService>(_ => new TargetingMethodsService());
+        register.RegisterSingleton<IProjectSettingsTargetingMethodsService>(_ => new ProjectSettingsTargetingMethodsService());
+        register.RegisterSingleton<IDomainParserService>(_ => new DomainParserService());
+        register.RegisterSingleton<IEnvironmentExecutionService>(_ => new EnvironmentExecutionService(isRuntime: true));
+        register.RegisterSingleton<IInteractionModeService>(r => new InteractionModeService(r.Get<IEnvironmentExecutionService>()));
+        register.RegisterSingleton<IApplicationWindowCacheFactory>(r => new ApplicationWindowCacheFactory(r.Get<IDriverService>()));
     }
 }
