@@ -92,6 +92,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.Configuration
                 r.Get<IDriverAsyncService>(),
                 r.Get<ISearchService>(),
                 r.Get<ITaggedLoggerFactory>()));
+            register.Register<IDriverSelectionProvider>(r => new UiPath.UIAutomationNext.Recorder.DriverSelectionProvider(r.Get<IDriverService>(), r.Get<ISelectorService>()));
             // Registered per request, so each consumer gets its own provider. It pulls in several
             // dozen services, but nearly all of them are singletons registered here and are
             // shared. A singleton that takes this provider would keep only the first instance it
