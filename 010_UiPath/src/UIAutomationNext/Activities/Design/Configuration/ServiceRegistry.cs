@@ -156,6 +156,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.Configuration
                 r.Get<IProcessService>(), 
                 r.Get<IJavaExtensionService>(),
                 r.Get<ITaggedLoggerFactory>()));
+            register.RegisterSingleton<IExtensionInstallProvider>(r => new ExtensionInstallProvider(r.Get<IExtensionInstallerService>()));
             register.RegisterSingleton<IWidgetSupportInfoService>(_ => new WidgetSupportInfoService());
             register.RegisterSingleton<ICopyPasteRepairService>(_ => new CopyPasteRepairService());
             register.RegisterSingleton<IObjectRepositoryDropService>(r => new ObjectRepositoryDropService(r.Get<IWindowService>(),
@@ -229,6 +230,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.Configuration
             register.RegisterSingleton<IDetachedModelItemFactory>(r => new DetachedModelItemFactory(r.Get<ISimpleExpressionEditorFactory>()));
             register.RegisterSingleton<ISimpleExpressionEditorFactory>(r => new SimpleExpressionEditorFactory());
             register.RegisterSingleton<IStudioLegacyPropertiesPanelService>(r => new StudioLegacyPropertiesPanelService());
+            register.RegisterSingleton<IDriverFactoryService>(_ => new DriverFactoryService());
             register.RegisterSingleton<IDriverInitializationService>(r => new DriverInitializationService(r.Get<IProjectSettingsService>(),
                 r.Get<IProjectSettingsMonitor>(), r.Get<IDriverFactoryService>(), r.Get<IUiSystemService>(), r.Get<IWindowService>()));
             register.RegisterSingleton<IUISelectionService>(r => new UISelectionService(r.Get<IDriverInitializationService>(), r.Get<IWindowService>(), r.Get<IExtensionInstallerService>(), r.Get<IProcessService>(), r.Get<UiPath.UIAutomationNext.Contracts.IScreenshotService>()
