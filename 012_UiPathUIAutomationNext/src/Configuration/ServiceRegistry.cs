@@ -18,6 +18,9 @@ internal static class ServiceRegistry
         register.RegisterSingleton<ITaggedLoggerFactory>(_ => new TaggedLoggerFactory());
         register.RegisterSingleton<ISelectorService>(_ => new SelectorService());
         register.RegisterSingleton<IWin32Service>(_ => new UiPath.Shared.Recorder.WindowsApi.Win32Service());
+        register.RegisterSingleton<UiPath.Shared.Recorder.Design.Services.Contracts.IProcessService>(_ => new UiPath.Shared.Recorder.Design.Services.ProcessService());
+        register.RegisterSingleton<IPlatformInfo>(_ => PlatformInfo.Instance);
+        register.RegisterSingleton<IUIAutomationScopeInfoService>(_ => new UIAutomationScopeInfoService());
         register.RegisterSingleton<IUiDpiService>(_ => new UiDpiService());
         register.RegisterSingleton<IUiHighlightService>(r => new UiHighlightService(r.Get<IActivityActionService>()));
         register.RegisterSingleton<IOcrService>(_ => new OcrDummyService());
@@ -40,5 +43,11 @@ internal static class ServiceRegistry
         register.RegisterSingleton<IDriverCachedJsExecutorService>(_ => new DriverCachedJsExecutorService());
         register.RegisterSingleton<IWindowAreaService>(r => new WindowAreaService(r.Get<IDriverService>(), r.Get<IWin32Service>()));
         register.RegisterSingleton<ISearchService>(r => new SearchService(r.Get<ISelectorService>(), r.Get<IDriverService>()));
+        register.RegisterSingleton<IDataExtractionService>(r => new DataExtractionService(r.Get<IDriverService>()));
+        register.RegisterSingleton<ITextMatchingService>(r => new TextMatchingService(new Lazy<UiPath.Semantic.Activities.Services.Contracts.ITextItemMatchingService>(() => r.Get<UiPath.Semantic.Activities.Services.Contracts.ITextItemMatchingService>())));
+        register.RegisterSingleton<IUiRoleService>(r => new UiRoleService(r.Get<IDriverAsyncService>()));
+        register.RegisterSingleton<ISelectionService>(r => new SelectionService(r.Get<IDriverService>(), r.Get<IDriverAsyncService>(), r.Get<ISelectorService>(),
+            r.Get<IUiRoleService>(), r.Get<IImageService>(), r.Get<IOcrService>(), r.Get<ICVRuntimeService>()));
+        register.RegisterSingleton<IUiInputService>(r => new UiInputService(r.Get<IDriverService>(), r.Get<IDriverAsyncService>(), r.Get<IActivityActionService>()));
     }
 }
