@@ -348,6 +348,7 @@ internal static class ServiceRegistry
             r.Get<ISemanticTelemetryService>(),
             r.Get<IValueTransformationService>(),
             r.Get<IConfigService>()));
+        register.RegisterSingleton<IExceptionService>(r => new ExceptionService(r.Get<ITaggedLoggerFactory>(), r.Get<UiPath.UIAutomationNext.Activities.Design.Services.Contracts.IWindowService>()));
 
         register.RegisterSingleton<IExcelExtractorService>(r => new ExcelExtractorService(r.Get<IExcelService>()));
         register.RegisterSingleton<IWordExtractorService>(r => new WordExtractorService(r.Get<IWordService>()));
