@@ -4,6 +4,7 @@ using Xunit;
 
 namespace AutomationActivities.Tests.Designers
 {
+    [Collection("Message type caches of the web view")]
     public class PlatformWebMessageTests
     {
         [Fact]

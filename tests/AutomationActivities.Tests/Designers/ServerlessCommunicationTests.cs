@@ -7,6 +7,7 @@ using Xunit;
 
 namespace AutomationActivities.Tests.Designers
 {
+    [Collection("Message type caches of the web view")]
     public class ServerlessCommunicationTests
     {
         public class FindRequest : IBaseMessage

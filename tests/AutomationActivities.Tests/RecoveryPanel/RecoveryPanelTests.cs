@@ -20,6 +20,7 @@ using Xunit;
 
 namespace AutomationActivities.Tests.RecoveryPanel
 {
+    [Collection("Message type caches of the web view")]
     public class RecoveryPanelTests
     {
         [Fact]

@@ -8,6 +8,7 @@ using Xunit;
 
 namespace AutomationActivities.Tests.RecoveryPanel
 {
+    [Collection("Message type caches of the web view")]
     public class WebViewCommunicationTests
     {
         [RequestType("LookUp")]
