@@ -305,7 +305,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.Recorder
 
         public bool ToggleComputerVision()
         {
-            var value = _helperViewModel?.ToggleComputerVision() ?? !(ComputerVisionStatus ?? false);
+            var value = _helperViewModel?.ToggleComputerVision() ?? !(ComputerVisionStatus ?? true);
             s_isCVEnabled = ComputerVisionStatus = value;
             return value;
         }
