@@ -185,14 +185,14 @@ namespace UiPath.UIAutomationNext.Services
             var desktop = UiPath.Core.UiElement.DesktopNode?.Invoke() ?? throw new NotSupportedException("The automation driver is not loaded.");
             desktop.timeout = request.Timeout;
             var found = desktop.FindFirst(UiFindScope.Descendants, request.Selector)?.Nodes.FirstOrDefault();
-            return Wrap(found != null && request.WaitForReady != NWaitForReady.None ? found.WaitForReady(ToWaitLevel(request.WaitForReady)) : found);
+            return DriverService.Wrap(found != null && request.WaitForReady != NWaitForReady.None ? found.WaitForReady(DriverService.ToDriver(request.WaitForReady)) : found);
         }, token);
 
-        public Task<IUiNodeX> GetParentAsync(IUiNodeX node) => Run(() => Wrap(node.AsDriver().Parent()));
+        public Task<IUiNodeX> GetParentAsync(IUiNodeX node) => Run(() => DriverService.Wrap(node.AsDriver().Parent()));
 
-        public Task<IUiNodeX> GetTopParentAsync(IUiNodeX node) => Run(() => Wrap(node.AsDriver().TopParent()));
+        public Task<IUiNodeX> GetTopParentAsync(IUiNodeX node) => Run(() => DriverService.Wrap(node.AsDriver().TopParent()));
 
-        public Task<IUiNodeX> GetFrameParentAsync(IUiNodeX node) => Run(() => Wrap(node.AsDriver().FrameParent()));
+        public Task<IUiNodeX> GetFrameParentAsync(IUiNodeX node) => Run(() => DriverService.Wrap(node.AsDriver().FrameParent()));
 
         /// <summary>
         /// The browser of a web element is its top-level window.
@@ -206,7 +206,7 @@ namespace UiPath.UIAutomationNext.Services
         {
             try
             {
-                return Wrap(node.AsDriver().WaitForReady(ToWaitLevel(NWaitForReady.Complete)));
+                return DriverService.Wrap(node.AsDriver().WaitForReady(DriverService.ToDriver(NWaitForReady.Complete)));
             }
             catch (COMException e)
             {
@@ -222,11 +222,11 @@ namespace UiPath.UIAutomationNext.Services
         {
             var rootNode = root.AsDriver();
             rootNode.strategy = (UiSelectorStrategy)(int)strategy;
-            return Wrap(rootNode.FromRelativePoint(x, y, default(UiRelativeTo), (UiElementPurpose)(int)purpose));
+            return DriverService.Wrap(rootNode.FromRelativePoint(x, y, default(UiRelativeTo), (UiElementPurpose)(int)purpose));
         });
 
         public Task<IUiNodeX> FindFirstDescendantAsync(IUiNodeX parent, string selector, bool shadowhostId) =>
-            Run(() => Wrap(parent.AsDriver().FindFirst(UiFindScope.Descendants, selector)?.Nodes.FirstOrDefault()));
+            Run(() => DriverService.Wrap(parent.AsDriver().FindFirst(UiFindScope.Descendants, selector)?.Nodes.FirstOrDefault()));
 
         /// <summary>
         /// No match leaves the matches null; with dynamic matching, the elements most like the
@@ -238,7 +238,7 @@ namespace UiPath.UIAutomationNext.Services
             var parentNode = parent.AsDriver();
             if (waitForReady != NWaitForReady.None)
             {
-                parentNode.WaitForReady(ToWaitLevel(waitForReady));
+                parentNode.WaitForReady(DriverService.ToDriver(waitForReady));
             }
 
             var found = parentNode.FindFirst(UiFindScope.Descendants, partialSelector)?.Nodes;
@@ -258,7 +258,7 @@ namespace UiPath.UIAutomationNext.Services
         {
             var parentNode = parent.AsDriver();
             parentNode.timeout = timeout;
-            return (IReadOnlyList<IUiNodeX>)(parentNode.FindAll(UiFindScope.Descendants, selector)?.Nodes ?? new UiNode[0]).Select(Wrap).ToList();
+            return (IReadOnlyList<IUiNodeX>)(parentNode.FindAll(UiFindScope.Descendants, selector)?.Nodes ?? new UiNode[0]).Select(DriverService.Wrap).ToList();
         }, token);
 
         /// <summary>
@@ -272,7 +272,7 @@ namespace UiPath.UIAutomationNext.Services
             parentNode.timeout = timeout;
             if (waitForReady != NWaitForReady.None)
             {
-                parentNode.WaitForReady(ToWaitLevel(waitForReady));
+                parentNode.WaitForReady(DriverService.ToDriver(waitForReady));
             }
 
             var results = new Dictionary<ISelectorData, UiNodeMatchesResponse>();
@@ -317,13 +317,13 @@ namespace UiPath.UIAutomationNext.Services
             clipping.width = region.Width;
             clipping.height = region.Height;
             clone.clippingRegion = clipping;
-            return Wrap(clone);
+            return DriverService.Wrap(clone);
         }
 
         public string SerializeNode(IUiNodeX node) => node.GetId();
 
         private static IUiNodeElementMatch ToElementMatch(UiNode node, double score) =>
-            new UiNodeElementMatch(Wrap(node), GetRectangle(node) ?? Rectangle.Empty, score);
+            new UiNodeElementMatch(DriverService.Wrap(node), GetRectangle(node) ?? Rectangle.Empty, score);
 
         private static IUiNodeXMatch[] FindMatches(UiNode parent, ISelectorData selector)
         {
@@ -331,20 +331,16 @@ namespace UiPath.UIAutomationNext.Services
             {
                 var maxResults = (fuzzy as FuzzySelectorData)?.MaxResults ?? 0;
                 var similar = parent.FindSimilarElements(UiFindScope.Descendants, fuzzy.Selector, fuzzy.Accuracy, maxResults)?.Nodes ?? new UiNode[0];
-                return similar.Select(n => (IUiNodeXMatch)new UiNodeXMatch(Wrap(n), n.MatchSelectors(new[] { fuzzy.Selector }, new[] { fuzzy.Accuracy }).FirstOrDefault())).ToArray();
+                return similar.Select(n => (IUiNodeXMatch)new UiNodeXMatch(DriverService.Wrap(n), n.MatchSelectors(new[] { fuzzy.Selector }, new[] { fuzzy.Accuracy }).FirstOrDefault())).ToArray();
             }
 
             var found = (selector as PartialSelectorData)?.FindAll == true
                 ? parent.FindAll(UiFindScope.Descendants, selector.Selector)
                 : parent.FindFirst(UiFindScope.Descendants, selector.Selector);
-            return (found?.Nodes ?? new UiNode[0]).Select(n => (IUiNodeXMatch)new UiNodeXMatch(Wrap(n), 1)).ToArray();
+            return (found?.Nodes ?? new UiNode[0]).Select(n => (IUiNodeXMatch)new UiNodeXMatch(DriverService.Wrap(n), 1)).ToArray();
         }
 
         private static Task<T> Run<T>(Func<T> call, CancellationToken token = default) => Task.Run(call, token);
-
-        private static IUiNodeX Wrap(UiNode node) => node == null ? null : new UiNodeX(node);
-
-        private static UiWaitForReadyLevels ToWaitLevel(NWaitForReady waitForReady) => (UiWaitForReadyLevels)(int)waitForReady;
 
         private static string GetTextAttribute(GetTextMethod method) => method switch
         {

@@ -462,9 +462,9 @@ namespace UiPath.UIAutomationNext.Services
 
         private UiNode Desktop() => _desktop() ?? throw new NotSupportedException("The automation driver is not loaded.");
 
-        private static IUiNodeX Wrap(UiNode node) => node == null ? null : new UiNodeX(node);
+        internal static IUiNodeX Wrap(UiNode node) => node == null ? null : new UiNodeX(node);
 
-        private static UiWaitForReadyLevels ToDriver(NWaitForReady waitForReady) => waitForReady switch
+        internal static UiWaitForReadyLevels ToDriver(NWaitForReady waitForReady) => waitForReady switch
         {
             NWaitForReady.Interactive => (UiWaitForReadyLevels)1,
             NWaitForReady.Complete or NWaitForReady.COMPLETE => (UiWaitForReadyLevels)2,

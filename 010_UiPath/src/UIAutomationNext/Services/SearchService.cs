@@ -32,7 +32,7 @@ internal class SearchService : ISearchService
     {
         if (request.WaitForReady != NWaitForReady.None)
         {
-            request.ParentNode.AsDriver().WaitForReady((UiWaitForReadyLevels)(int)request.WaitForReady);
+            request.ParentNode.AsDriver().WaitForReady(DriverService.ToDriver(request.WaitForReady));
         }
 
         var nextId = 0;
