@@ -45,8 +45,7 @@ namespace UiPath.UIAutomationCore.UiExplorer
         {
             var type = ResolveType();
             var variable = Variable.Create(Name, type, VariableModifiers.None);
-            if (Value != null)
-                variable.Default = (ActivityWithResult)Activator.CreateInstance(typeof(Literal<>).MakeGenericType(type), Convert.ChangeType(Value, type));
+            variable.Default = Literal(type, Value);
             return variable;
         }
 
@@ -70,7 +69,18 @@ namespace UiPath.UIAutomationCore.UiExplorer
             return System.Type.GetType("System." + Type, false, true) ?? typeof(string);
         }
 
-        private static object LiteralValue(object expression)
+        /// <summary>
+        /// The literal expression of the value, converted to the type; null without a value.
+        /// </summary>
+        internal static ActivityWithResult Literal(Type type, object value)
+        {
+            return value == null ? null : (ActivityWithResult)Activator.CreateInstance(typeof(Literal<>).MakeGenericType(type), Convert.ChangeType(value, type));
+        }
+
+        /// <summary>
+        /// The value of a literal expression; null for any other expression.
+        /// </summary>
+        internal static object LiteralValue(object expression)
         {
             var type = expression?.GetType();
             return type != null && type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Literal<>)

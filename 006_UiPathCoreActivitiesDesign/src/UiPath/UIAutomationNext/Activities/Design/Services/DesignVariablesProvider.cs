@@ -5,6 +5,7 @@ using System.Activities.Presentation.Model;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
+using UiPath.UIAutomationCore.UiExplorer;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Models;
@@ -98,7 +99,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.Services
             if (item == null || !TryGetVariable(name, out var variable) || variable.Type == null)
                 return;
 
-            item.Properties[nameof(Variable.Default)].SetValue(Literal(variable.Type, defaultValue));
+            item.Properties[nameof(Variable.Default)].SetValue(InternalPlaceholder.Literal(variable.Type, defaultValue));
             variable.DefaultValue = defaultValue;
         }
 
@@ -116,7 +117,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.Services
                 return result;
 
             foreach (var variable in Scope.GetScopeVariables(_modelItem))
-                result[variable.Name] = new VariableInfo(variable.Name, LiteralValue(variable.Default), variable.Type);
+                result[variable.Name] = new VariableInfo(variable.Name, InternalPlaceholder.LiteralValue(variable.Default), variable.Type);
 
             foreach (var argument in Scope.GetScopeArguments(_modelItem))
             {
@@ -125,7 +126,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.Services
 
                 var isInArgument = argument.Type.IsGenericType && argument.Type.GetGenericTypeDefinition() == typeof(InArgument<>);
                 var type = argument.Type.IsGenericType ? argument.Type.GetGenericArguments()[0] : argument.Type;
-                result[argument.Name] = new VariableInfo(argument.Name, LiteralValue((argument.Value as Argument)?.Expression), type,
+                result[argument.Name] = new VariableInfo(argument.Name, InternalPlaceholder.LiteralValue((argument.Value as Argument)?.Expression), type,
                     isInArgument ? VariableType.InArgument : VariableType.Argument, argument);
             }
 
@@ -143,21 +144,8 @@ namespace UiPath.UIAutomationNext.Activities.Design.Services
             var type = info.Type ?? typeof(string);
             var variable = Variable.Create(info.Name, type, VariableModifiers.None);
             if (info.DefaultValue != null)
-                variable.Default = Literal(type, info.DefaultValue);
+                variable.Default = InternalPlaceholder.Literal(type, info.DefaultValue);
             return variable;
-        }
-
-        private static ActivityWithResult Literal(Type type, object value)
-        {
-            return value == null ? null : (ActivityWithResult)Activator.CreateInstance(typeof(Literal<>).MakeGenericType(type), Convert.ChangeType(value, type));
-        }
-
-        private static object LiteralValue(object expression)
-        {
-            var type = expression?.GetType();
-            return type != null && type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Literal<>)
-                ? type.GetProperty("Value").GetValue(expression)
-                : null;
         }
     }
 }
