@@ -1,4 +1,4 @@
-using System.Text.RegularExpressions;
+using UiPath.Shared.Text;
 using UiPath.UIAutomationNext.Contracts;
 
 namespace UiPath.UIAutomationNext.Services
@@ -9,10 +9,7 @@ namespace UiPath.UIAutomationNext.Services
     /// </summary>
     internal class StrictMatcher : IMatcher
     {
-        public bool Matches(string pattern, string value, bool caseSensitive = true, double fuzzyLevel = 0)
-        {
-            var expression = "^" + Regex.Escape(pattern ?? string.Empty).Replace(@"\*", ".*").Replace(@"\?", ".") + "$";
-            return Regex.IsMatch(value ?? string.Empty, expression, (caseSensitive ? RegexOptions.None : RegexOptions.IgnoreCase) | RegexOptions.Singleline);
-        }
+        public bool Matches(string pattern, string value, bool caseSensitive = true, double fuzzyLevel = 0) =>
+            TextMatcher.IsWildcardMatch(pattern ?? string.Empty, value ?? string.Empty, !caseSensitive, false);
     }
 }

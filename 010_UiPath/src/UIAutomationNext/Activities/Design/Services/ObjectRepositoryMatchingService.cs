@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
+using UiPath.Shared.Text;
 using UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Logger;
@@ -85,16 +86,8 @@ internal class ObjectRepositoryMatchingService : IObjectRepositoryMatchingServic
     /// A title pattern matches a title when they are equal, or when the pattern's * stands for any
     /// text and ? for one character; a pattern without a title matches any.
     /// </summary>
-    internal static bool IsWildcardMatch(string pattern, string title)
-    {
-        if (string.IsNullOrEmpty(pattern))
-        {
-            return true;
-        }
-
-        var regex = "^" + Regex.Escape(pattern).Replace(@"\*", ".*").Replace(@"\?", ".") + "$";
-        return Regex.IsMatch(title ?? string.Empty, regex, RegexOptions.IgnoreCase | RegexOptions.Singleline);
-    }
+    internal static bool IsWildcardMatch(string pattern, string title) =>
+        string.IsNullOrEmpty(pattern) || TextMatcher.IsWildcardMatch(pattern, title ?? string.Empty, true, false);
 
     private static string Normalize(string selector) => Regex.Replace(selector ?? string.Empty, @"\s+", string.Empty);
 
