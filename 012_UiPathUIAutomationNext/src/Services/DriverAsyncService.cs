@@ -344,7 +344,7 @@ namespace UiPath.UIAutomationNext.Services
 
         private static IUiNodeX Wrap(UiNode node) => node == null ? null : new UiNodeX(node);
 
-        private static UiWaitForReadyLevels ToWaitLevel(NWaitForReady waitForReady) => (UiWaitForReadyLevels)(int)waitForReady;
+        private static UiWaitForReadyLevels ToWaitLevel(NWaitForReady waitForReady) => DriverService.ToDriver(waitForReady);
 
         private static string GetTextAttribute(GetTextMethod method) => method switch
         {

@@ -464,7 +464,7 @@ namespace UiPath.UIAutomationNext.Services
 
         private static IUiNodeX Wrap(UiNode node) => node == null ? null : new UiNodeX(node);
 
-        private static UiWaitForReadyLevels ToDriver(NWaitForReady waitForReady) => waitForReady switch
+        internal static UiWaitForReadyLevels ToDriver(NWaitForReady waitForReady) => waitForReady switch
         {
             NWaitForReady.Interactive => (UiWaitForReadyLevels)1,
             NWaitForReady.Complete or NWaitForReady.COMPLETE => (UiWaitForReadyLevels)2,

@@ -12,6 +12,7 @@ using Xunit;
 
 namespace AutomationActivities.Tests.Core
 {
+    [Collection("The driver's desktop")]
     public class DriverServiceTests
     {
         private readonly StandInUiNode _desktop = new StandInUiNode("desktop", null);

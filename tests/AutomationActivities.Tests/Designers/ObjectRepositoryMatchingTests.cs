@@ -1,4 +1,8 @@
 using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+using AutomationActivities.Tests.AutomationCore;
+using UiPath.Core;
 using UiPath.Shared.Recorder.Design.Services.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.Services;
 using UiPath.UIAutomationNext.Enums;
@@ -8,6 +12,7 @@ using Xunit;
 
 namespace AutomationActivities.Tests.Designers
 {
+    [Collection("The driver's desktop")]
     public class ObjectRepositoryMatchingTests
     {
         private class RecordingProcessService : IProcessService
@@ -55,6 +60,26 @@ namespace AutomationActivities.Tests.Designers
             open.Launch(new TargetAppModel { FilePath = @"C:\tools\app.exe", Selector = "<wnd app='other.exe' />" });
 
             Assert.Equal(new[] { ("https://example.com", (string)null), ("notepad.exe", "notes.txt"), (@"C:\tools\app.exe", (string)null) }, processes.Launched);
+        }
+    
+        [Fact]
+        public async Task TheFirstLookFindsTheOpenWindowAndOpensNothingUnasked()
+        {
+            var start = new DriverStart();
+            var processes = new RecordingProcessService();
+            var open = new OpenApplicationService(processes, new SelectorService(), null, new DriverAsyncService(), null);
+            UiElement.DesktopNode = () => start.Desktop;
+            try
+            {
+                Assert.True(await open.OpenAsync(new TargetAppModel { Selector = start.Selector, OpenMode = NAppOpenMode.OpenIfNotOpen }, CancellationToken.None));
+                Assert.False(await open.OpenAsync(new TargetAppModel { Selector = "<wnd app='calc.exe' />", FilePath = "calc.exe", OpenMode = NAppOpenMode.OpenIfNotOpen }, CancellationToken.None));
+            }
+            finally
+            {
+                UiElement.DesktopNode = null;
+            }
+
+            Assert.Empty(processes.Launched);
         }
     }
 }

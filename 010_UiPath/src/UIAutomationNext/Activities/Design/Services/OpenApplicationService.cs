@@ -21,7 +21,7 @@ internal class OpenApplicationService : IOpenApplicationService
 
     private readonly IProcessService _processService;
     private readonly ISelectorService _selectorService;
-    private readonly IDriverApplicationService _driverApplicationService;
+    private readonly IDriverAsyncService _driverAsyncService;
     private readonly IWindowService _windowService;
 
     public OpenApplicationService(IProcessService processService, ISelectorService selectorService, IDriverApplicationService driverApplicationService,
@@ -29,7 +29,7 @@ internal class OpenApplicationService : IOpenApplicationService
     {
         _processService = processService;
         _selectorService = selectorService;
-        _driverApplicationService = driverApplicationService;
+        _driverAsyncService = driverAsyncService;
         _windowService = windowService;
     }
 
@@ -91,7 +91,14 @@ internal class OpenApplicationService : IOpenApplicationService
     {
         try
         {
-            return await _driverApplicationService.ActivateApplicationAsync(targetApp, token) != null;
+            // Only looked for, never opened here: opening waits for the user's consent.
+            var window = await _driverAsyncService.FindNodeAsync(new FindBySelectorRequest { Selector = targetApp.Selector }, token);
+            if (window != null)
+            {
+                await _driverAsyncService.ToForegroundSafeAsync(window, 0, token);
+            }
+
+            return window != null;
         }
         catch (Exception e) when (e is not OperationCanceledException)
         {
