@@ -76,14 +76,13 @@ namespace UiPath.UIAutomationNext.Services
             {
                 if (targetApp.BrowserType != NBrowserType.None)
                 {
-                    window = await _driverBrowserService.OpenBrowserAsync(new Contracts.OpenBrowserRequest
+                    window = await _driverBrowserService.OpenBrowserAsync(new Models.OpenBrowserRequest
                     {
                         BrowserType = targetApp.BrowserType,
                         Url = targetApp.Url,
                         FolderMode = targetApp.FolderMode,
                         FolderPath = targetApp.FolderPath,
-                        IsPrivate = targetApp.BrowserFlags.HasFlag(NBrowserFlags.InPrivate),
-                        IsNewSession = !targetApp.BrowserFlags.HasFlag(NBrowserFlags.AttachToCurrentSession),
+                        BrowserFlags = targetApp.BrowserFlags,
                     }, token);
                 }
                 else if (!string.IsNullOrWhiteSpace(targetApp.FilePath))
