@@ -365,7 +365,7 @@ namespace UiPath.UIAutomationNext.Services
 
         /// <summary>
         /// On the screen, or relative to the node's top-level window; within the node's clipping
-        /// region, which is relative to the node, when asked.
+        /// region, which is relative to the node, when asked and the node has one (an empty one is none, as for the synchronous service).
         /// </summary>
         private Rectangle? GetRegion(UiNode node, bool absolute, bool considerClippingRegion)
         {
@@ -374,7 +374,7 @@ namespace UiPath.UIAutomationNext.Services
                 return null;
             }
 
-            if (considerClippingRegion && node.clippingRegion is { } clip)
+            if (considerClippingRegion && node.clippingRegion is { } clip && !new Rectangle(clip.x, clip.y, clip.width, clip.height).IsEmpty)
             {
                 region = new Rectangle(region.X + clip.x, region.Y + clip.y, clip.width, clip.height);
             }
