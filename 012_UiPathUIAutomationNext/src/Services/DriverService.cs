@@ -473,7 +473,7 @@ namespace UiPath.UIAutomationNext.Services
 
         /// <summary>
         /// The driver's value as the asked type: numbers and text convert, "0" and "1" read as false
-        /// and true; no value gives the type's default.
+        /// and true; no value, or an empty one for a type other than text, gives the type's default.
         /// </summary>
         internal static T ConvertValue<T>(object value)
         {
@@ -488,6 +488,11 @@ namespace UiPath.UIAutomationNext.Services
             }
 
             var type = Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T);
+            if (value is string { Length: 0 })
+            {
+                return default;
+            }
+
             if (type == typeof(bool) && value is string text && int.TryParse(text, out var number))
             {
                 return (T)(object)(number != 0);

@@ -45,6 +45,9 @@ namespace AutomationActivities.Tests.Core
             Assert.True(service.GetAttribute<bool>(button, UiNodeAttribute.Disabled));
             Assert.Throws<FormatException>(() => service.GetAttribute<int>(button, UiNodeAttribute.Name));
             Assert.Equal(0, service.GetValue<int>(button, UiNodeAttribute.Name));
+            _button.Set("isRemoteElement", string.Empty);
+            Assert.Equal(0, service.GetAttribute<int>(button, UiNodeAttribute.IsRemoteElement));
+            Assert.Equal(0, await new DriverAsyncService().GetAttributeAsync<int>(button, UiNodeAttribute.IsRemoteElement));
             Assert.False(service.IsWeb(button));
             Assert.Equal(new Rectangle(150, 120, 40, 20), service.GetPosition(button));
             var window = service.GetParent(button);
