@@ -4,7 +4,6 @@ using Xunit;
 
 namespace AutomationActivities.Tests.Designers
 {
-    [Collection("Message type caches of the web view")]
     public class PlatformWebMessageTests
     {
         [Fact]

@@ -7,7 +7,6 @@ using Xunit;
 
 namespace AutomationActivities.Tests.Designers
 {
-    [Collection("Message type caches of the web view")]
     public class ServerlessCommunicationTests
     {
         public class FindRequest : IBaseMessage

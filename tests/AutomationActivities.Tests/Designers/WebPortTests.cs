@@ -9,7 +9,6 @@ using Xunit;
 
 namespace AutomationActivities.Tests.Designers
 {
-    [Collection("Message type caches of the web view")]
     public class WebPortTests
     {
         /// <summary>

@@ -8,7 +8,6 @@ using Xunit;
 
 namespace AutomationActivities.Tests.PlatformWeb
 {
-    [Collection("Message type caches of the web view")]
     public class CommunicationChannelTests
     {
         /// <summary>

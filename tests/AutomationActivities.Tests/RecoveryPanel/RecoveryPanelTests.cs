@@ -20,7 +20,6 @@ using Xunit;
 
 namespace AutomationActivities.Tests.RecoveryPanel
 {
-    [Collection("Message type caches of the web view")]
     public class RecoveryPanelTests
     {
         [Fact]

@@ -8,7 +8,6 @@ using Xunit;
 
 namespace AutomationActivities.Tests.RecoveryPanel
 {
-    [Collection("Message type caches of the web view")]
     public class WebViewCommunicationTests
     {
         [RequestType("LookUp")]
