@@ -30,38 +30,5 @@ namespace UiPath.UIAutomationNext.Activities.Design.Recorder.Windows
 
             SizeChanged += (s, ev) => viewModel.OnSizeChanged(new System.Drawing.SizeF((float)ev.NewSize.Width, (float)ev.NewSize.Height));
         }
-
-        void IWindow.Show() => Show();
-        void IWindow.Hide() => Hide();
-        bool IWindow.Activate() => Activate();
-        void IWindow.Close() => Close();
-
-        event EventHandler IWindow.SourceInitialized
-        {
-            add { SourceInitialized += value; }
-            remove { SourceInitialized -= value; }
-        }
-
-        event EventHandler IWindow.LocationChanged
-        {
-            add { LocationChanged += value; }
-            remove { LocationChanged -= value; }
-        }
-
-        event EventHandler IWindow.Closed
-        {
-            add { Closed += value; }
-            remove { Closed -= value; }
-        }
-
-        bool IWindow.Topmost { get => Topmost; set => Topmost = value; }
-
-        double IWindow.Left { get => Left; set => Left = value; }
-        double IWindow.Top { get => Top; set => Top = value; }
-        double IWindow.Width { get => Width; set => Width = value; }
-        double IWindow.Height { get => Height; set => Height = value; }
-        double IWindow.ActualWidth => ActualWidth;
-        double IWindow.ActualHeight => ActualHeight;
-        bool IWindow.IsVisible => IsVisible;
     }
 }
