@@ -20,6 +20,7 @@ using UiPath.UIAutomationNext.Activities.Design.Enums;
 using UiPath.UIAutomationNext.Activities.Design.Models;
 using UiPath.UIAutomationNext.Activities.Design.Recorder.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.Recorder.Extensions;
+using UiPath.UIAutomationNext.Activities.Design.Recorder.ViewModels.Contracts;
 using UiPath.UIAutomationNext.API.Enums;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
@@ -80,7 +81,11 @@ namespace UiPath.UIAutomationNext.Activities.Design.Recorder
             return Task.FromResult<ISelectionChanges>(changes);
         }
 
-        public Task ElementSelectedAsync(IElementInfo selected, ISelectionContext context, IProgressCallback callback, CancellationToken token) => Task.CompletedTask;
+        public Task ElementSelectedAsync(IElementInfo selected, ISelectionContext context, IProgressCallback callback, CancellationToken token)
+        {
+            _selectionEditorViewModel?.SelectElement(selected?.Element as ITargetDescriptorElement, SelectElementReason.HighlightSelected);
+            return Task.CompletedTask;
+        }
 
         public Task ElementUnselectedAsync(ISelectionContext context, IProgressCallback callback, CancellationToken token) => Task.CompletedTask;
 
@@ -138,6 +143,8 @@ namespace UiPath.UIAutomationNext.Activities.Design.Recorder
             {
                 await _selectionSessionData.EnsureCacheKeyAsync(application.NodeX);
             }
+
+            _selectionEditorViewModel?.SelectionInitialized(context);
         }
 
         public async Task SelectionStarted(ISelectionContext context, IProgressCallback callback, CancellationToken token)
@@ -153,6 +160,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.Recorder
         public Task<ISelectionChanges> SelectionUpdated(ISelectionContext context, ISelectionCustomData customData, IProgressCallback callback, CancellationToken token)
         {
             _helperViewModel?.SelectionUpdated(context, customData);
+            _selectionEditorViewModel?.SelectionUpdated(context, customData);
             return Task.FromResult<ISelectionChanges>(null);
         }
 

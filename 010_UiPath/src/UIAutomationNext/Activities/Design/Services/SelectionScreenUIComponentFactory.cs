@@ -9,6 +9,7 @@ using UiPath.Shared.Recorder.Main.Contracts;
 using UiPath.UIAutomationCore.Services.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.PlatformWeb.Communication;
 using UiPath.UIAutomationNext.Activities.Design.Recorder.Contracts;
+using UiPath.UIAutomationNext.Activities.Design.Recorder.Controls;
 using UiPath.UIAutomationNext.Activities.Design.Recorder.ViewModels;
 using UiPath.UIAutomationNext.Activities.Design.Recorder.ViewModels.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
@@ -55,7 +56,17 @@ internal class SelectionScreenUIComponentFactory : ISelectionScreenUIComponentFa
         => new ActionPickerControlViewModel(_dispatcherService, _targetingMethodsService, _selectionService, _studioService);
 
     public ITargetAnchorableEditorViewModel CreateSelectionEditor(IDriverDescriptorProvider driverDescriptorProvider, ISelectionInteraction selectionInteraction, ISelectionActions selectionActions)
-        => throw new NotSupportedException("No target editor view model for the selection screen is in the designer.");
+    {
+        var viewModel = new SelectionEditorViewModel(this, driverDescriptorProvider, selectionInteraction, selectionActions);
+        // With the web view flag on no classic editor window is built (see WindowBuilder), so the
+        // editor needs no view of its own.
+        if (_featuresService?.EnableSelectionHelperWebView != true)
+        {
+            _ = new SelectionEditorControl(viewModel);
+        }
+
+        return viewModel;
+    }
 
     public ITargetAnchorableOfflineEditorViewModel CreateOfflineEditor(IServiceResolver serviceResolver, SelectionActivityType activityType, IVariablesProvider variablesProvider)
         => throw new NotSupportedException("The web view offline editor's base view model is not in the designer.");

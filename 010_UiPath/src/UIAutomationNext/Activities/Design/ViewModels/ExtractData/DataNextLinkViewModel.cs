@@ -75,7 +75,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.ViewModels.ExtractData
                 AutoClose = false,
                 EnableAddAnchor = true,
                 EnableHelper = false,
-                SelectionMode = Contracts.SelectionMode.Element,
+                SelectionMode = SelectionMode.Element,
                 EnableChangeAnchor = true,
                 AutoShowEdit = false,
                 PointOptions =
