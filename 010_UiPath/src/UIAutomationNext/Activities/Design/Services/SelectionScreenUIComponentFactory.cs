@@ -58,13 +58,9 @@ internal class SelectionScreenUIComponentFactory : ISelectionScreenUIComponentFa
     public ITargetAnchorableEditorViewModel CreateSelectionEditor(IDriverDescriptorProvider driverDescriptorProvider, ISelectionInteraction selectionInteraction, ISelectionActions selectionActions)
     {
         var viewModel = new SelectionEditorViewModel(this, driverDescriptorProvider, selectionInteraction, selectionActions);
-        // With the web view flag on no classic editor window is built (see WindowBuilder), so the
-        // editor needs no view of its own.
-        if (_featuresService?.EnableSelectionHelperWebView != true)
-        {
-            _ = new SelectionEditorControl(viewModel);
-        }
-
+        // The view is built whatever the web view flag: the classic editor window shows it, and so
+        // does the extraction wizard's next link window.
+        _ = new SelectionEditorControl(viewModel);
         return viewModel;
     }
 

@@ -23,6 +23,15 @@ namespace UiPath.UIAutomationNext.Activities.Design.Recorder.Controls
             FuzzySelectorLabel.Text = UiPath_UIAutomationNext.FuzzySelector;
             AccuracyLabel.Text = UiPath_UIAutomationNext.TargetWindowAccuracy;
             ApplyButton.Content = UiPath_UIAutomationNext.Apply;
+            // The editor outlives the window that shows it, and a view has one parent: a closed
+            // window lets the view go, for the next window to show it.
+            Unloaded += (_, _) =>
+            {
+                if (Parent is ContentControl host)
+                {
+                    host.Content = null;
+                }
+            };
         }
     }
 }

@@ -208,17 +208,13 @@ internal class SelectionEditorViewModel : BaseViewModel, ITargetAnchorableEditor
 
     /// <summary>
     /// Writes the edits of each changed panel to its element; false when one of them could not be
-    /// written.
+    /// written. All the elements are written before the first refresh of the selection is awaited,
+    /// so a host that applies on confirm has them in the confirmed selection.
     /// </summary>
     public async Task<bool> ApplyChanges()
     {
-        var applied = true;
-        foreach (var target in TargetViewModels.Where(HasChanges).ToList())
-        {
-            applied &= await target.ApplyChanges();
-        }
-
-        return applied;
+        var results = await Task.WhenAll(TargetViewModels.Where(HasChanges).ToList().Select(t => t.ApplyChanges()));
+        return results.All(applied => applied);
     }
 
     public void Unload()
