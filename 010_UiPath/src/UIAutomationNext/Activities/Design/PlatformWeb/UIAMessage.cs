@@ -25,4 +25,15 @@ internal class UIAMessage
     public object Payload { get; set; }
 
     public Error Error { get; set; }
+
+    /// <summary>The payload as the given type; a received one is read from its JSON text.</summary>
+    public T Get<T>()
+    {
+        if (Payload is T payload)
+        {
+            return payload;
+        }
+        var json = Payload?.ToString();
+        return string.IsNullOrEmpty(json) ? default : JsonSerializer.Deserialize<T>(json, JsonSerializerOptions);
+    }
 }
