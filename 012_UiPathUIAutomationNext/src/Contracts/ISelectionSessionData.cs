@@ -53,6 +53,8 @@ namespace UiPath.UIAutomationNext.Contracts
 
         Task<SelectionActivityType> InferActivityTypeAsync(ITargetDescriptorElement targetDescriptor);
 
+        Task<string> GetImage(IApplicationCache cache, Rectangle clientPosition, TargetType targetType);
+
         Task<IGetTextResult> GetTextAsync(IUiNodeX nodeX, ITargetApp targetApp, UIElementType elementType, Rectangle clientRegion, CancellationToken token);
     }
 }

@@ -168,6 +168,15 @@ namespace UiPath.UIAutomationNext.Activities.Design.Recorder
                     _helperViewModel?.UpdateComputerVisionResults(response);
                     CvStatusChanged?.Invoke(this, new ComputerVisionRefreshEventArgs(response));
                     return null;
+                case RefreshImageCustomData refreshImage:
+                    // The element's image is cut anew from a fresh screenshot of its application.
+                    if (refreshImage.TargetDescriptor?.Element is { } target
+                        && await GetApplicationCacheByTargetDescriptor(refreshImage.TargetDescriptor, token) is { } cache)
+                    {
+                        await cache.RefreshAsync(true, ActivityType, token);
+                        refreshImage.ImageBase64 = await _selectionSessionData.GetImage(cache, target.DesignTimeRectangle, target.TargetType);
+                    }
+                    return null;
                 default:
                     return null;
             }

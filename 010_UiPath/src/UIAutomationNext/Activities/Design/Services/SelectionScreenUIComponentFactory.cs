@@ -8,6 +8,7 @@ using UiPath.Shared.Recorder.Design.ViewModels.Contracts;
 using UiPath.Shared.Recorder.Main.Contracts;
 using UiPath.UIAutomationCore.Services.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.PlatformWeb.Communication;
+using UiPath.UIAutomationNext.Activities.Design.PlatformWeb.ViewModels;
 using UiPath.UIAutomationNext.Activities.Design.Recorder.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.Recorder.ViewModels;
 using UiPath.UIAutomationNext.Activities.Design.Recorder.ViewModels.Contracts;
@@ -78,6 +79,12 @@ internal class SelectionScreenUIComponentFactory : ISelectionScreenUIComponentFa
     public ISelectionHelperViewModel CreateSelectionHelper(IDriverDescriptorProvider driverDescriptorProvider, ISelectionInteraction selectionInteraction, ISelectionActions selectionActions)
         => throw new NotSupportedException("The web view selection helper's base view model is not in the designer.");
 
+    /// <summary>
+    /// With the web view flag on, the target's panel is shown by the web editor, which finds it by
+    /// its identifier.
+    /// </summary>
     public TargetViewModel CreateTarget(IDriverDescriptorProvider driverDescriptorProvider, ISelectionInteraction selectionInteraction, ISelectionActions selectionActions, bool resizeWindowOnExpandChange = true)
-        => new TargetViewModel(_argumentStringViewService, _selectorService, driverDescriptorProvider.VariablesProvider, selectionActions);
+        => _featuresService?.EnableSelectionHelperWebView == true
+            ? new WebTargetViewModel(_argumentStringViewService, _selectorService, driverDescriptorProvider.VariablesProvider, selectionActions, driverDescriptorProvider, selectionInteraction)
+            : new TargetViewModel(_argumentStringViewService, _selectorService, driverDescriptorProvider.VariablesProvider, selectionActions);
 }

@@ -1,0 +1,49 @@
+using System.Collections.ObjectModel;
+using System.Text.Json;
+using Moq;
+using Newtonsoft.Json;
+using UiPath.UIAutomationNext.Activities.Design.PlatformWeb.Communication;
+using UiPath.UIAutomationNext.Activities.Design.PlatformWeb.ViewModels;
+using UiPath.UIAutomationNext.Activities.Design.ViewModels.Element;
+using UiPath.UIAutomationNext.Contracts;
+using UiPath.UIAutomationNext.Models;
+using UiPath.UIAutomationNext.Properties;
+using UiPath.UIAutomationNext.WebUI.Port;
+using Xunit;
+
+namespace AutomationActivities.Tests.Design
+{
+    public class WebCommonTargetEditorViewModelTests
+    {
+        /// <summary>
+        /// The target view models themselves hold workflow arguments, which don't load here; the
+        /// variable requests of the page go through the editor alone.
+        /// </summary>
+        [Fact]
+        public void AVariableIsNotAddedUnderATakenNameAndThePageIsToldSo()
+        {
+            var port = new InProcessPort(null);
+            JsonElement reply = default;
+            port.OnSendRaw += json =>
+            {
+                reply = JsonDocument.Parse(json).RootElement;
+                return default;
+            };
+            var channel = new CommunicationChannel(null, null);
+            CommunicationChannel.ConnectToPort(channel, port, null);
+            var variables = new Mock<IVariablesProvider>();
+            var taken = new VariableInfo("url", null, typeof(string));
+            variables.Setup(v => v.TryGetVariable("url", out taken)).Returns(true);
+            variables.Setup(v => v.IsValidVariableName(It.IsAny<string>())).Returns(true);
+            using var editor = new WebCommonTargetEditorViewModel(new ObservableCollection<TargetViewModel>(), variables.Object, channel, null, null, null, null, null, null);
+
+            // The page's message arrives as JSON text, stringified once more on the way.
+            port.Receive(JsonConvert.SerializeObject("{\"requestId\":7,\"messageType\":\"addVariable.event\",\"payload\":{\"name\":\"url\",\"defaultValue\":\"x\"}}"));
+
+            Assert.Equal(7, reply.GetProperty("requestId").GetInt32());
+            Assert.False(reply.GetProperty("payload").GetProperty("isSuccess").GetBoolean());
+            Assert.Equal(UiPath_UIAutomationNext.VariableSaveInvalidNameError, reply.GetProperty("payload").GetProperty("errorMessage").GetString());
+            variables.Verify(v => v.AddVariable(It.IsAny<VariableInfo>()), Times.Never);
+        }
+    }
+}
