@@ -263,6 +263,8 @@ namespace UiPath.Shared.Recorder.Design.ViewModels
 
             _helperWindowHandle = handle;
             _helperWindowArea = _windowRegistry.GetPerMonitorWindowArea(handle);
+            // The helper places the clicks it gets at its own area.
+            _helperControlViewModel.Area = _helperWindowArea;
             var screen = _screenRegistry.GetPerMonitorAwareScreen(_helperWindowArea);
             var captionHeight = (int)Math.Round(_systemParametersService.CaptionHeight * (screen?.DpiFactor ?? 1));
             _helperWindowTitleBarArea = new Rectangle(_helperWindowArea.X, _helperWindowArea.Y, _helperWindowArea.Width, captionHeight);

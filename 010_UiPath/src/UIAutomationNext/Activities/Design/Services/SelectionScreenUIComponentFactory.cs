@@ -16,6 +16,10 @@ using UiPath.UIAutomationNext.Activities.Design.ViewModels.Element;
 using UiPath.UIAutomationNext.Activities.Design.WebView;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Logger;
+using UiPath.Semantic.Activities.Contracts.Services;
+using UiPath.Semantic.Activities.Contracts.Wingman;
+using UiPath.Shared.Recorder.Services.Contracts;
+using UiPath.UIAutomationNext.Contracts.ActivityActions;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Services;
 
@@ -34,6 +38,9 @@ internal class SelectionScreenUIComponentFactory : ISelectionScreenUIComponentFa
     private readonly ISelectorService _selectorService;
     private readonly IArgumentStringViewService _argumentStringViewService;
     private readonly IServiceResolver _serviceResolver;
+    private readonly IUserSettingsService _userSettingsService;
+    private readonly IProcessService _processService;
+    private readonly IProcessUserSettingsService _processUserSettingsService;
 
     public SelectionScreenUIComponentFactory(IDispatcherService dispatcherService, ITargetingMethodsService targetingMethodsService,
         IStudioService studioService, IUserSettingsService userSettingsService, IWindowService windowService, IFeaturesService featuresService,
@@ -49,6 +56,9 @@ internal class SelectionScreenUIComponentFactory : ISelectionScreenUIComponentFa
         _selectorService = selectorService;
         _argumentStringViewService = argumentStringViewService;
         _serviceResolver = serviceResolver;
+        _userSettingsService = userSettingsService;
+        _processService = processService;
+        _processUserSettingsService = processUserSettingsService;
     }
 
     public IDriverActionPickerViewModel CreateActionPicker()
@@ -75,8 +85,21 @@ internal class SelectionScreenUIComponentFactory : ISelectionScreenUIComponentFa
         return viewModel;
     }
 
+    /// <summary>
+    /// The helper is a web page in a web view control of its own, talking to its view model over
+    /// its own channel; the selection's actions object is the selection itself.
+    /// </summary>
     public ISelectionHelperViewModel CreateSelectionHelper(IDriverDescriptorProvider driverDescriptorProvider, ISelectionInteraction selectionInteraction, ISelectionActions selectionActions)
-        => throw new NotSupportedException("The web view selection helper's base view model is not in the designer.");
+    {
+        var loggerFactory = _serviceResolver.Get<ITaggedLoggerFactory>();
+        var channel = new CommunicationChannel(null, loggerFactory.Create<CommunicationChannel>());
+        var viewModel = new WebViewSelectionHelperViewModel(selectionInteraction, selectionActions, selectionActions as ISelection, driverDescriptorProvider,
+            _processService, _userSettingsService, _dispatcherService, _studioService, _targetingMethodsService, _serviceResolver.Get<IDriverAsyncBrowserService>(),
+            channel, loggerFactory.Create<WebViewSelectionHelperViewModel>(), _serviceResolver.Get<IExtractorService>(), _serviceResolver.Get<IPromptToActivitiesGeneratorService>(),
+            _serviceResolver.Get<IDomainParserService>(), _serviceResolver.Get<IUIATelemetryService>(), _serviceResolver.Get<IActivityActionService>(), _featuresService, _processUserSettingsService);
+        _ = new WebViewSelectionControl(viewModel, channel, false, false, loggerFactory);
+        return viewModel;
+    }
 
     public TargetViewModel CreateTarget(IDriverDescriptorProvider driverDescriptorProvider, ISelectionInteraction selectionInteraction, ISelectionActions selectionActions, bool resizeWindowOnExpandChange = true)
         => new TargetViewModel(_argumentStringViewService, _selectorService, driverDescriptorProvider.VariablesProvider, selectionActions);
