@@ -220,6 +220,8 @@ namespace UiPath.UIAutomationNext.Activities.Design.Recorder
             }
             Cleanup();
             SelectionProvider?.Dispose();
+            // The web helper lets go of its page's events.
+            (_helperViewModel as IDisposable)?.Dispose();
         }
 
         public async Task<IEnumerable<IDescriptorElement>> GetAllNativeTextMatchesAsync(CancellationToken token)

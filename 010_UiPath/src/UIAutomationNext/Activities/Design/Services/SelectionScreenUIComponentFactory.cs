@@ -38,9 +38,6 @@ internal class SelectionScreenUIComponentFactory : ISelectionScreenUIComponentFa
     private readonly ISelectorService _selectorService;
     private readonly IArgumentStringViewService _argumentStringViewService;
     private readonly IServiceResolver _serviceResolver;
-    private readonly IUserSettingsService _userSettingsService;
-    private readonly IProcessService _processService;
-    private readonly IProcessUserSettingsService _processUserSettingsService;
 
     public SelectionScreenUIComponentFactory(IDispatcherService dispatcherService, ITargetingMethodsService targetingMethodsService,
         IStudioService studioService, IUserSettingsService userSettingsService, IWindowService windowService, IFeaturesService featuresService,
@@ -56,9 +53,6 @@ internal class SelectionScreenUIComponentFactory : ISelectionScreenUIComponentFa
         _selectorService = selectorService;
         _argumentStringViewService = argumentStringViewService;
         _serviceResolver = serviceResolver;
-        _userSettingsService = userSettingsService;
-        _processService = processService;
-        _processUserSettingsService = processUserSettingsService;
     }
 
     public IDriverActionPickerViewModel CreateActionPicker()
@@ -94,9 +88,9 @@ internal class SelectionScreenUIComponentFactory : ISelectionScreenUIComponentFa
         var loggerFactory = _serviceResolver.Get<ITaggedLoggerFactory>();
         var channel = new CommunicationChannel(null, loggerFactory.Create<CommunicationChannel>());
         var viewModel = new WebViewSelectionHelperViewModel(selectionInteraction, selectionActions, selectionActions as ISelection, driverDescriptorProvider,
-            _processService, _userSettingsService, _dispatcherService, _studioService, _targetingMethodsService, _serviceResolver.Get<IDriverAsyncBrowserService>(),
+            _serviceResolver.Get<IProcessService>(), _serviceResolver.Get<IUserSettingsService>(), _dispatcherService, _studioService, _targetingMethodsService, _serviceResolver.Get<IDriverAsyncBrowserService>(),
             channel, loggerFactory.Create<WebViewSelectionHelperViewModel>(), _serviceResolver.Get<IExtractorService>(), _serviceResolver.Get<IPromptToActivitiesGeneratorService>(),
-            _serviceResolver.Get<IDomainParserService>(), _serviceResolver.Get<IUIATelemetryService>(), _serviceResolver.Get<IActivityActionService>(), _featuresService, _processUserSettingsService);
+            _serviceResolver.Get<IDomainParserService>(), _serviceResolver.Get<IUIATelemetryService>(), _serviceResolver.Get<IActivityActionService>(), _featuresService, _serviceResolver.Get<IProcessUserSettingsService>());
         _ = new WebViewSelectionControl(viewModel, channel, false, false, loggerFactory);
         return viewModel;
     }
