@@ -56,6 +56,7 @@ internal class WebSelectionHelperViewModel : BaseViewModel, IWebSelectionHelperV
     private bool _isComputerVisionEnabled;
     private bool _isComputerVisionLoading;
     private IReadOnlyCollection<IDescriptorElement> _shownMatches;
+    private SelectionScreenType _helperType;
 
     public WebSelectionHelperViewModel(
         ISelectionInteraction selectionInteraction,
@@ -186,6 +187,7 @@ internal class WebSelectionHelperViewModel : BaseViewModel, IWebSelectionHelperV
     /// </summary>
     public async Task EnsureHelperControlInitializedAsync(SelectionScreenType helperType, IEnumerable<VariableInfo> variables)
     {
+        _helperType = helperType;
         try
         {
             if (Control is IAsyncInitialized control)
@@ -283,9 +285,9 @@ internal class WebSelectionHelperViewModel : BaseViewModel, IWebSelectionHelperV
     }
 
     /// <summary>
-    /// The page is started again with what it showed.
+    /// The page is started again for the screen it showed, with the variables as they are now.
     /// </summary>
-    public Task SelectionReloaded() => EnsureHelperControlInitializedAsync(SelectionScreenType.Default, DriverDescriptorProvider?.VariablesProvider?.GetSelectableVariables());
+    public Task SelectionReloaded() => EnsureHelperControlInitializedAsync(_helperType, DriverDescriptorProvider?.VariablesProvider?.GetSelectableVariables());
 
     public virtual void Dispose()
     {
