@@ -18,6 +18,10 @@ using UiPath.UIAutomationNext.Activities.Design.ViewModels.Element;
 using UiPath.UIAutomationNext.Activities.Design.WebView;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Logger;
+using UiPath.Semantic.Activities.Contracts.Services;
+using UiPath.Semantic.Activities.Contracts.Wingman;
+using UiPath.Shared.Recorder.Services.Contracts;
+using UiPath.UIAutomationNext.Contracts.ActivityActions;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Services;
 
@@ -83,8 +87,21 @@ internal class SelectionScreenUIComponentFactory : ISelectionScreenUIComponentFa
         return viewModel;
     }
 
+    /// <summary>
+    /// The helper is a web page in a web view control of its own, talking to its view model over
+    /// its own channel; the selection's actions object is the selection itself.
+    /// </summary>
     public ISelectionHelperViewModel CreateSelectionHelper(IDriverDescriptorProvider driverDescriptorProvider, ISelectionInteraction selectionInteraction, ISelectionActions selectionActions)
-        => throw new NotSupportedException("The web view selection helper's base view model is not in the designer.");
+    {
+        var loggerFactory = _serviceResolver.Get<ITaggedLoggerFactory>();
+        var channel = new CommunicationChannel(null, loggerFactory.Create<CommunicationChannel>());
+        var viewModel = new WebViewSelectionHelperViewModel(selectionInteraction, selectionActions, selectionActions as ISelection, driverDescriptorProvider,
+            _serviceResolver.Get<IProcessService>(), _serviceResolver.Get<IUserSettingsService>(), _dispatcherService, _studioService, _targetingMethodsService, _serviceResolver.Get<IDriverAsyncBrowserService>(),
+            channel, loggerFactory.Create<WebViewSelectionHelperViewModel>(), _serviceResolver.Get<IExtractorService>(), _serviceResolver.Get<IPromptToActivitiesGeneratorService>(),
+            _serviceResolver.Get<IDomainParserService>(), _serviceResolver.Get<IUIATelemetryService>(), _serviceResolver.Get<IActivityActionService>(), _featuresService, _serviceResolver.Get<IProcessUserSettingsService>());
+        _ = new WebViewSelectionControl(viewModel, channel, false, false, loggerFactory);
+        return viewModel;
+    }
 
     /// <summary>
     /// With the web view flag on, the target's panel is shown by the web editor, which finds it by
