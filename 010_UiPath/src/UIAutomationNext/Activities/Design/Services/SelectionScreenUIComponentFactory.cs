@@ -33,6 +33,7 @@ internal class SelectionScreenUIComponentFactory : ISelectionScreenUIComponentFa
     private readonly ISelectionService _selectionService;
     private readonly ISelectorService _selectorService;
     private readonly IArgumentStringViewService _argumentStringViewService;
+    private readonly IProcessUserSettingsService _processUserSettingsService;
     private readonly IServiceResolver _serviceResolver;
 
     public SelectionScreenUIComponentFactory(IDispatcherService dispatcherService, ITargetingMethodsService targetingMethodsService,
@@ -48,6 +49,7 @@ internal class SelectionScreenUIComponentFactory : ISelectionScreenUIComponentFa
         _selectionService = selectionService;
         _selectorService = selectorService;
         _argumentStringViewService = argumentStringViewService;
+        _processUserSettingsService = processUserSettingsService;
         _serviceResolver = serviceResolver;
     }
 
@@ -57,8 +59,18 @@ internal class SelectionScreenUIComponentFactory : ISelectionScreenUIComponentFa
     public ITargetAnchorableEditorViewModel CreateSelectionEditor(IDriverDescriptorProvider driverDescriptorProvider, ISelectionInteraction selectionInteraction, ISelectionActions selectionActions)
         => throw new NotSupportedException("No target editor view model for the selection screen is in the designer.");
 
+    /// <summary>
+    /// The offline editor is the web editor alone: its web view control, marked offline, carries
+    /// its own channel.
+    /// </summary>
     public ITargetAnchorableOfflineEditorViewModel CreateOfflineEditor(IServiceResolver serviceResolver, SelectionActivityType activityType, IVariablesProvider variablesProvider)
-        => throw new NotSupportedException("The web view offline editor's base view model is not in the designer.");
+    {
+        var loggerFactory = serviceResolver.Get<ITaggedLoggerFactory>();
+        var channel = new CommunicationChannel(null, loggerFactory.Create<CommunicationChannel>());
+        var viewModel = new WebViewOfflineTargetEditorViewModel(serviceResolver, activityType, variablesProvider, _processUserSettingsService, channel);
+        _ = new WebViewSelectionControl(viewModel, channel, true, false, loggerFactory);
+        return viewModel;
+    }
 
     public ISelectionWindowViewModel CreateSelectionWindow(SizeF size)
     {

@@ -27,4 +27,6 @@ internal class StartSelectionCommand
     public WebSelectionHelperHost HelperHost { get; set; }
 
     public SelectionScreenType SelectionType { get; set; }
+
+    public bool IsNewExperienceBannerVisible { get; set; }
 }
