@@ -34,6 +34,7 @@ internal abstract class WebTargetOfflineEditorViewModel : ITargetAnchorableOffli
     private readonly IArgumentStringViewService _argumentStringViewService;
     private readonly ISelectorService _selectorService;
     private readonly IWebLocalizationService _localizationService;
+    private TargetAnchorable _target;
     private ICommunicationChannel _communicationChannel;
     private WebCommonTargetEditorViewModel _targetEditor;
 
@@ -60,7 +61,10 @@ internal abstract class WebTargetOfflineEditorViewModel : ITargetAnchorableOffli
 
     public SelectionActivityType SelectionActivityType { get; set; }
 
-    public bool HasScopeSelector => TargetViewModels.Any(vm => vm.ScopeSelector.IsSelectorEnabled);
+    /// <summary>
+    /// Only a target that takes anchors has a scope selector of its own.
+    /// </summary>
+    public bool HasScopeSelector => TargetDescriptor?.Element is ITargetAnchorable;
 
     public ITargetDescriptorElement TargetDescriptor => TargetViewModels.FirstOrDefault(vm => vm.IsTarget)?.TargetDescriptor;
 
@@ -82,12 +86,12 @@ internal abstract class WebTargetOfflineEditorViewModel : ITargetAnchorableOffli
     public virtual void Initialize(ITargetAnchorable target)
     {
         TargetViewModels.Clear();
-        if (target == null)
+        _target = target?.DeepCopy();
+        if (_target == null)
             return;
 
-        var copy = target.DeepCopy();
-        TargetViewModels.Add(CreateTargetViewModel(copy));
-        copy.Anchors.ForEach(anchor => TargetViewModels.Add(CreateTargetViewModel(anchor)));
+        TargetViewModels.Add(CreateTargetViewModel(_target));
+        _target.Anchors.ForEach(anchor => TargetViewModels.Add(CreateTargetViewModel(anchor)));
     }
 
     /// <summary>
@@ -111,11 +115,13 @@ internal abstract class WebTargetOfflineEditorViewModel : ITargetAnchorableOffli
     }
 
     /// <summary>
-    /// The conversion is asked for from a highlight's button on the selection screen; the offline
-    /// editor shows no highlights, so there is nothing to convert here.
+    /// The element was made text-change resilient: its panel reads the fuzzy selector and its text
+    /// check again, and is the one shown.
     /// </summary>
     public void ConvertToTextChangeResilient(ITargetDescriptorElement element)
     {
+        TargetViewModels.FirstOrDefault(vm => vm.TargetDescriptor?.Element == element?.Element)?.RefreshFuzzyChecks();
+        SelectElement(element, SelectElementReason.HighlightSelected);
     }
 
     public void SelectionInitialized(ISelectionContext context) => SelectionUpdated(context, null);
@@ -218,7 +224,7 @@ internal abstract class WebTargetOfflineEditorViewModel : ITargetAnchorableOffli
 
     /// <summary>
     /// Offline there are no selection actions: the edits are not searched for again. An element
-    /// deleted in the web editor leaves the editor.
+    /// deleted in the web editor leaves the editor, and an anchor its target too.
     /// </summary>
     private TargetViewModel CreateTargetViewModel(ITarget element)
     {
@@ -227,7 +233,12 @@ internal abstract class WebTargetOfflineEditorViewModel : ITargetAnchorableOffli
             TargetDescriptor = new TargetDescriptorElement(element),
             SelectionActivityType = SelectionActivityType
         };
-        targetViewModel.Deleted += (_, _) => TargetViewModels.Remove(targetViewModel);
+        targetViewModel.Deleted += (_, _) =>
+        {
+            TargetViewModels.Remove(targetViewModel);
+            if (element.IsAnchor())
+                _target.Anchors = _target.Anchors.Where(anchor => anchor != element).ToList();
+        };
         return targetViewModel;
     }
 }
