@@ -8,7 +8,9 @@ using UiPath.Shared.Recorder.Design.ViewModels.Contracts;
 using UiPath.Shared.Recorder.Main.Contracts;
 using UiPath.UIAutomationCore.Services.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.PlatformWeb.Communication;
+using UiPath.UIAutomationNext.Activities.Design.PlatformWeb.ViewModels;
 using UiPath.UIAutomationNext.Activities.Design.Recorder.Contracts;
+using UiPath.UIAutomationNext.Activities.Design.Recorder.Controls;
 using UiPath.UIAutomationNext.Activities.Design.Recorder.ViewModels;
 using UiPath.UIAutomationNext.Activities.Design.Recorder.ViewModels.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
@@ -57,7 +59,13 @@ internal class SelectionScreenUIComponentFactory : ISelectionScreenUIComponentFa
         => new ActionPickerControlViewModel(_dispatcherService, _targetingMethodsService, _selectionService, _studioService);
 
     public ITargetAnchorableEditorViewModel CreateSelectionEditor(IDriverDescriptorProvider driverDescriptorProvider, ISelectionInteraction selectionInteraction, ISelectionActions selectionActions)
-        => throw new NotSupportedException("No target editor view model for the selection screen is in the designer.");
+    {
+        var viewModel = new SelectionEditorViewModel(this, driverDescriptorProvider, selectionInteraction, selectionActions);
+        // The view is built whatever the web view flag: the classic editor window shows it, and so
+        // does the extraction wizard's next link window.
+        _ = new SelectionEditorControl(viewModel);
+        return viewModel;
+    }
 
     /// <summary>
     /// The offline editor is the web editor alone: its web view control, marked offline, carries
@@ -90,6 +98,12 @@ internal class SelectionScreenUIComponentFactory : ISelectionScreenUIComponentFa
     public ISelectionHelperViewModel CreateSelectionHelper(IDriverDescriptorProvider driverDescriptorProvider, ISelectionInteraction selectionInteraction, ISelectionActions selectionActions)
         => throw new NotSupportedException("The web view selection helper's base view model is not in the designer.");
 
+    /// <summary>
+    /// With the web view flag on, the target's panel is shown by the web editor, which finds it by
+    /// its identifier.
+    /// </summary>
     public TargetViewModel CreateTarget(IDriverDescriptorProvider driverDescriptorProvider, ISelectionInteraction selectionInteraction, ISelectionActions selectionActions, bool resizeWindowOnExpandChange = true)
-        => new TargetViewModel(_argumentStringViewService, _selectorService, driverDescriptorProvider.VariablesProvider, selectionActions);
+        => _featuresService?.EnableSelectionHelperWebView == true
+            ? new WebTargetViewModel(_argumentStringViewService, _selectorService, driverDescriptorProvider.VariablesProvider, selectionActions, driverDescriptorProvider, selectionInteraction)
+            : new TargetViewModel(_argumentStringViewService, _selectorService, driverDescriptorProvider.VariablesProvider, selectionActions);
 }
