@@ -35,7 +35,9 @@ internal class SelectionScreenUIComponentFactory : ISelectionScreenUIComponentFa
     private readonly IDispatcherService _dispatcherService;
     private readonly ITargetingMethodsService _targetingMethodsService;
     private readonly IStudioService _studioService;
+    private readonly IUserSettingsService _userSettingsService;
     private readonly IFeaturesService _featuresService;
+    private readonly IProcessService _processService;
     private readonly ISelectionService _selectionService;
     private readonly ISelectorService _selectorService;
     private readonly IArgumentStringViewService _argumentStringViewService;
@@ -51,7 +53,9 @@ internal class SelectionScreenUIComponentFactory : ISelectionScreenUIComponentFa
         _dispatcherService = dispatcherService;
         _targetingMethodsService = targetingMethodsService;
         _studioService = studioService;
+        _userSettingsService = userSettingsService;
         _featuresService = featuresService;
+        _processService = processService;
         _selectionService = selectionService;
         _selectorService = selectorService;
         _argumentStringViewService = argumentStringViewService;
@@ -108,9 +112,9 @@ internal class SelectionScreenUIComponentFactory : ISelectionScreenUIComponentFa
         var loggerFactory = _serviceResolver.Get<ITaggedLoggerFactory>();
         var channel = new CommunicationChannel(null, loggerFactory.Create<CommunicationChannel>());
         var viewModel = new WebViewSelectionHelperViewModel(selectionInteraction, selectionActions, selectionActions as ISelection, driverDescriptorProvider,
-            _serviceResolver.Get<IProcessService>(), _serviceResolver.Get<IUserSettingsService>(), _dispatcherService, _studioService, _targetingMethodsService, _serviceResolver.Get<IDriverAsyncBrowserService>(),
+            _processService, _userSettingsService, _dispatcherService, _studioService, _targetingMethodsService, _serviceResolver.Get<IDriverAsyncBrowserService>(),
             channel, loggerFactory.Create<WebViewSelectionHelperViewModel>(), _serviceResolver.Get<IExtractorService>(), _serviceResolver.Get<IPromptToActivitiesGeneratorService>(),
-            _serviceResolver.Get<IDomainParserService>(), _serviceResolver.Get<IUIATelemetryService>(), _serviceResolver.Get<IActivityActionService>(), _featuresService, _serviceResolver.Get<IProcessUserSettingsService>());
+            _serviceResolver.Get<IDomainParserService>(), _serviceResolver.Get<IUIATelemetryService>(), _serviceResolver.Get<IActivityActionService>(), _featuresService, _processUserSettingsService);
         _ = new WebViewSelectionControl(viewModel, channel, false, false, loggerFactory);
         return viewModel;
     }
