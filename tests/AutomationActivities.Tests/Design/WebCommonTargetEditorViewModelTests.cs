@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Text.Json;
 using Moq;
@@ -6,6 +7,7 @@ using UiPath.UIAutomationNext.Activities.Design.PlatformWeb.Communication;
 using UiPath.UIAutomationNext.Activities.Design.PlatformWeb.ViewModels;
 using UiPath.UIAutomationNext.Activities.Design.ViewModels.Element;
 using UiPath.UIAutomationNext.Contracts;
+using UiPath.UIAutomationNext.Logger;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Properties;
 using UiPath.UIAutomationNext.WebUI.Port;
@@ -44,6 +46,29 @@ namespace AutomationActivities.Tests.Design
             Assert.False(reply.GetProperty("payload").GetProperty("isSuccess").GetBoolean());
             Assert.Equal(UiPath_UIAutomationNext.VariableSaveInvalidNameError, reply.GetProperty("payload").GetProperty("errorMessage").GetString());
             variables.Verify(v => v.AddVariable(It.IsAny<VariableInfo>()), Times.Never);
+        }
+
+        /// <summary>
+        /// The page names its target events as the request types do, and a disposed editor hears
+        /// none of them.
+        /// </summary>
+        [Fact]
+        public void TheTargetEventsOfThePageReachTheEditorUntilItIsDisposed()
+        {
+            var port = new InProcessPort(null);
+            var channel = new CommunicationChannel(null, null);
+            CommunicationChannel.ConnectToPort(channel, port, null);
+            var logged = new List<string>();
+            var logger = new Mock<IBaseLogger>();
+            logger.Setup(l => l.Debug).Returns(new LogWriter(LogLevel.Debug, "editor", (_, message, _, _, _) => logged.Add(message)));
+            var editor = new WebCommonTargetEditorViewModel(new ObservableCollection<TargetViewModel>(), null, channel, null, null, null, null, null, logger.Object);
+
+            port.Receive(JsonConvert.SerializeObject("{\"requestId\":-1,\"messageType\":\"target.delete.event\",\"payload\":{\"identifier\":\"a\"}}"));
+            Assert.Contains("[editor] Target delete received.", logged);
+
+            editor.Dispose();
+            port.Receive(JsonConvert.SerializeObject("{\"requestId\":-1,\"messageType\":\"refreshImage.event\",\"payload\":{\"identifier\":\"a\"}}"));
+            Assert.DoesNotContain("[editor] Refresh image received.", logged);
         }
     }
 }

@@ -26,13 +26,9 @@ internal class UIAMessage
 
     public Error Error { get; set; }
 
-    /// <summary>The payload as the given type; a received one is read from its JSON text.</summary>
+    /// <summary>The payload as the given type: a received one is its JSON element, whose text is read.</summary>
     public T Get<T>()
     {
-        if (Payload is T payload)
-        {
-            return payload;
-        }
         var json = Payload?.ToString();
         return string.IsNullOrEmpty(json) ? default : JsonSerializer.Deserialize<T>(json, JsonSerializerOptions);
     }

@@ -177,11 +177,14 @@ namespace UiPath.UIAutomationNext.Activities.Design.Recorder
                     CvStatusChanged?.Invoke(this, new ComputerVisionRefreshEventArgs(response));
                     return null;
                 case RefreshImageCustomData refreshImage:
-                    // The element's image is cut anew from a fresh screenshot of its application.
+                    // The element's image is cut anew from a fresh screenshot of its application,
+                    // taken with the selection's windows out of the way.
                     if (refreshImage.TargetDescriptor?.Element is { } target
                         && await GetApplicationCacheByTargetDescriptor(refreshImage.TargetDescriptor, token) is { } cache)
                     {
+                        await callback.HideUIIfNeededAsync();
                         await cache.RefreshAsync(true, ActivityType, token);
+                        await callback.RestoreUIIfNeededAsync();
                         refreshImage.ImageBase64 = await _selectionSessionData.GetImage(cache, target.DesignTimeRectangle, target.TargetType);
                     }
                     return null;

@@ -250,8 +250,7 @@ internal class CommunicationChannel : ICommunicationChannel
         public async Task<TResponse> SendAsync<TRequest, TResponse>(TRequest request, int timeout = 0)
         {
             var reply = await RequestAsync(request, timeout);
-            var json = reply.Payload?.ToString();
-            return string.IsNullOrEmpty(json) ? default : JsonSerializer.Deserialize<TResponse>(json, UIAMessage.JsonSerializerOptions);
+            return reply.Get<TResponse>();
         }
 
         public Task SendAsync<TRequest>(TRequest request, int timeout = 0) => RequestAsync(request, timeout);

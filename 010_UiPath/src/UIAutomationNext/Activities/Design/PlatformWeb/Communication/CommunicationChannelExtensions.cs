@@ -1,5 +1,3 @@
-using System.Text.Json;
-
 namespace UiPath.UIAutomationNext.Activities.Design.PlatformWeb.Communication;
 
 /// <summary>
@@ -10,13 +8,8 @@ internal static class CommunicationChannelExtensions
 {
     public static void RegisterHandler<TMessage>(this ICommunicationChannel channel, MessageHandler<TMessage> handler)
     {
-        channel.RegisterHandler(RequestTypeCache.GetMessageType<TMessage>(), (message, communicationChannel) =>
-        {
-            // A received payload is its JSON element; its text is read as the payload type.
-            var json = message.Payload?.ToString();
-            var payload = string.IsNullOrEmpty(json) ? default : JsonSerializer.Deserialize<TMessage>(json, UIAMessage.JsonSerializerOptions);
-            return handler(message, payload, communicationChannel);
-        });
+        channel.RegisterHandler(RequestTypeCache.GetMessageType<TMessage>(),
+            (message, communicationChannel) => handler(message, message.Get<TMessage>(), communicationChannel));
     }
 
     public static void UnRegisterHandler<TMessage>(this ICommunicationChannel channel)

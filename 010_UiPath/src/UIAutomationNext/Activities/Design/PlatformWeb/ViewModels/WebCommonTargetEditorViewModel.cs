@@ -90,6 +90,7 @@ internal class WebCommonTargetEditorViewModel : IDisposable
         // This handler is keyed by message name, not event type, so the string must match the one
         // in Initialize exactly.
         _communicationChannel.UnRegisterHandler("target.update.event");
+        _communicationChannel.UnRegisterHandler<RefreshImageEvent>();
         _communicationChannel.UnRegisterHandler<OpenAdvancedEditorEvent>();
         _targetViewModels.CollectionChanged -= OnTargetCollectionChanged;
     }

@@ -160,19 +160,12 @@ internal class WebTargetViewModel : TargetViewModel, IWebTargetViewModel
         {
             return;
         }
-        try
+        var customData = new RefreshImageCustomData(TargetDescriptor);
+        await _selectionActions.ProcessCustomDataAsync(application, customData);
+        if (customData.ImageBase64 != null)
         {
-            var customData = new RefreshImageCustomData(TargetDescriptor);
-            await _selectionActions.ProcessCustomDataAsync(application, customData);
-            if (customData.ImageBase64 != null)
-            {
-                target.ImageBase64 = customData.ImageBase64;
-                RefreshTarget();
-            }
-        }
-        catch (Exception ex)
-        {
-            ex.Trace();
+            target.ImageBase64 = customData.ImageBase64;
+            RefreshTarget();
         }
     }
 

@@ -5,5 +5,5 @@ namespace UiPath.UIAutomationNext.Activities.Design.PlatformWeb.Communication.UI
 /// <summary>
 /// Sent by the web editor to remove a target.
 /// </summary>
-[RequestType("targetDelete.event")]
+[RequestType("target.delete.event")]
 internal record TargetDeleteEvent(string Identifier);

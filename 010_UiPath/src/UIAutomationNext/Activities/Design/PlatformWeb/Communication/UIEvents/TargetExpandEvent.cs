@@ -5,5 +5,5 @@ namespace UiPath.UIAutomationNext.Activities.Design.PlatformWeb.Communication.UI
 /// <summary>
 /// Sent by the web editor when a target's details are opened or closed.
 /// </summary>
-[RequestType("targetExpand.event")]
+[RequestType("target.expand.event")]
 internal record TargetExpandEvent(string Identifier, bool IsExpanded);
