@@ -80,7 +80,7 @@ internal class WebSelectionHelperViewModel : BaseViewModel, IWebSelectionHelperV
         IProcessUserSettingsService processUserSettings)
     {
         SelectionInteraction = selectionInteraction;
-        _selectionActions = selectionActions ?? throw new ArgumentNullException(nameof(selectionActions));
+        _selectionActions = selectionActions;
         DriverDescriptorProvider = driverDescriptorProvider;
         _settingsService = settingsService;
         CommunicationChannel = communicationChannel;

@@ -10,6 +10,7 @@ using UiPath.Shared.Recorder.Design.Windows.Contracts;
 using UiPath.Shared.Recorder.Enums;
 using UiPath.UIAutomationNext.Activities.Design.Recorder.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.Recorder.ViewModels.Contracts;
+using UiPath.UIAutomationNext.Activities.Design.Services;
 using UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.ViewModels.Element;
 using UiPath.UIAutomationNext.Contracts;
@@ -244,7 +245,7 @@ internal class SelectionEditorViewModel : BaseViewModel, ITargetAnchorableEditor
             return MessageBoxResult.Yes;
         }
 
-        return MessageBox.Show(UiPath_UIAutomationNext.TargetOrAnchorsAttributesChanged, UiPath_UIAutomationNext.Save, MessageBoxButton.YesNoCancel);
+        return ServiceResolver.Get<IWindowService>().ShowSaveChangesQuestion();
     }
 
     private static bool HasChanges(TargetViewModel target)
