@@ -73,8 +73,7 @@ internal abstract class WebTargetOfflineEditorViewModel : ITargetAnchorableOffli
     /// </summary>
     public bool EnableAutoApplyChanges => false;
 
-    public bool HasValidConfiguration => TargetViewModels.Count > 0 &&
-        TargetViewModels.All(vm => !vm.Selector.IsSelectorInvalid && !vm.FuzzySelector.IsSelectorInvalid && !vm.ScopeSelector.IsSelectorInvalid);
+    public bool HasValidConfiguration => TargetViewModels.Count > 0 && TargetViewModels.All(vm => !vm.HasInvalidSelector);
 
     protected IWindowService WindowService => _serviceResolver.Get<IWindowService>();
 

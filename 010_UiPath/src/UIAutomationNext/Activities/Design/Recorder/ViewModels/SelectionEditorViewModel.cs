@@ -124,7 +124,7 @@ internal class SelectionEditorViewModel : BaseViewModel, ITargetAnchorableEditor
         set => SetIfChanged(ref _hideHeader, value);
     }
 
-    public bool HasValidConfiguration => TargetViewModels.All(t => !t.ScopeSelector.IsSelectorInvalid && !t.Selector.IsSelectorInvalid && !t.FuzzySelector.IsSelectorInvalid);
+    public bool HasValidConfiguration => TargetViewModels.All(t => !t.HasInvalidSelector);
 
     public void SelectionInitialized(ISelectionContext context) => Update(context);
 

@@ -64,6 +64,8 @@ internal class TargetViewModel : BaseViewModel, ITargetViewModel
 
     public bool EnableAutoApplyChanges { get; set; }
 
+    public bool HasInvalidSelector => Selector.IsSelectorInvalid || FuzzySelector.IsSelectorInvalid || ScopeSelector.IsSelectorInvalid;
+
     public bool IsTarget => Target?.IsTarget() ?? false;
 
     /// <summary>
@@ -110,8 +112,7 @@ internal class TargetViewModel : BaseViewModel, ITargetViewModel
     /// </summary>
     public async Task<bool> ApplyChanges()
     {
-        if (Target is not IArgumentTarget argumentTarget
-            || Selector.IsSelectorInvalid || FuzzySelector.IsSelectorInvalid || ScopeSelector.IsSelectorInvalid)
+        if (Target is not IArgumentTarget argumentTarget || HasInvalidSelector)
         {
             return false;
         }
