@@ -24,6 +24,8 @@ internal static class ServiceRegistry
         register.RegisterSingleton<IUiDpiService>(_ => new UiDpiService());
         register.RegisterSingleton<IUiHighlightService>(r => new UiHighlightService(r.Get<IActivityActionService>()));
         register.RegisterSingleton<IOcrService>(_ => new OcrDummyService());
+        register.RegisterSingleton<ICVRuntimeService>(_ => new UiPath.Vision.StandInCVRuntimeService());
+        register.RegisterSingleton<IVisionService>(_ => new UiPath.Vision.StandInVisionService());
         register.RegisterSingleton<ITargetFindService>(r => new TargetFindService(r.Get<ISelectorService>(), r.Get<IDriverService>(), r.Get<IOcrService>(), r.Get<ISearchService>(), r.Get<IImageService>()));
         register.RegisterSingleton<IDriverApplicationService>(r => new DriverApplicationService(r.Get<IDriverService>(), r.Get<IDriverBrowserService>(), r.Get<ISelectorService>(), r.Get<IWin32Service>(), r.Get<IImageService>()));
         register.RegisterSingleton<IImageService>(_ => new ImageService());

@@ -104,23 +104,64 @@ namespace UiPath.UIAutomationNext.Services
         }
 
         /// <summary>
-        /// Searches the target or anchor by one step, below the application. A selector step finds
-        /// the nodes of the partial selector, with their areas relative to the application; the
-        /// other steps find nothing here.
+        /// Searches the target or anchor by one step, below the application: the selectors and the
+        /// native text through the driver, the fuzzy selector through the advanced search, the
+        /// texts in what the cache read of the application. Areas are relative to the application.
         /// </summary>
         protected async Task<ITargetStepSearchResult> GetMatchesByTargetStep(ITarget target, TargetSearchSteps step, ISearchCache cache, IUiNodeX application, TimeoutToken timeout)
         {
             var result = new TargetStepSearchResult { Target = target, Step = step };
-            if (step == TargetSearchSteps.Selector)
+            var location = cache.ApplicationArea.Location;
+            switch (step)
             {
-                var request = new SearchPartialSelectorRequest
-                {
-                    ParentNode = application,
-                    Selector = target.PartialSelector,
-                    ApplicationLocation = cache.ApplicationArea.Location,
-                    Logger = cache.Logger,
-                };
-                result.Matches = await SearchAsync(request, timeout);
+                case TargetSearchSteps.Selector:
+                    result.Matches = await SearchAsync(new SearchPartialSelectorRequest
+                    {
+                        ParentNode = application,
+                        Selector = target.PartialSelector,
+                        ApplicationLocation = location,
+                        Logger = cache.Logger,
+                    }, timeout);
+                    break;
+                case TargetSearchSteps.FullSelector:
+                    result.Matches = await SearchAsync(new SearchFullSelectorRequest
+                    {
+                        ParentNodes = new[] { _driverService.GetNewNode() },
+                        Selector = target.FullSelector,
+                        IsEmptyAreaValid = (target.OwnerTarget?.Visibility ?? NElementVisibility.None) == NElementVisibility.None,
+                        ApplicationLocation = location,
+                        Logger = cache.Logger,
+                    }, timeout);
+                    break;
+                case TargetSearchSteps.FuzzySelector:
+                    var checks = _selectorService.GetFuzzyChecks(target.FuzzyPartialSelector);
+                    result.Matches = await SearchAsync(new SearchFuzzySelectorRequest
+                    {
+                        ParentNodes = new[] { application },
+                        Selector = checks?.Selector ?? target.FuzzyPartialSelector,
+                        Text = checks?.Text,
+                        TextMethod = checks?.TextMethod ?? GetTextMethod.Auto,
+                        Accuracy = target.OwnerTarget?.FuzzyAccuracy ?? 0.5,
+                        MaxResults = target.OwnerTarget?.FuzzyMatches ?? 100,
+                        ApplicationLocation = location,
+                        Logger = cache.Logger,
+                    }, target, timeout);
+                    break;
+                case TargetSearchSteps.TextFindAll:
+                    result.Matches = await SearchAsync(new SearchTextBySelectorRequest
+                    {
+                        ParentNode = application,
+                        Text = target.NativeText,
+                        ApplicationLocation = location,
+                        Logger = cache.Logger,
+                    }, timeout);
+                    break;
+                case TargetSearchSteps.TextNative:
+                    result.Matches = Search(new SearchTextRequest { Text = target.NativeText, ScrapeResult = cache.NativeScrapingResult, Logger = cache.Logger });
+                    break;
+                case TargetSearchSteps.Ocr:
+                    result.Matches = Search(new SearchTextRequest { Text = target.CvText, ScrapeResult = cache.OcrResult, Logger = cache.Logger });
+                    break;
             }
 
             return result;
@@ -130,22 +171,104 @@ namespace UiPath.UIAutomationNext.Services
         /// Asks the driver for every node of the selector below the parent, again until some are
         /// found or the time is up.
         /// </summary>
-        private static async Task<IReadOnlyList<IElementMatch>> SearchAsync(ISearchPartialSelectorRequest request, TimeoutToken timeout)
+        private static Task<IReadOnlyList<IElementMatch>> SearchAsync(ISearchPartialSelectorRequest request, TimeoutToken timeout) =>
+            FindAllAsync(new[] { request.ParentNode }, request.Selector, request.ApplicationLocation, timeout);
+
+        /// <summary>
+        /// As a partial selector, below the root; a match without an area counts only when the
+        /// request allows it.
+        /// </summary>
+        private static async Task<IReadOnlyList<IElementMatch>> SearchAsync(ISearchFullSelectorRequest request, TimeoutToken timeout) =>
+            (await FindAllAsync(request.ParentNodes, request.Selector, request.ApplicationLocation, timeout))
+                .Where(m => request.IsEmptyAreaValid || !m.Region.IsEmpty).ToArray();
+
+        private static Task<IReadOnlyList<IElementMatch>> FindAllAsync(IEnumerable<IUiNodeX> parentNodes, string selector, Point applicationLocation, TimeoutToken timeout)
         {
-            IReadOnlyList<IElementMatch> matches = new IElementMatch[0];
-            if (!(request.ParentNode is IDriverUiNode parent) || string.IsNullOrWhiteSpace(request.Selector))
+            var parents = parentNodes.OfType<IDriverUiNode>().ToArray();
+            if (parents.Length == 0 || string.IsNullOrWhiteSpace(selector))
             {
-                return matches;
+                return Task.FromResult<IReadOnlyList<IElementMatch>>(new IElementMatch[0]);
             }
 
-            await Wait.For(() =>
-            {
-                matches = parent.UiNode.FindAll(UiFindScope.Descendants, request.Selector).Nodes
-                    .Select(node => ToElementMatch(node, request.ApplicationLocation))
-                    .ToArray();
-                return matches.Count > 0;
-            }, timeout.GetRemainingMilliseconds(), timeout.CancellationToken);
+            return WaitForMatchesAsync(() => Task.FromResult(parents
+                .SelectMany(parent => parent.UiNode.FindAll(UiFindScope.Descendants, selector).Nodes)
+                .Select(node => ToElementMatch(node, applicationLocation))
+                .ToArray()), timeout);
+        }
 
+        /// <summary>
+        /// The elements most like the fuzzy selector below each parent, scored by how alike they
+        /// are, again until some are found or the time is up.
+        /// </summary>
+        private async Task<IReadOnlyList<IElementMatch>> SearchAsync(ISearchFuzzySelectorRequest request, ITarget target, TimeoutToken timeout)
+        {
+            if (string.IsNullOrWhiteSpace(request.Selector))
+            {
+                return new IElementMatch[0];
+            }
+
+            return await WaitForMatchesAsync(async () => (await Task.WhenAll(request.ParentNodes.Select(parent => _searchService.GetAdvancedSelectorMatchesAsync(new AdvancedSelectorSearchRequest
+            {
+                ParentNode = parent,
+                ApplicationLocation = request.ApplicationLocation,
+                FriendlyName = target.GetDebugName(),
+                Logger = request.Logger,
+                SelectorData = new FuzzySelectorData
+                {
+                    Selector = request.Selector,
+                    Accuracy = request.Accuracy,
+                    MaxResults = request.MaxResults,
+                    Text = request.Text,
+                    TextMethod = request.TextMethod,
+                },
+            }, timeout)))).SelectMany(r => r.Matches).ToArray(), timeout);
+        }
+
+        /// <summary>
+        /// Every occurrence of the text that the driver finds in the parent, again until some are
+        /// found or the time is up.
+        /// </summary>
+        private static Task<IReadOnlyList<IElementMatch>> SearchAsync(ISearchTextBySelectorRequest request, TimeoutToken timeout)
+        {
+            if (!(request.ParentNode is IDriverUiNode parent) || string.IsNullOrWhiteSpace(request.Text))
+            {
+                return Task.FromResult<IReadOnlyList<IElementMatch>>(new IElementMatch[0]);
+            }
+
+            return WaitForMatchesAsync(() =>
+            {
+                var matches = new List<IElementMatch>();
+                for (var occurrence = 1; parent.UiNode.FindString(request.Text, occurrence, null) is { width: > 0, height: > 0 } region; occurrence++)
+                {
+                    matches.Add(new ElementMatch(new Rectangle(region.x - request.ApplicationLocation.X, region.y - request.ApplicationLocation.Y, region.width, region.height), 1));
+                }
+
+                return Task.FromResult(matches.ToArray());
+            }, timeout);
+        }
+
+        /// <summary>
+        /// Every run of words of the scrape that reads as the text, word by word.
+        /// </summary>
+        private static IReadOnlyList<IElementMatch> Search(ISearchTextRequest request)
+        {
+            var words = request.ScrapeResult?.Infos;
+            var textWords = request.Text?.Split(new char[0], StringSplitOptions.RemoveEmptyEntries) ?? new string[0];
+            if (words == null || textWords.Length == 0)
+            {
+                return new IElementMatch[0];
+            }
+
+            return Enumerable.Range(0, Math.Max(words.Count - textWords.Length + 1, 0))
+                .Where(start => textWords.Select((word, i) => word == words[start + i].Text).All(same => same))
+                .Select(start => (IElementMatch)new ElementMatch(words.Skip(start).Take(textWords.Length).Select(w => w.ClientRegion).Aggregate(Rectangle.Union), 1))
+                .ToArray();
+        }
+
+        private static async Task<IReadOnlyList<IElementMatch>> WaitForMatchesAsync(Func<Task<IElementMatch[]>> search, TimeoutToken timeout)
+        {
+            var matches = new IElementMatch[0];
+            await Wait.For(async () => (matches = await search()).Length > 0, timeout.GetRemainingMilliseconds(), timeout.CancellationToken);
             return matches;
         }
 

@@ -12,6 +12,7 @@ using UiPath.Semantic.Activities.Services.Helpers;
 using UiPath.Semantic.Activities.Services.Js;
 using UiPath.Semantic.Activities.Shared.Patterns.Contracts;
 using UiPath.Shared.Anchor2;
+using UiPath.UIAutomationNext.Activities.Services;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Logger;
@@ -40,18 +41,24 @@ namespace AutomationActivities.Tests.Semantic
 
             var schema = await CreateExtractor().GetSchemaAsync(new ExtractDOMRequest
             {
-                IndicateData = new IndicateElementData { Node = root, ImageArea = new Rectangle(0, 0, 800, 600) },
-                EnableTopLayerDetection = false,
-                EnableCVElementDetection = false,
-                EnableDOMRelationsAnchors = false,
-                ExtractCVTables = false,
-                ExtractFrameworkTables = false,
+                IndicateData = new IndicateElementData { Node = root, ImageArea = new Rectangle(0, 0, 800, 600), ImageBase64 = Page },
             }, new DOMSettings(), CancellationToken.None);
 
             Assert.Equal(new[] { "First name", "Last name" }, schema.PlainElements.Select(e => e.Key).OrderBy(k => k));
             var lastName = schema.PlainElements.Single(e => e.Key == "Last name");
             Assert.Equal(new Rectangle(120, 58, 200, 28), lastName.Bounds);
             Assert.Equal(new Rectangle(10, 62, 90, 18), lastName.KeyBounds);
+        }
+
+        private static string Page
+        {
+            get
+            {
+                using var page = new Bitmap(800, 600);
+                using var stream = new System.IO.MemoryStream();
+                page.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
+                return System.Convert.ToBase64String(stream.ToArray());
+            }
         }
 
         private IUiNodeX Add(string extractionId, string parentId, string tag, Rectangle region,
@@ -111,7 +118,7 @@ namespace AutomationActivities.Tests.Semantic
                 loggers,
                 js.Object,
                 Mock.Of<IDOMRelationsService>(),
-                Mock.Of<IComputerVisionService>(),
+                RuntimeServiceResolver.Get<IComputerVisionService>(),
                 new DOMExtractorRadioService(groupAnchor),
                 new DOMExtractorValueService(),
                 configuration.Object,
