@@ -28,8 +28,8 @@ namespace UiPath.UIAutomationNext.Services
 
         /// <summary>
         /// Without anchors that confirm it, the target's own match is taken unless the request
-        /// requires the anchors. Candidates that score alike leave the target ambiguous: none is
-        /// found, and all of them are in the result's matches.
+        /// requires the anchors. Candidates that score alike at different places leave the target
+        /// ambiguous: none is found, and all of them are in the result's matches.
         /// </summary>
         public async Task<ISearchResult> FindAsync(ITargetFindRequest request, CancellationToken token)
         {
@@ -64,7 +64,7 @@ namespace UiPath.UIAutomationNext.Services
             }
 
             var ranked = candidates.OrderByDescending(Score).ToArray();
-            var best = ranked.Length == 1 || (ranked.Length > 1 && Score(ranked[0]) > Score(ranked[1])) ? ranked[0] : null;
+            var best = ranked.Length > 0 && !ranked.Skip(1).Any(c => Score(c) == Score(ranked[0]) && c.Target.Region != ranked[0].Target.Region) ? ranked[0] : null;
             var found = ToResult(best?.Target);
             return new SearchResult
             {

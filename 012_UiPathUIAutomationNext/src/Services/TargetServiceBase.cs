@@ -148,13 +148,7 @@ namespace UiPath.UIAutomationNext.Services
                     }, target, timeout);
                     break;
                 case TargetSearchSteps.TextFindAll:
-                    result.Matches = await SearchAsync(new SearchTextBySelectorRequest
-                    {
-                        ParentNode = application,
-                        Text = target.NativeText,
-                        ApplicationLocation = location,
-                        Logger = cache.Logger,
-                    }, timeout);
+                    result.Matches = await SearchAsync(new SearchTextBySelectorRequest { ParentNode = application, Text = target.NativeText, Logger = cache.Logger }, timeout);
                     break;
                 case TargetSearchSteps.TextNative:
                     result.Matches = Search(new SearchTextRequest { Text = target.NativeText, ScrapeResult = cache.NativeScrapingResult, Logger = cache.Logger });
@@ -225,8 +219,8 @@ namespace UiPath.UIAutomationNext.Services
         }
 
         /// <summary>
-        /// Every occurrence of the text that the driver finds in the parent, again until some are
-        /// found or the time is up.
+        /// Every occurrence of the text that the driver finds in the parent (the application), with
+        /// its area relative to it, again until some are found or the time is up.
         /// </summary>
         private static Task<IReadOnlyList<IElementMatch>> SearchAsync(ISearchTextBySelectorRequest request, TimeoutToken timeout)
         {
@@ -240,7 +234,7 @@ namespace UiPath.UIAutomationNext.Services
                 var matches = new List<IElementMatch>();
                 for (var occurrence = 1; parent.UiNode.FindString(request.Text, occurrence, null) is { width: > 0, height: > 0 } region; occurrence++)
                 {
-                    matches.Add(new ElementMatch(new Rectangle(region.x - request.ApplicationLocation.X, region.y - request.ApplicationLocation.Y, region.width, region.height), 1));
+                    matches.Add(new ElementMatch(new Rectangle(region.x, region.y, region.width, region.height), 1));
                 }
 
                 return Task.FromResult(matches.ToArray());
