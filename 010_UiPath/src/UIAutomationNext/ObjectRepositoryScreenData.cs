@@ -13,8 +13,22 @@ namespace UiPath.UIAutomationNext
     [ObjectRepositoryMetadata(typeof(MetadataProvider))]
     public class ObjectRepositoryScreenData : ObjectRepositoryData, IObjectRepositoryScreenData
     {
+        private const string AppPath = "//" + nameof(ObjectRepositoryScreenData) + "." + nameof(TargetApp) + "/" + nameof(TargetApp) + "/";
+
+        /// <summary>
+        /// The application's selector, which the library's search looks for, its page, file path
+        /// and title, and its icon, kept apart.
+        /// </summary>
         internal static SerializationInfo SerializationInfo { get; } =
-            new(nameof(ObjectRepositoryScreenData), nameof(TargetApp));
+            new(nameof(ObjectRepositoryScreenData), nameof(TargetApp))
+            {
+                Attributes = new AttributeProcessing()
+                    .Add("Selector", AppPath + nameof(TargetApp.Selector), isSearchable: true)
+                    .Add("Url", AppPath + nameof(TargetApp.Url))
+                    .Add("FilePath", AppPath + nameof(TargetApp.FilePath))
+                    .Add("Title", AppPath + nameof(TargetApp.Title)),
+                Images = new ImageProcessing().Add(AppPath + nameof(TargetApp.IconBase64)),
+            };
 
         /// <summary>The content names an application card can be made from, this one first.</summary>
         public static IReadOnlyList<string> CompatibleContentNames { get; } =

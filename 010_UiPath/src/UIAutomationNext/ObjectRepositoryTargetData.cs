@@ -17,8 +17,20 @@ namespace UiPath.UIAutomationNext
     [ObjectRepositoryMetadata(typeof(MetadataProvider))]
     public class ObjectRepositoryTargetData : ObjectRepositoryData, IObjectRepositoryTargetData
     {
+        private const string TargetPath = "//" + nameof(ObjectRepositoryTargetData) + "." + nameof(TargetAnchorable) + "/" + nameof(TargetAnchorable) + "/";
+
+        /// <summary>
+        /// The target's selector, which the library's search looks for, its window's selector, and
+        /// its image, kept apart.
+        /// </summary>
         internal static SerializationInfo SerializationInfo { get; } =
-            new(nameof(ObjectRepositoryTargetData), nameof(TargetAnchorable));
+            new(nameof(ObjectRepositoryTargetData), nameof(TargetAnchorable))
+            {
+                Attributes = new AttributeProcessing()
+                    .Add("Selector", TargetPath + nameof(Target.FullSelectorArgument), isSearchable: true)
+                    .Add("ScopeSelector", TargetPath + nameof(TargetAnchorable.ScopeSelectorArgument)),
+                Images = new ImageProcessing().Add(TargetPath + nameof(Target.ImageBase64)),
+            };
 
         /// <summary>The content names an activity target can be made from, this one first.</summary>
         public static IReadOnlyList<string> CompatibleContentNames { get; } =

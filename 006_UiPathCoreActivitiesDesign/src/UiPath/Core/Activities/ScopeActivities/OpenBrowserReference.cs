@@ -1,11 +1,14 @@
 using System.Activities;
 using UiPath.Shared.ObjectLibrary;
+using UiPath.Shared.ObjectLibrary.Attributes;
+using UiPath.Shared.ObjectLibrary.Design;
 
 namespace UiPath.Core.Activities.ScopeActivities
 {
     /// <summary>
     /// The object library entry of the page an open browser activity opens.
     /// </summary>
+    [ObjectRepositoryMetadata(typeof(MetadataProvider))]
     public class OpenBrowserReference : IObjectReference, IHasSelector
     {
         public InArgument<string> Selector { get; set; }
@@ -15,7 +18,7 @@ namespace UiPath.Core.Activities.ScopeActivities
         public string Reference { get; set; }
         public string ContentHash { get; set; }
 
-        internal static SerializationInfo SerializationInfo { get; } = new SerializationInfo("OpenTargetBrowser");
+        internal static SerializationInfo SerializationInfo => MetadataProvider.Info;
 
         public static OpenBrowserReference FromOpenBrowser(OpenBrowser openBrowser)
         {
@@ -32,5 +35,19 @@ namespace UiPath.Core.Activities.ScopeActivities
         internal OpenBrowserReference ShallowCopy() => (OpenBrowserReference)MemberwiseClone();
 
         IObjectReference IObjectReference.ShallowCopy() => ShallowCopy();
+
+        /// <summary>
+        /// Hands the library the serialization info of the type: the page's address, which the
+        /// library's search looks for (the activity names no selector).
+        /// </summary>
+        internal sealed class MetadataProvider : IObjectRepositoryMetadataProvider
+        {
+            internal static SerializationInfo Info { get; } = new SerializationInfo("OpenTargetBrowser")
+            {
+                Attributes = new AttributeProcessing().Add(nameof(Url), "//" + nameof(Url), isSearchable: true),
+            };
+
+            public SerializationInfo SerializationInfo => Info;
+        }
     }
 }

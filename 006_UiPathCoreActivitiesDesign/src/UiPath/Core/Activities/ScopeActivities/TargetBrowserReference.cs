@@ -1,11 +1,14 @@
 using System.Activities;
 using UiPath.Shared.ObjectLibrary;
+using UiPath.Shared.ObjectLibrary.Attributes;
+using UiPath.Shared.ObjectLibrary.Design;
 
 namespace UiPath.Core.Activities.ScopeActivities
 {
     /// <summary>
     /// The object library entry of the browser tab a browser scope attaches to.
     /// </summary>
+    [ObjectRepositoryMetadata(typeof(MetadataProvider))]
     public class TargetBrowserReference : IObjectReference, IHasSelector
     {
         public InArgument<string> Selector { get; set; }
@@ -14,7 +17,7 @@ namespace UiPath.Core.Activities.ScopeActivities
         public string Reference { get; set; }
         public string ContentHash { get; set; }
 
-        internal static SerializationInfo SerializationInfo { get; } = new SerializationInfo("TargetBrowser");
+        internal static SerializationInfo SerializationInfo => MetadataProvider.Info;
 
         public static TargetBrowserReference FromBrowserScope(BrowserScope browserScope)
         {
@@ -31,5 +34,19 @@ namespace UiPath.Core.Activities.ScopeActivities
         internal TargetBrowserReference ShallowCopy() => (TargetBrowserReference)MemberwiseClone();
 
         IObjectReference IObjectReference.ShallowCopy() => ShallowCopy();
+
+        /// <summary>
+        /// Hands the library the serialization info of the type: the tab's selector, which the
+        /// library's search looks for.
+        /// </summary>
+        internal sealed class MetadataProvider : IObjectRepositoryMetadataProvider
+        {
+            internal static SerializationInfo Info { get; } = new SerializationInfo("TargetBrowser")
+            {
+                Attributes = new AttributeProcessing().Add(nameof(Selector), "//" + nameof(Selector), isSearchable: true),
+            };
+
+            public SerializationInfo SerializationInfo => Info;
+        }
     }
 }

@@ -1,11 +1,14 @@
 using System.Activities;
 using UiPath.Shared.ObjectLibrary;
+using UiPath.Shared.ObjectLibrary.Attributes;
+using UiPath.Shared.ObjectLibrary.Design;
 
 namespace UiPath.Core.Activities.ScopeActivities
 {
     /// <summary>
     /// The object library entry of the window a window scope or a close window activity attaches to.
     /// </summary>
+    [ObjectRepositoryMetadata(typeof(MetadataProvider))]
     public class TargetWindowReference : IObjectReference, IHasSelector
     {
         public InArgument<string> Selector { get; set; }
@@ -13,7 +16,7 @@ namespace UiPath.Core.Activities.ScopeActivities
         public string Reference { get; set; }
         public string ContentHash { get; set; }
 
-        internal static SerializationInfo SerializationInfo { get; } = new SerializationInfo("TargetWindow");
+        internal static SerializationInfo SerializationInfo => MetadataProvider.Info;
 
         public static TargetWindowReference FromWindowScope(WindowScope windowScope)
         {
@@ -40,5 +43,19 @@ namespace UiPath.Core.Activities.ScopeActivities
         internal TargetWindowReference ShallowCopy() => (TargetWindowReference)MemberwiseClone();
 
         IObjectReference IObjectReference.ShallowCopy() => ShallowCopy();
+
+        /// <summary>
+        /// Hands the library the serialization info of the type: the window's selector, which the
+        /// library's search looks for.
+        /// </summary>
+        internal sealed class MetadataProvider : IObjectRepositoryMetadataProvider
+        {
+            internal static SerializationInfo Info { get; } = new SerializationInfo("TargetWindow")
+            {
+                Attributes = new AttributeProcessing().Add(nameof(Selector), "//" + nameof(Selector), isSearchable: true),
+            };
+
+            public SerializationInfo SerializationInfo => Info;
+        }
     }
 }
