@@ -61,9 +61,10 @@ namespace UiPath.Core.Activities.Design
 
         /// <summary>
         /// The activity's Target (selector, clipping region, informative screenshot...), or null
-        /// while the activity has none.
+        /// while the activity has none. An activity without a Target property (a trigger, a window
+        /// scope) holds those itself and is its own target.
         /// </summary>
-        public ModelItem TargetModelItem => ModelItem?.Properties.Find(TargetPropertyName)?.Value;
+        public ModelItem TargetModelItem => ModelItem?.Properties.Find(TargetPropertyName) is { } target ? target.Value : ModelItem;
 
         /// <summary>
         /// What an indication picks: an element, a window, an image's scope...
@@ -129,12 +130,7 @@ namespace UiPath.Core.Activities.Design
             }
 
             var targetProperty = ModelItem.Properties.Find(TargetPropertyName);
-            if (targetProperty == null)
-            {
-                return true;
-            }
-
-            if (targetProperty.Value == null)
+            if (targetProperty != null && targetProperty.Value == null)
             {
                 targetProperty.SetValue(new Target());
             }

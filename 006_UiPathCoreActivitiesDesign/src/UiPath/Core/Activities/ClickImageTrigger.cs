@@ -8,6 +8,7 @@ namespace UiPath.Core.Activities
     /// </summary>
     public class ClickImageTrigger : SelectorTriggerActivity, IImageActivity
     {
+        public ImageTarget Image { get; set; }
         public InArgument<Rectangle> ClippingRegion { get; set; }
         public KeyModifiers KeyModifiers { get; set; }
         public MouseButton MouseButton { get; set; }

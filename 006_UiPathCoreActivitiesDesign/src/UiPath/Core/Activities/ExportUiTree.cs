@@ -7,6 +7,7 @@ namespace UiPath.Core.Activities
     /// </summary>
     public class ExportUiTree : Activity
     {
+        public Target Target { get; set; }
         public InArgument<string> DestinationFile { get; set; }
         public OutArgument<string> ExportedString { get; set; }
         public InArgument<string> Filter { get; set; }

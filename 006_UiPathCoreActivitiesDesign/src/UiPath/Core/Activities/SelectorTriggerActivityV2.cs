@@ -9,5 +9,8 @@ namespace UiPath.Core.Activities
     {
         public InArgument<string> Selector { get; set; }
         public InArgument<int> TriggerMode { get; set; }
+        public string InformativeScreenshot { get; set; }
+        public string Reference { get; set; }
+        public string ContentHash { get; set; }
     }
 }

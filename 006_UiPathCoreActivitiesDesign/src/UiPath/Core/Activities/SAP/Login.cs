@@ -7,6 +7,7 @@ namespace UiPath.Core.Activities.SAP
     /// </summary>
     public class Login : Activity
     {
+        public Target Target { get; set; }
         public InArgument<string> Username { get; set; }
         public InArgument<string> Password { get; set; }
         public InArgument<System.Security.SecureString> SecurePassword { get; set; }
