@@ -125,6 +125,7 @@ namespace UiPath.Core.Activities.Design
             AddColorAttribute(builder);
             AddEditorAttributes(builder);
             AddPropertyEditors(builder);
+            AddActivityMetadata(builder);
             AddCustomAttributes(builder);
             AddDescriptionAttributes(builder);
             AddDefaultTypeArgumentAttribute(builder);

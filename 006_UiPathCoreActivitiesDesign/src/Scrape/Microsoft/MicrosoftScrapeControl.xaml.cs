@@ -94,7 +94,7 @@ namespace UiPath.Core.Activities.Design.Scrape.Microsoft
         /// Matches an engine language against culture display names, ignoring case; unmatched names
         /// are returned unchanged.
         /// </summary>
-        private static string GetCultureShortName(string culture)
+        internal static string GetCultureShortName(string culture)
         {
             var cultureInfo = _cultures.FirstOrDefault(cultureInfo => string.Equals(culture, cultureInfo.DisplayName, StringComparison.OrdinalIgnoreCase));
             if (cultureInfo is null)

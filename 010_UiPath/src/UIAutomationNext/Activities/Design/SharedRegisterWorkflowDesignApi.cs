@@ -7,13 +7,15 @@ using UiPath.UIAutomationNext.Activities.Design.ObjectBrowserEditors;
 using UiPath.UIAutomationNext.Activities.Design.Services;
 using UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
 using UiPath.UIAutomationNext.Contracts;
+using UiPath.UIAutomationNext.Shared.RecoveryPanel;
 
 namespace UiPath.UIAutomationNext.Activities.Design
 {
     /// <summary>
     /// Hands the design host's API to the designers' parts that work through it, on every
-    /// platform: the object repository's drag overlays, contents and selector, and the designers' services
-    /// that read the host (its windows, variables, expressions, widgets, code editor, project).
+    /// platform: the object repository's drag overlays, contents and selector, the designers' services
+    /// that read the host (its theme and profile, windows, variables, expressions, widgets, code editor,
+    /// project) and the recovery panel.
     /// </summary>
     internal static class SharedRegisterWorkflowDesignApi
     {
@@ -33,10 +35,12 @@ namespace UiPath.UIAutomationNext.Activities.Design
                 ActivitySynonymService.Initialize(api);
 
             InitializeServices(api, ServiceResolver.Instance);
+            RecoveryPanelServiceRegister.Initialize(api, ServiceResolver.Instance, ServiceResolver.Register);
         }
 
         internal static void InitializeServices(IWorkflowDesignApi api, IServiceResolver resolver)
         {
+            StudioService.Instance.Initialize(api);
             resolver.Get<IProjectService>()?.Initialize(api);
             resolver.Get<IStudioWindowService>()?.Initialize(api);
             resolver.Get<IStudioGovernanceService>()?.Initialize(api);

@@ -22,7 +22,7 @@ namespace UiPath.UIAutomationNext.Activities.Design
         /// <summary>
         /// A portable project runs the design package in a .NET (not .NET Framework) host.
         /// </summary>
-        protected static bool IsPortableProject { get; } = Environment.Version.Major >= 5;
+        protected internal static bool IsPortableProject { get; } = Environment.Version.Major >= 5;
 
         /// <summary>
         /// Gives the host contract of a feature; set when the host initializes the package.

@@ -93,6 +93,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.Configuration
                 r.Get<ISearchService>(),
                 r.Get<ITaggedLoggerFactory>()));
             register.Register<IDriverSelectionProvider>(r => new UiPath.UIAutomationNext.Recorder.DriverSelectionProvider(r.Get<IDriverService>(), r.Get<ISelectorService>()));
+            register.RegisterSingleton<IDriverSelectionValidationService>(r => new UiPath.UIAutomationNext.Recorder.DriverSelectionValidationService(r.Get<IDriverService>()));
             register.RegisterSingleton<IAutoAnchorService>(_ => new AutoAnchorService());
             // Registered per request, so each consumer gets its own provider. It pulls in several
             // dozen services, but nearly all of them are singletons registered here and are
@@ -195,7 +196,9 @@ namespace UiPath.UIAutomationNext.Activities.Design.Configuration
                 r.Get<IOperationContextService>()));
             // The progress-scope factory below is built from this factory, so both stay single
             // shared instances.
-            register.RegisterSingleton<IUiaSkeletonInjectorFactory>(r => new UiaSkeletonInjectorFactory(r.Get<IEmbeddedResourceService>(), r.Get<IBaseLogger>(), r.Get<IDriverCachedJsExecutorService>()));
+            // The logger is registered by the platform a view model starts, so it is read when an
+            // injector is made.
+            register.RegisterSingleton<IUiaSkeletonInjectorFactory>(r => new UiaSkeletonInjectorFactory(r.Get<IEmbeddedResourceService>(), r.GetLazy<IBaseLogger>(), r.Get<IDriverCachedJsExecutorService>()));
             register.RegisterSingleton<IDiscoverFieldsProgressScopeFactory>(r => new DiscoverFieldsProgressScopeFactory(r.Get<IUiaSkeletonInjectorFactory>()));
             register.RegisterSingleton<IImageViewerService>(r => new ImageViewerService(r.Get<IDispatcherService>(), r.Get<IWindowService>()));
             register.RegisterSingleton<IMessageBoxService>(r => new MessageBoxService());
@@ -250,6 +253,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.Configuration
             // ApplicationWindowsService and the window services ask for.
             register.RegisterSingleton<IWin32Service>(r => new UiPath.Shared.Recorder.WindowsApi.Win32Service());
             register.RegisterSingleton<IElementScreenshotService>(r => new UiPath.Shared.Recorder.Design.Services.ElementScreenshotService(r.Get<UiPath.Shared.Recorder.Services.Contracts.IUiDpiService>(), r.Get<IWin32Service>()));
+            register.RegisterSingleton<UiPath.UIAutomationNext.Contracts.IScreenshotService>(_ => new InformativeScreenshotService());
             // Per request like IDriverDescriptorProvider. Every dependency it takes is a
             // singleton, so only the provider object itself differs between requests.
             register.Register<IObjectRepositoryProvider>(r => new ObjectRepositoryProvider(r.Get<IObjectRepositoryService>(),

@@ -1,4 +1,5 @@
 using System.Activities;
+using System.Activities.DesignViewModels;
 using System.Activities.Presentation;
 using System.Activities.Presentation.PropertyEditing;
 using System.ComponentModel;
@@ -54,6 +55,14 @@ internal class ActivityMetadata : IActivityMetadata
     {
         _attributes.Add(new ActivityAttribute(new CategoryAttribute(category), StudioProfile.Any, PortableFilter.None));
         return this;
+    }
+
+    /// <summary>
+    /// Names the view model that the host builds to show the activity's properties.
+    /// </summary>
+    public ActivityMetadata WithViewModel(Type viewModelType)
+    {
+        return Add(new ViewModelClassAttribute(viewModelType));
     }
 
     /// <summary>
@@ -217,6 +226,13 @@ internal class ActivityMetadata<TActivity> : IActivityMetadata
     public ActivityMetadata<TActivity> WithCategory(string category)
     {
         _backingActivityMetadata.WithCategory(category);
+        return this;
+    }
+
+    public ActivityMetadata<TActivity> WithViewModel<T>()
+        where T : DesignPropertiesViewModel
+    {
+        _backingActivityMetadata.WithViewModel(typeof(T));
         return this;
     }
 

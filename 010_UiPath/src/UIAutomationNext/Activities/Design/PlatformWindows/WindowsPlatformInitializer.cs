@@ -33,6 +33,7 @@ internal class WindowsPlatformInitializer : PlatformInitializer
             new WindowsObjectRepositoryFactory(serviceResolver));
         register.RegisterSingleton<IPortableIndicateFactory>(_ => new WindowsIndicateFactory());
         register.RegisterSingleton<IBaseLogger>(_ => new BaseLogger());
+        register.RegisterSingleton<ISaveAndRestoreStudioFactory>(r => new SaveAndRestoreStudioWindowsFactory(r.Get<IStudioWindowService>(), r.Get<IWin32Service>()));
         
         
         // All registration is synchronous, so an already completed task is returned.

@@ -1,3 +1,5 @@
+using UiPath.Studio.Activities.Api;
+using UiPath.Studio.Api.Theme;
 using UiPath.UIAutomationNext.Contracts;
 
 namespace UiPath.UIAutomationNext.Activities.Design.Services;
@@ -37,4 +39,27 @@ internal class StudioService : IStudioService
     public UiPath.Core.Theme Theme { get; internal set; }
 
     public UiPath.Shared.ObjectLibrary.ILibraryService LibraryService { get; internal set; }
+
+    /// <summary>
+    /// Reads what the host tells of itself: StudioX is its Business profile, a portable project
+    /// runs in a .NET host, and its theme is the one it reports (high contrast keeps the default).
+    /// </summary>
+    internal void Initialize(IWorkflowDesignApi api)
+    {
+        PortableProject = DesignerMetadataCore.IsPortableProject;
+        if (api.HasFeature("StudioDesignSettingsV4"))
+        {
+            StudioX = api.StudioDesignSettings?.Profile == WellKnownProfiles.StudioDesktopBusiness;
+        }
+
+        if (api.HasFeature(DesignFeatureKeys.Theme))
+        {
+            Theme = (ThemeType?)api.Theme?.GetThemeType() switch
+            {
+                ThemeType.Light => UiPath.Core.Theme.Light,
+                ThemeType.Dark => UiPath.Core.Theme.Dark,
+                _ => UiPath.Core.Theme.Default,
+            };
+        }
+    }
 }

@@ -1,13 +1,16 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
+using System.Windows;
 using System.Windows.Input;
 using UiPath.Semantic.Activities.Services.Contracts;
 using UiPath.Shared.Recorder.Design.Services.Contracts;
 using UiPath.Shared.Recorder.Main.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.Recorder.Contracts;
+using UiPath.UIAutomationNext.Activities.Design.Extensions;
 using UiPath.UIAutomationNext.Activities.Design.Services.Contracts;
 using UiPath.UIAutomationNext.Contracts;
+using UiPath.UIAutomationNext.Enums;
 using IKeyboardService = UiPath.UIAutomationNext.Activities.Design.Services.Contracts.IKeyboardService;
 using IScreenshotService = UiPath.UIAutomationNext.Contracts.IScreenshotService;
 
@@ -21,9 +24,11 @@ internal class UISelectionService : IUISelectionService
 {
     private readonly IDriverInitializationService _driverInitializationService;
     private readonly IWindowService _windowService;
+    private readonly IExtensionInstallerService _extensionInstallerService;
     private readonly IScreenshotService _screenshotService;
     private readonly IKeyboardService _keyboardService;
     private readonly ISelectionBuilder _selectionBuilder;
+    private readonly IDriverExtensionInstallerService _driverExtensionInstallerService;
 
     public UISelectionService(IDriverInitializationService driverInitializationService, IWindowService windowService, IExtensionInstallerService extensionInstallerService,
         IProcessService processService, IScreenshotService screenshotService, IStudioService studioService, IEnvironmentService environmentService, IKeyboardService keyboardService,
@@ -31,9 +36,11 @@ internal class UISelectionService : IUISelectionService
     {
         _driverInitializationService = driverInitializationService;
         _windowService = windowService;
+        _extensionInstallerService = extensionInstallerService;
         _screenshotService = screenshotService;
         _keyboardService = keyboardService;
         _selectionBuilder = selectionBuilder;
+        _driverExtensionInstallerService = driverExtensionInstallerService;
     }
 
     public async Task<ISelectionApplicationData> StartSelectionAsync(IDescriptorProviderCore provider, ISelectionOptions options, Action runBeforeExtensionInstall = null, bool isMinimizedRequired = true)
@@ -43,6 +50,7 @@ internal class UISelectionService : IUISelectionService
             return null;
         }
 
+        provider.Validation = null;
         var selection = _selectionBuilder.CreateSelection(provider.SelectionProvider, provider);
         var result = await StartSelectionAsync(selection, options, runBeforeExtensionInstall, isMinimizedRequired);
         await ProcessValidationsAsync(provider, runBeforeExtensionInstall);
@@ -80,12 +88,40 @@ internal class UISelectionService : IUISelectionService
     }
 
     /// <summary>
-    /// Acts on what the provider's validation of the pick reports; the providers' validations
-    /// report nothing to act on, so there is nothing to install before the caller goes on.
+    /// Acts on what the provider left to it of the pick: an element that needs an extension gets
+    /// it when the user agrees, once the caller has done what it must before (close its window),
+    /// through Studio's installer when Studio has one, else through the driver's. The validation
+    /// is acted on once.
     /// </summary>
-    public Task ProcessValidationsAsync(IDescriptorProviderCore provider, Action runBeforeExtensionInstall = null)
+    public async Task ProcessValidationsAsync(IDescriptorProviderCore provider, Action runBeforeExtensionInstall = null)
     {
-        return Task.CompletedTask;
+        var validation = provider?.Validation;
+        if (validation == null)
+        {
+            return;
+        }
+
+        provider.Validation = null;
+        if (validation.ExtensionToInstall == ExtensionType.None)
+        {
+            return;
+        }
+
+        var question = new NodeValidationStatus { ExtensionToInstall = validation.ExtensionToInstall }.GetExtensionMessageSettings(false);
+        if (await _windowService.ShowAsync(question) != MessageBoxResult.Yes)
+        {
+            return;
+        }
+
+        runBeforeExtensionInstall?.Invoke();
+        if (_extensionInstallerService?.IsEnabled == true)
+        {
+            _extensionInstallerService.InstallExtension(validation.ExtensionToInstall);
+        }
+        else if (_driverExtensionInstallerService?.IsAvailable == true)
+        {
+            await _driverExtensionInstallerService.InstallExtensionAsync(validation.ExtensionToInstall);
+        }
     }
 
     public Task ProcessApplicationDataAsync(ISelectionApplicationData applicationData)

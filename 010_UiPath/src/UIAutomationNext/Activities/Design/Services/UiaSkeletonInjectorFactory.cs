@@ -13,12 +13,12 @@ namespace UiPath.UIAutomationNext.Activities.Design.Services
     internal class UiaSkeletonInjectorFactory : IUiaSkeletonInjectorFactory
     {
         private readonly IEmbeddedResourceService _resourceService;
-        private readonly IBaseLogger _logger;
+        private readonly Lazy<IBaseLogger> _logger;
         private readonly IDriverCachedJsExecutorService _driverCachedJsExecutor;
         private readonly CachedJsKey _executeUiaSkeletonRequestId;
         private readonly CachedJsKey _uiaSkeletonId;
 
-        public UiaSkeletonInjectorFactory(IEmbeddedResourceService resourceService, IBaseLogger logger, IDriverCachedJsExecutorService driverCachedJsScript)
+        public UiaSkeletonInjectorFactory(IEmbeddedResourceService resourceService, Lazy<IBaseLogger> logger, IDriverCachedJsExecutorService driverCachedJsScript)
         {
             _resourceService = resourceService;
             _logger = logger;
@@ -48,12 +48,12 @@ namespace UiPath.UIAutomationNext.Activities.Design.Services
         /// node.
         /// </summary>
         public IUiaSkeletonInjector CreateInjectorForDriver(IUiNodeX uiNode) =>
-            new UiaSkeletonInjector(new DriverJsExecutor(uiNode, _driverCachedJsExecutor), _logger, _executeUiaSkeletonRequestId, _uiaSkeletonId);
+            new UiaSkeletonInjector(new DriverJsExecutor(uiNode, _driverCachedJsExecutor), _logger.Value, _executeUiaSkeletonRequestId, _uiaSkeletonId);
 
         /// <summary>
         /// Remote injectors use the supplied executor but reuse the same cached script keys.
         /// </summary>
         public IUiaSkeletonInjector CreateInjectorForRemoteExecutor(IExecuteJsService scriptExecutor) =>
-            new UiaSkeletonInjector(scriptExecutor, _logger, _executeUiaSkeletonRequestId, _uiaSkeletonId);
+            new UiaSkeletonInjector(scriptExecutor, _logger.Value, _executeUiaSkeletonRequestId, _uiaSkeletonId);
     }
 }
