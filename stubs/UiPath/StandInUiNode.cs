@@ -1,10 +1,12 @@
 // Stand-in for the native automation driver's node object (the driver's COM server is not here).
-// It holds the element given to it: attributes, bounds, text and children; it answers selectors by
-// those attributes. The driver's other operations (input, scraping, browsers, highlighting) act on
-// real applications and throw NotSupportedException here.
+// A node points at an element of the stand-in desktop (its tag, attributes, bounds, text and
+// children), as do its clones; it answers selectors by those attributes. The driver's other
+// operations (input, scraping, browsers, highlighting) act on real applications and throw
+// NotSupportedException here.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
@@ -13,34 +15,66 @@ namespace UiPath
 {
     public class StandInUiNode : UiNode
     {
-        private readonly Dictionary<string, string> _attributes;
-        private readonly List<StandInUiNode> _children = new List<StandInUiNode>();
+        private readonly Element _element;
 
         /// <summary>
         /// The tag is the selector tag that matches the node (wnd, ctrl, webctrl ...).
         /// </summary>
         public StandInUiNode(string tag, IDictionary<string, string> attributes, Rectangle bounds = default, string text = null)
+            : this(new Element(tag, attributes, bounds, text))
         {
-            Tag = tag;
-            _attributes = new Dictionary<string, string>(attributes ?? new Dictionary<string, string>());
-            Bounds = bounds;
-            Text = text;
         }
 
-        public string Tag { get; }
+        private StandInUiNode(Element element)
+        {
+            _element = element;
+        }
 
-        public Rectangle Bounds { get; set; }
+        public string Tag => _element.Tag;
 
-        public string Text { get; set; }
+        public Rectangle Bounds { get => _element.Bounds; set => _element.Bounds = value; }
 
-        public StandInUiNode ParentNode { get; private set; }
+        public string Text { get => _element.Text; set => _element.Text = value; }
 
-        public IReadOnlyList<StandInUiNode> Children => _children;
+        public StandInUiNode ParentNode => _element.Parent;
+
+        public IReadOnlyList<StandInUiNode> Children => _element.Children;
 
         public StandInUiNode Add(StandInUiNode child)
         {
-            child.ParentNode = this;
-            _children.Add(child);
+            child._element.Parent = this;
+            _element.Children.Add(child);
+            return this;
+        }
+
+        /// <summary>
+        /// The element of an XML element of a screen file: the element's name is the selector tag,
+        /// its attributes are the node's, but for "text" (its text) and "bounds" (its area on the
+        /// screen: x,y,width,height), and its child elements are the node's children.
+        /// </summary>
+        public static StandInUiNode FromXml(XElement element) => new StandInUiNode(element.Name.LocalName, null).Load(element);
+
+        /// <summary>
+        /// Takes the attributes, text, bounds and children of the XML element (as FromXml reads
+        /// them) in place of its own; its former children leave the screen.
+        /// </summary>
+        public StandInUiNode Load(XElement element)
+        {
+            _element.Attributes.Clear();
+            foreach (var attribute in element.Attributes().Where(a => a.Name != "text" && a.Name != "bounds"))
+            {
+                _element.Attributes[attribute.Name.LocalName] = attribute.Value;
+            }
+
+            Text = (string)element.Attribute("text");
+            Bounds = ParseBounds((string)element.Attribute("bounds"));
+            _element.Children.ForEach(child => child._element.Parent = null);
+            _element.Children.Clear();
+            foreach (var child in element.Elements())
+            {
+                Add(FromXml(child));
+            }
+
             return this;
         }
 
@@ -65,7 +99,7 @@ namespace UiPath
                 case "position":
                     return Bounds;
                 default:
-                    return _attributes.TryGetValue(bstrAttr, out var value) ? value : null;
+                    return _element.Attributes.TryGetValue(bstrAttr, out var value) ? value : null;
             }
         }
 
@@ -77,25 +111,25 @@ namespace UiPath
             }
             else
             {
-                _attributes[bstrAttr] = vValue?.ToString();
+                _element.Attributes[bstrAttr] = vValue?.ToString();
             }
 
             return this;
         }
 
-        public bool HasAttribute(string bstrAttr) => _attributes.ContainsKey(bstrAttr);
+        public bool HasAttribute(string bstrAttr) => _element.Attributes.ContainsKey(bstrAttr);
 
-        public string[] attributes => _attributes.Keys.ToArray();
+        public string[] attributes => _element.Attributes.Keys.ToArray();
 
         public void GetAllAttributes(out string[] pNames, out object[] pValues)
         {
-            pNames = _attributes.Keys.ToArray();
-            pValues = _attributes.Values.Cast<object>().ToArray();
+            pNames = _element.Attributes.Keys.ToArray();
+            pValues = _element.Attributes.Values.Cast<object>().ToArray();
         }
 
         public bool IsValid() => true;
 
-        public bool IsEqual(UiNode pNode) => ReferenceEquals(this, pNode);
+        public bool IsEqual(UiNode pNode) => pNode is StandInUiNode other && other._element == _element;
 
         public UiNode Parent() => ParentNode;
 
@@ -125,13 +159,13 @@ namespace UiPath
         public string GetRelativeSelector(UiNode relativeAncestor)
         {
             var chain = new List<StandInUiNode>();
-            for (var node = this; node?.ParentNode != null && !ReferenceEquals(node, relativeAncestor); node = node.ParentNode)
+            for (var node = this; node?.ParentNode != null && !node.IsEqual(relativeAncestor); node = node.ParentNode)
             {
                 chain.Insert(0, node);
             }
 
             return string.Concat(chain.Select(n =>
-                "<" + n.Tag + string.Concat(n._attributes.Select(a => " " + a.Key + "='" + a.Value + "'")) + " />"));
+                "<" + n.Tag + string.Concat(n._element.Attributes.Select(a => " " + a.Key + "='" + a.Value + "'")) + " />"));
         }
 
         public UiNode FromSelector(string bstrSelector) => Find(bstrSelector).FirstOrDefault();
@@ -282,12 +316,49 @@ namespace UiPath
         public UiVisibilityLevel visibility { get => throw new NotSupportedException(); }
         public UiWaitForReadyLevels waitForReadyLevel { get => throw new NotSupportedException(); set => throw new NotSupportedException(); }
 
-        private IEnumerable<StandInUiNode> Descendants() => _children.SelectMany(c => new[] { c }.Concat(c.Descendants()));
+        private IEnumerable<StandInUiNode> Descendants() => _element.Children.SelectMany(c => new[] { c }.Concat(c.Descendants()));
 
         private static bool IsMatch(string pattern, string value)
         {
             var regex = "^" + Regex.Escape(pattern).Replace("\\*", ".*").Replace("\\?", ".") + "$";
             return value != null && Regex.IsMatch(value, regex, RegexOptions.IgnoreCase);
+        }
+
+        private static Rectangle ParseBounds(string bounds)
+        {
+            if (bounds == null)
+            {
+                return Rectangle.Empty;
+            }
+
+            var values = bounds.Split(',').Select(value => int.Parse(value.Trim(), CultureInfo.InvariantCulture)).ToArray();
+            return new Rectangle(values[0], values[1], values[2], values[3]);
+        }
+
+        /// <summary>
+        /// What a node and its clones point at.
+        /// </summary>
+        private sealed class Element
+        {
+            public Element(string tag, IDictionary<string, string> attributes, Rectangle bounds, string text)
+            {
+                Tag = tag;
+                Attributes = new Dictionary<string, string>(attributes ?? new Dictionary<string, string>());
+                Bounds = bounds;
+                Text = text;
+            }
+
+            public string Tag { get; }
+
+            public Dictionary<string, string> Attributes { get; }
+
+            public Rectangle Bounds { get; set; }
+
+            public string Text { get; set; }
+
+            public StandInUiNode Parent { get; set; }
+
+            public List<StandInUiNode> Children { get; } = new List<StandInUiNode>();
         }
     }
 }

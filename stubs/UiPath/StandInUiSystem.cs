@@ -1,8 +1,10 @@
 // Stand-in for the native automation driver's system object (the driver's COM server is not here).
-// It holds the desktop, whose windows are given to it; starting an application records the command
-// and answers with the desktop's window that matches the selector. Browsers are not started here.
+// It holds the desktop, whose windows come from a screen file (see UiFactory); starting an
+// application records the command and answers with the desktop's window that matches the selector.
+// Browsers are not started here.
 using System;
 using System.Collections.Generic;
+using System.Xml.Linq;
 
 namespace UiPath
 {
@@ -31,6 +33,15 @@ namespace UiPath
         /// The SAP connectivity SDK that SAP GUI is reached through; null for direct access.
         /// </summary>
         public object SapSdk { get; private set; }
+
+        /// <summary>
+        /// The desktop takes the attributes, bounds and windows of the screen's root element (see
+        /// StandInUiNode.FromXml) in place of the ones it had.
+        /// </summary>
+        public void LoadScreen(XElement screen)
+        {
+            Desktop.Load(screen);
+        }
 
         public UiNode StartInteractiveApplication(string bstrSelector, string bstrFilePath, string bstrArguments, StartApplicationFlags flags)
         {

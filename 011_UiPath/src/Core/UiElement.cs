@@ -32,8 +32,8 @@ namespace UiPath.Core
 
         /// <summary>
         /// The driver's desktop node, from which elements are found by screen region and read back
-        /// from their serialized form. Null until the driver is loaded; those lookups then throw
-        /// NotSupportedException.
+        /// from their serialized form. The automation core's start (its service registry) sets it to
+        /// the driver it loads; before that, those lookups throw NotSupportedException.
         /// </summary>
         internal static Func<UiNode> DesktopNode { get; set; }
 

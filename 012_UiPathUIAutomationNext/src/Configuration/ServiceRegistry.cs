@@ -9,12 +9,14 @@ namespace UiPath.UIAutomationNext.Configuration;
 
 /// <summary>
 /// Wires the automation core's services (selectors, the driver's operations, logging, the Windows
-/// helpers) that the activities' and the designers' registries take as registered elsewhere.
+/// helpers) that the activities' and the designers' registries take as registered elsewhere; the
+/// driver's desktop node and system object come from the driver loaded once (AutomationDriver).
 /// </summary>
 internal static class ServiceRegistry
 {
     public static void Register(IServiceRegister register)
     {
+        UiPath.Core.UiElement.DesktopNode = () => AutomationDriver.Desktop;
         register.RegisterSingleton<ITaggedLoggerFactory>(_ => new TaggedLoggerFactory());
         register.RegisterSingleton<ISelectorService>(_ => new SelectorService());
         register.RegisterSingleton<IWin32Service>(_ => new UiPath.Shared.Recorder.WindowsApi.Win32Service());
@@ -36,7 +38,8 @@ internal static class ServiceRegistry
         register.RegisterSingleton<IEmbeddedResourceService>(_ => new EmbeddedResourceService());
         register.RegisterSingleton<IDriverService>(r => new DriverService(r.Get<ISelectorService>(), new Lazy<IDriverAsyncService>(() => r.Get<IDriverAsyncService>())));
         register.RegisterSingleton<IDriverAsyncService>(_ => new DriverAsyncService());
-        register.RegisterSingleton<IDriverBrowserService>(_ => new DriverBrowserService());
+        register.RegisterSingleton<IDriverBrowserService>(_ => new DriverBrowserService(AutomationDriver.System));
+        register.RegisterSingleton<IUiSystemX>(_ => new UiSystemX(AutomationDriver.System));
         register.RegisterSingleton<IActivityActionService>(r => new ActivityActionService(r.Get<IDriverService>()));
         register.RegisterSingleton<IDriverAsyncBrowserService>(r => new DriverAsyncBrowserService(r.Get<IDriverService>(), r.Get<IDriverAsyncService>(), r.Get<IDriverBrowserService>()));
         register.RegisterSingleton<INodeScreenshotService>(r => new NodeScreenshotService(r.Get<IDriverAsyncService>(), r.Get<IImageService>()));

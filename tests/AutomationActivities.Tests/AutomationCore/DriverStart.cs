@@ -1,28 +1,33 @@
-using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
+using System.Xml.Linq;
 using UiPath;
+using UiPath.UIAutomationNext;
+using UiPath.UIAutomationNext.Activities.Services;
 using UiPath.UIAutomationNext.Contracts;
 
 namespace AutomationActivities.Tests.AutomationCore
 {
     /// <summary>
-    /// A desktop of the stand-in driver with one application window, and a request to start it.
+    /// A screen of the stand-in driver that the program's start loads, by default a desktop with one
+    /// application window, and a request to start that application.
     /// </summary>
     internal class DriverStart : IStartApplicationRequest
     {
-        public DriverStart()
+        public const string NotepadScreen = "<desktop bounds='0,0,1920,1080'><wnd app='notepad.exe' title='Untitled' bounds='100,100,800,600' /></desktop>";
+
+        public DriverStart(string screen = NotepadScreen)
         {
-            Desktop = new StandInUiNode("desktop", null);
-            Window = new StandInUiNode("wnd", new Dictionary<string, string> { ["app"] = "notepad.exe", ["title"] = "Untitled" }, new Rectangle(100, 100, 800, 600));
-            Desktop.Add(Window);
-            System = new StandInUiSystem(Desktop);
+            Desktop = LoadScreen(screen);
+            Window = Desktop.Children.FirstOrDefault();
         }
 
         public StandInUiNode Desktop { get; }
 
         public StandInUiNode Window { get; }
 
-        public StandInUiSystem System { get; }
+        /// <summary>The driver's system object, as the program loaded it.</summary>
+        public StandInUiSystem System => (StandInUiSystem)AutomationDriver.System;
 
         public string Selector { get; set; } = "<wnd app='notepad.exe' />";
 
@@ -30,11 +35,30 @@ namespace AutomationActivities.Tests.AutomationCore
 
         public string Arguments { get; set; }
 
-        public StandInUiNode AddButton(string name, Rectangle bounds)
+        /// <summary>
+        /// Starts the automation core as the activities do, and puts the screen (XML as a screen file
+        /// holds it) on the desktop of the driver it loads; gives that desktop.
+        /// </summary>
+        public static StandInUiNode LoadScreen(string screen)
         {
-            var button = new StandInUiNode("ctrl", new Dictionary<string, string> { ["name"] = name, ["role"] = "push button" }, bounds);
-            Window.Add(button);
-            return button;
+            RuntimeServiceResolver.Get<IDriverService>();
+            var system = (StandInUiSystem)AutomationDriver.System;
+            system.LoadScreen(XElement.Parse(screen));
+            return system.Desktop;
+        }
+
+        /// <summary>The one element of the screen that the selector finds.</summary>
+        public StandInUiNode Find(string selector) => Desktop.Find(selector).Single();
+
+        public StandInUiNode AddButton(string name, Rectangle bounds) =>
+            Add(Window, $"<ctrl name='{name}' role='push button' bounds='{bounds.X},{bounds.Y},{bounds.Width},{bounds.Height}' />");
+
+        /// <summary>Adds an element, written as in a screen file, under the parent.</summary>
+        public static StandInUiNode Add(StandInUiNode parent, string element)
+        {
+            var node = StandInUiNode.FromXml(XElement.Parse(element));
+            parent.Add(node);
+            return node;
         }
     }
 }

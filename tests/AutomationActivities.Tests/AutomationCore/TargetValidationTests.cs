@@ -2,7 +2,7 @@ using System.Drawing;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using UiPath.UIAutomationNext;
+using UiPath.UIAutomationNext.Activities.Services;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Models;
@@ -17,8 +17,7 @@ namespace AutomationActivities.Tests.AutomationCore
 
         private async Task<ValidationResult> ValidateAsync(ITarget target, Rectangle screenArea)
         {
-            using var systemX = new UiSystemX(_start.System);
-            var application = systemX.StartInteractiveApplication(_start);
+            var application = RuntimeServiceResolver.Get<IUiSystemX>().StartInteractiveApplication(_start);
             var cache = new SessionDataApplicationCache(null) { Application = application, ApplicationArea = _start.Window.Bounds };
             var context = new ValidationContext
             {

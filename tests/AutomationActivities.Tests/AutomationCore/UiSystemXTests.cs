@@ -1,5 +1,5 @@
 using System.Linq;
-using UiPath.UIAutomationNext;
+using UiPath.UIAutomationNext.Activities.Services;
 using UiPath.UIAutomationNext.Contracts;
 using Xunit;
 
@@ -7,39 +7,35 @@ namespace AutomationActivities.Tests.AutomationCore
 {
     public class UiSystemXTests
     {
+        private static IUiSystemX SystemX => RuntimeServiceResolver.Get<IUiSystemX>();
+
         [Fact]
         public void StartingAnApplicationGivesItsWindowAndPutsThePathBeforeTheArguments()
         {
             var start = new DriverStart { Arguments = " -x " };
-            using (var systemX = new UiSystemX(start.System))
-            {
-                var node = systemX.StartInteractiveApplication(start);
 
-                Assert.Same(start.Window, ((IDriverUiNode)node).UiNode);
-                Assert.Equal("C:\\Windows\\notepad.exe\t\"C:\\Windows\\notepad.exe\" -x\tHasArguments", start.System.StartedCommands.Single());
-            }
+            var node = SystemX.StartInteractiveApplication(start);
 
-            Assert.True(start.System.IsReleased);
+            Assert.Same(start.Window, ((IDriverUiNode)node).UiNode);
+            Assert.Equal("C:\\Windows\\notepad.exe\t\"C:\\Windows\\notepad.exe\" -x\tHasArguments", start.System.StartedCommands.Last());
         }
 
         [Fact]
         public void BlankArgumentsGoThroughWithoutTheFlag()
         {
             var start = new DriverStart { Arguments = "  " };
-            using var systemX = new UiSystemX(start.System);
 
-            systemX.StartInteractiveApplication(start);
+            SystemX.StartInteractiveApplication(start);
 
-            Assert.Equal("C:\\Windows\\notepad.exe\t  \tNone", start.System.StartedCommands.Single());
+            Assert.Equal("C:\\Windows\\notepad.exe\t  \tNone", start.System.StartedCommands.Last());
         }
 
         [Fact]
         public void NoWindowOfTheSelectorGivesNoNode()
         {
             var start = new DriverStart { Selector = "<wnd app='calc.exe' />" };
-            using var systemX = new UiSystemX(start.System);
 
-            Assert.Null(systemX.StartInteractiveApplication(start));
+            Assert.Null(SystemX.StartInteractiveApplication(start));
         }
     }
 }

@@ -1,10 +1,8 @@
 using System;
-using System.Collections.Generic;
 using System.Drawing;
 using System.Threading;
 using System.Threading.Tasks;
-using UiPath;
-using UiPath.Core;
+using AutomationActivities.Tests.AutomationCore;
 using UiPath.UIAutomationNext.Activities.Services;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Services;
@@ -12,42 +10,27 @@ using Xunit;
 
 namespace AutomationActivities.Tests.Core
 {
-    [Collection("The driver's desktop")]
     public class DriverServiceTests
     {
-        private readonly StandInUiNode _desktop = new StandInUiNode("desktop", null);
-        private readonly StandInUiNode _window = new StandInUiNode("wnd", new Dictionary<string, string> { ["app"] = "notepad.exe", ["pid"] = "42" }, new Rectangle(100, 100, 400, 300));
-        private readonly StandInUiNode _button = new StandInUiNode("ctrl", new Dictionary<string, string> { ["name"] = "OK", ["subsystem"] = "uia", ["disabled"] = "1" }, new Rectangle(150, 120, 40, 20));
+        private readonly DriverStart _start = new DriverStart(
+            "<desktop><wnd app='notepad.exe' pid='42' bounds='100,100,400,300'><ctrl name='OK' subsystem='uia' disabled='1' bounds='150,120,40,20' /></wnd></desktop>");
 
-        public DriverServiceTests()
-        {
-            _desktop.Add(_window.Add(_button));
-        }
-
-        private DriverService Service => new DriverService(new SelectorService(), null, () => _desktop);
+        private static IDriverService Service => RuntimeServiceResolver.Get<IDriverService>();
 
         [Fact]
         public async Task AFoundNodeGivesItsAttributesPositionAndRelatives()
         {
-            var service = RuntimeServiceResolver.Get<IDriverService>();
-            IUiNodeX button;
-            UiElement.DesktopNode = () => _desktop;
-            try
-            {
-                button = await service.FindNodeAsync(new FindBySelectorRequest { Selector = "<wnd app='notepad.exe' /><ctrl name='OK' />" }, CancellationToken.None);
-            }
-            finally
-            {
-                UiElement.DesktopNode = null;
-            }
+            var service = Service;
+
+            var button = await service.FindNodeAsync(new FindBySelectorRequest { Selector = "<wnd app='notepad.exe' /><ctrl name='OK' />" }, CancellationToken.None);
 
             Assert.Equal("OK", service.GetAttribute<string>(button, UiNodeAttribute.Name));
             Assert.True(service.GetAttribute<bool>(button, UiNodeAttribute.Disabled));
             Assert.Throws<FormatException>(() => service.GetAttribute<int>(button, UiNodeAttribute.Name));
             Assert.Equal(0, service.GetValue<int>(button, UiNodeAttribute.Name));
-            _button.Set("isRemoteElement", string.Empty);
+            _start.Find("<ctrl name='OK' />").Set("isRemoteElement", string.Empty);
             Assert.Equal(0, service.GetAttribute<int>(button, UiNodeAttribute.IsRemoteElement));
-            Assert.Equal(0, await new DriverAsyncService().GetAttributeAsync<int>(button, UiNodeAttribute.IsRemoteElement));
+            Assert.Equal(0, await RuntimeServiceResolver.Get<IDriverAsyncService>().GetAttributeAsync<int>(button, UiNodeAttribute.IsRemoteElement));
             Assert.False(service.IsWeb(button));
             Assert.Equal(new Rectangle(150, 120, 40, 20), service.GetPosition(button));
             var window = service.GetParent(button);

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using AutomationActivities.Tests.AutomationCore;
-using UiPath.Core;
 using UiPath.Shared.Recorder.Design.Services.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.Services;
 using UiPath.UIAutomationNext.Enums;
@@ -12,7 +11,6 @@ using Xunit;
 
 namespace AutomationActivities.Tests.Designers
 {
-    [Collection("The driver's desktop")]
     public class ObjectRepositoryMatchingTests
     {
         private class RecordingProcessService : IProcessService
@@ -68,16 +66,9 @@ namespace AutomationActivities.Tests.Designers
             var start = new DriverStart();
             var processes = new RecordingProcessService();
             var open = new OpenApplicationService(processes, new SelectorService(), null, new DriverAsyncService(), null);
-            UiElement.DesktopNode = () => start.Desktop;
-            try
-            {
-                Assert.True(await open.OpenAsync(new TargetAppModel { Selector = start.Selector, OpenMode = NAppOpenMode.OpenIfNotOpen }, CancellationToken.None));
-                Assert.False(await open.OpenAsync(new TargetAppModel { Selector = "<wnd app='calc.exe' />", FilePath = "calc.exe", OpenMode = NAppOpenMode.OpenIfNotOpen }, CancellationToken.None));
-            }
-            finally
-            {
-                UiElement.DesktopNode = null;
-            }
+
+            Assert.True(await open.OpenAsync(new TargetAppModel { Selector = start.Selector, OpenMode = NAppOpenMode.OpenIfNotOpen }, CancellationToken.None));
+            Assert.False(await open.OpenAsync(new TargetAppModel { Selector = "<wnd app='calc.exe' />", FilePath = "calc.exe", OpenMode = NAppOpenMode.OpenIfNotOpen }, CancellationToken.None));
 
             Assert.Empty(processes.Launched);
         }

@@ -4,7 +4,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading.Tasks;
-using UiPath;
+using AutomationActivities.Tests.AutomationCore;
 using UiPath.SAP;
 using Xunit;
 
@@ -41,7 +41,7 @@ namespace AutomationActivities.Tests.Sap
                 OrganizationId = org.ToString(), TenantKey = tenant.ToString(), JobId = job, ProcessName = "Invoices",
                 ProjectId = "project", ProcessKey = "key", JobInitiatedBy = "Orchestrator.Job", SapLogEndpointUrl = url,
             };
-            var uiSystem = new StandInUiSystem(new StandInUiNode("wnd", null));
+            var uiSystem = new DriverStart().System;
 
             using (var listener = new HttpListener())
             {
