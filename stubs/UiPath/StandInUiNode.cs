@@ -1,20 +1,39 @@
 // Stand-in for the native automation driver's node object (the driver's COM server is not here).
 // A node points at an element of the stand-in desktop (its tag, attributes, bounds, text and
-// children), as do its clones; it answers selectors by those attributes. The driver's other
-// operations (input, scraping, browsers, highlighting) act on real applications and throw
+// children), as do its clones; it answers selectors by those attributes and does the plain effect
+// of the driver's operations on its element: clicks, hovers, drags and wheel turns are recorded in
+// its Actions, a click toggles its checked state, typed keys change its text, an item is picked
+// among its children. It holds no pixels: an image is found nowhere, a page's screenshot is blank.
+// Its other operations (browsers, scripts, SAP GUI, focus, scraping options...) throw
 // NotSupportedException here.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Globalization;
+using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Text.RegularExpressions;
+using System.Xml;
 using System.Xml.Linq;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace UiPath
 {
     public class StandInUiNode : UiNode
     {
+        private static readonly string[] s_visibilities = { "visible", "hidden", "offscreen", "partial" };
+        private static readonly string[] s_controlKeys = { "ctrl", "lctrl", "rctrl" };
+        private static readonly string[] s_shortcutKeys = { "ctrl", "lctrl", "rctrl", "alt", "lalt", "ralt", "win", "lwin", "rwin", "hk" };
+        private static readonly string[] s_shiftKeys = { "shift", "lshift", "rshift" };
+
+        /// <summary>
+        /// A key of typed text: a special key pressed ([k(enter)]), held down ([d(ctrl)]) or released
+        /// ([u(ctrl)]), "[[" for "[", or a character.
+        /// </summary>
+        private static readonly Regex s_keys = new Regex(@"\[(?<action>[kdu])\((?<key>[^)]*)\)\]|\[\[|.", RegexOptions.Singleline);
+
         private readonly Element _element;
 
         /// <summary>
@@ -39,6 +58,12 @@ namespace UiPath
         public StandInUiNode ParentNode => _element.Parent;
 
         public IReadOnlyList<StandInUiNode> Children => _element.Children;
+
+        /// <summary>
+        /// The actions done on the element, in order, each its name and parameters, for example
+        /// "Click(20, 10, 0, 0, 0)".
+        /// </summary>
+        public IReadOnlyList<string> Actions => _element.Actions;
 
         public StandInUiNode Add(StandInUiNode child)
         {
@@ -82,12 +107,35 @@ namespace UiPath
 
         public int timeout { get; set; }
 
+        public bool alterIfDisabled { get; set; }
+
+        public int delayBetweenKeys { get; set; }
+
+        public UiSelectorStrategy strategy { get; set; }
+
+        public UiWaitForReadyLevels waitForReadyLevel { get; set; }
+
+        /// <summary>
+        /// The part of the element that the node acts on, relative to the element; empty for all of it.
+        /// </summary>
+        public UiRegion clippingRegion { get; set; } = new StandInRegion(Rectangle.Empty);
+
+        /// <summary>
+        /// From the element's "visibility" attribute (visible, hidden, offscreen or partial); visible
+        /// without one.
+        /// </summary>
+        public UiVisibilityLevel visibility => (UiVisibilityLevel)Array.IndexOf(s_visibilities, ((Get("visibility") as string) ?? "visible").ToLowerInvariant());
+
         public object Get(string bstrAttr)
         {
             switch (bstrAttr)
             {
                 case "text":
                     return Text;
+                case "fulltext":
+                case "innerText":
+                case "visibleinnertext":
+                    return _element.Attributes.TryGetValue(bstrAttr, out var text) ? text : Text;
                 case "x":
                     return Bounds.X;
                 case "y":
@@ -177,44 +225,248 @@ namespace UiPath
         /// <summary>
         /// Each tag of the selector matches a descendant of the previous match (the first one a
         /// descendant of this node). An attribute value may hold the wildcards * and ?; idx picks
-        /// the n-th match of its tag, counting from 1.
+        /// the n-th match of its tag, counting from 1. An empty selector finds nothing.
         /// </summary>
-        public IEnumerable<StandInUiNode> Find(string selector)
+        public IEnumerable<StandInUiNode> Find(string selector) => Find(Tags(selector));
+
+        public UiNode Clone() => new StandInUiNode(_element);
+
+        public UiNode Click(int dx, int dy, UiClickType clickType, UiMouseButton mouseBtn, UiInputMethod inputMethod, UiCursorMotionType cursorMotionType, int cursorMotionDurationMs, UiKeyModifier keyModifier)
         {
-            IEnumerable<StandInUiNode> current = new[] { this };
-            foreach (var tag in XElement.Parse("<selector>" + selector + "</selector>").Elements())
+            Record(nameof(Click), dx, dy, clickType, mouseBtn, keyModifier);
+            if (HasAttribute("checked"))
             {
-                var conditions = tag.Attributes().Where(a => a.Name.LocalName != "idx").ToArray();
-                var idx = (int?)tag.Attribute("idx");
-                current = current.SelectMany(root =>
-                {
-                    var matches = root.Descendants().Where(n => n.Tag == tag.Name.LocalName && conditions.All(c => IsMatch(c.Value, n.Get(c.Name.LocalName)?.ToString())));
-                    return idx.HasValue ? matches.Skip(idx.Value - 1).Take(1) : matches;
-                }).ToArray();
+                Set("checked", IsChecked() ? "0" : "1");
             }
 
-            return current;
+            return this;
         }
 
-        public UiNode BringIntoView() => throw new NotSupportedException();
+        public UiNode Hover(int dx, int dy, UiInputMethod inputMethod, int time, UiCursorMotionType cursorMotionType, int cursorMotionDurationMs)
+        {
+            Record(nameof(Hover), dx, dy, time);
+            return this;
+        }
+
+        public UiNode DragAndDrop(int x, int y, UiNode pTargetNode, int targetX, int targetY)
+        {
+            Record(nameof(DragAndDrop), x, y, ((StandInUiNode)pTargetNode).GetSelector(false), targetX, targetY);
+            return this;
+        }
+
+        public UiNode MouseWheel(int dx, int dy, UiInputMethod inputMethod, UiDirection direction, int distance, UiCursorMotionType cursorMotionType, int cursorMotionDurationMs)
+        {
+            Record(nameof(MouseWheel), dx, dy, direction, distance);
+            return this;
+        }
+
+        /// <summary>
+        /// The keys change the element's text as they type it: a character adds itself (in upper
+        /// case while shift is held), but not while ctrl, alt, win or the hot key is held, when
+        /// ctrl+a selects the whole text; del and back delete the selected text, else back the last
+        /// character; the other special keys type no text.
+        /// </summary>
+        public UiNode WriteText(string text, UiInputMethod inputMethod, bool useDeadChars)
+        {
+            Record(nameof(WriteText), text);
+            var typed = Text ?? string.Empty;
+            var held = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+            var selected = false;
+            foreach (Match key in s_keys.Matches(text))
+            {
+                var name = key.Groups["key"].Value;
+                switch (key.Groups["action"].Value)
+                {
+                    case "d":
+                        held.Add(name);
+                        continue;
+                    case "u":
+                        held.Remove(name);
+                        continue;
+                    case "k":
+                        if (name.Equals("del", StringComparison.OrdinalIgnoreCase) || name.Equals("back", StringComparison.OrdinalIgnoreCase))
+                        {
+                            typed = selected ? string.Empty : name.Equals("back", StringComparison.OrdinalIgnoreCase) && typed.Length > 0 ? typed.Substring(0, typed.Length - 1) : typed;
+                            selected = false;
+                        }
+
+                        continue;
+                }
+
+                var character = key.Value == "[[" ? "[" : key.Value;
+                if (held.Overlaps(s_shortcutKeys))
+                {
+                    selected |= held.Overlaps(s_controlKeys) && character.Equals("a", StringComparison.OrdinalIgnoreCase);
+                    continue;
+                }
+
+                typed = (selected ? string.Empty : typed) + (held.Overlaps(s_shiftKeys) ? character.ToUpperInvariant() : character);
+                selected = false;
+            }
+
+            Text = typed;
+            return this;
+        }
+
+        public UiNode SetFocus() => this;
+
+        public UiNode WaitForReady(UiWaitForReadyLevels waitLevel) => this;
+
+        public UiNode StartHighlight(uint dwColor, UiHighlightMode highlightMode) => this;
+
+        public UiNode StopHighlight() => this;
+
+        public UiNode BringIntoView() => this;
+
+        /// <summary>
+        /// The items are the texts of the element's children.
+        /// </summary>
+        public string[] GetAllItems(bool nativeSelectionOnly) => Children.Select(child => child.Text).Where(item => item != null).ToArray();
+
+        /// <summary>
+        /// The element's text, when it is one of its items.
+        /// </summary>
+        public string GetSelectedItem(bool nativeSelectionOnly) => GetAllItems(nativeSelectionOnly).Contains(Text) ? Text : null;
+
+        /// <summary>
+        /// The element takes the item's text; an item that it lacks is an error, as for the driver.
+        /// </summary>
+        public UiNode SelectItem(string item, bool nativeSelectionOnly)
+        {
+            if (!GetAllItems(nativeSelectionOnly).Contains(item))
+            {
+                throw new COMException("The element has no item '" + item + "'.");
+            }
+
+            Text = item;
+            return this;
+        }
+
+        /// <summary>
+        /// The descendants of the selector's last tag under the elements that its other tags find,
+        /// best first, whose share of the last tag's matching attributes is at least the ratio; at
+        /// most maxResults of them, when it is above 0.
+        /// </summary>
+        public UiSearchResult FindSimilarElements(UiFindScope scope, string nodeID, double minMatchRatio, int maxResults)
+        {
+            var tags = Tags(nodeID);
+            if (tags.Length == 0)
+            {
+                return new StandInSearchResult(Enumerable.Empty<StandInUiNode>());
+            }
+
+            var last = tags[tags.Length - 1];
+            var roots = tags.Length == 1 ? new[] { this } : Find(tags.Take(tags.Length - 1));
+            var similar = roots.SelectMany(root => root.Descendants()).Distinct()
+                .Where(node => node.Tag == last.Name.LocalName)
+                .Select(node => (Node: node, Ratio: node.MatchRatio(last)))
+                .Where(match => match.Ratio >= minMatchRatio)
+                .OrderByDescending(match => match.Ratio)
+                .Select(match => match.Node);
+            return new StandInSearchResult(maxResults > 0 ? similar.Take(maxResults) : similar);
+        }
+
+        /// <summary>
+        /// For each selector, the share of its last tag's attributes that the element matches (0 for
+        /// another tag), or 0 below the selector's minimum ratio.
+        /// </summary>
+        public double[] MatchSelectors(string[] selectors, double[] minMatchRatios) => selectors.Select((selector, i) =>
+        {
+            var tags = Tags(selector);
+            var ratio = tags.Length == 0 ? 0 : MatchRatio(tags[tags.Length - 1]);
+            return ratio >= minMatchRatios[i] ? ratio : 0;
+        }).ToArray();
+
+        /// <summary>
+        /// The area, relative to this element, of the descendant whose text holds the string, the
+        /// occurrence-th such one counting from 1; null when there is none.
+        /// </summary>
+        public UiRegion FindString(string bstrText, int nOccurence, UiScrapeOptions pOptions)
+        {
+            var found = Descendants().Where(node => node.Text != null && node.Text.Contains(bstrText)).Skip(Math.Max(nOccurence, 1) - 1).FirstOrDefault();
+            return found == null ? null : new StandInRegion(new Rectangle(found.Bounds.X - Bounds.X, found.Bounds.Y - Bounds.Y, found.Bounds.Width, found.Bounds.Height));
+        }
+
+        public UiRegion FindImage(UiImage pImage, double dAccuracy) => null;
+
+        /// <summary>
+        /// The rows of an extraction's columns under this element: a column's cells are the
+        /// descendants of its sample tags' name that have the attributes which all its samples
+        /// share, read from the column's "attr" (text by default); row n holds the n-th cell of
+        /// each column, under the column's name. Metadata that extracts nothing (a highlight
+        /// command) has no result.
+        /// </summary>
+        public UiDataScrapingResult ExtractData(string bstrInputXml)
+        {
+            var extract = XElement.Parse(bstrInputXml);
+            if (extract.Name.LocalName != "extract")
+            {
+                return null;
+            }
+
+            var columns = extract.Elements("column").Select((column, i) => (
+                Name: string.IsNullOrEmpty((string)column.Attribute("name")) ? "Column" + (i + 1) : (string)column.Attribute("name"),
+                Attribute: (string)column.Attribute("attr") ?? "text",
+                Cells: Cells(column.Elements().ToArray()))).ToArray();
+            var rows = Enumerable.Range(0, columns.Select(column => column.Cells.Length).DefaultIfEmpty(0).Max()).Select(row => new XElement("row",
+                columns.Where(column => row < column.Cells.Length).Select(column => new XElement(XmlConvert.EncodeLocalName(column.Name), column.Cells[row].Get(column.Attribute)))));
+            return new StandInScrapingResult(new XElement("extract", rows).ToString(SaveOptions.DisableFormatting), columns.Select(column => column.Cells).ToArray());
+        }
+
+        /// <summary>
+        /// JSON that holds the element's selector from the desktop, each tag with its idx.
+        /// </summary>
+        public string SerializeNode() => JsonConvert.SerializeObject(new { selector = PathSelector() });
+
+        /// <summary>
+        /// The element of the selector that the serialized node holds, on this element's desktop.
+        /// </summary>
+        public UiNode DeserializeNode(string json)
+        {
+            var desktop = this;
+            while (desktop.ParentNode != null)
+            {
+                desktop = desktop.ParentNode;
+            }
+
+            return desktop.FromSelector((string)JObject.Parse(json)["selector"]);
+        }
+
+        public UiNode FromScreenPoint(int x, int y) => FromScreenPoint2(x, y, new int[0]);
+
+        /// <summary>
+        /// The deepest element at the point, outside the windows whose handles (hwnd) are skipped;
+        /// of elements at the same place, the one earlier in the screen file is in front.
+        /// </summary>
+        public UiNode FromScreenPoint2(int x, int y, int[] skipWnds) => At(this, new Point(x, y), skipWnds);
+
+        public bool IsElevated() => false;
+
+        public int GetProcessID() => int.TryParse(Get("pid") as string, out var processId) ? processId : 0;
+
+        /// <summary>
+        /// A blank PNG image of the element's size, in base 64.
+        /// </summary>
+        public string TakeWebScreenShot(UiWebScreenShotFormat format)
+        {
+            using (var image = new Bitmap(Math.Max(Bounds.Width, 1), Math.Max(Bounds.Height, 1)))
+            using (var stream = new MemoryStream())
+            {
+                image.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
+                return Convert.ToBase64String(stream.ToArray());
+            }
+        }
+
         public UiBrowserDialogScopeCheckResponse BrowserDialogScopeCheck(UiBrowserDialogScopeCheckRequest request) => throw new NotSupportedException();
         public UiBrowserDialogScopeSetupResponse BrowserDialogScopeSetup(UiBrowserDialogScopeSetupRequest request) => throw new NotSupportedException();
         public UiBrowserDialogScopeTeardownResponse BrowserDialogScopeTeardown(UiBrowserDialogScopeTeardownRequest request) => throw new NotSupportedException();
         public void Child(string bstrSelector, ref UiNode ppResult) => throw new NotSupportedException();
-        public UiNode Click(int dx, int dy, UiClickType clickType, UiMouseButton mouseBtn, UiInputMethod inputMethod, UiCursorMotionType cursorMotionType, int cursorMotionDurationMs, UiKeyModifier keyModifier) => throw new NotSupportedException();
         public UiNode Click(UiClickProperties clickProperties) => throw new NotSupportedException();
-        public UiNode Clone() => throw new NotSupportedException();
         public int ComputeSelectorIndex(UiComputeSelectorIndexRequest request) => throw new NotSupportedException();
-        public UiNode DeserializeNode(string json) => throw new NotSupportedException();
-        public UiNode DragAndDrop(int x, int y, UiNode pTargetNode, int targetX, int targetY) => throw new NotSupportedException();
         public string ExecuteBrowserDriverRequest(UiBrowserDriverRequest request, string inputJson, bool checkElementValidAndReady) => throw new NotSupportedException();
         public UiNode ExpandClippingRegion(UiDirection direction) => throw new NotSupportedException();
-        public UiDataScrapingResult ExtractData(string bstrInputXml) => throw new NotSupportedException();
         public UiDataScrapingMetadata ExtractMetadata(object[] uiColumnDescriptors) => throw new NotSupportedException();
-        public UiRegion FindImage(UiImage pImage, double dAccuracy) => throw new NotSupportedException();
         public UiNode FindParentTable() => throw new NotSupportedException();
-        public UiSearchResult FindSimilarElements(UiFindScope scope, string nodeID, double minMatchRatio, int maxResults) => throw new NotSupportedException();
-        public UiRegion FindString(string bstrText, int nOccurence, UiScrapeOptions pOptions) => throw new NotSupportedException();
         public UiNode FrameParent() => throw new NotSupportedException();
         public UiNode FromDesktop() => throw new NotSupportedException();
         public UiSelectionResult FromFocus() => throw new NotSupportedException();
@@ -222,13 +474,10 @@ namespace UiPath
         UiNode IUiElement.FromFocus() => throw new NotSupportedException();
         public UiNode FromRelativePoint(int x, int y, UiRelativeTo relTo) => throw new NotSupportedException();
         public UiNode FromRelativePoint(int x, int y, UiRelativeTo relativeTo, UiElementPurpose elementPurpose) => throw new NotSupportedException();
-        public UiNode FromScreenPoint(int x, int y) => throw new NotSupportedException();
-        public UiNode FromScreenPoint2(int x, int y, int[] skipWnds) => throw new NotSupportedException();
         public UiNode FromScreenRegion(UiRegion pVal) => throw new NotSupportedException();
         public UiNode FromScreenRegion2(UiRegion pVal, int[] skipWnds) => throw new NotSupportedException();
         public UiNode FromWindow(IUiWindow pWnd) => throw new NotSupportedException();
         public UiAttributeInfo[] GetAllAttributes() => throw new NotSupportedException();
-        public string[] GetAllItems(bool nativeSelectionOnly) => throw new NotSupportedException();
         public void GetAncestryInfo(out string out_pbstrJsonHierarchy, out object[] out_psarNodeInfos) => throw new NotSupportedException();
         public object[] GetAncestryInfoWithSelectorConstraints(UiNode[] topDownHierarchyConstraint, string selectorStringConstraint, UiAncestryInfoFlags ancestryFlags, out string downTopJson) => throw new NotSupportedException();
         public void GetAncestryInfo_UiEx(out string out_pbstrJsonHierarchy, out object[] out_psarNodeInfos) => throw new NotSupportedException();
@@ -244,11 +493,9 @@ namespace UiPath
         public string GetFriendlyName() => throw new NotSupportedException();
         public int GetHwnd() => throw new NotSupportedException();
         public string GetNodePath(UiNode pNode) => throw new NotSupportedException();
-        public int GetProcessID() => throw new NotSupportedException();
         public string GetProcessName() => throw new NotSupportedException();
         public UiScrapeOptions GetRecommendedScrapeOptions(UiScrapeOptions userOptions) => throw new NotSupportedException();
         public UiRemoteExtension GetRemoteExtensionType() => throw new NotSupportedException();
-        public string GetSelectedItem(bool nativeSelectionOnly) => throw new NotSupportedException();
         public string[] GetSelectedItems(bool nativeSelectionOnly) => throw new NotSupportedException();
         public string[] GetSelectorAttributeNames() => throw new NotSupportedException();
         public void GetSplitSelector(out string uiNodeSelector, out string childName) => throw new NotSupportedException();
@@ -257,7 +504,6 @@ namespace UiPath
         public IUiWindow GetTopLevelWindow() => throw new NotSupportedException();
         public UiVisibilityLevel GetXRayVisibility(int[] coverWindows) => throw new NotSupportedException();
         public void HideCaret() => throw new NotSupportedException();
-        public UiNode Hover(int dx, int dy, UiInputMethod inputMethod, int time, UiCursorMotionType cursorMotionType, int cursorMotionDurationMs) => throw new NotSupportedException();
         public object InjectAndRunDotNet(string assemblyPath, string runtimeVersion, string typeName, string methodName, object[] args) => throw new NotSupportedException();
         public string InjectAndRunJS(string bstrCode, string bstrInputText) => throw new NotSupportedException();
         public string InjectAndRunJS(string jsCode, string inputParameter, UiInjectJsExecutionWorld world) => throw new NotSupportedException();
@@ -268,12 +514,9 @@ namespace UiPath
         UiRegion IUiElement2.IsBrowserBlockedByADialog() => throw new NotSupportedException();
         UiRegion IUiElement.IsBrowserBlockedByADialog() => throw new NotSupportedException();
         public UiBrowserBlockedByModalResult IsBrowserBlockedByAModal() => throw new NotSupportedException();
-        public bool IsElevated() => throw new NotSupportedException();
         public bool IsSamplePartOfANewColumn(UiNode sampleNode, UiDataScrapingColumnDescriptor uiColumnDescriptor) => throw new NotSupportedException();
         public bool MatchSelector(string bstrSelector, bool matchChildren) => throw new NotSupportedException();
-        public double[] MatchSelectors(string[] selectors, double[] minMatchRatios) => throw new NotSupportedException();
         public double MatchTopTags(string bstrSelector) => throw new NotSupportedException();
-        public UiNode MouseWheel(int dx, int dy, UiInputMethod inputMethod, UiDirection direction, int distance, UiCursorMotionType cursorMotionType, int cursorMotionDurationMs) => throw new NotSupportedException();
         public UiNode Next() => throw new NotSupportedException();
         public UiNode Previous() => throw new NotSupportedException();
         public UiNode Reset() => throw new NotSupportedException();
@@ -285,36 +528,22 @@ namespace UiPath
         public UiImage Screenshot() => throw new NotSupportedException();
         public UiNode Scroll(UiInputMethod inputMethod, UiScrollType scrollType, UiDirection direction, int Percentage) => throw new NotSupportedException();
         public UiSearchResult[] Search(UiSearchRequest[] requests) => throw new NotSupportedException();
-        public UiNode SelectItem(string item, bool nativeSelectionOnly) => throw new NotSupportedException();
         public UiNode SelectItems(string[] items, bool clearSelection, bool nativeSelectionOnly) => throw new NotSupportedException();
         public UiNode SendSapVKey(int vKey) => throw new NotSupportedException();
-        public string SerializeNode() => throw new NotSupportedException();
-        public UiNode SetFocus() => throw new NotSupportedException();
         public void ShowCaret() => throw new NotSupportedException();
         public void SimulateEvent(UiSimulateEventType eventType, string eventName, string[] argNames, string[] argValues) => throw new NotSupportedException();
-        public UiNode StartHighlight(uint dwColor, UiHighlightMode highlightMode) => throw new NotSupportedException();
         public void StopCurrentOperation() => throw new NotSupportedException();
-        public UiNode StopHighlight() => throw new NotSupportedException();
-        public string TakeWebScreenShot(UiWebScreenShotFormat format) => throw new NotSupportedException();
         public string TaskMiningInfoFromFocus() => throw new NotSupportedException();
         public string TaskMiningInfoFromPoint(int screenX, int screenY) => throw new NotSupportedException();
         public UiNode WaitAttribute(string bstrAttr, object vValue) => throw new NotSupportedException();
         public void WaitDisappear() => throw new NotSupportedException();
-        public UiNode WaitForReady(UiWaitForReadyLevels waitLevel) => throw new NotSupportedException();
         public UiNode WaitImage(UiImage pImage, double dAccuracy, bool bAppear) => throw new NotSupportedException();
-        public UiNode WriteText(string text, UiInputMethod inputMethod, bool useDeadChars) => throw new NotSupportedException();
-        public bool alterIfDisabled { get => throw new NotSupportedException(); set => throw new NotSupportedException(); }
         public bool autoRefresh { get => throw new NotSupportedException(); set => throw new NotSupportedException(); }
         public UiRegion cachedRegion { get => throw new NotSupportedException(); }
-        public UiRegion clippingRegion { get => throw new NotSupportedException(); set => throw new NotSupportedException(); }
-        public int delayBetweenKeys { get => throw new NotSupportedException(); set => throw new NotSupportedException(); }
         public bool instanceAffinity { get => throw new NotSupportedException(); set => throw new NotSupportedException(); }
         public bool nonBlockingInput { get => throw new NotSupportedException(); set => throw new NotSupportedException(); }
         public UiSelectorOptions options { get => throw new NotSupportedException(); set => throw new NotSupportedException(); }
         public bool showDetailedErrorMsg { get => throw new NotSupportedException(); set => throw new NotSupportedException(); }
-        public UiSelectorStrategy strategy { get => throw new NotSupportedException(); set => throw new NotSupportedException(); }
-        public UiVisibilityLevel visibility { get => throw new NotSupportedException(); }
-        public UiWaitForReadyLevels waitForReadyLevel { get => throw new NotSupportedException(); set => throw new NotSupportedException(); }
 
         private IEnumerable<StandInUiNode> Descendants() => _element.Children.SelectMany(c => new[] { c }.Concat(c.Descendants()));
 
@@ -323,6 +552,91 @@ namespace UiPath
             var regex = "^" + Regex.Escape(pattern).Replace("\\*", ".*").Replace("\\?", ".") + "$";
             return value != null && Regex.IsMatch(value, regex, RegexOptions.IgnoreCase);
         }
+
+        private static XElement[] Tags(string selector) =>
+            string.IsNullOrWhiteSpace(selector) ? new XElement[0] : XElement.Parse("<selector>" + selector + "</selector>").Elements().ToArray();
+
+        private static XAttribute[] Conditions(XElement tag) => tag.Attributes().Where(a => a.Name.LocalName != "idx").ToArray();
+
+        private IEnumerable<StandInUiNode> Find(IEnumerable<XElement> tags)
+        {
+            IEnumerable<StandInUiNode> current = new[] { this };
+            var any = false;
+            foreach (var tag in tags)
+            {
+                any = true;
+                var idx = (int?)tag.Attribute("idx");
+                current = current.SelectMany(root =>
+                {
+                    var matches = root.Matches(tag);
+                    return idx.HasValue ? matches.Skip(idx.Value - 1).Take(1) : matches;
+                }).ToArray();
+            }
+
+            return any ? current : Enumerable.Empty<StandInUiNode>();
+        }
+
+        private IEnumerable<StandInUiNode> Matches(XElement tag) =>
+            Descendants().Where(node => node.Tag == tag.Name.LocalName && Conditions(tag).All(c => IsMatch(c.Value, node.Get(c.Name.LocalName)?.ToString())));
+
+        /// <summary>
+        /// The share of the tag's attributes that the element matches; 0 for another tag, 1 for a
+        /// tag without attributes.
+        /// </summary>
+        private double MatchRatio(XElement tag)
+        {
+            if (Tag != tag.Name.LocalName)
+            {
+                return 0;
+            }
+
+            var conditions = Conditions(tag);
+            return conditions.Length == 0 ? 1 : conditions.Count(c => IsMatch(c.Value, Get(c.Name.LocalName)?.ToString())) / (double)conditions.Length;
+        }
+
+        /// <summary>
+        /// The descendants of the samples' tag name that have every attribute on which all samples agree.
+        /// </summary>
+        private StandInUiNode[] Cells(XElement[] samples)
+        {
+            if (samples.Length == 0)
+            {
+                return new StandInUiNode[0];
+            }
+
+            var shared = Conditions(samples[0]).Where(c => samples.All(sample => (string)sample.Attribute(c.Name) == c.Value)).ToArray();
+            return Descendants().Where(node => node.Tag == samples[0].Name.LocalName && shared.All(c => IsMatch(c.Value, node.Get(c.Name.LocalName)?.ToString()))).ToArray();
+        }
+
+        /// <summary>
+        /// The selector from the desktop down to the element: each level's tag with its attributes
+        /// and its place (idx) among the elements that the tag finds under the level above.
+        /// </summary>
+        private string PathSelector()
+        {
+            var chain = new List<StandInUiNode>();
+            for (var node = this; node.ParentNode != null; node = node.ParentNode)
+            {
+                chain.Insert(0, node);
+            }
+
+            return string.Concat(chain.Select((node, level) =>
+            {
+                var tag = new XElement(node.Tag, node._element.Attributes.Select(a => new XAttribute(a.Key, a.Value)));
+                var above = level == 0 ? node.ParentNode : chain[level - 1];
+                tag.Add(new XAttribute("idx", above.Matches(tag).ToList().FindIndex(match => match.IsEqual(node)) + 1));
+                return tag.ToString();
+            }));
+        }
+
+        private bool IsChecked() => Get("checked") is string value && (value == "1" || value.Equals(bool.TrueString, StringComparison.OrdinalIgnoreCase));
+
+        private void Record(string action, params object[] parameters) => _element.Actions.Add(action + "(" + string.Join(", ", parameters) + ")");
+
+        private static StandInUiNode At(StandInUiNode parent, Point point, int[] skipWnds) => parent.Children
+            .Where(child => child.Bounds.Contains(point) && !skipWnds.Contains(child.Get("hwnd") is string handle && int.TryParse(handle, out var hwnd) ? hwnd : 0))
+            .Select(child => At(child, point, skipWnds) ?? child)
+            .FirstOrDefault();
 
         private static Rectangle ParseBounds(string bounds)
         {
@@ -359,6 +673,8 @@ namespace UiPath
             public StandInUiNode Parent { get; set; }
 
             public List<StandInUiNode> Children { get; } = new List<StandInUiNode>();
+
+            public List<string> Actions { get; } = new List<string>();
         }
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the native automation driver's system object (the driver's COM server is not here).
 // It holds the desktop, whose windows come from a screen file (see UiFactory); starting an
-// application records the command and answers with the desktop's window that matches the selector.
-// Browsers are not started here.
+// application records the command and answers with the desktop's window that matches the selector;
+// starting a browser adds a page of it to the desktop.
 using System;
 using System.Collections.Generic;
 using System.Xml.Linq;
@@ -10,6 +10,8 @@ namespace UiPath
 {
     public class StandInUiSystem : IUiSystem, IUiNodeEvents_Event, IDisposable
     {
+        private static readonly string[] s_browserPrograms = { null, "iexplore.exe", "firefox.exe", "chrome.exe", "msedge.exe" };
+
         private readonly List<string> _startedCommands = new List<string>();
 
         public StandInUiSystem(StandInUiNode desktop)
@@ -49,9 +51,16 @@ namespace UiPath
             return Desktop.FromSelector(bstrSelector);
         }
 
+        /// <summary>
+        /// A page of the browser (its program by the browser's value: Internet Explorer, Firefox,
+        /// Chrome, Edge; else Chrome) at the URL, as a new window of the desktop.
+        /// </summary>
         public UiNode StartBrowser(string bstrSelector, string bstrURL, string bstrArguments, UiBrowserName browserType, int timeoutMs, UiBrowserFlags browserFlags)
         {
-            throw new NotSupportedException();
+            var program = (int)browserType > 0 && (int)browserType < s_browserPrograms.Length ? s_browserPrograms[(int)browserType] : "chrome.exe";
+            var page = new StandInUiNode("html", new Dictionary<string, string> { ["app"] = program, ["url"] = bstrURL, ["title"] = string.Empty }, Desktop.Bounds);
+            Desktop.Add(page);
+            return page;
         }
 
         public void SapSdkSetDirectAccess()

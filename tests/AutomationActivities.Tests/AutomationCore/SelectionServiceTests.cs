@@ -26,10 +26,7 @@ namespace AutomationActivities.Tests.AutomationCore
         public async Task TheTextIsReadByTheFirstAllowedMethodWhoseTextTheFilterTakes()
         {
             var start = new DriverStart();
-            var button = start.AddButton("OK", new Rectangle(150, 160, 80, 30));
-            button.Text = " ";
-            button.Set("aaname", "Save");
-            button.Set("fulltext", "Save file");
+            var button = DriverStart.Add(start.Window, "<ctrl name='OK' text=' ' aaname='Save' fulltext='Save file' bounds='150,160,80,30' />");
             var request = new GetTextRequest { NodeX = new UiNodeX(button) };
             var service = Create();
 
