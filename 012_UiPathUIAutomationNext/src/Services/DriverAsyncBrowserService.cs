@@ -22,16 +22,11 @@ namespace UiPath.UIAutomationNext.Services
         private readonly Func<UiNode> _desktop;
 
         public DriverAsyncBrowserService(IDriverService driverService, IDriverAsyncService driverAsyncService, IDriverBrowserService driverBrowserService)
-            : this(driverService, driverAsyncService, driverBrowserService, () => UiPath.Core.UiElement.DesktopNode?.Invoke())
-        {
-        }
-
-        public DriverAsyncBrowserService(IDriverService driverService, IDriverAsyncService driverAsyncService, IDriverBrowserService driverBrowserService, Func<UiNode> desktop)
         {
             _driverService = driverService;
             _driverAsyncService = driverAsyncService;
             _driverBrowserService = driverBrowserService;
-            _desktop = desktop;
+            _desktop = () => UiPath.Core.UiElement.DesktopNode?.Invoke();
         }
 
         public async Task<IUiNodeX[]> GetTabsAsync()

@@ -31,15 +31,10 @@ namespace UiPath.UIAutomationNext.Services
         private readonly Func<UiNode> _desktop;
 
         public DriverService(ISelectorService selectorService, Lazy<IDriverAsyncService> driverAsyncService)
-            : this(selectorService, driverAsyncService, () => UiPath.Core.UiElement.DesktopNode?.Invoke())
-        {
-        }
-
-        internal DriverService(ISelectorService selectorService, Lazy<IDriverAsyncService> driverAsyncService, Func<UiNode> desktop)
         {
             _selectorService = selectorService;
             _driverAsyncService = driverAsyncService;
-            _desktop = desktop;
+            _desktop = () => UiPath.Core.UiElement.DesktopNode?.Invoke();
         }
 
         public T GetAttribute<T>(IUiNodeX node, UiNodeAttribute attribute) => ConvertValue<T>(Driver(node).Get(attribute));

@@ -1,13 +1,12 @@
-using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Threading.Tasks;
 using UiPath;
 using UiPath.UIAutomationNext;
+using UiPath.UIAutomationNext.Activities.Services;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Models;
-using UiPath.UIAutomationNext.Services;
 using Xunit;
 
 namespace AutomationActivities.Tests.AutomationCore
@@ -17,14 +16,10 @@ namespace AutomationActivities.Tests.AutomationCore
         [Fact]
         public async Task EachTagIsMatchedBelowTheMatchesOfTheTagBeforeAndTheMatchesPointToTheirAncestors()
         {
-            var start = new DriverStart();
-            foreach (var (pane, y) in new[] { ("Left", 120), ("Right", 420) })
-            {
-                start.Window.Add(new StandInUiNode("ctrl", new Dictionary<string, string> { ["role"] = "pane", ["name"] = pane }, new Rectangle(100, y, 400, 200))
-                    .Add(new StandInUiNode("ctrl", new Dictionary<string, string> { ["name"] = "OK" }, new Rectangle(150, y + 50, 80, 30))));
-            }
-
-            var service = new SearchService(new SelectorService(), new DriverService(new SelectorService(), null, () => start.Desktop));
+            var start = new DriverStart(@"<desktop><wnd app='notepad.exe' bounds='100,100,800,600'>
+                <ctrl role='pane' name='Left' bounds='100,120,400,200'><ctrl name='OK' bounds='150,170,80,30' /></ctrl>
+                <ctrl role='pane' name='Right' bounds='100,420,400,200'><ctrl name='OK' bounds='150,470,80,30' /></ctrl></wnd></desktop>");
+            var service = RuntimeServiceResolver.Get<ISearchService>();
 
             var response = await service.GetAdvancedSelectorMatchesAsync(new AdvancedSelectorSearchRequest
             {

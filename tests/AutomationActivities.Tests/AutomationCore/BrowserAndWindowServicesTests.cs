@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using Moq;
 using UiPath;
 using UiPath.UIAutomationNext;
+using UiPath.UIAutomationNext.Activities.Services;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Services;
@@ -16,16 +17,12 @@ namespace AutomationActivities.Tests.AutomationCore
 {
     public class BrowserAndWindowServicesTests
     {
-        private static StandInUiNode Tab(string title) =>
-            new StandInUiNode("html", new Dictionary<string, string> { ["app"] = "chrome.exe", ["title"] = title }, new Rectangle(0, 80, 1200, 700));
-
         [Fact]
         public async Task TheTabsAreThePagesOfTheDesktopWithTheirTitlesInOrder()
         {
-            var start = new DriverStart();
-            var browser = new StandInUiNode("wnd", new Dictionary<string, string> { ["app"] = "chrome.exe" });
-            start.Desktop.Add(browser.Add(Tab("Mail")).Add(Tab("News")));
-            var service = new DriverAsyncBrowserService(null, new DriverAsyncService(), new DriverBrowserService(), () => start.Desktop);
+            new DriverStart(@"<desktop><wnd app='notepad.exe' /><wnd app='chrome.exe'>
+                <html app='chrome.exe' title='Mail' bounds='0,80,1200,700' /><html app='chrome.exe' title='News' bounds='0,80,1200,700' /></wnd></desktop>");
+            var service = RuntimeServiceResolver.Get<IDriverAsyncBrowserService>();
 
             var tabs = await service.GetTabsAsync();
 
@@ -39,7 +36,7 @@ namespace AutomationActivities.Tests.AutomationCore
             var hidden = start.AddButton("Hidden", Rectangle.Empty);
             var images = new Mock<IImageService>();
             images.Setup(i => i.GetScreenshot(start.Window.Bounds)).Returns(() => new Bitmap(2, 2));
-            var service = new NodeScreenshotService(new DriverAsyncService(), images.Object);
+            var service = new NodeScreenshotService(RuntimeServiceResolver.Get<IDriverAsyncService>(), images.Object);
 
             var screenshot = await service.GetScreenshotBase64Async(new UiNodeX(start.Window));
 
@@ -73,7 +70,7 @@ namespace AutomationActivities.Tests.AutomationCore
         public void AWindowWithoutAHandleHasTheAreaWhereTheDriverPlacesIt()
         {
             var start = new DriverStart();
-            var service = new WindowAreaService(new DriverService(new SelectorService(), null, () => start.Desktop), null);
+            var service = RuntimeServiceResolver.Get<IWindowAreaService>();
 
             Assert.Equal(new Rectangle(100, 100, 800, 600), service.GetWindowArea(new WindowAreaRequest { Node = new UiNodeX(start.Window), NodeArea = new Rectangle(150, 150, 10, 10) }));
         }

@@ -1,8 +1,9 @@
-using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using UiPath;
+using System.Threading;
+using System.Threading.Tasks;
 using UiPath.UIAutomationNext;
+using UiPath.UIAutomationNext.Activities.Services;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Models;
@@ -17,7 +18,7 @@ namespace AutomationActivities.Tests.AutomationCore
         [Fact]
         public void ExtractedRowsAreImportedAndAddedUnderTheColumnsRenamedWithoutTheDeletedOnes()
         {
-            var service = new DataExtractionService(null);
+            var service = RuntimeServiceResolver.Get<IDataExtractionService>();
             var page = new DataTable();
 
             Assert.True(service.ImportXmlData(string.Empty, page));
@@ -37,47 +38,46 @@ namespace AutomationActivities.Tests.AutomationCore
         [Fact]
         public void AColumnOfTwoElementsIsReadFromTheirSelectorsUnderTheElementThatHoldsThemBoth()
         {
-            var start = new DriverStart();
-            var list = new StandInUiNode("ctrl", new Dictionary<string, string> { ["role"] = "list" });
-            var first = new StandInUiNode("ctrl", new Dictionary<string, string> { ["name"] = "Pen" });
-            var second = new StandInUiNode("ctrl", new Dictionary<string, string> { ["name"] = "Ink" });
-            start.Window.Add(list.Add(first).Add(second));
+            var start = new DriverStart("<desktop><wnd app='shop.exe'><ctrl role='list'><ctrl name='Pen' /><ctrl name='Ink' /></ctrl></wnd></desktop>");
             IUiNodeX target = null;
 
-            var metadata = new DataExtractionService(null).GetMetadata(new[]
+            var metadata = RuntimeServiceResolver.Get<IDataExtractionService>().GetMetadata(new[]
             {
-                new ColumnData { FirstElement = new UiNodeX(first), SecondElement = new UiNodeX(second), Name = "Item", Name2 = "Link", ExtractUrl = true },
+                new ColumnData { FirstElement = new UiNodeX(start.Find("<ctrl name='Pen' />")), SecondElement = new UiNodeX(start.Find("<ctrl name='Ink' />")), Name = "Item", Name2 = "Link", ExtractUrl = true },
             }, ref target);
 
-            Assert.Same(list, target.AsDriver());
+            Assert.Same(start.Find("<ctrl role='list' />"), target.AsDriver());
             Assert.Equal("<extract><column exact=\"1\" name=\"Item\" attr=\"text\"><ctrl name=\"Pen\" /><ctrl name=\"Ink\" /></column>"
                 + "<column exact=\"1\" name=\"Link\" attr=\"href\"><ctrl name=\"Pen\" /><ctrl name=\"Ink\" /></column></extract>", metadata);
         }
 
         [Fact]
-        public void AScrapingPassKeepsTheRowsAfterTheSkippedOnesUpToTheLimitOfTheDataAndOfEachColumn()
+        public async Task ThePageOfAListIsExtractedIntoTheTableByTheColumnsOfTwoOfItsItems()
         {
-            var nodes = new UiNode[] { new StandInUiNode("ctrl", null), new StandInUiNode("ctrl", null), new StandInUiNode("ctrl", null) };
-            var result = new DataScrapingResult(new DriverResult("<extract><row><a>1</a></row><row><a>2</a></row><row><a>3</a></row></extract>", nodes), maxResults: 1, skipped: 1);
+            var start = new DriverStart("<desktop><wnd app='shop.exe'><ctrl role='list'><ctrl text='Pen' /><ctrl text='Ink' /><ctrl text='Paper' /></ctrl></wnd></desktop>");
+            var service = RuntimeServiceResolver.Get<IDataExtractionService>();
+            IUiNodeX list = null;
+            var metadata = service.GetMetadata(new[]
+            {
+                new ColumnData { FirstElement = new UiNodeX(start.Find("<ctrl text='Pen' />")), SecondElement = new UiNodeX(start.Find("<ctrl text='Ink' />")), Name = "Item", ExtractText = true },
+            }, ref list);
+            var table = new DataTable();
 
-            Assert.Equal("<extract><row><a>2</a></row></extract>", result.GetData());
-            Assert.Equal(new[] { nodes[1] }, result.GetColumn(0).Select(n => n.AsDriver()));
+            Assert.True(await service.ExtractPageDataAsync(list, table, metadata, new TimeoutToken(1000, CancellationToken.None)));
+
+            Assert.Equal(new[] { "Pen", "Ink", "Paper" }, table.Rows.Cast<DataRow>().Select(row => row["Item"]));
         }
 
-        /// <summary>What the driver gives back of a scraping pass: the rows and the elements of each column.</summary>
-        private class DriverResult : UiDataScrapingResult
+        [Fact]
+        public async Task AScrapingPassKeepsTheRowsAfterTheSkippedOnesUpToTheLimitOfTheDataAndOfEachColumn()
         {
-            private readonly UiNode[] _column;
+            var start = new DriverStart("<desktop><wnd app='shop.exe'><ctrl role='list'><ctrl text='1' /><ctrl text='2' /><ctrl text='3' /></ctrl></wnd></desktop>");
+            var list = new UiNodeX(start.Find("<ctrl role='list' />"));
 
-            public DriverResult(string xmlData, UiNode[] column)
-            {
-                this.xmlData = xmlData;
-                _column = column;
-            }
+            var result = await RuntimeServiceResolver.Get<IDataExtractionService>().ExtractDataAndFlagResultsAsync(list, "<extract><column name='a'><ctrl /></column></extract>", maxResults: 1, skipped: 1);
 
-            public string xmlData { get; }
-
-            public UiNode[] GetColumn(int index) => _column;
+            Assert.Equal("<extract><row><a>2</a></row></extract>", result.GetData());
+            Assert.Equal(new[] { start.Find("<ctrl text='2' />") }, result.GetColumn(0).Select(n => n.AsDriver()));
         }
     }
 }

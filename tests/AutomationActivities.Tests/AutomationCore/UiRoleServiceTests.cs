@@ -1,9 +1,8 @@
-using System.Collections.Generic;
 using System.Threading.Tasks;
-using UiPath;
 using UiPath.UIAutomationNext;
+using UiPath.UIAutomationNext.Activities.Services;
+using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
-using UiPath.UIAutomationNext.Services;
 using Xunit;
 
 namespace AutomationActivities.Tests.AutomationCore
@@ -13,12 +12,12 @@ namespace AutomationActivities.Tests.AutomationCore
         [Fact]
         public async Task AWebElementIsTypedByItsTagAndTypeAndOneThatItsTechnologysRulesLeaveUntypedByItsCommonRole()
         {
-            var service = new UiRoleService(new DriverAsyncService());
-            var checkBox = new StandInUiNode("webctrl", new Dictionary<string, string> { ["subsystem"] = "webctrl", ["tag"] = "INPUT", ["type"] = "checkbox" });
-            var button = new StandInUiNode("ctrl", new Dictionary<string, string> { ["subsystem"] = "java", ["role"] = "push button", ["aastate"] = "enabled" });
+            var start = new DriverStart(@"<desktop><wnd app='app.exe'>
+                <webctrl subsystem='webctrl' tag='INPUT' type='checkbox' /><ctrl subsystem='java' role='push button' aastate='enabled' /></wnd></desktop>");
+            var service = RuntimeServiceResolver.Get<IUiRoleService>();
 
-            Assert.Equal(UIElementType.CheckBox, await service.GetElementTypeAsync(new UiNodeX(checkBox)));
-            Assert.Equal(UIElementType.Button, await service.GetElementTypeAsync(new UiNodeX(button)));
+            Assert.Equal(UIElementType.CheckBox, await service.GetElementTypeAsync(new UiNodeX(start.Find("<webctrl type='checkbox' />"))));
+            Assert.Equal(UIElementType.Button, await service.GetElementTypeAsync(new UiNodeX(start.Find("<ctrl role='push button' />"))));
         }
     }
 }

@@ -1,39 +1,28 @@
-using System;
-using System.Collections.Generic;
 using System.Drawing;
 using System.Threading;
 using System.Threading.Tasks;
-using UiPath;
+using AutomationActivities.Tests.AutomationCore;
 using UiPath.UIAutomationNext;
 using UiPath.UIAutomationNext.Activities.Services;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
+using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Models;
-using UiPath.UIAutomationNext.Services;
 using Xunit;
 
 namespace AutomationActivities.Tests.Core
 {
     public class DriverApplicationServiceTests
     {
-        private readonly StandInUiNode _desktop = new StandInUiNode("desktop", null);
-        private readonly StandInUiNode _window = new StandInUiNode("wnd", new Dictionary<string, string> { ["app"] = "notepad.exe", ["title"] = "Untitled" }, new Rectangle(100, 100, 400, 300));
-        private readonly StandInUiNode _button = new StandInUiNode("ctrl", new Dictionary<string, string> { ["name"] = "OK" }, new Rectangle(150, 120, 40, 20));
+        private readonly DriverStart _start = new DriverStart(
+            "<desktop><wnd app='notepad.exe' title='Untitled' bounds='100,100,400,300'><ctrl name='OK' bounds='150,120,40,20' /></wnd></desktop>");
 
-        public DriverApplicationServiceTests()
-        {
-            _desktop.Add(_window.Add(_button));
-        }
-
-        private DriverApplicationService Service => new DriverApplicationService(
-            new DriverService(new SelectorService(), null, () => _desktop), null, new SelectorService(), null, null);
+        private static IDriverApplicationService Service => RuntimeServiceResolver.Get<IDriverApplicationService>();
 
         [Fact]
         public async Task AnElementsApplicationIsItsWindowAsACardStoresIt()
         {
-            var service = RuntimeServiceResolver.Get<IDriverApplicationService>();
-
-            var app = (TargetAppModel)await service.CreateApplicationAsync(new UiNodeX(_button), CancellationToken.None);
+            var app = (TargetAppModel)await Service.CreateApplicationAsync(new UiNodeX(_start.Find("<ctrl name='OK' />")), CancellationToken.None);
 
             Assert.Equal("<wnd app='notepad.exe' title='Untitled' />", app.Selector);
             Assert.Equal("Untitled", app.Title);
@@ -48,6 +37,17 @@ namespace AutomationActivities.Tests.Core
             var app = new TargetAppModel { Selector = "<wnd app='calc.exe' />", OpenMode = NAppOpenMode.NeverOpen, FilePath = "calc.exe" };
 
             Assert.Null(await Service.ActivateApplicationAsync(app, CancellationToken.None));
+        }
+
+        [Fact]
+        public async Task ABrowserCardThatFindsNoPageOpensItsBrowserAtTheUrl()
+        {
+            var app = new TargetAppModel { Selector = "<html app='msedge.exe' />", BrowserType = NBrowserType.Edge, Url = "https://example.com/orders", OpenMode = NAppOpenMode.OpenIfNotOpen };
+
+            var page = await Service.ActivateApplicationAsync(app, CancellationToken.None);
+
+            Assert.Equal("https://example.com/orders", RuntimeServiceResolver.Get<IDriverService>().GetAttribute<string>(page, UiNodeAttribute.Url));
+            Assert.Same(_start.Find("<html app='msedge.exe' />"), page.AsDriver());
         }
     }
 }

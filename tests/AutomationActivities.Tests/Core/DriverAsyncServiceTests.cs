@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using AutomationActivities.Tests.AutomationCore;
 using UiPath;
 using UiPath.UIAutomationNext;
+using UiPath.UIAutomationNext.Activities.Services;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Extensions;
@@ -22,7 +23,7 @@ namespace AutomationActivities.Tests.Core
             var start = new DriverStart();
             start.AddButton("OK", new Rectangle(150, 160, 80, 30));
             start.AddButton("Cancel", new Rectangle(250, 160, 80, 30));
-            var service = new DriverAsyncService();
+            var service = RuntimeServiceResolver.Get<IDriverAsyncService>();
             var window = new UiNodeX(start.Window);
 
             var buttons = await service.GetDescendantsAsync(window, "<ctrl role='push button' />", 0, CancellationToken.None);
@@ -45,7 +46,7 @@ namespace AutomationActivities.Tests.Core
             var first = new PartialSelectorData { Selector = "<ctrl role='push button' />" };
             var all = new PartialSelectorData { Selector = "<ctrl role='push button' />", FindAll = true };
 
-            var found = await new DriverAsyncService().MultiFindAsync(new UiNodeX(start.Window), new ISelectorData[] { first, all }, NWaitForReady.None, NElementVisibility.None);
+            var found = await RuntimeServiceResolver.Get<IDriverAsyncService>().MultiFindAsync(new UiNodeX(start.Window), new ISelectorData[] { first, all }, NWaitForReady.None, NElementVisibility.None);
 
             Assert.Equal(new[] { "OK" }, found[first].Matches.Select(m => ((StandInUiNode)m.NodeX.AsDriver()).Get("name")));
             Assert.Equal(new[] { "OK", "Cancel" }, found[all].Matches.Select(m => ((StandInUiNode)m.NodeX.AsDriver()).Get("name")));
@@ -54,10 +55,8 @@ namespace AutomationActivities.Tests.Core
         [Fact]
         public async Task AttributesAreReadAsTheAskedTypeAndAMissingOneGivesTheDefault()
         {
-            var start = new DriverStart();
-            start.Window.Set("isMinimized", "True");
-            start.Window.Set("subsystem", "webctrl");
-            var service = new DriverAsyncService();
+            var start = new DriverStart("<desktop><wnd app='notepad.exe' isMinimized='True' subsystem='webctrl' /></desktop>");
+            var service = RuntimeServiceResolver.Get<IDriverAsyncService>();
             var window = new UiNodeX(start.Window);
 
             Assert.True(await service.IsMinimizedAsync(window));

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using System.Drawing;
-using System.Linq;
-using UiPath;
+using AutomationActivities.Tests.AutomationCore;
 using UiPath.Core;
 using UiPath.Core.Activities.Design;
 using UiPath.UIAutomationCore.UiExplorer;
@@ -11,9 +9,6 @@ namespace AutomationActivities.Tests.CoreDesign
 {
     public class SelectorEditingTests
     {
-        private static StandInUiNode Node(string tag, params (string Name, string Value)[] attributes) =>
-            new StandInUiNode(tag, attributes.ToDictionary(a => a.Name, a => a.Value), new Rectangle(0, 0, 10, 10));
-
         [Fact]
         public void EditingAValueChangesEveryAttributeHoldingItAndDroppingOneLeavesItOut()
         {
@@ -31,16 +26,14 @@ namespace AutomationActivities.Tests.CoreDesign
         [Fact]
         public void EditedSelectorIsCheckedOnTheScreenAndForVariablesWithoutValue()
         {
-            var ok = Node("ctrl", ("name", "OK"));
-            var desktop = Node("desktop");
-            desktop.Add(Node("wnd", ("app", "notepad.exe")).Add(ok));
+            var start = new DriverStart("<desktop><wnd app='notepad.exe'><ctrl name='OK' /></wnd></desktop>");
             var resolver = new Resolver(new Dictionary<string, InternalPlaceholder> { ["app"] = new InternalPlaceholder("app", "notepad.exe", "String"), ["empty"] = new InternalPlaceholder("empty", null, "String") });
-            using var timer = new SelectorValidationTimer(() => null, (valid, highlightable, notDefined) => { }, null, resolver, () => desktop);
+            using var timer = new SelectorValidationTimer(() => null, (valid, highlightable, notDefined) => { }, null, resolver);
 
             var found = new UiElement();
             Assert.True(timer.ValidateSelector(new Selector("<wnd app='{{app}}' /><ctrl name='OK' />"), found, out var none));
             Assert.Empty(none);
-            Assert.Same(ok, ((UiPath.Core.Activities.IUiElement)found).uiNode);
+            Assert.Same(start.Find("<ctrl name='OK' />"), ((UiPath.Core.Activities.IUiElement)found).uiNode);
 
             Assert.False(timer.ValidateSelector(new Selector("<wnd app='calc.exe' />"), new UiElement(), out _));
             Assert.False(timer.ValidateSelector(new Selector("<wnd app='{{empty}}' />"), new UiElement(), out var notDefined));

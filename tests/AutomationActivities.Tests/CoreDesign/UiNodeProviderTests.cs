@@ -1,6 +1,4 @@
-using System.Collections.Generic;
-using System.Drawing;
-using UiPath;
+using AutomationActivities.Tests.AutomationCore;
 using UiPath.Core;
 using UiPath.Core.Activities.Services;
 using Xunit;
@@ -9,44 +7,30 @@ namespace AutomationActivities.Tests.CoreDesign
 {
     public class UiNodeProviderTests
     {
-        private static StandInUiNode Node(string tag, params (string Name, string Value)[] attributes)
-        {
-            var values = new Dictionary<string, string>();
-            foreach (var (name, value) in attributes)
-            {
-                values[name] = value;
-            }
-
-            return new StandInUiNode(tag, values, new Rectangle(0, 0, 10, 10));
-        }
+        private readonly DriverStart _start = new DriverStart("<desktop><wnd app='notepad.exe'><ctrl name='OK' /><ctrl name='Cancel' /></wnd></desktop>");
 
         [Fact]
         public void TheStoredSelectorFindsTheIndicatedElement()
         {
-            var ok = Node("ctrl", ("name", "OK"));
-            var cancel = Node("ctrl", ("name", "Cancel"));
-            var desktop = Node("desktop");
-            desktop.Add(Node("wnd", ("app", "notepad.exe")).Add(ok).Add(cancel));
-            var provider = new UiNodeProvider(() => desktop);
+            var provider = new UiNodeProvider();
+            var ok = _start.Find("<ctrl name='OK' />");
 
             var found = provider.GetNode("<wnd app='notepad.exe' /><ctrl name='OK' />");
 
             Assert.IsType<UiElement>(found);
             Assert.True(provider.AreSame(found, UiElement.From(ok)));
             Assert.True(provider.AreSame(found, ok));
-            Assert.False(provider.AreSame(found, UiElement.From(cancel)));
+            Assert.False(provider.AreSame(found, UiElement.From(_start.Find("<ctrl name='Cancel' />"))));
         }
 
         [Fact]
-        public void NothingIsFoundWithoutADriverOrAMatch()
+        public void NothingIsFoundWithoutAMatch()
         {
-            var desktop = Node("desktop");
-            desktop.Add(Node("wnd", ("app", "notepad.exe")));
+            var provider = new UiNodeProvider();
 
-            Assert.Null(new UiNodeProvider(() => null).GetNode("<wnd app='notepad.exe' />"));
-            Assert.Null(new UiNodeProvider(() => desktop).GetNode("<wnd app='calc.exe' />"));
-            Assert.Null(new UiNodeProvider(() => desktop).GetNode(" "));
-            Assert.False(new UiNodeProvider(() => desktop).AreSame(null, "not an element"));
+            Assert.Null(provider.GetNode("<wnd app='calc.exe' />"));
+            Assert.Null(provider.GetNode(" "));
+            Assert.False(provider.AreSame(null, "not an element"));
         }
     }
 }

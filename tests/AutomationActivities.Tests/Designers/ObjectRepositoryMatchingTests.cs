@@ -4,6 +4,8 @@ using System.Threading.Tasks;
 using AutomationActivities.Tests.AutomationCore;
 using UiPath.Shared.Recorder.Design.Services.Contracts;
 using UiPath.UIAutomationNext.Activities.Design.Services;
+using UiPath.UIAutomationNext.Activities.Services;
+using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Services;
@@ -65,7 +67,7 @@ namespace AutomationActivities.Tests.Designers
         {
             var start = new DriverStart();
             var processes = new RecordingProcessService();
-            var open = new OpenApplicationService(processes, new SelectorService(), null, new DriverAsyncService(), null);
+            var open = new OpenApplicationService(processes, new SelectorService(), null, RuntimeServiceResolver.Get<IDriverAsyncService>(), null);
 
             Assert.True(await open.OpenAsync(new TargetAppModel { Selector = start.Selector, OpenMode = NAppOpenMode.OpenIfNotOpen }, CancellationToken.None));
             Assert.False(await open.OpenAsync(new TargetAppModel { Selector = "<wnd app='calc.exe' />", FilePath = "calc.exe", OpenMode = NAppOpenMode.OpenIfNotOpen }, CancellationToken.None));

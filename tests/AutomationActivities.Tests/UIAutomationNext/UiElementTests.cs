@@ -1,6 +1,5 @@
-using System.Collections.Generic;
 using System.Drawing;
-using UiPath;
+using AutomationActivities.Tests.AutomationCore;
 using UiPath.Core;
 using Xunit;
 using Region = UiPath.Core.Region;
@@ -9,25 +8,12 @@ namespace AutomationActivities.Tests.UIAutomationNext
 {
     public class UiElementTests
     {
-        private static StandInUiNode Node(string tag, Rectangle bounds, params (string Name, string Value)[] attributes)
-        {
-            var values = new Dictionary<string, string>();
-            foreach (var (name, value) in attributes)
-            {
-                values[name] = value;
-            }
-
-            return new StandInUiNode(tag, values, bounds);
-        }
-
         [Fact]
         public void ElementLiesInItsWindowAndItsSelectorIsRelativeToTheWindowSelector()
         {
-            var button = Node("ctrl", new Rectangle(150, 160, 80, 30), ("name", "OK"));
-            var window = Node("wnd", new Rectangle(100, 100, 800, 600), ("app", "notepad.exe"));
-            Node("desktop", new Rectangle(0, 0, 1920, 1080)).Add(window.Add(button));
+            var start = new DriverStart("<desktop bounds='0,0,1920,1080'><wnd app='notepad.exe' bounds='100,100,800,600'><ctrl name='OK' bounds='150,160,80,30' /></wnd></desktop>");
 
-            var element = UiElement.From(button);
+            var element = UiElement.From(start.Find("<ctrl name='OK' />"));
             var top = element.TopParent(false);
 
             Assert.Equal(new Rectangle(50, 60, 80, 30), element.IntersectNode(top).Rectangle);
@@ -38,11 +24,9 @@ namespace AutomationActivities.Tests.UIAutomationNext
         [Fact]
         public void ElementPartlyOutsideTheWindowIsCutToTheWindow()
         {
-            var menu = Node("ctrl", new Rectangle(850, 650, 100, 100), ("name", "Menu"));
-            var window = Node("wnd", new Rectangle(100, 100, 800, 600), ("app", "notepad.exe"));
-            Node("desktop", new Rectangle(0, 0, 1920, 1080)).Add(window.Add(menu));
+            var start = new DriverStart("<desktop bounds='0,0,1920,1080'><wnd app='notepad.exe' bounds='100,100,800,600'><ctrl name='Menu' bounds='850,650,100,100' /></wnd></desktop>");
 
-            var element = UiElement.From(menu);
+            var element = UiElement.From(start.Find("<ctrl name='Menu' />"));
 
             Assert.Equal(new Rectangle(750, 550, 50, 50), element.IntersectNode(element.TopParent()).Rectangle);
         }
@@ -50,19 +34,17 @@ namespace AutomationActivities.Tests.UIAutomationNext
         [Fact]
         public void TreeItemIsFoundFromAnElementInsideIt()
         {
-            var label = Node("webctrl", new Rectangle(10, 10, 50, 10), ("tag", "SPAN"), ("subsystem", "webctrl"));
-            var item = Node("webctrl", new Rectangle(10, 10, 100, 20), ("aria-role", "treeitem"));
-            var tree = Node("webctrl", new Rectangle(0, 0, 200, 400), ("aria-role", "tree"));
-            var page = Node("html", new Rectangle(0, 0, 800, 600), ("app", "chrome.exe"));
-            Node("desktop", new Rectangle(0, 0, 1920, 1080)).Add(page.Add(tree.Add(item.Add(label))));
+            var start = new DriverStart(@"<desktop bounds='0,0,1920,1080'><html app='chrome.exe' bounds='0,0,800,600'>
+                <webctrl aria-role='tree' bounds='0,0,200,400'><webctrl aria-role='treeitem' bounds='10,10,100,20'>
+                <webctrl tag='SPAN' subsystem='webctrl' bounds='10,10,50,10' /></webctrl></webctrl></html></desktop>");
 
-            var element = UiElement.From(label);
+            var element = UiElement.From(start.Find("<webctrl tag='SPAN' />"));
 
             Assert.True(element.IsWebCtrlSubsystem());
             Assert.False(element.IsSapSubsystem());
             Assert.Equal("treeitem", element.FindTreeNodeContainer().Get("aria-role"));
             Assert.Equal("tree", element.FindTreeNodeContainer().FindTreeContainer().Get("aria-role"));
-            Assert.Null(UiElement.From(page).FindTreeNodeContainer());
+            Assert.Null(UiElement.From(start.Window).FindTreeNodeContainer());
         }
 
         [Fact]

@@ -14,13 +14,9 @@ namespace UiPath.Core
     {
         private readonly Func<UiNode> _desktop;
 
-        public ProbabilisticSelectorRepair() : this(() => UiElement.DesktopNode?.Invoke())
+        public ProbabilisticSelectorRepair()
         {
-        }
-
-        internal ProbabilisticSelectorRepair(Func<UiNode> desktop)
-        {
-            _desktop = desktop;
+            _desktop = () => UiElement.DesktopNode?.Invoke();
         }
 
         /// <summary>

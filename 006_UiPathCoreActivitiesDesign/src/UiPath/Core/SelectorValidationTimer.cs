@@ -25,18 +25,12 @@ namespace UiPath.Core
 
         public SelectorValidationTimer(Func<Selector> getSelector, Action<bool, bool, IReadOnlyCollection<string>> onValidated,
             Func<Selector, UiElement> createElement, IPlaceholderResolver placeholderResolver)
-            : this(getSelector, onValidated, createElement, placeholderResolver, () => UiElement.DesktopNode?.Invoke())
-        {
-        }
-
-        internal SelectorValidationTimer(Func<Selector> getSelector, Action<bool, bool, IReadOnlyCollection<string>> onValidated,
-            Func<Selector, UiElement> createElement, IPlaceholderResolver placeholderResolver, Func<UiNode> desktop)
         {
             _getSelector = getSelector;
             _onValidated = onValidated;
             _createElement = createElement ?? (_ => new UiElement());
             _placeholderResolver = placeholderResolver;
-            _desktop = desktop;
+            _desktop = () => UiElement.DesktopNode?.Invoke();
             _timer = new Timer(_ => ValidateNow(onlyIfChanged: true), null, Timeout.Infinite, Timeout.Infinite);
         }
 

@@ -12,13 +12,9 @@ namespace UiPath.Core.Activities.Services
     {
         private readonly Func<UiNode> _desktop;
 
-        public UiNodeProvider() : this(() => UiElement.DesktopNode?.Invoke())
+        public UiNodeProvider()
         {
-        }
-
-        internal UiNodeProvider(Func<UiNode> desktop)
-        {
-            _desktop = desktop;
+            _desktop = () => UiElement.DesktopNode?.Invoke();
         }
 
         /// <summary>
