@@ -1,8 +1,7 @@
 using System;
-using System.Collections.Generic;
-using System.Drawing;
 using System.Threading;
 using System.Threading.Tasks;
+using AutomationActivities.Tests.AutomationCore;
 using AutomationActivities.Tests.Designers;
 using UiPath;
 using UiPath.Core;
@@ -27,9 +26,6 @@ namespace AutomationActivities.Tests.ObjectLibrary
     public class ClassicLibrarySearchTests
     {
         private static readonly CancellationToken None = CancellationToken.None;
-
-        private static StandInUiNode Node(string tag, string name, string value) =>
-            new StandInUiNode(tag, new Dictionary<string, string> { [name] = value }, new Rectangle(0, 0, 10, 10));
 
         private static string Xaml(string type, string clrNamespace, string selector) =>
             $"<{type} Selector=\"{System.Security.SecurityElement.Escape(selector)}\" xmlns=\"clr-namespace:{clrNamespace};assembly=AutomationActivities\" />";
@@ -61,11 +57,10 @@ namespace AutomationActivities.Tests.ObjectLibrary
             await source.AddContent(screen.Reference, "TargetWindow", Xaml(nameof(TargetWindowReference), "UiPath.Core.Activities.ScopeActivities", "<wnd app='notepad.exe' />"), None);
             await source.AddContent(save.Reference, "TargetAnchorable", Xaml(nameof(Target), "UiPath.Core.Activities", "<wnd app='notepad.exe' /><ctrl name='Save' />"), None);
             await source.AddContent(open.Reference, "TargetAnchorable", Xaml(nameof(Target), "UiPath.Core.Activities", "<wnd app='notepad.exe' /><ctrl name='Open' />"), None);
-            var saveButton = Node("ctrl", "name", "Save");
-            var window = Node("wnd", "app", "notepad.exe").Add(Node("ctrl", "name", "Open")).Add(saveButton);
-            var desktop = Node("desktop", "name", "desktop");
-            desktop.Add(window);
-            var search = new LibrarySearchService(new UiNodeProvider(() => desktop));
+            var start = new DriverStart("<desktop><wnd app='notepad.exe'><ctrl name='Open' /><ctrl name='Save' /></wnd></desktop>");
+            var saveButton = start.Find("<ctrl name='Save' />");
+            var window = start.Window;
+            var search = new LibrarySearchService(new UiNodeProvider());
             _ = new DesignLibraryService(Host(source), search);
             IObjectRepositoryMetadataProvider targets = new Target.MetadataProvider(), windows = new TargetWindowReference.MetadataProvider();
 
