@@ -1,7 +1,8 @@
 // Stand-in for the native automation driver's UiFactory (the driver's COM server is not here): the
-// entry that hands out the driver's objects and releases them. The stand-in's system object and
-// desktop are made once: the desktop holds the windows of the screen file that the environment
-// variable STAND_IN_DRIVER_SCREEN names (see StandInUiNode.FromXml), and none without one.
+// entry that hands out the driver's objects and releases them, and makes its images from pictures in
+// base 64. The stand-in's system object and desktop are made once: the desktop holds the windows of
+// the screen file that the environment variable STAND_IN_DRIVER_SCREEN names (see
+// StandInUiNode.FromXml), and none without one.
 using System;
 using System.Xml.Linq;
 
@@ -37,6 +38,11 @@ namespace UiPath
         /// The driver's desktop node: every window is under it.
         /// </summary>
         public UiNode GetDesktop() => _system.Value.Desktop;
+
+        /// <summary>
+        /// The driver's image of the picture whose file content is given in base 64.
+        /// </summary>
+        public UiImage CreateImage(string base64) => new StandInUiImage(base64);
 
         /// <summary>
         /// Frees a driver object; the stand-in's objects free what they hold when disposed.

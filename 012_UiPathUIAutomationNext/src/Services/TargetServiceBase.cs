@@ -49,15 +49,13 @@ namespace UiPath.UIAutomationNext.Services
         }
 
         /// <summary>
-        /// Image and OCR steps search a screenshot of the application, native text steps its
-        /// native scrape; selector steps need nothing beforehand.
+        /// OCR steps search a screenshot of the application, native text steps its native scrape;
+        /// selector, image and text steps that the driver searches need nothing beforehand.
         /// </summary>
         protected static CacheRequirements GetRequirements(TargetSearchSteps step)
         {
             switch (step)
             {
-                case TargetSearchSteps.Image:
-                    return CacheRequirements.Screenshot;
                 case TargetSearchSteps.Ocr:
                     return CacheRequirements.Screenshot | CacheRequirements.Ocr;
                 case TargetSearchSteps.TextNative:
@@ -104,9 +102,9 @@ namespace UiPath.UIAutomationNext.Services
         }
 
         /// <summary>
-        /// Searches the target or anchor by one step, below the application: the selectors and the
-        /// native text through the driver, the fuzzy selector through the advanced search, the
-        /// texts in what the cache read of the application. Areas are relative to the application.
+        /// Searches the target or anchor by one step, below the application: the selectors, the image
+        /// and the native text through the driver, the fuzzy selector through the advanced search,
+        /// the texts in what the cache read of the application. Areas are relative to the application.
         /// </summary>
         protected async Task<ITargetStepSearchResult> GetMatchesByTargetStep(ITarget target, TargetSearchSteps step, ISearchCache cache, IUiNodeX application, TimeoutToken timeout)
         {
@@ -149,6 +147,9 @@ namespace UiPath.UIAutomationNext.Services
                     break;
                 case TargetSearchSteps.TextFindAll:
                     result.Matches = await SearchAsync(new SearchTextBySelectorRequest { ParentNode = application, Text = target.NativeText, Logger = cache.Logger }, timeout);
+                    break;
+                case TargetSearchSteps.Image:
+                    result.Matches = await SearchAsync(new SearchImageRequest { ImageToFindBase64 = target.ImageBase64, ImageAccuracy = target.Accuracy, Logger = cache.Logger }, application, timeout);
                     break;
                 case TargetSearchSteps.TextNative:
                     result.Matches = Search(new SearchTextRequest { Text = target.NativeText, ScrapeResult = cache.NativeScrapingResult, Logger = cache.Logger });
@@ -239,6 +240,23 @@ namespace UiPath.UIAutomationNext.Services
 
                 return Task.FromResult(matches.ToArray());
             }, timeout);
+        }
+
+        /// <summary>
+        /// Where the driver finds the image in the application, with its area relative to it, again
+        /// until it is found or the time is up.
+        /// </summary>
+        private static Task<IReadOnlyList<IElementMatch>> SearchAsync(ISearchImageRequest request, IUiNodeX application, TimeoutToken timeout)
+        {
+            if (!(application is IDriverUiNode parent) || string.IsNullOrEmpty(request.ImageToFindBase64))
+            {
+                return Task.FromResult<IReadOnlyList<IElementMatch>>(new IElementMatch[0]);
+            }
+
+            var image = UiFactory.Instance.CreateImage(request.ImageToFindBase64);
+            return WaitForMatchesAsync(() => Task.FromResult(parent.UiNode.FindImage(image, request.ImageAccuracy) is { width: > 0, height: > 0 } region
+                ? new IElementMatch[] { new ElementMatch(new Rectangle(region.x, region.y, region.width, region.height), 1) }
+                : new IElementMatch[0]), timeout);
         }
 
         /// <summary>
