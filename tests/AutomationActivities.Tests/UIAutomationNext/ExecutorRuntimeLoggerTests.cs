@@ -22,6 +22,8 @@ namespace AutomationActivities.Tests.UIAutomationNext
 
             public IProfilingCollector ProfilingCollector => null;
 
+            public UiPath.SAP.ISapIntegrationApiRunTime SapIntegration => null;
+
             public bool HasFeature(string featureName) => false;
 
             public void LogMessage(LogMessage message) => Messages.Add(message);

@@ -2,6 +2,7 @@
 // to the activities as a workflow extension: the members that the activities call.
 using UiPath.Activities.Api.Base;
 using UiPath.Activities.Contracts;
+using UiPath.SAP;
 
 namespace UiPath.Robot.Activities.Api
 {
@@ -14,6 +15,12 @@ namespace UiPath.Robot.Activities.Api
         IActivitiesSettingsReader Settings { get; }
 
         IProfilingCollector ProfilingCollector { get; }
+
+        /// <summary>
+        /// The robot's side of the SAP integration when the robot turns the integration on; null
+        /// when it is off.
+        /// </summary>
+        ISapIntegrationApiRunTime SapIntegration { get; }
 
         bool HasFeature(string featureName);
 

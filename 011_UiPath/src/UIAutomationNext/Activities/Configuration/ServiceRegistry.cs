@@ -188,6 +188,11 @@ internal static class ServiceRegistry
         // the singleton rule.
         register.Register<IComputerUseConnectionClientService>(r => new ComputerUseConnectionClientService(r.Get<ITaggedLoggerFactory>()));
         register.RegisterSingleton<ISAPMonitoringService>(r => new SAPMonitoringService(r.Get<IRuntimeProjectSettingsService>(), r.Get<IFileSystemService>(), r.Get<ITaggedLoggerFactory>()));
+        register.RegisterSingleton<IRuntimeTestingIntegrationService>(_ => new RuntimeTestingIntegrationService());
+        register.RegisterSingleton<IConsumptionHeaderService>(r => new RuntimeConsumptionHeaderService(r.Get<IHttpClientFactory>()));
+        register.RegisterSingleton<UiPath.Shared.Activities.Design.Contracts.IDispatcherService>(_ => new RuntimeDispatcherService());
+        register.RegisterSingleton<IApplicationWindowsService>(r => new Design.Services.ApplicationWindowsService(r.Get<IWin32Service>(),
+            r.Get<UiPath.Shared.Activities.Design.Contracts.IDispatcherService>(), r.Get<ITaggedLoggerFactory>()));
         register.Register<ISelectionSessionData>(r => new SelectionSessionData(r.Get<ISelectionService>(), r.Get<IFeaturesService>(), r.Get<ITaggedLoggerFactory>()));
 
         // Runtime Analyzer Services
