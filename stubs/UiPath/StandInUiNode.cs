@@ -3,7 +3,7 @@
 // children), as do its clones; it answers selectors by those attributes and does the plain effect
 // of the driver's operations on its element: clicks, hovers, drags and wheel turns are recorded in
 // its Actions, a click toggles its checked state, typed keys change its text, an item is picked
-// among its children. It holds no pixels: an image is found nowhere, a page's screenshot is blank.
+// among its children; a click and each key typed reach the node monitors (StandInUiNodeMonitor). It holds no pixels: an image is found nowhere, a page's screenshot is blank.
 // Its other operations (browsers, scripts, SAP GUI, focus, scraping options...) throw
 // NotSupportedException here.
 using System;
@@ -233,6 +233,11 @@ namespace UiPath
 
         public UiNode Click(int dx, int dy, UiClickType clickType, UiMouseButton mouseBtn, UiInputMethod inputMethod, UiCursorMotionType cursorMotionType, int cursorMotionDurationMs, UiKeyModifier keyModifier)
         {
+            if (StandInUiNodeMonitor.Clicked(this, (int)mouseBtn, (int)keyModifier, Bounds.X + dx, Bounds.Y + dy))
+            {
+                return this;
+            }
+
             Record(nameof(Click), dx, dy, clickType, mouseBtn, keyModifier);
             if (HasAttribute("checked"))
             {
@@ -275,6 +280,12 @@ namespace UiPath
             foreach (Match key in s_keys.Matches(text))
             {
                 var name = key.Groups["key"].Value;
+                var pressed = key.Groups["action"].Value == "k" ? name : key.Groups["action"].Success ? null : key.Value == "[[" ? "[" : key.Value;
+                if (pressed != null && StandInUiNodeMonitor.KeyTyped(this, pressed, held))
+                {
+                    continue;
+                }
+
                 switch (key.Groups["action"].Value)
                 {
                     case "d":

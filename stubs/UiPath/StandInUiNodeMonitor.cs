@@ -15,6 +15,12 @@ namespace UiPath
         private const string HotKeyWatch = "hotkey";
         private const string MouseClickedEvent = "NMouseClicked";
 
+        // The names of the modifier keys by their bit in UiEventInfo: Alt, Ctrl, Shift, Win.
+        private static readonly string[][] s_modifierKeys =
+        {
+            new[] { "alt", "lalt", "ralt" }, new[] { "ctrl", "lctrl", "rctrl" }, new[] { "shift", "lshift", "rshift" }, new[] { "win", "lwin", "rwin" },
+        };
+
         // The driver's hooks see the input of the whole machine, so every monitor hears every node.
         private static readonly List<StandInUiNodeMonitor> s_monitors = new List<StandInUiNodeMonitor>();
 
@@ -79,10 +85,12 @@ namespace UiPath
         }
 
         /// <summary>
-        /// A key, by name, that a node types; true when a watch keeps it from the element.
+        /// A key, by name, that a node types while the keys named are held down; true when a watch
+        /// keeps it from the element.
         /// </summary>
-        public static bool KeyTyped(StandInUiNode node, string key, int keyModifiers)
+        public static bool KeyTyped(StandInUiNode node, string key, ICollection<string> heldKeys)
         {
+            var keyModifiers = s_modifierKeys.Select((names, bit) => names.Any(heldKeys.Contains) ? 1 << bit : 0).Sum();
             var eventInfo = new UiEventInfo { targetNode = node, key = key, keyModifiers = keyModifiers, x = node.Bounds.X, y = node.Bounds.Y };
             return Raise(node, HotKeyWatch, eventInfo, (monitor, id) => monitor.KeyboardEvent?.Invoke(id, eventInfo));
         }
@@ -137,7 +145,7 @@ namespace UiPath
         {
             for (var current = node; current != null; current = matchChildren ? current.ParentNode : null)
             {
-                if (ReferenceEquals(current, watched))
+                if (current.IsEqual(watched))
                 {
                     return true;
                 }

@@ -39,6 +39,11 @@ namespace UiPath
         public UiNode GetDesktop() => _system.Value.Desktop;
 
         /// <summary>
+        /// A node monitor of the driver, which watches the events of the desktop's elements.
+        /// </summary>
+        public IUiNodeMonitor CreateNodeMonitor() => new StandInUiNodeMonitor(_system.Value.Desktop);
+
+        /// <summary>
         /// Frees a driver object; the stand-in's objects free what they hold when disposed.
         /// </summary>
         public void Release(object driverObject)

@@ -11,7 +11,6 @@ using UiPath.Robot.Activities.Api;
 using UiPath.SAP;
 using UiPath.Semantic.Activities.Models;
 using UiPath.Semantic.Activities.Services.Contracts;
-using UiPath.Shared.Orchestrator;
 using UiPath.UIAutomationNext;
 using UiPath.UIAutomationNext.Activities;
 using UiPath.UIAutomationNext.Activities.Services;
@@ -45,7 +44,7 @@ namespace AutomationActivities.Tests.UIAutomationNext
 
         private class Executor : IExecutorRuntime
         {
-            public IAccessProvider AccessProvider => null;
+            public UiPath.Activities.Api.Base.IAccessProvider AccessProvider => null;
             public IRunningJobInformation RunningJobInformation => null;
             public IActivitiesSettingsReader Settings => null;
             public IProfilingCollector ProfilingCollector => null;
@@ -89,7 +88,7 @@ namespace AutomationActivities.Tests.UIAutomationNext
             public T Get<T>(InOutArgument<T> argument) => default;
             public void Set<T>(InArgument<T> argument, T value) { }
             public IHealingAgentGovernanceService GetHealingAgentGovernanceService() => null;
-            public IAccessProvider CreateAccessProvider() => null;
+            public UiPath.Shared.Orchestrator.IAccessProvider CreateAccessProvider() => null;
             public object FindDataContextProperty(string propertyName, bool ignoreCase) => null;
             public object GetCrossWorkflowProperty(string propertyName) => null;
             public void UpdatePersistHandle(Variable<NoPersistHandle> handleVariable, bool enter) { }

@@ -188,6 +188,8 @@ internal static class ServiceRegistry
         // the singleton rule.
         register.Register<IComputerUseConnectionClientService>(r => new ComputerUseConnectionClientService(r.Get<ITaggedLoggerFactory>()));
         register.RegisterSingleton<ISAPMonitoringService>(r => new SAPMonitoringService(r.Get<IRuntimeProjectSettingsService>(), r.Get<IFileSystemService>(), r.Get<ITaggedLoggerFactory>()));
+        register.RegisterSingleton<ISAPIntegrationService>(_ => new SAPIntegrationService(AutomationDriver.System));
+        register.RegisterSingleton<IEventMonitorFactory>(_ => new UIAutomationNext.Triggers.EventMonitorFactory(UiFactory.Instance.CreateNodeMonitor()));
         register.RegisterSingleton<IRuntimeTestingIntegrationService>(_ => new RuntimeTestingIntegrationService());
         register.RegisterSingleton<IConsumptionHeaderService>(r => new RuntimeConsumptionHeaderService(r.Get<IHttpClientFactory>()));
         register.RegisterSingleton<UiPath.Shared.Activities.Design.Contracts.IDispatcherService>(_ => new RuntimeDispatcherService());
