@@ -5,7 +5,12 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading.Tasks;
 using AutomationActivities.Tests.AutomationCore;
+using UiPath.Activities.Api.Base;
+using UiPath.Activities.Contracts;
+using UiPath.Robot.Activities.Api;
 using UiPath.SAP;
+using UiPath.UIAutomationNext.Activities.Services;
+using UiPath.UIAutomationNext.Activities.Services.Contracts;
 using Xunit;
 
 namespace AutomationActivities.Tests.Sap
@@ -25,8 +30,23 @@ namespace AutomationActivities.Tests.Sap
             public Task<string> GetSapLogAccessToken(bool isRefreshToken) => Task.FromResult(isRefreshToken ? "renewed" : "first");
         }
 
+        /// <summary>The robot's executor runtime, with its side of the SAP integration when it is on.</summary>
+        private class Executor : IExecutorRuntime
+        {
+            public IAccessProvider AccessProvider => null;
+            public IRunningJobInformation RunningJobInformation => null;
+            public IActivitiesSettingsReader Settings => null;
+            public IProfilingCollector ProfilingCollector => null;
+            public ISapIntegrationApiRunTime SapIntegration { get; set; }
+            public bool HasFeature(string featureName) => false;
+            public void LogMessage(LogMessage message) { }
+        }
+
+        /// <summary>
+        /// The SAP integration as the activity monitor's start sets it from the executor runtime.
+        /// </summary>
         [Fact]
-        public void ForwardedSapLogsReachTheEndpointWithTheJobHeaderAndARenewedTokenAfterUnauthorized()
+        public void ForwardedSapLogsReachTheEndpointWithTheJobHeaderAndARenewedTokenAfterUnauthorizedWhileTheRobotHasSapIntegrationOn()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -48,7 +68,9 @@ namespace AutomationActivities.Tests.Sap
                 listener.Prefixes.Add(url);
                 listener.Start();
 
-                SapConnectivitySdkBridge.SetSapIntegrationOn(uiSystem, api);
+                var sapIntegration = RuntimeServiceResolver.Get<ISAPIntegrationService>();
+                sapIntegration.SetIntegrationRuntime(new Executor { SapIntegration = api });
+                Assert.True(sapIntegration.IsEnabled);
                 Assert.NotNull(uiSystem.SapSdk);
                 SapConnectivitySdkBridge.GetIndirectAccessInstance().ForwardSapSdkLogs(new[] { "RFC_READ_TABLE" });
 
@@ -66,6 +88,10 @@ namespace AutomationActivities.Tests.Sap
                 Assert.Equal(new[] { "Bearer first", "Bearer renewed" }, requests.ConvertAll(r => r.Authorization));
                 Assert.Equal(org.ToString(), requests[0].OrgId);
                 Assert.Equal($"{org};{tenant};{job};Invoices;project;key;ATTENDED;RFC_READ_TABLE\n", requests[1].Body);
+
+                sapIntegration.SetIntegrationRuntime(new Executor());
+                Assert.False(sapIntegration.IsEnabled);
+                Assert.Null(uiSystem.SapSdk);
             }
         }
 

@@ -1,15 +1,12 @@
 using System.Collections.Generic;
 using System.Drawing;
-using System.Threading.Tasks;
 using AutomationActivities.Tests.AutomationCore;
+using UiPath;
 using UiPath.Core;
-using UiPath.UIAutomationNext;
 using UiPath.UIAutomationNext.Activities.Services;
 using UiPath.UIAutomationNext.Activities.Triggers;
 using UiPath.UIAutomationNext.Contracts;
-using UiPath.UIAutomationNext.Contracts.ActivityActions;
 using UiPath.UIAutomationNext.Enums;
-using UiPath.UIAutomationNext.Models.ActivityActions;
 using UiPath.UIAutomationNext.Triggers;
 using Xunit;
 
@@ -17,19 +14,20 @@ namespace AutomationActivities.Tests.UIAutomationNext
 {
     /// <summary>
     /// The click and keyboard triggers' monitors, as the triggers ask the program's monitor factory
-    /// for them, hearing the automation core's actions on the stand-in driver's screen.
+    /// for them, hearing clicks and keys on the stand-in driver's screen. The input reaches the
+    /// driver's nodes as the automation core hands it on (its actions' data holds the workflow
+    /// runtime's Activity, which does not load under Mono).
     /// </summary>
     public class TriggerMonitorTests
     {
         private const string Screen = "<desktop bounds='0,0,1920,1080'><wnd app='orders.exe' bounds='0,0,800,600'>" +
             "<ctrl name='Amount' role='editable text' bounds='10,10,200,20' /><ctrl name='Send' role='push button' bounds='300,40,80,20' /></wnd></desktop>";
 
-        private static IActivityActionService Actions => RuntimeServiceResolver.Get<IActivityActionService>();
-
-        private static IUiNodeX Element(DriverStart start, string name) => new UiNodeX(start.Find($"<wnd app='orders.exe' /><ctrl name='{name}' />"));
+        private static void Click(StandInUiNode node, NKeyModifiers modifiers) =>
+            node.Click(node.Bounds.Width / 2, node.Bounds.Height / 2, default, (UiMouseButton)NMouseButton.Left, default, default, 0, (UiKeyModifier)modifiers);
 
         [Fact]
-        public async Task AClickTriggerFiresOnAClickOfItsButtonWithItsModifiersUntilItStops()
+        public void AClickTriggerFiresOnAClickOfItsButtonWithItsModifiersUntilItStops()
         {
             var start = new DriverStart(Screen);
             var clicks = new List<MonitorClickEventArgs>();
@@ -41,11 +39,11 @@ namespace AutomationActivities.Tests.UIAutomationNext
             });
             monitor.OnMouseEvent += (_, ev) => clicks.Add(new MonitorClickEventArgs(ev.EventInfo));
 
-            await Actions.ClickAsync(new ClickData { NodeX = Element(start, "Send"), MouseButton = NMouseButton.Left, KeyModifiers = NKeyModifiers.Ctrl });
-            await Actions.ClickAsync(new ClickData { NodeX = Element(start, "Send"), MouseButton = NMouseButton.Left });
-            await Actions.ClickAsync(new ClickData { NodeX = Element(start, "Amount"), MouseButton = NMouseButton.Left, KeyModifiers = NKeyModifiers.Ctrl });
+            Click(start.Find("<ctrl name='Send' />"), NKeyModifiers.Ctrl);
+            Click(start.Find("<ctrl name='Send' />"), NKeyModifiers.None);
+            Click(start.Find("<ctrl name='Amount' />"), NKeyModifiers.Ctrl);
             monitor.Dispose();
-            await Actions.ClickAsync(new ClickData { NodeX = Element(start, "Send"), MouseButton = NMouseButton.Left, KeyModifiers = NKeyModifiers.Ctrl });
+            Click(start.Find("<ctrl name='Send' />"), NKeyModifiers.Ctrl);
 
             var click = Assert.Single(clicks);
             EventInfo info = click;
@@ -56,7 +54,7 @@ namespace AutomationActivities.Tests.UIAutomationNext
         }
 
         [Fact]
-        public async Task AKeyboardTriggerFiresOnItsKeyTypedIntoItsField()
+        public void AKeyboardTriggerFiresOnItsKeyTypedIntoItsField()
         {
             var start = new DriverStart(Screen);
             var keys = new List<MonitorKeyboardEventArgs>();
@@ -67,13 +65,14 @@ namespace AutomationActivities.Tests.UIAutomationNext
             });
             monitor.OnKeyboardEvent += (_, ev) => keys.Add(new MonitorKeyboardEventArgs(ev.EventInfo));
 
-            await Actions.TypeIntoAsync(new TypeIntoData { NodeX = Element(start, "Amount"), Text = "12[k(enter)]" });
+            var amount = start.Find("<ctrl name='Amount' />");
+            amount.WriteText("12[k(enter)]", default, true);
             monitor.Dispose();
 
             EventInfo info = Assert.Single(keys);
             Assert.Equal("enter", info.Key);
             Assert.Equal(KeyModifiers.None, info.KeyModifiers);
-            Assert.Equal("12", start.Find("<ctrl name='Amount' />").Text);
+            Assert.Equal("12", amount.Text);
         }
     }
 }
