@@ -9,8 +9,8 @@ namespace UiPath.Shared.Activities
     /// <summary>
     /// An activity whose work runs asynchronously, off the workflow thread. ExecuteAsync starts on
     /// the workflow thread, where it may read its arguments, and hands back what to do on the
-    /// workflow context once the work is done. A failed run is retried once when the activity asks
-    /// for it, and with ContinueOnError set an exception that the activity deems continuable does
+    /// workflow context once the work is done. A failed run is retried for as long as the activity
+    /// asks for it, and with ContinueOnError set an exception that the activity deems continuable does
     /// not fault the workflow.
     /// </summary>
     public abstract class ContinuableAsyncNativeActivity : NativeActivity, IWithTelemetryOperation
@@ -31,7 +31,8 @@ namespace UiPath.Shared.Activities
             !(ContinueOnError?.Get(context) == true && IsContinuableException(ex));
 
         /// <summary>
-        /// Asked once, after the first failed run, with the exception it ended with.
+        /// Asked after each failed run, with the exception it ended with and the number of retries
+        /// made so far; the run is retried for as long as it answers true.
         /// </summary>
         protected virtual bool ShouldRetry(NativeActivityContext context, object executionValue, int retryCount) => false;
 
@@ -65,7 +66,21 @@ namespace UiPath.Shared.Activities
             Start(context);
         }
 
-        protected override void Cancel(NativeActivityContext context) => _cancellation.Get(context)?.Cancel();
+        /// <summary>
+        /// While the asynchronous part runs, it is cancelled, and its end marks the activity
+        /// canceled; once it has ended, the runtime cancels the children that its action scheduled.
+        /// </summary>
+        protected override void Cancel(NativeActivityContext context)
+        {
+            var cancellation = _cancellation.Get(context);
+            if (cancellation == null)
+            {
+                base.Cancel(context);
+                return;
+            }
+
+            cancellation.Cancel();
+        }
 
         private void Start(NativeActivityContext context)
         {
@@ -90,6 +105,7 @@ namespace UiPath.Shared.Activities
         {
             var task = (Task<Action<NativeActivityContext>>)value;
             _cancellation.Get(context)?.Dispose();
+            _cancellation.Set(context, null);
             if (context.IsCancellationRequested)
             {
                 _noPersistHandle.Get(context).Exit(context);
@@ -101,7 +117,7 @@ namespace UiPath.Shared.Activities
             {
                 var ex = task.IsCanceled ? new OperationCanceledException() : task.Exception.InnerException ?? task.Exception;
                 var retryCount = _retryCount.Get(context);
-                if (retryCount == 0 && ShouldRetry(context, ex, retryCount))
+                if (ShouldRetry(context, ex, retryCount))
                 {
                     _retryCount.Set(context, retryCount + 1);
                     PrepareForRetry(context, retryCount + 1);

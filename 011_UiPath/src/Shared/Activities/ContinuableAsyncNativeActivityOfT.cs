@@ -28,7 +28,8 @@ namespace UiPath.Shared.Activities
             !(ContinueOnError?.Get(context) == true && IsContinuableException(ex));
 
         /// <summary>
-        /// Asked once, after the first failed run, with the exception it ended with.
+        /// Asked after each failed run, with the exception it ended with and the number of retries
+        /// made so far; the run is retried for as long as it answers true.
         /// </summary>
         protected virtual bool ShouldRetry(NativeActivityContext context, object executionValue, int retryCount) => false;
 
@@ -54,7 +55,21 @@ namespace UiPath.Shared.Activities
             Start(context);
         }
 
-        protected override void Cancel(NativeActivityContext context) => _cancellation.Get(context)?.Cancel();
+        /// <summary>
+        /// While the asynchronous part runs, it is cancelled, and its end marks the activity
+        /// canceled; once it has ended, the runtime cancels the children that its action scheduled.
+        /// </summary>
+        protected override void Cancel(NativeActivityContext context)
+        {
+            var cancellation = _cancellation.Get(context);
+            if (cancellation == null)
+            {
+                base.Cancel(context);
+                return;
+            }
+
+            cancellation.Cancel();
+        }
 
         private void Start(NativeActivityContext context)
         {
@@ -79,6 +94,7 @@ namespace UiPath.Shared.Activities
         {
             var task = (Task<Action<NativeActivityContext>>)value;
             _cancellation.Get(context)?.Dispose();
+            _cancellation.Set(context, null);
             if (context.IsCancellationRequested)
             {
                 _noPersistHandle.Get(context).Exit(context);
@@ -90,7 +106,7 @@ namespace UiPath.Shared.Activities
             {
                 var ex = task.IsCanceled ? new OperationCanceledException() : task.Exception.InnerException ?? task.Exception;
                 var retryCount = _retryCount.Get(context);
-                if (retryCount == 0 && ShouldRetry(context, ex, retryCount))
+                if (ShouldRetry(context, ex, retryCount))
                 {
                     _retryCount.Set(context, retryCount + 1);
                     PrepareForRetry(context, retryCount + 1);

@@ -42,8 +42,9 @@ namespace UiPath.Semantic.Activities.Execution.Strategies
             if (rawTargetElement is null)
                 return SemanticResultCode.Fail;
 
-            // Checkbox and radio button are final. Dropdown and text may still turn out to be date
-            // pickers, and any other element type throws rather than guessing.
+            // Checkbox and radio button are final. Dropdown and text (a text field of any kind, or
+            // text) may still turn out to be date pickers, and any other element type throws rather
+            // than guessing.
             switch (rawTargetElement.ElementType)
             {
                 case UIElementType.CheckBox:
@@ -59,6 +60,12 @@ namespace UiPath.Semantic.Activities.Execution.Strategies
                     }
                 case UIElementType.PassiveText:
                 case UIElementType.Text:
+                case UIElementType.Input:
+                case UIElementType.InputBoxPassword:
+                case UIElementType.Password:
+                case UIElementType.TextBox:
+                case UIElementType.TextArea:
+                case UIElementType.Edit:
                     {
                         context.SetFormElementType(await GetDatepickerOrDefaultTypeAsync(context, FormElementType.Input, token));
                         break;

@@ -70,7 +70,7 @@ internal class RuntimeActivityAnalyzer : IRuntimeActivityAnalyzer
     public int ActivityEnd(string activityInstanceId, CancellationToken token)
     {
         var stopwatch = Stopwatch.StartNew();
-        if (_contexts.TryRemove(activityInstanceId, out var context))
+        if (Remove(activityInstanceId, out var context))
         {
             _runMonitor.ActivityEnd(context, token);
         }
@@ -84,7 +84,7 @@ internal class RuntimeActivityAnalyzer : IRuntimeActivityAnalyzer
     public async Task<int> ActivityEndAsync(string activityInstanceId, CancellationToken token)
     {
         var stopwatch = Stopwatch.StartNew();
-        if (_contexts.TryRemove(activityInstanceId, out var context))
+        if (Remove(activityInstanceId, out var context))
         {
             _runMonitor.ActivityEnd(context, token);
             if (context.CollectedData.RecoveryInfo?.Count > 0)
@@ -111,7 +111,7 @@ internal class RuntimeActivityAnalyzer : IRuntimeActivityAnalyzer
         if (!_contexts.TryGetValue(activityInstanceId, out var context) || context.RuntimeContext == null ||
             !context.TargetSearchResults.Values.Any(r => r?.Target == null))
         {
-            _contexts.TryRemove(activityInstanceId, out _);
+            Remove(activityInstanceId, out _);
             return analyzerResult;
         }
 
@@ -119,7 +119,7 @@ internal class RuntimeActivityAnalyzer : IRuntimeActivityAnalyzer
         var config = await _configService.GetAIRobotConfig();
         if (!config.AnalysisConfig.IsAnalysisEnabled(context.RuntimeContext, context.RuntimeData))
         {
-            _contexts.TryRemove(activityInstanceId, out _);
+            Remove(activityInstanceId, out _);
             return analyzerResult;
         }
 
@@ -147,7 +147,7 @@ internal class RuntimeActivityAnalyzer : IRuntimeActivityAnalyzer
         }
 
         analyzerResult.Exception = _recoveryService.GetException(analysis, recoveryInfo, token);
-        _contexts.TryRemove(activityInstanceId, out _);
+        Remove(activityInstanceId, out _);
         await _collectionService.SendAsync(context.CollectedData, analysis.UserRequestedReportUpload, token);
         return analyzerResult;
     }
@@ -164,9 +164,28 @@ internal class RuntimeActivityAnalyzer : IRuntimeActivityAnalyzer
 
     public void SetSecondaryTarget(string activityInstanceId, ITargetAnchorable target) => GetContext(activityInstanceId).SecondaryTarget = target;
 
-    public void RemoveCollectedData(string activityInstanceId) => _contexts.TryRemove(activityInstanceId, out _);
+    public void RemoveCollectedData(string activityInstanceId) => Remove(activityInstanceId, out _);
 
     public Task FlushAsync(CancellationToken token) => _collectionService.FlushAsync(token);
+
+    /// <summary>
+    /// The run of the activity is over: the recovery info that its retries went by is cleared with
+    /// its context, so a later failure of the activity is not retried with a stale recovered target.
+    /// </summary>
+    private bool Remove(string activityInstanceId, out ActivityRuntimeContext context)
+    {
+        if (!_contexts.TryRemove(activityInstanceId, out context))
+        {
+            return false;
+        }
+
+        if (Recoverable(context) is { } recoverable)
+        {
+            recoverable.RecoveryInfo = null;
+        }
+
+        return true;
+    }
 
     private ActivityRuntimeContext GetContext(string activityInstanceId) => _contexts.GetOrAdd(activityInstanceId, _ => new ActivityRuntimeContext());
 

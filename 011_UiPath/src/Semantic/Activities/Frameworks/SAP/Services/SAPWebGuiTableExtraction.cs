@@ -14,8 +14,8 @@ using global::UiPath.UIAutomationNext.Enums;
 
 /// <summary>
 /// Builds a data table for one SAP WebGui table from its cached child elements: the column headers
-/// label it, and the WebGui cell row and column attributes place each cell, the first in document
-/// order winning where several share a place.
+/// label it, their text read from the page as the cells' is, and the WebGui cell row and column
+/// attributes place each cell, the first in document order winning where several share a place.
 /// </summary>
 internal class SAPWebGuiTableExtraction
 {
@@ -58,7 +58,7 @@ internal class SAPWebGuiTableExtraction
             Table = table,
             Rows = cells.GroupBy(c => c.Row).OrderBy(g => g.Key)
                 .Select(g => g.OrderBy(c => c.Column).Select(c => c.Cell).ToList()).ToList(),
-            ColumnLabels = columns.Select(c => c.InnerText).ToList(),
+            Columns = columns,
         };
 
         table.ExtractedTable = await DataTableGenerator.GenerateTableAsync(_driverService, htmlTable,
