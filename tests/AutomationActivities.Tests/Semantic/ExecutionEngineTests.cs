@@ -7,6 +7,11 @@ using UiPath.Semantic.Activities.Execution.Engine.Contracts;
 using UiPath.Semantic.Activities.Execution.Engine.Executor;
 using UiPath.Semantic.Activities.Execution.Engine.Executor.Models;
 using UiPath.Semantic.Activities.Execution.Engine.Models;
+using UiPath.Semantic.Activities.Execution.Strategies;
+using UiPath.Semantic.Activities.Models;
+using UiPath.UIAutomationNext.Activities.Services;
+using UiPath.UIAutomationNext.Contracts;
+using UiPath.UIAutomationNext.Enums;
 using UiPath.UIAutomationNext.Logger;
 using ExecutionContext = UiPath.Semantic.Activities.Execution.Engine.ExecutionContext;
 using Xunit;
@@ -52,6 +57,32 @@ namespace AutomationActivities.Tests.Semantic
             var executor = _factory.CreateExecutor(b => b.State("type").Exit(ExitExecutionResult.Success));
 
             await Assert.ThrowsAsync<System.InvalidOperationException>(() => executor.ExecuteAsync("check", new ExecutionContext(), null, CancellationToken.None));
+        }
+
+        [Fact]
+        public async Task AFormsTextFieldGoesToTypingAndItsCheckboxToCheckingWhileAnElementOfNoFormKindIsRefused()
+        {
+            var detection = RuntimeServiceResolver.Get<DetectElementTypeStrategy>();
+            async Task<FormElementType> Detect(UIElementType type)
+            {
+                var context = new ExecutionContext
+                {
+                    Matching = new SchemaMatchingElement
+                    {
+                        SourceElement = SchemaElement.KeyValue("Field", "Ada"),
+                        TargetElement = new SchemaElement("Field") { RawElement = new RawUiNodeElement { ElementType = type } },
+                    },
+                };
+                context.SetFormElementType(FormElementType.Dropdown);
+                await detection.ExecuteAsync(context, CancellationToken.None);
+                return context.GetFormElementType();
+            }
+
+            // A text field as the roles type an <input type=text>.
+            Assert.Equal(FormElementType.Input, await Detect(UiRole.GetWebUIElementType("input", "text")));
+            Assert.Equal(FormElementType.Checkbox, await Detect(UIElementType.CheckBox));
+            var refused = await Assert.ThrowsAsync<SemanticExecutionStrategyNotImplementedException>(() => Detect(UIElementType.Button));
+            Assert.Equal(UIElementType.Button, refused.ElementType);
         }
 
         private sealed class Strategy : IStrategy
