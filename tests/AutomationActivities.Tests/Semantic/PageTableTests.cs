@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using UiPath;
+using AutomationActivities.Tests.AutomationCore;
 using UiPath.Semantic.Activities.Frameworks.SAP.Models;
 using UiPath.Semantic.Activities.Frameworks.SAP.Services;
 using UiPath.Semantic.Activities.Services;
@@ -47,26 +47,20 @@ namespace AutomationActivities.Tests.Semantic
         [Fact]
         public async Task AnSapWebGuiTableIsLabelledByTheTextOfItsColumnHeadersOnThePage()
         {
+            var start = new DriverStart("<desktop><wnd app='iexplore.exe'><webctrl tag='TABLE'>"
+                + "<webctrl tag='TH' text='Name' /><webctrl tag='TH' text='City' />"
+                + "<webctrl tag='TD' text='Ada' sapweb-cellrow='1' sapweb-cellcolumn='1' /><webctrl tag='TD' text='London' sapweb-cellrow='1' sapweb-cellcolumn='2' />"
+                + "<webctrl tag='TD' text='Alan' sapweb-cellrow='2' sapweb-cellcolumn='1' /><webctrl tag='TD' text='Wilmslow' sapweb-cellrow='2' sapweb-cellcolumn='2' />"
+                + "</webctrl></wnd></desktop>");
             var elements = new List<WebElementData> { new() { ElementExtractionId = "1", ElementType = UIElementType.Table } };
-            void Add(string id, UIElementType type, string text, string row = null, string column = null)
+            // As the page reports them, header and cell hold their text in children of their own.
+            elements.AddRange(new[] { "Name", "City", "Ada", "London", "Alan", "Wilmslow" }.Select((text, i) => new WebElementData
             {
-                var attributes = new Dictionary<string, string> { ["innerText"] = text };
-                if (row != null)
-                {
-                    attributes["sapweb-cellrow"] = row;
-                    attributes["sapweb-cellcolumn"] = column;
-                }
-
-                // As the page reports them, header and cell hold their text in children of their own.
-                elements.Add(new WebElementData { ElementExtractionId = id, ParentElementExtractionId = "1", ElementType = type, Node = new UiNodeX(new StandInUiNode("webctrl", attributes)) });
-            }
-
-            Add("2", UIElementType.TableColumnHeader, "Name");
-            Add("3", UIElementType.TableColumnHeader, "City");
-            Add("4", UIElementType.TableCell, "Ada", "1", "1");
-            Add("5", UIElementType.TableCell, "London", "1", "2");
-            Add("6", UIElementType.TableCell, "Alan", "2", "1");
-            Add("7", UIElementType.TableCell, "Wilmslow", "2", "2");
+                ElementExtractionId = (i + 2).ToString(),
+                ParentElementExtractionId = "1",
+                ElementType = i < 2 ? UIElementType.TableColumnHeader : UIElementType.TableCell,
+                Node = new UiNodeX(start.Find($"<webctrl text='{text}' />")),
+            }));
             var cache = new DOMCache { Elements = elements.ToArray() };
 
             await new SAPWebGuiExtractor(RuntimeServiceResolver.Get<IDriverService>(), new TaggedLoggerFactory(LogLevel.Off))
