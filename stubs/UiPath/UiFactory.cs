@@ -40,6 +40,11 @@ namespace UiPath
         public UiNode GetDesktop() => _system.Value.Desktop;
 
         /// <summary>
+        /// A node monitor of the driver, which watches the events of the desktop's elements.
+        /// </summary>
+        public IUiNodeMonitor CreateNodeMonitor() => new StandInUiNodeMonitor(_system.Value.Desktop);
+
+        /// <summary>
         /// The driver's image of the picture whose file content is given in base 64.
         /// </summary>
         public UiImage CreateImage(string base64) => new StandInUiImage(base64);
