@@ -20,7 +20,7 @@ namespace UiPath.UIAutomationNext.Helpers
             activity.Arguments.FindMember(displayName);
 
         public static IArgumentModel GetArgument(this IPropertyModel property, string displayName) =>
-            property.Arguments.FindMember(displayName);
+            property?.Arguments.FindMember(displayName);
 
         public static IPropertyModel GetProperty(this IActivityModel activity, string displayName) =>
             activity.Properties.FindMember(displayName);

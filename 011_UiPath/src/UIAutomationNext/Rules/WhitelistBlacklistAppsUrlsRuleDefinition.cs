@@ -61,7 +61,7 @@ namespace UiPath.UIAutomationNext.Rules
                 return true;
             }
 
-            url = url.Trim();
+            url = url.Trim().Trim('"');
             var host = Uri.TryCreate(url, UriKind.Absolute, out var uri) ? uri.Host
                 : Uri.TryCreate("http://" + url, UriKind.Absolute, out uri) ? uri.Host : url;
             bool Matches(string pattern) => pattern.Contains('*')

@@ -18,7 +18,9 @@ namespace UiPath.UIAutomationNext.Activities.Rules
     /// </summary>
     internal static class RulesHelper
     {
-        internal static readonly string AssemblyUIAx = typeof(NClick).Assembly.GetName().Name;
+        // The assembly of the package's activities, which is this one; their own types need the
+        // workflow runtime to load.
+        internal static readonly string AssemblyUIAx = typeof(RulesHelper).Assembly.GetName().Name;
         internal static readonly string TargetAppType = typeof(TargetApp).AssemblyQualifiedName;
         internal static readonly string TargetAnchorableType = typeof(TargetAnchorable).AssemblyQualifiedName;
         internal static readonly string TargetSearchStepsType = typeof(TargetSearchSteps).AssemblyQualifiedName;
@@ -53,11 +55,12 @@ namespace UiPath.UIAutomationNext.Activities.Rules
         /// <summary>
         /// Activities from this assembly are scanned property by property; activities from the core
         /// assembly expose at most two selectors, the Selector argument and the one under Target.
-        /// Any other activity yields nothing.
+        /// Any other activity yields nothing. The core activities may share this assembly, so they
+        /// are told apart first.
         /// </summary>
         public static IEnumerable<RuleSelector> GetSelectors(IActivityModel activityModel)
         {
-            if (IsInAssembly(activityModel))
+            if (!UiPath.Core.Activities.Rules.RulesHelper.IsInAssembly(activityModel) && IsInAssembly(activityModel))
             {
                 foreach (var prop in activityModel.Properties)
                 {
