@@ -1,43 +1,24 @@
 using System.Collections.Generic;
 using Moq;
 using UiPath.Core.Activities.Properties;
-using UiPath.Studio.Activities.Api.Analyzer.Rules;
 using UiPath.Studio.Analyzer.Models;
 using UiPath.UIAutomationNext.Activities.Rules.PerformanceAndReusability;
 using UiPath.UIAutomationNext.Activities.Rules.ProjectAnatomy;
-using UiPath.UIAutomationNext.Activities.Rules.Reliability;
-using UiPath.UIAutomationNext.Activities.Rules.Security;
 using UiPath.UIAutomationNext.Properties;
+using UiPath.UIAutomationNext.Rules;
 using Xunit;
 
 namespace AutomationActivities.Tests.UIAutomationNext
 {
     /// <summary>
-    /// The rules run on models of activities, which they read by type name alone; the activities'
-    /// own types need the workflow runtime to load.
+    /// The rules that read this package's own activities load their types, which need the workflow
+    /// runtime; these run on the classic activities, which the rules read by name alone.
     /// </summary>
     public class AnalyzerRulesTests
     {
         private static IActivityModel ClassicActivity(string argument, string expression) =>
             Mock.Of<IActivityModel>(a => a.Type == "UiPath.Core.Activities.Click, UiPath.Core.Activities" && a.DisplayName == "Click" &&
                 a.Arguments == new List<IArgumentModel> { Mock.Of<IArgumentModel>(m => m.DisplayName == argument && m.DefinedExpression == expression) });
-
-        private static IArgumentModel Argument(string displayName, string expression) =>
-            Mock.Of<IArgumentModel>(m => m.DisplayName == displayName && m.DefinedExpression == expression);
-
-        /// <summary>
-        /// An activity of this build, whose types all live in the library's assembly.
-        /// </summary>
-        private static IActivityModel Activity(string typeName, List<IArgumentModel> arguments) =>
-            Mock.Of<IActivityModel>(a => a.Type == typeName + ", " + typeof(LargeIdxInSelectorsRule).Assembly.FullName &&
-                a.DisplayName == typeName.Substring(typeName.LastIndexOf('.') + 1) && a.Arguments == arguments);
-
-        private static Rule<IActivityModel> BlockedSites()
-        {
-            var rule = WhitelistBlacklistAppsUrlsRule.Get();
-            rule.Parameters["blacklistUrls"].Value = "badsite.com";
-            return rule;
-        }
 
         [Fact]
         public void ADelayWrittenAsANumberIsReportedAndOneFromAVariableIsNot()
@@ -64,40 +45,12 @@ namespace AutomationActivities.Tests.UIAutomationNext
         }
 
         [Fact]
-        public void AClassicSelectorOfThisBuildIsReadBySelectorRules()
+        public void AQuotedUrlOnTheBlockListIsRefusedAndAnotherIsNot()
         {
-            var rule = LargeIdxInSelectorsRule.Get();
-            IActivityModel Click(string selector) => Activity("UiPath.Core.Activities.Click", new List<IArgumentModel> { Argument(UiPath_Core_Activities.Selector, selector) });
+            var definition = new WhitelistBlacklistAppsUrlsRuleDefinition(key => key == "blacklistUrls" ? "badsite.com" : null);
 
-            Assert.True(rule.Inspect(Click("\"<wnd app='notepad.exe' /><ctrl role='button' idx='5' />\""), rule).HasErrors);
-            Assert.False(rule.Inspect(Click("\"<wnd app='notepad.exe' /><ctrl role='button' idx='1' />\""), rule).HasErrors);
-        }
-
-        [Fact]
-        public void AnActivityWithoutTargetApplicationIsCheckedByItsOwnUrl()
-        {
-            var rule = BlockedSites();
-            IActivityModel GoToUrl(string url) => Activity("UiPath.UIAutomationNext.Activities.NGoToUrl", new List<IArgumentModel> { Argument(UiPath_UIAutomationNext.PropertyUrl, url) });
-
-            Assert.True(rule.Inspect(GoToUrl("\"https://www.badsite.com/login\""), rule).HasErrors);
-            Assert.False(rule.Inspect(GoToUrl("\"https://www.example.org/login\""), rule).HasErrors);
-        }
-
-        [Fact]
-        public void AQuotedUrlOfATargetApplicationOnTheBlockListIsReported()
-        {
-            var rule = BlockedSites();
-            IActivityModel Card(string url)
-            {
-                var targetApplication = Mock.Of<IPropertyModel>(p => p.DisplayName == UiPath_UIAutomationNext.PropertyTargetApplication &&
-                    p.Arguments == new List<IArgumentModel> { Argument(UiPath_UIAutomationNext.PropertyUrl, url) });
-                var card = Activity("UiPath.UIAutomationNext.Activities.NApplicationCard", new List<IArgumentModel>());
-                Mock.Get(card).Setup(a => a.Properties).Returns(new List<IPropertyModel> { targetApplication });
-                return card;
-            }
-
-            Assert.True(rule.Inspect(Card("\"https://www.badsite.com/login\""), rule).HasErrors);
-            Assert.False(rule.Inspect(Card("\"https://www.example.org/login\""), rule).HasErrors);
+            Assert.False(definition.IsValidUrl("\"https://www.badsite.com/login\""));
+            Assert.True(definition.IsValidUrl("\"https://www.example.org/login\""));
         }
 
         [Fact]

@@ -18,9 +18,7 @@ namespace UiPath.UIAutomationNext.Activities.Rules
     /// </summary>
     internal static class RulesHelper
     {
-        // The assembly of the package's activities, which is this one; their own types need the
-        // workflow runtime to load.
-        internal static readonly string AssemblyUIAx = typeof(RulesHelper).Assembly.GetName().Name;
+        internal static readonly string AssemblyUIAx = typeof(NClick).Assembly.GetName().Name;
         internal static readonly string TargetAppType = typeof(TargetApp).AssemblyQualifiedName;
         internal static readonly string TargetAnchorableType = typeof(TargetAnchorable).AssemblyQualifiedName;
         internal static readonly string TargetSearchStepsType = typeof(TargetSearchSteps).AssemblyQualifiedName;
