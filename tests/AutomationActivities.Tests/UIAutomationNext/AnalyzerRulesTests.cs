@@ -4,6 +4,8 @@ using UiPath.Core.Activities.Properties;
 using UiPath.Studio.Analyzer.Models;
 using UiPath.UIAutomationNext.Activities.Rules.PerformanceAndReusability;
 using UiPath.UIAutomationNext.Activities.Rules.ProjectAnatomy;
+using UiPath.UIAutomationNext.Properties;
+using UiPath.UIAutomationNext.Rules;
 using Xunit;
 
 namespace AutomationActivities.Tests.UIAutomationNext
@@ -40,6 +42,24 @@ namespace AutomationActivities.Tests.UIAutomationNext
             Assert.True(rule.Inspect(Project("True"), rule).HasErrors);
             Assert.False(rule.Inspect(Project("False"), rule).HasErrors);
             Assert.False(rule.Inspect(Project("isRetry"), rule).HasErrors);
+        }
+
+        [Fact]
+        public void AQuotedUrlOnTheBlockListIsRefusedAndAnotherIsNot()
+        {
+            var definition = new WhitelistBlacklistAppsUrlsRuleDefinition(key => key == "blacklistUrls" ? "badsite.com" : null);
+
+            Assert.False(definition.IsValidUrl("\"https://www.badsite.com/login\""));
+            Assert.True(definition.IsValidUrl("\"https://www.example.org/login\""));
+        }
+
+        [Fact]
+        public void EachOpenBrowserUrlLineCarriesTheTagTheRuleLooksForAndItsHeaderDoesNot()
+        {
+            // The rule cannot run here (it loads the Open Browser activity's type), so the texts it
+            // reads back are checked as it formats them.
+            Assert.Contains("*", string.Format(UiPath_UIAutomationNext.UI_ANA_016_Recommendation_Url, "https://example.org", "Main", "Open Browser"));
+            Assert.DoesNotContain("*", UiPath_UIAutomationNext.UI_ANA_016_Recommendation);
         }
     }
 }

@@ -53,11 +53,12 @@ namespace UiPath.UIAutomationNext.Activities.Rules
         /// <summary>
         /// Activities from this assembly are scanned property by property; activities from the core
         /// assembly expose at most two selectors, the Selector argument and the one under Target.
-        /// Any other activity yields nothing.
+        /// Any other activity yields nothing. The core activities may share this assembly, so they
+        /// are told apart first.
         /// </summary>
         public static IEnumerable<RuleSelector> GetSelectors(IActivityModel activityModel)
         {
-            if (IsInAssembly(activityModel))
+            if (!UiPath.Core.Activities.Rules.RulesHelper.IsInAssembly(activityModel) && IsInAssembly(activityModel))
             {
                 foreach (var prop in activityModel.Properties)
                 {
