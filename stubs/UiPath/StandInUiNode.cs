@@ -4,7 +4,10 @@
 // of the driver's operations on its element: clicks, hovers, drags and wheel turns are recorded in
 // its Actions, a click toggles its checked state, typed keys change its text, an item is picked
 // among its children; a click and each key typed reach the node monitors (StandInUiNodeMonitor). It holds no pixels: an image is found nowhere, a page's screenshot is blank.
-// Its other operations (browsers, scripts, SAP GUI, focus, scraping options...) throw
+// Its frame parent and parent table are its nearest ancestors of that tag or role, its node path
+// the texts down to a node, its scrape its own and its descendants' texts, and the scraping
+// metadata of picked samples (ExtractMetadata) a column a descriptor under their common ancestor.
+// Its other operations (browsers, scripts, SAP GUI, focus...) throw
 // NotSupportedException here.
 using System;
 using System.Collections.Generic;
@@ -177,6 +180,13 @@ namespace UiPath
 
         public bool IsValid() => true;
 
+        /// <summary>
+        /// No actions: the element takes any activity.
+        /// </summary>
+        public ActionType[] GetSupportedActions() => new ActionType[0];
+
+        public UiTechnology GetTechnology() => default;
+
         public bool IsEqual(UiNode pNode) => pNode is StandInUiNode other && other._element == _element;
 
         public UiNode Parent() => ParentNode;
@@ -193,6 +203,31 @@ namespace UiPath
             }
 
             return node;
+        }
+
+        /// <summary>
+        /// The nearest ancestor that is a frame: its tag attribute or its role is iframe or frame.
+        /// </summary>
+        public UiNode FrameParent() => Ancestors().FirstOrDefault(node => node.IsA("iframe", "frame"));
+
+        /// <summary>
+        /// The element itself or its nearest ancestor whose tag attribute or role is table.
+        /// </summary>
+        public UiNode FindParentTable() => new[] { this }.Concat(Ancestors()).FirstOrDefault(node => node.IsA("table"));
+
+        /// <summary>
+        /// Its name, else its title, else its text, else its tag.
+        /// </summary>
+        public string GetFriendlyName() => new[] { Get("name") as string, Get("title") as string, Text, Tag }.First(name => !string.IsNullOrEmpty(name));
+
+        /// <summary>
+        /// The texts of the elements from below this element down to the node, joined by "/".
+        /// </summary>
+        public string GetNodePath(UiNode pNode)
+        {
+            var node = (StandInUiNode)pNode;
+            var chain = new[] { node }.Concat(node.Ancestors()).TakeWhile(item => !item.IsEqual(this)).Reverse();
+            return string.Join("/", chain.Select(item => item.Text).Where(text => !string.IsNullOrEmpty(text)));
         }
 
         /// <summary>
@@ -388,6 +423,14 @@ namespace UiPath
             return ratio >= minMatchRatios[i] ? ratio : 0;
         }).ToArray();
 
+        public UiScrapeOptions GetRecommendedScrapeOptions(UiScrapeOptions userOptions) => userOptions;
+
+        /// <summary>
+        /// The texts of the element and its descendants, one a line, in the screen's order.
+        /// </summary>
+        public UiScrapeResult Scrape(UiScrapeOptions pOptions) =>
+            new StandInScrapeResult(string.Join(Environment.NewLine, new[] { this }.Concat(Descendants()).Select(node => node.Text).Where(text => !string.IsNullOrEmpty(text))));
+
         /// <summary>
         /// The area, relative to this element, of the descendant whose text holds the string, the
         /// occurrence-th such one counting from 1; null when there is none.
@@ -422,6 +465,19 @@ namespace UiPath
             var rows = Enumerable.Range(0, columns.Select(column => column.Cells.Length).DefaultIfEmpty(0).Max()).Select(row => new XElement("row",
                 columns.Where(column => row < column.Cells.Length).Select(column => new XElement(XmlConvert.EncodeLocalName(column.Name), column.Cells[row].Get(column.Attribute)))));
             return new StandInScrapingResult(new XElement("extract", rows).ToString(SaveOptions.DisableFormatting), columns.Select(column => column.Cells).ToArray());
+        }
+
+        /// <summary>
+        /// Each descriptor is the array of a column's sample nodes: the metadata that ExtractData
+        /// reads holds a column a descriptor, its samples' tags with their attributes, and is read
+        /// from the nearest ancestor of this element that holds all the samples.
+        /// </summary>
+        public UiDataScrapingMetadata ExtractMetadata(object[] uiColumnDescriptors)
+        {
+            var columns = uiColumnDescriptors.Select(descriptor => ((UiNode[])descriptor).Cast<StandInUiNode>().ToArray()).ToArray();
+            var container = Ancestors().FirstOrDefault(ancestor => columns.SelectMany(column => column).All(sample => sample.Ancestors().Any(above => above.IsEqual(ancestor))));
+            var extract = new XElement("extract", columns.Select(column => new XElement("column", column.Select(sample => sample.SelectorTag()))));
+            return new StandInScrapingMetadata(container, extract.ToString(SaveOptions.DisableFormatting));
         }
 
         /// <summary>
@@ -476,9 +532,6 @@ namespace UiPath
         public int ComputeSelectorIndex(UiComputeSelectorIndexRequest request) => throw new NotSupportedException();
         public string ExecuteBrowserDriverRequest(UiBrowserDriverRequest request, string inputJson, bool checkElementValidAndReady) => throw new NotSupportedException();
         public UiNode ExpandClippingRegion(UiDirection direction) => throw new NotSupportedException();
-        public UiDataScrapingMetadata ExtractMetadata(object[] uiColumnDescriptors) => throw new NotSupportedException();
-        public UiNode FindParentTable() => throw new NotSupportedException();
-        public UiNode FrameParent() => throw new NotSupportedException();
         public UiNode FromDesktop() => throw new NotSupportedException();
         public UiSelectionResult FromFocus() => throw new NotSupportedException();
         UiNode IUiElement2.FromFocus() => throw new NotSupportedException();
@@ -501,17 +554,12 @@ namespace UiPath
         public UiSelectionResult GetFocus() => throw new NotSupportedException();
         UiNode IUiElement2.GetFocus() => throw new NotSupportedException();
         UiNode IUiElement.GetFocus() => throw new NotSupportedException();
-        public string GetFriendlyName() => throw new NotSupportedException();
         public int GetHwnd() => throw new NotSupportedException();
-        public string GetNodePath(UiNode pNode) => throw new NotSupportedException();
         public string GetProcessName() => throw new NotSupportedException();
-        public UiScrapeOptions GetRecommendedScrapeOptions(UiScrapeOptions userOptions) => throw new NotSupportedException();
         public UiRemoteExtension GetRemoteExtensionType() => throw new NotSupportedException();
         public string[] GetSelectedItems(bool nativeSelectionOnly) => throw new NotSupportedException();
         public string[] GetSelectorAttributeNames() => throw new NotSupportedException();
         public void GetSplitSelector(out string uiNodeSelector, out string childName) => throw new NotSupportedException();
-        public ActionType[] GetSupportedActions() => throw new NotSupportedException();
-        public UiTechnology GetTechnology() => throw new NotSupportedException();
         public IUiWindow GetTopLevelWindow() => throw new NotSupportedException();
         public UiVisibilityLevel GetXRayVisibility(int[] coverWindows) => throw new NotSupportedException();
         public void HideCaret() => throw new NotSupportedException();
@@ -532,7 +580,6 @@ namespace UiPath
         public UiNode Previous() => throw new NotSupportedException();
         public UiNode Reset() => throw new NotSupportedException();
         public string RunJS(string scriptName, string inputArgs) => throw new NotSupportedException();
-        public UiScrapeResult Scrape(UiScrapeOptions pOptions) => throw new NotSupportedException();
         public UiScrapeResult[] ScrapeMultipleNodes(object[] inputNodes, UiScrapeOptions scrapeOptions) => throw new NotSupportedException();
         object[] IUiElement2.ScrapeMultipleNodes(object[] inputNodes, UiScrapeOptions scrapeOptions) => throw new NotSupportedException();
         object[] IUiElement.ScrapeMultipleNodes(object[] inputNodes, UiScrapeOptions scrapeOptions) => throw new NotSupportedException();
@@ -557,6 +604,24 @@ namespace UiPath
         public bool showDetailedErrorMsg { get => throw new NotSupportedException(); set => throw new NotSupportedException(); }
 
         private IEnumerable<StandInUiNode> Descendants() => _element.Children.SelectMany(c => new[] { c }.Concat(c.Descendants()));
+
+        private IEnumerable<StandInUiNode> Ancestors()
+        {
+            for (var node = ParentNode; node != null; node = node.ParentNode)
+            {
+                yield return node;
+            }
+        }
+
+        /// <summary>
+        /// Whether the element's tag attribute or role is one of the kinds.
+        /// </summary>
+        private bool IsA(params string[] kinds) => kinds.Any(kind => kind.Equals(Get("tag") as string, StringComparison.OrdinalIgnoreCase) || kind.Equals(Get("role") as string, StringComparison.OrdinalIgnoreCase));
+
+        /// <summary>
+        /// The element's level of a selector: its tag with all its attributes.
+        /// </summary>
+        private XElement SelectorTag() => new XElement(Tag, _element.Attributes.Select(a => new XAttribute(a.Key, a.Value)));
 
         private static bool IsMatch(string pattern, string value)
         {
@@ -633,7 +698,7 @@ namespace UiPath
 
             return string.Concat(chain.Select((node, level) =>
             {
-                var tag = new XElement(node.Tag, node._element.Attributes.Select(a => new XAttribute(a.Key, a.Value)));
+                var tag = node.SelectorTag();
                 var above = level == 0 ? node.ParentNode : chain[level - 1];
                 tag.Add(new XAttribute("idx", above.Matches(tag).ToList().FindIndex(match => match.IsEqual(node)) + 1));
                 return tag.ToString();

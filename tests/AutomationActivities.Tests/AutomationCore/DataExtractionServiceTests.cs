@@ -2,6 +2,7 @@ using System.Data;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using UiPath.Semantic.Activities.Models;
 using UiPath.UIAutomationNext;
 using UiPath.UIAutomationNext.Activities.Services;
 using UiPath.UIAutomationNext.Contracts;
@@ -66,6 +67,31 @@ namespace AutomationActivities.Tests.AutomationCore
             Assert.True(await service.ExtractPageDataAsync(list, table, metadata, new TimeoutToken(1000, CancellationToken.None)));
 
             Assert.Equal(new[] { "Pen", "Ink", "Paper" }, table.Rows.Cast<DataRow>().Select(row => row["Item"]));
+        }
+
+        [Fact]
+        public async Task ColumnsPickedByTwoCellsEachAreExtractedFromTheTableOfTheFirstPickedCell()
+        {
+            var start = new DriverStart("<desktop><wnd app='shop.exe'><ctrl role='table'>"
+                + "<ctrl role='row'><ctrl role='cell' class='item' text='Pen' /><ctrl role='cell' class='price' text='2' /></ctrl>"
+                + "<ctrl role='row'><ctrl role='cell' class='item' text='Ink' /><ctrl role='cell' class='price' text='5' /></ctrl>"
+                + "<ctrl role='row'><ctrl role='cell' class='item' text='Paper' /><ctrl role='cell' class='price' text='1' /></ctrl>"
+                + "</ctrl></wnd></desktop>");
+            IUiNodeX Cell(string text) => new UiNodeX(start.Find($"<ctrl text='{text}' />"));
+            var service = RuntimeServiceResolver.Get<IDataExtractionService>();
+
+            var metadata = await service.GetMetadataAsync(new[]
+            {
+                new SemanticDataSourceColumn { Nodes = new[] { Cell("Pen"), Cell("Ink") } },
+                new SemanticDataSourceColumn { Nodes = new[] { Cell("2"), Cell("5") } },
+            }, true);
+            var table = new DataTable();
+            Assert.True(await service.ExtractPageDataAsync(service.GetNativeTableContainer(metadata), table, service.GetNativeTableMetadata(metadata), new TimeoutToken(1000, CancellationToken.None)));
+
+            var parentTable = RuntimeServiceResolver.Get<IDriverService>().GetParentTable(Cell("Pen"));
+            Assert.Same(start.Find("<ctrl role='table' />"), parentTable.AsDriver());
+            Assert.Same(parentTable.AsDriver(), service.GetNativeTableContainer(metadata).AsDriver());
+            Assert.Equal(new[] { "Paper", "1" }, table.Rows[2].ItemArray);
         }
 
         [Fact]
