@@ -4,7 +4,9 @@
 // of the driver's operations on its element: clicks, hovers, drags and wheel turns are recorded in
 // its Actions, a click toggles its checked state, typed keys change its text, an item is picked
 // among its children; a click and each key typed reach the node monitors (StandInUiNodeMonitor). It holds no pixels: an image is found nowhere, a page's screenshot is blank.
-// Its other operations (browsers, scripts, SAP GUI, focus, scraping options...) throw
+// SAP GUI keys and ActiveX method calls are recorded in its Actions, an ActiveX property is its
+// attribute, a table's cell is a child of its row; a set attribute reaches the node monitors.
+// Its other operations (browsers, scripts, focus, scraping options...) throw
 // NotSupportedException here.
 using System;
 using System.Collections.Generic;
@@ -162,6 +164,7 @@ namespace UiPath
                 _element.Attributes[bstrAttr] = vValue?.ToString();
             }
 
+            StandInUiNodeMonitor.AttributeSet(this, bstrAttr, vValue);
             return this;
         }
 
@@ -353,6 +356,35 @@ namespace UiPath
             return this;
         }
 
+        public UiNode SendSapVKey(int vKey)
+        {
+            Record(nameof(SendSapVKey), vKey);
+            return this;
+        }
+
+        /// <summary>
+        /// A call of the SAP GUI control behind the element; its callers name no method kind, so
+        /// the arguments tell it: a member without them is a property, the attribute of that name;
+        /// GetCell(row, column) is the cell of a table laid out as rows (the element's children,
+        /// counting from 0) of cells (each row's children, named by their colName attribute); any
+        /// other member is a method, recorded in the Actions, that gives nothing back.
+        /// </summary>
+        public object InvokeActiveX(string methodName, ActiveXInvokeMethod method, object[] args)
+        {
+            if (args == null || args.Length == 0)
+            {
+                return Get(methodName);
+            }
+
+            if (methodName == "GetCell")
+            {
+                return Children.ElementAtOrDefault(Convert.ToInt32(args[0]))?.Children.FirstOrDefault(cell => Equals(cell.Get("colName"), args[1]));
+            }
+
+            Record(methodName, args);
+            return null;
+        }
+
         /// <summary>
         /// The descendants of the selector's last tag under the elements that its other tags find,
         /// best first, whose share of the last tag's matching attributes is at least the ratio; at
@@ -518,7 +550,6 @@ namespace UiPath
         public object InjectAndRunDotNet(string assemblyPath, string runtimeVersion, string typeName, string methodName, object[] args) => throw new NotSupportedException();
         public string InjectAndRunJS(string bstrCode, string bstrInputText) => throw new NotSupportedException();
         public string InjectAndRunJS(string jsCode, string inputParameter, UiInjectJsExecutionWorld world) => throw new NotSupportedException();
-        public object InvokeActiveX(string methodName, ActiveXInvokeMethod method, object[] args) => throw new NotSupportedException();
         public UiBrowserBlockedByDialogResult IsBrowserBlockedByADialog() => throw new NotSupportedException();
 
         public UiMobileOCRSetting[] QueryMobileOCRSettings() => throw new NotSupportedException();
@@ -540,7 +571,6 @@ namespace UiPath
         public UiNode Scroll(UiInputMethod inputMethod, UiScrollType scrollType, UiDirection direction, int Percentage) => throw new NotSupportedException();
         public UiSearchResult[] Search(UiSearchRequest[] requests) => throw new NotSupportedException();
         public UiNode SelectItems(string[] items, bool clearSelection, bool nativeSelectionOnly) => throw new NotSupportedException();
-        public UiNode SendSapVKey(int vKey) => throw new NotSupportedException();
         public void ShowCaret() => throw new NotSupportedException();
         public void SimulateEvent(UiSimulateEventType eventType, string eventName, string[] argNames, string[] argValues) => throw new NotSupportedException();
         public void StopCurrentOperation() => throw new NotSupportedException();

@@ -1,11 +1,13 @@
 // Stand-in for the native automation driver's node monitor object (the driver's COM server is not
 // here). It watches the elements under the desktop given to it: while a watch runs, a click that a
 // stand-in node does on a watched element is raised as a mouse event (and as the native event
-// NMouseClicked), and each key that a node types as a keyboard event. The other native events come
-// from real applications and browsers, so the stand-in never raises them.
+// NMouseClicked), each key that a node types as a keyboard event, and each attribute that a node
+// sets as the native event NSapDomValueChanged with the attribute and its value. The other native
+// events come from real applications and browsers, so the stand-in never raises them.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Newtonsoft.Json;
 
 namespace UiPath
 {
@@ -14,6 +16,7 @@ namespace UiPath
         private const string ClickWatch = "click";
         private const string HotKeyWatch = "hotkey";
         private const string MouseClickedEvent = "NMouseClicked";
+        private const string AttributeChangedEvent = "NSapDomValueChanged";
 
         // The names of the modifier keys by their bit in UiEventInfo: Alt, Ctrl, Shift, Win.
         private static readonly string[][] s_modifierKeys =
@@ -93,6 +96,15 @@ namespace UiPath
             var keyModifiers = s_modifierKeys.Select((names, bit) => names.Any(heldKeys.Contains) ? 1 << bit : 0).Sum();
             var eventInfo = new UiEventInfo { targetNode = node, key = key, keyModifiers = keyModifiers, x = node.Bounds.X, y = node.Bounds.Y };
             return Raise(node, HotKeyWatch, eventInfo, (monitor, id) => monitor.KeyboardEvent?.Invoke(id, eventInfo));
+        }
+
+        /// <summary>
+        /// An attribute that a node sets, with its new value.
+        /// </summary>
+        public static void AttributeSet(StandInUiNode node, string attribute, object value)
+        {
+            var eventData = JsonConvert.SerializeObject(new { changedAttributeKeys = new[] { attribute }, changedAttributeValues = new[] { value } });
+            Raise(node, AttributeChangedEvent, new UiEventInfo { targetNode = node }, (monitor, id) => monitor.NativeEvent?.Invoke(id, eventData, node, null));
         }
 
         private static bool Raise(StandInUiNode node, string watchedEvent, UiEventInfo eventInfo, Action<StandInUiNodeMonitor, int> raise)
