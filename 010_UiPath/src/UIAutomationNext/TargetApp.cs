@@ -2,7 +2,9 @@ using System.Activities;
 using System.Drawing;
 using UiPath.Shared.Activities;
 using UiPath.Shared.ObjectLibrary;
+using UiPath.UIAutomationNext.Attributes;
 using UiPath.UIAutomationNext.Enums;
+using Resources = UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext;
 
 namespace UiPath.UIAutomationNext
 {
@@ -12,12 +14,16 @@ namespace UiPath.UIAutomationNext
     /// </summary>
     public class TargetApp : IObjectReference
     {
+        [LocalizedDisplayName(nameof(Resources.PropertySelector))]
         public InArgument<string> Selector { get; set; }
 
+        [LocalizedDisplayName(nameof(Resources.PropertyUrl))]
         public InArgument<string> Url { get; set; }
 
+        [LocalizedDisplayName(nameof(Resources.PropertyFilePath))]
         public InArgument<string> FilePath { get; set; }
 
+        [LocalizedDisplayName(nameof(Resources.PropertyArguments))]
         public InArgument<string> Arguments { get; set; }
 
         public InArgument<string> WorkingDirectory { get; set; }

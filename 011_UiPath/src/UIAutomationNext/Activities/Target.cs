@@ -1,8 +1,10 @@
 using System.Activities;
 using System.ComponentModel;
 using System.Drawing;
+using UiPath.UIAutomationNext.Attributes;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
+using Resources = UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext;
 
 namespace UiPath.UIAutomationNext.Activities
 {
@@ -41,8 +43,10 @@ namespace UiPath.UIAutomationNext.Activities
 
         public Rectangle DesignTimeRectangle { get; set; }
 
+        [LocalizedDisplayName(nameof(Resources.PropertyPartialSelector))]
         public InArgument<string> FullSelectorArgument { get; set; }
 
+        [LocalizedDisplayName(nameof(Resources.PropertyFuzzyPartialSelector))]
         public InArgument<string> FuzzySelectorArgument { get; set; }
 
         public InArgument<string> NativeTextArgument { get; set; }

@@ -1,8 +1,10 @@
 using System.Activities;
 using System.ComponentModel;
 using UiPath.Shared.ObjectLibrary;
+using UiPath.UIAutomationNext.Attributes;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
+using Resources = UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext;
 
 namespace UiPath.UIAutomationNext.Activities
 {
@@ -19,6 +21,7 @@ namespace UiPath.UIAutomationNext.Activities
             OwnerTarget = this;
         }
 
+        [LocalizedDisplayName(nameof(Resources.PropertyScopeSelector))]
         public InArgument<string> ScopeSelectorArgument { get; set; }
 
         public InArgument<NWaitForReady> WaitForReadyArgument { get; set; }
@@ -52,18 +55,21 @@ namespace UiPath.UIAutomationNext.Activities
         [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public NWaitForReady WaitForReady { get; set; }
 
+        [LocalizedDisplayName(nameof(Resources.PropertyAnchor1))]
         public Target Anchor0
         {
             get => _anchors[0];
             set => SetAnchor(0, value);
         }
 
+        [LocalizedDisplayName(nameof(Resources.PropertyAnchor2))]
         public Target Anchor1
         {
             get => _anchors[1];
             set => SetAnchor(1, value);
         }
 
+        [LocalizedDisplayName(nameof(Resources.PropertyAnchor3))]
         public Target Anchor2
         {
             get => _anchors[2];
