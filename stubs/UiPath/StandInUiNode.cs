@@ -4,7 +4,8 @@
 // of the driver's operations on its element: clicks, hovers, drags and wheel turns are recorded in
 // its Actions, a click toggles its checked state, typed keys change its text, an item is picked
 // among its children; a click and each key typed reach the node monitors (StandInUiNodeMonitor). It holds no pixels: an image is found nowhere, a page's screenshot is blank.
-// Its other operations (browsers, scripts, SAP GUI, focus, scraping options...) throw
+// A page's nodes hand out its browser (StandInUiBrowser), which keeps its session data, and run injected scripts with Jint.
+// Its other operations (SAP GUI, focus, scraping options...) throw
 // NotSupportedException here.
 using System;
 using System.Collections.Generic;
@@ -70,6 +71,15 @@ namespace UiPath
             child._element.Parent = this;
             _element.Children.Add(child);
             return this;
+        }
+
+        /// <summary>
+        /// The element leaves its parent, with its children.
+        /// </summary>
+        public void Remove()
+        {
+            ParentNode?._element.Children.RemoveAll(child => child._element == _element);
+            _element.Parent = null;
         }
 
         /// <summary>
@@ -468,13 +478,65 @@ namespace UiPath
             }
         }
 
+        /// <summary>
+        /// The browser of the page that the node is in: the page is the node's outermost html
+        /// element, right under its window or on the desktop (a window's is its last page); null
+        /// for a node in no page. The page keeps its browser, and so its history.
+        /// </summary>
+        public IUiBrowser GetBrowser()
+        {
+            var page = Page();
+            return page == null ? null : page._element.Browser ??= new StandInUiBrowser(page);
+        }
+
+        /// <summary>
+        /// The browser of the node's page answers whether a dialog blocks it; null for a node in no page.
+        /// </summary>
+        public UiBrowserBlockedByDialogResult IsBrowserBlockedByADialog() => (StandInUiBrowser)GetBrowser();
+
+        /// <summary>
+        /// The page's session data: SetBrowserData keeps its JSON, GetBrowserData gives it back
+        /// ("null" when none). The page holds no scripts of the driver's and loads none: ExecuteScript
+        /// answers that it could not find the script, LoadScript that it failed.
+        /// </summary>
+        public string ExecuteBrowserDriverRequest(UiBrowserDriverRequest request, string inputJson, bool checkElementValidAndReady)
+        {
+            var browser = (StandInUiBrowser)GetBrowser() ?? throw new COMException("The element is in no browser page.");
+            switch (request)
+            {
+                case UiBrowserDriverRequest.SetBrowserData:
+                    browser.SessionData = inputJson;
+                    return "null";
+                case UiBrowserDriverRequest.GetBrowserData:
+                    return browser.SessionData ?? "null";
+                case UiBrowserDriverRequest.ExecuteScript:
+                    return JsonConvert.SerializeObject(new UiBrowserDriverRequestsExecutor.ExecuteScriptResponse { RetCode = UiBrowserDriverRequestsExecutor.ExecuteScriptRetCode.CouldNotFindScriptId });
+                case UiBrowserDriverRequest.LoadScript:
+                    return JsonConvert.SerializeObject(new UiBrowserDriverRequestsExecutor.LoadScriptResponse { ErrorMessage = "The page loads no scripts of the driver's." });
+                default:
+                    throw new NotSupportedException();
+            }
+        }
+
+        /// <summary>
+        /// Runs the script, a function of the element and the input (function (element, input)
+        /// {...}), with Jint: the element is an object of its attributes and its text, the input the
+        /// string given. Gives back what the function returns, as a string; null for nothing.
+        /// </summary>
+        public string InjectAndRunJS(string jsCode, string inputParameter, UiInjectJsExecutionWorld world)
+        {
+            var element = new JObject(_element.Attributes.Select(attribute => new JProperty(attribute.Key, attribute.Value))) { ["text"] = Text };
+            var engine = new Jint.Engine();
+            var result = engine.Invoke(engine.Evaluate("(" + jsCode + ")"), new Jint.Native.Json.JsonParser(engine).Parse(element.ToString()), inputParameter);
+            return result.Type is Jint.Runtime.Types.Null or Jint.Runtime.Types.Undefined ? null : result.ToString();
+        }
+
         public UiBrowserDialogScopeCheckResponse BrowserDialogScopeCheck(UiBrowserDialogScopeCheckRequest request) => throw new NotSupportedException();
         public UiBrowserDialogScopeSetupResponse BrowserDialogScopeSetup(UiBrowserDialogScopeSetupRequest request) => throw new NotSupportedException();
         public UiBrowserDialogScopeTeardownResponse BrowserDialogScopeTeardown(UiBrowserDialogScopeTeardownRequest request) => throw new NotSupportedException();
         public void Child(string bstrSelector, ref UiNode ppResult) => throw new NotSupportedException();
         public UiNode Click(UiClickProperties clickProperties) => throw new NotSupportedException();
         public int ComputeSelectorIndex(UiComputeSelectorIndexRequest request) => throw new NotSupportedException();
-        public string ExecuteBrowserDriverRequest(UiBrowserDriverRequest request, string inputJson, bool checkElementValidAndReady) => throw new NotSupportedException();
         public UiNode ExpandClippingRegion(UiDirection direction) => throw new NotSupportedException();
         public UiDataScrapingMetadata ExtractMetadata(object[] uiColumnDescriptors) => throw new NotSupportedException();
         public UiNode FindParentTable() => throw new NotSupportedException();
@@ -494,7 +556,6 @@ namespace UiPath
         public void GetAncestryInfo_UiEx(out string out_pbstrJsonHierarchy, out object[] out_psarNodeInfos) => throw new NotSupportedException();
         public void GetApplicationWindows(UiApplicationWindowsFilter filter, out object[] appWindows, out UiNode modalWindow) => throw new NotSupportedException();
         public object[] GetAttributeForNodes(object[] inputNodes, string attributeName) => throw new NotSupportedException();
-        public IUiBrowser GetBrowser() => throw new NotSupportedException();
         public UiRegion GetCaretPos() => throw new NotSupportedException();
         public void GetDescendants(int nMaxDepthLevel, out int[] out_psarParentIndices, out object[] out_psarNodeInfos) => throw new NotSupportedException();
         public void GetDescendants_UiEx(int nMaxDepthLevel, out int[] out_psarParentIndices, out object[] out_psarNodeInfos) => throw new NotSupportedException();
@@ -517,9 +578,7 @@ namespace UiPath
         public void HideCaret() => throw new NotSupportedException();
         public object InjectAndRunDotNet(string assemblyPath, string runtimeVersion, string typeName, string methodName, object[] args) => throw new NotSupportedException();
         public string InjectAndRunJS(string bstrCode, string bstrInputText) => throw new NotSupportedException();
-        public string InjectAndRunJS(string jsCode, string inputParameter, UiInjectJsExecutionWorld world) => throw new NotSupportedException();
         public object InvokeActiveX(string methodName, ActiveXInvokeMethod method, object[] args) => throw new NotSupportedException();
-        public UiBrowserBlockedByDialogResult IsBrowserBlockedByADialog() => throw new NotSupportedException();
 
         public UiMobileOCRSetting[] QueryMobileOCRSettings() => throw new NotSupportedException();
         UiRegion IUiElement2.IsBrowserBlockedByADialog() => throw new NotSupportedException();
@@ -556,7 +615,7 @@ namespace UiPath
         public UiSelectorOptions options { get => throw new NotSupportedException(); set => throw new NotSupportedException(); }
         public bool showDetailedErrorMsg { get => throw new NotSupportedException(); set => throw new NotSupportedException(); }
 
-        private IEnumerable<StandInUiNode> Descendants() => _element.Children.SelectMany(c => new[] { c }.Concat(c.Descendants()));
+        internal IEnumerable<StandInUiNode> Descendants() => _element.Children.SelectMany(c => new[] { c }.Concat(c.Descendants()));
 
         private static bool IsMatch(string pattern, string value)
         {
@@ -640,6 +699,32 @@ namespace UiPath
             }));
         }
 
+        /// <summary>
+        /// The outermost html element among the node and its ancestors, when it is right under the
+        /// top-level window or is one; for the top-level window, its last html child.
+        /// </summary>
+        private StandInUiNode Page()
+        {
+            if (ParentNode == null)
+            {
+                return null;
+            }
+
+            var top = (StandInUiNode)TopParent();
+            if (top.Tag == "html" || IsEqual(top))
+            {
+                return top.Tag == "html" ? top : top.Children.LastOrDefault(child => child.Tag == "html");
+            }
+
+            var node = this;
+            while (!node.ParentNode.IsEqual(top))
+            {
+                node = node.ParentNode;
+            }
+
+            return node.Tag == "html" ? node : null;
+        }
+
         private bool IsChecked() => Get("checked") is string value && (value == "1" || value.Equals(bool.TrueString, StringComparison.OrdinalIgnoreCase));
 
         private void Record(string action, params object[] parameters) => _element.Actions.Add(action + "(" + string.Join(", ", parameters) + ")");
@@ -686,6 +771,8 @@ namespace UiPath
             public List<StandInUiNode> Children { get; } = new List<StandInUiNode>();
 
             public List<string> Actions { get; } = new List<string>();
+
+            public StandInUiBrowser Browser { get; set; }
         }
     }
 }
