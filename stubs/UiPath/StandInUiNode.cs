@@ -658,8 +658,6 @@ namespace UiPath
         public void HideCaret() => throw new NotSupportedException();
         public object InjectAndRunDotNet(string assemblyPath, string runtimeVersion, string typeName, string methodName, object[] args) => throw new NotSupportedException();
         public string InjectAndRunJS(string bstrCode, string bstrInputText) => throw new NotSupportedException();
-        public string InjectAndRunJS(string jsCode, string inputParameter, UiInjectJsExecutionWorld world) => throw new NotSupportedException();
-        public UiBrowserBlockedByDialogResult IsBrowserBlockedByADialog() => throw new NotSupportedException();
 
         public UiMobileOCRSetting[] QueryMobileOCRSettings() => throw new NotSupportedException();
         UiRegion IUiElement2.IsBrowserBlockedByADialog() => throw new NotSupportedException();
