@@ -3,8 +3,12 @@
 // children), as do its clones; it answers selectors by those attributes and does the plain effect
 // of the driver's operations on its element: clicks, hovers, drags and wheel turns are recorded in
 // its Actions, a click toggles its checked state, typed keys change its text, an item is picked
-// among its children; a click and each key typed reach the node monitors (StandInUiNodeMonitor). It holds no pixels: an image is found nowhere, a page's screenshot is blank.
-// Its other operations (browsers, scripts, SAP GUI, focus, scraping options...) throw
+// among its children; a click and each key typed reach the node monitors (StandInUiNodeMonitor).
+// The element last clicked, typed into or given the focus has the focus; a node clipped to a part
+// of its element (a text or image found in it) clicks the element at the point of that part; an
+// image is found where an element's "image" attribute holds the same picture; a page's screenshot
+// is blank.
+// Its other operations (browsers, scripts, SAP GUI, scraping options...) throw
 // NotSupportedException here.
 using System;
 using System.Collections.Generic;
@@ -33,6 +37,12 @@ namespace UiPath
         /// ([u(ctrl)]), "[[" for "[", or a character.
         /// </summary>
         private static readonly Regex s_keys = new Regex(@"\[(?<action>[kdu])\((?<key>[^)]*)\)\]|\[\[|.", RegexOptions.Singleline);
+
+        /// <summary>
+        /// The element last clicked, typed into or given the focus: the driver's focus is one for
+        /// the whole machine.
+        /// </summary>
+        private static StandInUiNode s_focused;
 
         private readonly Element _element;
 
@@ -231,17 +241,25 @@ namespace UiPath
 
         public UiNode Clone() => new StandInUiNode(_element);
 
+        /// <summary>
+        /// The point is relative to the part of the element that the node acts on; a node clipped
+        /// to a part clicks the deepest element at the point, as the mouse does. The clicked
+        /// element takes the focus.
+        /// </summary>
         public UiNode Click(int dx, int dy, UiClickType clickType, UiMouseButton mouseBtn, UiInputMethod inputMethod, UiCursorMotionType cursorMotionType, int cursorMotionDurationMs, UiKeyModifier keyModifier)
         {
-            if (StandInUiNodeMonitor.Clicked(this, (int)mouseBtn, (int)keyModifier, Bounds.X + dx, Bounds.Y + dy))
+            var point = ToScreen(dx, dy);
+            var clicked = clippingRegion.width > 0 ? At(this, point, new int[0]) ?? this : this;
+            if (StandInUiNodeMonitor.Clicked(clicked, (int)mouseBtn, (int)keyModifier, point.X, point.Y))
             {
                 return this;
             }
 
-            Record(nameof(Click), dx, dy, clickType, mouseBtn, keyModifier);
-            if (HasAttribute("checked"))
+            s_focused = clicked;
+            clicked.Record(nameof(Click), point.X - clicked.Bounds.X, point.Y - clicked.Bounds.Y, clickType, mouseBtn, keyModifier);
+            if (clicked.HasAttribute("checked"))
             {
-                Set("checked", IsChecked() ? "0" : "1");
+                clicked.Set("checked", clicked.IsChecked() ? "0" : "1");
             }
 
             return this;
@@ -269,11 +287,12 @@ namespace UiPath
         /// The keys change the element's text as they type it: a character adds itself (in upper
         /// case while shift is held), but not while ctrl, alt, win or the hot key is held, when
         /// ctrl+a selects the whole text; del and back delete the selected text, else back the last
-        /// character; the other special keys type no text.
+        /// character; the other special keys type no text. The element takes the focus.
         /// </summary>
         public UiNode WriteText(string text, UiInputMethod inputMethod, bool useDeadChars)
         {
             Record(nameof(WriteText), text);
+            s_focused = this;
             var typed = Text ?? string.Empty;
             var held = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
             var selected = false;
@@ -319,7 +338,11 @@ namespace UiPath
             return this;
         }
 
-        public UiNode SetFocus() => this;
+        public UiNode SetFocus()
+        {
+            s_focused = this;
+            return this;
+        }
 
         public UiNode WaitForReady(UiWaitForReadyLevels waitLevel) => this;
 
@@ -394,11 +417,19 @@ namespace UiPath
         /// </summary>
         public UiRegion FindString(string bstrText, int nOccurence, UiScrapeOptions pOptions)
         {
-            var found = Descendants().Where(node => node.Text != null && node.Text.Contains(bstrText)).Skip(Math.Max(nOccurence, 1) - 1).FirstOrDefault();
-            return found == null ? null : new StandInRegion(new Rectangle(found.Bounds.X - Bounds.X, found.Bounds.Y - Bounds.Y, found.Bounds.Width, found.Bounds.Height));
+            return AreaOf(Descendants().Where(node => node.Text != null && node.Text.Contains(bstrText)).Skip(Math.Max(nOccurence, 1) - 1).FirstOrDefault());
         }
 
-        public UiRegion FindImage(UiImage pImage, double dAccuracy) => null;
+        /// <summary>
+        /// The area, relative to this element, of the first descendant whose "image" attribute (a
+        /// picture's file content in base 64) holds the same pixels as the image; null when there
+        /// is none.
+        /// </summary>
+        public UiRegion FindImage(UiImage pImage, double dAccuracy)
+        {
+            var pixels = Pixels(((StandInUiImage)pImage).Base64);
+            return AreaOf(Descendants().FirstOrDefault(node => node.Get("image") is string image && Pixels(image).SequenceEqual(pixels)));
+        }
 
         /// <summary>
         /// The rows of an extraction's columns under this element: a column's cells are the
@@ -432,16 +463,7 @@ namespace UiPath
         /// <summary>
         /// The element of the selector that the serialized node holds, on this element's desktop.
         /// </summary>
-        public UiNode DeserializeNode(string json)
-        {
-            var desktop = this;
-            while (desktop.ParentNode != null)
-            {
-                desktop = desktop.ParentNode;
-            }
-
-            return desktop.FromSelector((string)JObject.Parse(json)["selector"]);
-        }
+        public UiNode DeserializeNode(string json) => Desktop().FromSelector((string)JObject.Parse(json)["selector"]);
 
         public UiNode FromScreenPoint(int x, int y) => FromScreenPoint2(x, y, new int[0]);
 
@@ -450,6 +472,35 @@ namespace UiPath
         /// of elements at the same place, the one earlier in the screen file is in front.
         /// </summary>
         public UiNode FromScreenPoint2(int x, int y, int[] skipWnds) => At(this, new Point(x, y), skipWnds);
+
+        /// <summary>
+        /// The deepest element at the point, which is relative to the part of the element that the
+        /// node acts on, as FromScreenPoint2 hits.
+        /// </summary>
+        public UiNode FromRelativePoint(int x, int y, UiRelativeTo relativeTo, UiElementPurpose elementPurpose) => At(this, ToScreen(x, y), new int[0]);
+
+        /// <summary>
+        /// The desktop's windows with the app and pid of this element's window; the modal window is
+        /// the one of them whose "modal" attribute is 1, else null.
+        /// </summary>
+        public void GetApplicationWindows(UiApplicationWindowsFilter filter, out object[] appWindows, out UiNode modalWindow)
+        {
+            var window = (StandInUiNode)TopParent();
+            var windows = Desktop().Children.Where(w => new[] { "app", "pid" }.All(a => string.Equals(w.Get(a) as string, window.Get(a) as string, StringComparison.OrdinalIgnoreCase))).ToArray();
+            appWindows = windows.ToArray<object>();
+            modalWindow = windows.FirstOrDefault(w => w.Get("modal") as string == "1");
+        }
+
+        /// <summary>
+        /// The element last clicked, typed into or given the focus, while it is on this element's
+        /// desktop; else null.
+        /// </summary>
+        UiNode IUiElement.GetFocus() => s_focused != null && s_focused.Desktop().IsEqual(Desktop()) ? s_focused : null;
+
+        /// <summary>
+        /// Whether the selector, searched from the desktop as Find searches it, finds this element.
+        /// </summary>
+        public bool MatchSelector(string bstrSelector, bool matchChildren) => Desktop().Find(bstrSelector).Any(IsEqual);
 
         public bool IsElevated() => false;
 
@@ -484,7 +535,6 @@ namespace UiPath
         UiNode IUiElement2.FromFocus() => throw new NotSupportedException();
         UiNode IUiElement.FromFocus() => throw new NotSupportedException();
         public UiNode FromRelativePoint(int x, int y, UiRelativeTo relTo) => throw new NotSupportedException();
-        public UiNode FromRelativePoint(int x, int y, UiRelativeTo relativeTo, UiElementPurpose elementPurpose) => throw new NotSupportedException();
         public UiNode FromScreenRegion(UiRegion pVal) => throw new NotSupportedException();
         public UiNode FromScreenRegion2(UiRegion pVal, int[] skipWnds) => throw new NotSupportedException();
         public UiNode FromWindow(IUiWindow pWnd) => throw new NotSupportedException();
@@ -492,7 +542,6 @@ namespace UiPath
         public void GetAncestryInfo(out string out_pbstrJsonHierarchy, out object[] out_psarNodeInfos) => throw new NotSupportedException();
         public object[] GetAncestryInfoWithSelectorConstraints(UiNode[] topDownHierarchyConstraint, string selectorStringConstraint, UiAncestryInfoFlags ancestryFlags, out string downTopJson) => throw new NotSupportedException();
         public void GetAncestryInfo_UiEx(out string out_pbstrJsonHierarchy, out object[] out_psarNodeInfos) => throw new NotSupportedException();
-        public void GetApplicationWindows(UiApplicationWindowsFilter filter, out object[] appWindows, out UiNode modalWindow) => throw new NotSupportedException();
         public object[] GetAttributeForNodes(object[] inputNodes, string attributeName) => throw new NotSupportedException();
         public IUiBrowser GetBrowser() => throw new NotSupportedException();
         public UiRegion GetCaretPos() => throw new NotSupportedException();
@@ -500,7 +549,6 @@ namespace UiPath
         public void GetDescendants_UiEx(int nMaxDepthLevel, out int[] out_psarParentIndices, out object[] out_psarNodeInfos) => throw new NotSupportedException();
         public UiSelectionResult GetFocus() => throw new NotSupportedException();
         UiNode IUiElement2.GetFocus() => throw new NotSupportedException();
-        UiNode IUiElement.GetFocus() => throw new NotSupportedException();
         public string GetFriendlyName() => throw new NotSupportedException();
         public int GetHwnd() => throw new NotSupportedException();
         public string GetNodePath(UiNode pNode) => throw new NotSupportedException();
@@ -526,7 +574,6 @@ namespace UiPath
         UiRegion IUiElement.IsBrowserBlockedByADialog() => throw new NotSupportedException();
         public UiBrowserBlockedByModalResult IsBrowserBlockedByAModal() => throw new NotSupportedException();
         public bool IsSamplePartOfANewColumn(UiNode sampleNode, UiDataScrapingColumnDescriptor uiColumnDescriptor) => throw new NotSupportedException();
-        public bool MatchSelector(string bstrSelector, bool matchChildren) => throw new NotSupportedException();
         public double MatchTopTags(string bstrSelector) => throw new NotSupportedException();
         public UiNode Next() => throw new NotSupportedException();
         public UiNode Previous() => throw new NotSupportedException();
@@ -641,6 +688,27 @@ namespace UiPath
         }
 
         private bool IsChecked() => Get("checked") is string value && (value == "1" || value.Equals(bool.TrueString, StringComparison.OrdinalIgnoreCase));
+
+        /// <summary>
+        /// The screen point of a point relative to the part of the element that the node acts on.
+        /// </summary>
+        private Point ToScreen(int x, int y) => new Point(Bounds.X + clippingRegion.x + x, Bounds.Y + clippingRegion.y + y);
+
+        private StandInUiNode Desktop() => ParentNode?.Desktop() ?? this;
+
+        private UiRegion AreaOf(StandInUiNode node) =>
+            node == null ? null : new StandInRegion(new Rectangle(node.Bounds.X - Bounds.X, node.Bounds.Y - Bounds.Y, node.Bounds.Width, node.Bounds.Height));
+
+        /// <summary>
+        /// The size of a picture and the colour of each of its pixels, from its file content in base 64.
+        /// </summary>
+        private static int[] Pixels(string base64)
+        {
+            using (var bitmap = new Bitmap(new MemoryStream(Convert.FromBase64String(base64))))
+            {
+                return new[] { bitmap.Width, bitmap.Height }.Concat(Enumerable.Range(0, bitmap.Width * bitmap.Height).Select(i => bitmap.GetPixel(i % bitmap.Width, i / bitmap.Width).ToArgb())).ToArray();
+            }
+        }
 
         private void Record(string action, params object[] parameters) => _element.Actions.Add(action + "(" + string.Join(", ", parameters) + ")");
 

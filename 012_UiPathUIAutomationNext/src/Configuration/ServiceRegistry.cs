@@ -28,7 +28,7 @@ internal static class ServiceRegistry
         register.RegisterSingleton<IOcrService>(_ => new OcrDummyService());
         register.RegisterSingleton<ICVRuntimeService>(_ => new UiPath.Vision.StandInCVRuntimeService());
         register.RegisterSingleton<IVisionService>(_ => new UiPath.Vision.StandInVisionService());
-        register.RegisterSingleton<ITargetFindService>(r => new TargetFindService(r.Get<ISelectorService>(), r.Get<IDriverService>(), r.Get<IOcrService>(), r.Get<ISearchService>(), r.Get<IImageService>()));
+        register.RegisterSingleton<ITargetFindService>(r => new TargetFindService(r.Get<ISelectorService>(), r.Get<IDriverService>(), r.Get<IOcrService>(), r.Get<ISearchService>(), r.Get<IImageService>(), r.Get<IDriverAsyncService>()));
         register.RegisterSingleton<IDriverApplicationService>(r => new DriverApplicationService(r.Get<IDriverService>(), r.Get<IDriverBrowserService>(), r.Get<ISelectorService>(), r.Get<IWin32Service>(), r.Get<IImageService>()));
         register.RegisterSingleton<IImageService>(_ => new ImageService());
         register.RegisterSingleton<IEnvironmentService>(_ => new EnvironmentService());

@@ -426,8 +426,9 @@ namespace UiPath.UIAutomationNext.Services
         }
 
         /// <summary>
-        /// The point of the element, relative to its top-left corner, at the offset from its
-        /// corner, side or centre; the offset is scaled to the screen's DPI when asked.
+        /// The point of the element (of its clipping region, for a text or image found in it),
+        /// relative to its top-left corner, at the offset from its corner, side or centre; the
+        /// offset is scaled to the screen's DPI when asked.
         /// </summary>
         private Point Offset(IActivityData data, NPosition position, float offsetX, float offsetY, bool scaleByDpi) =>
             Offset(data.NodeX, position, offsetX, offsetY, scaleByDpi);
@@ -435,7 +436,7 @@ namespace UiPath.UIAutomationNext.Services
         private Point Offset(IUiNodeX nodeX, NPosition position, float offsetX, float offsetY, bool scaleByDpi = false)
         {
             var offset = scaleByDpi ? _driverService.ScaleByDPI(nodeX, offsetX, offsetY) : new Point((int)offsetX, (int)offsetY);
-            var size = position is NPosition.TopLeft or NPosition.Exact or NPosition.Absolute ? Size.Empty : _driverService.GetSize(nodeX) ?? Size.Empty;
+            var size = position is NPosition.TopLeft or NPosition.Exact or NPosition.Absolute ? Size.Empty : _driverService.GetPosition(nodeX, includeImageRect: true)?.Size ?? Size.Empty;
             var origin = position switch
             {
                 NPosition.TopRight => new Point(size.Width, 0),

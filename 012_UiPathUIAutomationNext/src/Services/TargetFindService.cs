@@ -17,13 +17,17 @@ namespace UiPath.UIAutomationNext.Services
     /// </summary>
     internal class TargetFindService : TargetServiceBase, ITargetFindService
     {
+        private readonly IDriverAsyncService _driverAsyncService;
+
         public TargetFindService(
             ISelectorService selectorService,
             IDriverService driverService,
             IOcrService ocrService,
             ISearchService searchService,
-            IImageService imageService) : base(selectorService, driverService, ocrService, searchService, imageService)
+            IImageService imageService,
+            IDriverAsyncService driverAsyncService) : base(selectorService, driverService, ocrService, searchService, imageService)
         {
+            _driverAsyncService = driverAsyncService;
         }
 
         /// <summary>
@@ -65,11 +69,11 @@ namespace UiPath.UIAutomationNext.Services
 
             var ranked = candidates.OrderByDescending(Score).ToArray();
             var best = ranked.Length > 0 && !ranked.Skip(1).Any(c => Score(c) == Score(ranked[0]) && c.Target.Region != ranked[0].Target.Region) ? ranked[0] : null;
-            var found = ToResult(best?.Target);
+            var found = ToResult(best?.Target, application);
             return new SearchResult
             {
                 Target = found,
-                Anchors = best?.Anchors.Select(ToResult).ToArray() ?? new ISearchTargetResult[0],
+                Anchors = best?.Anchors.Select(anchor => ToResult(anchor, application)).ToArray() ?? new ISearchTargetResult[0],
                 AllMatches = candidates,
                 SearchStepMatches = container.GetMatches().ToArray(),
                 FullSelectorMatch = found?.SearchStep == TargetSearchSteps.Selector ? found : null,
@@ -79,14 +83,18 @@ namespace UiPath.UIAutomationNext.Services
         private static double Score(TargetElementMatches<ITarget, TargetSearchSteps> candidate) =>
             candidate.Target.Score + candidate.Anchors.Sum(a => a.Score);
 
-        private static ISearchTargetResult ToResult(TargetElementMatch<ITarget, TargetSearchSteps> match)
+        /// <summary>
+        /// A match without a node (a text or an image found) gets a copy of the application
+        /// narrowed to the match's area.
+        /// </summary>
+        private ISearchTargetResult ToResult(TargetElementMatch<ITarget, TargetSearchSteps> match, IUiNodeX application)
         {
             return match == null ? null : new SearchTargetResult
             {
                 Target = match.Target,
                 SearchStep = match.SearchStep,
                 ElementMatch = match.ElementMatch,
-                UiNode = (match.ElementMatch as IUiNodeElementMatch)?.Node,
+                UiNode = (match.ElementMatch as IUiNodeElementMatch)?.Node ?? _driverAsyncService.Clone(application, match.ElementMatch.Region),
             };
         }
     }

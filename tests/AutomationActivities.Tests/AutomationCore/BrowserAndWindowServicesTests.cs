@@ -8,6 +8,7 @@ using UiPath;
 using UiPath.UIAutomationNext;
 using UiPath.UIAutomationNext.Activities.Services;
 using UiPath.UIAutomationNext.Contracts;
+using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Services;
 using UiPath.UIAutomationNext.UIManager;
@@ -64,6 +65,38 @@ namespace AutomationActivities.Tests.AutomationCore
             Assert.Equal("42", answer);
             Assert.Equal(new[] { "ExecuteScript", "LoadScript", "ExecuteScript" }, requests.Select(r => r.Split(' ')[0]));
             Assert.Contains("return inputJson;", requests[1]);
+        }
+
+        /// <summary>
+        /// As Keyboard Shortcuts without a target reaches the element: the focused one, then each
+        /// shortcut typed into it.
+        /// </summary>
+        [Fact]
+        public void AfterAClickTheFocusedElementTakesTheKeyboardShortcut()
+        {
+            var start = new DriverStart();
+            var editor = DriverStart.Add(start.Window, "<ctrl role='editable text' text='hello' bounds='110,150,780,500' />");
+            var driver = RuntimeServiceResolver.Get<IDriverService>();
+            Assert.Null(driver.GetFocusedNode());
+
+            editor.Click(10, 10, default, default, default, default, 0, default);
+            driver.GetFocusedNode().AsDriver().WriteText("[d(ctrl)]a[u(ctrl)][k(del)]", default, true);
+
+            Assert.Equal(string.Empty, editor.Text);
+            Assert.Same(start.Window, driver.GetFocusedWindow().AsDriver());
+        }
+
+        [Fact]
+        public void TheBrowsersActiveDialogIsTheModalWindowOfItsApplication()
+        {
+            var start = new DriverStart("<desktop><html app='chrome.exe' title='Mail' /><wnd app='notepad.exe' title='Save as' modal='1' /></desktop>");
+            var service = RuntimeServiceResolver.Get<IDriverBrowserService>();
+            var page = new UiNodeX(start.Window);
+            Assert.Null(service.GetBrowserActiveDialog(page));
+
+            var dialog = DriverStart.Add(start.Desktop, "<wnd app='chrome.exe' title='Leave site?' modal='1' />");
+
+            Assert.Same(dialog, service.GetBrowserActiveDialog(page).AsDriver());
         }
 
         [Fact]

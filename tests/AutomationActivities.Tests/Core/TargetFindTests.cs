@@ -1,7 +1,11 @@
+using System;
 using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
 using AutomationActivities.Tests.AutomationCore;
+using UiPath;
 using UiPath.UIAutomationNext;
 using UiPath.UIAutomationNext.Activities.Services;
 using UiPath.UIAutomationNext.Contracts;
@@ -16,16 +20,42 @@ namespace AutomationActivities.Tests.Core
     {
         private readonly DriverStart _start = new DriverStart();
 
-        private Task<ISearchResult> FindAsync(ITarget target, bool anchorRequired = false)
+        private static string Picture(ImageFormat format, Color dot)
         {
-            var request = new TargetFindRequest
+            using (var picture = new Bitmap(4, 2))
+            using (var drawing = Graphics.FromImage(picture))
+            using (var file = new MemoryStream())
             {
-                Target = target,
-                Timeout = 0,
-                IsAnchorSearchRequired = anchorRequired,
-                ApplicationRuntimeData = new ApplicationCardRuntimeData { TopParent = new UiNodeX(_start.Window) },
-            };
-            return RuntimeServiceResolver.Get<ITargetFindService>().FindAsync(request, CancellationToken.None);
+                drawing.Clear(Color.White);
+                picture.SetPixel(1, 1, dot);
+                picture.Save(file, format);
+                return Convert.ToBase64String(file.ToArray());
+            }
+        }
+
+        private TargetFindRequest Request(ITarget target, bool anchorRequired = false) => new TargetFindRequest
+        {
+            Target = target,
+            Timeout = 0,
+            IsAnchorSearchRequired = anchorRequired,
+            ApplicationRuntimeData = new ApplicationCardRuntimeData { TopParent = new UiNodeX(_start.Window) },
+        };
+
+        private Task<ISearchResult> FindAsync(ITarget target, bool anchorRequired = false) =>
+            RuntimeServiceResolver.Get<ITargetFindService>().FindAsync(Request(target, anchorRequired), CancellationToken.None);
+
+        /// <summary>
+        /// As a Click activity reaches its target: the search, then the click at the centre of the
+        /// node found (of the part of it where the text or image is). The node inference between
+        /// them takes the activity's runtime context, which names the workflow runtime's Activity;
+        /// it leaves a target that is not searched by its selectors alone as found.
+        /// </summary>
+        private async Task<ISearchResult> ClickAsync(ITarget target)
+        {
+            var result = await FindAsync(target);
+            var size = RuntimeServiceResolver.Get<IDriverService>().GetPosition(result.Target.UiNode, includeImageRect: true).Value.Size;
+            result.Target.UiNode.AsDriver().Click(size.Width / 2, size.Height / 2, default, default, default, default, 0, default);
+            return result;
         }
 
         [Fact]
@@ -88,14 +118,31 @@ namespace AutomationActivities.Tests.Core
         }
 
         [Fact]
-        public async Task TheNativeTextFindsTheTargetWhereTheApplicationShowsTheText()
+        public async Task ATargetFoundOnlyByItsNativeTextIsClickedWhereTheApplicationShowsTheText()
         {
-            DriverStart.Add(_start.Window, "<ctrl role='text' text='Total: 42' bounds='150,450,120,20' />");
+            var total = DriverStart.Add(_start.Window, "<ctrl role='text' text='Total: 42' bounds='150,450,120,20' />");
 
-            var result = await FindAsync(new TestTarget("total", null, TargetSearchSteps.TextFindAll) { NativeText = "Total" });
+            var result = await ClickAsync(new TestTarget("total", null, TargetSearchSteps.TextFindAll) { NativeText = "Total" });
 
             Assert.Equal(TargetSearchSteps.TextFindAll, result.Target.SearchStep);
             Assert.Equal(new Rectangle(50, 350, 120, 20), result.Target.ElementMatch.Region);
+            Assert.StartsWith("Click(60, 10,", Assert.Single(total.Actions));
+            Assert.Empty(_start.Window.Actions);
+        }
+
+        /// <summary>
+        /// The picture is the same when its pixels are, whatever file format holds them.
+        /// </summary>
+        [Fact]
+        public async Task ATargetFoundOnlyByItsImageIsClickedWhereTheApplicationShowsThePicture()
+        {
+            DriverStart.Add(_start.Window, "<ctrl role='image' image='" + Picture(ImageFormat.Png, Color.Blue) + "' bounds='150,150,40,20' />");
+            var logo = DriverStart.Add(_start.Window, "<ctrl role='image' image='" + Picture(ImageFormat.Png, Color.Red) + "' bounds='150,450,40,20' />");
+
+            var result = await ClickAsync(new TestTarget("logo", null, TargetSearchSteps.Image) { ImageBase64 = Picture(ImageFormat.Bmp, Color.Red) });
+
+            Assert.Equal(new Rectangle(50, 350, 40, 20), result.Target.ElementMatch.Region);
+            Assert.StartsWith("Click(20, 10,", Assert.Single(logo.Actions));
         }
     }
 }

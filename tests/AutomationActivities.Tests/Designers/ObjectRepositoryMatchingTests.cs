@@ -3,6 +3,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using AutomationActivities.Tests.AutomationCore;
 using UiPath.Shared.Recorder.Design.Services.Contracts;
+using UiPath.UIAutomationNext;
 using UiPath.UIAutomationNext.Activities.Design.Services;
 using UiPath.UIAutomationNext.Activities.Services;
 using UiPath.UIAutomationNext.Contracts;
@@ -47,6 +48,17 @@ namespace AutomationActivities.Tests.Designers
             var isMatch = matching.IsScreenMatch(new TargetAppModel { Selector = screenSelector }, "<wnd app='notepad.exe' title='Untitled - Notepad' />", null);
 
             Assert.Equal(expected, isMatch);
+        }
+
+        [Fact]
+        public void WithTheIndicatedWindowAScreenStandsForItWhenItsSelectorFindsIt()
+        {
+            var start = new DriverStart("<desktop><wnd app='notepad.exe' title='Untitled - Notepad' /><wnd app='notepad.exe' title='Settings' /></desktop>");
+            var matching = new ObjectRepositoryMatchingService(RuntimeServiceResolver.Get<IDriverService>(), new SelectorService(), null, null);
+            var settings = new UiNodeX(start.Find("<wnd title='Settings' />"));
+
+            Assert.True(matching.IsScreenMatch(new TargetAppModel { Selector = "<wnd app='notepad.exe' title='Set*' />" }, null, settings));
+            Assert.False(matching.IsScreenMatch(new TargetAppModel { Selector = "<wnd app='notepad.exe' title='* - Notepad' />" }, null, settings));
         }
 
         [Fact]
