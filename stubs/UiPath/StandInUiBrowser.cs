@@ -22,7 +22,7 @@ namespace UiPath
         public StandInUiBrowser(StandInUiNode page)
         {
             _page = page;
-            _desktop = Root(page);
+            _desktop = page.Desktop();
             _history.Add(page.Get("url") as string);
         }
 
@@ -86,7 +86,7 @@ namespace UiPath
             return tab.GetBrowser();
         }
 
-        public bool IsBrowserRunning() => Root(_page).IsEqual(_desktop);
+        public bool IsBrowserRunning() => _page.Desktop().IsEqual(_desktop);
 
         public bool IsBrowserExtensionInstalled() => true;
 
@@ -112,7 +112,5 @@ namespace UiPath
             _page.Set("url", _history[index]);
             return this;
         }
-
-        private static StandInUiNode Root(StandInUiNode node) => node.ParentNode == null ? node : Root(node.ParentNode);
     }
 }

@@ -874,7 +874,10 @@ namespace UiPath
         /// </summary>
         private Point ToScreen(int x, int y) => new Point(Bounds.X + clippingRegion.x + x, Bounds.Y + clippingRegion.y + y);
 
-        private StandInUiNode Desktop() => ParentNode?.Desktop() ?? this;
+        /// <summary>
+        /// The root above the element: the desktop, while the element is on it.
+        /// </summary>
+        internal StandInUiNode Desktop() => ParentNode?.Desktop() ?? this;
 
         private UiRegion AreaOf(StandInUiNode node) =>
             node == null ? null : new StandInRegion(new Rectangle(node.Bounds.X - Bounds.X, node.Bounds.Y - Bounds.Y, node.Bounds.Width, node.Bounds.Height));
