@@ -12,7 +12,9 @@
 // the texts down to a node, its scrape its own and its descendants' texts, and the scraping
 // metadata of picked samples (ExtractMetadata) a column a descriptor under their common ancestor.
 // SAP GUI keys and ActiveX method calls are recorded in its Actions, an ActiveX property is its
-// attribute, a table's cell is a child of its row; a set attribute reaches the node monitors.
+// attribute, a table's cell is a child of its row, SAP Logon's OpenConnection opens a window of
+// the connection's name; a set attribute reaches the node monitors. A ctrl+a selection lasts
+// from one typing to the next, until a key acts on it.
 // A page's nodes hand out its browser (StandInUiBrowser), which keeps its session data, and run
 // injected scripts with Jint. Its other operations, which the program does not reach, throw
 // NotSupportedException here.
@@ -334,8 +336,9 @@ namespace UiPath
         /// <summary>
         /// The keys change the element's text as they type it: a character adds itself (in upper
         /// case while shift is held), but not while ctrl, alt, win or the hot key is held, when
-        /// ctrl+a selects the whole text; del and back delete the selected text, else back the last
-        /// character; the other special keys type no text. The element takes the focus.
+        /// ctrl+a selects the whole text until the next key that acts on it, in this call or a later
+        /// one; del and back delete the selected text, else back the last character; the other
+        /// special keys type no text. The element takes the focus.
         /// </summary>
         public UiNode WriteText(string text, UiInputMethod inputMethod, bool useDeadChars)
         {
@@ -343,7 +346,6 @@ namespace UiPath
             s_focused = this;
             var typed = Text ?? string.Empty;
             var held = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
-            var selected = false;
             foreach (Match key in s_keys.Matches(text))
             {
                 var name = key.Groups["key"].Value;
@@ -364,8 +366,8 @@ namespace UiPath
                     case "k":
                         if (name.Equals("del", StringComparison.OrdinalIgnoreCase) || name.Equals("back", StringComparison.OrdinalIgnoreCase))
                         {
-                            typed = selected ? string.Empty : name.Equals("back", StringComparison.OrdinalIgnoreCase) && typed.Length > 0 ? typed.Substring(0, typed.Length - 1) : typed;
-                            selected = false;
+                            typed = _element.Selected ? string.Empty : name.Equals("back", StringComparison.OrdinalIgnoreCase) && typed.Length > 0 ? typed.Substring(0, typed.Length - 1) : typed;
+                            _element.Selected = false;
                         }
 
                         continue;
@@ -374,12 +376,12 @@ namespace UiPath
                 var character = key.Value == "[[" ? "[" : key.Value;
                 if (held.Overlaps(s_shortcutKeys))
                 {
-                    selected |= held.Overlaps(s_controlKeys) && character.Equals("a", StringComparison.OrdinalIgnoreCase);
+                    _element.Selected |= held.Overlaps(s_controlKeys) && character.Equals("a", StringComparison.OrdinalIgnoreCase);
                     continue;
                 }
 
-                typed = (selected ? string.Empty : typed) + (held.Overlaps(s_shiftKeys) ? character.ToUpperInvariant() : character);
-                selected = false;
+                typed = (_element.Selected ? string.Empty : typed) + (held.Overlaps(s_shiftKeys) ? character.ToUpperInvariant() : character);
+                _element.Selected = false;
             }
 
             Text = typed;
@@ -434,7 +436,9 @@ namespace UiPath
         /// A call of the SAP GUI control behind the element; its callers name no method kind, so
         /// the arguments tell it: a member without them is a property, the attribute of that name;
         /// GetCell(row, column) is the cell of a table laid out as rows (the element's children,
-        /// counting from 0) of cells (each row's children, named by their colName attribute); any
+        /// counting from 0) of cells (each row's children, named by their colName attribute);
+        /// OpenConnection(name) opens a session as SAP Logon does, a new window of the element's
+        /// application on the desktop, titled with the connection's name, and gives it back; any
         /// other member is a method, recorded in the Actions, that gives nothing back.
         /// </summary>
         public object InvokeActiveX(string methodName, ActiveXInvokeMethod method, object[] args)
@@ -447,6 +451,14 @@ namespace UiPath
             if (methodName == "GetCell")
             {
                 return Children.ElementAtOrDefault(Convert.ToInt32(args[0]))?.Children.FirstOrDefault(cell => Equals(cell.Get("colName"), args[1]));
+            }
+
+            if (methodName == "OpenConnection")
+            {
+                var session = new StandInUiNode("wnd", _element.Attributes.Where(a => a.Key == "app" || a.Key == "pid").ToDictionary(a => a.Key, a => a.Value), Bounds);
+                session._element.Attributes["title"] = Convert.ToString(args[0], CultureInfo.InvariantCulture);
+                Desktop().Add(session);
+                return session;
             }
 
             Record(methodName, args);
@@ -931,6 +943,11 @@ namespace UiPath
             public Rectangle Bounds { get; set; }
 
             public string Text { get; set; }
+
+            /// <summary>
+            /// Whether the whole text is selected (by ctrl+a).
+            /// </summary>
+            public bool Selected { get; set; }
 
             public StandInUiNode Parent { get; set; }
 

@@ -68,19 +68,24 @@ namespace AutomationActivities.Tests.AutomationCore
         }
 
         /// <summary>
-        /// As Keyboard Shortcuts without a target reaches the element: the focused one, then each
-        /// shortcut typed into it.
+        /// As Keyboard Shortcuts without a target reaches the element (ActivityActionService's
+        /// SendKeyboardShortcutsAsync, whose data holds the workflow runtime's Activity, which does
+        /// not load under Mono): the focused one, then each shortcut typed into it on its own.
         /// </summary>
         [Fact]
-        public void AfterAClickTheFocusedElementTakesTheKeyboardShortcut()
+        public void AfterAClickTheFocusedElementTakesTheKeyboardShortcutsOneAfterAnother()
         {
             var start = new DriverStart();
-            var editor = DriverStart.Add(start.Window, "<ctrl role='editable text' text='hello' bounds='110,150,780,500' />");
+            var editor = DriverStart.Add(start.Window, "<ctrl role='editable text' text='old query' bounds='110,150,780,500' />");
             var driver = RuntimeServiceResolver.Get<IDriverService>();
             Assert.Null(driver.GetFocusedNode());
 
             editor.Click(10, 10, default, default, default, default, 0, default);
-            driver.GetFocusedNode().AsDriver().WriteText("[d(ctrl)]a[u(ctrl)][k(del)]", default, true);
+            var focused = driver.GetFocusedNode().AsDriver();
+            foreach (var shortcut in new[] { "[d(ctrl)]a[u(ctrl)]", "[k(del)]" })
+            {
+                focused.WriteText(shortcut, default, true);
+            }
 
             Assert.Equal(string.Empty, editor.Text);
             Assert.Same(start.Window, driver.GetFocusedWindow().AsDriver());

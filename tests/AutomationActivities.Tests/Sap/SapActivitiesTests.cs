@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using AutomationActivities.Tests.AutomationCore;
+using UiPath;
 using UiPath.Core;
 using UiPath.Core.Activities;
 using UiPath.UIAutomationNext.Activities.Services;
@@ -31,6 +32,20 @@ namespace AutomationActivities.Tests.Sap
 
             Assert.Equal("/nVA01", start.Find("<sap id='tbar[0]/okcd' />").Text);
             Assert.Equal(new[] { "SendSapVKey(0)" }, start.Window.Actions);
+        }
+
+        [Fact]
+        public void SapLogonOpensTheConnectionAsAWindowThatSelectorsFind()
+        {
+            var start = new DriverStart(Screen);
+            var driver = RuntimeServiceResolver.Get<IDriverService>();
+
+            // As ActivityActionService.SAPLogonAsync does it, once SAP Logon has started.
+            var logon = driver.FindFirstDescendant(driver.GetNewNode(), "<wnd app='saplogon.exe' />").AsDriver();
+            var session = (UiNode)logon.InvokeActiveX("OpenConnection", default, new object[] { "DEV" });
+
+            Assert.Same(session, driver.FindFirstDescendant(driver.GetNewNode(), "<wnd app='saplogon.exe' title='DEV' />").AsDriver());
+            Assert.Same(start.Desktop, ((StandInUiNode)session).ParentNode);
         }
 
         [Fact]
