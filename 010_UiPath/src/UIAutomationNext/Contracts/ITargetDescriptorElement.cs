@@ -19,7 +19,6 @@ internal interface ITargetDescriptorElement : IDescriptorElement
     /// <summary>The search step that found the element; None for an element that no search found.</summary>
     UiPath.UIAutomationNext.Enums.TargetSearchSteps Step { get; }
 
-    /// <summary>Whether an item of the element can be selected, as its select item info tells.</summary>
     /// <summary>The cell of a SAP grid the element is, or null.</summary>
     ISAPCellProperties SAPCellProperties { get; }
 
@@ -29,5 +28,6 @@ internal interface ITargetDescriptorElement : IDescriptorElement
     /// <summary>The node of a SAP hierarchical report grid the element is, or null.</summary>
     ISAPALVHierarchicalTableNodeInfo TableNodeInfo { get; }
 
+    /// <summary>Whether an item of the element can be selected, as its select item info tells.</summary>
     bool IsSelectItemAvailable();
 }
