@@ -48,7 +48,6 @@ namespace UiPath.UIAutomationNext.Activities.Design.Services
             }
 
             var dataTable = new DataTable();
-            ExtractDataResponse response = null;
             foreach (var config in configs)
             {
                 token.ThrowIfCancellationRequested();
@@ -62,27 +61,26 @@ namespace UiPath.UIAutomationNext.Activities.Design.Services
                 {
                     await callback.NotifyExtractionStopped();
                 }
-
-                // The latest configuration describes the answer; the rows are those of all.
-                response = new ExtractDataResponse
-                {
-                    AppDto = request.TargetApp,
-                    TargetDto = config.TableTarget,
-                    NextLinkDto = config.NextLinkTarget,
-                    ExtractionType = new ExtractMetadataParser(config.EditMetadata).ExtractionType,
-                    TableSettings = config.EditSettings,
-                    Metadata = config.EditMetadata,
-                    LimitType = config.LimitType,
-                    LimitCount = config.MaxResults,
-                    DataTable = dataTable,
-                    Url = config.TableTarget.BrowserURL ?? request.TargetApp?.Url,
-                    Application = request.TargetApp?.Selector,
-                    BrowserType = request.TargetApp?.BrowserType ?? default,
-                    IsEdit = config.IsEdit,
-                };
             }
 
-            return response;
+            // The latest configuration describes the answer; the rows are those of all.
+            var latest = configs[configs.Length - 1];
+            return new ExtractDataResponse
+            {
+                AppDto = request.TargetApp,
+                TargetDto = latest.TableTarget,
+                NextLinkDto = latest.NextLinkTarget,
+                ExtractionType = new ExtractMetadataParser(latest.EditMetadata).ExtractionType,
+                TableSettings = latest.EditSettings,
+                Metadata = latest.EditMetadata,
+                LimitType = latest.LimitType,
+                LimitCount = latest.MaxResults,
+                DataTable = dataTable,
+                Url = latest.TableTarget.BrowserURL ?? request.TargetApp?.Url,
+                Application = request.TargetApp?.Selector,
+                BrowserType = request.TargetApp?.BrowserType ?? default,
+                IsEdit = latest.IsEdit,
+            };
         }
 
         /// <summary>
