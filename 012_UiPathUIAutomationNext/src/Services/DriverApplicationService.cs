@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.Drawing;
-using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -187,9 +186,7 @@ namespace UiPath.UIAutomationNext.Services
                 }
 
                 using var bitmap = _imageService.GetScreenshot(area);
-                using var stream = new MemoryStream();
-                bitmap.Save(stream, ImageFormat.Png);
-                return Convert.ToBase64String(stream.ToArray());
+                return bitmap.ToBase64();
             });
         }
 
