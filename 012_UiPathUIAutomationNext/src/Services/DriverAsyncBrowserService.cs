@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
@@ -19,20 +18,17 @@ namespace UiPath.UIAutomationNext.Services
         private readonly IDriverService _driverService;
         private readonly IDriverAsyncService _driverAsyncService;
         private readonly IDriverBrowserService _driverBrowserService;
-        private readonly Func<UiNode> _desktop;
 
         public DriverAsyncBrowserService(IDriverService driverService, IDriverAsyncService driverAsyncService, IDriverBrowserService driverBrowserService)
         {
             _driverService = driverService;
             _driverAsyncService = driverAsyncService;
             _driverBrowserService = driverBrowserService;
-            _desktop = () => UiPath.Core.UiElement.DesktopNode?.Invoke();
         }
 
         public async Task<IUiNodeX[]> GetTabsAsync()
         {
-            var desktop = _desktop() ?? throw new NotSupportedException("The automation driver is not loaded.");
-            return (await _driverAsyncService.GetDescendantsAsync(new UiNodeX(desktop), TabSelector, 0, CancellationToken.None)).ToArray();
+            return (await _driverAsyncService.GetDescendantsAsync(new UiNodeX(DriverService.Desktop()), TabSelector, 0, CancellationToken.None)).ToArray();
         }
 
         /// <summary>

@@ -182,7 +182,7 @@ namespace UiPath.UIAutomationNext.Services
         /// </summary>
         public Task<IUiNodeX> FindNodeAsync(FindBySelectorRequest request, CancellationToken token) => Run(() =>
         {
-            var desktop = UiPath.Core.UiElement.DesktopNode?.Invoke() ?? throw new NotSupportedException("The automation driver is not loaded.");
+            var desktop = DriverService.Desktop();
             desktop.timeout = request.Timeout;
             var found = desktop.FindFirst(UiFindScope.Descendants, request.Selector)?.Nodes.FirstOrDefault();
             return DriverService.Wrap(found != null && request.WaitForReady != NWaitForReady.None ? found.WaitForReady(DriverService.ToDriver(request.WaitForReady)) : found);

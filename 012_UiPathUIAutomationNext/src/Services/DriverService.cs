@@ -28,13 +28,11 @@ namespace UiPath.UIAutomationNext.Services
 
         private readonly ISelectorService _selectorService;
         private readonly Lazy<IDriverAsyncService> _driverAsyncService;
-        private readonly Func<UiNode> _desktop;
 
         public DriverService(ISelectorService selectorService, Lazy<IDriverAsyncService> driverAsyncService)
         {
             _selectorService = selectorService;
             _driverAsyncService = driverAsyncService;
-            _desktop = () => UiPath.Core.UiElement.DesktopNode?.Invoke();
         }
 
         public T GetAttribute<T>(IUiNodeX node, UiNodeAttribute attribute) => ConvertValue<T>(Driver(node).Get(attribute));
@@ -455,7 +453,8 @@ namespace UiPath.UIAutomationNext.Services
         private static UiNode Driver(IUiNodeX node) =>
             node?.AsDriver() ?? throw new InvalidOperationException("The element has no driver node.");
 
-        private UiNode Desktop() => _desktop() ?? throw new NotSupportedException("The automation driver is not loaded.");
+        /// <summary>The driver's desktop node, from which searches without a node start.</summary>
+        internal static UiNode Desktop() => UiPath.Core.UiElement.DesktopNode?.Invoke() ?? throw new NotSupportedException("The automation driver is not loaded.");
 
         internal static IUiNodeX Wrap(UiNode node) => node == null ? null : new UiNodeX(node);
 
