@@ -155,7 +155,7 @@ namespace UiPath.UIAutomationNext.Services
         public Task<Rectangle?> GetClientPositionAsync(IUiNodeX node) => Run(() => GetRegion(node.AsDriver(), false, false));
 
         public Rectangle? GetClippingRegion(IUiNodeX node) => node.AsDriver()?.clippingRegion is { } region
-            ? new Rectangle(region.x, region.y, region.width, region.height)
+            ? DriverService.ToRectangle(region)
             : null;
 
         public Task<int?> GetProcessIdAsync(IUiNodeX node) => Run(() => node.AsDriver()?.GetProcessID());
@@ -311,12 +311,7 @@ namespace UiPath.UIAutomationNext.Services
         public IUiNodeX Clone(IUiNodeX node, Rectangle region)
         {
             var clone = node.AsDriver().Clone();
-            var clipping = clone.clippingRegion;
-            clipping.x = region.X;
-            clipping.y = region.Y;
-            clipping.width = region.Width;
-            clipping.height = region.Height;
-            clone.clippingRegion = clipping;
+            DriverService.SetClippingRegion(clone, region);
             return DriverService.Wrap(clone);
         }
 
@@ -370,9 +365,9 @@ namespace UiPath.UIAutomationNext.Services
                 return null;
             }
 
-            if (considerClippingRegion && node.clippingRegion is { } clip && !new Rectangle(clip.x, clip.y, clip.width, clip.height).IsEmpty)
+            if (considerClippingRegion)
             {
-                region = new Rectangle(region.X + clip.x, region.Y + clip.y, clip.width, clip.height);
+                region = DriverService.ClipToRegion(region, node);
             }
 
             if (!absolute && GetRectangle(node.TopParent()) is { } window)

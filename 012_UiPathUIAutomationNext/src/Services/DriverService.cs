@@ -133,7 +133,7 @@ namespace UiPath.UIAutomationNext.Services
             Rectangle? position = Driver(node).Get(UiNodeAttribute.Position) switch
             {
                 Rectangle rectangle => rectangle,
-                UiRegion region => new Rectangle(region.x, region.y, region.width, region.height),
+                UiRegion region => ToRectangle(region),
                 _ => null,
             };
             if (position is not { } r)
@@ -141,9 +141,9 @@ namespace UiPath.UIAutomationNext.Services
                 return null;
             }
 
-            if (includeImageRect && GetClippingRegion(node) is { IsEmpty: false } clipping)
+            if (includeImageRect)
             {
-                r = new Rectangle(r.X + clipping.X, r.Y + clipping.Y, clipping.Width, clipping.Height);
+                r = ClipToRegion(r, Driver(node));
             }
 
             return normalized
@@ -185,11 +185,13 @@ namespace UiPath.UIAutomationNext.Services
         }
 
         public Rectangle GetClippingRegion(IUiNodeX node) =>
-            Driver(node).clippingRegion is { } region ? new Rectangle(region.x, region.y, region.width, region.height) : Rectangle.Empty;
+            Driver(node).clippingRegion is { } region ? ToRectangle(region) : Rectangle.Empty;
 
-        public void SetClippingRegion(IUiNodeX node, Rectangle clippingRegion)
+        public void SetClippingRegion(IUiNodeX node, Rectangle clippingRegion) => SetClippingRegion(Driver(node), clippingRegion);
+
+        /// <summary>Gives the driver node the clipping region, which is relative to the node.</summary>
+        internal static void SetClippingRegion(UiNode driverNode, Rectangle clippingRegion)
         {
-            var driverNode = Driver(node);
             var region = driverNode.clippingRegion;
             region.x = clippingRegion.X;
             region.y = clippingRegion.Y;
@@ -457,6 +459,17 @@ namespace UiPath.UIAutomationNext.Services
         internal static UiNode Desktop() => UiPath.Core.UiElement.DesktopNode?.Invoke() ?? throw new NotSupportedException("The automation driver is not loaded.");
 
         internal static IUiNodeX Wrap(UiNode node) => node == null ? null : new UiNodeX(node);
+
+        internal static Rectangle ToRectangle(UiRegion region) => new Rectangle(region.x, region.y, region.width, region.height);
+
+        /// <summary>
+        /// The node's position narrowed to its clipping region, which is relative to the node; the
+        /// position as it is when the node has no clipping region or an empty one.
+        /// </summary>
+        internal static Rectangle ClipToRegion(Rectangle position, UiNode node) =>
+            node.clippingRegion is { } region && ToRectangle(region) is { IsEmpty: false } clipping
+                ? new Rectangle(position.X + clipping.X, position.Y + clipping.Y, clipping.Width, clipping.Height)
+                : position;
 
         internal static UiWaitForReadyLevels ToDriver(NWaitForReady waitForReady) => waitForReady switch
         {

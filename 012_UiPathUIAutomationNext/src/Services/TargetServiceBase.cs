@@ -235,7 +235,7 @@ namespace UiPath.UIAutomationNext.Services
                 var matches = new List<IElementMatch>();
                 for (var occurrence = 1; parent.UiNode.FindString(request.Text, occurrence, null) is { width: > 0, height: > 0 } region; occurrence++)
                 {
-                    matches.Add(new ElementMatch(new Rectangle(region.x, region.y, region.width, region.height), 1));
+                    matches.Add(new ElementMatch(DriverService.ToRectangle(region), 1));
                 }
 
                 return Task.FromResult(matches.ToArray());
@@ -255,7 +255,7 @@ namespace UiPath.UIAutomationNext.Services
 
             var image = UiFactory.Instance.CreateImage(request.ImageToFindBase64);
             return WaitForMatchesAsync(() => Task.FromResult(parent.UiNode.FindImage(image, request.ImageAccuracy) is { width: > 0, height: > 0 } region
-                ? new IElementMatch[] { new ElementMatch(new Rectangle(region.x, region.y, region.width, region.height), 1) }
+                ? new IElementMatch[] { new ElementMatch(DriverService.ToRectangle(region), 1) }
                 : new IElementMatch[0]), timeout);
         }
 
