@@ -266,12 +266,7 @@ namespace UiPath
         /// </summary>
         public string GetRelativeSelector(UiNode relativeAncestor)
         {
-            var chain = new List<StandInUiNode>();
-            for (var node = this; node?.ParentNode != null && !node.IsEqual(relativeAncestor); node = node.ParentNode)
-            {
-                chain.Insert(0, node);
-            }
-
+            var chain = PathFrom(relativeAncestor);
             return string.Concat(chain.Select(n =>
                 "<" + n.Tag + string.Concat(n._element.Attributes.Select(a => " " + a.Key + "='" + a.Value + "'")) + " />"));
         }
@@ -828,30 +823,26 @@ namespace UiPath
                 return new StandInUiNode[0];
             }
 
-            var shared = Conditions(samples[0]).Where(c => samples.All(sample => (string)sample.Attribute(c.Name) == c.Value)).ToArray();
-            return Descendants().Where(node => node.Tag == samples[0].Name.LocalName && shared.All(c => IsMatch(c.Value, node.Get(c.Name.LocalName)?.ToString()))).ToArray();
+            var shared = Conditions(samples[0]).Where(c => samples.All(sample => (string)sample.Attribute(c.Name) == c.Value));
+            return Matches(new XElement(samples[0].Name, shared)).ToArray();
         }
 
         /// <summary>
         /// The selector from the desktop down to the element: each level's tag with its attributes
         /// and its place (idx) among the elements that the tag finds under the level above.
         /// </summary>
-        private string PathSelector()
+        private string PathSelector() => string.Concat(PathFrom(null).Select(node =>
         {
-            var chain = new List<StandInUiNode>();
-            for (var node = this; node.ParentNode != null; node = node.ParentNode)
-            {
-                chain.Insert(0, node);
-            }
+            var tag = node.SelectorTag();
+            tag.Add(new XAttribute("idx", node.ParentNode.Matches(tag).ToList().FindIndex(match => match.IsEqual(node)) + 1));
+            return tag.ToString();
+        }));
 
-            return string.Concat(chain.Select((node, level) =>
-            {
-                var tag = node.SelectorTag();
-                var above = level == 0 ? node.ParentNode : chain[level - 1];
-                tag.Add(new XAttribute("idx", above.Matches(tag).ToList().FindIndex(match => match.IsEqual(node)) + 1));
-                return tag.ToString();
-            }));
-        }
+        /// <summary>
+        /// The element and its ancestors below the ancestor (the desktop when none), from the top down.
+        /// </summary>
+        private IEnumerable<StandInUiNode> PathFrom(UiNode ancestor) =>
+            new[] { this }.Concat(Ancestors()).TakeWhile(node => node.ParentNode != null && !node.IsEqual(ancestor)).Reverse();
 
         /// <summary>
         /// The outermost html element among the node and its ancestors, when it is right under the
