@@ -344,7 +344,8 @@ namespace UiPath
             foreach (Match key in s_keys.Matches(text))
             {
                 var name = key.Groups["key"].Value;
-                var pressed = key.Groups["action"].Value == "k" ? name : key.Groups["action"].Success ? null : key.Value == "[[" ? "[" : key.Value;
+                var character = key.Value == "[[" ? "[" : key.Value;
+                var pressed = key.Groups["action"].Value == "k" ? name : key.Groups["action"].Success ? null : character;
                 if (pressed != null && StandInUiNodeMonitor.KeyTyped(this, pressed, held))
                 {
                     continue;
@@ -368,7 +369,6 @@ namespace UiPath
                         continue;
                 }
 
-                var character = key.Value == "[[" ? "[" : key.Value;
                 if (held.Overlaps(s_shortcutKeys))
                 {
                     _element.Selected |= held.Overlaps(s_controlKeys) && character.Equals("a", StringComparison.OrdinalIgnoreCase);
