@@ -15,6 +15,7 @@ using UiPath.Shared.Anchor2;
 using UiPath.UIAutomationNext.Activities.Services;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Enums;
+using UiPath.UIAutomationNext.Extensions;
 using UiPath.UIAutomationNext.Logger;
 using Xunit;
 
@@ -55,9 +56,7 @@ namespace AutomationActivities.Tests.Semantic
             get
             {
                 using var page = new Bitmap(800, 600);
-                using var stream = new System.IO.MemoryStream();
-                page.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
-                return System.Convert.ToBase64String(stream.ToArray());
+                return page.ToBase64();
             }
         }
 
