@@ -1,16 +1,14 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Text.Json;
+using AutomationActivities.Tests.PlatformWeb;
 using Moq;
-using Newtonsoft.Json;
-using UiPath.UIAutomationNext.Activities.Design.PlatformWeb.Communication;
 using UiPath.UIAutomationNext.Activities.Design.PlatformWeb.ViewModels;
 using UiPath.UIAutomationNext.Activities.Design.ViewModels.Element;
 using UiPath.UIAutomationNext.Contracts;
 using UiPath.UIAutomationNext.Logger;
 using UiPath.UIAutomationNext.Models;
 using UiPath.UIAutomationNext.Properties;
-using UiPath.UIAutomationNext.WebUI.Port;
 using Xunit;
 
 namespace AutomationActivities.Tests.Design
@@ -24,23 +22,20 @@ namespace AutomationActivities.Tests.Design
         [Fact]
         public void AVariableIsNotAddedUnderATakenNameAndThePageIsToldSo()
         {
-            var port = new InProcessPort(null);
+            var page = new PageChannel();
             JsonElement reply = default;
-            port.OnSendRaw += json =>
+            page.Port.OnSendRaw += json =>
             {
                 reply = JsonDocument.Parse(json).RootElement;
                 return default;
             };
-            var channel = new CommunicationChannel(null, null);
-            CommunicationChannel.ConnectToPort(channel, port, null);
             var variables = new Mock<IVariablesProvider>();
             var taken = new VariableInfo("url", null, typeof(string));
             variables.Setup(v => v.TryGetVariable("url", out taken)).Returns(true);
             variables.Setup(v => v.IsValidVariableName(It.IsAny<string>())).Returns(true);
-            using var editor = new WebCommonTargetEditorViewModel(new ObservableCollection<TargetViewModel>(), variables.Object, channel, null, null, null, null, null, null);
+            using var editor = new WebCommonTargetEditorViewModel(new ObservableCollection<TargetViewModel>(), variables.Object, page.Channel, null, null, null, null, null, null);
 
-            // The page's message arrives as JSON text, stringified once more on the way.
-            port.Receive(JsonConvert.SerializeObject("{\"requestId\":7,\"messageType\":\"addVariable.event\",\"payload\":{\"name\":\"url\",\"defaultValue\":\"x\"}}"));
+            page.Receive("{\"requestId\":7,\"messageType\":\"addVariable.event\",\"payload\":{\"name\":\"url\",\"defaultValue\":\"x\"}}");
 
             Assert.Equal(7, reply.GetProperty("requestId").GetInt32());
             Assert.False(reply.GetProperty("payload").GetProperty("isSuccess").GetBoolean());
@@ -55,19 +50,17 @@ namespace AutomationActivities.Tests.Design
         [Fact]
         public void TheTargetEventsOfThePageReachTheEditorUntilItIsDisposed()
         {
-            var port = new InProcessPort(null);
-            var channel = new CommunicationChannel(null, null);
-            CommunicationChannel.ConnectToPort(channel, port, null);
+            var page = new PageChannel();
             var logged = new List<string>();
             var logger = new Mock<IBaseLogger>();
             logger.Setup(l => l.Debug).Returns(new LogWriter(LogLevel.Debug, "editor", (_, message, _, _, _) => logged.Add(message)));
-            var editor = new WebCommonTargetEditorViewModel(new ObservableCollection<TargetViewModel>(), null, channel, null, null, null, null, null, logger.Object);
+            var editor = new WebCommonTargetEditorViewModel(new ObservableCollection<TargetViewModel>(), null, page.Channel, null, null, null, null, null, logger.Object);
 
-            port.Receive(JsonConvert.SerializeObject("{\"requestId\":-1,\"messageType\":\"target.delete.event\",\"payload\":{\"identifier\":\"a\"}}"));
+            page.Receive("{\"requestId\":-1,\"messageType\":\"target.delete.event\",\"payload\":{\"identifier\":\"a\"}}");
             Assert.Contains("[editor] Target delete received.", logged);
 
             editor.Dispose();
-            port.Receive(JsonConvert.SerializeObject("{\"requestId\":-1,\"messageType\":\"refreshImage.event\",\"payload\":{\"identifier\":\"a\"}}"));
+            page.Receive("{\"requestId\":-1,\"messageType\":\"refreshImage.event\",\"payload\":{\"identifier\":\"a\"}}");
             Assert.DoesNotContain("[editor] Refresh image received.", logged);
         }
     }
