@@ -16,13 +16,18 @@ namespace AutomationActivities.Tests.AutomationCore
     {
         public const string NotepadScreen = "<desktop bounds='0,0,1920,1080'><wnd app='notepad.exe' title='Untitled' bounds='100,100,800,600' /></desktop>";
 
+        /// <summary>
+        /// Starts the automation core as the activities do, and puts the screen (XML as a screen file
+        /// holds it) on the desktop of the driver it loads.
+        /// </summary>
         public DriverStart(string screen = NotepadScreen)
         {
-            Desktop = LoadScreen(screen);
+            RuntimeServiceResolver.Get<IDriverService>();
+            System.LoadScreen(XElement.Parse(screen));
             Window = Desktop.Children.FirstOrDefault();
         }
 
-        public StandInUiNode Desktop { get; }
+        public StandInUiNode Desktop => System.Desktop;
 
         public StandInUiNode Window { get; }
 
@@ -34,18 +39,6 @@ namespace AutomationActivities.Tests.AutomationCore
         public string FilePath { get; set; } = @"C:\Windows\notepad.exe";
 
         public string Arguments { get; set; }
-
-        /// <summary>
-        /// Starts the automation core as the activities do, and puts the screen (XML as a screen file
-        /// holds it) on the desktop of the driver it loads; gives that desktop.
-        /// </summary>
-        public static StandInUiNode LoadScreen(string screen)
-        {
-            RuntimeServiceResolver.Get<IDriverService>();
-            var system = (StandInUiSystem)AutomationDriver.System;
-            system.LoadScreen(XElement.Parse(screen));
-            return system.Desktop;
-        }
 
         /// <summary>The one element of the screen that the selector finds.</summary>
         public StandInUiNode Find(string selector) => Desktop.Find(selector).Single();
