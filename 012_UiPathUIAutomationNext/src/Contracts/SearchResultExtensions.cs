@@ -29,16 +29,19 @@ namespace UiPath.UIAutomationNext.Contracts
         /// <summary>
         /// Found by the first of the steps that its target searches with; the later ones are fallbacks.
         /// </summary>
-        public static bool IsPrimarySearchStep(this ITarget target, TargetSearchSteps step)
-        {
-            var steps = (long)(target?.SearchSteps ?? TargetSearchSteps.None);
-            return steps != 0 && (long)step == (steps & -steps);
-        }
-
         public static bool IsPrimarySearchStep(this ISearchTargetResult result)
         {
             var steps = (long)(result?.Target?.SearchSteps ?? TargetSearchSteps.None);
             return steps != 0 && (long)result.SearchStep == (steps & -steps);
+        }
+
+        /// <summary>
+        /// Whether the step is the first of the steps that the target searches with.
+        /// </summary>
+        public static bool IsPrimarySearchStep(this ITarget target, TargetSearchSteps step)
+        {
+            var steps = (long)(target?.SearchSteps ?? TargetSearchSteps.None);
+            return steps != 0 && (long)step == (steps & -steps);
         }
     }
 }
