@@ -128,7 +128,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.Recorder
 
         public async Task<float> GetAppZoomFactor(IDescriptorElement element)
         {
-            var node = (element as IApplicationDescriptorElement)?.NodeX ?? (element as IDriverDescriptorElement)?.NodeX;
+            var node = element.UiNodeX;
             if (node == null)
             {
                 return 1f;
