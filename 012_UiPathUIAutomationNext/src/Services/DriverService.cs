@@ -206,7 +206,7 @@ namespace UiPath.UIAutomationNext.Services
         public void SetWaitForReady(IUiNodeX node, NWaitForReady waitForReady) => Driver(node).waitForReadyLevel = ToDriver(waitForReady);
 
         /// <summary>A node of its own, not yet pointing at any element: a copy of the desktop node.</summary>
-        public IUiNodeX GetNewNode() => Wrap(Desktop().Clone());
+        public IUiNodeX GetNewNode() => Wrap(Desktop());
 
         public IUiNodeX Clone(IUiNodeX node) => Wrap(Driver(node).Clone());
 
@@ -455,8 +455,11 @@ namespace UiPath.UIAutomationNext.Services
         private static UiNode Driver(IUiNodeX node) =>
             node?.AsDriver() ?? throw new InvalidOperationException("The element has no driver node.");
 
-        /// <summary>The driver's desktop node, from which searches without a node start.</summary>
-        internal static UiNode Desktop() => UiPath.Core.UiElement.DesktopNode?.Invoke() ?? throw new NotSupportedException("The automation driver is not loaded.");
+        /// <summary>
+        /// A copy of the driver's desktop node, from which searches without a node start: the
+        /// timeout or strategy that a search sets stays on the copy.
+        /// </summary>
+        internal static UiNode Desktop() => (UiPath.Core.UiElement.DesktopNode?.Invoke() ?? throw new NotSupportedException("The automation driver is not loaded.")).Clone();
 
         internal static IUiNodeX Wrap(UiNode node) => node == null ? null : new UiNodeX(node);
 

@@ -53,5 +53,13 @@ namespace AutomationActivities.Tests.Core
             Assert.Null(await service.GetSearchErrorMessageAsync("<wnd app='notepad.exe' /><ctrl name='OK' />"));
             Assert.Null(await service.FindNodeAsync(new FindBySelectorRequest { Selector = "<wnd app='calc.exe' />" }, CancellationToken.None));
         }
+
+        [Fact]
+        public async Task ASearchFromTheDesktopLeavesItsTimeoutOffTheDriversDesktop()
+        {
+            await RuntimeServiceResolver.Get<IDriverAsyncService>().FindNodeAsync(new FindBySelectorRequest { Selector = "<wnd app='notepad.exe' />", Timeout = 30000 }, CancellationToken.None);
+
+            Assert.Equal(0, _start.Desktop.timeout);
+        }
     }
 }
