@@ -60,7 +60,6 @@ namespace UiPath.SAP
         /// <summary>
         /// Try send Http Request to the API Endpoint
         /// </summary>
-        /// <exception cref="Exception">Throw if you cannot send http request or got invalid response remote endpoint</exception>
         /// <returns>Response HTTP Status Code comes from the API Endpoint</returns>
         private bool TrySendHttpRequest(bool refreshToken, string logMessage, out HttpStatusCode responseStatusCode)
         {
@@ -80,7 +79,7 @@ namespace UiPath.SAP
                 request.Headers.Add("X-Tenant-Id", _tenantKey);
 
                 // confirm we get access token
-                tokenTask.Wait(RESPONSE_TIMEOUT_MS);
+                try { tokenTask.Wait(RESPONSE_TIMEOUT_MS); } catch (AggregateException) { }
                 // A timed-out, faulted or empty token counts as a failed send; reading Result here
                 // is safe because it is only touched once the task ran to completion.
                 if (tokenTask.Status != TaskStatus.RanToCompletion || string.IsNullOrEmpty(tokenTask.Result))
@@ -98,7 +97,7 @@ namespace UiPath.SAP
                     var sendTask = httpClient.SendAsync(request);
 
                     // wait timeout and confirm we got response
-                    sendTask.Wait(RESPONSE_TIMEOUT_MS);
+                    try { sendTask.Wait(RESPONSE_TIMEOUT_MS); } catch (AggregateException) { }
                     if (sendTask.Status != TaskStatus.RanToCompletion)
                     {
                         Log.Info($"Error, failed to send HTTP Request, taskStatus={sendTask.Status}");
