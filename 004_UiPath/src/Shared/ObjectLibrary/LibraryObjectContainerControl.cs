@@ -29,6 +29,8 @@ namespace UiPath.Shared.ObjectLibrary
             }
             set
             {
+                if (_viewModel != null && !ReferenceEquals(_viewModel, value))
+                    _viewModel.Dispose();
                 _viewModel = value;
                 this.ApplyTemplate();
                 RecreateBindings();
@@ -50,10 +52,8 @@ namespace UiPath.Shared.ObjectLibrary
 
         private void LibraryObjectContainerControl_Unloaded(object sender, RoutedEventArgs e)
         {
-            // The view model is disposed whenever the control leaves the visual tree. A control
-            // that is loaded again keeps the same, already disposed, instance unless ViewModel is
-            // reassigned.
-            ViewModel?.Dispose();
+            // The view model is kept while the control is out of the visual tree, so a control
+            // that is loaded again can still use it. It is disposed when ViewModel is reassigned.
         }
 
         private void LibraryObjectContainerControl_Loaded(object sender, RoutedEventArgs e)
