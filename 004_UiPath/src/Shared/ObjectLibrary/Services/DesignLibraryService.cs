@@ -77,7 +77,7 @@ namespace UiPath.Shared.ObjectLibrary.Services
         }
 
         public DesignLibraryService(DesignerContract contract)
-            : this(contract, null)
+            : this(contract, (ILibrarySearchService)null)
         {
         }
 
