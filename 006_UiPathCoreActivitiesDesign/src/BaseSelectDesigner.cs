@@ -46,6 +46,7 @@ namespace UiPath.Core.Activities.Design
 
         public BaseSelectDesigner() : base()
         {
+            Loaded += OnLoaded;
         }
 
         #endregion
