@@ -50,7 +50,7 @@ namespace UiPath.Core.Activities.Design.Designers.ExportUiTree
 
         /// <summary>
         /// Reads whether a target exists, then subscribes to model changes. The handler removes
-        /// itself, so this runs only once.
+        /// itself, so this runs once per load.
         /// </summary>
         void OnLoaded(object sender, RoutedEventArgs e)
         {
@@ -58,16 +58,19 @@ namespace UiPath.Core.Activities.Design.Designers.ExportUiTree
             ModelItem.PropertyChanged += OnModelItemPropertyChanged;
 
             Loaded -= OnLoaded;
+            Unloaded -= OnUnloaded;
+            Unloaded += OnUnloaded;
         }
 
         /// <summary>
-        /// Drops the model subscription and then removes itself, so this also runs only once.
+        /// Drops the model subscription and then removes itself, so this also runs once per unload.
         /// </summary>
         void OnUnloaded(object sender, RoutedEventArgs e)
         {
             ModelItem.PropertyChanged -= OnModelItemPropertyChanged;
 
             Unloaded -= OnUnloaded;
+            Loaded += OnLoaded;
         }
 
         void OnModelItemPropertyChanged(object sender, PropertyChangedEventArgs e)
