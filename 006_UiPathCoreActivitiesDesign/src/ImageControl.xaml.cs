@@ -197,7 +197,7 @@ namespace UiPath.Core.Activities.Design
             // Records the scale factor at capture time.
             ModelItem.Properties["Image"].Value.Properties["InitialScalingFactor"].SetValue(node.ScaleFactor);
 
-            return false;
+            return true;
         }
 
         protected override void DisplayImage()
