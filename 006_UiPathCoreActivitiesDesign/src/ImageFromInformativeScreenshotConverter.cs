@@ -50,6 +50,7 @@ namespace UiPath.Core.Activities.Design
                             stream = new MemoryStream();
                             using (var img = GetNoImage())
                                 img.Save(stream, ImageFormat.Png);
+                            stream.Position = 0;
                         }
                     }
                     else
