@@ -28,7 +28,11 @@ public partial class InvokeActiveXDesigner : BaseSelectDesigner
     {
         // A null element comes from a cancelled indication; in that case the stored type info is
         // left untouched.
-        if (uiElement is null || IsModelItemInvalid()) return;
+        if (uiElement is null
+            || ModelItem.Properties["ActiveXTypeInfo"] is null
+            || ModelItem.Properties["Arguments"] is null
+            || ModelItem.Properties["MethodName"] is null
+            || ModelItem.Properties["MethodItems"] is null) return;
 
         var activeXTypeInfoModelProperty = ModelItem.Properties["MethodItems"];
         try
@@ -123,8 +127,8 @@ public partial class InvokeActiveXDesigner : BaseSelectDesigner
     }
 
     /// <summary>
-    /// Every handler bails out when any property is missing or no type info has been captured yet,
-    /// so none of them dereference null.
+    /// Every handler other than IndicateCompleted bails out when any property is missing or no type
+    /// info has been captured yet, so none of them dereference null.
     /// </summary>
     private bool IsModelItemInvalid()
     {
