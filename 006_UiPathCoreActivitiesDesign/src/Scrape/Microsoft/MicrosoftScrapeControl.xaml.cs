@@ -62,7 +62,7 @@ namespace UiPath.Core.Activities.Design.Scrape.Microsoft
 
             // The text box gets a two-letter code where a display name matches, while the combo
             // box keeps full names.
-            LanguagesTextBox.Text = GetEnglishLanguage(EngineProvider.GetLanguages(Engines.Microsoft).Select(GetCultureShortName).ToArray());
+            LanguagesTextBox.Text = GetCultureShortName(GetEnglishLanguage(EngineProvider.GetLanguages(Engines.Microsoft).ToArray()));
         }
 
         private void UpdateLanguagesComboBox()
