@@ -236,6 +236,12 @@ namespace UiPath.Core.Activities.Design.Services.Selection
       {
         ChangeUIFrameworkCommand.Execute(null);
       }
+      else
+      {
+        return;
+      }
+
+      args.Handled=true;
     }
 
     /// <summary>

@@ -69,6 +69,12 @@ namespace UiPath.Shared.Recorder.Design.ViewModels
             {
                 _selectionActions.Pause(Main.PauseOptions.WithTimer(DefaultPauseDuration));
             }
+            else
+            {
+                return;
+            }
+
+            args.Handled = true;
         }
 
         /// <summary>

@@ -226,7 +226,11 @@ internal class WebSelectionHelperViewModel : BaseViewModel, IWebSelectionHelperV
             case Key.F2:
                 PauseCommand.Execute(null);
                 break;
+            default:
+                return;
         }
+
+        args.Handled = true;
     }
 
     public void KeyPressNonInteractive(KeyboardInputEventArgs args)
