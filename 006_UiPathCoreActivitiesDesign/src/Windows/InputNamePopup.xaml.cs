@@ -86,6 +86,7 @@ namespace UiPath.Core.Activities.Design.Windows
         {
             InputPopup.IsOpen = false;
             if (!_canCreate) { return; }
+            _canCreate = false;
             // PlaceholderCommitEventArgs trims both strings, so the text boxes must not hold null
             // here.
             NameCommited?.Invoke(sender, new PlaceholderCommitEventArgs(NameInput.Text, DefaultValueInput.Text, _isVariable));
