@@ -290,11 +290,12 @@ namespace UiPath.Shared.Activities.Design.Controls.RemoteResourceBrowser.ViewMod
                     _rootSelectionTokenSource.Cancel();
                     _rootSelectionTokenSource = new CancellationTokenSource();
 
-                    // NextPageToken is not reset here, so the fetch continues from whatever token
-                    // the last page left.
+                    // NextPageToken is reset here, so the fetch starts from the first page with
+                    // the new filter.
                     CurrentLocationItems.Clear();
 
                     var cancellationToken = _rootSelectionTokenSource.Token;
+                    NextPageToken = null;
                     await GetCurrentLocationItems(_selectedCrumb, _selectedFilter?.Value, cancellationToken);
                 }
             }
