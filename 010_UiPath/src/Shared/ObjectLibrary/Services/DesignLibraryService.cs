@@ -144,9 +144,15 @@ namespace UiPath.Shared.ObjectLibrary.Services
             ILibrarySearchService searchService)
             : this(contract, searchService)
         {
-            // This runs after the chained constructor and replaces its factory. DesignRepo calls
-            // the factory only on its first access.
+            // This runs after the chained constructor and replaces its factory and any repository
+            // it cached. DesignRepo calls the factory only on its first access.
+            var chainedRepo = _repo;
             _getRepo = () => Task.FromResult(repo);
+            _repo = null;
+            if (searchService != null && chainedRepo != null && ReferenceEquals(searchService.Repository, chainedRepo))
+            {
+                searchService.Repository = DesignRepo;
+            }
         }
 
         // From runtime
