@@ -85,19 +85,19 @@ internal class LinkedWindowsContainer
     {
         // Docking is skipped while the user drags the bottom window's edge, so it does not fight
         // the resize. BottomIsUserResizingChanged re-docks when the drag ends.
-        if (_bottomResizableWindow!.IsUserResizing)
+        if (_bottomWindow == null || _bottomResizableWindow?.IsUserResizing == true)
         {
             return;
         }
 
-        _bottomWindow!.Left = _topWindow!.Left;
+        _bottomWindow.Left = _topWindow!.Left;
         // Example: a top window at Top 100 with Height 40 puts the bottom window at Top 140.
         _bottomWindow.Top = _topWindow.Top + _topWindow.Height;
     }
 
     private void TopWindowSizeChanged(object? sender, WindowSizeChangedEventArgs e)
     {
-        if (_bottomResizableWindow!.IsUserResizing || Equals(_topWindow!.Height, e.NewSize.Height))
+        if (_bottomWindow == null || _bottomResizableWindow?.IsUserResizing == true || Equals(_topWindow!.Height, e.NewSize.Height))
         {
             return;
         }
@@ -110,7 +110,7 @@ internal class LinkedWindowsContainer
     {
         // Returns when either the width or the left edge already matches. Only a change that
         // alters both is copied to the top window.
-        if (Equals(_topWindow!.Width, _bottomWindow!.Width) || Equals(_topWindow.Left, _bottomWindow.Left))
+        if (_topWindow == null || Equals(_topWindow.Width, _bottomWindow!.Width) || Equals(_topWindow.Left, _bottomWindow.Left))
         {
             return;
         }
@@ -127,19 +127,19 @@ internal class LinkedWindowsContainer
 
     private void BottomWindowSizeChanged(object? sender, WindowSizeChangedEventArgs e)
     {
-        if (!_bottomWindow!.IsVisible)
+        if (_topWindow == null || !_bottomWindow!.IsVisible)
         {
             return;
         }
 
-        _topWindow!.Left = _bottomWindow.Left;
+        _topWindow.Left = _bottomWindow.Left;
         _topWindow.Width = e.NewSize.Width;
     }
 
     private void BottomIsUserResizingChanged(object? sender, EventArgs e)
     {
         // after resizing bottom window user stopped we push top window to original position:
-        if (!_bottomResizableWindow!.IsUserResizing && !Equals(_bottomWindow!.Top, _topWindow!.Top + _topWindow.Height))
+        if (_topWindow != null && !_bottomResizableWindow!.IsUserResizing && !Equals(_bottomWindow!.Top, _topWindow.Top + _topWindow.Height))
         {
             _bottomWindow.Top = _topWindow.Top + _topWindow.Height;
         }
