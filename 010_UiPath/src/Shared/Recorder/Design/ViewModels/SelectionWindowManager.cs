@@ -354,6 +354,7 @@ namespace UiPath.Shared.Recorder.Design.ViewModels
                 if (showFirstAsTarget && numberOfAddedHighlights == 0)
                 {
                     customElementInfo.Color = SelectionElementColors.Target;
+                    showFirstAsTarget = false;
                 }
 
                 ICustomHighlightViewModel customHighlightViewModel
