@@ -79,15 +79,15 @@ namespace UiPath.UIAutomationNext.Activities.Design.Controls
 
         /// <summary>
         /// Space is handled here, so the inner ToggleButton does not toggle on Space and Command
-        /// receives the current IsChecked. A mouse click toggles first and passes the new value
-        /// through CommandParameter. From the same state the two paths therefore pass opposite
-        /// values. The command runs without a CanExecute check.
+        /// receives the toggled IsChecked. A mouse click toggles first and passes the new value
+        /// through CommandParameter. From the same state the two paths therefore pass the same
+        /// value. The command runs without a CanExecute check.
         /// </summary>
         protected void ToggleSwitchPreviewKeyDown(object sender, KeyEventArgs e)
         {
             if (e.Key == Key.Space)
             {
-                Command?.Execute(IsChecked);
+                Command?.Execute(!IsChecked);
                 e.Handled = true;
             }
         }
