@@ -12,6 +12,6 @@ internal class OffsetPointPinAnchoringEvent
     /// Anchoring travels as the enum member name rather than its number, so renaming members
     /// changes what is exchanged.
     /// </summary>
-    [JsonConverter(typeof(StringEnumConverter))]
+    [JsonConverter(typeof(JsonStringEnumConverter))]
     public PointAnchoring Anchoring { get; set; }
 }
