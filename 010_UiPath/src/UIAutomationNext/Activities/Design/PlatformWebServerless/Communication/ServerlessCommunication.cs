@@ -164,7 +164,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.PlatformWebServerless.Commun
                 // Exception.
                 var t = Type.GetType(exceptionResponse.ExceptionType);
 
-                if (t == null)
+                if (t == null || !typeof(Exception).IsAssignableFrom(t))
                 {
                     return new Exception(exceptionResponse.Message);
                 }
