@@ -20,9 +20,8 @@ internal class AdvancedAnalysisProviderNoImpl : IAdvancedAnalysisProvider
     public Task<IApplicationCache> GetApplicationCacheAsync(
         ITargetDescriptorElement descriptorElement, CancellationToken token)
     {
-        // Returns a null Task rather than a completed one, so awaiting this result directly
-        // throws.
-        return null;
+        // Returns a completed Task with a null cache.
+        return Task.FromResult<IApplicationCache>(result: null);
     }
 
     public Task<AdvancedAnalysisResult> GetAdvancedAnalysisAsync(
