@@ -399,7 +399,7 @@ internal class AdvancedAnalysisService : IAdvancedAnalysisService
         double? fuzzyLevel = null;
         if (TryGetModifier(model.Name, "fuzzylevel", modifiers, out var fuzzyLevelModifier))
         {
-            fuzzyLevel = Convert.ToDouble(fuzzyLevelModifier.Value);
+            fuzzyLevel = Convert.ToDouble(fuzzyLevelModifier.Value, System.Globalization.CultureInfo.InvariantCulture);
         }
         AdvancedAnalysisMatchingType matchingType = AdvancedAnalysisMatchingType.Default;
         if (TryGetModifier(model.Name, "matching", modifiers, out var matchingModifier))
