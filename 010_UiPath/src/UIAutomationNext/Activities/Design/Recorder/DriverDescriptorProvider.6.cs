@@ -53,9 +53,10 @@ namespace UiPath.UIAutomationNext.Activities.Design.Recorder
                 await callback.HideUIIfNeededAsync();
                 ITargetApp target = await _driverApplicationService.CreateApplicationAsync(liveApp, token);
                 // If the created application is not a TargetAppModel, targetModel is null here and
-                // the assignment on the next line would throw.
+                // no attach mode is set.
                 targetModel = target as TargetAppModel;
-                targetModel.AttachMode = NAppAttachMode.Annotation;
+                if (targetModel != null)
+                    targetModel.AttachMode = NAppAttachMode.Annotation;
                 await callback.RestoreUIIfNeededAsync();
             }
             else
