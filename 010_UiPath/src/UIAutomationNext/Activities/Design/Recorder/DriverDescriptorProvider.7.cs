@@ -102,11 +102,17 @@ namespace UiPath.UIAutomationNext.Activities.Design.Recorder
             {
                 await callback.HideUIIfNeededAsync();
             }
-            await cache.RefreshAsync(takeScreenshot, this.ActivityType, token);
-            // If RefreshAsync throws or is cancelled through token, this restore is not reached.
-            if (callback != null && takeScreenshot)
+            try
             {
-                await callback.RestoreUIIfNeededAsync();
+                await cache.RefreshAsync(takeScreenshot, this.ActivityType, token);
+            }
+            finally
+            {
+                // This restore runs even if RefreshAsync throws or is cancelled through token.
+                if (callback != null && takeScreenshot)
+                {
+                    await callback.RestoreUIIfNeededAsync();
+                }
             }
 
             // The cache passed in must also implement ILazySearchCache, or this cast throws

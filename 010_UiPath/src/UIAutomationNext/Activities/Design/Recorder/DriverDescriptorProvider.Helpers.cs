@@ -183,8 +183,14 @@ namespace UiPath.UIAutomationNext.Activities.Design.Recorder
                         && await GetApplicationCacheByTargetDescriptor(refreshImage.TargetDescriptor, token) is { } cache)
                     {
                         await callback.HideUIIfNeededAsync();
-                        await cache.RefreshAsync(true, ActivityType, token);
-                        await callback.RestoreUIIfNeededAsync();
+                        try
+                        {
+                            await cache.RefreshAsync(true, ActivityType, token);
+                        }
+                        finally
+                        {
+                            await callback.RestoreUIIfNeededAsync();
+                        }
                         refreshImage.ImageBase64 = await _selectionSessionData.GetImage(cache, target.DesignTimeRectangle, target.TargetType);
                     }
                     return null;
