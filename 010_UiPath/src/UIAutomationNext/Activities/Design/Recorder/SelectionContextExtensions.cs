@@ -150,7 +150,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.Recorder
             var elements = context?.Elements?.Select(e => e.Element as ITargetDescriptorElement);
             // Every element needs a node and a search step other than None. Otherwise the whole
             // result is null.
-            if (elements == null || elements.Any(e => e.NodeX == null || e.Step == TargetSearchSteps.None))
+            if (elements == null || elements.Any(e => e == null || e.NodeX == null || e.Step == TargetSearchSteps.None))
             {
                 return null;
             }
