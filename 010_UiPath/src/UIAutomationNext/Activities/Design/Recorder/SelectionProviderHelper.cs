@@ -107,6 +107,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.Recorder
         private static bool TryGetAppWindowFromPoint(IApplicationWindows windows, Point point, IDescriptorLogger logger, out IDesignTimeApplicationWindow window)
         {
             window = null;
+            if (windows == null) return false;
 
             var potential = windows.Windows
                 .OfType<IDesignTimeApplicationWindow>()
