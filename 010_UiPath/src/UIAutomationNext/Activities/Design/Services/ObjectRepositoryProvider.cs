@@ -255,17 +255,23 @@ internal class ObjectRepositoryProvider : IObjectRepositoryProvider, IService
 			{
 				selectionInteraction.Pause();
 			}
-			bool wasPicked = await controlViewModel.WaitForActionAsync(token);
 			ObjectWithContent pickedTarget = null;
-			if (wasPicked)
+			try
 			{
-				pickedTarget = controlViewModel.SelectedObject;
+				bool wasPicked = await controlViewModel.WaitForActionAsync(token);
+				if (wasPicked)
+				{
+					pickedTarget = controlViewModel.SelectedObject;
+				}
+				await Task.Delay(200, token);
 			}
-			await Task.Delay(200, token);
-			selectionInteraction.HideWindow(windowConfiguration);
-			if (isInteractive)
+			finally
 			{
-				selectionInteraction.Resume();
+				selectionInteraction.HideWindow(windowConfiguration);
+				if (isInteractive)
+				{
+					selectionInteraction.Resume();
+				}
 			}
 			return pickedTarget;
 		}
