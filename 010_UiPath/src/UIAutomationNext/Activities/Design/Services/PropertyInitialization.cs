@@ -90,7 +90,7 @@ internal static class PropertyInitialization
             }
 
             // DefaultValue shorthand for value
-            if (prop.Info.DefaultValue != null && s_designPropertyDescriptors["Value"] == null)
+            if (prop.Info.DefaultValue != null && s_designPropertyDescriptors["Value"].GetValue(propInstance) == null)
                 s_designPropertyDescriptors["Value"].SetValue(propInstance, prop.Info.DefaultValue.Value);
 
             // must use WidgetTypeAttribute property type otherwise we won't be able to cast it
