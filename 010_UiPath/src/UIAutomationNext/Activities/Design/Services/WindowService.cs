@@ -229,7 +229,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.Services
             try
             {
                 var interopHelper = new WindowInteropHelper(window);
-                if (interopHelper.Owner == IntPtr.Zero)
+                if (interopHelper.Owner == IntPtr.Zero || interopHelper.Handle == IntPtr.Zero)
                 {
                     return false;
                 }
@@ -245,8 +245,8 @@ namespace UiPath.UIAutomationNext.Activities.Design.Services
                 // (0,0) sized 1000x800 and a 400x300 window give diffx 300 and diffy 250, so the
                 // area becomes (300,250) sized 400x300. A window larger than its owner gets diff 0
                 // and takes the owner's full area.
-                var diffx = Math.Max(0, area.Width - (int)window.Width) / 2;
-                var diffy = Math.Max(0, area.Height - (int)window.Height) / 2;
+                var diffx = Math.Max(0, area.Width - (int)(double.IsNaN(window.Width) ? window.ActualWidth : window.Width)) / 2;
+                var diffy = Math.Max(0, area.Height - (int)(double.IsNaN(window.Height) ? window.ActualHeight : window.Height)) / 2;
                 area.Inflate(-diffx, -diffy);
 
                 // Set to Manual so WPF's own startup placement does not override the area set
