@@ -136,7 +136,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.ViewModels.Activities.DataSo
 
         public string GetSelectorForTab(BrowserTabInfo tabInfo)
         {
-            return "<html app='chrome.exe' title='" + tabInfo.Title + "' />";
+            return "<html app='chrome.exe' title='" + System.Security.SecurityElement.Escape(tabInfo.Title) + "' />";
         }
     }
 }
