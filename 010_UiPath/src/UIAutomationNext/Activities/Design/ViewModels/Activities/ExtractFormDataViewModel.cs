@@ -489,6 +489,12 @@ namespace UiPath.UIAutomationNext.Activities.Design.ViewModels.Activities
                     continue;
                 }
 
+                // A field name seen before already has its property.
+                if (map.ContainsKey(field))
+                {
+                    continue;
+                }
+
                 // Collision was detected, add suffix to generated property.
                 string candidate;
                 // The counter of the base name resumes where it stopped, and names already taken
