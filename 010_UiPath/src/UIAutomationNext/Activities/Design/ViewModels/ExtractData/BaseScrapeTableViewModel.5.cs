@@ -44,7 +44,7 @@ internal partial class BaseScrapeTableViewModel : BaseViewModel, IScrapeTableVie
                 ExtractionErrorMessage = result?.Message?.Message;
 
                 // Disable the multi-page scraping if the table is was not be automatically extracted.
-                IsMultiPageScrapingSupported = !Entries.Any(e => e is DataNextLink);
+                IsMultiPageScrapingSupported = Entries.Any(e => e is DataNextLink);
 
                 // Leaving here skips the driver's multi-page check and SetupTableDescriptor.
                 return;
