@@ -368,7 +368,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.ViewModels
         private async Task<Shared.ObjectLibrary.IObjectReference> GetExtractDataNextLinkObject(string reference, string objectName)
         {
             var children = await ObjectLibrary.GetChildren(reference, default);
-            if (children != null && !children.Any())
+            if (children == null || !children.Any())
             {
                 return null;
             }
