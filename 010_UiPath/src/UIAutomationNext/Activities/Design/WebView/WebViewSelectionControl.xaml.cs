@@ -52,8 +52,8 @@ namespace UiPath.UIAutomationNext.Activities.Design.WebView
         public Task WaitForInitializationAsync()
         {
             // Completes only after both core setup and the first DOMContentLoaded script
-            // injection; if either path logs an error instead, the DOM task never completes and
-            // callers wait indefinitely.
+            // injection; if either path logs an error instead, the DOM task is faulted with it so
+            // callers observe the failure.
             return Task.WhenAll(_initializationTask, _domContentLoadedTcs.Task);
         }
 
@@ -70,8 +70,8 @@ namespace UiPath.UIAutomationNext.Activities.Design.WebView
         }
 
         /// <summary>
-        /// Runs from the constructor and is never awaited there, so failures are only logged;
-        /// WaitForInitializationAsync observes the task but does not see the logged exception.
+        /// Runs from the constructor and is never awaited there, so failures are logged and
+        /// passed to WaitForInitializationAsync through the DOM completion source.
         /// </summary>
         private async Task InitializeAsync()
         {
@@ -107,6 +107,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.WebView
             catch (Exception ex)
             {
                 _log.Error(ex);
+                _domContentLoadedTcs.TrySetException(ex);
             }
         }
 
@@ -156,6 +157,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.WebView
             catch (Exception ex)
             {
                 _log.Error(ex);
+                _domContentLoadedTcs.TrySetException(ex);
             }
         }
 
