@@ -58,9 +58,20 @@ namespace UiPath.UIAutomationNext.Activities.Design.Windows
             }
             // Moves the window off screen rather than hiding it, so it stays out of the way during
             // selection while the dialog remains open.
+            double originalTop = Top;
             Top = -10000;
             _selectionScreenStarted = true;
-            ISelectionApplicationData selectionData = await StartSelectionScreen(_modelItem, _appCard);
+            ISelectionApplicationData selectionData;
+            try
+            {
+                selectionData = await StartSelectionScreen(_modelItem, _appCard);
+            }
+            catch
+            {
+                _selectionScreenStarted = false;
+                Top = originalTop;
+                throw;
+            }
 
             // A selection that returns no Target element leaves NextLink null, but the dialog
             // still returns true.
