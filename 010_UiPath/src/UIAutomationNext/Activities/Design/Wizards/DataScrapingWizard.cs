@@ -59,9 +59,10 @@ namespace UiPath.UIAutomationNext.Activities.Design.Wizards
                     throw;
                 }
 
-                // When the dialog is cancelled the placeholder is left in the collection.
+                // When the dialog is cancelled the placeholder is removed from the collection.
                 if (addedActivity == null)
                 {
+                    collection.Remove(addedContainer);
                     return Task.FromResult(false);
                 }
 
