@@ -199,20 +199,21 @@ namespace UiPath.UIAutomationNext.Models
                 }
 
                 // Cancellation is checked after each cache, so earlier caches may already be
-                // refreshed. When it stops early, keysToRemove are not removed, although those
-                // caches were already disposed.
+                // refreshed. When it stops early, the caches already disposed are removed.
                 if (token.IsCancellationRequested)
                 {
+                    RemoveDisposedCaches(caches, keysToRemove);
                     return false;
                 }
             }
 
             // Compares the snapshot taken before the loop with the live dictionary, pair by pair
             // and in order. Any cache replaced or added while the awaits were pending makes them
-            // differ. In that case nothing is removed here and false is returned, even for keys
-            // already queued for removal.
+            // differ. In that case only the disposed caches still held under their keys are
+            // removed, and false is returned.
             if (!caches.SequenceEqual(_applicationCache))
             {
+                RemoveDisposedCaches(caches, keysToRemove);
                 // Some caches were modified during iteration; let the caller fallback to full refresh.
                 return false;
             }
@@ -227,6 +228,18 @@ namespace UiPath.UIAutomationNext.Models
 
             // True only if at least one cache survived the refresh.
             return _applicationCache.Count > 0;
+        }
+
+        private void RemoveDisposedCaches(List<KeyValuePair<ApplicationKey, SessionDataApplicationCache>> caches, List<ApplicationKey> keysToRemove)
+        {
+            foreach (var pair in caches)
+            {
+                if (keysToRemove.Contains(pair.Key) &&
+                    _applicationCache.TryGetValue(pair.Key, out var current) && ReferenceEquals(current, pair.Value))
+                {
+                    _applicationCache.Remove(pair.Key);
+                }
+            }
         }
 
         /// <summary>
@@ -477,7 +490,7 @@ namespace UiPath.UIAutomationNext.Models
                 }
 
                 _performanceLogger?.StepStart("SetTargetText");
-                await SetTargetText(target, request, clientPosition, token);
+                await SetTargetText(target, request, nodeX, clientPosition, token);
                 _performanceLogger?.StepEnd("SetTargetText");
 
                 _performanceLogger?.StepStart("SetComputerVisionDataAsync");
@@ -728,7 +741,7 @@ namespace UiPath.UIAutomationNext.Models
 
         }
 
-        private async Task SetTargetText(ITarget element, ICreateElementRequest request, Rectangle clientPosition,
+        private async Task SetTargetText(ITarget element, ICreateElementRequest request, IUiNodeX nodeX, Rectangle clientPosition,
             CancellationToken token)
         {
             if (request.TargetType != TargetType.Element ||
@@ -743,7 +756,6 @@ namespace UiPath.UIAutomationNext.Models
                 return;
             }
 
-            var nodeX = request.NodeX;
             var textResult = await GetTextAsync(nodeX, request.TargetApplication, element.ElementType, clientPosition, token);
             if (textResult != null)
             {
