@@ -588,8 +588,8 @@ namespace UiPath.UIAutomationNext.Shared.PlatformWeb.Models
             // Matches take priority over closest matches, so the same index refers to a match
             // whenever any exist and to a candidate only when there are none, which is the same
             // rule ProcessAnalysisResultAsync uses to fill Candidates.
-            if (_advancedAnalysisResult.SearchCache.Matches.Any()) return _advancedAnalysisResult.SearchCache.Matches[index];
-            if (_advancedAnalysisResult.SearchCache.ClosestMatches.Any()) return _advancedAnalysisResult.SearchCache.ClosestMatches[index];
+            if (_advancedAnalysisResult.SearchCache.Matches.Any()) return _advancedAnalysisResult.SearchCache.Matches.OrderByDescending(m => m.Score).ToList()[index];
+            if (_advancedAnalysisResult.SearchCache.ClosestMatches.Any()) return _advancedAnalysisResult.SearchCache.ClosestMatches.OrderByDescending(c => c.Score).ToList()[index];
             throw new IndexOutOfRangeException(nameof(index));
         }
 
