@@ -65,7 +65,7 @@ internal class SelectorAttributeViewModel : BaseViewModel
         MatchType = matchType;
         IsSelected = isSelected;
         Value = value;
-        FuzzyLevel = fuzzyLevel;
+        FuzzyLevel = fuzzyLevel ?? (MatchType == "fuzzy" ? DefaultFuzzyLevel : (double?)null);
         LiveValue = liveValue;
         IsUserDefined = isUserDefined;
 
