@@ -79,16 +79,16 @@ internal class RecoveryPanelImpl : IRecoveryPanelImpl, IAiRobotClient
     /// </summary>
     public async Task<HealingFilesSummary?> LoadHealingFiles(string? folderPath)
     {
-        _summary = await LoadSummary(folderPath);
+        var summary = await LoadSummary(folderPath);
 
-        if (_summary == null)
+        if (summary == null)
         {
             return null;
         }
 
         // An ordinal comparison that also rejects a summary without a project id unless no project
         // id was set either.
-        if (!string.Equals(_projectId, _summary.Information?.ProjectId))
+        if (!string.Equals(_projectId, summary.Information?.ProjectId))
         {
             if (_windowService.Value is { } windowService)
             {
@@ -110,6 +110,7 @@ internal class RecoveryPanelImpl : IRecoveryPanelImpl, IAiRobotClient
         // Stored only after the project check passes, because OnWebViewPanelLoaded and
         // CollectionSelectedAsync read this folder later.
         _folderPath = folderPath;
+        _summary    = summary;
 
         var recoveryMetadata = _summary?.Metadata?.FirstOrDefault(mp => mp.Key == RecoveryMetadataKey);
         int faulted          = recoveryMetadata?.Data?.Count ?? 0;
