@@ -138,7 +138,8 @@ namespace UiPath.DocumentUnderstanding.ML.Converters
                 {
                     // A table value that fails to deserialize as a list of items is dropped
                     // without an error, so the key is missing from the output rather than empty.
-                    if (TryDeserialize(listItem, serializer, out List<Item> items))
+                    var tableToken = listItem is JObject columns ? ToRows(columns) : listItem;
+                    if (TryDeserialize(tableToken, serializer, out List<Item> items))
                         tableFields.Add(listItem.Parent.Path, items);
                     continue;
                 }
@@ -158,6 +159,22 @@ namespace UiPath.DocumentUnderstanding.ML.Converters
             }
 
             return new Fields(result, tableFields);
+        }
+
+        private static JArray ToRows(JObject columns)
+        {
+            var rows = new JArray();
+            foreach (var column in columns.Properties())
+            {
+                var values = column.Value as JArray ?? new JArray(column.Value);
+                for (var i = 0; i < values.Count; i++)
+                {
+                    while (rows.Count <= i)
+                        rows.Add(new JObject());
+                    ((JObject)rows[i])[column.Name] = values[i];
+                }
+            }
+            return rows;
         }
 
         public override bool CanConvert(System.Type objectType)
