@@ -355,7 +355,7 @@ internal partial class CalendarWidgetExtractor : ICalendarWidgetExtractor
             {
                 if (context.ScreenType.HasFlag(Calendar_CWScreenType.Years))
                 {
-                    var element = GetElementsInScreenRange(pair.Value, context.ScreensXRange!, Calendar_CWScreenType.Years)?.OrderBy(e => e.Area.Y).First();
+                    var element = GetElementsInScreenRange(pair.Value, context.ScreensXRange!, Calendar_CWScreenType.Years)?.OrderBy(e => e.Area.Y).FirstOrDefault();
                     if (element is null)
                     {
                         _logger.Error?.Write($"{nameof(TryResolveNumericDuplicates)} No year inside years screen detected !");
@@ -368,7 +368,7 @@ internal partial class CalendarWidgetExtractor : ICalendarWidgetExtractor
 
                 if (context.ScreenType.HasFlag(Calendar_CWScreenType.Months))
                 {
-                    var element = GetElementsInScreenRange(pair.Value, context.ScreensXRange!, Calendar_CWScreenType.Months)?.OrderBy(e => e.Area.Y).First();
+                    var element = GetElementsInScreenRange(pair.Value, context.ScreensXRange!, Calendar_CWScreenType.Months)?.OrderBy(e => e.Area.Y).FirstOrDefault();
                     if (element is null)
                     {
                         _logger.Error?.Write($"{nameof(TryResolveNumericDuplicates)} No year inside months screen detected !");
@@ -411,7 +411,7 @@ internal partial class CalendarWidgetExtractor : ICalendarWidgetExtractor
         {
             if (context.ScreenType.HasFlag(Calendar_CWScreenType.Months))
             {
-                if (GetElementsInScreenRange(pair.Value, context.ScreensXRange!, Calendar_CWScreenType.Months)?.OrderBy(e => e.Area.Y).First() is not { } element)
+                if (GetElementsInScreenRange(pair.Value, context.ScreensXRange!, Calendar_CWScreenType.Months)?.OrderBy(e => e.Area.Y).FirstOrDefault() is not { } element)
                 {
                     _logger.Error?.Write($"{nameof(TryResolveMonthDuplicates)} No month inside months screen detected !");
                     return false;
@@ -844,7 +844,7 @@ internal partial class CalendarWidgetExtractor : ICalendarWidgetExtractor
 
         // Previous is the left or upper button. Buttons with identical X and Y have no direction,
         // and null is returned.
-        if (button1.Area.X < button2.Area.X || button1.Area.Y < button2.Area.Y)
+        if (button1.Area.X < button2.Area.X || (button1.Area.X == button2.Area.X && button1.Area.Y < button2.Area.Y))
         {
             prev = button1;
             next = button2;
@@ -1007,9 +1007,9 @@ internal partial class CalendarWidgetExtractor : ICalendarWidgetExtractor
         }
         else if (screensRange.TryGetValue(screenType, out var ranges))
         {
-            // Bounds are strict, so an element whose X equals the range's Left is outside it. With
+            // The left bound is inclusive, so an element whose X equals the range's Left is inside it. With
             // only one screen, every element is accepted with no filtering.
-            return elements.Where(e => e.Area.X < ranges.Right && e.Area.X > ranges.Left);
+            return elements.Where(e => e.Area.X < ranges.Right && e.Area.X >= ranges.Left);
         }
 
         return null;
