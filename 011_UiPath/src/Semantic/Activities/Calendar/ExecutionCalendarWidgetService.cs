@@ -227,8 +227,9 @@ internal class ExecutionCalendarWidgetService : IExecutionCalendarWidgetService
                 context.CalendarWidget!.NavigationButtons.Months,
                 token);
 
-        // The day click result is ignored. Completion is marked as soon as the click returns.
-        _ = await _executionActionService.ClickAsync(context.CalendarWidget!.Days[context.GetDay()], context.InputMethod, token);
+        // Completion is marked only when the day click succeeds.
+        if (!await _executionActionService.ClickAsync(context.CalendarWidget!.Days[context.GetDay()], context.InputMethod, token))
+            return false;
         context.IsExecutionComplete = true;
         return true;
     }
