@@ -138,18 +138,18 @@ internal class JsonTypedBagConverter : JsonConverter<TypedBagContainer>
                 // otherwise value will be deserialized as JObject and later 
                 // re-serialized and subsequently cast erroneously
                 case nameof(TypedBagEntry.Value):
-                    // Without a known type the value cannot be typed, so it is stepped over; for a
-                    // nested object or array only its first token is consumed and the loop skips
-                    // the rest by ignoring non-property tokens until an end object.
+                    // Without a known type the value cannot be typed, so it is stepped over; a
+                    // nested object or array is skipped whole, up to its matching end token.
                     if (valueType == null)
                     {
                         reader.Read();
+                        reader.Skip();
                         break;
                     }
                     reader.Read();
                     value = serializer.Deserialize(reader, valueType);
                     break;
-                // Unknown properties are stepped over; as above, only their first token is read.
+                // Unknown properties are stepped over; only their first token is read.
                 default:
                     reader.Read();
                     break;
