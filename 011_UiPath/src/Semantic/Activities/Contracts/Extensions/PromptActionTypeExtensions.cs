@@ -9,9 +9,9 @@ internal static class PromptActionTypeExtensions
 {
     public static bool RequiresElementId(this PromptActionType action)
     {
-        // Note the inversion: these targeted kinds return false, and every other kind, including
-        // any added later, returns true.
-        return action is not (
+        // These targeted kinds return true, and every other kind, including
+        // any added later, returns false.
+        return action is (
             PromptActionType.Click or
             PromptActionType.Write or
             PromptActionType.Focus or
