@@ -80,6 +80,7 @@ namespace UiPath.Semantic.Activities.Contracts.Services
                     // History belongs to one prompt. Clearing it keeps steps of an earlier prompt
                     // out of the next request.
                     context.PreviousSteps.Clear();
+                    context.LoopIteration = 0;
 
                     context.Log(string.Format(UiPath.UIAutomationNext.Properties.UiPath_UIAutomationNext.StartExecutingPrompt, prompt.Prompt));
                     _logger.Debug?.Write($"ExecutePromptInternalAsync ::: START prompt={prompt.Prompt}, promptId={context.PromptId}, parameter={prompt.Parameter}, action={prompt.Action}");
