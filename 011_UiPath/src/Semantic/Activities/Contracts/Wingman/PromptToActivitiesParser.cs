@@ -80,10 +80,10 @@ internal static class PromptToActivitiesParser
         // Indices follow text position, so "$b then $a" becomes string.Format("{0} then {1}", b,
         // a).
         var orderedFoundVars = foundVars.OrderBy(x => x.IndexOf).ToArray();
-        for (int i = 0; i < orderedFoundVars.Length; i++)
+        foreach (int i in Enumerable.Range(0, orderedFoundVars.Length).OrderByDescending(j => orderedFoundVars[j].PlaceholderName.Length))
         {
             string newPlaceholderName = $"{{{i}}}";
-            formatString = formatString.Replace(orderedFoundVars[i].PlaceholderName, newPlaceholderName);
+            formatString = Regex.Replace(formatString, Regex.Escape(orderedFoundVars[i].PlaceholderName), newPlaceholderName, RegexOptions.IgnoreCase);
         }
         
         string typeFormatString = $"string.Format(\"{formatString}\", {string.Join(", ", orderedFoundVars.Select(x => x.Name))})";
