@@ -137,10 +137,13 @@ internal class VisionSelectItemStrategy : BaseStrategy
             return null;
         }
 
-        // Assumes the matcher returns one of the given items verbatim. Items only has whitespace
-        // entries removed, so the index is used as-is to look up WordsInfo.
-        var itemIndex = Array.IndexOf(result.Items, targetValue);
-        var wordInfo = result.WordsInfo[itemIndex];
+        // Looks up the first word whose text equals the matched item, since Items drops whitespace
+        // entries and so does not index WordsInfo; a value matching no word yields no node.
+        var wordInfo = result.WordsInfo.FirstOrDefault(w => w.Text == targetValue);
+        if (wordInfo == null)
+        {
+            return null;
+        }
         var area = wordInfo.Area;
         // Word areas are relative to the cropped options image; offset by the options area's
         // screen origin, for example a word at (5,40) in an area at (300,200) is clicked at
