@@ -125,10 +125,14 @@ namespace UiPath.Semantic.Activities.Extensions
             Dictionary<string, int> keyIndexes = new();
             // Seeded with every original key in lower case, so a generated suffix such as "name
             // (1)" is never handed out when a later element already carries that key.
-            HashSet<string> takenKeys = new(elements.Select(e => e.Key.ToLowerInvariant()));
+            HashSet<string> takenKeys = new(elements.Where(e => e.Key is not null).Select(e => e.Key.ToLowerInvariant()));
 
             foreach (var element in elements)
             {
+                if (element.Key is null)
+                {
+                    continue;
+                }
                 string key = element.Key.ToLowerInvariant();
 
                 // The first accepted occurrence keeps its key and seeds the counter at 1, so the
@@ -181,9 +185,17 @@ namespace UiPath.Semantic.Activities.Extensions
             {
                 yield break;
             }
-            var uniqueElements = elementsArray.GetUniqueKeys(keyFilter);
-            foreach (var (key, innerElement) in uniqueElements)
+            // GetUniqueKeys skips elements without a key; they keep their place here, unchanged.
+            using var uniqueElements = elementsArray.GetUniqueKeys(keyFilter).GetEnumerator();
+            foreach (var element in elementsArray)
             {
+                if (element.Key is null)
+                {
+                    yield return element;
+                    continue;
+                }
+                uniqueElements.MoveNext();
+                var (key, innerElement) = uniqueElements.Current;
                 // A clone is made only when the key had to change; unchanged elements are yielded
                 // as the same instances.
                 if (key != innerElement.Key)
@@ -583,7 +595,7 @@ namespace UiPath.Semantic.Activities.Extensions
         private static IEnumerable<SchemaElementTable> EnsureUniqueTableKeys(this IEnumerable<SchemaElementTable> elements,
             IEnumerable<ISchemaElement> plainElements)
         {
-            var plainElementsIdentifiers = plainElements.Select(e => e.GetIdentifier().ToLowerInvariant()).ToSet();
+            var plainElementsIdentifiers = plainElements.Select(e => e.GetIdentifier()?.ToLowerInvariant()).ToSet();
             return elements.EnsureUniqueKeys((table, newTableKey) => !table.GetRow(0)
                 .Select(tableCell => GetCellIdentifier(tableCell.Key, newTableKey).ToLowerInvariant())
                 .Any(plainElementsIdentifiers.Contains)
