@@ -103,7 +103,7 @@ internal class SAPSuccessFactorsTableExecution : SAPFioriTableExecution
         // Matches rawKey followed by whitespace and a positive number in parentheses. For "Color",
         // "Color (2)" and "Color (12)" match, but "Color (0)" and "Color (02)" do not. Escaping
         // makes label characters match literally, and a null rawKey is treated as empty.
-        var regexCellWithSuffx = new Regex($@"{Regex.Escape(rawKey ?? string.Empty)}\s\([1-9]\d*\)");
+        var regexCellWithSuffx = new Regex($@"^{Regex.Escape(rawKey ?? string.Empty)}\s\([1-9]\d*\)$");
 
         // Reverse picks the last matching element in the row.
         var element = rowElements.AsEnumerable().Reverse().FirstOrDefault(e => e.RawKey == rawKey || regexCellWithSuffx.Match(e.RawKey).Success);
