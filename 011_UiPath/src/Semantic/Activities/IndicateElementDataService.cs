@@ -417,8 +417,8 @@ internal class IndicateElementDataService : IIndicateElementDataService
             if (operation == Operation.Copy && CanExportToPdf(spApp))
             {
                 var pdfExportResult = spApp == SpecializedApp.Word
-                    ? await _wordService.ExportToPdfAsync(appNode, token)
-                    : await _powerPointService.ExportToPdfAsync(appNode, token);
+                    ? await _wordService.ExportToPdfAsync(processed.AppNode, token)
+                    : await _powerPointService.ExportToPdfAsync(processed.AppNode, token);
                 processed.FilePath = pdfExportResult.FilePath;
                 processed.FilePageCount = pdfExportResult.PageCount;
                 // The export result reports the current page as 1-based, while FileViewerPageIndex
