@@ -41,7 +41,7 @@ internal class SchemaMatching
         ISchemaElement[] targetElements = target.GetElements().ToArray();
         Func<ISchemaElement, int, ISchemaElement> matchingFunction = matchingType switch
         {
-            DirectMatchingType.ByIndex => (_, index) => targetElements.ElementAt(index),
+            DirectMatchingType.ByIndex => (_, index) => targetElements.ElementAtOrDefault(index),
             DirectMatchingType.ByKey => (sourceElement, _) => targetElements.FirstOrDefault(te => string.Equals(sourceElement.Key, te.Key, StringComparison.OrdinalIgnoreCase)),
             DirectMatchingType.BySource => (_, _) => null,
             _ => throw new ArgumentOutOfRangeException(nameof(matchingType), matchingType, null)
