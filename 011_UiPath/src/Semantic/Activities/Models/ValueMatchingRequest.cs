@@ -17,7 +17,7 @@ internal class ValueMatchingRequest : IEquatable<ValueMatchingRequest>
         if (ReferenceEquals(this, other)) return true;
         return
             Value == other.Value &&
-            Options.SequenceEqual(other.Options) &&
+            (ReferenceEquals(Options, other.Options) || (Options != null && other.Options != null && Options.SequenceEqual(other.Options))) &&
             ValueLabel == other.ValueLabel &&
             OptionsLabel == other.OptionsLabel &&
             IsSemanticValueMatchingEnabled == other.IsSemanticValueMatchingEnabled;
