@@ -177,6 +177,10 @@ namespace UiPath.Semantic.Activities.Services
                 {
                     return false;
                 }
+                if (attribute.IsNullOrWhiteSpace())
+                {
+                    continue;
+                }
 
                 // A leading or trailing star is a wildcard: "abc*" is a prefix match, "*abc" a
                 // suffix match, "*abc*" needs both, and no star means an exact match, all ignoring
@@ -189,7 +193,7 @@ namespace UiPath.Semantic.Activities.Services
                 {
                     value = value.Substring(0, value.Length - 1);
                 }
-                if (startWithStar)
+                if (startWithStar && value.Length > 0)
                 {
                     value = value.Substring(1);
                 }
