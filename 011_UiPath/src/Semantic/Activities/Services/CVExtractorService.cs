@@ -119,7 +119,7 @@ internal class CVExtractorService : BaseExtractor<ComputerVisionRequest>, ICVExt
                     AnalysisType = elements
                 }, token);
                 
-                if (cvResponse.AnchorRelations == null)
+                if (cvResponse?.AnchorRelations == null)
                 {
                     return null;
                 }
@@ -361,7 +361,7 @@ internal class CVExtractorService : BaseExtractor<ComputerVisionRequest>, ICVExt
         {
             if (iframe.Value.All(n => n.DriverAutoAnchor?.IsNodeRequired != true))
             {
-                return;
+                continue;
             }
 
             var iframeIndicator = iframe.Key;
