@@ -281,11 +281,15 @@ namespace UiPath.Semantic.Activities.Services
                     var endFragmentMatch = s_endFragmentRegex.Match(clipboardHtml);
                     if (endFragmentMatch != null && endFragmentMatch.Success)
                     {
-                        // Offsets outside the encoded length make AsSpan throw; only a header that
-                        // does not match returns an empty string.
-                        var startFragment = int.Parse(startFragmentMatch.Groups["value"].Value);
-                        var endFragment = int.Parse(endFragmentMatch.Groups["value"].Value);
-                        var span = Encoding.UTF8.GetBytes(clipboardHtml)
+                        // Offsets outside the encoded length or in reverse order return an empty
+                        // string, as does a header that does not match.
+                        if (!int.TryParse(startFragmentMatch.Groups["value"].Value, out var startFragment) ||
+                            !int.TryParse(endFragmentMatch.Groups["value"].Value, out var endFragment))
+                            return string.Empty;
+                        var bytes = Encoding.UTF8.GetBytes(clipboardHtml);
+                        if (startFragment > endFragment || endFragment > bytes.Length)
+                            return string.Empty;
+                        var span = bytes
                             .AsSpan(startFragment, endFragment - startFragment);
 
                         return Encoding.UTF8.GetString(span);
