@@ -56,7 +56,7 @@ internal class CoupaTable(WebElementData tableElement, DOMCache cache = null, ID
     /// </summary>
     public CoupaTable RefineTableElement(bool recurseTable, Func<WebElementData, bool> tableFilter)
     {
-        if (TableElement != null)
+        if (DomCache != null && TableElement != null)
         {
             TableElement = CacheGetChildren(TableElement, tableFilter, recurseTable).FirstOrDefault();
         }
@@ -165,7 +165,7 @@ internal class CoupaTable(WebElementData tableElement, DOMCache cache = null, ID
 
     public CoupaTable RefineHeaderElement(bool recurseHeaderElement, Func<WebElementData, bool> headerFilter)
     {
-        if (HeaderElement != null)
+        if (DomCache != null && HeaderElement != null)
         {
             HeaderElement = CacheGetChildren(HeaderElement, headerFilter, recurseHeaderElement).FirstOrDefault();
         }
@@ -234,7 +234,7 @@ internal class CoupaTable(WebElementData tableElement, DOMCache cache = null, ID
     /// </summary>
     public CoupaTable RefineRowElements(bool recurseRow, Func<WebElementData, bool> rowFilter)
     {
-        if (RowElements != null)
+        if (DomCache != null && RowElements != null)
         {
             RowElements = RowElements.Select(r => CacheGetChildren(r, rowFilter, recurseRow).FirstOrDefault()).ToArray();
         }
@@ -318,7 +318,7 @@ internal class CoupaTable(WebElementData tableElement, DOMCache cache = null, ID
     /// </summary>
     public CoupaTable RefineCellsAndKeepLabels(bool recurseCell, Func<WebElementData, bool> cellFilter)
     {
-        if (RowsCellsAndLabels != null)
+        if (DomCache != null && RowsCellsAndLabels != null)
         {
             RowsCellsAndLabels = RowsCellsAndLabels.Select(r => r.Select(pair =>
             (CacheGetChildren(pair.Item1, cellFilter, recurseCell).FirstOrDefault(), pair.Item2))
@@ -559,7 +559,11 @@ internal class CoupaTable(WebElementData tableElement, DOMCache cache = null, ID
             var c = string.IsNullOrWhiteSpace(cIn) ? "Column" : cIn;
             if (dict.ContainsKey(c))
             {
-                c = $"{c}{++dict[c]}";
+                var baseName = c;
+                do
+                {
+                    c = $"{baseName}{++dict[baseName]}";
+                } while (dict.ContainsKey(c));
             }
             dict[c] = 0;
             result.Add(c);
@@ -596,12 +600,11 @@ internal class CoupaTable(WebElementData tableElement, DOMCache cache = null, ID
 
         var columnNames = new List<string>();
 
-        // Column names are gathered from every table that has a header, including tables that
-        // failed IsValid. This keeps them in step with tableStart only while every table with a
-        // header is valid.
+        // Column names are gathered only from tables that pass IsValid, which keeps them in step
+        // with tableStart.
         foreach (var table in tables)
         {
-            if (table.HeaderStrings != null || table.HeaderCells != null)
+            if (table.IsValid())
             {
                 var columnHeaders = table.HeaderStrings == null ? table.HeaderCells.Select(c => c.InnerText) : table.HeaderStrings;
                 foreach (string columnHeader in columnHeaders)
