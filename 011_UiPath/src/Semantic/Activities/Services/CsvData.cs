@@ -61,7 +61,7 @@ namespace UiPath.Semantic.Activities.Services
             }
 
 #pragma warning disable CA2000
-            var parser = new Microsoft.VisualBasic.FileIO.TextFieldParser(path);
+            using var parser = new Microsoft.VisualBasic.FileIO.TextFieldParser(path);
 #pragma warning restore CA2000
 
             return ReadFrom(parser, delimiter);
