@@ -73,7 +73,7 @@ namespace UiPath.Semantic.Activities.Services
                         // The leftmost element with that label, or the leftmost overall when no
                         // label exists, carries the joined value for the group.
                         var first = (DOMRawUiNodeElement)group.Elements
-                            .Where(e => refAnchor == null || e.Element.Anchor.NodeAnchor == refAnchor)
+                            .Where(e => refAnchor == null || e.Element.Anchor?.NodeAnchor == refAnchor)
                             .OrderBy(e => e.Element.Area.Left)
                             .Select(e => e.Element)
                             .First();
