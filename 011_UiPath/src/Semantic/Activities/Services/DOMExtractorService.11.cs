@@ -39,7 +39,7 @@ namespace UiPath.Semantic.Activities.Services
             await framework.UpdateElementsAsync(cache, options, token);
             // Filtering follows the framework update, so elements the framework changes are judged
             // in their updated state.
-            cache.Elements = cache.Elements.Where(e => !ShouldBeEmited(e)).ToList();
+            cache.Elements = cache.Elements.Where(e => ShouldBeEmited(e)).ToList();
 
             // The tree is built from the filtered list, so dropped elements never reach the
             // schema.
