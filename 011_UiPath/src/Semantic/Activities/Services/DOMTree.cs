@@ -52,6 +52,7 @@ namespace UiPath.Semantic.Activities.Services
             foreach (var child in node.GetChildren())
             {
                 child.SetParent(parent);
+                parent.AddChild(child);
             }
 
             parent.RemoveChild(node);
