@@ -196,10 +196,10 @@ namespace UiPath.Semantic.Activities.Services
         {
             var dt = new DataTable();
             // Only cells belonging to this table (by TableKey) take part in column filtering.
-            var tableMappings = mappings?.Where(m => elementSelector(m) is SchemaElementCell c && c.TableKey == table.Key).ToArray();
+            var tableMappings = mappings.IsNullOrEmpty() ? null : mappings.Where(m => elementSelector(m) is SchemaElementCell c && c.TableKey == table.Key).ToArray();
 
             // With filtering on, a table that has mappings but none for this table gets no
-            // columns. The caller then skips it. A null mapping list keeps every column.
+            // columns. The caller then skips it. A null or empty mapping list keeps every column.
             if (filterColumnsByMappings && tableMappings != null && !tableMappings.Any()) return dt;
 
             GetDataTableColumns(table, columnNameSelector).ForEach(e =>
