@@ -157,10 +157,10 @@ namespace UiPath.Semantic.Activities.Services
             }).FirstOrDefault();
 
             List<Item> tableData = new List<Item>();
-            if (tableInfo != null)
+            if (tableInfo != null && tableInfo.Cells.Any())
             {
                 // Rows are numbered from zero, so the highest RowIndex plus one is the row count;
-                // with no cells left after filtering, Max throws.
+                // a table with no cells left after filtering yields no rows.
                 var tableRowCount = tableInfo.Cells.Max(x => x.RowIndex) + 1; // number of rows
 
                 // A cell split across two pages arrives as two entries with the same row and
