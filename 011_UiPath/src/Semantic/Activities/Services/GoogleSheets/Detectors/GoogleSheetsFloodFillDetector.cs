@@ -52,8 +52,19 @@ namespace UiPath.Semantic.Activities.Services.GoogleSheets.Detectors
 
                 if (detectionDownInfo?.Bounds is not null)
                 {
-                    tableBounds = RangeHelpers.Union(tableBounds, detectionDownInfo.Bounds);
+                    tableBounds = tableBounds is null
+                        ? detectionDownInfo.Bounds
+                        : RangeHelpers.Union(tableBounds, detectionDownInfo.Bounds);
                 }
+            }
+
+            if (tableBounds is null)
+            {
+                return new DetectedTableInfo
+                {
+                    SelectedRange = Selection,
+                    ColumnTypes = Array.Empty<CellInfo>(),
+                };
             }
 
             CellRange header = null;
@@ -76,7 +87,7 @@ namespace UiPath.Semantic.Activities.Services.GoogleSheets.Detectors
                 header = tableBounds;
             }
 
-            // Max throws on an empty list. An Up pass with no hits leaves cellTypes empty.
+            // A pass that found bounds added its row types, so cellTypes is not empty here.
             var headerColCount = cellTypes.Max(c => c.Length);
             var type = new CellInfo[headerColCount];
 
@@ -297,10 +308,9 @@ namespace UiPath.Semantic.Activities.Services.GoogleSheets.Detectors
             };
 
             // Cells on the edge row in the search direction seed the next step. Stop.Row is
-            // exclusive, so for Down the seeds sit one row below the block. They are empty, so the
-            // next flood only grows if the row below has values.
+            // exclusive, so for Down the seeds are taken from the last row inside the block.
             var newStartLocations = detectedCells
-                .Where(rc => rc.Row == (direction == TableDetectionDirection.Up ? bounds.Start.Row : bounds.Stop.Row))
+                .Where(rc => rc.Row == (direction == TableDetectionDirection.Up ? bounds.Start.Row : bounds.Stop.Row - 1))
                 .Select(cellAddr => new CellRange(startLocation.Sheet)
                 {
                     Start = cellAddr,
@@ -318,9 +328,10 @@ namespace UiPath.Semantic.Activities.Services.GoogleSheets.Detectors
                     stop = bounds.Start.Row != dataRange.Start.Row || dataRange.Start.Row == 0;
                     break;
                 case TableDetectionDirection.Down:
-                    // Down stops once the block ends before the bottom of the fetched window.
-                    // Filling the window to its last row means the table may continue below.
-                    stop = bounds.Stop.Row != dataRange.Stop.Row;
+                    // Down stops once the block ends before the bottom of the fetched window, or
+                    // the window already passes MaxRows. Filling the window to its last row means
+                    // the table may continue below.
+                    stop = bounds.Stop.Row != dataRange.Stop.Row || dataRange.Stop.Row > MaxRows;
                     break;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(direction), direction, null);
