@@ -27,7 +27,7 @@ sealed class GoogleUrlHelper
 
     private static string GetQueryParamFromUrl(string url, string paramName)
     {
-        if (string.IsNullOrWhiteSpace(url) || !Uri.TryCreate(url, UriKind.RelativeOrAbsolute, out Uri uri))
+        if (string.IsNullOrWhiteSpace(url) || !Uri.TryCreate(url, UriKind.RelativeOrAbsolute, out Uri uri) || !uri.IsAbsoluteUri)
             return null;
 
         string query = uri.Query.Trim('?');
@@ -55,7 +55,7 @@ sealed class GoogleUrlHelper
 
     private static string GetFragmentFromUrl(string url, string fragmentName)
     {
-        if (string.IsNullOrWhiteSpace(url) || !Uri.TryCreate(url, UriKind.RelativeOrAbsolute, out Uri uri))
+        if (string.IsNullOrWhiteSpace(url) || !Uri.TryCreate(url, UriKind.RelativeOrAbsolute, out Uri uri) || !uri.IsAbsoluteUri)
             return null;
 
         string fragment = uri.Fragment.Trim('#');
