@@ -26,7 +26,7 @@ static class RangeHelpers
         bool isInRows = true;
         if (range.StartRowIndex != null && row != null)
         {
-            isInRows = range.StartRowIndex <= row && row < range.EndRowIndex;
+            isInRows = range.StartRowIndex <= row && (range.EndRowIndex == null || row < range.EndRowIndex);
         }
 
         bool isInColumns = true;
@@ -68,10 +68,10 @@ static class RangeHelpers
             return null;
         }
 
-        // Grid row bounds are shifted up by one, columns are not: grid rows 5–10 against cell rows
-        // 0–20 give rows 4–9.
-        int top = Math.Max (gridRange.StartRowIndex.Value - 1, cellRange.Start.Row);
-        int bottom = Math.Min (gridRange.EndRowIndex.Value - 1, cellRange.Stop.Row);
+        // Grid row bounds are used as is, like columns: grid rows 5–10 against cell rows
+        // 0–20 give rows 5–10.
+        int top = Math.Max (gridRange.StartRowIndex.Value, cellRange.Start.Row);
+        int bottom = Math.Min (gridRange.EndRowIndex.Value, cellRange.Stop.Row);
 
         // No overlap returns null, never an empty range.
         if (bottom <= top)
@@ -109,7 +109,7 @@ static class RangeHelpers
         }
 
         // Half-open overlap test: ranges that only touch at an edge do not intersect. Rows are not
-        // shifted here, unlike Intersection.
+        // shifted here, as in Intersection.
         return cellRange.Start.Column < gridRange.EndColumnIndex &&
             gridRange.StartColumnIndex < cellRange.Stop.Column &&
             cellRange.Start.Row < gridRange.EndRowIndex &&
