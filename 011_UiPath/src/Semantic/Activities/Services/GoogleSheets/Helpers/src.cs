@@ -14,7 +14,7 @@ namespace UiPath.Semantic.Activities.Services.GoogleSheets.Helpers
     internal static global::UiPath.Semantic.Activities.Services.GoogleSheets.Models.CellInfo[] MergeRowDataHorizontal(global::System.Collections.Generic.IEnumerable<global::Google.Apis.Sheets.v4.Data.RowData> rows)
     {
       var rowArray = rows.ToArray();
-      var maxColumns = rowArray.Max(rd => rd.Values?.Count ?? 0);
+      var maxColumns = rowArray.Length == 0 ? 0 : rowArray.Max(rd => rd.Values?.Count ?? 0);
 
       var values = new global::UiPath.Semantic.Activities.Services.GoogleSheets.Models.CellInfo[maxColumns];
 
@@ -75,7 +75,7 @@ namespace UiPath.Semantic.Activities.Services.GoogleSheets.Helpers
         if (mergedRange == null)
           continue;
 
-        if (mergedRange.StartColumnIndex.HasValue)
+        if (mergedRange.StartColumnIndex.HasValue && mergedRange.StartColumnIndex.Value >= range.Start.Column)
         {
           values[idx] = values[Math.Abs(mergedRange.StartColumnIndex.Value - range.Start.Column)];
         }
