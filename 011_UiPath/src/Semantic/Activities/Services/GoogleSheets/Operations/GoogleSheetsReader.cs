@@ -170,7 +170,7 @@ internal class GoogleSheetsReader
 
         // With a header fetched, the header rows come first so that their labels lead the column
         // list.
-        IList<RowData> rows = sheet.Data.Count == 2
+        IList<RowData> rows = sheet.Data.Count == 2 && originalTableInfo.Header != null
             ? sheet.Data[1].RowData.Concat(sheet.Data[0].RowData).ToList()
             : sheet.Data[0].RowData;
 
@@ -184,7 +184,7 @@ internal class GoogleSheetsReader
             }).ToArray();
 
         string[] values = rows
-            .Select(rc => rc.Values?[1]).Select(RowDataHelper.GetCellValue)
+            .Select(rc => rc.Values?.ElementAtOrDefault(1)).Select(RowDataHelper.GetCellValue)
             .ToArray();
 
         // create columns
@@ -308,8 +308,8 @@ internal class GoogleSheetsReader
         if (effectiveTableInfo.Header == null)
         {
             // With no header, a single-row table reuses the second fetched range as its header,
-            // since ToDataTable added it at index 1.
-            return effectiveTableInfo.Table.IsSingleRow ? sheet.Data[1].RowData : null;
+            // when ToDataTable added it at index 1.
+            return effectiveTableInfo.Table.IsSingleRow && sheet.Data.Count > 1 ? sheet.Data[1].RowData : null;
         }
 
         if (operation == Paste)
