@@ -45,9 +45,9 @@ namespace UiPath.Semantic.Activities.Services.GoogleSheets.Operations
             if (RangeHelpers.Intersects(extractionInfo.DataRange?.Header, selected) || RangeHelpers.Intersects(extractionInfo.TableRange?.Header, selected) || extractionInfo.RowAboveSelectionDetected)
             {
                 var tablestart = tableInfo.Table.Start.Column;
-                // The width is capped at the table's right edge, even when the merge added more
-                // columns.
-                var tableEnd = Math.Min(tableInfo.Table.Stop.Column, tablestart + data.Columns.Count);
+                // The width reaches at least the table's right edge, and grows when the merge added
+                // more columns.
+                var tableEnd = Math.Max(tableInfo.Table.Stop.Column, tablestart + data.Columns.Count);
                 originalRange = new(selected.Sheet)
                 {
                     Start = new CellAddress(tablestart, tableInfo.Table.Stop.Row),
