@@ -51,7 +51,7 @@ internal static class HTMLTableExtractor
 		// extraction.
 		if (!innerTables.Any())
 		{
-			return ExtractTableInternal(cache, tableElement, settings);
+			return ExtractTableInternal(cache, table, settings);
 		}
 		
 		// Each inner table is extracted on its own and the results are placed side by side. The
