@@ -233,6 +233,6 @@ internal class WebElementData
         // LastIndexOf gives -1 and the whole id is kept. When Attributes is null, the Attributes
         // entry stays empty.
         return
-            $"ElementExtractionId={ElementExtractionId.Substring(ElementExtractionId.LastIndexOf('_') + 1)}, ElType={ElementType}, Tag={Tag}, Type={Type}, IsLeaf={IsLeaf}, IsEditable={IsContentEditable}, IsEmptySize={IsEmptySize}, InnerText={InnerText}, Attributes={this.Attributes?.Aggregate((s1, s2) => s1 + ", " + s2)}";
+            $"ElementExtractionId={ElementExtractionId.Substring(ElementExtractionId.LastIndexOf('_') + 1)}, ElType={ElementType}, Tag={Tag}, Type={Type}, IsLeaf={IsLeaf}, IsEditable={IsContentEditable}, IsEmptySize={IsEmptySize}, InnerText={InnerText}, Attributes={(this.Attributes == null ? null : string.Join(", ", this.Attributes))}";
     }
 }
