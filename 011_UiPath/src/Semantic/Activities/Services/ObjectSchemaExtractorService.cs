@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
@@ -38,7 +39,7 @@ internal class ObjectSchemaExtractorService : BaseExtractor<ObjectSchemaExtracto
     private readonly ITaggedLogger _logger;
 
     // Property info caching to avoid repeated reflection overhead
-    private static readonly IDictionary<Type, PropertyInfo[]> s_propertiesCache = new Dictionary<Type, PropertyInfo[]>();
+    private static readonly IDictionary<Type, PropertyInfo[]> s_propertiesCache = new ConcurrentDictionary<Type, PropertyInfo[]>();
 
     public ObjectSchemaExtractorService(
         IUniversalExtractorService universalExtractorService,
@@ -627,7 +628,7 @@ internal class ObjectSchemaExtractorService : BaseExtractor<ObjectSchemaExtracto
                     {
                         // Time of day is dropped. Every date becomes yyyy-MM-dd, and that format
                         // is recorded for later matching.
-                        Value = dt.ToString(DefaultDateFormat),
+                        Value = dt.ToString(DefaultDateFormat, CultureInfo.InvariantCulture),
                         DateFormat = DefaultDateFormat
                     }
                 },
