@@ -304,20 +304,21 @@ internal class SemanticRuntimeService : ISemanticRuntimeService
             searchedSchema,
             applyTransformations: false,
             token.CancellationToken);
-        // A null result from this method is passed straight to HashSet.UnionWith by the caller.
+        // The result of this method is passed straight to HashSet.UnionWith by the caller.
         if (token.IsCancellationRequested || schemaMatchingResult is null)
         {
-            return null;
+            return Enumerable.Empty<ISemanticElement>();
         }
 
         // Scores are truncated to int before grouping, so mappings with scores of 2.3 and 2.9 land
-        // in the same top group of 2. MaxBy returns null when no mapping has both ends set, so the
-        // SelectMany here would fail on an empty mapping set.
+        // in the same top group of 2. MaxBy returns null when no mapping has both ends set, and an
+        // empty sequence is returned then.
         var matchingElementMapping = schemaMatchingResult.Mappings
             .Where(e => e.SourceElement is not null && e.TargetElement is not null)
             .GroupBy(e => (int)e.Score)
             .MaxBy(e => e.Key)
-            .SelectMany(e => candidatesMapping[e.TargetElement]);
+            ?.SelectMany(e => candidatesMapping[e.TargetElement])
+            ?? Enumerable.Empty<ISemanticElement>();
 
         return matchingElementMapping;
     }
