@@ -112,7 +112,7 @@ namespace UiPath.Semantic.Activities.Services
         {
             // Element mode measures the top parent's window first, then clips to the element
             // itself at the end.
-            var target = mode == AttachNodeMode.Element ? GetNode(node, AttachNodeMode.Window) : node;
+            var target = mode == AttachNodeMode.Element ? _driverService.GetTopParent(node) : node;
             var targetBounds = areaOnScreen ?? _driverService.GetPosition(target);
             if (!targetBounds.HasValue || targetBounds.Value.IsEmpty)
             {
@@ -151,7 +151,7 @@ namespace UiPath.Semantic.Activities.Services
 
         private IUiNodeX GetNode(IUiNodeX attachTarget, AttachNodeMode mode)
         {
-            return mode is AttachNodeMode.Overlay or AttachNodeMode.Element
+            return mode is AttachNodeMode.Overlay
                 ? _driverService.GetTopParent(attachTarget)
                 : attachTarget;
         }
