@@ -180,7 +180,7 @@ internal class PatternActionsManager : IPatternActionsManager
 
             if (targetElement.Node.MainAutoAnchor?.AnchorType == DOMAutoAnchorType.Pattern)
             {
-                return;
+                continue;
             }
 
             switch (anchorInfo.Type)
