@@ -74,8 +74,12 @@ namespace UiPath.Semantic.Activities.Shared.Patterns
         /// <returns><c>true</c> if the graph has a cycle (i.e., topological sort fails); otherwise <c>false</c>.</returns>
         public bool HasCycle()
         {
-            // Runs the full sort, so it consumes Edges as well.
-            return TopologicalSort() == null;
+            // Runs the full sort, then restores the edges it consumed.
+            var savedEdges = new HashSet<Tuple<T, T>>(Edges);
+            bool hasCycle = TopologicalSort() == null;
+            Edges.Clear();
+            Edges.UnionWith(savedEdges);
+            return hasCycle;
         }
     }
 }

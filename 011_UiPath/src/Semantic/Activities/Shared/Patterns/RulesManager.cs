@@ -105,8 +105,7 @@ namespace UiPath.Semantic.Activities.Shared.Patterns
                 }
             }
 
-            // Each key is loaded once, so the walk ends; the sort (which uses up the edges) is run
-            // once it has.
+            // Each key is loaded once, so the walk ends; the cycle check is run once it has.
             if (graphDependency.HasCycle())
             {
                 throw new UnsupportedPatternException("Pattern rules include each other.");
