@@ -17,7 +17,7 @@ namespace UiPath.Semantic.Activities.Shared.Patterns
             var namespaceName = xAttr.Name.NamespaceName;
 
             // innerText is refused for matching because it is only valid for value extraction.
-            if(s_blackListedAttributeNames.Contains(key))
+            if(s_blackListedAttributeNames.Contains(key.Split('.')[0]))
             {
                 throw new UnsupportedPatternException($"{key} attribute can not be used for matching. You can use this attribute for value extraction.");
             }
