@@ -68,6 +68,7 @@ internal class PatternInstance
         CurrentLevel = 0;
         _currentState = new MatchState(0, EnumerableFromPattern(pattern));
         _prevStates.Clear();
+        _secondState = null;
         _state = State.Matching;
         Result = null;
     }
