@@ -66,7 +66,7 @@ internal static partial class PatternValidator
                 // array.
                 if (childData.IsArray)
                 {
-                    if (childData.Children?.Count == 0)
+                    if ((childData.Children?.Count ?? 0) == 0)
                     {
                         return "Array must have at least one children";
                     }
