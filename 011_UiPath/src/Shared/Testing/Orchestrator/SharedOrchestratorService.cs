@@ -130,8 +130,9 @@ public class SharedOrchestratorService : ISharedOrchestratorService
             // fresh by ValidateConnectionAsync.
             _httpClientRestApi.Clear();
             var response = await _httpClientRestApi.GetRequestAsync(endpoint, e => false);
-            // GetValues throws when the header is absent; only the first listed version is parsed.
-            if (Version.TryParse(response.Headers.GetValues("api-supported-versions").FirstOrDefault(), out var version))
+            // A missing header leaves the version unknown; only the first listed version is parsed.
+            if (response.Headers.TryGetValues("api-supported-versions", out var versions)
+                && Version.TryParse(versions.FirstOrDefault(), out var version))
                 ApiVersion = version;
         }
 
