@@ -18,7 +18,7 @@ internal class SetBrowserDataValidator : IActivityValidator
     {
         // The cast throws if the activity is not NSetBrowserData.
         var nActivity = (NSetBrowserData)activity;
-        if (nActivity.SessionData == null || nActivity.SessionData.GetInArgumentValue() != null)
+        if (nActivity.SessionData.IsEmpty())
         {
             yield return ActivityValidationMessage.Error(string.Format(UiPath_UIAutomationNext.FieldMustBeSetMessage, UiPath_UIAutomationNext.PropertySessionData), "");
         }
