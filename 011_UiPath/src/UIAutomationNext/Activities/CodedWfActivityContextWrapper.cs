@@ -172,8 +172,8 @@ internal class CodedWfActivityContextWrapper : IActivityContextWrapper
 
     public void LoadProjectSettings(IRuntimeProjectSettingsService service)
     {
-        // Throws NullReferenceException when the wrapper was built without a wrapped context.
-        _contextWrapper.LoadProjectSettings(service);
+        // Does nothing when the wrapper was built without a wrapped context.
+        _contextWrapper?.LoadProjectSettings(service);
     }
 
     public UiPath.Shared.Contracts.Private.PrivateRuntimeContract LegacyContract(string featureName)
