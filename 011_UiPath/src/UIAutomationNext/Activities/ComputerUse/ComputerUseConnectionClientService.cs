@@ -13,7 +13,7 @@ namespace UiPath.UIAutomationNext.Activities.ComputerUse
     [System.Diagnostics.CodeAnalysis.ExcludeFromCodeCoverage]
     internal class ComputerUseConnectionClientService : IComputerUseConnectionClientService
     {
-        private readonly ClientWebSocket _clientWebSocket;
+        private ClientWebSocket _clientWebSocket;
         private readonly ITaggedLogger _logger;
         private bool _isConnected;
 
@@ -35,7 +35,19 @@ namespace UiPath.UIAutomationNext.Activities.ComputerUse
             // connect succeeds, so a failed connect is tried again on the next send.
             if (!_isConnected)
             {
-                await _clientWebSocket.ConnectAsync(new Uri("wss://agent-host.example/api/ws/next_action"), token);
+                try
+                {
+                    await _clientWebSocket.ConnectAsync(new Uri("wss://agent-host.example/api/ws/next_action"), token);
+                }
+                catch
+                {
+                    // A socket can only be started once, so a fresh one is prepared for the next send.
+                    _clientWebSocket.Dispose();
+                    _clientWebSocket = new ClientWebSocket();
+                    _clientWebSocket.Options.SetRequestHeader("X-PF-TOKEN", "YOUR_ACCESS_TOKEN");
+                    _clientWebSocket.Options.KeepAliveInterval = TimeSpan.Zero;
+                    throw;
+                }
                 _isConnected = true;
             }
 
