@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
@@ -111,7 +112,7 @@ namespace UiPath.UIAutomationNext.Activities
         [BrowsableAttribute(false)]
         public ActivityAction<object> Body { get; set; }
 
-        private ApplicationCardRuntimeData _sessionRuntimeData;
+        private readonly ConcurrentDictionary<string, ApplicationCardRuntimeData> _sessionRuntimeDataByInstance = new();
 
         [LocalizedCategory("CategoryInput")]
         [LocalizedDisplayName(nameof(Resources.PropertyTargetApplication))]
@@ -330,8 +331,9 @@ namespace UiPath.UIAutomationNext.Activities
 
             // The open or attach finishes before the push, so if it throws nothing is added to the
             // stack and there is nothing for Cleanup to pop.
-            _sessionRuntimeData = await OpenOrAttach(ctx, cancellationToken);
-            crtStack.Add(_sessionRuntimeData);
+            var sessionRuntimeData = await OpenOrAttach(ctx, cancellationToken);
+            _sessionRuntimeDataByInstance[ctx.ActivityInstanceId] = sessionRuntimeData;
+            crtStack.Add(sessionRuntimeData);
 
             return ExecuteBody;
 
@@ -342,7 +344,7 @@ namespace UiPath.UIAutomationNext.Activities
                 // A cancellation that arrives between opening the window and running the body
                 // stops here, before any child is scheduled.
                 cancellationToken.ThrowIfCancellationRequested();
-                SetOutUiElement(ctx, _sessionRuntimeData.MainWindow.NodeX);
+                SetOutUiElement(ctx, sessionRuntimeData.MainWindow.NodeX);
                 // Let OCR activities run using the current main window if needed
                 if (OCREngine is { Handler: IOCRActivityWithNoopExecution noopCapable })
                 {
@@ -369,7 +371,7 @@ namespace UiPath.UIAutomationNext.Activities
             var its = completedInstance.Activity as IOCRActivity;
             // The OCR engine is kept on the session data so that nested activities can read it
             // from the stack entry instead of running the OCR activity again.
-            _sessionRuntimeData.OCREngine = new OCREngineData
+            _sessionRuntimeDataByInstance[context.ActivityInstanceId].OCREngine = new OCREngineData
             {
                 Engine = its,
                 Options = (Dictionary<string, object>)its?.GetOptions()
@@ -810,10 +812,13 @@ namespace UiPath.UIAutomationNext.Activities
 
         private void Cleanup(IActivityContextWrapper context)
         {
-            // Close runs before the null check, so the window is closed even without a context;
-            // the stack pop assumes this card's entry is still the last one, which holds while
-            // scopes complete in nesting order.
-            Close(_sessionRuntimeData);
+            // Close runs before the null check, using the runtime data kept for this run's activity
+            // instance; the stack pop assumes this card's entry is still the last one, which holds
+            // while scopes complete in nesting order.
+            ApplicationCardRuntimeData sessionRuntimeData = null;
+            if (context != null)
+                _sessionRuntimeDataByInstance.TryRemove(context.ActivityInstanceId, out sessionRuntimeData);
+            Close(sessionRuntimeData);
             if (context == null)
                 return;
 
