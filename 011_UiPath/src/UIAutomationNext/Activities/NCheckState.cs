@@ -346,10 +346,11 @@ namespace UiPath.UIAutomationNext.Activities
         {
             // A branch fault is rethrown with its original stack trace unless ContinueOnError is
             // true, in which case it is swallowed.
-            if (!ContinueOnError.Get(faultContext))
+            if (ContinueOnError == null || !ContinueOnError.Get(faultContext))
             {
                 ExceptionDispatchInfo.Capture(propagatedException).Throw();
             }
+            faultContext.HandleFault();
         }
 
         #region Additional metadata
@@ -409,7 +410,7 @@ namespace UiPath.UIAutomationNext.Activities
         /// </summary>
         public object GetEditor(Type editorBaseType)
         {
-            return TypeDescriptor.GetEditor(this, editorBaseType);
+            return TypeDescriptor.GetEditor(this, editorBaseType, noCustomTypeDesc: true);
         }
 
         /// <summary>
