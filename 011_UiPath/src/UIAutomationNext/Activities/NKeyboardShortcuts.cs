@@ -300,7 +300,7 @@ namespace UiPath.UIAutomationNext.Activities
 
         public PropertyDescriptor GetDefaultProperty() => TypeDescriptor.GetDefaultProperty(this, true);
 
-        public object GetEditor(Type editorBaseType) => TypeDescriptor.GetEditor(this, editorBaseType);
+        public object GetEditor(Type editorBaseType) => TypeDescriptor.GetEditor(this, editorBaseType, true);
 
         public EventDescriptorCollection GetEvents() => TypeDescriptor.GetEvents(this, true);
 
