@@ -104,13 +104,8 @@ namespace UiPath.UIAutomationNext.Activities.Services
 
         public void Initialize(ActivityContext activityContext)
         {
-            // Early exit skips building the wrapper. It also means the analyzer's per-activity
-            // initialize is not called through this overload once setup has run.
-            if (IsInitialized)
-            {
-                return;
-            }
-
+            // Every call is forwarded to the wrapper overload, so the analyzer's per-activity
+            // initialize also runs through this overload once setup has run.
             Initialize(activityContext.AsWrapper());
         }
 
