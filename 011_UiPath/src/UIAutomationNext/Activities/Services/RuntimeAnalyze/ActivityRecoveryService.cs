@@ -355,7 +355,7 @@ internal class ActivityRecoveryService : IActivityRecoveryService
             bestTargetDetection = currentBestTargetDetection;
         }
 
-        if (bestTargetDetection != null)
+        if (bestTargetDetection != null && targetsAnalysisResult.Count > 0)
         {
             // Last() is safe here only when at least one analysis result was added during the
             // loop. The original images are attached to the final result.
