@@ -215,8 +215,8 @@ internal class FuzzyTargetFinder : BaseTargetFuzzyFinder, IFuzzyTargetFinder
         // anchor it keeps the largest match lying inside the region, and drops anchors where no
         // match fits.
         var anchorMatches = bestMatch.Match.Anchors
-            .Zip(matchesPerTargetOrAnchor.Where(anchor => target.Anchors?.Contains(anchor.Key) is true), (match, pair) =>
-                pair.Value.Where(m => match.Region.Contains(m.Region)))
+            .Zip(target.GetAnchors(), (match, anchor) =>
+                matchesPerTargetOrAnchor[anchor].Where(m => match.Region.Contains(m.Region)))
             .Select(g => g.OrderByDescending(x => x.Region.Area()).FirstOrDefault())
             .Where(anchorMatch => anchorMatch is not null)
             .ToList();
@@ -463,7 +463,7 @@ internal class FuzzyTargetFinder : BaseTargetFuzzyFinder, IFuzzyTargetFinder
             }, token);
             
             _logger.Debug?.Write(
-               $"'{match.Text}' is similar to '{originalFuzzyText}': {match.MatchType} ({match.Score})");
+               $"'{match?.Text}' is similar to '{originalFuzzyText}': {match?.MatchType} ({match?.Score})");
 
             if (match is not null && match.Score < MinTextScore)
             {
