@@ -90,7 +90,7 @@ namespace UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze.Strategies.
                 return null;
             }
 
-            var searchResultDto = await new SearchResult { AllMatches = matches.Skip(Config.MaxNoOfResults).ToList() }.ToTargetSearchResultDtoAsync(DriverAsyncService);
+            var searchResultDto = await new SearchResult { AllMatches = matches.ToList() }.ToTargetSearchResultDtoAsync(DriverAsyncService);
 
             var maxMatch = matches.First();
             var firstMatchScore = ComputeTargetsScore(maxMatch);
