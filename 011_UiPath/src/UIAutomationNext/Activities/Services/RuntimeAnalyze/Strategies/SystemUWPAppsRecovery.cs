@@ -90,10 +90,10 @@ internal class SystemUWPAppsRecovery : IFaultRecovery
             UiNodeAttribute.WindowHandle))?.Values;
 
         // The whole set shares one outcome. It is false when no handles come back, and true only
-        // if every handle passes IsSystemUwpVisible.
+        // if no handle passes IsSystemUwpVisible.
         result.UpdateRecovery(
             foundDetections,
-            foundWindows?.All(hwnd => _win32Service.IsSystemUwpVisible(new IntPtr(hwnd))) == true,
+            foundWindows?.All(hwnd => !_win32Service.IsSystemUwpVisible(new IntPtr(hwnd))) == true,
             InterferenceRecoverType.Close);
 
         return result;
