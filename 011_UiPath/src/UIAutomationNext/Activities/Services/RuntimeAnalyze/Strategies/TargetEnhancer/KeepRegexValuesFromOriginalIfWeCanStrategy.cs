@@ -23,13 +23,13 @@ internal class KeepRegexValuesFromOriginalIfWeCanStrategy : ITargetEnhancerStrat
 
         var matchedSelectorLastTag = strategyRequest.MatchedSelectorLastTag;
         // Blank values are dropped first, then the rest are grouped by name. In each group the
-        // prefixed entry supplies the value and the unprefixed entry supplies the matching mode.
+        // unprefixed entry supplies the value and the prefixed entry supplies the matching mode.
         var attributes = strategyRequest.FailedSelectorLastTag.Attributes
             .Where(a => !a.Value.IsNullOrWhiteSpace())
             .GroupBy(a => a.Name)
             .Select(g => (Name: g.Key,
-                Value: g.FirstOrDefault(a => !a.Prefix.IsNullOrEmpty()),
-                Matching: g.FirstOrDefault(a => a.Prefix.IsNullOrEmpty())));
+                Value: g.FirstOrDefault(a => a.Prefix.IsNullOrEmpty()),
+                Matching: g.FirstOrDefault(a => !a.Prefix.IsNullOrEmpty())));
         var regexAttribute = false;
         foreach (var (name, value, matching) in attributes)
         {
