@@ -33,7 +33,7 @@ internal class UpdateVariablesForSelectorStrategy : ITargetEnhancerStrategy
             if (enhancementRequest.FailedTargetVariables.TryGetValue(tag.Name, out var variableName) &&
                 variablesMap.TryGetValue(variableName, out var variableValueObject))
             {
-                var variableValue = variableValueObject.ToString();
+                var variableValue = variableValueObject?.ToString();
                 // An empty value is skipped because it would be found inside every attribute.
                 if (variableValue.IsNullOrEmpty())
                 {
