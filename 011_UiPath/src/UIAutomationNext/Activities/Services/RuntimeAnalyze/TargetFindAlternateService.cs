@@ -911,7 +911,7 @@ internal partial class TargetFindAlternateService : ITargetFindAlternateService
                 _logger.Debug?.Write($"TryPopulateCvInformationAsync[{t.GetDebugName()}] ::: CV already enabled - nothing to do");
                 continue;
             }
-            target.CleanSearchStep(TargetSearchSteps.ComputerVision);
+            t.CleanSearchStep(TargetSearchSteps.ComputerVision);
 
             _logger.Debug?.Write($"TryPopulateCvInformationAsync[{t.GetDebugName()}] ::: start");
 
