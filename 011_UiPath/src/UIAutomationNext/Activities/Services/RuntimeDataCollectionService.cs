@@ -204,8 +204,15 @@ internal class RuntimeDataCollectionService : IRuntimeDataCollectionService
         if (!TryGetCollectedData(activityInstanceId, out var runtimeData))
             return;
 
-        // This replaces the stored execute data as given. No password masking is applied here, so
-        // only the end step can re-mask semantic password values.
+        // This replaces the stored execute data. Type-into password text is masked here as in
+        // ActivityStart, and the end step re-masks semantic password values.
+        if (data is ITypeIntoData typeIntoData &&
+            (typeIntoData.IsPassword || typeIntoData.IsSecureText || runtimeData!.Target?.ElementType == UIElementType.Password))
+        {
+            var maskedText = typeIntoData.Text.ToPasswordMask();
+            data = typeIntoData.Clone<ITypeIntoData>(maskedText, maskedText);
+        }
+
         runtimeData!.ExecuteData = data;
     }
 
@@ -552,6 +559,7 @@ internal class RuntimeDataCollectionService : IRuntimeDataCollectionService
         if (TryReusePreviousScreenshot(image, dataCollection.FileName, out var previousFileName))
         {
             dataCollection.FileName = previousFileName!;
+            image.Dispose();
             return;
         }
 
