@@ -196,7 +196,7 @@ internal class RuntimeUIAutomationClientService : IRuntimeUIAutomationClientServ
 		{
 			ActivityType = request.RuntimeContext.ActivityType,
 			ActivityDisplayName = request.RuntimeContext.Activity?.DisplayName ?? request.RuntimeContext.ActivityName,
-			ParentActivityDisplayName = request.RuntimeContext.ApplicationRuntimeData.DisplayName,
+			ParentActivityDisplayName = request.RuntimeContext.ApplicationRuntimeData?.DisplayName,
 			DesignTimeImage = request.DesignTimeImage,
 			InferredElement = inferredElement,
 			IsReportAvailable = request.IsReportAvailable,
