@@ -276,7 +276,7 @@ namespace UiPath.UIAutomationNext.Activities
         {
             // We need to check whether cancellation has been requested because in this case we don't want the
             // exception to be continued
-            return !context.IsCancellationRequested && base.IsThrowable(context, ex);
+            return context.IsCancellationRequested || base.IsThrowable(context, ex);
         }
 
         /// <inheritdoc />
