@@ -187,7 +187,7 @@ public abstract class TriggerBase<T> : InterruptibleTriggerBase<T>, ITargetBase,
     public TypeConverter GetConverter() => TypeDescriptor.GetConverter(this, true);
     public EventDescriptor GetDefaultEvent() => TypeDescriptor.GetDefaultEvent(this, true);
     public PropertyDescriptor GetDefaultProperty() => TypeDescriptor.GetDefaultProperty(this, true);
-    public object GetEditor(Type editorBaseType) => TypeDescriptor.GetEditor(this, editorBaseType);
+    public object GetEditor(Type editorBaseType) => TypeDescriptor.GetEditor(this, editorBaseType, true);
     public EventDescriptorCollection GetEvents() => TypeDescriptor.GetEvents(this, true);
     public EventDescriptorCollection GetEvents(Attribute[]? attributes) => TypeDescriptor.GetEvents(this, true);
     public PropertyDescriptorCollection GetProperties() => FilterProperties(TypeDescriptor.GetProperties(this, true));
@@ -204,26 +204,20 @@ public abstract class TriggerBase<T> : InterruptibleTriggerBase<T>, ITargetBase,
                 continue;
             }
 
-            filteredProperties.Add(prop);
+            filteredProperties.Add(prop.Name == nameof(SchedulingMode) || prop.Name == nameof(Enabled)
+                ? TypeDescriptor.CreateProperty(prop.ComponentType, prop, new BrowsableAttribute(IsSchedulingModeAvailable))
+                : prop);
         }
 
         return filteredProperties;
     }
 
     /// <summary>
-    /// Never removes a property; it only flips Browsable on SchedulingMode and Enabled to match
-    /// IsSchedulingModeAvailable.
+    /// Never removes a property; Browsable on SchedulingMode and Enabled is set to match
+    /// IsSchedulingModeAvailable by FilterProperties.
     /// </summary>
     protected virtual bool CustomTypeDescriptorFilterProperty(PropertyDescriptor prop)
     {
-        var propertyName = prop.Name;
-        if (propertyName == nameof(SchedulingMode) || propertyName == nameof(Enabled))
-        {
-            var browsableAttribute = prop.Attributes[typeof(BrowsableAttribute)];
-            // This mutates the attribute instance returned by the descriptor, so the change
-            // applies wherever that instance is shared.
-            browsableAttribute?.SetValue(IsSchedulingModeAvailable);
-        }
         return true;
     }
 
