@@ -66,7 +66,7 @@ public class VerifyExecutionOptions : ICustomTypeDescriptor
     public TypeConverter GetConverter() => TypeDescriptor.GetConverter(this, true);
     public EventDescriptor GetDefaultEvent() => TypeDescriptor.GetDefaultEvent(this, true);
     public PropertyDescriptor GetDefaultProperty() => TypeDescriptor.GetDefaultProperty(this, true);
-    public object GetEditor(Type editorBaseType) => TypeDescriptor.GetEditor(this, editorBaseType);
+    public object GetEditor(Type editorBaseType) => TypeDescriptor.GetEditor(this, editorBaseType, true);
     public EventDescriptorCollection GetEvents() => TypeDescriptor.GetEvents(this, true);
     public EventDescriptorCollection GetEvents(Attribute[]? attributes) => TypeDescriptor.GetEvents(this, true);
     public PropertyDescriptorCollection GetProperties() => FilterProperties(TypeDescriptor.GetProperties(this, true));
