@@ -99,7 +99,7 @@ namespace UiPath.UIAutomationNext.Models
         public Task<IEnumerable<IUiNodeXWithPosition>> GetNodesByPartialSelectorAsync(IUiNodeX target, int parentLevel, IEnumerable<string> partialSelectors, TimeoutToken timeoutToken)
         {
             // parentPos can be null when the target has no position, and the overlap test below
-            // then dereferences it.
+            // is then skipped.
             var parentPos = GetWithPosition(target);
             var parentNode = target;
             var height = 0;
@@ -138,7 +138,7 @@ namespace UiPath.UIAutomationNext.Models
                 // keep climbing while the parent overlaps the target and is not much taller,
                 // otherwise stop after a maximum of 2 parents
                 var itemPos = GetWithPosition(item);
-                if (itemPos != null && itemPos.AbsoluteRegion.Overlaps(parentPos.AbsoluteRegion, ratio: 0.5))
+                if (itemPos != null && parentPos != null && itemPos.AbsoluteRegion.Overlaps(parentPos.AbsoluteRegion, ratio: 0.5))
                 {
                     var sameHeight = itemPos.AbsoluteRegion.Height <= (parentPos.AbsoluteRegion.Height * TreeMaxParentHeight);
                     if (sameHeight)
