@@ -207,9 +207,8 @@ namespace UiPath.UIAutomationNext.Models
 
         public async Task<ScrapeResultModel> ScrapeAsync(Rectangle clientRegion)
         {
-            // Awaiting the task throws if no OCR refresh has ever been started, because the task
-            // is null.
-            var scrapeInfos = await _refreshOcrTask;
+            // If no OCR refresh has ever been started, the task is null and there is no result.
+            var scrapeInfos = _refreshOcrTask == null ? null : await _refreshOcrTask;
             if (scrapeInfos == null)
             {
                 return null;
