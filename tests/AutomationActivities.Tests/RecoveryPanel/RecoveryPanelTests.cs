@@ -80,5 +80,44 @@ namespace AutomationActivities.Tests.RecoveryPanel
                 Directory.Delete(folder, true);
             }
         }
+
+        [Fact]
+        public async Task AFolderOfAnotherProjectLeavesTheLoadedSummaryInPlace()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            var other = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            Directory.CreateDirectory(folder);
+            Directory.CreateDirectory(other);
+            File.WriteAllText(Path.Combine(folder, "recovery-data-summary.json"), JsonConvert.SerializeObject(
+                new RecoverySummaryCollection { Information = new ExecutionInfo { ProjectId = "p1", IsFromCodedWf = false } }, AnalysisJsonSerializerSettings.Settings));
+            File.WriteAllText(Path.Combine(other, "recovery-data-summary.json"), JsonConvert.SerializeObject(
+                new RecoverySummaryCollection { Information = new ExecutionInfo { ProjectId = "p2", IsFromCodedWf = true } }, AnalysisJsonSerializerSettings.Settings));
+            var strategies = new RecommendationHandlerCollection(null, null);
+            strategies.AddHandler("S1", _ => null);
+
+            try
+            {
+                var panel = new RecoveryPanelImpl(null, new TaggedLoggerFactory(LogLevel.Off), new Lazy<UiPath.UIAutomationNext.Activities.Design.Services.Contracts.IWindowService>(() => null),
+                    strategies, new RecoveryPanelMessageHandlers(null), null, new Mock<IUIATelemetryService>().Object);
+                panel.SetProjectId("p1");
+                Assert.NotNull(await panel.LoadHealingFiles(folder));
+                Assert.Null(await panel.LoadHealingFiles(other));
+
+                var sent = new List<string>();
+                panel.OnWebViewPanelLoaded(message =>
+                {
+                    sent.Add(message);
+                    return Task.FromResult<string>(null);
+                });
+                var initialize = JsonConvert.DeserializeObject<dynamic>(Assert.Single(sent));
+                Assert.Equal(folder, (string)initialize.data.path);
+                Assert.True((bool)initialize.data.strategyConfiguration[0].applicable);
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+                Directory.Delete(other, true);
+            }
+        }
     }
 }
