@@ -1,6 +1,10 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
+using System.Threading.Tasks;
+using Moq;
 using UiPath.SAP;
 using Xunit;
 
@@ -46,6 +50,22 @@ namespace AutomationActivities.Tests.Sap
             Assert.False(writer.Write("sixteen bytes..\n"));
             Assert.Equal("line 3 ....\nline 4 ....\nline 5 ....\n", File.ReadAllText(path));
             Assert.Throws<ArgumentException>(() => new SapLogFileWriter(path, maxFileSize: 40, obsoleteChunkSize: 21));
+        }
+
+        [Fact]
+        public void EndpointWriterReportsAFailedSendWhenNoTokenComesOrTheEndpointIsUnreachable()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            var url = $"http://localhost:{((IPEndPoint)probe.LocalEndpoint).Port}/sap-logs/";
+            probe.Stop();
+            var api = new Mock<ISapIntegrationApiRunTime>();
+            api.Setup(a => a.SapLogEndpointUrl).Returns(url);
+            api.Setup(a => a.GetSapLogAccessToken(It.IsAny<bool>())).Throws(new InvalidOperationException("no token"));
+            Assert.False(new SapLogEndpointWriter(api.Object).Write("line\n"));
+
+            api.Setup(a => a.GetSapLogAccessToken(It.IsAny<bool>())).Returns(Task.FromResult("token"));
+            Assert.False(new SapLogEndpointWriter(api.Object).Write("line\n"));
         }
 
         private static string ReadShared(string path)
