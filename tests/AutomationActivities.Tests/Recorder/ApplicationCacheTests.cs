@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Drawing;
 using System.Threading;
 using System.Threading.Tasks;
 using Moq;
@@ -34,6 +35,14 @@ namespace AutomationActivities.Tests.Recorder
             Assert.NotSame(elements, await cache.GetSemanticResultAsync(true, CancellationToken.None));
             Assert.Same(cache.SemanticCache, await cache.GetSemanticResultAsync(false, CancellationToken.None));
             semantic.Verify(s => s.GetSemanticCacheAsync(It.IsAny<IUiNodeX>(), It.IsAny<CancellationToken>()), Times.Exactly(2));
+        }
+
+        [Fact]
+        public async Task ScrapingBeforeAnyOcrWasStartedGivesNoResult()
+        {
+            var cache = new SessionDataApplicationCache(new Mock<ISelectionService>().Object);
+
+            Assert.Null(await cache.ScrapeAsync(new Rectangle(0, 0, 100, 20)));
         }
     }
 }
