@@ -37,5 +37,18 @@ namespace AutomationActivities.Tests.Semantic
 
             Assert.All(tables, t => Assert.Equal(0, t.Rows.Count));
         }
+
+        [Fact]
+        public async Task AnEmptyMappingListKeepsEveryColumnOfTheTableLikeNoMappingAtAll()
+        {
+            var schema = CsvData.ReadFromString("Name;City\nAnn;Rome\n").ToSchema();
+
+            var tables = await new DataTableService(null, null).GetDataTablesFromSchemaMatching(
+                new SchemaMatching { SourceSchema = schema, TargetSchema = new Schema(), Mappings = new SchemaMatchingElement[0] }, CancellationToken.None);
+
+            var table = Assert.Single(tables);
+            Assert.Equal(new[] { "Name", "City" }, table.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
+            Assert.Equal(new object[] { "Ann", "Rome" }, table.Rows[0].ItemArray);
+        }
     }
 }
