@@ -35,5 +35,17 @@ namespace AutomationActivities.Tests.Semantic
             var row = Assert.Single(fields.TableFields["items"]);
             Assert.Equal(("Pen", "3"), (row.Fields["item"].Value, row.Fields["price"].Value));
         }
+
+        [Fact]
+        public void ATableWhoseCellsAreAllMissingIsLeftOutAndTheFieldsAreStillRead()
+        {
+            var answer = Answer.Replace(@"""IsMissing"": false, ""Values"": [ { ""Value"": ""Pen""", @"""IsMissing"": true, ""Values"": [ { ""Value"": ""Pen""")
+                .Replace(@"""IsMissing"": false, ""Values"": [ { ""Value"": ""3""", @"""IsMissing"": true, ""Values"": [ { ""Value"": ""3""");
+
+            var fields = new DocumentUnderstandingDigitizeResponseParser().ParseResponse(answer).Fields;
+
+            Assert.Single(fields.SimpleFields);
+            Assert.Empty(fields.TableFields);
+        }
     }
 }
