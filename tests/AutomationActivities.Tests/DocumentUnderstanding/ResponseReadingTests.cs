@@ -1,3 +1,4 @@
+using System.Linq;
 using Newtonsoft.Json;
 using UiPath.DocumentUnderstanding.ML.Converters;
 using UiPath.DocumentUnderstanding.ML.DataModels;
@@ -35,6 +36,26 @@ namespace AutomationActivities.Tests.DocumentUnderstanding
             var row = Assert.Single(response.Fields.TableFields["items"]);
             Assert.Equal("Lorem", Assert.Single(row.Fields).Value.Value);
             Assert.Equal("p1", response.SavedPayloadId);
+        }
+
+        [Fact]
+        public void ATableGivenAsListsOfValuesByColumnIsReadIntoRows()
+        {
+            var json = @"{
+              ""fields"": {
+                ""items"": {
+                  ""item_description"": [ { ""value"": ""Lorem"", ""confidence"": 1.0, ""page"": 1 }, { ""value"": ""dolor"", ""confidence"": 1.0, ""page"": 1 } ],
+                  ""item_total"": [ { ""value"": ""120.0 USD"", ""confidence"": 0.85, ""page"": 1 }, { ""value"": ""48.0 USD"", ""confidence"": 1.0, ""page"": 1 } ]
+                }
+              }
+            }";
+
+            var response = JsonConvert.DeserializeObject<Response>(json, new FieldsConverter());
+
+            var rows = response.Fields.TableFields["items"].ToArray();
+            Assert.Equal(2, rows.Length);
+            Assert.Equal(("Lorem", "120.0 USD"), (rows[0].Fields["item_description"].Value, rows[0].Fields["item_total"].Value));
+            Assert.Equal(("dolor", "48.0 USD"), (rows[1].Fields["item_description"].Value, rows[1].Fields["item_total"].Value));
         }
     }
 }
