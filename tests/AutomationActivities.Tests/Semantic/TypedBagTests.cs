@@ -42,6 +42,22 @@ namespace AutomationActivities.Tests.Semantic
         }
 
         [Fact]
+        public void AnEntryOfAnUnknownTypeIsSkippedWholeAndTheEntriesAfterItAreRead()
+        {
+            var json = @"[
+              { ""Key"": ""removed"", ""Type"": ""NoSuchType"", ""Value"": [ { ""Key"": ""inner"" }, { ""Name"": ""x"" } ] },
+              { ""Key"": ""retries"", ""Type"": ""System.Int32"", ""Value"": 3 }
+            ]";
+            var converter = new JsonTypedBagConverter(JsonTypedBagConverterTypeHandling.All);
+            var reader = new JsonTextReader(new StringReader(json));
+            reader.Read();
+
+            var read = converter.ReadJson(reader, typeof(TypedBagContainer), null, false, new JsonSerializer());
+
+            Assert.Equal(3, read.Get<int>("retries"));
+        }
+
+        [Fact]
         public void AValueAskedForAsAnotherTypeGivesTheDefaultAndRemovingDropsTheKey()
         {
             var bag = new TypedBagContainer();
