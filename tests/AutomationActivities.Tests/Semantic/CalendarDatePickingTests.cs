@@ -46,6 +46,21 @@ namespace AutomationActivities.Tests.Semantic
             Assert.Equal(new[] { _next, _next, mayDays[15] }, _clicked);
         }
 
+        [Fact]
+        public async Task ADateIsNotReportedPickedWhenTheClickOnItsDayFails()
+        {
+            var may = Widget(5, out var mayDays);
+            var extractor = new Mock<ICalendarWidgetExtractor>();
+            extractor.Setup(e => e.ExtractAsync(It.IsAny<CWExecutionContext>(), It.IsAny<CancellationToken>())).ReturnsAsync(may);
+
+            var picked = await CreateService(extractor.Object, clickSucceeds: false).ExecuteAsync(
+                new CWExecutionContext(Mock.Of<IExecutionContext>()) { Date = new DateTime(2024, 5, 15), WidgetNode = Mock.Of<IUiNodeX>() },
+                CancellationToken.None);
+
+            Assert.False(picked);
+            Assert.Equal(new[] { mayDays[15] }, _clicked);
+        }
+
         private CalendarWidget Widget(int month, out IDictionary<int, IUiNodeX> days)
         {
             days = Enumerable.Range(1, DateTime.DaysInMonth(2024, month)).ToDictionary(d => d, _ => Mock.Of<IUiNodeX>());
@@ -66,12 +81,12 @@ namespace AutomationActivities.Tests.Semantic
             };
         }
 
-        private ExecutionCalendarWidgetService CreateService(ICalendarWidgetExtractor extractor)
+        private ExecutionCalendarWidgetService CreateService(ICalendarWidgetExtractor extractor, bool clickSucceeds = true)
         {
             var actions = new Mock<IExecutionActionService>();
             actions.Setup(a => a.ClickAsync(It.IsAny<IUiNodeX>(), It.IsAny<InputMethod>(), It.IsAny<CancellationToken>()))
                 .Callback((IUiNodeX node, InputMethod _, CancellationToken _) => _clicked.Add(node))
-                .ReturnsAsync(true);
+                .ReturnsAsync(clickSucceeds);
             var js = new Mock<ISemaJsRunnerService>();
             js.Setup(j => j.DidCalendarChange(It.IsAny<IUiNodeX>())).ReturnsAsync(true);
             var driver = new Mock<IDriverService>();
