@@ -1,5 +1,6 @@
 using System.Text.Json;
 using System.Threading.Tasks;
+using UiPath.Shared.Recorder.Enums;
 using UiPath.UIAutomationNext.Activities.Design.PlatformWeb.Communication;
 using UiPath.UIAutomationNext.Activities.Design.PlatformWeb.Communication.UIEvents;
 using Xunit;
@@ -35,6 +36,22 @@ namespace AutomationActivities.Tests.PlatformWeb
             Assert.True(hovered?.Hover);
             Assert.Equal("simulatedAreaHover.event", message.RootElement.GetProperty("messageType").GetString());
             Assert.True((await request).Hover);
+        }
+
+        [Fact]
+        public void APinnedAnchoringOfThePageReachesItsHandlerByName()
+        {
+            var page = new PageChannel();
+            OffsetPointPinAnchoringEvent pinned = null;
+            page.Channel.RegisterHandler<OffsetPointPinAnchoringEvent>((_, payload, _) =>
+            {
+                pinned = payload;
+                return Task.CompletedTask;
+            });
+
+            page.Receive("{\"requestId\":-1,\"messageType\":\"offsetPointPinAnchoring.event\",\"payload\":{\"anchoring\":\"TopRight\"}}");
+
+            Assert.Equal(PointAnchoring.TopRight, pinned?.Anchoring);
         }
     }
 }
