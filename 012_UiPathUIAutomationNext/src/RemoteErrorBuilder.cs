@@ -111,8 +111,8 @@ using System; using System.Collections.Generic; using System.Linq; namespace UiP
 
         private static string GetCompatiblePackageVersions(IEnumerable<string> remoteDriverVersions)
         {
-            List<string> list = new List<string>();
-            List<string> list2 = new List<string>();
+            List<string> uiAutomationVersions = new List<string>();
+            List<string> unmappedDriverVersions = new List<string>();
             foreach (string remoteDriverVersion in remoteDriverVersions)
             {
                 // Remote versions are canonicalized first so underscore-separated or upper-case
@@ -122,22 +122,22 @@ using System; using System.Collections.Generic; using System.Linq; namespace UiP
                 string[] compatibleUiAutomationVersions = GetCompatibleUiAutomationVersions(canonicalDriverVersion);
                 if (compatibleUiAutomationVersions.Length == 0)
                 {
-                    list2.Add(canonicalDriverVersion);
+                    unmappedDriverVersions.Add(canonicalDriverVersion);
                 }
                 else
                 {
-                    list.AddRange(compatibleUiAutomationVersions);
+                    uiAutomationVersions.AddRange(compatibleUiAutomationVersions);
                 }
             }
             // Both lists are sorted newest first. Any string that fails to parse as a Version is
             // silently omitted from the message, and duplicates are kept, so two remote drivers
-            // mapping to the same package list it twice.
-            list = SortVersionsDescending(list);
-            list2 = SortVersionsDescending(list2);
+            // mapping to the same package uiAutomationVersions it twice.
+            uiAutomationVersions = SortVersionsDescending(uiAutomationVersions);
+            unmappedDriverVersions = SortVersionsDescending(unmappedDriverVersions);
             // When a section is empty, FormatPackageVersions returns an empty string, so the
             // joined text can end with a trailing newline; with both empty the result is just a
             // newline.
-            return string.Join(Environment.NewLine, FormatPackageVersions("UiPath.UIAutomation.Activities", list), FormatPackageVersions("UiPath", list2));
+            return string.Join(Environment.NewLine, FormatPackageVersions("UiPath.UIAutomation.Activities", uiAutomationVersions), FormatPackageVersions("UiPath", unmappedDriverVersions));
         }
 
         private static string[] GetCompatibleUiAutomationVersions(string targetDriverVersion)

@@ -81,10 +81,10 @@ namespace UiPath.Shared.ObjectLibrary.Services
                     from app in await repo.Enumerate(null, ct)
                     select Enumerate(app, ct)
                 )).SelectMany(o => o);
-            var o1 = await FilterObjects(allLibraryObjects, type, ct);
+            var filteredObjects = await FilterObjects(allLibraryObjects, type, ct);
             // Only the filtered objects are used to build the selector tree that the node is
             // matched against.
-            var tree = await SelectorPrefixTree.FromObjects(repo, serInfo, o1, this._uiNodeProvider, IsContentCompatible, ct);
+            var tree = await SelectorPrefixTree.FromObjects(repo, serInfo, filteredObjects, this._uiNodeProvider, IsContentCompatible, ct);
             var nodeToFind = await tree.Search(node, type);
             return nodeToFind?.LibraryObject?.Reference;
         }

@@ -582,20 +582,20 @@ internal class RuntimeUIAutomationClientService : IRuntimeUIAutomationClientServ
 		// All three resource URLs and the access token are fetched before the request is built.
 		// Cancellation is checked between the awaits so an abandoned call does not start the
 		// process.
-		string resourceUrlAsync = await _accessProviderService.GetResourceUrlAsync("Orchestrator");
-		string resourceUrlAsync2 = await _accessProviderService.GetResourceUrlAsync("SemanticProxy");
-		string resourceUrlAsync3 = await _accessProviderService.GetResourceUrlAsync("autopilotstudio");
+		string orchestratorUrl = await _accessProviderService.GetResourceUrlAsync("Orchestrator");
+		string semanticProxyUrl = await _accessProviderService.GetResourceUrlAsync("SemanticProxy");
+		string autopilotStudioUrl = await _accessProviderService.GetResourceUrlAsync("autopilotstudio");
 		token.ThrowIfCancellationRequested();
-		string aiFabricAccessTokenAsync = await _accessProviderService.GetAiFabricAccessTokenAsync(false);
+		string accessToken = await _accessProviderService.GetAiFabricAccessTokenAsync(false);
 		token.ThrowIfCancellationRequested();
 		InitializeClipboardAIProcessRequest request = new InitializeClipboardAIProcessRequest
 		{
 			RootDirectory = _runtimeDesignLibDirectory,
 			Consumer = "Jarvis",
-			OrchestratorUrl = resourceUrlAsync,
-			SemanticProxyUrl = resourceUrlAsync2,
-			AutopilotStudioUrl = resourceUrlAsync3,
-			AccessToken = aiFabricAccessTokenAsync,
+			OrchestratorUrl = orchestratorUrl,
+			SemanticProxyUrl = semanticProxyUrl,
+			AutopilotStudioUrl = autopilotStudioUrl,
+			AccessToken = accessToken,
 			IsUiDisabled = disableUI,
 			SessionId = _contextService.GetCurrentContext().SessionId
 		};

@@ -195,8 +195,8 @@ namespace UiPath.UIAutomationNext.Activities.Services
                     // value.
                     data.MaxScrollSpeed = scrollSpeed;
 
-                    var (item2, bitmap) = await ScrollAndFindMatchAsync(topParent, request.ScrollInputMethod, scrollPoint, scrollSpeed, data.ScreenshotDelay, scopeArea, resultRectangle, searchImage, NScrollDirection.Up);
-                    info = item2;
+                    var (match, bitmap) = await ScrollAndFindMatchAsync(topParent, request.ScrollInputMethod, scrollPoint, scrollSpeed, data.ScreenshotDelay, scopeArea, resultRectangle, searchImage, NScrollDirection.Up);
+                    info = match;
                     newImage.Dispose();
                     newImage = bitmap;
                 }
@@ -208,8 +208,8 @@ namespace UiPath.UIAutomationNext.Activities.Services
                 }
                 else if (newImage.Height - info.Region.Bottom < 5 + fixedLowerPart)
                 {
-                    var (item2, bitmap) = await ScrollAndFindMatchAsync(topParent, request.ScrollInputMethod, scrollPoint, scrollSpeed, data.ScreenshotDelay, scopeArea, resultRectangle, searchImage, NScrollDirection.Down);
-                    info = item2;
+                    var (match, bitmap) = await ScrollAndFindMatchAsync(topParent, request.ScrollInputMethod, scrollPoint, scrollSpeed, data.ScreenshotDelay, scopeArea, resultRectangle, searchImage, NScrollDirection.Down);
+                    info = match;
                     newImage.Dispose();
                     newImage = bitmap;
                 }
@@ -509,8 +509,8 @@ namespace UiPath.UIAutomationNext.Activities.Services
 
                     scrollSpeed /= 2;
                     data.MaxScrollSpeed = scrollSpeed;
-                    var (item2, bitmap) = await ScrollAndFindMatchAsync(topParent, request.ScrollInputMethod, scrollPoint, scrollSpeed, data.ScreenshotDelay, scopeArea, resultRectangle, searchImage, NScrollDirection.Up);
-                    info = item2;
+                    var (match, bitmap) = await ScrollAndFindMatchAsync(topParent, request.ScrollInputMethod, scrollPoint, scrollSpeed, data.ScreenshotDelay, scopeArea, resultRectangle, searchImage, NScrollDirection.Up);
+                    info = match;
                     newImage.Dispose();
                     newImage = bitmap;
                 }
@@ -523,8 +523,8 @@ namespace UiPath.UIAutomationNext.Activities.Services
                 else if (newImage.Height - info.Region.Bottom < 5 + fixedLowerPart)
                 {
                     // scroll a little bit more, and if a match is found, use the new newImage
-                    var (item2, bitmap) = await ScrollAndFindMatchAsync(topParent, request.ScrollInputMethod, scrollPoint, scrollSpeed, data.ScreenshotDelay, scopeArea, resultRectangle, searchImage, NScrollDirection.Down);
-                    info = item2;
+                    var (match, bitmap) = await ScrollAndFindMatchAsync(topParent, request.ScrollInputMethod, scrollPoint, scrollSpeed, data.ScreenshotDelay, scopeArea, resultRectangle, searchImage, NScrollDirection.Down);
+                    info = match;
                     newImage.Dispose();
                     newImage = bitmap;
                 }

@@ -148,7 +148,7 @@ internal class AdvancedAnalysisService : IAdvancedAnalysisService
             int matchedTagsCount = GetMatchedTagsCount(searchCache);
             // Scope tags always count as top-level, matched and in the selector.
             List<AdvancedAnalysisNode> nodes = scopeSelectorModel.Tags.Select((SelectorTagModel scopeTagModel) => CreateAnalysisNode(scopeTagModel, true, true, true, searchCache.TargetSearchStep)).ToList();
-            int num = 0;
+            int tagIndex = 0;
             foreach (NodeInfo nodeInfo in ancestryNodes)
             {
                 // Single-tag top-level nodes are skipped here because the scope selector tags
@@ -159,30 +159,30 @@ internal class AdvancedAnalysisService : IAdvancedAnalysisService
                 }
                 if (nodeInfo.IsInSelector)
                 {
-                    // num follows the selector tags in the same top-down order as the ancestry
+                    // tagIndex follows the selector tags in the same top-down order as the ancestry
                     // nodes flagged IsInSelector. The first matchedTagsCount of those tags are
                     // marked as matched.
-                    SelectorTagModel selectorTagModel = selectorModel.Tags[num];
-                    bool isMatch = num < matchedTagsCount;
+                    SelectorTagModel selectorTagModel = selectorModel.Tags[tagIndex];
+                    bool isMatch = tagIndex < matchedTagsCount;
                     nodes.Add(CreateAnalysisNode(selectorTagModel, false, isMatch, true, searchCache.TargetSearchStep, nodeInfo));
-                    num++;
+                    tagIndex++;
                 }
                 else
                 {
                     // A live node outside the selector is shown through the first tag of its own
                     // selector. It is marked neither matched nor in the selector.
-                    SelectorTagModel selectorTagModel2 = _selectorService.Create(nodeInfo.SelectorInfo.XmlString).Tags[0];
-                    nodes.Add(CreateAnalysisNode(selectorTagModel2, false, false, false, searchCache.TargetSearchStep, nodeInfo));
+                    SelectorTagModel selectorTagModel = _selectorService.Create(nodeInfo.SelectorInfo.XmlString).Tags[0];
+                    nodes.Add(CreateAnalysisNode(selectorTagModel, false, false, false, searchCache.TargetSearchStep, nodeInfo));
                 }
             }
-            _logger.Debug?.Write($"Found {Math.Max(num - 1, 0)} elements in {searchCache.TargetSearchStep}.");
+            _logger.Debug?.Write($"Found {Math.Max(tagIndex - 1, 0)} elements in {searchCache.TargetSearchStep}.");
             // Selector tags with no live node in the ancestry are still listed. They are shown as
             // in the selector, but not matched and not live.
-            while (num < selectorModel.Tags.Count)
+            while (tagIndex < selectorModel.Tags.Count)
             {
-                SelectorTagModel selectorTagModel3 = selectorModel.Tags[num];
-                nodes.Add(CreateAnalysisNode(selectorTagModel3, false, false, true, searchCache.TargetSearchStep));
-                num++;
+                SelectorTagModel selectorTagModel = selectorModel.Tags[tagIndex];
+                nodes.Add(CreateAnalysisNode(selectorTagModel, false, false, true, searchCache.TargetSearchStep));
+                tagIndex++;
             }
             AdvancedAnalysisHierarchyType hierarchyType = GetHierarchyType(searchCache);
             // An Ancestor hierarchy means nothing matched down to the target, so it carries no

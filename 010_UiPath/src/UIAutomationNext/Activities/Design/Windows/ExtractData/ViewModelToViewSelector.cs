@@ -31,8 +31,8 @@ namespace UiPath.UIAutomationNext.Activities.Design.Windows.ExtractData
 
             // A new template is built on every call, and the view is created through its
             // parameterless constructor.
-            var tmpFrameElement = new FrameworkElementFactory(viewType);
-            var viewTemplate = new DataTemplate { VisualTree = tmpFrameElement, DataType = viewModelType };
+            var viewFactory = new FrameworkElementFactory(viewType);
+            var viewTemplate = new DataTemplate { VisualTree = viewFactory, DataType = viewModelType };
             return viewTemplate;
         }
     }

@@ -337,13 +337,13 @@ internal abstract class FindAlternativeTarget<T> : IFaultAnalyzerAlternativeTarg
     /// </summary>
     private async Task<IApplicationCache> GetApplicationCacheAsync(IUiNodeX? nodeX)
     {
-        var topParentAsync = await DriverAsyncService.GetTopParentAsync(nodeX);
-        if (topParentAsync == null)
+        var topParent = await DriverAsyncService.GetTopParentAsync(nodeX);
+        if (topParent == null)
         {
             return null;
         }
 
-        return await SelectionSessionData.GetOrAddApplicationCacheAsync(topParentAsync);
+        return await SelectionSessionData.GetOrAddApplicationCacheAsync(topParent);
     }
 
     private async Task AugmentTargetDetections(ActivityRuntimeTargetContext runtimeData, AnalysisInformation? analysis, CancellationToken token)
