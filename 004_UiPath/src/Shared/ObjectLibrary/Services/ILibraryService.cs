@@ -4,8 +4,8 @@ using UiPath.Shared.ObjectLibrary.Repositories;
 
 namespace UiPath.Shared.ObjectLibrary.Services
 {
-    // IDesignLibraryService and ILibrarySearchService stand in their own files beside the design
-    // library service of part 010; this file keeps the search criteria they share.
+    // IDesignLibraryService and ILibrarySearchService are declared in their own files beside
+    // DesignLibraryService; this file keeps the search criteria they share.
     /// <summary>
     /// Async filter deciding whether a candidate reference with the given content name matches the
     /// current selector.
