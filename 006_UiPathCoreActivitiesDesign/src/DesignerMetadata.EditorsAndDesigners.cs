@@ -44,47 +44,47 @@ namespace UiPath.Core.Activities.Design
             // previous one, so no array instance is shared between two AddCustomAttributes calls.
             Attribute[] attributeArray = new Attribute[1]
             {
-                (Attribute) new BrowsableAttribute(false)
+                new BrowsableAttribute(false)
             };
             // Hides ContinueOnError from the property grid for ImageFound. The property still
             // exists on the activity and keeps whatever value is set in the workflow.
             builder.AddCustomAttributes(typeof(ImageFound), "ContinueOnError", attributeArray);
             attributeArray = new Attribute[1]
             {
-                (Attribute) new BrowsableAttribute(false)
+                new BrowsableAttribute(false)
             };
             // Same as for ImageFound: ContinueOnError is not shown for UiElementExists.
             builder.AddCustomAttributes(typeof(UiElementExists), "ContinueOnError", attributeArray);
             attributeArray = new Attribute[1]
             {
-                (Attribute) new BrowsableAttribute(false)
+                new BrowsableAttribute(false)
             };
             // FilterRegion is hidden for every OCR engine listed here. Adding a new OCR engine
             // type means adding a matching entry if the property should stay hidden for it too.
             builder.AddCustomAttributes(typeof(GoogleOCR), "FilterRegion", attributeArray);
             attributeArray = new Attribute[1]
             {
-                (Attribute) new BrowsableAttribute(false)
+                new BrowsableAttribute(false)
             };
             builder.AddCustomAttributes(typeof(GoogleCloudOCR), "FilterRegion", attributeArray);
             attributeArray = new Attribute[1]
             {
-                (Attribute) new BrowsableAttribute(false)
+                new BrowsableAttribute(false)
             };
             builder.AddCustomAttributes(typeof(MicrosoftCloudOCR), "FilterRegion", attributeArray);
             attributeArray = new Attribute[1]
             {
-                (Attribute) new BrowsableAttribute(false)
+                new BrowsableAttribute(false)
             };
             builder.AddCustomAttributes(typeof(MicrosoftAzureComputerVisionOCR), "FilterRegion", attributeArray);
             attributeArray = new Attribute[1]
             {
-                (Attribute) new BrowsableAttribute(false)
+                new BrowsableAttribute(false)
             };
             builder.AddCustomAttributes(typeof(MicrosoftOCR), "FilterRegion", attributeArray);
             attributeArray = new Attribute[1]
             {
-                (Attribute) new BrowsableAttribute(false)
+                new BrowsableAttribute(false)
             };
             // Result on the generic definition is both not browsable and, two calls below, hidden
             // from designer serialization. Registering on the open generic type covers every
@@ -92,7 +92,7 @@ namespace UiPath.Core.Activities.Design
             builder.AddCustomAttributes(typeof(ObsoleteAsyncNativeActivity<>), "Result", attributeArray);
             attributeArray = new Attribute[1]
             {
-                (Attribute) new DesignerSerializationVisibilityAttribute(DesignerSerializationVisibility.Hidden)
+                new DesignerSerializationVisibilityAttribute(DesignerSerializationVisibility.Hidden)
             };
             // Second attribute on the same "Result" member. Together with the BrowsableAttribute
             // above, Result is neither shown in the grid nor written out by the designer
@@ -100,26 +100,26 @@ namespace UiPath.Core.Activities.Design
             builder.AddCustomAttributes(typeof(ObsoleteAsyncNativeActivity<>), "Result", attributeArray);
             attributeArray = new Attribute[1]
             {
-                (Attribute) new BrowsableAttribute(false)
+                new BrowsableAttribute(false)
             };
             // Same pair as for ObsoleteAsyncNativeActivity<>: hidden from the grid, then hidden
             // from serialization on the next call.
             builder.AddCustomAttributes(typeof(ObsoleteTaskAsyncCodeActivityWithResult<>), "Result", attributeArray);
             attributeArray = new Attribute[1]
             {
-                (Attribute) new DesignerSerializationVisibilityAttribute(DesignerSerializationVisibility.Hidden)
+                new DesignerSerializationVisibilityAttribute(DesignerSerializationVisibility.Hidden)
             };
             builder.AddCustomAttributes(typeof(ObsoleteTaskAsyncCodeActivityWithResult<>), "Result", attributeArray);
             // Result is placed in the output category for element activities with a result and for
             // OCR engines, instead of the grid's default category.
             attributeArray = new Attribute[1]
             {
-                (Attribute) new CategoryAttribute(UiPath_Core_Activities_Design.OutputCategoryName)
+                new CategoryAttribute(UiPath_Core_Activities_Design.OutputCategoryName)
             };
             builder.AddCustomAttributes(typeof(ElementActivityWithResult<>), "Result", attributeArray);
             attributeArray = new Attribute[1]
             {
-                (Attribute) new CategoryAttribute(UiPath_Core_Activities_Design.OutputCategoryName)
+                new CategoryAttribute(UiPath_Core_Activities_Design.OutputCategoryName)
             };
             builder.AddCustomAttributes(typeof(OCREngineActivity), "Result", attributeArray);
             // Every activity derived from System.Activities.Activity gets DisplayName in the
@@ -127,7 +127,7 @@ namespace UiPath.Core.Activities.Design
             // including ones not listed in this class.
             attributeArray = new Attribute[1]
             {
-                (Attribute) new CategoryAttribute(UiPath_Core_Activities_Design.CommonCategoryName)
+                new CategoryAttribute(UiPath_Core_Activities_Design.CommonCategoryName)
             };
             builder.AddCustomAttributes(typeof(System.Activities.Activity), "DisplayName", attributeArray);
         }
@@ -143,37 +143,37 @@ namespace UiPath.Core.Activities.Design
             EditorAttribute editorAttribute1 = new EditorAttribute(typeof(RegionEditor), typeof(ExtendedPropertyValueEditor));
             Attribute[] attributeArray = new Attribute[1]
             {
-                (Attribute) editorAttribute1
+                editorAttribute1
             };
 
             builder.AddCustomAttributes(typeof(Target), "ClippingRegion", attributeArray);
             attributeArray = new Attribute[1]
             {
-                (Attribute) editorAttribute1
+                editorAttribute1
             };
 
             builder.AddCustomAttributes(typeof(ClickTriggerV2), "ClippingRegion", attributeArray);
             attributeArray = new Attribute[1]
             {
-                (Attribute) editorAttribute1
+                editorAttribute1
             };
 
             builder.AddCustomAttributes(typeof(ClickTrigger), "ClippingRegion", attributeArray);
             attributeArray = new Attribute[1]
             {
-                (Attribute) editorAttribute1
+                editorAttribute1
             };
 
             builder.AddCustomAttributes(typeof(ClickImageTrigger), "ClippingRegion", attributeArray);
             attributeArray = new Attribute[1]
             {
-                (Attribute) editorAttribute1
+                editorAttribute1
             };
 
             builder.AddCustomAttributes(typeof(ClickImageTriggerV2), "ClippingRegion", attributeArray);
             attributeArray = new Attribute[1]
             {
-                (Attribute) editorAttribute1
+                editorAttribute1
             };
 
             // On SetClippingRegion the region editor is bound to Size, not to a property named
@@ -184,13 +184,13 @@ namespace UiPath.Core.Activities.Design
             EditorAttribute editorAttribute2 = new EditorAttribute(typeof(RectangleEditor), typeof(ExtendedPropertyValueEditor));
             attributeArray = new Attribute[1]
             {
-                (Attribute) editorAttribute2
+                editorAttribute2
             };
 
             builder.AddCustomAttributes(typeof(AnchorContextAware), "DesignAnchor", attributeArray);
             attributeArray = new Attribute[1]
             {
-                (Attribute) editorAttribute2
+                editorAttribute2
             };
 
             builder.AddCustomAttributes(typeof(AnchorContextAware), "DesignTarget", attributeArray);
@@ -199,66 +199,66 @@ namespace UiPath.Core.Activities.Design
             EditorAttribute editorAttribute3 = new EditorAttribute(typeof(SelectorEditor), typeof(DialogPropertyValueEditor));
             attributeArray = new Attribute[1]
             {
-                (Attribute) editorAttribute3
+                editorAttribute3
             };
 
             builder.AddCustomAttributes(typeof(CloseWindow), "Selector", attributeArray);
             attributeArray = new Attribute[1]
             {
-                (Attribute) editorAttribute3
+                editorAttribute3
             };
 
             builder.AddCustomAttributes(typeof(Target), "Selector", attributeArray);
             attributeArray = new Attribute[1]
             {
-                (Attribute) editorAttribute3
+                editorAttribute3
             };
 
             builder.AddCustomAttributes(typeof(OpenApplication), "Selector", attributeArray);
             attributeArray = new Attribute[1]
             {
-                (Attribute) editorAttribute3
+                editorAttribute3
             };
 
             builder.AddCustomAttributes(typeof(WindowScope), "Selector", attributeArray);
             attributeArray = new Attribute[1]
             {
-                (Attribute) editorAttribute3
+                editorAttribute3
             };
 
             builder.AddCustomAttributes(typeof(BrowserScope), "Selector", attributeArray);
             attributeArray = new Attribute[1]
             {
-                (Attribute) editorAttribute3
+                editorAttribute3
             };
 
             builder.AddCustomAttributes(typeof(SelectorTriggerActivity), "Selector", attributeArray);
             attributeArray = new Attribute[1]
             {
-                (Attribute) editorAttribute3
+                editorAttribute3
             };
 
             builder.AddCustomAttributes(typeof(SelectorTriggerActivityV2), "Selector", attributeArray);
             attributeArray = new Attribute[1]
             {
-                (Attribute) editorAttribute3
+                editorAttribute3
             };
             builder.AddCustomAttributes(typeof(UiPath.UIAutomationNext.TargetApp), "Selector", attributeArray);
             attributeArray = new Attribute[1]
             {
-                (Attribute) editorAttribute3
+                editorAttribute3
             };
             // On TargetAnchorable and AnchorPresentationInfo the dialog editor is bound to the
             // ...SelectorArgument members rather than to a member named Selector.
             builder.AddCustomAttributes(typeof(TargetAnchorable), "ScopeSelectorArgument", attributeArray);
             attributeArray = new Attribute[1]
             {
-                (Attribute) editorAttribute3
+                editorAttribute3
             };
             builder.AddCustomAttributes(typeof(TargetAnchorable), "FullSelectorArgument", attributeArray);
             attributeArray = new Attribute[1]
             {
-                (Attribute) editorAttribute3
+                editorAttribute3
             };
             builder.AddCustomAttributes(typeof(AnchorPresentationInfo), "FullSelectorArgument", attributeArray);
             // Each of the three types that get the selector editor above through a non-Selector
@@ -273,25 +273,25 @@ namespace UiPath.Core.Activities.Design
             EditorAttribute editorAttribute4 = new EditorAttribute(typeof(ArgumentDictionaryEditor), typeof(DialogPropertyValueEditor));
             attributeArray = new Attribute[1]
             {
-                (Attribute) new EditorAttribute(typeof(XmlEditor), typeof(DialogPropertyValueEditor))
+                new EditorAttribute(typeof(XmlEditor), typeof(DialogPropertyValueEditor))
             };
             // ExtractMetadata on ExtractData is edited as XML in a dialog.
             builder.AddCustomAttributes(typeof(ExtractData), "ExtractMetadata", attributeArray);
             attributeArray = new Attribute[1]
             {
-                (Attribute) editorAttribute4
+                editorAttribute4
             };
             builder.AddCustomAttributes(typeof(InvokeActiveX), "Arguments", attributeArray);
             attributeArray = new Attribute[1]
             {
-                (Attribute) editorAttribute4
+                editorAttribute4
             };
             builder.AddCustomAttributes(typeof(InjectDotNetCode), "Arguments", attributeArray);
             // Password uses a PropertyValueEditor, so it is edited inline in the grid rather than
             // in a dialog.
             attributeArray = new Attribute[1]
             {
-                (Attribute) new EditorAttribute(typeof(PasswordEditor), typeof(PropertyValueEditor))
+                new EditorAttribute(typeof(PasswordEditor), typeof(PropertyValueEditor))
             };
 
             builder.AddCustomAttributes(typeof(GetPassword), "Password", attributeArray);
