@@ -213,8 +213,7 @@ internal class TargetCommonLogic
             if (runtimeContext.Activity is IVerifyExecutionActivity verifyExecutionActivity &&
                 verifyExecutionActivity.VerifyOptions is { } options1)
             {
-                var vOptions1 = options1.Retry.Get(context);
-                runtimeContext.VerifyRetry = vOptions1;
+                runtimeContext.VerifyRetry = options1.Retry.Get(context);
             }
         }
 

@@ -32,8 +32,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.Windows.ExtractData
             // A new template is built on every call, and the view is created through its
             // parameterless constructor.
             var viewFactory = new FrameworkElementFactory(viewType);
-            var viewTemplate = new DataTemplate { VisualTree = viewFactory, DataType = viewModelType };
-            return viewTemplate;
+            return new DataTemplate { VisualTree = viewFactory, DataType = viewModelType };
         }
     }
 }
