@@ -140,40 +140,40 @@ namespace UiPath.Core.Activities.Design
         {
             // Region editor shown inline through ExtendedPropertyValueEditor, used for clipping
             // regions and for the Size of SetClippingRegion.
-            EditorAttribute editorAttribute1 = new EditorAttribute(typeof(RegionEditor), typeof(ExtendedPropertyValueEditor));
+            EditorAttribute regionEditor = new EditorAttribute(typeof(RegionEditor), typeof(ExtendedPropertyValueEditor));
             Attribute[] attributeArray = new Attribute[1]
             {
-                editorAttribute1
+                regionEditor
             };
 
             builder.AddCustomAttributes(typeof(Target), "ClippingRegion", attributeArray);
             attributeArray = new Attribute[1]
             {
-                editorAttribute1
+                regionEditor
             };
 
             builder.AddCustomAttributes(typeof(ClickTriggerV2), "ClippingRegion", attributeArray);
             attributeArray = new Attribute[1]
             {
-                editorAttribute1
+                regionEditor
             };
 
             builder.AddCustomAttributes(typeof(ClickTrigger), "ClippingRegion", attributeArray);
             attributeArray = new Attribute[1]
             {
-                editorAttribute1
+                regionEditor
             };
 
             builder.AddCustomAttributes(typeof(ClickImageTrigger), "ClippingRegion", attributeArray);
             attributeArray = new Attribute[1]
             {
-                editorAttribute1
+                regionEditor
             };
 
             builder.AddCustomAttributes(typeof(ClickImageTriggerV2), "ClippingRegion", attributeArray);
             attributeArray = new Attribute[1]
             {
-                editorAttribute1
+                regionEditor
             };
 
             // On SetClippingRegion the region editor is bound to Size, not to a property named
@@ -181,84 +181,84 @@ namespace UiPath.Core.Activities.Design
             builder.AddCustomAttributes(typeof(SetClippingRegion), "Size", attributeArray);
             // Rectangle editor for the design-time anchor and target rectangles of
             // AnchorContextAware.
-            EditorAttribute editorAttribute2 = new EditorAttribute(typeof(RectangleEditor), typeof(ExtendedPropertyValueEditor));
+            EditorAttribute rectangleEditor = new EditorAttribute(typeof(RectangleEditor), typeof(ExtendedPropertyValueEditor));
             attributeArray = new Attribute[1]
             {
-                editorAttribute2
+                rectangleEditor
             };
 
             builder.AddCustomAttributes(typeof(AnchorContextAware), "DesignAnchor", attributeArray);
             attributeArray = new Attribute[1]
             {
-                editorAttribute2
+                rectangleEditor
             };
 
             builder.AddCustomAttributes(typeof(AnchorContextAware), "DesignTarget", attributeArray);
             // Selector editor opened as a dialog through DialogPropertyValueEditor. It is shared
             // by every Selector-style property below.
-            EditorAttribute editorAttribute3 = new EditorAttribute(typeof(SelectorEditor), typeof(DialogPropertyValueEditor));
+            EditorAttribute selectorEditor = new EditorAttribute(typeof(SelectorEditor), typeof(DialogPropertyValueEditor));
             attributeArray = new Attribute[1]
             {
-                editorAttribute3
+                selectorEditor
             };
 
             builder.AddCustomAttributes(typeof(CloseWindow), "Selector", attributeArray);
             attributeArray = new Attribute[1]
             {
-                editorAttribute3
+                selectorEditor
             };
 
             builder.AddCustomAttributes(typeof(Target), "Selector", attributeArray);
             attributeArray = new Attribute[1]
             {
-                editorAttribute3
+                selectorEditor
             };
 
             builder.AddCustomAttributes(typeof(OpenApplication), "Selector", attributeArray);
             attributeArray = new Attribute[1]
             {
-                editorAttribute3
+                selectorEditor
             };
 
             builder.AddCustomAttributes(typeof(WindowScope), "Selector", attributeArray);
             attributeArray = new Attribute[1]
             {
-                editorAttribute3
+                selectorEditor
             };
 
             builder.AddCustomAttributes(typeof(BrowserScope), "Selector", attributeArray);
             attributeArray = new Attribute[1]
             {
-                editorAttribute3
+                selectorEditor
             };
 
             builder.AddCustomAttributes(typeof(SelectorTriggerActivity), "Selector", attributeArray);
             attributeArray = new Attribute[1]
             {
-                editorAttribute3
+                selectorEditor
             };
 
             builder.AddCustomAttributes(typeof(SelectorTriggerActivityV2), "Selector", attributeArray);
             attributeArray = new Attribute[1]
             {
-                editorAttribute3
+                selectorEditor
             };
             builder.AddCustomAttributes(typeof(UiPath.UIAutomationNext.TargetApp), "Selector", attributeArray);
             attributeArray = new Attribute[1]
             {
-                editorAttribute3
+                selectorEditor
             };
             // On TargetAnchorable and AnchorPresentationInfo the dialog editor is bound to the
             // ...SelectorArgument members rather than to a member named Selector.
             builder.AddCustomAttributes(typeof(TargetAnchorable), "ScopeSelectorArgument", attributeArray);
             attributeArray = new Attribute[1]
             {
-                editorAttribute3
+                selectorEditor
             };
             builder.AddCustomAttributes(typeof(TargetAnchorable), "FullSelectorArgument", attributeArray);
             attributeArray = new Attribute[1]
             {
-                editorAttribute3
+                selectorEditor
             };
             builder.AddCustomAttributes(typeof(AnchorPresentationInfo), "FullSelectorArgument", attributeArray);
             // Each of the three types that get the selector editor above through a non-Selector
@@ -270,7 +270,7 @@ namespace UiPath.Core.Activities.Design
             SelectorEditor.RegisterCustomizer(typeof(AnchorPresentationInfo), typeof(SelectorEditorAnchorCustomizer));
             // Created here but first used after the XML editor registration below. The same
             // argument-dictionary editor instance serves both InvokeActiveX and InjectDotNetCode.
-            EditorAttribute editorAttribute4 = new EditorAttribute(typeof(ArgumentDictionaryEditor), typeof(DialogPropertyValueEditor));
+            EditorAttribute argumentDictionaryEditor = new EditorAttribute(typeof(ArgumentDictionaryEditor), typeof(DialogPropertyValueEditor));
             attributeArray = new Attribute[1]
             {
                 new EditorAttribute(typeof(XmlEditor), typeof(DialogPropertyValueEditor))
@@ -279,12 +279,12 @@ namespace UiPath.Core.Activities.Design
             builder.AddCustomAttributes(typeof(ExtractData), "ExtractMetadata", attributeArray);
             attributeArray = new Attribute[1]
             {
-                editorAttribute4
+                argumentDictionaryEditor
             };
             builder.AddCustomAttributes(typeof(InvokeActiveX), "Arguments", attributeArray);
             attributeArray = new Attribute[1]
             {
-                editorAttribute4
+                argumentDictionaryEditor
             };
             builder.AddCustomAttributes(typeof(InjectDotNetCode), "Arguments", attributeArray);
             // Password uses a PropertyValueEditor, so it is edited inline in the grid rather than
@@ -305,67 +305,67 @@ namespace UiPath.Core.Activities.Design
         {
             // Shared designer for simple single-target element activities. SelectMultipleItems and
             // CloseApplication further down also reuse this same instance.
-            DesignerAttribute designerAttribute1 = new DesignerAttribute(typeof(BaseTargetDesigner));
+            DesignerAttribute baseTargetDesigner = new DesignerAttribute(typeof(BaseTargetDesigner));
 
-                builder.AddCustomAttributes(typeof(Check), designerAttribute1);
-                builder.AddCustomAttributes(typeof(Click), designerAttribute1);
-                builder.AddCustomAttributes(typeof(Hover), designerAttribute1);
-                builder.AddCustomAttributes(typeof(UiElementExists), designerAttribute1);
-                builder.AddCustomAttributes(typeof(GetValue), designerAttribute1);
-                builder.AddCustomAttributes(typeof(Activate), designerAttribute1);
-                builder.AddCustomAttributes(typeof(GetPosition), designerAttribute1);
-                builder.AddCustomAttributes(typeof(Highlight), designerAttribute1);
-                builder.AddCustomAttributes(typeof(SetFocus), designerAttribute1);
-                builder.AddCustomAttributes(typeof(WaitUiElementAppear), designerAttribute1);
-                builder.AddCustomAttributes(typeof(WaitUiElementVanish), designerAttribute1);
-                builder.AddCustomAttributes(typeof(GetAncestor), designerAttribute1);
-                builder.AddCustomAttributes(typeof(TakeScreenshot), designerAttribute1);
-                builder.AddCustomAttributes(typeof(FindChildren), designerAttribute1);
-                builder.AddCustomAttributes(typeof(GetFullText), designerAttribute1);
-                builder.AddCustomAttributes(typeof(GetVisibleText), designerAttribute1);
-                builder.AddCustomAttributes(typeof(FindRelative), designerAttribute1);
-                builder.AddCustomAttributes(typeof(Callout), designerAttribute1);
-                builder.AddCustomAttributes(typeof(TypeSecureText), designerAttribute1);
+                builder.AddCustomAttributes(typeof(Check), baseTargetDesigner);
+                builder.AddCustomAttributes(typeof(Click), baseTargetDesigner);
+                builder.AddCustomAttributes(typeof(Hover), baseTargetDesigner);
+                builder.AddCustomAttributes(typeof(UiElementExists), baseTargetDesigner);
+                builder.AddCustomAttributes(typeof(GetValue), baseTargetDesigner);
+                builder.AddCustomAttributes(typeof(Activate), baseTargetDesigner);
+                builder.AddCustomAttributes(typeof(GetPosition), baseTargetDesigner);
+                builder.AddCustomAttributes(typeof(Highlight), baseTargetDesigner);
+                builder.AddCustomAttributes(typeof(SetFocus), baseTargetDesigner);
+                builder.AddCustomAttributes(typeof(WaitUiElementAppear), baseTargetDesigner);
+                builder.AddCustomAttributes(typeof(WaitUiElementVanish), baseTargetDesigner);
+                builder.AddCustomAttributes(typeof(GetAncestor), baseTargetDesigner);
+                builder.AddCustomAttributes(typeof(TakeScreenshot), baseTargetDesigner);
+                builder.AddCustomAttributes(typeof(FindChildren), baseTargetDesigner);
+                builder.AddCustomAttributes(typeof(GetFullText), baseTargetDesigner);
+                builder.AddCustomAttributes(typeof(GetVisibleText), baseTargetDesigner);
+                builder.AddCustomAttributes(typeof(FindRelative), baseTargetDesigner);
+                builder.AddCustomAttributes(typeof(Callout), baseTargetDesigner);
+                builder.AddCustomAttributes(typeof(TypeSecureText), baseTargetDesigner);
                 // CalloutScope has its own designer even though Callout above uses the shared
                 // target designer.
                 builder.AddCustomAttributes(typeof(CalloutScope), new DesignerAttribute(typeof(CalloutScopeDesigner)));
                 // EmptyActivity designer, shared by the user-event replay and source-element
                 // activities and, further down, by GetPassword.
-                DesignerAttribute designerAttribute2 = new DesignerAttribute(typeof(EmptyActivity));
-                builder.AddCustomAttributes(typeof(ReplayUserEventV2), designerAttribute2);
-                builder.AddCustomAttributes(typeof(GetSourceElementV2), designerAttribute2);
-                builder.AddCustomAttributes(typeof(ReplayUserEvent), designerAttribute2);
-                builder.AddCustomAttributes(typeof(GetSourceElement), designerAttribute2);
+                DesignerAttribute emptyActivityDesigner = new DesignerAttribute(typeof(EmptyActivity));
+                builder.AddCustomAttributes(typeof(ReplayUserEventV2), emptyActivityDesigner);
+                builder.AddCustomAttributes(typeof(GetSourceElementV2), emptyActivityDesigner);
+                builder.AddCustomAttributes(typeof(ReplayUserEvent), emptyActivityDesigner);
+                builder.AddCustomAttributes(typeof(GetSourceElement), emptyActivityDesigner);
                 // Generic designer for activities with no dedicated surface, including the base
                 // types BrowserActivity and BaseWindow and every OCR engine.
-                DesignerAttribute designerAttribute3 = new DesignerAttribute(typeof(GenericDesigner));
+                DesignerAttribute genericDesigner = new DesignerAttribute(typeof(GenericDesigner));
 
-                builder.AddCustomAttributes(typeof(BrowserActivity), designerAttribute3);
-                builder.AddCustomAttributes(typeof(GetFromClipboard), designerAttribute3);
-                builder.AddCustomAttributes(typeof(IndicateOnScreen), designerAttribute3);
-                builder.AddCustomAttributes(typeof(CopySelectedText), designerAttribute3);
-                builder.AddCustomAttributes(typeof(SetClippingRegion), designerAttribute3);
-                builder.AddCustomAttributes(typeof(BaseWindow), designerAttribute3);
-                builder.AddCustomAttributes(typeof(MicrosoftOCR), designerAttribute3);
-                builder.AddCustomAttributes(typeof(GoogleOCR), designerAttribute3);
-                builder.AddCustomAttributes(typeof(GoogleCloudOCR), designerAttribute3);
-                builder.AddCustomAttributes(typeof(MicrosoftCloudOCR), designerAttribute3);
-                builder.AddCustomAttributes(typeof(MicrosoftAzureComputerVisionOCR), designerAttribute3);
+                builder.AddCustomAttributes(typeof(BrowserActivity), genericDesigner);
+                builder.AddCustomAttributes(typeof(GetFromClipboard), genericDesigner);
+                builder.AddCustomAttributes(typeof(IndicateOnScreen), genericDesigner);
+                builder.AddCustomAttributes(typeof(CopySelectedText), genericDesigner);
+                builder.AddCustomAttributes(typeof(SetClippingRegion), genericDesigner);
+                builder.AddCustomAttributes(typeof(BaseWindow), genericDesigner);
+                builder.AddCustomAttributes(typeof(MicrosoftOCR), genericDesigner);
+                builder.AddCustomAttributes(typeof(GoogleOCR), genericDesigner);
+                builder.AddCustomAttributes(typeof(GoogleCloudOCR), genericDesigner);
+                builder.AddCustomAttributes(typeof(MicrosoftCloudOCR), genericDesigner);
+                builder.AddCustomAttributes(typeof(MicrosoftAzureComputerVisionOCR), genericDesigner);
                 // Shared designer for image-search activities.
-                DesignerAttribute designerAttribute4 = new DesignerAttribute(typeof(BaseImageDesigner));
+                DesignerAttribute baseImageDesigner = new DesignerAttribute(typeof(BaseImageDesigner));
 
-                builder.AddCustomAttributes(typeof(HoverImage), designerAttribute4);
-                builder.AddCustomAttributes(typeof(ImageFound), designerAttribute4);
-                builder.AddCustomAttributes(typeof(FindImageMatches), designerAttribute4);
-                builder.AddCustomAttributes(typeof(WaitImageAppear), designerAttribute4);
-                builder.AddCustomAttributes(typeof(WaitImageVanish), designerAttribute4);
+                builder.AddCustomAttributes(typeof(HoverImage), baseImageDesigner);
+                builder.AddCustomAttributes(typeof(ImageFound), baseImageDesigner);
+                builder.AddCustomAttributes(typeof(FindImageMatches), baseImageDesigner);
+                builder.AddCustomAttributes(typeof(WaitImageAppear), baseImageDesigner);
+                builder.AddCustomAttributes(typeof(WaitImageVanish), baseImageDesigner);
                 // Shared designer for image click activities. ClickImageTriggerV2 is the exception
                 // between the two uses and gets its own designer.
-                DesignerAttribute designerAttribute5 = new DesignerAttribute(typeof(MouseButtonImageDesigner));
+                DesignerAttribute mouseButtonImageDesigner = new DesignerAttribute(typeof(MouseButtonImageDesigner));
 
-                builder.AddCustomAttributes(typeof(ClickImage), designerAttribute5);
+                builder.AddCustomAttributes(typeof(ClickImage), mouseButtonImageDesigner);
                 builder.AddCustomAttributes(typeof(ClickImageTriggerV2), new DesignerAttribute(typeof(ClickImageTriggerV2Designer)));
-                builder.AddCustomAttributes(typeof(ClickImageTrigger), designerAttribute5);
+                builder.AddCustomAttributes(typeof(ClickImageTrigger), mouseButtonImageDesigner);
                 // OnImageAppear and OnImageVanish share one designer type but each gets its own
                 // DesignerAttribute instance. The same pattern repeats for the OCR-text, element
                 // and text-search groups below.
@@ -375,9 +375,9 @@ namespace UiPath.Core.Activities.Design
                 builder.AddCustomAttributes(typeof(LoadImage), new DesignerAttribute(typeof(LoadImageDesigner)));
                 builder.AddCustomAttributes(typeof(SelectItem), new DesignerAttribute(typeof(SelectDesigner)));
 
-                builder.AddCustomAttributes(typeof(SelectMultipleItems), designerAttribute1);
+                builder.AddCustomAttributes(typeof(SelectMultipleItems), baseTargetDesigner);
                 // ExtractData gets BaseTargetDesigner through a new attribute instance instead of
-                // reusing designerAttribute1. The result is the same designer type.
+                // reusing baseTargetDesigner. The result is the same designer type.
                 builder.AddCustomAttributes(typeof(ExtractData), new DesignerAttribute(typeof(BaseTargetDesigner)));
                 builder.AddCustomAttributes(typeof(ClickTrigger), new DesignerAttribute(typeof(ClickTriggerDesigner)));
                 builder.AddCustomAttributes(typeof(KeyPressTrigger), new DesignerAttribute(typeof(KeypressTriggerDesigner)));
@@ -423,7 +423,7 @@ namespace UiPath.Core.Activities.Design
                 builder.AddCustomAttributes(typeof(OpenApplication), new DesignerAttribute(typeof(WindowContainerDesigner)));
                 builder.AddCustomAttributes(typeof(StartProcess), new DesignerAttribute(typeof(StartApplicationDesigner)));
 
-                builder.AddCustomAttributes(typeof(CloseApplication), designerAttribute1);
+                builder.AddCustomAttributes(typeof(CloseApplication), baseTargetDesigner);
                 builder.AddCustomAttributes(typeof(CloseWindow), new DesignerAttribute(typeof(CloseWindowDesigner)));
                 builder.AddCustomAttributes(typeof(SetToClipboard), new DesignerAttribute(typeof(SetTextToClipboardDesigner)));
                 builder.AddCustomAttributes(typeof(InjectJsScript), new DesignerAttribute(typeof(InjectJSScriptDesigner)));
@@ -438,7 +438,7 @@ namespace UiPath.Core.Activities.Design
                 builder.AddCustomAttributes(typeof(SapSessionTrigger), new DesignerAttribute(typeof(SapSessionTriggerDesigner)));
                 builder.AddCustomAttributes(typeof(SystemTriggerV2), new DesignerAttribute(typeof(SystemTriggerV2Designer)));
 
-                builder.AddCustomAttributes(typeof(GetPassword), designerAttribute2);
+                builder.AddCustomAttributes(typeof(GetPassword), emptyActivityDesigner);
                 builder.AddCustomAttributes(typeof(ClickPictureOnScreen), new DesignerAttribute(typeof(ClickPictureOnScreenDesigner)));
                 builder.AddCustomAttributes(typeof(SelectDatesInCalendar), new DesignerAttribute(typeof(SelectDatesInCalendarDesigner)));
                 builder.AddCustomAttributes(typeof(ClickToolbarButton), new DesignerAttribute(typeof(ClickToolbarButtonDesigner)));

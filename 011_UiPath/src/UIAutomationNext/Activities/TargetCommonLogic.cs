@@ -211,9 +211,9 @@ internal class TargetCommonLogic
         if (runtimeContext.IsVerificationContext)
         {
             if (runtimeContext.Activity is IVerifyExecutionActivity verifyExecutionActivity &&
-                verifyExecutionActivity.VerifyOptions is { } options1)
+                verifyExecutionActivity.VerifyOptions is { } verifyOptions)
             {
-                runtimeContext.VerifyRetry = options1.Retry.Get(context);
+                runtimeContext.VerifyRetry = verifyOptions.Retry.Get(context);
             }
         }
 
