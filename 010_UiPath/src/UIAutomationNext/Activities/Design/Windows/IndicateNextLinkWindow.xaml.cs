@@ -96,8 +96,8 @@ namespace UiPath.UIAutomationNext.Activities.Design.Windows
 
             provider.ActivityType = SelectionActivityType.Scraping;
             var targetApplication = GetTargetApplication(appCard);
-            var teeyTarget = await provider.GetApplicationDescriptorAsync(targetApplication, true, System.Threading.CancellationToken.None);
-            if (teeyTarget is null)
+            var applicationDescriptor = await provider.GetApplicationDescriptorAsync(targetApplication, true, System.Threading.CancellationToken.None);
+            if (applicationDescriptor is null)
             {
                 s_windowService.ShowError(UiPath_UIAutomationNext.OpenApplicationError);
                 return null;
@@ -108,7 +108,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.Windows
                 SelectionMode = SelectionMode.Element,
                 ElementTypes = SelectionElementTypes.Target,
                 AutoClose = true,
-                Applications = new[] { teeyTarget }
+                Applications = new[] { applicationDescriptor }
             };
 
             return await s_uiSelectionService.StartSelectionAsync(provider, selectionOptions);

@@ -287,8 +287,8 @@ namespace UiPath.Semantic.Activities.Execution.Strategies.Table
 
         private async Task<IUiNodeX> GetLastElementAsync(IUiNodeX parent, string selector, CancellationToken token)
         {
-            var lastElters = await TryGetDescendentsAsync(parent, selector, token);
-            return lastElters.LastOrDefault();
+            var descendants = await TryGetDescendentsAsync(parent, selector, token);
+            return descendants.LastOrDefault();
         }
 
         private async Task<IUiNodeX> GetFirstElementAsync(IUiNodeX parent, string selector, CancellationToken token)
