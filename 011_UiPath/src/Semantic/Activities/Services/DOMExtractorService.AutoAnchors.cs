@@ -148,8 +148,7 @@ internal partial class DOMExtractorService : BaseExtractor<ExtractDOMRequest>, I
         }
 
         // Keeps the first anchor for each distinct Text, so the order anchors were added above
-        // sets their priority. Element-based anchors share a null Text, so only the first of those
-        // survives.
+        // sets their priority. An element-based anchor's Text is its element's valid text.
         anchors = anchors.GroupBy(a => a.Text).Select(g => g.First()).ToList();
 
         var mainAnchor = GetMainAutoAnchor(element, anchors, config);
