@@ -5,7 +5,7 @@ using UiPath.Core.Activities.Design;
 using Xunit;
 using Image = UiPath.Core.Image;
 
-namespace AutomationActivities.Tests.Design006
+namespace AutomationActivities.Tests.CoreDesign
 {
     public class InformativeScreenshotTests
     {
