@@ -139,8 +139,8 @@ namespace UiPath.UIAutomationNext.Activities.Design.Extensions
 				if (string.IsNullOrWhiteSpace(part))
 					continue;
 
-				var var = part.Substring(0, 1).ToUpper() + part.Substring(1).ToLower();
-				var newLength = result.Length + var.Length;
+				var capitalized = part.Substring(0, 1).ToUpper() + part.Substring(1).ToLower();
+				var newLength = result.Length + capitalized.Length;
 				// The first part is always kept even if it is longer than maxLength; it is cut at
 				// the end.
 				if (result.Length > 0 && newLength > maxLength)
@@ -148,7 +148,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.Extensions
 					break;
 				}
 
-				result.Append(var);
+				result.Append(capitalized);
 			}
 
 			var propertyName = result.ToString();

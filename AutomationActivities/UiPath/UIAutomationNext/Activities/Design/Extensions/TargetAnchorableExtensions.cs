@@ -48,14 +48,14 @@ namespace UiPath.UIAutomationNext.Activities.Design.Extensions
 		{
 			if (target == null) return null;
 
-			var tA = new TargetApp
+			var app = new TargetApp
 			{
 				Selector = target.ScopeSelectorArgument.Clone(), 
 				Url = target.BrowserURL,
 				BrowserType = s_selectorService.Value.GetBrowserType(target.ScopeSelector, false),
 			}.ToDesignTargetApp(owner, variablesProvider);
-			tA.IsInferredFromTarget = true;
-			return tA;
+			app.IsInferredFromTarget = true;
+			return app;
 		}
 	}
 }

@@ -94,14 +94,14 @@ namespace UiPath.UIAutomationNext.Activities.Design.ObjectBrowserEditors
             IDesignLibraryService libraryService, IObjectReference targetRef, IObjectReference parentRef,
             LibraryObject source = null, bool editMode = false, SelectionActivityType? activityType = null)
         {
-            var eedit = new ExtractDataEditor(libraryService);
-            var eres = await eedit.ShowEditor(_resolver, targetRef, parentRef, source, editMode, activityType);
+            var editor = new ExtractDataEditor(libraryService);
+            var editorResult = await editor.ShowEditor(_resolver, targetRef, parentRef, source, editMode, activityType);
             return new ObjectRepositoryDesignerResult
             {
-                Success = eres.Result,
-                TargetApp = eres.NewParent,
-                TargetAnchorable = eres.NewTarget,
-                Metadata = eres.NewMetadata
+                Success = editorResult.Result,
+                TargetApp = editorResult.NewParent,
+                TargetAnchorable = editorResult.NewTarget,
+                Metadata = editorResult.NewMetadata
             };
         }
 
@@ -134,10 +134,10 @@ namespace UiPath.UIAutomationNext.Activities.Design.ObjectBrowserEditors
         {
             // Passing null for the existing reference starts a fresh indication within the given
             // screen.
-            var eres = await TargetAnchorableEditor.ShowEditor(_resolver, null, screenData, isSemantic: isSemantic);
+            var editorResult = await TargetAnchorableEditor.ShowEditor(_resolver, null, screenData, isSemantic: isSemantic);
             return new ObjectRepositoryDesignerResult
             {
-                Success = eres.Result, TargetApp = eres.NewParent, TargetAnchorable = eres.NewTarget
+                Success = editorResult.Result, TargetApp = editorResult.NewParent, TargetAnchorable = editorResult.NewTarget
             };
         }
 
@@ -244,15 +244,15 @@ namespace UiPath.UIAutomationNext.Activities.Design.ObjectBrowserEditors
                 var vm = new EditorTargetViewModel(objectReference, looseParent, _resolver) { Target = target };
                 vm.SelectionActivityType = isSemantic ? SelectionActivityType.Semantic: SelectionActivityType.SimpleSelection;
                 // Edit mode indicates in EditAnchor mode so the existing anchor can be changed.
-                var res1 = await vm.IndicateTargetAsync(editMode ? IndicateMode.EditAnchor : IndicateMode.Default);
-                var newTarget = vm.GetTarget(res1);
+                var indicateResult = await vm.IndicateTargetAsync(editMode ? IndicateMode.EditAnchor : IndicateMode.Default);
+                var newTarget = vm.GetTarget(indicateResult);
                 // A null target means indication produced nothing, so the caller gets Empty.
                 if (newTarget == null)
                     return ObjectRepositoryDesignerResult.Empty();
 
                 // The indicated element is set and telemetry compares the old and new target
                 // before the new reference is built and prepared for saving.
-                vm.SetIndicatedElement(res1.GetTargetDescriptorElement());
+                vm.SetIndicatedElement(indicateResult.GetTargetDescriptorElement());
                 vm.SendTelemetry(target, newTarget);
 
                 var objectRef = objectReference.FromTarget(newTarget);
@@ -332,21 +332,21 @@ namespace UiPath.UIAutomationNext.Activities.Design.ObjectBrowserEditors
         {
             // The default result is the EditResult converted from a null bool?.
             result = (LibraryObjectEditor.EditResult)(bool?)null;
-            if (!(reference is IObjectRepositoryTargetData rdt) ||
-                !rdt.IsClassic() ||
+            if (!(reference is IObjectRepositoryTargetData targetData) ||
+                !targetData.IsClassic() ||
                 editWithSelectorEditor == null)
                 return false;
 
-            var variables = rdt.GetVariablesProvider();
+            var variables = targetData.GetVariablesProvider();
             var fullSelectorArgument = editWithSelectorEditor(reference, parentRef, variables);
             // A null argument leaves the default result, but the method still returns true, so the
             // caller stops without re-indicating. The new argument is cloned before it is stored
             // on the target.
             if (fullSelectorArgument != null)
             {
-                ((Target)rdt.TargetAnchorable).FullSelectorArgument = fullSelectorArgument.Clone();
-                rdt.UpdateUsedVariables(variables);
-                result = LibraryObjectEditor.EditResult.FromNewTarget(rdt);
+                ((Target)targetData.TargetAnchorable).FullSelectorArgument = fullSelectorArgument.Clone();
+                targetData.UpdateUsedVariables(variables);
+                result = LibraryObjectEditor.EditResult.FromNewTarget(targetData);
             }
 
             return true;

@@ -97,11 +97,11 @@ internal class UnifiedTargetSelector : LibraryObjectSelector
                 return null;
             }
 
-            var otd = await ((ILibraryService)_libraryService).FromLibraryObject(objRef, ObjectRepositoryTargetData.SerializationInfo, Cancellation) as ObjectRepositoryTargetData;
+            var targetData = await ((ILibraryService)_libraryService).FromLibraryObject(objRef, ObjectRepositoryTargetData.SerializationInfo, Cancellation) as ObjectRepositoryTargetData;
             var extractMetadata = await _libraryService.FromLibraryObject(objRef, new ExtractMetadataObjectReference(), Cancellation) as ExtractMetadataObjectReference;
             // Extract-data objects open the extract-data editor instead of the plain element
             // indication.
-            if (ExtractDataUtils.IsExtractDataObject(otd, extractMetadata?.Value, objRef))
+            if (ExtractDataUtils.IsExtractDataObject(targetData, extractMetadata?.Value, objRef))
             {
                 result = (await orDesigners.ShowEditorExtractDataAsync(_libraryService, null, parentScreenData, objRef, false, null)).TargetAnchorable;
             }
@@ -109,7 +109,7 @@ internal class UnifiedTargetSelector : LibraryObjectSelector
             {
                 // Keeps the element's semantic mode. A missing target data or anchorable counts as
                 // false.
-                var usesSemantic = (otd?.TargetAnchorable?.UsesSemantic()) == true;
+                var usesSemantic = (targetData?.TargetAnchorable?.UsesSemantic()) == true;
                 result = (await orDesigners.IndicateTargetAnchorableAsync(_libraryService, parentScreenData, usesSemantic)).TargetAnchorable;
             }
         }

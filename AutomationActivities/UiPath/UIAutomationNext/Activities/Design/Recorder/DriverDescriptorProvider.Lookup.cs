@@ -142,9 +142,9 @@ namespace UiPath.UIAutomationNext.Activities.Design.Recorder
                     return null;
             }
 
-            var toReturn = await GetDescriptorElementAsync(liveApp, elementType, point);
+            var element = await GetDescriptorElementAsync(liveApp, elementType, point);
 
-            if (toReturn == null) {
+            if (element == null) {
                 perfLogger?.Debug?.Write("GetDescriptorElementAsync returned NULL");
                 return null;
             }
@@ -156,13 +156,13 @@ namespace UiPath.UIAutomationNext.Activities.Design.Recorder
 
             // With validation off every pick is reported as NodeFound, so no warning rendering is
             // produced.
-            toReturn.SelectionResult = IsValidationEnabled ? res.ResultCode : SelectionResultCode.NodeFound;
+            element.SelectionResult = IsValidationEnabled ? res.ResultCode : SelectionResultCode.NodeFound;
 
-            rendering = toReturn.SelectionResult.GetElementRendering();
+            rendering = element.SelectionResult.GetElementRendering();
 
             if (rendering is not null && 
                 rendering.Type == ElementRenderingType.Message &&
-                toReturn.SelectionResult == SelectionResultCode.ComputerVisionCallRequired)
+                element.SelectionResult == SelectionResultCode.ComputerVisionCallRequired)
             {
                 // While computer vision is being prepared or is loading, the plain request message
                 // is swapped for a loading message.
@@ -172,17 +172,17 @@ namespace UiPath.UIAutomationNext.Activities.Design.Recorder
                 }
             }
    
-            ElementInfo toBeReturned = new ElementInfo(null, toReturn, elementType, ElementStatus.Valid, rendering);
+            ElementInfo elementInfo = new ElementInfo(null, element, elementType, ElementStatus.Valid, rendering);
 
             // A target pick skips the region check and uses the window rendering when one is
             // available.
             if (elementType == ElementType.Target)
             {
-                var rect = await GetWindowRenderingAsync(toReturn, toBeReturned.Rendering);
-                if (rect != null) toBeReturned.Rendering = rect;
+                var rect = await GetWindowRenderingAsync(element, elementInfo.Rendering);
+                if (rect != null) elementInfo.Rendering = rect;
 
                 perfLogger?.Debug?.Write("Window OK");
-                return toBeReturned;
+                return elementInfo;
             }
 
             // With no applications in the context there is nothing to match the node against, so
@@ -191,41 +191,41 @@ namespace UiPath.UIAutomationNext.Activities.Design.Recorder
                 if (res.ResultCode == SelectionResultCode.NodeFound &&
                     SelectionProvider.IsWindowModeEnforced)
                 {
-                    toBeReturned.Rendering = ElementRendering.AsWindow;
+                    elementInfo.Rendering = ElementRendering.AsWindow;
                 }
 
                 perfLogger?.Debug?.Write("NO Applications");
-                return toBeReturned;
+                return elementInfo;
             }
 
             // The element is rebuilt with the matching application from the context; app stays
             // null if none shares this node.
             var app = context.Applications.FirstOrDefault(elem => elem.UiNodeX.IsSameNode(liveApp));
-            toBeReturned = new ElementInfo(app, toReturn, elementType, ElementStatus.Valid, rendering);
+            elementInfo = new ElementInfo(app, element, elementType, ElementStatus.Valid, rendering);
 
             if (res.ResultCode == SelectionResultCode.NodeFound &&
                 SelectionProvider.IsWindowModeEnforced)
             {
-                toBeReturned.Rendering = ElementRendering.AsWindow;
+                elementInfo.Rendering = ElementRendering.AsWindow;
             }
             
             // A matched application with a non-found result code is returned as is, so its
             // rendering message is shown and the region check is skipped.
             if (app is not null &&
                 res.ResultCode != SelectionResultCode.NodeFound)
-                return toBeReturned;
+                return elementInfo;
 
             // The region check runs only when an application matched; a region outside it drops
             // the pick entirely.
-            if (app != null && !await _selectionProcessingService.IsValidRegionAsync(ActivityType, liveApp, toReturn.Region,
+            if (app != null && !await _selectionProcessingService.IsValidRegionAsync(ActivityType, liveApp, element.Region,
                                                                    app, elementType, context))
             {
-                perfLogger?.Debug?.Write($"INVALID Region - AppRegion={app?.Region}, ElemRegion={toReturn.Region}");
+                perfLogger?.Debug?.Write($"INVALID Region - AppRegion={app?.Region}, ElemRegion={element.Region}");
                 return null;
             }
 
             perfLogger?.Debug?.Write("Element OK");
-            return toBeReturned;
+            return elementInfo;
         }
     }
 }

@@ -618,9 +618,9 @@ namespace UiPath.UIAutomationNext.Activities.Design.Recorder
 				{
 					return null;
 				}
-				ApplicationInfo obj = (await GetApplicationInfo(targetApp, liveApp, token));
+				ApplicationInfo appInfo = (await GetApplicationInfo(targetApp, liveApp, token));
 				// A missing app info and an empty area both return null, with nothing logged.
-				if (obj == null || obj.Area.IsEmpty)
+				if (appInfo == null || appInfo.Area.IsEmpty)
 				{
 					return null;
 				}
@@ -630,8 +630,8 @@ namespace UiPath.UIAutomationNext.Activities.Design.Recorder
 				return new ApplicationDescriptorElement(targetApp)
 				{
 					NodeX = liveApp,
-					CombinedArea = obj.Area,
-					ApplicationWindows = obj.Windows
+					CombinedArea = appInfo.Area,
+					ApplicationWindows = appInfo.Windows
 				};
 			}, token);
 		}

@@ -65,16 +65,16 @@ internal class ObjectRepositoryProvider : IObjectRepositoryProvider, IService
 		// A new target is cached only under the app whose cached screens already contain the
 		// parent reference. If the parent screen is not cached, the key is null and nothing is
 		// added.
-		string reference = _screensCache.FirstOrDefault((KeyValuePair<string, List<ObjectWithScreenContent>> kv) => kv.Value.Any((ObjectWithScreenContent ta) => ta.LibraryObject.Reference == parentReference)).Key;
-		List<ObjectWithTargetContent> value = null;
+		string app = _screensCache.FirstOrDefault((KeyValuePair<string, List<ObjectWithScreenContent>> kv) => kv.Value.Any((ObjectWithScreenContent screen) => screen.LibraryObject.Reference == parentReference)).Key;
+		List<ObjectWithTargetContent> targets = null;
 		// When the key is found, TryGetValue supplies the existing list. When the key is blank,
-		// value stays null and the Add below does nothing.
-		if (!string.IsNullOrWhiteSpace(reference) && !_targetsCache.TryGetValue(reference, out value))
+		// targets stays null and the Add below does nothing.
+		if (!string.IsNullOrWhiteSpace(app) && !_targetsCache.TryGetValue(app, out targets))
 		{
-			value = new List<ObjectWithTargetContent>();
-			_targetsCache[reference] = value;
+			targets = new List<ObjectWithTargetContent>();
+			_targetsCache[app] = targets;
 		}
-		value?.Add(objectWithTargetContent);
+		targets?.Add(objectWithTargetContent);
 		return objectWithTargetContent.Content;
 	}
 
@@ -91,12 +91,12 @@ internal class ObjectRepositoryProvider : IObjectRepositoryProvider, IService
 		{
 			return objectRepositoryInfo;
 		}
-		if (!_screensCache.TryGetValue(app, out var value))
+		if (!_screensCache.TryGetValue(app, out var screens))
 		{
-			value = new List<ObjectWithScreenContent>();
-			_screensCache[app] = value;
+			screens = new List<ObjectWithScreenContent>();
+			_screensCache[app] = screens;
 		}
-		value?.Add(objectRepositoryInfo.ObjectWithContent);
+		screens?.Add(objectRepositoryInfo.ObjectWithContent);
 		return objectRepositoryInfo;
 	}
 
@@ -144,7 +144,7 @@ internal class ObjectRepositoryProvider : IObjectRepositoryProvider, IService
 		{
 			return null;
 		}
-		if (!_screensCache.TryGetValue(app, out var value))
+		if (!_screensCache.TryGetValue(app, out var screens))
 		{
 			// The repository filter keeps screens whose own target-app selector maps to the same
 			// app, compared ignoring case.
@@ -160,17 +160,17 @@ internal class ObjectRepositoryProvider : IObjectRepositoryProvider, IService
 			{
 				return null;
 			}
-			value = (from s in list
+			screens = (from s in list
 				select new ObjectWithScreenContent(s.LibraryObject, s.Content, s.Content.ToDesignTargetApp())).ToList();
-			_screensCache[app] = value;
+			_screensCache[app] = screens;
 		}
-		IReadOnlyCollection<ObjectWithScreenContent> readOnlyCollection = await _matchingService.MatchScreensAsync(value, selector, node, token);
+		IReadOnlyCollection<ObjectWithScreenContent> matches = await _matchingService.MatchScreensAsync(screens, selector, node, token);
 		// No match yields null rather than an empty collection, here and in FindTargetsAsync.
-		if (readOnlyCollection.IsNullOrEmpty())
+		if (matches.IsNullOrEmpty())
 		{
 			return null;
 		}
-		return readOnlyCollection.ToList();
+		return matches.ToList();
 	}
 
 	public async Task<IReadOnlyCollection<ObjectWithTargetContent>> FindTargetsAsync(string selector, ITargetDescriptorElement targetElement, IApplicationDescriptorElement application, CancellationToken token)
@@ -183,9 +183,9 @@ internal class ObjectRepositoryProvider : IObjectRepositoryProvider, IService
 		{
 			return null;
 		}
-		if (!_targetsCache.TryGetValue(app, out var value))
+		if (!_targetsCache.TryGetValue(app, out var targets))
 		{
-			value = (await _service.GetTargetsAsync(delegate(ObjectRepositoryTargetData targetData)
+			targets = (await _service.GetTargetsAsync(delegate(ObjectRepositoryTargetData targetData)
 			{
 				// Selectors are resolved before ScopeSelector is read, because the app check below
 				// depends on that resolved value.
@@ -201,14 +201,14 @@ internal class ObjectRepositoryProvider : IObjectRepositoryProvider, IService
 			{
 				return null;
 			}
-			_targetsCache[app] = value;
+			_targetsCache[app] = targets;
 		}
-		IReadOnlyCollection<ObjectWithTargetContent> readOnlyCollection = await _matchingService.MatchTargetsAsync(value, selector, targetElement, application, token);
-		if (readOnlyCollection.IsNullOrEmpty())
+		IReadOnlyCollection<ObjectWithTargetContent> matches = await _matchingService.MatchTargetsAsync(targets, selector, targetElement, application, token);
+		if (matches.IsNullOrEmpty())
 		{
 			return null;
 		}
-		return readOnlyCollection;
+		return matches;
 	}
 
 	/// <summary>
@@ -221,12 +221,12 @@ internal class ObjectRepositoryProvider : IObjectRepositoryProvider, IService
 		{
 			return null;
 		}
-		int num = objects.Count();
-		if (num == 1)
+		int count = objects.Count();
+		if (count == 1)
 		{
 			return objects.First();
 		}
-		if (num > 1)
+		if (count > 1)
 		{
 			IProgressCallback currentProgressCallback = selectionInteraction.GetCurrentProgressCallback();
 			if (currentProgressCallback != null)
@@ -293,12 +293,12 @@ internal class ObjectRepositoryProvider : IObjectRepositoryProvider, IService
 		{
 			// Appends without a duplicate check, so adding the same reference twice caches it
 			// twice.
-			if (!_screensCache.TryGetValue(application, out var value))
+			if (!_screensCache.TryGetValue(application, out var screens))
 			{
-				value = new List<ObjectWithScreenContent>();
-				_screensCache[application] = value;
+				screens = new List<ObjectWithScreenContent>();
+				_screensCache[application] = screens;
 			}
-			value?.Add(new ObjectWithScreenContent(objectWithContent.LibraryObject, objectWithContent.Content));
+			screens?.Add(new ObjectWithScreenContent(objectWithContent.LibraryObject, objectWithContent.Content));
 		}
 	}
 
@@ -315,14 +315,14 @@ internal class ObjectRepositoryProvider : IObjectRepositoryProvider, IService
 			ObjectWithContent<ObjectRepositoryScreenData> screenContent = null;
 			if (owc is ObjectWithTargetContent)
 			{
-				LibraryObject libraryObject = await _service.GetFirstParentAsync(owc.LibraryObject, "Screen", token);
-				if (libraryObject != null)
+				LibraryObject screenObject = await _service.GetFirstParentAsync(owc.LibraryObject, "Screen", token);
+				if (screenObject != null)
 				{
-					screenContent = await _service.GetAsync<ObjectRepositoryScreenData>(libraryObject.Reference, token);
+					screenContent = await _service.GetAsync<ObjectRepositoryScreenData>(screenObject.Reference, token);
 				}
 			}
-			LibraryObject libraryObject2 = await _service.GetFirstParentAsync(owc.LibraryObject, "App", token);
-			result.Add(new ObjectWithContentViewModel(owc, screenContent, libraryObject2?.Name, _screenshotService));
+			LibraryObject appObject = await _service.GetFirstParentAsync(owc.LibraryObject, "App", token);
+			result.Add(new ObjectWithContentViewModel(owc, screenContent, appObject?.Name, _screenshotService));
 			// Reset so the next object never inherits the previous object's screen.
 			screenContent = null;
 		}

@@ -208,8 +208,8 @@ internal class ObjectRepositoryService : IObjectRepositoryService
 
     public async Task<string> GetAttribute<T>(string reference, string attribute, CancellationToken token) where T : IObjectReference
     {
-        var obj = await GetAsync<T>(reference, token);
-        return obj == null ? null : await GetAttribute(obj.Content, attribute, token);
+        var found = await GetAsync<T>(reference, token);
+        return found == null ? null : await GetAttribute(found.Content, attribute, token);
     }
 
     public Task<string> GetAttribute(IObjectReference objReference, string attribute, CancellationToken token)

@@ -180,7 +180,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.ViewModels
             {
                 var activityType = typeof(Activity);
                 
-                var c = assembly
+                var activityInfos = assembly
                     .GetExportedTypes()
                     .Where(t => t is
                     {
@@ -195,7 +195,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.ViewModels
                 var factoryAssembly = typeof(AddActivityViewModel).Assembly;
                 // Template factories always come from this design assembly, whatever the base
                 // type's assembly is.
-                c.AddRange(factoryAssembly
+                activityInfos.AddRange(factoryAssembly
                     .GetExportedTypes()
                     .Select(ActivityFactoryInfo.GetFactoryInfo)
                     .Where(i => i != null)
@@ -203,7 +203,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.ViewModels
                     
                 // The sort is stable, so entries with the same priority keep their discovery
                 // order, and entries without a priority come last.
-                activities = c.OrderBy(t => t.Priority).ToArray();
+                activities = activityInfos.OrderBy(t => t.Priority).ToArray();
                     s_assemblyActivityCache[assembly.FullName] = activities;
             }
 
@@ -250,19 +250,19 @@ namespace UiPath.UIAutomationNext.Activities.Design.ViewModels
 
             // Any handler that is not a Sequence is wrapped: a new Sequence replaces it and the
             // old handler becomes its first child.
-            var oldSequence = activityDelegate.Value!.Properties["Handler"]?.Value?.GetCurrentValue();
+            var oldHandler = activityDelegate.Value!.Properties["Handler"]?.Value?.GetCurrentValue();
             var newSequence = new Sequence();
             if (!string.IsNullOrWhiteSpace(SequenceDisplayName))
             {
                 newSequence.DisplayName = SequenceDisplayName;
             }
-            var mi = activityDelegate.Value.Properties["Handler"]?.SetValue(newSequence);
-            if (oldSequence != null && mi != null)
+            var newSequenceItem = activityDelegate.Value.Properties["Handler"]?.SetValue(newSequence);
+            if (oldHandler != null && newSequenceItem != null)
             {
-                mi.Properties["Activities"]?.Collection?.Add(oldSequence);
+                newSequenceItem.Properties["Activities"]?.Collection?.Add(oldHandler);
             }
 
-            return mi;
+            return newSequenceItem;
         }
         
         private class ActivityInfo

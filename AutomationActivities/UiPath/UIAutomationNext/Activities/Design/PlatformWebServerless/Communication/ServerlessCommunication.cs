@@ -78,7 +78,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.PlatformWebServerless.Commun
         {
             // Only payloads built by this class carry an Id that can be echoed back. Any other
             // payload is ignored.
-            if (triggerMessage is not CommunicationPayload rply)
+            if (triggerMessage is not CommunicationPayload trigger)
             {
                 return;
             }
@@ -86,7 +86,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.PlatformWebServerless.Commun
             var payload = new CommunicationPayload
             {
                 Data = reply,
-                ReplyToId = rply.Id,
+                ReplyToId = trigger.Id,
             };
 
             var message = Serialize(payload);

@@ -410,22 +410,22 @@ namespace UiPath.UIAutomationNext.Activities.Design.ViewModels.ExtractData
             // The previous column returns to the result highlight and the new one gets the
             // selection highlight, both keyed by the first attribute of the matching source
             // column.
-            if (oldModel is DataColumn ecvm)
+            if (oldModel is DataColumn oldColumn)
             {
-                var ec = SourceColumns.FirstOrDefault(c => c.Attributes.Any(a => a.Name == ecvm.ReferenceName));
-                if (ec != null)
+                var oldSourceColumn = SourceColumns.FirstOrDefault(c => c.Attributes.Any(a => a.Name == oldColumn.ReferenceName));
+                if (oldSourceColumn != null)
                 {
-                    var attribute = ec.Attributes.First().Name;
+                    var attribute = oldSourceColumn.Attributes.First().Name;
                     await _dataExtractionService.HighlightResultsAsync(Table, attribute);
                 }
             }
 
-            if (newModel is DataColumn necvm)
+            if (newModel is DataColumn newColumn)
             {
-                var nec = SourceColumns.FirstOrDefault(c => c.Attributes.Any(a => a.Name == necvm.ReferenceName));
-                if (nec != null)
+                var newSourceColumn = SourceColumns.FirstOrDefault(c => c.Attributes.Any(a => a.Name == newColumn.ReferenceName));
+                if (newSourceColumn != null)
                 {
-                    var attribute = nec.Attributes.First().Name;
+                    var attribute = newSourceColumn.Attributes.First().Name;
                     await _dataExtractionService.HighlightSelectionAsync(Table, attribute);
                 }
             }

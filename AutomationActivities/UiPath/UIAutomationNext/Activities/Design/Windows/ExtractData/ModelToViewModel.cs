@@ -30,7 +30,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.Windows.ExtractData
             if (value == null)
                 return null;
 
-            object clas = null;
+            object assemblyAnchor = null;
             object model = null;
             var args = new List<object>();
 
@@ -40,12 +40,12 @@ namespace UiPath.UIAutomationNext.Activities.Design.Windows.ExtractData
 
             if (values.Length == 1)
             {
-                clas = values.First();
+                assemblyAnchor = values.First();
                 model = values.First();
             }
             else
             {
-                clas = values[0];
+                assemblyAnchor = values[0];
                 model = values[1];
             }
 
@@ -62,7 +62,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.Windows.ExtractData
             var modelType = model.GetType();
             var nameToFind = modelType.Name + "ViewModel";
 
-            clas.GetType().Assembly.TryGetTypeByName(t => t.Name == nameToFind, $"{nameof(ModelToViewModel)}.{nameToFind}", out var viewModelType);
+            assemblyAnchor.GetType().Assembly.TryGetTypeByName(t => t.Name == nameToFind, $"{nameof(ModelToViewModel)}.{nameToFind}", out var viewModelType);
 
             // With no matching type, the input is returned as it was.
             if (viewModelType == null)

@@ -416,13 +416,13 @@ namespace UiPath.UIAutomationNext.Activities.Design.ViewModels.Activities.Base
         /// </summary>
         protected IPortableTargetPreviewViewModel CreatePreviewViewModel(ModelItem modelItem, string targetPropName = default)
         {
-            var tpvm = CreateTargetPreview();
-            tpvm.TargetPropertyName = targetPropName ?? "Target";
+            var preview = CreateTargetPreview();
+            preview.TargetPropertyName = targetPropName ?? "Target";
             // The object repository view model is attached before ModelItem, and it receives the
             // preview it belongs to.
-            tpvm.ObjectContainerViewModel = GetObjectRepositoryViewModel(tpvm);
-            tpvm.ModelItem = modelItem;
-            return (IPortableTargetPreviewViewModel)tpvm;
+            preview.ObjectContainerViewModel = GetObjectRepositoryViewModel(preview);
+            preview.ModelItem = modelItem;
+            return (IPortableTargetPreviewViewModel)preview;
         }
 
         protected virtual LibraryObjectContainerViewModel GetObjectRepositoryViewModel(BaseTargetPreviewViewModel targetPreviewViewModel)
