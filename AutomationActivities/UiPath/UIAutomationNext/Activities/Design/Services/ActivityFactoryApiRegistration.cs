@@ -270,8 +270,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.Services
                 FactoryV4 = async content =>
                 {
                     string reference = EnsureReference(content, true);
-                    var activity = await factoryV4Func(reference);
-                    return activity;
+                    return await factoryV4Func(reference);
                 }
             };
             designApi.ActivityFactory.Register(args);

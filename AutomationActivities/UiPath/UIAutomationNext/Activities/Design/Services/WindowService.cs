@@ -210,8 +210,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.Services
                     return null;
                 }
 
-                var ownerArea = _win32Service.GetWindowArea(interopHelper.Owner);
-                return ownerArea;
+                return _win32Service.GetWindowArea(interopHelper.Owner);
             }
             catch (Exception e)
             {

@@ -317,8 +317,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.ViewModels
 
         private ITargetBase GetTargetBaseActivity()
         {
-            var modelActivity = ModelItem?.GetActivity() as ITargetBase;
-            return modelActivity;
+            return ModelItem?.GetActivity() as ITargetBase;
         }
 
         private string GetActivityDisplayName()

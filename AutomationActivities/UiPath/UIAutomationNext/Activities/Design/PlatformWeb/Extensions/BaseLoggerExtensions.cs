@@ -75,7 +75,6 @@ internal static class BaseLoggerExtensions
 
     private static string Serialize(object? obj)
     {
-        var content = JsonConvert.SerializeObject(obj, s_settings);
-        return content;
+        return JsonConvert.SerializeObject(obj, s_settings);
     }
 }
