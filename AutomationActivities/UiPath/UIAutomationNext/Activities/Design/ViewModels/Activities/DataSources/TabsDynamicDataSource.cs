@@ -118,7 +118,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.ViewModels.Activities.DataSo
         public ValueTask<object> FindSelection(string[] values)
         {
             var firstValue = values?.FirstOrDefault();
-            return new ValueTask<object>(_allTabs?.FirstOrDefault(st => st.Id == firstValue) as object);
+            return new ValueTask<object>(_allTabs?.FirstOrDefault(st => st.Id == firstValue));
         }
 
         public ValueTask<IDataSource> GetDynamicDataSourceAsync(string searchText, int limit, CancellationToken ct = default)
