@@ -58,14 +58,14 @@ namespace UiPath.UIAutomationNext.Activities.Design.Recorder
 
             // One bulk query is made for all nodes; nodes missing from its result fall back to a
             // per-node lookup with retry below.
-            var bulkPositionAsync = await this._driverService.GetBulkPositionAsync(elements.Select(e => e.Element).OfType<ITargetDescriptorElement>().Select(d => ((IRegionUpdateableDescriptorElement)d).NodeX), false);
+            var bulkPositions = await this._driverService.GetBulkPositionAsync(elements.Select(e => e.Element).OfType<ITargetDescriptorElement>().Select(d => ((IRegionUpdateableDescriptorElement)d).NodeX), false);
             // The list capacity is elements.Count, since every element adds exactly one region or
             // the method returns null.
             var regions = new List<ElementRegionInfo>(elements.Count);
             foreach (var element in elements)
             {
                 var e = ((IRegionUpdateableDescriptorElement)element.Element).NodeX;
-                var rect = bulkPositionAsync.TryGetValue(e, out var r)
+                var rect = bulkPositions.TryGetValue(e, out var r)
                     ? r
                     : await this._driverService.GetPositionWithRetryAsync(e, false, true);
                 // A failed per-node lookup has the same effect as a clipped element.

@@ -413,10 +413,10 @@ namespace UiPath.UIAutomationNext.Activities.Design.Services
 
             try
             {
-                var extractAPObj = Newtonsoft.Json.JsonConvert.DeserializeObject<ActivityCreationObjectData>(input);
+                var creationData = Newtonsoft.Json.JsonConvert.DeserializeObject<ActivityCreationObjectData>(input);
 
-                sourceId = extractAPObj.Id;
-                reference = extractAPObj.Reference;
+                sourceId = creationData.Id;
+                reference = creationData.Reference;
                 return true;
             }
             catch

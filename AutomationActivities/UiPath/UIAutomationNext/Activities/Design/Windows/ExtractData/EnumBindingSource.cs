@@ -87,9 +87,9 @@ namespace UiPath.UIAutomationNext.Activities.Design.Windows.ExtractData
                 return !Localized ? enumValuesWithIndex : LocalizedEnum.GetLocalizedValues(_enumType, enumValuesWithIndex);
             // A nullable type gets one extra leading slot, which stays at the enum's zero value.
             // For example, 3 members give length 4, with the members in slots 1 to 3.
-            var tempArray = Array.CreateInstance(actualEnumType, enumValuesWithIndex.Length + 1);
-            enumValuesWithIndex.CopyTo(tempArray, 1);
-            return !Localized ? tempArray : LocalizedEnum.GetLocalizedValues(_enumType, tempArray);
+            var nullableValues = Array.CreateInstance(actualEnumType, enumValuesWithIndex.Length + 1);
+            enumValuesWithIndex.CopyTo(nullableValues, 1);
+            return !Localized ? nullableValues : LocalizedEnum.GetLocalizedValues(_enumType, nullableValues);
         }
     }
 }
