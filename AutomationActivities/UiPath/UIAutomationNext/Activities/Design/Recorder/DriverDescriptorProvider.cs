@@ -464,10 +464,10 @@ namespace UiPath.UIAutomationNext.Activities.Design.Recorder
 			// Does nothing until selection actions have been set.
 			if (_selectionActions != null)
 			{
-				IEnumerable<IDescriptorElement> enumerable = _selectionInteraction.GetApplications();
-				foreach (IDescriptorElement item in enumerable)
+				IEnumerable<IDescriptorElement> applications = _selectionInteraction.GetApplications();
+				foreach (IDescriptorElement application in applications)
 				{
-					IApplicationDescriptorElement appDescriptor = item as IApplicationDescriptorElement;
+					IApplicationDescriptorElement appDescriptor = application as IApplicationDescriptorElement;
 					// Only applications with CV enabled in project settings are processed.
 					if (appDescriptor != null && IsCvEnabledInProjectSettings(appDescriptor))
 					{
