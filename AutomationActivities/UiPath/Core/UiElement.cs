@@ -302,7 +302,7 @@ namespace UiPath.Core
         /// of the columns that identify the row. The SAP GUI's table is read through its scripting,
         /// which the driver here does not reach.
         /// </summary>
-        public void GetWhereClause(UiElement node, out string focused, out string[] focusedRow, out string[] focusedRow2,
+        public void GetWhereClause(UiElement node, out string focused, out string[] level0Columns, out string[] level1Columns,
             out string[] columnNames, out string[] columnValues)
         {
             throw new NotSupportedException("Reading an SAP table needs the SAP GUI scripting of the automation driver.");

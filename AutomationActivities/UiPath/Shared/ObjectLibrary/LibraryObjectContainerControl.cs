@@ -98,11 +98,11 @@ namespace UiPath.Shared.ObjectLibrary
                     False = Visibility.Collapsed
                 },
             };
-            var btn = Template?.FindName("showObjectLinkButton", this) as Button;
-            if (btn != null)
+            var linkButton = Template?.FindName("showObjectLinkButton", this) as Button;
+            if (linkButton != null)
             {
-                btn.SetBinding(VisibilityProperty, b);
-                btn.Click += (sender, e) =>
+                linkButton.SetBinding(VisibilityProperty, b);
+                linkButton.Click += (sender, e) =>
                 {
                     ExecuteOnInputPriority(() =>
                     {
@@ -128,11 +128,11 @@ namespace UiPath.Shared.ObjectLibrary
                     False = Visibility.Collapsed
                 },
             };
-            var btn2 = Template?.FindName("showObjectNotLinkedButton", this) as Button;
-            if (btn2 != null)
+            var notLinkedButton = Template?.FindName("showObjectNotLinkedButton", this) as Button;
+            if (notLinkedButton != null)
             {
-                btn2.SetBinding(VisibilityProperty, b);
-                btn2.Click += (sender, e) =>
+                notLinkedButton.SetBinding(VisibilityProperty, b);
+                notLinkedButton.Click += (sender, e) =>
                 {
                     ExecuteOnInputPriority(() =>
                     {

@@ -280,11 +280,11 @@ namespace UiPath.Core.Activities.Design
                     null,
                     elem,
                     parentSelector.GetTags(),
-                    out var hce);
+                    out var hierarchy);
 
             if (res)
             {
-                Hierarchy = hce;
+                Hierarchy = hierarchy;
                 // The selector is replaced only after a successful repair, so a failed repair
                 // leaves the edit unchanged.
                 Selector = selClone;

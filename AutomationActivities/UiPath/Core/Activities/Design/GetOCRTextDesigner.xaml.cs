@@ -51,9 +51,9 @@ public partial class GetOCRTextDesigner
                 if (handler.Properties.Find("ExtractWords") is not null)
                 {
                     // Words are extracted only when WordsInfo is bound to an expression.
-                    var flag = ModelItem.Properties["WordsInfo"].ComputedValue != null && ModelItem.Properties["WordsInfo"].Value.Properties["Expression"].Value != null;
+                    var extractWords = ModelItem.Properties["WordsInfo"].ComputedValue != null && ModelItem.Properties["WordsInfo"].Value.Properties["Expression"].Value != null;
 
-                    handler.Properties["ExtractWords"].SetValue(flag);
+                    handler.Properties["ExtractWords"].SetValue(extractWords);
                 }
             }
         }
@@ -72,8 +72,8 @@ public partial class GetOCRTextDesigner
             var handler = ModelItem.Properties["OCREngine"].Value.Properties["Handler"].Value;
             if (handler is not null && handler.GetCurrentValue() is not null && handler.Properties.Find("ExtractWords") is not null)
             {
-                var flag = ModelItem.Properties["WordsInfo"].ComputedValue != null && ModelItem.Properties["WordsInfo"].Value.Properties["Expression"].Value != null;
-                handler.Properties["ExtractWords"].SetValue(flag);
+                var extractWords = ModelItem.Properties["WordsInfo"].ComputedValue != null && ModelItem.Properties["WordsInfo"].Value.Properties["Expression"].Value != null;
+                handler.Properties["ExtractWords"].SetValue(extractWords);
             }
         }
         catch

@@ -233,24 +233,24 @@ namespace UiPath.Core.Activities.Design
             Type genericArgumentType = ArgumentFactoryHelper.GetTypeOfValue().MakeGenericType(property.PropertyType.GetGenericArguments());
             var argument = Activator.CreateInstance(genericArgumentType);
             dynamic value = property.ComputedValue;
-            string str = "";
+            string currentText = "";
             // Text expressions expose ExpressionText, and literals expose Value. The dynamic
             // access that fails falls through to the other.
             try
             {
-                str = (value == null ? string.Empty : (string)value.Expression.ExpressionText);
+                currentText = (value == null ? string.Empty : (string)value.Expression.ExpressionText);
             }
             catch
             {
-                str = (value == null ? string.Empty : (string)value.Expression.Value);
+                currentText = (value == null ? string.Empty : (string)value.Expression.Value);
             }
 
             // Appends only when the current text ends with a '+' (trailing whitespace allowed),
             // e.g. "a + " plus "b" gives "a + b". Any other text is replaced, so empty or null
             // values always get just the new expression.
-            if (Regex.IsMatch(str, @"\s*[+]\s*$"))
+            if (Regex.IsMatch(currentText, @"\s*[+]\s*$"))
             {
-                ((dynamic)argument).ExpressionText = str + expression;
+                ((dynamic)argument).ExpressionText = currentText + expression;
             }
             else
             {

@@ -800,8 +800,8 @@ namespace UiPath.Shared.ObjectLibrary.Services
                 return null;
             }
 
-            var respo = await Repo;
-            var sourceId = (respo as DesignRepository)?.WritableSourceId;
+            var repo = await Repo;
+            var sourceId = (repo as DesignRepository)?.WritableSourceId;
             LibraryObject result;
             // No ObjectRef means a new object is created. Otherwise the chosen existing object is
             // updated.
@@ -810,12 +810,12 @@ namespace UiPath.Shared.ObjectLibrary.Services
                 var obj = new LibraryObject(criteria.Type) { Reference = criteria.ObjectRef, Name = criteria.Name, CreatedBy = new List<string> { typeof(LibraryService).Assembly.FullName }, Description = criteria.Description, ParentRef = criteria.ParentRef, TaxonomyType = criteria.TaxonomyType };
                 using (await DesignApi.Objects.BeginEditAsync(sourceId, new[] { obj.ParentRef }))
                 {
-                    result = await respo.Add(obj, ct, criteria.ParentRef);
+                    result = await repo.Add(obj, ct, criteria.ParentRef);
                 }
             }
             else
             {
-                var obj = await respo.Get(criteria.ObjectRef, ct);
+                var obj = await repo.Get(criteria.ObjectRef, ct);
                 // Name and TaxonomyType always take the dialog's values, even null. Description is
                 // kept when the dialog leaves it null.
                 obj.Name = criteria.Name;
@@ -826,7 +826,7 @@ namespace UiPath.Shared.ObjectLibrary.Services
                 // holds only the parent.
                 using (await DesignApi.Objects.BeginEditAsync(sourceId, new[] { obj.ParentRef, obj.Reference }))
                 {
-                    result = await respo.Update(obj, ct);
+                    result = await repo.Update(obj, ct);
                 }
             }
 
@@ -836,7 +836,7 @@ namespace UiPath.Shared.ObjectLibrary.Services
                 await ToLibraryObject(source, result, ct);
             }
 
-            DesignApi?.Objects?.NotifyObjectChanged((respo as DesignRepository)?.WritableSourceId, result.Reference);
+            DesignApi?.Objects?.NotifyObjectChanged((repo as DesignRepository)?.WritableSourceId, result.Reference);
             DesignApi?.Objects?.Focus(sourceId, result.Reference);
             return result;
         }

@@ -104,10 +104,10 @@ internal partial class ExpandALVHierarchicalTableDesigner : BaseSelectDesigner, 
         {
             table = node.Parent();
 
-            table.GetWhereClause(node, out focused, out var focusedRow, out var focusedRow2, out columnNames,
+            table.GetWhereClause(node, out focused, out var level0Columns, out var level1Columns, out columnNames,
                 out columnValues);
-            columns0 = focusedRow;
-            columns1 = focusedRow2;
+            columns0 = level0Columns;
+            columns1 = level1Columns;
         }
         catch (Exception ex)
         {
