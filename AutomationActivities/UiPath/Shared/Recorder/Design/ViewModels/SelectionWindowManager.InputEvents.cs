@@ -96,8 +96,8 @@ internal partial class SelectionWindowManager : ISelectionWindowManager
             return;
         }
 
-        var pmA = ToPerMonitorAware(args);
-        MouseMoveInternal(sender, pmA);
+        var perMonitorAwareArgs = ToPerMonitorAware(args);
+        MouseMoveInternal(sender, perMonitorAwareArgs);
     }
 
     private void SelectionWindowMouseDown(object sender, MouseInputEventArgs args)
@@ -107,8 +107,8 @@ internal partial class SelectionWindowManager : ISelectionWindowManager
             return;
         }
 
-        var pmA = ToPerMonitorAware(args);
-        MouseDownInternal(sender, pmA);
+        var perMonitorAwareArgs = ToPerMonitorAware(args);
+        MouseDownInternal(sender, perMonitorAwareArgs);
     }
 
     /// <summary>
@@ -126,8 +126,8 @@ internal partial class SelectionWindowManager : ISelectionWindowManager
     {
         // Mouse up is not gated by IsInteractive or the provider check, so a release is still seen
         // after a press that the window handled.
-        var pmA = ToPerMonitorAware(args);
-        MouseUpInternalAsync(sender, pmA).DoNotAwait();
+        var perMonitorAwareArgs = ToPerMonitorAware(args);
+        MouseUpInternalAsync(sender, perMonitorAwareArgs).DoNotAwait();
     }
 
     private void SelectionWindowKeyDown(object sender, KeyboardInputEventArgs args)
