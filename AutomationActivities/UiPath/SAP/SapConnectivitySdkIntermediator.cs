@@ -27,8 +27,7 @@ namespace UiPath.SAP
 
         protected override object GetSapWinGuiSdk(Sap.AutomationConnectivitySdk sapConnectivitySdk)
         {
-            var sapWinGuiSdk = sapConnectivitySdk.GetWinGuiSdk();
-            return sapWinGuiSdk;
+            return sapConnectivitySdk.GetWinGuiSdk();
         }
 
         public override bool IsBrowser()

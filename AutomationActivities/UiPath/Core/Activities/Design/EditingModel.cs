@@ -194,8 +194,7 @@ namespace UiPath.Core.Activities.Design
 
         public SelectorAttr[] GetAttributes()
         {
-            var attrs = GetAttributes(Attributes);
-            return attrs;
+            return GetAttributes(Attributes);
         }
 
         private SelectorAttr[] GetAttributes(Dictionary<string, List<SelectorAttribute>> attributes, bool isParent = false)
@@ -219,8 +218,7 @@ namespace UiPath.Core.Activities.Design
 
         public SelectorAttr[] GetParentAttributes()
         {
-            var attrs = GetAttributes(ParentAttributes, true);
-            return attrs;
+            return GetAttributes(ParentAttributes, true);
         }
 
         public void ChangeValues(string oldVal, string newVal)

@@ -74,8 +74,7 @@ namespace UiPath.Core.Activities.Design
         /// </summary>
         public static bool IsImageHash(string image)
         {
-            var match = System.Text.RegularExpressions.Regex.IsMatch(image, "[0-9a-z]{32}");
-            return match;
+            return System.Text.RegularExpressions.Regex.IsMatch(image, "[0-9a-z]{32}");
         }
 
         /// <summary>

@@ -299,8 +299,7 @@ namespace UiPath.Core.Activities.Design
             }
 
             var parentSelectorInArg = customizer.GetTopLevelSelector(refMi, request.SelectorPropertyName);
-            var parentSelectorView = s_viewService.Value.ArgumentToStringView(parentSelectorInArg);
-            return parentSelectorView;
+            return s_viewService.Value.ArgumentToStringView(parentSelectorInArg);
         }
 
         private static bool IsTriggerSelector(IOpenSelectorEditorRequest request)

@@ -150,8 +150,7 @@ internal class UIADescriptorProvider : IUIADescriptorProvider
         // Result codes with no specific rendering fall back to a plain fill with no icon.
         var elementRendering = resultCode.GetElementRendering() ?? ElementRendering.FillWithNoIcon;
 
-        var elementInfo = new ElementInfo(null, descriptorElement, elementType, ElementStatus.Valid, elementRendering);
-        return elementInfo;
+        return new ElementInfo(null, descriptorElement, elementType, ElementStatus.Valid, elementRendering);
     }
 
     /// <inheritdoc />
