@@ -155,9 +155,7 @@ namespace UiPath.Core.Activities.Design
             var computedChildActivity = ModelFactory.CreateItem(activity.GetEditingContext(), childActivity);
             // The expression names a variable, so the selector comes from the activity that
             // produces that variable.
-            var selector = ComputeActivitySelector(computedChildActivity, variableToActivityMap, step + 1);
-
-            return selector;
+            return ComputeActivitySelector(computedChildActivity, variableToActivityMap, step + 1);
         }
 
         public static string GetSelector(ModelItem activity)
