@@ -52,14 +52,13 @@ namespace UiPath.SAP
 
         private string GetLogHeaders()
         {
-            var res = $"OrgID={OrgID}," +
-                      $"TenantID={TenantID}," +
-                      $"JobID={JobID}," +
-                      $"UiPathArtifactID={UiPathArtifactID}," +
-                      $"UiPathProjectID={UiPathProjectID}," +
-                      $"ProcessKey={ProcessKey}," +
-                      $"CurrentRunMode={CurrentRunMode}";
-            return res;
+            return $"OrgID={OrgID}," +
+                   $"TenantID={TenantID}," +
+                   $"JobID={JobID}," +
+                   $"UiPathArtifactID={UiPathArtifactID}," +
+                   $"UiPathProjectID={UiPathProjectID}," +
+                   $"ProcessKey={ProcessKey}," +
+                   $"CurrentRunMode={CurrentRunMode}";
         }
 
         public Guid OrgID { get; }
