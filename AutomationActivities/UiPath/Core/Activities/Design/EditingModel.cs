@@ -42,7 +42,7 @@ namespace UiPath.Core.Activities.Design
                         where !s_excludedAttributes.Contains(x.GetName())
                         select x;
 
-            return (from x in attrs group x by ((object)x.GetValue()).ToString()).ToDictionary(x => x.Key, x => x.ToList());
+            return (from x in attrs group x by x.GetValue().ToString()).ToDictionary(x => x.Key, x => x.ToList());
         }
 
         private string _selectorString;

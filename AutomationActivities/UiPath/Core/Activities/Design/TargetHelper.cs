@@ -297,7 +297,7 @@ namespace UiPath.Core.Activities.Design
                     // Names in several scopes map to one key, and the last scope seen wins.
                     collection = collection.Concat(modelActivity.Properties["Variables"].Collection.Where(x =>
                     {
-                        var name = ((object)x.Properties["Name"].ComputedValue).ToString();
+                        var name = x.Properties["Name"].ComputedValue.ToString();
                         if (currentVars.Contains(name))
                             return false;
 
@@ -370,7 +370,7 @@ namespace UiPath.Core.Activities.Design
         public static void UpdateDisplayName(ModelItem modelActivity, UiElement node)
         {
             var activityObject = modelActivity.GetCurrentValue() as Activity;
-            var displayName = ((object)activityObject).GetType().DisplayName() ?? ((object)activityObject).GetType().FriendlyName().CleanDashUnderscore();
+            var displayName = activityObject.GetType().DisplayName() ?? activityObject.GetType().FriendlyName().CleanDashUnderscore();
             var suffix = node == null ? string.Empty : node.GetFriendlyName(false);
             if (activityObject.DisplayName == displayName)
             {
