@@ -41,10 +41,10 @@ namespace UiPath.Interop.Shared.Runtime
                     try
                     {
                         var referencedAssembly = Assembly.Load(referencedAssemblyName);
-                        var companyAtr = referencedAssembly.GetCustomAttribute<AssemblyCompanyAttribute>();
+                        var companyAttribute = referencedAssembly.GetCustomAttribute<AssemblyCompanyAttribute>();
                         // The walk does not follow assemblies from other companies, so their
                         // references are never visited either.
-                        if (companyAtr?.Company != DependenciesCompanyName)
+                        if (companyAttribute?.Company != DependenciesCompanyName)
                         {
                             continue;
                         }

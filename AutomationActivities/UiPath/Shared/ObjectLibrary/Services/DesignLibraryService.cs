@@ -575,10 +575,10 @@ namespace UiPath.Shared.ObjectLibrary.Services
                     continue;
                 }
 
-                var r = NormalizeImage(attr, elm, currentPath, images);
-                if (r != null)
+                var imageRef = NormalizeImage(attr, elm, currentPath, images);
+                if (imageRef != null)
                 {
-                    yield return r;
+                    yield return imageRef;
                 }
             }
 
@@ -943,15 +943,15 @@ namespace UiPath.Shared.ObjectLibrary.Services
             // not seen.
             if (!_isEnforced.HasValue)
             {
-                var r = IsSupported();
+                var enforced = IsSupported();
                 var c = _designerContract.Value;
-                r = r && c.With("StudioDesignSettingsV1")
+                enforced = enforced && c.With("StudioDesignSettingsV1")
                          .TryInvoke(c => c.UnSafe().StudioDesignSettings?.ModernBehavior)
                          .GetValueOrDefault();
-                r = r && c.With(ObjectRepositorySettings.FeatureKey)
+                enforced = enforced && c.With(ObjectRepositorySettings.FeatureKey)
                          .TryInvoke(c => c.UnSafe().ObjectLibrary?.DesignTimeEnforced)
                          .GetValueOrDefault();
-                _isEnforced = r;
+                _isEnforced = enforced;
             }
 
             return _isEnforced.Value;

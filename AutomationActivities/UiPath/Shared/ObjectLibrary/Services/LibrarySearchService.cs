@@ -138,11 +138,11 @@ namespace UiPath.Shared.ObjectLibrary.Services
         {
             var all = new List<LibraryObject>();
 
-            var c = await (await Repository).Enumerate(obj.Reference, ct);
-            all.AddRange(c);
-            foreach (var i in c)
+            var children = await (await Repository).Enumerate(obj.Reference, ct);
+            all.AddRange(children);
+            foreach (var child in children)
             {
-                all.AddRange(await Enumerate(i, ct));
+                all.AddRange(await Enumerate(child, ct));
             }
 
             return all;
