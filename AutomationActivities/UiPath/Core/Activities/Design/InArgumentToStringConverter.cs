@@ -40,12 +40,12 @@ namespace UiPath.Core.Activities.Design
         public object ConvertBack(object value, Type targetType,
             object parameter, CultureInfo culture)
         {
-            var casted = value as string;
-            if (!string.IsNullOrEmpty(casted))
+            var text = value as string;
+            if (!string.IsNullOrEmpty(text))
             {
                 if (targetType == typeof(InArgument<string>))
-                    return new InArgument<string>(casted);
-                return casted;
+                    return new InArgument<string>(text);
+                return text;
             }
 
             return null;
