@@ -13,9 +13,9 @@ namespace UiPath.UIAutomationNext
         /// An element is an extract-data one when it keeps extraction metadata, or when its target
         /// was indicated for an extraction.
         /// </summary>
-        public static bool IsExtractDataObject(IObjectReference data, string extractMetadata, LibraryObject obj)
+        public static bool IsExtractDataObject(IObjectReference data, string extractMetadata, LibraryObject libraryObject)
         {
-            if (obj == null)
+            if (libraryObject == null)
             {
                 return false;
             }

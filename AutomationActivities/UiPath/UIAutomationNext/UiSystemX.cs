@@ -32,17 +32,17 @@ namespace UiPath.UIAutomationNext
             {
                 var arguments = request.Arguments;
 
-                var flag = StartApplicationFlags.None;
+                var startFlags = StartApplicationFlags.None;
 
-                // Blank arguments go through unchanged and keep the None flag. Non-blank ones are
+                // Blank arguments go through unchanged and keep the None startFlags. Non-blank ones are
                 // prefixed with the quoted file path.
                 if (!string.IsNullOrWhiteSpace(arguments))
                 {
                     arguments = FormatArguments(request.FilePath, request.Arguments);
-                    flag = StartApplicationFlags.HasArguments;
+                    startFlags = StartApplicationFlags.HasArguments;
                 }
 
-                var uiNode = _uiSystem.StartInteractiveApplication(request.Selector, request.FilePath, arguments, flag);
+                var uiNode = _uiSystem.StartInteractiveApplication(request.Selector, request.FilePath, arguments, startFlags);
 
                 if (uiNode == null)
                 {

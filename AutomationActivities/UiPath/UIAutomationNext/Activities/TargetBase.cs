@@ -455,9 +455,9 @@ namespace UiPath.UIAutomationNext.Activities
                 {
                     await this._runtimeActivityMonitorService.Value.ActivityFaultedAsync(activityInstanceId, ex, cancellationToken);
                 }
-                catch (Exception ex2)
+                catch (Exception reportException)
                 {
-                    if (ex2 is SkipActivityException) return null;
+                    if (reportException is SkipActivityException) return null;
                     throw;
                 }
 

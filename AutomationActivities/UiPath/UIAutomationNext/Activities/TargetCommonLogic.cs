@@ -340,9 +340,9 @@ internal class TargetCommonLogic
                     if (runtimeContext.IsVerificationContext && 
                         runtimeContext.Activity is IVerifyExecutionActivity verifyExecutionActivity)
                     {
-                        var options2 = verifyExecutionActivity.VerifyOptions;
-                        if (!string.IsNullOrWhiteSpace(options2?.DisplayName))
-                            activityDisplayName = options2.DisplayName;
+                        var verifyOptions = verifyExecutionActivity.VerifyOptions;
+                        if (!string.IsNullOrWhiteSpace(verifyOptions?.DisplayName))
+                            activityDisplayName = verifyOptions.DisplayName;
                     }
 
                     runtimeLogger?.Log(request.GetLogMessage(activityDisplayName),

@@ -76,10 +76,10 @@ namespace UiPath.UIAutomationNext.Activities.Rules
                     yield return GetRuleSelector(selectorArg.DefinedExpression);
                 }
 
-                var selectorArg2 = activityModel.GetProperty(UiPath_Core_Activities.Target)?.GetArgument(UiPath_Core_Activities.Selector);
-                if (selectorArg2 != null)
+                var targetSelectorArg = activityModel.GetProperty(UiPath_Core_Activities.Target)?.GetArgument(UiPath_Core_Activities.Selector);
+                if (targetSelectorArg != null)
                 {
-                    yield return GetRuleSelector(selectorArg2.DefinedExpression);
+                    yield return GetRuleSelector(targetSelectorArg.DefinedExpression);
                 }
             }
         }

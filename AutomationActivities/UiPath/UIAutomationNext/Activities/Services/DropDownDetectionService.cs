@@ -117,7 +117,7 @@ internal class DropDownDetectionService : IDropDownDetectionService
         var topSearchArea = new Rectangle(mainArea.X, mainArea.Top - Distance - 5, mainArea.Width, Distance);
         // Starts 50 pixels above the dropdown's Y and, being 100 high, overlaps the dropdown
         // itself, catching lists that cover it.
-        var topSearchArea2 = new Rectangle(mainArea.X, mainArea.Y - 50, mainArea.Width, Distance);
+        var overlappingTopSearchArea = new Rectangle(mainArea.X, mainArea.Y - 50, mainArea.Width, Distance);
 
         var downResult = Rectangle.Empty;
         var upResult = Rectangle.Empty;
@@ -141,7 +141,7 @@ internal class DropDownDetectionService : IDropDownDetectionService
             {
                 downResult = r;
             }
-            else if (upResult.IsEmpty && topSearchArea2.IntersectsWith(r))
+            else if (upResult.IsEmpty && overlappingTopSearchArea.IntersectsWith(r))
             {
                 upResult = r;
             }

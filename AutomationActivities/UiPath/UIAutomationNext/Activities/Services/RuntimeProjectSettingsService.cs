@@ -81,9 +81,9 @@ internal class RuntimeProjectSettingsService : IRuntimeProjectSettingsService
 
     public bool TryGetValue<T>(string key, out T value)
     {
-        if (_settingKeyValues.TryGetValue(key, out var obj))
+        if (_settingKeyValues.TryGetValue(key, out var storedValue))
         {
-            value = (T)obj;
+            value = (T)storedValue;
             return true;
         }
 

@@ -330,13 +330,13 @@ internal class RuntimeUIAutomationClientService : IRuntimeUIAutomationClientServ
 				StatusMessage = UiPath_UIAutomationNext.ResponseNotAvailable
 			};
 		}
-		catch (ClipboardAIResponseNotAvailableException ex2)
+		catch (ClipboardAIResponseNotAvailableException ex)
 		{
-			logger.Error?.Write("[ClipboardAIResponseNotAvailableException]: " + ex2.Message + Environment.NewLine + ex2.StackTrace);
+			logger.Error?.Write("[ClipboardAIResponseNotAvailableException]: " + ex.Message + Environment.NewLine + ex.StackTrace);
 			return new OpenResponse
 			{
 				StatusCode = OpenOperationStatusCode.Failed,
-				StatusMessage = ex2.Message
+				StatusMessage = ex.Message
 			};
 		}
 		catch (OperationCanceledException)
@@ -408,15 +408,15 @@ internal class RuntimeUIAutomationClientService : IRuntimeUIAutomationClientServ
 				StatusMessage = UiPath_UIAutomationNext.ResponseNotAvailable
 			};
 		}
-		catch (ClipboardAIResponseNotAvailableException ex2)
+		catch (ClipboardAIResponseNotAvailableException ex)
 		{
-			logger.Error?.Write("[ClipboardAIResponseNotAvailableException]: " + ex2.Message + Environment.NewLine + ex2.StackTrace);
+			logger.Error?.Write("[ClipboardAIResponseNotAvailableException]: " + ex.Message + Environment.NewLine + ex.StackTrace);
 			return new PasteClipboardAISchemaResponse
 			{
 				IsFullSchemaExecuted = false,
 				Mappings = Array.Empty<KeyValuePair<string, string>>(),
 				StatusCode = PasteOperationStatusCode.Failed,
-				StatusMessage = ex2.Message
+				StatusMessage = ex.Message
 			};
 		}
 		catch (OperationCanceledException)
@@ -528,8 +528,8 @@ internal class RuntimeUIAutomationClientService : IRuntimeUIAutomationClientServ
 		_languageResolver.Value.TryGetEnvironmentCultureInfo(out var cultureInfo);
 		if (isInitialized)
 		{
-			bool flag = (object)cultureInfo == null || ((object)cultureInfo).Equals(_currentClipboardAICultureInfo);
-			if (flag)
+			bool cultureUnchanged = (object)cultureInfo == null || ((object)cultureInfo).Equals(_currentClipboardAICultureInfo);
+			if (cultureUnchanged)
 			{
 				return _clipboardAIConnector;
 			}
@@ -699,17 +699,17 @@ internal class RuntimeUIAutomationClientService : IRuntimeUIAutomationClientServ
 		{
 			return null;
 		}
-		SchemaData obj = source as SchemaData;
-		Schema schema = ((obj != null) ? obj.RawSchema : null);
-		string text = (!string.IsNullOrWhiteSpace(title)) ? title : schema?.IndicateElementData?.GetDisplayName();
-		logger.Debug?.Write("Using source title: " + text + ".");
+		SchemaData schemaData = source as SchemaData;
+		Schema schema = ((schemaData != null) ? schemaData.RawSchema : null);
+		string sourceTitle = (!string.IsNullOrWhiteSpace(title)) ? title : schema?.IndicateElementData?.GetDisplayName();
+		logger.Debug?.Write("Using source title: " + sourceTitle + ".");
 		if (source is FileSchemaData fileSchemaData)
 		{
 			logger.Debug?.Write("Using FilePath: `" + fileSchemaData.FilePath + "`.");
 		}
 		return new ClipboardAISourceData
 		{
-			Title = text,
+			Title = sourceTitle,
 			Payload = GetSourcePayload(source)
 		};
 	}

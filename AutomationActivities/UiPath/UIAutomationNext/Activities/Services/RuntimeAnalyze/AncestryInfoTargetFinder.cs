@@ -133,7 +133,7 @@ internal class AncestryInfoTargetFinder : BaseTargetFuzzyFinder, IAncestryInfoTa
         var targetFuzzySelectorsWithTextAttr = new Dictionary<ITarget, List<string>>();
         foreach (var targetAttributes in targetsAttributes)
         {
-            var target1 = targetAttributes.Item1;
+            var targetOrAnchor = targetAttributes.Item1;
             var attributes = targetAttributes.Item2;
 
             // Skip the first element of the ancestry chain when it is the selected one
@@ -153,7 +153,7 @@ internal class AncestryInfoTargetFinder : BaseTargetFuzzyFinder, IAncestryInfoTa
                 return null;
             }
 
-            AddOrSetFuzzyTextAttribute(targetFuzzySelectorsWithTextAttr, target1, fuzzyTagCandidates);
+            AddOrSetFuzzyTextAttribute(targetFuzzySelectorsWithTextAttr, targetOrAnchor, fuzzyTagCandidates);
         }
 
         return targetFuzzySelectorsWithTextAttr;

@@ -128,9 +128,9 @@ namespace UiPath.UIAutomationNext.Activities.Services.RuntimeAnalyze
         {
             // Needs both a resolved UI node and a match score of at least 0.9. A null score
             // compares false, so it is rejected.
-            bool flag = searchResult?.Target?.UiNode != null && searchResult.Target?.ElementMatch?.Score >= 0.9;
-            this.Logger.Debug?.Write($"Search result with ElementMatch.Score {searchResult?.Target?.ElementMatch?.Score} is valid: {flag}");
-            return flag;
+            bool isValid = searchResult?.Target?.UiNode != null && searchResult.Target?.ElementMatch?.Score >= 0.9;
+            this.Logger.Debug?.Write($"Search result with ElementMatch.Score {searchResult?.Target?.ElementMatch?.Score} is valid: {isValid}");
+            return isValid;
         }
 
         protected async Task<ISearchResult> GetSearchResult(ActivityRuntimeTargetContext runtimeContext, ITarget target,

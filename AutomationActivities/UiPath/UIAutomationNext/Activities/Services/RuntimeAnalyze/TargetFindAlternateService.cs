@@ -710,11 +710,11 @@ internal partial class TargetFindAlternateService : ITargetFindAlternateService
                 m.Region.AreSameProportion(unmatchedTargetOrAnchor.DesignTimeRectangle, GeometricMatchThreshold))
             .ToList();
         List<IUiNodeElementMatch> alternativeMatches = new();
-        if (targetFuzzySelectorsWithTextAttr.TryGetValue(unmatchedTargetOrAnchor, out var fuzzySelectorWithTextAttr2))
+        if (targetFuzzySelectorsWithTextAttr.TryGetValue(unmatchedTargetOrAnchor, out var fuzzySelectorsWithText))
         {
             MatchTextWithScore bestMatch;
             IList<IUiNodeElementMatch> textAlternativeMatches;
-            (bestMatch, textAlternativeMatches) = await GetFuzzyTextBestMatch(fuzzySelectorWithTextAttr2, geometricSimilarNodes, token);
+            (bestMatch, textAlternativeMatches) = await GetFuzzyTextBestMatch(fuzzySelectorsWithText, geometricSimilarNodes, token);
             if (bestMatch != null)
             {
                 return (bestMatch, textAlternativeMatches);
@@ -734,21 +734,21 @@ internal partial class TargetFindAlternateService : ITargetFindAlternateService
                 new MatchTextWithScore(a,
                     string.Empty,
                     a.Score)).OrderByDescending(a => a.Score).ToList();
-        var bestMatch2 = matches.FirstOrDefault();
+        var geometricBestMatch = matches.FirstOrDefault();
 
         //if fuzzy matches contains duplicates, we discard them all
-        if (bestMatch2 != null && IsBestMatchDuplicated(matches, bestMatch2))
+        if (geometricBestMatch != null && IsBestMatchDuplicated(matches, geometricBestMatch))
         {
             _logger.Debug?.Write(
-                $"No best match because there are multiple matches with highest score {bestMatch2.Score}");
+                $"No best match because there are multiple matches with highest score {geometricBestMatch.Score}");
             return (null, alternativeMatches);
         }
 
         // best match is set, store the alternative matches
         alternativeMatches.AddRange(geometricSimilarNodes
-            .Where(a => bestMatch2?.Match != a && a.Score >= AlternativeMatchesThreshold).ToList());
-        _logger.Debug?.Write($"Best match with score: {bestMatch2?.Score}");
-        return (bestMatch2, alternativeMatches);
+            .Where(a => geometricBestMatch?.Match != a && a.Score >= AlternativeMatchesThreshold).ToList());
+        _logger.Debug?.Write($"Best match with score: {geometricBestMatch?.Score}");
+        return (geometricBestMatch, alternativeMatches);
     }
 
     private async Task<(MatchTextWithScore, IList<IUiNodeElementMatch>)> GetFuzzyTextBestMatch(List<string> textAttributes, List<IUiNodeElementMatch> uiNodeMatches, CancellationToken token)
