@@ -412,7 +412,7 @@ namespace UiPath.UIAutomationNext.Activities.Services
             _runtimeUIAutomationClientService.Initialize(context);
             _runtimeGovernanceService.Initialize(context.GetGovernanceService());
             _a4RRuntimeGovernanceService.Initialize(context);
-            _consumptionHeaderService.Initialize((object)context);
+            _consumptionHeaderService.Initialize(context);
             // The analyzer is initialized last, after the services it may depend on.
             _runtimeActivityAnalyzer.Initialize(executorRuntime, context);
         }

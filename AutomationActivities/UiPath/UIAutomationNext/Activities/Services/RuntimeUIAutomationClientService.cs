@@ -528,7 +528,7 @@ internal class RuntimeUIAutomationClientService : IRuntimeUIAutomationClientServ
 		_languageResolver.Value.TryGetEnvironmentCultureInfo(out var cultureInfo);
 		if (isInitialized)
 		{
-			bool cultureUnchanged = (object)cultureInfo == null || ((object)cultureInfo).Equals(_currentClipboardAICultureInfo);
+			bool cultureUnchanged = cultureInfo == null || cultureInfo.Equals(_currentClipboardAICultureInfo);
 			if (cultureUnchanged)
 			{
 				return _clipboardAIConnector;
