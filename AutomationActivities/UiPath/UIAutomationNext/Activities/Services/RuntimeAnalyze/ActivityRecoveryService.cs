@@ -456,8 +456,7 @@ internal class ActivityRecoveryService : IActivityRecoveryService
 
         try
         {
-            var result = await _targetFindService.FindAsync(request, token);
-            return result;
+            return await _targetFindService.FindAsync(request, token);
         }
         catch (Exception exception)
         {

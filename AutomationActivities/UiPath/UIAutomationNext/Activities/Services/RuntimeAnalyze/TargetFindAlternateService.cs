@@ -650,8 +650,7 @@ internal partial class TargetFindAlternateService : ITargetFindAlternateService
             FuzzyOptions = new FuzzyOptions(),
             TextMatchingStrategy = TextMatchingStrategy.SemanticSearch
         };
-        var result = await _targetFindService.FindAsync(request, token);
-        return result;
+        return await _targetFindService.FindAsync(request, token);
     }
 
     private async Task<ISearchResult> GetSemanticMatchTargetAndAnchors(ActivityRuntimeTargetContext runtimeContext,
@@ -698,8 +697,7 @@ internal partial class TargetFindAlternateService : ITargetFindAlternateService
             FuzzyOptions = new FuzzyOptions(),
             TextMatchingStrategy = TextMatchingStrategy.SemanticSearch
         };
-        var result = await _targetFindService.FindAsync(request, token);
-        return result;
+        return await _targetFindService.FindAsync(request, token);
     }
 
     private async Task<(MatchTextWithScore, IList<IUiNodeElementMatch>)> GetFuzzyBestMatch(Dictionary<ITarget, List<string>> targetFuzzySelectorsWithTextAttr, ITarget unmatchedTargetOrAnchor, List<IUiNodeElementMatch> uiNodeMatches, CancellationToken token)
