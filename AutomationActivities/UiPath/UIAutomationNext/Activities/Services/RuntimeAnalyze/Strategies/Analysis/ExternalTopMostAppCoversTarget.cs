@@ -114,13 +114,13 @@ internal class ExternalTopMostAppCoversTarget : ExternalAppCoversTarget
 
             if (await _driverAsyncService.IsMinimizedAsync(popupNode))
             {
-                Logger.Debug?.Write($"Window from process {window.ProcessId} is minimized"); //UIAUT-1199 skip minimized applications
+                Logger.Debug?.Write($"Window from process {window.ProcessId} is minimized"); // skip minimized applications
                 continue;
             }
 
             if (_driverService.IsWindowsTaskbar(popupNode))
             {
-                Logger.Debug?.Write($"Skipping taskbar with process id {window.ProcessId}"); //UIAUT-1199 skip windows taskbar
+                Logger.Debug?.Write($"Skipping taskbar with process id {window.ProcessId}"); // skip windows taskbar
                 continue;
             }
 
