@@ -174,8 +174,8 @@ namespace UiPath.UIAutomationNext.Activities.Rules
 
             // Anchors are read in order and the first missing one ends the whole sequence, so a
             // gap hides every anchor after it.
-            var p = new[] { UiPath_UIAutomationNext.PropertyAnchor1, UiPath_UIAutomationNext.PropertyAnchor2, UiPath_UIAutomationNext.PropertyAnchor3, UiPath_UIAutomationNext.PropertyAnchor4 };
-            foreach (var anchor in p)
+            var anchorPropertyNames = new[] { UiPath_UIAutomationNext.PropertyAnchor1, UiPath_UIAutomationNext.PropertyAnchor2, UiPath_UIAutomationNext.PropertyAnchor3, UiPath_UIAutomationNext.PropertyAnchor4 };
+            foreach (var anchor in anchorPropertyNames)
             {
                 var property = target.GetProperty(anchor);
                 if (property == null)

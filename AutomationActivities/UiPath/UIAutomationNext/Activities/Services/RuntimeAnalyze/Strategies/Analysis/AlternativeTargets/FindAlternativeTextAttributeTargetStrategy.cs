@@ -55,9 +55,9 @@ internal class FindAlternativeTextAttributeTargetStrategy : FindAlternativeTarge
 
             Logger.Debug?.Write($"Trying to find new target with selector '{activityTarget.FuzzyPartialSelector}', text '{selectorResult.Text}', text attribute '{selectorResult.TextAttribute}' or text method '{selectorResult.Method}'");
 
-            var p = new FuzzyTargetFinderParameters(fuzzyOptions, selectorResult.TextAttribute, selectorResult.Text);
+            var finderParameters = new FuzzyTargetFinderParameters(fuzzyOptions, selectorResult.TextAttribute, selectorResult.Text);
 
-            (NewTargetInferMethod, ISearchResult)? newTargetInfo = await _fuzzyTargetFinder.FindNewTarget(runtimeContext, p, token);
+            (NewTargetInferMethod, ISearchResult)? newTargetInfo = await _fuzzyTargetFinder.FindNewTarget(runtimeContext, finderParameters, token);
 
             // A result without a UI node counts as not found, and the next candidate is tried.
             if (newTargetInfo?.Item2?.Target?.UiNode is null)
