@@ -147,10 +147,10 @@ namespace UiPath.DocumentUnderstanding.ML.Converters
 
                 // An array is tried first and a single object second; a value that is neither is
                 // silently left out.
-                if (TryDeserialize(listItem, serializer, out Field[] array))
+                if (TryDeserialize(listItem, serializer, out Field[] fields))
                 {
                     // Dictionary.Add throws if the same path is seen twice.
-                    result.Add(listItem.Parent.Path, array);
+                    result.Add(listItem.Parent.Path, fields);
                 }
                 else if (TryDeserialize(listItem, serializer, out Field field))
                 {

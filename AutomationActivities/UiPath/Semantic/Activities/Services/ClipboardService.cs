@@ -121,9 +121,9 @@ namespace UiPath.Semantic.Activities.Services
             return true;
         }
 
-        private bool TryGetDataObject(out IDataObject obj)
+        private bool TryGetDataObject(out IDataObject dataObject)
         {
-            obj = null;
+            dataObject = null;
 
             // Six attempts, 33 ms apart, since the clipboard can be briefly locked by another
             // process. The final failure does not sleep.
@@ -131,7 +131,7 @@ namespace UiPath.Semantic.Activities.Services
             {
                 try
                 {
-                    obj = (IDataObject)_clipboardWrapper.GetDataObject();
+                    dataObject = (IDataObject)_clipboardWrapper.GetDataObject();
                     return true;
                 }
                 catch (ExternalException e)

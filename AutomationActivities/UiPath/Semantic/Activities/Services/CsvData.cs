@@ -88,8 +88,8 @@ namespace UiPath.Semantic.Activities.Services
             var rows = new List<string[]>();
             while (!parser.EndOfData)
             {
-                var datas = parser.ReadFields();
-                rows.Add(datas);
+                var fields = parser.ReadFields();
+                rows.Add(fields);
             }
 
             return new CsvData(rows.ToArray());

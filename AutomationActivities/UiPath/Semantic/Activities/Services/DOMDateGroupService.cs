@@ -85,14 +85,14 @@ namespace UiPath.Semantic.Activities.Services
                         // A common parent that is the root, or one with no group ancestor, is used
                         // itself as the group parent.
                         if ((domNodes.TryFindCommonParent(out var common) && common.IsRoot)
-                            || !common.TryFindParent(n => n.Element.DOMElement.IsGroup, out var group_))
+                            || !common.TryFindParent(n => n.Element.DOMElement.IsGroup, out var groupParent))
                         {
-                            group_ = common;
+                            groupParent = common;
                         }
 
-                        if (refAnchor == null && group_ != null)
+                        if (refAnchor == null && groupParent != null)
                         {
-                            refAnchor = _domGroupAutoAnchor.GetGroupAutoAnchor(group_, groupArea);
+                            refAnchor = _domGroupAutoAnchor.GetGroupAutoAnchor(groupParent, groupArea);
                         }
 
                         // Last fallback: a label only when every anchored member refers to the
@@ -102,7 +102,7 @@ namespace UiPath.Semantic.Activities.Services
                             refAnchor = GetSingleAnchor(domNodes);
                         }
 
-                        group.Parent = group_?.Element ?? container.Element;
+                        group.Parent = groupParent?.Element ?? container.Element;
                         group.Label = refAnchor;
 
                         first.IsGroupRefElement = true;

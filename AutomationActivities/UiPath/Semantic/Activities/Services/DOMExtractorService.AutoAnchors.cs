@@ -40,9 +40,9 @@ internal partial class DOMExtractorService : BaseExtractor<ExtractDOMRequest>, I
 
         // The name is also tried as a target of the for attribute, so a label whose for attribute
         // holds the field's name is found too.
-        if (!string.IsNullOrEmpty(element.Name) && cache.ElementsByForAttribute.TryGetValue(element.Name, out var labels2))
+        if (!string.IsNullOrEmpty(element.Name) && cache.ElementsByForAttribute.TryGetValue(element.Name, out var labelsForName))
         {
-            anchors.AddRange(labels2.Select(label => new DOMAutoAnchor { Anchor = label, AnchorType = DOMAutoAnchorType.LabelFor }));
+            anchors.AddRange(labelsForName.Select(label => new DOMAutoAnchor { Anchor = label, AnchorType = DOMAutoAnchorType.LabelFor }));
         }
 
         if (element.IsGroup)

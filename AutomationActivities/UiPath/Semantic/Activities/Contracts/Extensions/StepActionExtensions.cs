@@ -73,8 +73,8 @@ internal static class StepActionExtensions
         {
             // Result may be a JSON object; when it has a non-blank task_result, that value wins.
             // Plain text fails to parse and falls back to the raw string.
-            var obj = JObject.Parse(result);
-            var res = obj["task_result"]?.ToString();
+            var json = JObject.Parse(result);
+            var res = json["task_result"]?.ToString();
             if (!string.IsNullOrWhiteSpace(res))
                 return res;
         }

@@ -60,17 +60,17 @@ namespace UiPath.Semantic.Activities.Contracts.Models
         {
             // Template forms are tried first, in this order. An input that is not a usable
             // template, including one that fails to convert, drops through to the extractor.
-            if (input is string str && TryAsSchemaDataTemplate(str, out var asTemplate))
+            if (input is string str && TryAsSchemaDataTemplate(str, out var fromString))
             {
-                return new SchemaData(asTemplate);
+                return new SchemaData(fromString);
             }
-            if (input is JObject obj && TryAsSchemaDataTemplate(obj, out var asTemplate2))
+            if (input is JObject obj && TryAsSchemaDataTemplate(obj, out var fromJson))
             {
-                return new SchemaData(asTemplate2);
+                return new SchemaData(fromJson);
             }
-            if (input is SchemaDataTemplate newTemplate && TryFromSchemaDataTemplate(newTemplate, out var asTemplate3))
+            if (input is SchemaDataTemplate newTemplate && TryFromSchemaDataTemplate(newTemplate, out var fromTemplate))
             {
-                return new SchemaData(asTemplate3);
+                return new SchemaData(fromTemplate);
             }
             var request = new ObjectSchemaExtractorRequest { Source = input, EnableTables = true };
             // Fall back to ObjectSchema

@@ -650,12 +650,12 @@ internal class ExecutionActionService : IExecutionActionService
 
             // Several nodes are passed only when both the dropdown and the callback support
             // multi-select. Otherwise just the first node is selected.
-            var result2 = result.IsMultiSelectable && callback.IsMultiSelectSupported
+            var selected = result.IsMultiSelectable && callback.IsMultiSelectSupported
                 ? await callback.SelectOptionsAsync(nodes, context, token)
                 : await callback.SelectOptionAsync(nodes.First(), context, token);
 
             token.ThrowIfCancellationRequested();
-            return new WebDropDownSelectionResult(result2 ? SemanticResultCode.Success : SemanticResultCode.Fail,
+            return new WebDropDownSelectionResult(selected ? SemanticResultCode.Success : SemanticResultCode.Fail,
                 matchedItems.ToArray());
         }
         finally

@@ -172,8 +172,8 @@ internal class VisionSelectItemStrategy : BaseStrategy
             await _driverService.WaitForStablePositionAsync(context.TargetNode, token);
             token.ThrowIfCancellationRequested();
 
-            var screenshotResult = await _activityActionService.TakeScreenshotAsync(takeScreenshotData, token);
-            imgBefore = screenshotResult?.Image as Bitmap;
+            var screenshotBefore = await _activityActionService.TakeScreenshotAsync(takeScreenshotData, token);
+            imgBefore = screenshotBefore?.Image as Bitmap;
             token.ThrowIfCancellationRequested();
 
             var chrono = _logger.GetPerformanceLogger(nameof(TryVisionGetItemsAsync));
@@ -192,8 +192,8 @@ internal class VisionSelectItemStrategy : BaseStrategy
 
             token.ThrowIfCancellationRequested();
             chrono.Debug?.Write("TryVisionGetItemsAsync ::: TakeScreenshotAsync BEFORE");
-            var screenshotResult2 = await _activityActionService.TakeScreenshotAsync(takeScreenshotData, token);
-            imgAfter = screenshotResult2?.Image as Bitmap;
+            var screenshotAfter = await _activityActionService.TakeScreenshotAsync(takeScreenshotData, token);
+            imgAfter = screenshotAfter?.Image as Bitmap;
             chrono.Debug?.Write("TryVisionGetItemsAsync ::: TakeScreenshotAsync AFTER");
             token.ThrowIfCancellationRequested();
 
@@ -216,7 +216,7 @@ internal class VisionSelectItemStrategy : BaseStrategy
             var optionsAreaOnScreen = optionsArea;
             // optionsArea stays in image coordinates for cropping; only the copy is moved to
             // screen space.
-            optionsAreaOnScreen.Offset(screenshotResult2.ScreenshotArea.Location);
+            optionsAreaOnScreen.Offset(screenshotAfter.ScreenshotArea.Location);
             chrono.Debug?.Write($"Detect options area - detected {optionsArea}");
 
             var clone = _driverService.GetNewNode();

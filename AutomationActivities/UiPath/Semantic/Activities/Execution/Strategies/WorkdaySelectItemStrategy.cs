@@ -343,12 +343,12 @@ namespace UiPath.Semantic.Activities.Execution.Strategies
                 Selector = GetMultiSelectSelectionContainerSelector() + GetMultiSelectItemSelector(),
                 FindAll = true,
             };
-            var resultsResults = await _driverAsyncService.MultiFindAsync(context.TargetNode, new[]
+            var findResults = await _driverAsyncService.MultiFindAsync(context.TargetNode, new[]
             {
                 partialSelectorData
             }, NWaitForReady.Complete, NElementVisibility.Visible, _config.Web.DropdownMaxLoadingTimeoutMs, token);
 
-            var res = resultsResults.FirstOrDefault();
+            var res = findResults.FirstOrDefault();
             var value = res.Value;
 
             var nodes = value?.Matches?.Select(f => f.NodeX).ToArray();
