@@ -110,10 +110,10 @@ namespace UiPath.Semantic.Activities.Contracts.Services
 
                 // A URL is read only for browser targets; desktop apps get a null URL.
                 var url = browserType != NBrowserType.None
-                        ? (string)await _driverAsyncService.GetAttributeAsync<string>(node,UiNodeAttribute.Url)
+                        ? await _driverAsyncService.GetAttributeAsync<string>(node,UiNodeAttribute.Url)
                         : null;
 
-                var title = (string)await _driverAsyncService.GetAttributeAsync<string>(node,UiNodeAttribute.Title);
+                var title = await _driverAsyncService.GetAttributeAsync<string>(node,UiNodeAttribute.Title);
 
                 return new()
                 {
