@@ -536,8 +536,7 @@ internal class CoupaTable(WebElementData tableElement, DOMCache cache = null, ID
             return Enumerable.Empty<WebElementData>();
         }
         // The recurse flag is applied the same way to every element visited.
-        var result = DomCache.GetChildren(root, filter, (e) => recurse);
-        return result;
+        return DomCache.GetChildren(root, filter, (e) => recurse);
     }
 
     #endregion

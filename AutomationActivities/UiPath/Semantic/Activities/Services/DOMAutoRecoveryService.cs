@@ -108,8 +108,7 @@ internal class DOMAutoRecoveryService : IDOMAutoRecoveryService
             ElementDefinitionMatchMode = ElementDefinitionMatchMode.Similar,
             DebuggerScope = request.DebuggerScope
         };
-        var ret = await _domExtractorService.GetSchemaAsync(extractDOMRequest, token);
-        return ret;
+        return await _domExtractorService.GetSchemaAsync(extractDOMRequest, token);
     }
 
     private ISchemaElement? GetRecoveredElement(string targetIdentifier, IEnumerable<ISchemaElement> elements)

@@ -159,12 +159,11 @@ internal partial class DOMExtractorService : BaseExtractor<ExtractDOMRequest>, I
         if (mainAnchor?.Anchor?.AbsoluteRegion.Overlaps(element.AbsoluteRegion, 0.9) == false && anchors.Count > 1)
             anchors = anchors.Where(a => a.Anchor == null || !a.Anchor.AbsoluteRegion.Overlaps(element.AbsoluteRegion, 0.9)).ToList();
 
-        var res = new AutoAnchorsResult
+        return new AutoAnchorsResult
         {
             MainAnchor = mainAnchor,
             Anchors = anchors.ToArray()
         };
-        return res;
     }
 
     private static bool IsValidForPositionBasedAutoAnchoring(WebElementData element)

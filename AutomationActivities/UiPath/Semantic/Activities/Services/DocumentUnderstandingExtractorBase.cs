@@ -23,8 +23,7 @@ internal abstract class DocumentUnderstandingExtractorBase<T> : BaseExtractor<T>
             responseContent,
             new FieldsConverter() );
 
-        var schema = GetSchema(response, type);
-        return schema;
+        return GetSchema(response, type);
     }
 
     protected static Schema GetSchema(

@@ -163,8 +163,7 @@ namespace UiPath.Semantic.Activities.Services
             if (element.DateTimeInfo is not null)
                 return NSemanticElementType.DateTime;
             
-            var semanticElementType = element.ElementType.ToSemanticElementType();
-            return semanticElementType;
+            return element.ElementType.ToSemanticElementType();
         }
     }
 }
