@@ -131,10 +131,10 @@ namespace UiPath.DocumentUnderstanding.ML.Converters
 
                 // Any id not in the taxonomy is treated as text and goes through the simple-field
                 // path.
-                var fieldType = _taxonomyFields.FirstOrDefault(tf => tf.FieldId.Equals(listItem.Path, StringComparison.OrdinalIgnoreCase))
+                var taxonomyField = _taxonomyFields.FirstOrDefault(tf => tf.FieldId.Equals(listItem.Path, StringComparison.OrdinalIgnoreCase))
                     ?? new TaxonomyField { Type = FieldType.Text }; // fallback to string type if not found
 
-                if (fieldType.Type == FieldType.Table)
+                if (taxonomyField.Type == FieldType.Table)
                 {
                     // A table value that fails to deserialize as a list of items is dropped
                     // without an error, so the key is missing from the output rather than empty.
@@ -186,16 +186,16 @@ namespace UiPath.DocumentUnderstanding.ML.Converters
         /// Turns any deserialization exception into a false result with a default value, so callers
         /// never see why a shape was rejected.
         /// </summary>
-        private bool TryDeserialize<T>(JToken token, JsonSerializer serializer, out T fields)
+        private bool TryDeserialize<T>(JToken token, JsonSerializer serializer, out T value)
         {
             try
             {
-                fields = token.ToObject<T>(serializer);
+                value = token.ToObject<T>(serializer);
                 return true;
             }
             catch (Exception)
             {
-                fields = default;
+                value = default;
                 return false;
             }
         }

@@ -112,17 +112,17 @@ namespace UiPath.Semantic.Activities.Services.GoogleSheets
         public async Task WriteSchemaAsync(SchemaMatching schema, CancellationToken token)
         {
             // Schemas detected by another extractor are ignored here.
-            if (schema.TargetSchema?.DetectionData is not GoogleSheetsDetectionData gsdd)
+            if (schema.TargetSchema?.DetectionData is not GoogleSheetsDetectionData detectionData)
             {
                 return;
             }
-            using var service = await _googleSheetsApiServiceFactory.Create(gsdd.Url, gsdd.Node, token);
+            using var service = await _googleSheetsApiServiceFactory.Create(detectionData.Url, detectionData.Node, token);
             if (service == null)
             {
                 return;
             }
             var writer = new GoogleSheetsWriter(service, _dataTableService);
-            await writer.WriteDataAsync(schema, gsdd, token);
+            await writer.WriteDataAsync(schema, detectionData, token);
         }
 
         protected override async Task<Schema> GetSchemaInternalAsync(GoogleSheetsRequest request, CancellationToken token)
