@@ -150,11 +150,11 @@ internal partial class DOMDateTimeService : IDOMDateTimeService
         if (string.IsNullOrWhiteSpace(element.AriaControls))
             return DateTimeType.None;
 
-        // HUBS-6605 - Check the datetime by datepicker classes of the correct item
+        // Check the datetime by datepicker classes of the correct item
         if (cache.TryGetElementById(element.AriaControls, out var item))
             return GetDateTimeTypeByClass(item);
 
-        // HUBS-6664 - Check the datetime by datepicker value of attribute 'aria-controls'
+        // Check the datetime by datepicker value of attribute 'aria-controls'
         return element.AriaControls.ContainsValueBySeparator("datepicker") || element.AriaControls.ContainsValueBySeparator("date-picker")
             ? DateTimeType.Date
             : DateTimeType.None;
