@@ -1,5 +1,4 @@
 using System.Text.Json.Serialization;
-using Newtonsoft.Json.Converters;
 using UiPath.Shared.Recorder.Enums;
 using UiPath.UIAutomationNext.Shared.Activities.Design.Communication;
 
