@@ -310,7 +310,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.ViewModels.Activities
                 var result = await _windowService.ShowAsync(messageSettings);
                 if (result == MessageBoxResult.Yes)
                 {
-                    _extensionInstallerService.InstallExtension(ExtensionType.Chrome);
+                    _extensionInstallerService?.InstallExtension(ExtensionType.Chrome);
                 }
             }
             else
