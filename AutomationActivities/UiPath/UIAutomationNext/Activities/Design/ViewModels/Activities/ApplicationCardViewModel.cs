@@ -619,8 +619,8 @@ namespace UiPath.UIAutomationNext.Activities.Design.ViewModels.Activities
 
         /// <summary>
         /// Each call publishes its own token source, so a newer StoreScreenshot call cancels only
-        /// this save. The finally block clears the field even if a newer save has already replaced
-        /// it.
+        /// this save. The finally block clears the field only while it still holds this save's
+        /// source, so a newer save stays cancellable.
         /// </summary>
         private async Task SaveScreenshotAsync(string screenshot)
         {
@@ -660,7 +660,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.ViewModels.Activities
             }
             finally
             {
-                _saveScreenshotCancellationTokenSource = null;
+                Interlocked.CompareExchange(ref _saveScreenshotCancellationTokenSource, null, cancellationSource);
             }
         }
 
