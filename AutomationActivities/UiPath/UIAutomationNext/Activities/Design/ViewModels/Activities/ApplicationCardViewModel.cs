@@ -842,7 +842,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.ViewModels.Activities
             }
 
             // A connection id made only of whitespace counts as none.
-            return string.IsNullOrWhiteSpace(connectionId) ? null : userConnectionDataSource.GetConnection(connectionId);
+            return string.IsNullOrWhiteSpace(connectionId) ? null : userConnectionDataSource?.GetConnection(connectionId);
         }
 
         private void InitConnectionEditMenuItem()
