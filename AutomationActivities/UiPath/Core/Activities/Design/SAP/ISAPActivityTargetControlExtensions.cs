@@ -56,14 +56,6 @@ namespace UiPath.Core.Activities.Design.SAP
             {
                 designer.TargetControl.IndicateOnScreenUpdated -= OnIndicateOnScreenUpdated;
             }
-
-            if (sender is FrameworkElement element)
-            {
-                // The Loaded and Unloaded handlers are removed on the first unload, so a designer
-                // that is loaded again is no longer checked.
-                element.Loaded -= FrameworkElementLoaded;
-                element.Unloaded -= FrameworkElementUnloaded;
-            }
         }
 
         /// <summary>
