@@ -105,9 +105,11 @@ namespace AutomationActivities.Tests.Designers
         public void NamesOfNewVariablesFollowTheProjectLanguage()
         {
             // A Visual Basic project, the default: names compare without case, and a name the
-            // language rejects is prefixed until it is valid.
+            // language rejects is prefixed, with each character not allowed in a name made an
+            // underscore, until it is valid.
             Assert.Equal("_1st", "1st".ToSafeVariableName());
             Assert.Equal("title", "title".ToSafeVariableName());
+            Assert.Equal("_user_name", "user name".ToSafeVariableName());
             Assert.True("Title".IsSameVariable("title"));
             Assert.False("title".IsSameVariable("titles"));
         }

@@ -24,13 +24,14 @@ namespace UiPath.UIAutomationNext.Activities.Design.Extensions
 
 		/// <summary>
 		/// Prepends underscores until the CodeDOM provider accepts the name, e.g. "1st" becomes
-		/// "_1st"; names that are already valid come back unchanged.
+		/// "_1st"; a character not allowed in a name becomes an underscore too, e.g. "user name"
+		/// becomes "_user_name". Names that are already valid come back unchanged.
 		/// </summary>
 		public static string ToSafeVariableName(this string value)
 		{
 			if (!s_codeDomProvider.IsValidIdentifier(value))
 			{
-				return ToSafeVariableName("_" + value);
+				return ToSafeVariableName("_" + Regex.Replace(value, @"\W", "_"));
 			}
 
 			return value;
