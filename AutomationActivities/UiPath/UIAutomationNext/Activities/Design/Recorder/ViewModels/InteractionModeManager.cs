@@ -116,7 +116,7 @@ internal class InteractionModeManager : BaseViewModel
     }
 
     /// <summary>
-    /// A non-Auto choice wins. On Auto the result is always Simulate.
+    /// A non-Auto choice wins. On Auto the proposed mode is kept.
     /// </summary>
     public NInteractionMode WhenAuto(NInteractionMode proposed)
     {
@@ -125,7 +125,7 @@ internal class InteractionModeManager : BaseViewModel
             return InteractionMode.ToInteractionMode();
         }
 
-        return NInteractionMode.Simulate;
+        return proposed;
     }
 
     /// <summary>
