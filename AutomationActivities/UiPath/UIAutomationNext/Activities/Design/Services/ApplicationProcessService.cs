@@ -29,7 +29,7 @@ namespace UiPath.UIAutomationNext.Activities.Design.Services
         /// </summary>
         public IApplicationProcessInfo GetProcessInfo(bool includeChildProcesses = false)
         {
-            IApplicationProcessInfo processInfo = ApplicationProcessInfo.FromCurrentProcess();
+            IApplicationProcessInfo processInfo = ApplicationProcessInfo.FromCurrentProcess(includeChildProcesses);
             
             if(_win32Service.GetProcessIdFromWindow(_windowService.GetMainWindowHandle(), out int processId))
             {
