@@ -57,5 +57,16 @@ namespace AutomationActivities.Tests.DocumentUnderstanding
             Assert.Equal(("Lorem", "120.0 USD"), (rows[0].Fields["item_description"].Value, rows[0].Fields["item_total"].Value));
             Assert.Equal(("dolor", "48.0 USD"), (rows[1].Fields["item_description"].Value, rows[1].Fields["item_total"].Value));
         }
+
+        [Fact]
+        public void TheFieldsAreReadWithoutTheConverterBeingHandedIn()
+        {
+            var json = @"{ ""fields"": { ""total"": { ""value"": ""168.0"" }, ""items"": [ { ""item_total"": { ""value"": ""120.0 USD"" } } ] } }";
+
+            var response = JsonConvert.DeserializeObject<Response>(json);
+
+            Assert.Equal("168.0", Assert.Single(response.Fields.SimpleFields["total"]).Value);
+            Assert.Single(response.Fields.TableFields["items"]);
+        }
     }
 }

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 
 namespace UiPath.DocumentUnderstanding.ML.DataModels
 {
+    [JsonConverter(typeof(FieldsConverter))]
     internal class Fields
     {
         /// <summary>
