@@ -10,7 +10,7 @@ namespace UiPath.Semantic.Activities.Services
     /// <summary>
     /// Finds the formats in which a date text can be read, reads and writes dates in a format,
     /// and compares formats. Month and day names are read in the culture that the shared format
-    /// helper inferred from the names met so far.
+    /// helper inferred from the names of the last text whose formats were looked for.
     /// </summary>
     internal static class DateTimeHelper
     {
@@ -171,6 +171,7 @@ namespace UiPath.Semantic.Activities.Services
             }
 
             var text = Normalize(value);
+            SemaDateTimeFormatHelper.DefaultFormatHelper.Reset();
             var separator = text.FirstOrDefault(c => Separators.IndexOf(c) >= 0);
             var patterns = text.Any(char.IsLetter)
                 ? s_namedPatterns.Where(_ => HasKnownName(text))

@@ -13,7 +13,8 @@ namespace UiPath.Semantic.Activities.Services
     internal class SemaDateTimeFormatHelper : DateTimeFormatHelper
     {
         /// <summary>
-        /// Shared instance: its inferred culture persists across all callers once set.
+        /// Shared instance: its inferred culture persists across all callers until Reset, which the
+        /// date helper calls for each date text it reads.
         /// </summary>
         public static readonly SemaDateTimeFormatHelper DefaultFormatHelper = new SemaDateTimeFormatHelper(OSCultureInfo.CurrentCulture.DateTimeFormat);
 
@@ -23,6 +24,11 @@ namespace UiPath.Semantic.Activities.Services
         {
             _inferredDateTimeFormatInfo = null;
         }
+
+        /// <summary>
+        /// Forgets the inferred culture, so the next date text infers its own.
+        /// </summary>
+        public void Reset() => _inferredDateTimeFormatInfo = null;
 
         public DateTimeFormatInfo GetInferredDateTimeFormatInfo()
         {
