@@ -105,6 +105,15 @@ namespace AutomationActivities.Tests.Semantic
         }
 
         [Fact]
+        public void TheTextAroundALoneStringVariableIsKeptInItsExpression()
+        {
+            var variables = new[] { ("name", typeof(string)) };
+
+            Assert.Equal("string.Format(\"Hello {0}!\", name)", PromptToActivitiesParser.ParseVariableExpression("Hello $name!", variables));
+            Assert.Equal("name", PromptToActivitiesParser.ParseVariableExpression("$name", variables));
+        }
+
+        [Fact]
         public async Task AFailingActOnScreenAnswerIsAnErrorResult()
         {
             using var server = new LocalServer(_ => (503, "busy"));

@@ -71,8 +71,9 @@ internal static class PromptToActivitiesParser
             }
         }
 
-        // A lone string variable is returned as its bare name, without string.Format.
-        if (foundVars.Count == 1 && foundVars[0].DataType == typeof(string))
+        // An expression that is only one string variable is returned as its bare name, without
+        // string.Format.
+        if (foundVars.Count == 1 && foundVars[0].DataType == typeof(string) && expression.Length == foundVars[0].PlaceholderName.Length)
         {
             return foundVars[0].Name;
         }
