@@ -19,7 +19,7 @@ namespace AutomationActivities.Tests.Semantic
         public async Task TheProjectsAreReadFromTheServerWithTheApiKeyAndTheOperationHeaders()
         {
             using var server = new LocalServer(request => request.Url.AbsolutePath == "/du_/api/framework/projects"
-                ? (200, @"{ ""projects"": [ { ""id"": ""0"", ""name"": ""Predefined"" }, { ""id"": ""p1"", ""name"": ""Invoices"" } ] }")
+                ? (200, @"{ ""projects"": [ { ""id"": ""p1"", ""name"": ""Invoices"" } ] }")
                 : (404, "{}"));
 
             var projects = await CreateService().GetProjectsAsync(new DUModel { Url = server.Url, ApiKey = "key-1" }, CancellationToken.None);

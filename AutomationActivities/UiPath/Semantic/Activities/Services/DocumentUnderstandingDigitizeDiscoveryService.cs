@@ -41,11 +41,8 @@ namespace UiPath.Semantic.Activities.Services
             response.EnsureSuccessStatusCode();
             var serialized = JsonConvert.DeserializeObject<JObject>(await response.Content.ReadAsStringAsync());
 
-            // Skip(1) drops the first project the server returns, so only the rest are offered;
-            // with zero or one project the result is empty.
             return serialized.Value<JArray>("projects")
                 .Select(x => new KeyValuePair<string, string>(x.Value<string>("id"), x.Value<string>("name")))
-                .Skip(1)
                 .ToList();
         }
 
