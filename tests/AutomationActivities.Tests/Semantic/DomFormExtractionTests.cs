@@ -5,6 +5,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Moq;
 using UiPath.Semantic.Activities.Enums;
+using UiPath.Semantic.Activities.Extensions;
 using UiPath.Semantic.Activities.Models;
 using UiPath.Semantic.Activities.Services;
 using UiPath.Semantic.Activities.Services.Contracts;
@@ -49,6 +50,20 @@ namespace AutomationActivities.Tests.Semantic
             var lastName = schema.PlainElements.Single(e => e.Key == "Last name");
             Assert.Equal(new Rectangle(120, 58, 200, 28), lastName.Bounds);
             Assert.Equal(new Rectangle(10, 62, 90, 18), lastName.KeyBounds);
+        }
+
+        [Fact]
+        public void AnInputFoundByVisionAroundAPageInputOnTheTopLevelGivesWayToIt()
+        {
+            // The vision input is removed and its page input is lifted to the top level.
+            var tree = DOMTree.From(new[]
+            {
+                new DOMRawUiNodeElement { Id = 1, ParentId = -1, ElementType = UIElementType.Input, ElementTypeSource = ElementTypeSource.CV },
+                new DOMRawUiNodeElement { Id = 2, ParentId = 1, ElementType = UIElementType.Input, ElementTypeSource = ElementTypeSource.DOM },
+            });
+
+            Assert.Equal(1, tree.RemoveDuplicateInputElements());
+            Assert.Equal(-1, tree.GetNodes().Single().Element.ParentId);
         }
 
         private static string Page

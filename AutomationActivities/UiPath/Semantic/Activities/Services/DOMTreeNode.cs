@@ -36,13 +36,13 @@ namespace UiPath.Semantic.Activities.Services
         public DOMTreeNode GetParent() => _parent;
 
         /// <summary>
-        /// The parent must have an element, so the root cannot be passed here. This does not move
-        /// the node between child lists; callers do that with AddChild and RemoveChild.
+        /// The root may be passed here; its Id, -1, is the ParentId of a top-level element. This does
+        /// not move the node between child lists; callers do that with AddChild and RemoveChild.
         /// </summary>
         public void SetParent(DOMTreeNode parent)
         {
             _parent = parent;
-            Element.ParentId = parent.Element.Id;
+            Element.ParentId = parent.Id;
         }
 
         public void RemoveChild(DOMTreeNode child) => _children.Remove(child);
