@@ -15,11 +15,16 @@ namespace AutomationActivities.Tests
     /// <summary>
     /// The designers' registrations replace services of the package's one container with ones that
     /// WPF builds, which Mono can't load; the tests that start the designers' side run last, so
-    /// that the runtime's tests resolve the runtime's services.
+    /// that the runtime's tests resolve the runtime's services. Before them run the tests that load
+    /// WPF's keyboard keys: once Mono has loaded their assembly, its XAML writer fails on that
+    /// assembly's namespaces, so the tests that write XAML run earlier.
     /// </summary>
     public class DesignersRegistrationLast : ITestCollectionOrderer
     {
+        public const string KeyboardKeys = "Keyboard keys of WPF";
+
         public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> testCollections) =>
-            testCollections.OrderBy(collection => collection.DisplayName.EndsWith(".DesignRegistrationTests")).ThenBy(collection => collection.UniqueID);
+            testCollections.OrderBy(collection => collection.DisplayName.EndsWith(".DesignRegistrationTests"))
+                .ThenBy(collection => collection.DisplayName == KeyboardKeys).ThenBy(collection => collection.UniqueID);
     }
 }

@@ -4,6 +4,7 @@ using Xunit;
 
 namespace AutomationActivities.Tests.Shared
 {
+    [Collection(DesignersRegistrationLast.KeyboardKeys)]
     public class SpecialKeyTests
     {
         [Fact]
