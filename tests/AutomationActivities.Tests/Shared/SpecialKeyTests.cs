@@ -1,5 +1,6 @@
 using System;
 using UiPath.UIAutomationNext.Models;
+using UiPath.UIAutomationNext.Services;
 using Xunit;
 
 namespace AutomationActivities.Tests.Shared
@@ -22,6 +23,14 @@ namespace AutomationActivities.Tests.Shared
         {
             // Aliases appended later (LeftControl, ENTER, ...) share a code; typed text keeps the first name.
             Assert.Equal("[k(ctrl)][k(enter)][k(down)]", new[] { SpecialKey.LeftControl, SpecialKey.ENTER, SpecialKey.DOWN }.GetAsText());
+        }
+
+        [Fact]
+        public void AnAgentsKeyChordHoldsItsModifiersOverItsOtherKeys()
+        {
+            Assert.Equal("[d(alt)][k(tab)][u(alt)]", ComputerUseUIAction.KeyToText("alt+Tab"));
+            Assert.Equal("[d(ctrl)][k(enter)][u(ctrl)]", ComputerUseUIAction.KeyToText("ctrl+Return"));
+            Assert.Equal("[d(ctrl)]c[u(ctrl)]", ComputerUseUIAction.KeyToText("ctrl+c"));
         }
     }
 }

@@ -130,18 +130,22 @@ namespace UiPath.UIAutomationNext.Services
                 if (TryGetSpecialKey(part, out var specialKey))
                 {
                     // Modifier names set flags; other recognized special keys in a chord are
-                    // silently dropped.
+                    // pressed while the modifiers are held, for example tab in alt+tab.
                     if (specialKey is SpecialKey.SHIFT or SpecialKey.RIGHT_SHIFT)
                     {
                         shortcut.KeyModifiers |= NKeyModifiers.Shift;
                     }
-                    if (specialKey is SpecialKey.ALT or SpecialKey.RIGHT_ALT)
+                    else if (specialKey is SpecialKey.ALT or SpecialKey.RIGHT_ALT)
                     {
                         shortcut.KeyModifiers |= NKeyModifiers.Alt;
                     }
-                    if (specialKey is SpecialKey.CTRL or SpecialKey.RIGHT_CTRL)
+                    else if (specialKey is SpecialKey.CTRL or SpecialKey.RIGHT_CTRL)
                     {
                         shortcut.KeyModifiers |= NKeyModifiers.Ctrl;
+                    }
+                    else
+                    {
+                        shortcut.AddKey(new KeyInfo(SpecialKeyHelper.RemoveSpecialKeyMarkers(new[] { specialKey }.GetAsText()), true));
                     }
                 }
                 else
