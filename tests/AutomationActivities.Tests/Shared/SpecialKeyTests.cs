@@ -31,6 +31,8 @@ namespace AutomationActivities.Tests.Shared
             Assert.Equal("[d(alt)][k(tab)][u(alt)]", ComputerUseUIAction.KeyToText("alt+Tab"));
             Assert.Equal("[d(ctrl)][k(enter)][u(ctrl)]", ComputerUseUIAction.KeyToText("ctrl+Return"));
             Assert.Equal("[d(ctrl)]c[u(ctrl)]", ComputerUseUIAction.KeyToText("ctrl+c"));
+            Assert.Equal("[d(ctrl)]1[u(ctrl)]", ComputerUseUIAction.KeyToText("ctrl+1"));
+            Assert.Equal("2", ComputerUseUIAction.KeyToText("2"));
         }
     }
 }

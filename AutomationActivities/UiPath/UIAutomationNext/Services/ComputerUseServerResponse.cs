@@ -170,7 +170,8 @@ namespace UiPath.UIAutomationNext.Services
         {
             specialKey = default;
 
-            if (string.IsNullOrWhiteSpace(keyText))
+            // A digit is a plain key, though both enums would read it as a numeric key code.
+            if (string.IsNullOrWhiteSpace(keyText) || keyText.All(char.IsDigit))
             {
                 return false;
             }
